@@ -5,26 +5,26 @@ using Xunit;
 
 namespace Tests
 {
-	// The line item tables and views of 006 (scripts with object type LineItem, lax.b) run through WVD, the executors and
+	// The line item tables and views of 006 (scripts with object type LineItem, ExecutorBase.b) run through ScriptProvider, the executors and
 	// the parents' operations against stubs/QuickBooks.
 	public class LineItemTests : IClassFixture<OdbcTests.StandIn>
 	{
-		readonly WVD provider;
+		readonly ScriptProvider provider;
 
 		public LineItemTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ec(quickBooks.Values()), null);
+			provider = new ScriptProvider(new ProviderConnection(quickBooks.Values()), null);
 		}
 
-		yj Run(string sql)
+		StatementResult Run(string sql)
 		{
-			return provider.Ua(new eP(sql), new jlx(), 0);
+			return provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		// The rows of a result as column name → value.
 		System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> Rows(string sql)
 		{
-			yj result = Run(sql);
+			StatementResult result = Run(sql);
 			return result.Rows.Select(r => result.Columns.Select((c, i) => new { c.Name, Value = r[i] }).ToDictionary(v => v.Name, v => v.Value)).ToList();
 		}
 

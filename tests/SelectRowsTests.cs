@@ -6,25 +6,25 @@ using Xunit;
 
 namespace Tests
 {
-	// SELECT through WVD, the scripts, bWb and the operations against stubs/QuickBooks: just the rows that match, with
+	// SELECT through ScriptProvider, the scripts, bWb and the operations against stubs/QuickBooks: just the rows that match, with
 	// their own values.
 	public class SelectRowsTests : IClassFixture<OdbcTests.StandIn>
 	{
-		readonly ec connection;
-		readonly WVD provider;
+		readonly ProviderConnection connection;
+		readonly ScriptProvider provider;
 
 		public SelectRowsTests(OdbcTests.StandIn quickBooks)
 		{
-			connection = new ec(quickBooks.Values());
-			provider = new WVD(connection, null);
+			connection = new ProviderConnection(quickBooks.Values());
+			provider = new ScriptProvider(connection, null);
 		}
 
-		yj Run(string sql)
+		StatementResult Run(string sql)
 		{
-			return provider.Ua(new eP(sql), new jlx(), 0);
+			return provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
-		static string[][] Values(yj result)
+		static string[][] Values(StatementResult result)
 		{
 			return result.Rows.Select(r => r.Select(v => (string)v).ToArray()).ToArray();
 		}
@@ -96,17 +96,17 @@ namespace Tests
 		{
 			Run("INSERT INTO Customers (Name) VALUES ('Gone')");
 			string id = (string)Run("SELECT ID FROM Customers WHERE Name = 'Gone'").Rows.Single()[0];
-			Func<string, string, List<lua>> get = (key, value) =>
+			Func<string, string, List<AttributeBag>> get = (key, value) =>
 			{
-				lua input = WVM.T();
-				input.oq(key, value);
-				llT context = new llT(input);
-				context.Wk("connection", connection);
-				laS.M(context, input);
-				lax.dif.e("qbGetCustomer").mU(context);
+				AttributeBag input = RowFactory.NewRow();
+				input.Set(key, value);
+				OperationContext context = new OperationContext(input);
+				context.SetObject("connection", connection);
+				ConnectionAttributes.Add(context, input);
+				ExecutorBase.registry.Create("qbGetCustomer").Run(context);
 				return context.Rows();
 			};
-			Assert.Equal("Gone", get("id", id).Single().Wq("name"));
+			Assert.Equal("Gone", get("id", id).Single().Get("name"));
 			Run("DELETE FROM Customers WHERE ID = '" + id + "'");
 			Assert.Empty(get("id", id));
 			Assert.Empty(get("id", "NOPE-1"));

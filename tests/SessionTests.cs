@@ -41,7 +41,7 @@ namespace Tests
 			Assert.True(builder.TryGetValue("_persist_token", out value));
 		}
 
-		// A GFq component adds a record through GFF, uoj and GTq to stubs/QuickBooks and gets it back; a wrong password
+		// A QbxmlComponent component adds a record through QbxmlSession, QbxmlTransport and HttpComponent to stubs/QuickBooks and gets it back; a wrong password
 		// gives the driver's transport error.
 		[Fact]
 		public void AddsAndGetsARecordThroughTheRemoteConnector()
@@ -49,25 +49,25 @@ namespace Tests
 			using (var quickBooks = new OdbcTests.StandIn("alice", "secret"))
 			{
 				string connection = "URL=\"http://127.0.0.1:" + quickBooks.Port + "\" User=\"alice\" QBXMLVersion=\"4.0\" Password=";
-				var level = new GKM(null, new object());
-				level.hl(connection + "\"secret\"");
-				level.Lr();
-				level.p("Wholesale & Co");
-				level.Zn();
-				string id = level.Ufk();
+				var level = new PriceLevel(null, new object());
+				level.SetConnectionString(connection + "\"secret\"");
+				level.OpenConnection();
+				level.SetName("Wholesale & Co");
+				level.Add();
+				string id = level.GetId();
 				Assert.False(string.IsNullOrEmpty(id));
 
-				var found = new GKM(null, new object());
-				found.hl(connection + "\"secret\"");
-				found.XB(id);
-				Assert.Equal("Wholesale & Co", found.UfS());
-				Assert.Equal(id, found.Ufk());
+				var found = new PriceLevel(null, new object());
+				found.SetConnectionString(connection + "\"secret\"");
+				found.Get(id);
+				Assert.Equal("Wholesale & Co", found.GetName());
+				Assert.Equal(id, found.GetId());
 
-				var refused = new GKM(null, new object());
-				refused.hl(connection + "\"wrong\"");
-				GKa error = Assert.ThrowsAny<GKa>(() => refused.XB(id));
-				Assert.Equal(881, error.i());
-				Assert.Contains("Invalid user name or password", error.J());
+				var refused = new PriceLevel(null, new object());
+				refused.SetConnectionString(connection + "\"wrong\"");
+				ComponentException error = Assert.ThrowsAny<ComponentException>(() => refused.Get(id));
+				Assert.Equal(881, error.GetCode());
+				Assert.Contains("Invalid user name or password", error.GetErrorMessage());
 			}
 		}
 
@@ -75,27 +75,27 @@ namespace Tests
 		[Fact]
 		public void SingleQuotedValueKeepsItsDoubleQuote()
 		{
-			var session = new GFF(new object());
-			session.hl("CompanyFile='C:\\Books \"Main\".qbw' ApplicationName='Books'");
-			session.hF(false);
-			Assert.Equal("C:\\Books \"Main\".qbw", session.LD());
+			var session = new QbxmlSession(new object());
+			session.SetConnectionString("CompanyFile='C:\\Books \"Main\".qbw' ApplicationName='Books'");
+			session.RebuildFromConnectionString(false);
+			Assert.Equal("C:\\Books \"Main\".qbw", session.GetCompanyFile());
 		}
 
-		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through GKS,
+		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through QbxmlException,
 		// and a transport "Error: n" reply maps to the driver's code.
 		[Fact]
 		public void MapsQuickBooksStatusCodes()
 		{
-			var session = new GFF(new object());
-			Assert.Equal(0, session.y(0, "ok", 0).i());
-			Assert.Equal(0, session.y(1, "no match", 0).i());
-			Assert.Equal(702, session.y(500, "bad", 0).i());
-			Assert.Equal(0, session.y(520, "warning", 0).i());
-			Assert.Equal(211, session.y(530, "old", 0).i());
-			Assert.Equal(999, session.y(599, "odd", 0).i());
-			Assert.Equal(GKS.i(3100), session.y(3100, "exists", 0).i());
-			session.w(true);
-			Assert.Equal(660, session.y(1, "pos", 0).i());
+			var session = new QbxmlSession(new object());
+			Assert.Equal(0, session.MapStatusCode(0, "ok", 0).GetCode());
+			Assert.Equal(0, session.MapStatusCode(1, "no match", 0).GetCode());
+			Assert.Equal(702, session.MapStatusCode(500, "bad", 0).GetCode());
+			Assert.Equal(0, session.MapStatusCode(520, "warning", 0).GetCode());
+			Assert.Equal(211, session.MapStatusCode(530, "old", 0).GetCode());
+			Assert.Equal(999, session.MapStatusCode(599, "odd", 0).GetCode());
+			Assert.Equal(QbxmlException.MapQuickBooksCode(3100), session.MapStatusCode(3100, "exists", 0).GetCode());
+			session.SetPointOfSale(true);
+			Assert.Equal(660, session.MapStatusCode(1, "pos", 0).GetCode());
 		}
 	}
 }

@@ -4,19 +4,19 @@ using rqo240H;
 using DescriptionBuilder = System.Text.StringBuilder;
 
 namespace App.QuickBooks.CreditCardCredit {
-    class AddCheckOperation : ConnectorBase, MM {
+    class AddCheckOperation : ConnectorBase, Operation {
 
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			// Header fields go on first, then item lines, then expense lines, so lines are added
 			// in that order.
-			RequestBuilder request = new RequestBuilder(new Gqq(null, new object()));
+			RequestBuilder request = new RequestBuilder(new Check(null, new object()));
 			AddHeaderFields(context, request);
 			AddBodyFields(context, request);
 			AddLineItems(context, request);
 
 			// skipWrite is true when writetofile names a file: the send branch is skipped and the full
 			// request is written out instead.
-			bool skipWrite = !Ro.bo(context.Wo("writetofile"));
+			bool skipWrite = !TextHelper.IsEmpty(context.GetInput("writetofile"));
       if (!skipWrite) {
 				request.Complete();
 				Execute(context, request);

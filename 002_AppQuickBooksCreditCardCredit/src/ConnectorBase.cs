@@ -14,10 +14,10 @@ namespace App.QuickBooks.CreditCardCredit {
 
     protected internal abstract int GetPriority();
 
-    /// <summary>The connection ("conn", as laS builds it), account, payee, date, reference number and memo.</summary>
-    protected void AddHeaderFields(llT b, RequestBuilder c) {
-      c.Component.Hj("EnforceMaxLength=False");
-      if (!Ro.bo(b.Wo("conn"))) c.Component.hl(b.Wo("conn"));
+    /// <summary>The connection ("conn", as ConnectionAttributes builds it), account, payee, date, reference number and memo.</summary>
+    protected void AddHeaderFields(OperationContext b, RequestBuilder c) {
+      c.Component.Config("EnforceMaxLength=False");
+      if (!TextHelper.IsEmpty(b.GetInput("conn"))) c.Component.SetConnectionString(b.GetInput("conn"));
       SetField(b, c, "accountid", "AccountId");
       SetField(b, c, "accountname", "AccountName");
       SetField(b, c, "payeeid", "PayeeId");
@@ -27,59 +27,59 @@ namespace App.QuickBooks.CreditCardCredit {
       SetField(b, c, "memo", "Memo");
     }
 
-    private static void SetField(llT b, RequestBuilder c, string input, string field) {
-      if (!Ro.bo(b.Wo(input))) c.Component.Hj(field + "=" + b.Wo(input));
+    private static void SetField(OperationContext b, RequestBuilder c, string input, string field) {
+      if (!TextHelper.IsEmpty(b.GetInput(input))) c.Component.Config(field + "=" + b.GetInput(input));
     }
 
     /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
-    protected void AddBodyFields(llT b, RequestBuilder c) {
-      GqB lines = (GqB)c.Component.o[c.Component.UfB()];
-      for (int i = 0; i < b.Wa("itemname"); i++) {
-        Gql line = new Gql();
-        line.o.M(b.ag("itemname", i));
-        if (!Ro.bo(b.ag("itemquantity", i))) line.faf.b(b.ag("itemquantity", i));
-        if (!Ro.bo(b.ag("itemamount", i))) line.fan.x(b.ag("itemamount", i));
-        if (!Ro.bo(b.ag("itemdescription", i))) line.fak.gW(b.ag("itemdescription", i));
+    protected void AddBodyFields(OperationContext b, RequestBuilder c) {
+      LineList lines = (LineList)c.Component.fields[c.Component.GetItemLinesIndex()];
+      for (int i = 0; i < b.InputCount("itemname"); i++) {
+        ItemLine line = new ItemLine();
+        line.itemRef.SetFullName(b.GetInputAt("itemname", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.quantity.ChangeValue(b.GetInputAt("itemquantity", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.amount.ChangeValue(b.GetInputAt("itemamount", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemdescription", i))) line.desc.ChangeValue(b.GetInputAt("itemdescription", i));
         lines.T.Add(line);
       }
     }
 
     /// <summary>One expense line for each value of expenseaccount, with its expenseamount and expensememo.</summary>
-    protected void AddLineItems(llT b, RequestBuilder c) {
-      GqB lines = (GqB)c.Component.o[c.Component.Ufd()];
-      for (int i = 0; i < b.Wa("expenseaccount"); i++) {
-        GMM line = new GMM();
-        line.b(b.ag("expenseaccount", i));
-        if (!Ro.bo(b.ag("expenseamount", i))) line.p(b.ag("expenseamount", i));
-        if (!Ro.bo(b.ag("expensememo", i))) line.s(b.ag("expensememo", i));
+    protected void AddLineItems(OperationContext b, RequestBuilder c) {
+      LineList lines = (LineList)c.Component.fields[c.Component.GetAccountLinesIndex()];
+      for (int i = 0; i < b.InputCount("expenseaccount"); i++) {
+        ExpenseLine line = new ExpenseLine();
+        line.b(b.GetInputAt("expenseaccount", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("expenseamount", i))) line.SetAmount(b.GetInputAt("expenseamount", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("expensememo", i))) line.s(b.GetInputAt("expensememo", i));
         lines.T.Add(line);
       }
     }
 
     /// <summary>Sends the add request in the session Complete opened, then closes it.</summary>
-    protected void Execute(llT b, RequestBuilder c) {
+    protected void Execute(OperationContext b, RequestBuilder c) {
       try {
-        c.Component.Zn();
+        c.Component.Add();
       } finally {
-        c.Component.NK();
+        c.Component.CloseConnection();
       }
     }
 
     /// <summary>One row with the transaction QuickBooks returned.</summary>
-    protected void WriteResults(llT b, RequestBuilder c) {
-      b.aZ("id", c.Component.Hj("Id"));
-      b.aZ("editsequence", c.Component.Hj("EditSequence"));
-      b.aZ("date", c.Component.Hj("TransactionDate"));
-      b.aZ("referencenumber", c.Component.Hj("RefNumber"));
-      b.aZ("memo", c.Component.Hj("Memo"));
-      b.aZ("accountname", c.Component.Hj("AccountName"));
-      b.aZ("payeename", c.Component.Hj("PayeeName"));
-      b.SY();
+    protected void WriteResults(OperationContext b, RequestBuilder c) {
+      b.SetValue("id", c.Component.Config("Id"));
+      b.SetValue("editsequence", c.Component.Config("EditSequence"));
+      b.SetValue("date", c.Component.Config("TransactionDate"));
+      b.SetValue("referencenumber", c.Component.Config("RefNumber"));
+      b.SetValue("memo", c.Component.Config("Memo"));
+      b.SetValue("accountname", c.Component.Config("AccountName"));
+      b.SetValue("payeename", c.Component.Config("PayeeName"));
+      b.EndRow();
     }
 
     /// <summary>Writes the request to the file the writetofile input names.</summary>
-    protected void WriteRequestToFile(llT b, string request) {
-      File.WriteAllText(b.Wo("writetofile"), request);
+    protected void WriteRequestToFile(OperationContext b, string request) {
+      File.WriteAllText(b.GetInput("writetofile"), request);
     }
 
     /// <summary>The description fragment of the operation's extra inputs; its text is not in the tree.</summary>

@@ -5,16 +5,16 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// The connection of the SQL operations: the driver's connection (ec) and provider (WVD), opened from
-  /// a connection string. Its listings are rows (lua) named after the driver's descriptor fields (a column's
-  /// also with its ColumnName, DataType and script properties, jjT.Row).
+  /// The connection of the SQL operations: the driver's connection (ProviderConnection) and provider (ScriptProvider), opened from
+  /// a connection string. Its listings are rows (AttributeBag) named after the driver's descriptor fields (a column's
+  /// also with its ColumnName, DataType and script properties, ColumnInfo.Row).
   /// </summary>
   internal class DataConnection {
     /// <summary>The input that holds the connection string.</summary>
-    internal static readonly string bti = "connection";
+    internal static readonly string ConnectionInput = "connection";
 
     private string connectionString;
-    internal WVD Provider;
+    internal ScriptProvider Provider;
 
     internal void h(string text) {
       connectionString = text;
@@ -24,20 +24,20 @@ namespace App.QuickBooks.CreditCardCredit {
       return Provider != null;
     }
 
-    internal void gx() {
+    internal void Open() {
       DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
       parsed.ConnectionString = connectionString;
       Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
       foreach (string key in parsed.Keys) {
         settings[key] = Convert.ToString(parsed[key]);
       }
-      Provider = new WVD(new ec(settings), null);
+      Provider = new ScriptProvider(new ProviderConnection(settings), null);
     }
 
     /// <summary>The tables named table (all when null); hidden ones only with includeHidden.</summary>
-    internal ResultSet<lua> l(TableKind kind, string table, bool systemResults, bool includeHidden) {
-      ResultSet<lua> rows = new ResultSet<lua>();
-      foreach (jlM descriptor in Provider.v(null, null, table, new string[] { kind.ToString().ToUpper() })) {
+    internal ResultSet<AttributeBag> GetTables(TableKind kind, string table, bool systemResults, bool includeHidden) {
+      ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
+      foreach (TableInfo descriptor in Provider.GetTables(null, null, table, new string[] { kind.ToString().ToUpper() })) {
         if (includeHidden || !descriptor.Hidden) {
           rows.Add(Row(descriptor));
         }
@@ -46,34 +46,34 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>The columns of table.</summary>
-    internal ResultSet<lua> R(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
-      ResultSet<lua> rows = new ResultSet<lua>();
-      foreach (jjT column in Provider.d(null, null, table, null)) {
+    internal ResultSet<AttributeBag> GetColumns(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
+      ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
+      foreach (ColumnInfo column in Provider.GetColumns(null, null, table, null)) {
         rows.Add(column.Row());
       }
       return rows;
     }
 
     /// <summary>The pseudo columns of table: the inputs its script declares (IsPseudoColumn).</summary>
-    internal ResultSet<lua> dS(string table) {
-      ResultSet<lua> rows = new ResultSet<lua>();
-      foreach (jjT column in Provider.d(null, null, table, null)) {
-        if (column.qH()) {
+    internal ResultSet<AttributeBag> GetPseudoColumns(string table) {
+      ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
+      foreach (ColumnInfo column in Provider.GetColumns(null, null, table, null)) {
+        if (column.IsPseudoColumn()) {
           rows.Add(column.Row());
         }
       }
       return rows;
     }
 
-    internal void Ik() {
+    internal void Close() {
       Provider = null;
     }
 
     /// <summary>A row holding each public field of a table descriptor under the field's name.</summary>
-    private static lua Row(object descriptor) {
-      lua row = new lua();
+    private static AttributeBag Row(object descriptor) {
+      AttributeBag row = new AttributeBag();
       foreach (System.Reflection.FieldInfo field in descriptor.GetType().GetFields()) {
-        row.oq(field.Name, Convert.ToString(field.GetValue(descriptor)));
+        row.Set(field.Name, Convert.ToString(field.GetValue(descriptor)));
       }
       return row;
     }

@@ -1,13 +1,13 @@
 using rqo240H;
-using TableDescriptor = rqo240H.lua;
+using TableDescriptor = rqo240H.AttributeBag;
 
 namespace App.QuickBooks.CreditCardCredit {
-	internal class GetTableColumnsProcedure : MM {
+	internal class GetTableColumnsProcedure : Operation {
 		public string mj() {
 			string info="";
 			return info;
 		}
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			DataConnection connection=new DataConnection();
 			ResultSet<TableDescriptor> columns=null;
 			try {
@@ -15,8 +15,8 @@ namespace App.QuickBooks.CreditCardCredit {
 				bool systemResults=true;
 				// Both the connection id and the table name are required; a missing one fails
 				// before any connection is opened.
-				string connectionId=context.Wo(DataConnection.bti);
-				string table=context.Wo("query:table");
+				string connectionId=context.GetInput(DataConnection.ConnectionInput);
+				string table=context.GetInput("query:table");
 				if(connectionId==null) {
 					throw new System.Exception("Connection ID must be specified to get table columns.");
 				}
@@ -26,48 +26,48 @@ namespace App.QuickBooks.CreditCardCredit {
 				connection.h(connectionId);
 				// The connection is opened only if it is not already open.
 				if(!connection.In()) {
-					connection.gx();
+					connection.Open();
 				}
-				if(context.Wo("listpseudocolumns")!=null) {
-					listPseudoColumns=Ro.uE(context.Wo("listpseudocolumns"),false);
+				if(context.GetInput("listpseudocolumns")!=null) {
+					listPseudoColumns=TextHelper.ToBoolean(context.GetInput("listpseudocolumns"),false);
 				}
 				// Pseudo-column listing takes priority and skips the sysresults check entirely.
 				if(listPseudoColumns) {
-					columns=connection.dS(table);
+					columns=connection.GetPseudoColumns(table);
 				}
 				else {
-					if(context.Wo("sysresults")!=null) {
-						systemResults=Ro.uE(context.Wo("sysresults"),false);
+					if(context.GetInput("sysresults")!=null) {
+						systemResults=TextHelper.ToBoolean(context.GetInput("sysresults"),false);
 					}
 					// sysresults defaults to true; asking for false is rejected rather than
 					// ignored.
 					if(!systemResults) {
-						throw Goy.F("getTableColumns","The sysresults input is deprecated.");
+						throw CodedErrors.F("getTableColumns","The sysresults input is deprecated.");
 					}
-					columns=connection.R(table,ListingOptions.ListingMode.System,true,false);
+					columns=connection.GetColumns(table,ListingOptions.ListingMode.System,true,false);
 				}
 			}
 			catch(System.Exception ex) {
 				// Every failure, including the validation errors above, is rethrown wrapped with
 				// the adoGetTableColumns code.
-				throw Goy.F("adoGetTableColumns","Unable to get table columns. {0}",new object[] { Ro.qj(ex) });
+				throw CodedErrors.F("adoGetTableColumns","Unable to get table columns. {0}",new object[] { TextHelper.ErrorMessage(ex) });
 			}
 			finally {
 				try {
 					// The connection is closed before results are written, so the returned set
 					// must not depend on an open connection.
-					connection.Ik();
+					connection.Close();
 				}
 				catch(System.Exception closeError) {
-					throw Goy.F("adoGetTableColumns",closeError.Message);
+					throw CodedErrors.F("adoGetTableColumns",closeError.Message);
 				}
 			}
 			if(columns!=null) {
 				using(ResultEnumerator<TableDescriptor> rows=columns.j()) {
 					while(rows.MoveNext()) {
 						// Each descriptor is written and then committed as its own output row.
-						Ro.ai(rows.Current,context.SL(),false);
-						context.SY();
+						TextHelper.CopyAttributes(rows.Current,context.CurrentRow(),false);
+						context.EndRow();
 					}
 				}
 			}

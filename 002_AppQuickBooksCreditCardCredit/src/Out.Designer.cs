@@ -6,11 +6,11 @@ using Microsoft.Win32;
 using System.Resources;
 using System.Data.Common;
 using rqo240H;
-using ICommand = rqo240H.MM;
-using IRequestContext = rqo240H.llT;
+using ICommand = rqo240H.Operation;
+using IRequestContext = rqo240H.OperationContext;
 using PagedResultSet = rqo240H.Goo;
 using QbxmlRequestMessage = rqo240H.Gui;
-using QbxmlWriter = rqo240H.Goh;
+using QbxmlWriter = rqo240H.RawRequestWrapper;
 using RequestException = rqo240H.iG;
 using DescriptionBuilder = System.Text.StringBuilder;
 
@@ -24,16 +24,16 @@ namespace App.QuickBooks.CreditCardCredit {
 
 		private static String CommandName = "searchtransactions";
 
-		public void mU(IRequestContext t) {
+		public void Run(IRequestContext t) {
 
 			QbxmlWriter cr = new QbxmlWriter();
 
-			string qbversion = t.Wo("qbxmlversion");
+			string qbversion = t.GetInput("qbxmlversion");
 
 			// set the qbversion in the utility
 			this.mV(qbversion, 4.0);
 
-			string qry = "<?xml version=\"1.0\" ?><?qbxml version=\"" + Ro.bm(qbversion) + "\"?>";
+			string qry = "<?xml version=\"1.0\" ?><?qbxml version=\"" + TextHelper.XmlEscape(qbversion) + "\"?>";
 			qry += "<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><TransactionQueryRq>";
 
 			try {
@@ -41,36 +41,36 @@ namespace App.QuickBooks.CreditCardCredit {
 				cU(t, cr);
 				
 				// filters
-				string idFilter = t.Wo("id");
-				if (!Ro.bo(idFilter)) {
-					qry += this.T("TxnID", Ro.bm(idFilter));
+				string idFilter = t.GetInput("id");
+				if (!TextHelper.IsEmpty(idFilter)) {
+					qry += this.T("TxnID", TextHelper.XmlEscape(idFilter));
 				} else {
 
 					//get maxresults
-					string maxResults = t.Wo("maxresults");
-					if (!Ro.bo(maxResults)) {
-						qry += this.T("MaxReturned", Ro.bm(maxResults));
+					string maxResults = t.GetInput("maxresults");
+					if (!TextHelper.IsEmpty(maxResults)) {
+						qry += this.T("MaxReturned", TextHelper.XmlEscape(maxResults));
 					}
 
 					// gets the reference number filter 
-					string refNumberFilter = t.Wo("referencenumber");
-					if (!Ro.bo(refNumberFilter)) {
-						string refNumberCaseFilter = t.Wo("referencenumbermatchtype");
-						if (!Ro.bo(refNumberCaseFilter)) {
+					string refNumberFilter = t.GetInput("referencenumber");
+					if (!TextHelper.IsEmpty(refNumberFilter)) {
+						string refNumberCaseFilter = t.GetInput("referencenumbermatchtype");
+						if (!TextHelper.IsEmpty(refNumberCaseFilter)) {
 							refNumberCaseFilter = refNumberCaseFilter.ToUpper();
 							if (refNumberCaseFilter.Equals("EXACT"))
-								qry += this.T("RefNumberCaseSensitive", Ro.bm(refNumberFilter));
+								qry += this.T("RefNumberCaseSensitive", TextHelper.XmlEscape(refNumberFilter));
 							else if (refNumberCaseFilter.Equals("STARTSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "StartsWith"), this.T("RefNumber", Ro.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "StartsWith"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("ENDSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "EndsWith"), this.T("RefNumber", Ro.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "EndsWith"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("CONTAINS"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "Contains"), this.T("RefNumber", Ro.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "Contains"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("RANGE")) {
 								// split it by ':'
 								try {
 									string[] range = refNumberFilter.Split(':');
-									qry += this.Wrap("RefNumberRangeFilter", this.T("FromRefNumber", Ro.bm(range[0])), this.T("ToRefNumber", Ro.bm(range[1])));
+									qry += this.Wrap("RefNumberRangeFilter", this.T("FromRefNumber", TextHelper.XmlEscape(range[0])), this.T("ToRefNumber", TextHelper.XmlEscape(range[1])));
 								} catch (Exception e) {
 									throw new RequestException("A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: " + refNumberFilter);
 								}
@@ -80,38 +80,38 @@ namespace App.QuickBooks.CreditCardCredit {
 					}
 
 					//gets the modified date filter
-					string modDateMacroFilter = t.Wo("modifieddatemacro");
-					string modDateStart = this.mr(t, t.Wo("startmodifieddate"));
-					string modDateEnd = this.mr(t, t.Wo("endmodifieddate"));
+					string modDateMacroFilter = t.GetInput("modifieddatemacro");
+					string modDateStart = this.mr(t, t.GetInput("startmodifieddate"));
+					string modDateEnd = this.mr(t, t.GetInput("endmodifieddate"));
 
-					if (!(Ro.bo(modDateStart) && Ro.bo(modDateEnd)) && Ro.uN(modDateMacroFilter, "All")) {
-						if (!Ro.bo(modDateStart) && !Ro.bo(modDateEnd))
-							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", Ro.bm(modDateStart)), this.T("ToModifiedDate", Ro.bm(modDateEnd)));
-						else if ( !Ro.bo(modDateStart) )
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", Ro.bm(modDateStart)));
+					if (!(TextHelper.IsEmpty(modDateStart) && TextHelper.IsEmpty(modDateEnd)) && TextHelper.EqualsIgnoreCase(modDateMacroFilter, "All")) {
+						if (!TextHelper.IsEmpty(modDateStart) && !TextHelper.IsEmpty(modDateEnd))
+							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.XmlEscape(modDateStart)), this.T("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
+						else if ( !TextHelper.IsEmpty(modDateStart) )
+							qry += this.T("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.XmlEscape(modDateStart)));
 						else
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("ToModifiedDate", Ro.bm(modDateEnd)));
+							qry += this.T("TransactionModifiedDateRangeFilter", this.T("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
 					}
 					else {
-						qry += this.T("TransactionModifiedDateRangeFilter", this.T("DateMacro", Ro.bm(modDateMacroFilter)));
+						qry += this.T("TransactionModifiedDateRangeFilter", this.T("DateMacro", TextHelper.XmlEscape(modDateMacroFilter)));
 					}
 
 
 					//gets the txndate filter
-					string txnDateMacroFilter = t.Wo("transactiondatemacro");
-					string txnDateStart =  y(t.Wo("starttxndate"));
-					string txnDateEnd = y(t.Wo("endtxndate"));
+					string txnDateMacroFilter = t.GetInput("transactiondatemacro");
+					string txnDateStart =  y(t.GetInput("starttxndate"));
+					string txnDateEnd = y(t.GetInput("endtxndate"));
 					string daterange = (txnDateStart == null ? "" : txnDateStart) + ":" + (txnDateEnd == null ? "" : txnDateEnd);
-					if (!(Ro.bo(daterange) || daterange.Equals(":")) && Ro.uN(txnDateMacroFilter, "All")) {
+					if (!(TextHelper.IsEmpty(daterange) || daterange.Equals(":")) && TextHelper.EqualsIgnoreCase(txnDateMacroFilter, "All")) {
 						 //split daterange into a string[]
 						try {
-							string[] date = Ro.Mh(daterange, false, ":");
-							qry += this.Wrap("TransactionDateRangeFilter", this.T("FromTxnDate", Ro.bm(date[0])), this.T("ToTxnDate", Ro.bm(date[1])));
+							string[] date = TextHelper.SplitAny(daterange, false, ":");
+							qry += this.Wrap("TransactionDateRangeFilter", this.T("FromTxnDate", TextHelper.XmlEscape(date[0])), this.T("ToTxnDate", TextHelper.XmlEscape(date[1])));
 						} catch (Exception ex) {
 							throw new RequestException("A daterange was specified, but an invalid range was specified: " + daterange);
 						}
 					} else {
-						qry += this.T("TransactionDateRangeFilter", this.T("DateMacro", Ro.bm(txnDateMacroFilter)));
+						qry += this.T("TransactionDateRangeFilter", this.T("DateMacro", TextHelper.XmlEscape(txnDateMacroFilter)));
 					}
 
 					//gets the remaining filters
@@ -119,18 +119,18 @@ namespace App.QuickBooks.CreditCardCredit {
 					qry += this.BuildNameFilter(t, "Account");
 					qry += this.BuildNameFilter(t, "Item");
 					qry += this.BuildNameFilter(t, "Class");
-					string typeFilter = t.Wo("type");
-					if (!Ro.bo(typeFilter)) {
-						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", Ro.bm(typeFilter)));
+					string typeFilter = t.GetInput("type");
+					if (!TextHelper.IsEmpty(typeFilter)) {
+						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", TextHelper.XmlEscape(typeFilter)));
 					}
 
-					string postingFilter = t.Wo("postingstatus");
-					if (!Ro.bo(postingFilter)) {
-						qry += this.T("TransactionPostingStatusFilter", Ro.bm(postingFilter));
+					string postingFilter = t.GetInput("postingstatus");
+					if (!TextHelper.IsEmpty(postingFilter)) {
+						qry += this.T("TransactionPostingStatusFilter", TextHelper.XmlEscape(postingFilter));
 					}
 
-					string paidFilter = t.Wo("paidstatus");
-					if (!Ro.bo(paidFilter)) {
+					string paidFilter = t.GetInput("paidstatus");
+					if (!TextHelper.IsEmpty(paidFilter)) {
 						if (paidFilter.ToUpper().Equals("ALL")) {
 							qry += this.T("TransactionPaidStatusFilter", "Either");
 						} else if (paidFilter.ToUpper().Equals("PAID")) {
@@ -144,7 +144,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				qry += "</TransactionQueryRq></QBXMLMsgsRq></QBXML>";
 
 			} catch (Exception e) {
-				if (!N(e)) {
+				if (!RethrowIfOwnError(e)) {
 					throw new RequestException(e);
 				}
 			}
@@ -197,12 +197,12 @@ namespace App.QuickBooks.CreditCardCredit {
 		}
 
 		internal string BuildNameFilter(IRequestContext t, string name) {
-			string nameFilter = t.Wo(name.ToLower());
+			string nameFilter = t.GetInput(name.ToLower());
 			string toReturn = "";
-			if (!Ro.bo(nameFilter)) {
-				nameFilter = Ro.bm(nameFilter);
-				String nameType = t.Wo(name.ToLower() + "type");
-				if (!Ro.bo(nameType)) {
+			if (!TextHelper.IsEmpty(nameFilter)) {
+				nameFilter = TextHelper.XmlEscape(nameFilter);
+				String nameType = t.GetInput(name.ToLower() + "type");
+				if (!TextHelper.IsEmpty(nameType)) {
 					nameType = nameType.ToUpper();
 					if (nameType.Equals("ID")) {
 						toReturn = this.T("Transaction" + name + "Filter", this.T("ListID", nameFilter));
@@ -242,26 +242,26 @@ namespace App.QuickBooks.CreditCardCredit {
 
 			//process the results
 			for (int i = 1; i <= genRq.N(); i++) {
-				t.aZ("id", TryReadValue(genRq, prefix + "[" + i + "]/TxnID"));
-				t.aZ("timecreated", TryReadValue(genRq, prefix + "[" + i + "]/TimeCreated"));
-				t.aZ("timemodified", TryReadValue(genRq, prefix + "[" + i + "]/TimeModified"));
+				t.SetValue("id", TryReadValue(genRq, prefix + "[" + i + "]/TxnID"));
+				t.SetValue("timecreated", TryReadValue(genRq, prefix + "[" + i + "]/TimeCreated"));
+				t.SetValue("timemodified", TryReadValue(genRq, prefix + "[" + i + "]/TimeModified"));
 				String type = TryReadValue(genRq, prefix + "[" + i + "]/TxnType");
-				t.aZ("type", type);
-				t.aZ("entity", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/FullName"));
-				t.aZ("entityid", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/ListID"));
-				t.aZ("accountname", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/FullName"));
-				t.aZ("accountid", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/ListID"));
-				t.aZ("date", TryReadValue(genRq, prefix + "[" + i + "]/TxnDate"));
+				t.SetValue("type", type);
+				t.SetValue("entity", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/FullName"));
+				t.SetValue("entityid", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/ListID"));
+				t.SetValue("accountname", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/FullName"));
+				t.SetValue("accountid", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/ListID"));
+				t.SetValue("date", TryReadValue(genRq, prefix + "[" + i + "]/TxnDate"));
 				String refNumber = TryReadValue(genRq, prefix + "[" + i + "]/RefNumber");
-				t.aZ("referencenumber", refNumber);
-				t.aZ("amount", TryReadValue(genRq, prefix + "[" + i + "]/Amount"));
-				t.aZ("currencyname", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/FullName"));
-				t.aZ("currencyid", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/ListID"));
-				t.aZ("exchangerate", TryReadValue(genRq, prefix + "[" + i + "]/ExchangeRate"));
-				t.aZ("memo", TryReadValue(genRq, prefix + "[" + i + "]/Memo"));
+				t.SetValue("referencenumber", refNumber);
+				t.SetValue("amount", TryReadValue(genRq, prefix + "[" + i + "]/Amount"));
+				t.SetValue("currencyname", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/FullName"));
+				t.SetValue("currencyid", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/ListID"));
+				t.SetValue("exchangerate", TryReadValue(genRq, prefix + "[" + i + "]/ExchangeRate"));
+				t.SetValue("memo", TryReadValue(genRq, prefix + "[" + i + "]/Memo"));
 
 				//insert the row
-				t.SY(); 
+				t.EndRow(); 
 			}
 		}
 	}

@@ -2,30 +2,30 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// The request of the check add operation: the driver's Check (Gqq) component with the steps the operation calls on it.
+  /// The request of the check add operation: the driver's Check (Check) component with the steps the operation calls on it.
   /// </summary>
   internal class RequestBuilder {
-    internal readonly Gqh Component;
+    internal readonly LineTransactionBase Component;
 
-    internal RequestBuilder(Gqh component) {
+    internal RequestBuilder(LineTransactionBase component) {
       Component = component;
     }
 
     /// <summary>A config setting of the component, such as "FullRequest=True".</summary>
     internal void AddAttribute(string setting) {
-      Component.Hj(setting);
+      Component.Config(setting);
     }
 
     /// <summary>Opens the QuickBooks session the request is sent in.</summary>
     internal void Complete() {
-      Component.Lr();
+      Component.OpenConnection();
     }
 
     /// <summary>The add request as it would be sent; built in async mode, so nothing is sent.</summary>
     internal string GetRequest() {
-      Component.y(1);
-      Component.Zn();
-      return Component.M();
+      Component.SetRequestMode(1);
+      Component.Add();
+      return Component.GetLastRequest();
     }
   }
 }

@@ -10,58 +10,58 @@ using System.Management;
 using System.Security.Cryptography;
 
 namespace dro150A {
-internal class QBPOSQueryItemImpl : Uw {
+internal class QBPOSQueryItemImpl : BaseQueryItem {
    public QBPOSQueryItemImpl() {
    }
-   public override Wii<string> SL() {
-   Wii<string> names = base.SL();
+   public override Wii<string> Names() {
+   Wii<string> names = base.Names();
    names.Add(QueryXmlName);
    return names;
    }
-   public override string yM(string name, JU context) {
+   public override string ValueOf(string name, QueryItemContext context) {
    string xml = BuildQueryXml(name, context);
-   return (xml == null || xml.Length <= 0) ? base.yM(name, context) : xml;
+   return (xml == null || xml.Length <= 0) ? base.ValueOf(name, context) : xml;
    }
-   private string BuildQueryXml(string name, JU context) {
-   Wii<lua> columns = context.E;
-   if (Ro.uN(name, QueryXmlName)) {
+   private string BuildQueryXml(string name, QueryItemContext context) {
+   Wii<AttributeBag> columns = context.Columns;
+   if (TextHelper.EqualsIgnoreCase(name, QueryXmlName)) {
    lVn filters = new lVn();
-   if (context.M != null && context.M.e() != null && context.M.e().@do() != null) {
-   AppendFilter(context.M.e().@do(), filters, context.k, columns, "");
+   if (context.Statement != null && context.Statement.Statement() != null && context.Statement.Statement().Where() != null) {
+   AppendFilter(context.Statement.Statement().Where(), filters, context.Parameters, columns, "");
    }
    lVn request = new lVn();
    request.cP(filters.ToString());
-   if (context.M != null && context.M.e() != null && context.M.e().da() != null) {
-   WKh<WKl> selected = context.M.e().da();
-   jDh<string, int> selectedNames = new jDh<string, int>();
-   for (int i = 0; i < selected.u(); i++) {
-   selectedNames.l(selected.s(i).r().ToLower(), i);
+   if (context.Statement != null && context.Statement.Statement() != null && context.Statement.Statement().Columns() != null) {
+   SqlList<ColumnItem> selected = context.Statement.Statement().Columns();
+   ValueMap<string, int> selectedNames = new ValueMap<string, int>();
+   for (int i = 0; i < selected.Count(); i++) {
+   selectedNames.Set(selected.ItemAt(i).Name().ToLower(), i);
    }
    if (!selectedNames.ContainsKey("*")) {
-   foreach (string filterName in context.M.e().FilterColumns()) {
+   foreach (string filterName in context.Statement.Statement().FilterColumns()) {
    if (!selectedNames.ContainsKey(filterName.ToLower())) {
-   selectedNames.l(filterName.ToLower(), selectedNames.h());
+   selectedNames.Set(filterName.ToLower(), selectedNames.Size());
    }
    }
    }
-   if (selectedNames.h() == 1 && selectedNames.ContainsKey("*")) {
-   if (request.Y("<OwnerID>") < 0 && (!context.M.e().b().ToLower().Equals("pricediscounts") && !context.M.e().b().ToLower().Equals("pricediscountitems"))) {
+   if (selectedNames.Size() == 1 && selectedNames.ContainsKey("*")) {
+   if (request.Y("<OwnerID>") < 0 && (!context.Statement.Statement().TableName().ToLower().Equals("pricediscounts") && !context.Statement.Statement().TableName().ToLower().Equals("pricediscountitems"))) {
    request.cP("<OwnerID>0</OwnerID>");
    }
    } else {
-   lVG<lua> enumerator = columns.J();
+   lVG<AttributeBag> enumerator = columns.J();
    try {
    while (enumerator.MoveNext()) {
-   lua column = enumerator.Current;
-   if (selectedNames.ContainsKey(column.Wq("ColumnName").ToLower())) {
-   string includeElement = column.Wq("other:includeElement");
-   if (Ro.bo(includeElement)) {
-   if (request.Y("<IncludeRetElement>" + column.Wq("ColumnName")) < 0) {
-   request.cP("<IncludeRetElement>").cP(column.Wq("ColumnName")).cP("</IncludeRetElement>");
+   AttributeBag column = enumerator.Current;
+   if (selectedNames.ContainsKey(column.Get("ColumnName").ToLower())) {
+   string includeElement = column.Get("other:includeElement");
+   if (TextHelper.IsEmpty(includeElement)) {
+   if (request.Y("<IncludeRetElement>" + column.Get("ColumnName")) < 0) {
+   request.cP("<IncludeRetElement>").cP(column.Get("ColumnName")).cP("</IncludeRetElement>");
    }
    } else {
    if (includeElement.IndexOf(',') > 0) {
-   string[] elements = Ro.ta(includeElement, ",");
+   string[] elements = TextHelper.Split(includeElement, ",");
    foreach (string element in elements) {
    if (request.Y("<IncludeRetElement>" + element) < 0) {
    request.cP("<IncludeRetElement>").cP(element).cP("</IncludeRetElement>");
@@ -69,7 +69,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    } else {
    if (request.Y("<IncludeRetElement>" + includeElement) < 0) {
-   request.cP("<IncludeRetElement>").cP(column.Wq("other:includeElement")).cP("</IncludeRetElement>");
+   request.cP("<IncludeRetElement>").cP(column.Get("other:includeElement")).cP("</IncludeRetElement>");
    }
    }
    }
@@ -89,53 +89,53 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    return "";
    }
-   private void AppendFilter(WKj condition, lVn output, Wii<joa> parameters, Wii<lua> columns, string pairedColumn) {
+   private void AppendFilter(SqlExpression condition, lVn output, Wii<Literal> parameters, Wii<AttributeBag> columns, string pairedColumn) {
    if (condition == null) {
    return;
    }
-   if (condition is WKM) {
-   WKM logical = (WKM) condition;
+   if (condition is LogicalExpression) {
+   LogicalExpression logical = (LogicalExpression) condition;
    int length = output.l();
-   if (logical.V() is WKP) {
-   AppendFilter(logical.M(), output, parameters, columns, ((WKl) ((WKP) logical.V()).l()).r());
+   if (logical.Right() is ComparisonExpression) {
+   AppendFilter(logical.Left(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) logical.Right()).Left()).Name());
    } else {
-   if (((WKM) logical.V()).M() is WKP) {
-   AppendFilter(logical.M(), output, parameters, columns, ((WKl) ((WKP) ((WKM) logical.V()).M()).l()).r());
+   if (((LogicalExpression) logical.Right()).Left() is ComparisonExpression) {
+   AppendFilter(logical.Left(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) ((LogicalExpression) logical.Right()).Left()).Left()).Name());
    } else {
-   AppendFilter(logical.M(), output, parameters, columns, "");
+   AppendFilter(logical.Left(), output, parameters, columns, "");
    }
    }
    if (length != output.l()) {
-   if (logical.N() == WPZ.AND) {
-   AppendFilter(logical.V(), output, parameters, columns, "");
+   if (logical.Operator() == LogicalOperator.AND) {
+   AppendFilter(logical.Right(), output, parameters, columns, "");
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
    }
    }
    } else {
-   WKP comparison = (WKP) condition;
-   string column = ((WKl) comparison.l()).r();
+   ComparisonExpression comparison = (ComparisonExpression) condition;
+   string column = ((ColumnItem) comparison.Left()).Name();
    string xPath = "";
    string dataType = "string";
    string filterType = "";
-   lVG<lua> enumerator = columns.J();
+   lVG<AttributeBag> enumerator = columns.J();
    try {
    while (enumerator.MoveNext()) {
-   lua info = enumerator.Current;
-   string columnName = info.Wq("ColumnName");
-   if (Ro.uN(columnName, column)) {
-   if (Ro.uE(info.Wq("IsList"), false)) {
-   throw new Tc("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
+   AttributeBag info = enumerator.Current;
+   string columnName = info.Get("ColumnName");
+   if (TextHelper.EqualsIgnoreCase(columnName, column)) {
+   if (TextHelper.ToBoolean(info.Get("IsList"), false)) {
+   throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
-   xPath = Ro.uo(info.Wq("other:xPath"), "");
-   xPath = BFc.uF(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
+   xPath = TextHelper.OrFallback(info.Get("other:xPath"), "");
+   xPath = StringHelpers.SliceFrom(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
    if (xPath.Length > 0) {
    column = xPath;
    } else {
    column = columnName;
    }
-   dataType = info.Wq("DataType").ToLower();
-   filterType = Ro.uo(info.Wq("other:FilterType"), "");
+   dataType = info.Get("DataType").ToLower();
+   filterType = TextHelper.OrFallback(info.Get("other:FilterType"), "");
    break;
    }
    }
@@ -145,16 +145,16 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    lVn filter = new lVn();
-   string op = comparison.n();
+   string op = comparison.OperatorText();
    if (filterType.ToLower().Equals("single")) {
-   if (!Ro.uN(op, "=")) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
+   if (!TextHelper.EqualsIgnoreCase(op, "=")) {
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
    }
    filter.cP("<").cP(column).cP(">");
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</").cP(column).cP(">");
    } else if (filterType.ToLower().Equals("range")) {
@@ -166,7 +166,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
@@ -174,11 +174,11 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</From").cP(column).cP(">");
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    } else if (output.ToString().EndsWith("</From" + column + ">")) {
    if (op.Equals("<")) {
@@ -186,13 +186,13 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
-   throw new Tc("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    filter.cP("</").cP(column).cP("RangeFilter>");
    } else if (output.ToString().EndsWith("</To" + column + ">")) {
@@ -201,13 +201,13 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</From").cP(column).cP(">");
    } else if (op.Equals("<")) {
-   throw new Tc("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    filter.cP("</").cP(column).cP("RangeFilter>");
    }
@@ -223,54 +223,54 @@ internal class QBPOSQueryItemImpl : Uw {
    filter.cP("</").cP(column).cP("Filter>");
    }
    } else if (filterType.ToLower().Equals("multi")) {
-   string[] values = Ro.ta(BP.a(comparison, parameters), ",");
+   string[] values = TextHelper.Split(ComparisonValues.ValueText(comparison, parameters), ",");
    foreach (string value in values) {
    filter.cP("<").cP(column).cP(">");
    filter.cP(value);
    filter.cP("</").cP(column).cP(">");
    }
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "The QB POS API does not support filtering on " + column + ".");
+   throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering on " + column + ".");
    }
    output.cP(filter.ToString());
    }
    }
-   private static string FormatDateTime(WKP comparison, Wii<joa> parameters) {
-   string value = BP.a(comparison, parameters);
+   private static string FormatDateTime(ComparisonExpression comparison, Wii<Literal> parameters) {
+   string value = ComparisonValues.ValueText(comparison, parameters);
    LRh date = null;
    try {
    date = LRh.u(value);
-   } catch (Tc) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
+   } catch (OperationException) {
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
    }
-   return date.pp("");
+   return date.Format("");
    }
-   private static string BuildNumericFilter(WKP comparison, Wii<joa> parameters, string column) {
-   string value = BP.a(comparison, parameters);
-   string op = comparison.n();
+   private static string BuildNumericFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
+   string value = ComparisonValues.ValueText(comparison, parameters);
+   string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
-   if (Ro.uN(op, "=")) {
+   if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion += "Equal";
-   } else if (Ro.uN(op, ">")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">")) {
    criterion += "GreaterThan";
-   } else if (Ro.uN(op, "<")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<")) {
    criterion += "LessThan";
-   } else if (Ro.uN(op, ">=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">=")) {
    criterion += "GreaterThanEqual";
-   } else if (Ro.uN(op, "<=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
    }
    criterion += "</MatchNumericCriterion>";
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result;
    }
-   private static string BuildStringFilter(WKP comparison, Wii<joa> parameters, string column) {
-   string value = BP.a(comparison, parameters);
-   string op = comparison.n();
+   private static string BuildStringFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
+   string value = ComparisonValues.ValueText(comparison, parameters);
+   string op = comparison.OperatorText();
    string criterion = "";
-   if (Ro.uN(op, "LIKE")) {
+   if (TextHelper.EqualsIgnoreCase(op, "LIKE")) {
    bool leadingWildcard = value.StartsWith("%");
    bool trailingWildcard = value.EndsWith("%");
    value = value.Replace("%", "");
@@ -288,73 +288,73 @@ internal class QBPOSQueryItemImpl : Uw {
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result;
    }
-   if (Ro.uN(op, "=")) {
+   if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion = "<MatchStringCriterion>Equal</MatchStringCriterion>";
    string result1 = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result1;
    }
-   if (Ro.uN(op, ">=") || Ro.uN(op, "<")) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying an alphabetic range, you must set the lower bound with >= and the upper bound with <.");
+   if (TextHelper.EqualsIgnoreCase(op, ">=") || TextHelper.EqualsIgnoreCase(op, "<")) {
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying an alphabetic range, you must set the lower bound with >= and the upper bound with <.");
    }
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
    }
-   private static string BuildDateTimeFilter(WKP comparison, Wii<joa> parameters, string column) {
-   string value = BP.a(comparison, parameters);
-   string op = comparison.n();
+   private static string BuildDateTimeFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
+   string value = ComparisonValues.ValueText(comparison, parameters);
+   string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
-   if (Ro.uN(op, "=")) {
+   if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion += "Equal";
-   } else if (Ro.uN(op, ">")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">")) {
    criterion += "GreaterThan";
-   } else if (Ro.uN(op, "<")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<")) {
    criterion += "LessThan";
-   } else if (Ro.uN(op, ">=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">=")) {
    criterion += "GreaterThanEqual";
-   } else if (Ro.uN(op, "<=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
    }
    criterion += "</MatchNumericCriterion>";
    LRh date = null;
    try {
    date = LRh.u(value);
-   } catch (Tc) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
+   } catch (OperationException) {
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
    }
    string result = criterion + "<" + column + ">" + FormatDateTime(comparison, parameters) + "</" + column + ">";
    return result;
    }
    private static string QueryXmlName = "QueryXML";
    }
-   internal sealed class QBPOSQueryItemFactory : Bf {
-   public override UG SU() {
-   return new LXq();
+   internal sealed class QBPOSQueryItemFactory : QueryItemFactory {
+   public override QueryItem Create() {
+   return new QBPOSQueryItem();
    }
    public QBPOSQueryItemFactory() {
    }
    }
    internal class QBPOSInputMapper {
-   public static void CopyInputs(lua source, lua target, string[] names) {
+   public static void CopyInputs(AttributeBag source, AttributeBag target, string[] names) {
    string[] list = names;
    for(int i = 0; i < list.Length; i++ ) {
    string name = list[i];
-   if (Ro.uN(name, "limit")) {
-   if (!Ro.bo(source.Wq("Limit"))) {
-   target.oq("MaxResults", Ro.uo(source.Wq("Limit"), "0"));
+   if (TextHelper.EqualsIgnoreCase(name, "limit")) {
+   if (!TextHelper.IsEmpty(source.Get("Limit"))) {
+   target.Set("MaxResults", TextHelper.OrFallback(source.Get("Limit"), "0"));
    }
    }
    else {
-   string value = source.Wq(name);
-   if (!Ro.bo(value)) {
-   target.oq(name, value);
+   string value = source.Get(name);
+   if (!TextHelper.IsEmpty(value)) {
+   target.Set(name, value);
    }
    }
    }
    }
    }
-   internal class QBPOSAdoStoredProcedures : MM, Wol {
-   protected internal llT Context = null;
+   internal class QBPOSAdoStoredProcedures : Operation, RowReceiver {
+   protected internal OperationContext Context = null;
    protected internal string Operation = null;
    public string mj() {
    lVn info = new lVn();
@@ -365,27 +365,27 @@ internal class QBPOSQueryItemImpl : Uw {
    info.cP("</rsb:info>");
    return info.ToString();
    }
-   public void mU(llT operation) {
+   public void Run(OperationContext operation) {
    Operation = "";
    Context = operation;
-   lua inputs = operation.SI();
-   Ro.ai(operation.SR(), inputs, false);
-   Operation = operation.Wo("Operation");
+   AttributeBag inputs = operation.NewInput();
+   TextHelper.CopyAttributes(operation.Inputs(), inputs, false);
+   Operation = operation.GetInput("Operation");
    if (Operation.Equals("")) {
-   throw new Tc("QBPOSAdoStoredProcedures", "Please specify an operation.");
+   throw new OperationException("QBPOSAdoStoredProcedures", "Please specify an operation.");
    }
-   throw new Tc("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
+   throw new OperationException("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
    }
-   public void aU(lua item) {
+   public void ReceiveRow(AttributeBag item) {
    ProcessResult(item);
-   Context.SY();
+   Context.EndRow();
    }
-   protected internal virtual void ProcessResult(lua item) {
+   protected internal virtual void ProcessResult(AttributeBag item) {
    }
-   protected internal virtual void ProcessRow(lua item) {
+   protected internal virtual void ProcessRow(AttributeBag item) {
    }
    }
-   internal class QBPOSTestConnection : MM {
+   internal class QBPOSTestConnection : Operation {
    public string mj() {
    lVn info = new lVn();
    info.cP("<rsb:info                     desc='Test the connection to see if we can communicate with QuickBooks.'>");
@@ -393,37 +393,37 @@ internal class QBPOSQueryItemImpl : Uw {
    info.cP("</rsb:info>");
    return info.ToString();
    }
-   public void mU(llT operation) {
-   lua inputs = operation.SI();
+   public void Run(OperationContext operation) {
+   AttributeBag inputs = operation.NewInput();
    QBPOSConnectionStringParser.ApplyConnectionAttributes(operation, inputs);
-   inputs.oq("qbposxmlversion", Ro.uo(operation.Wo(""), "1.0"));
-   operation.oU(new LUc(), inputs);
+   inputs.Set("qbposxmlversion", TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   operation.RunNested(new QBPOSVerifyConnection(), inputs);
    }
    }
    internal class QBPOSSslValidator {
    protected internal lTF Items = new lTF();
-   protected internal llT Context = null;
+   protected internal OperationContext Context = null;
    protected internal byte[] CertificateBytes = null;
    protected internal lTF ResultItems = new lTF();
    protected internal bool IsEnabled = true;
    public static void LogCertificateCheck(string logFile, string configured, byte[] serverCert, bool accepted) {
    try {
-   if (Ro.bo(logFile)) {
+   if (TextHelper.IsEmpty(logFile)) {
    return;
    }
-   LmV log = LmV.u(logFile);
+   LogWriter log = LogWriter.u(logFile);
    if (log != null) {
-   log.Q(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, BFc.Ao(serverCert), Ro.bg(accepted) });
+   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, StringHelpers.FromUtf8Bytes(serverCert), TextHelper.ToText(accepted) });
    }
    } catch (System.Exception) {
    }
    }
-   public static bool IsCertificateTrusted(llT operation, byte[] serverCert, bool defaultResult) {
+   public static bool IsCertificateTrusted(OperationContext operation, byte[] serverCert, bool defaultResult) {
    if (operation == null) {
    return defaultResult;
    }
-   string expected = operation.Wo("sslcert");
-   string logFile = operation.Wo("logfile");
+   string expected = operation.GetInput("sslcert");
+   string logFile = operation.GetInput("logfile");
    return CheckCertificate(expected, logFile, serverCert, defaultResult);
    }
    public static bool CheckCertificate(string expected, string logFile, byte[] serverCert, bool defaultResult) {
@@ -439,20 +439,20 @@ internal class QBPOSQueryItemImpl : Uw {
    LogCertificateCheck(logFile, configured, serverCert, true);
    return true;
    }
-   oK cert = new oK();
-   cert.f(serverCert);
-   if (Ro.uN(configured, cert.H())) {
+   SslCertificate cert = new SslCertificate();
+   cert.LoadEncoded(serverCert);
+   if (TextHelper.EqualsIgnoreCase(configured, cert.GetSha1Fingerprint())) {
    accepted = true;
-   } else if (Ro.uN(configured, cert.Y())) {
+   } else if (TextHelper.EqualsIgnoreCase(configured, cert.GetSha256Fingerprint())) {
    accepted = true;
    } else if (configured.StartsWith("-----BEGIN RSA PUBLIC KEY-----")) {
    string pem = configured.Replace(" ", "\r\n");
    pem = pem.Replace("\r\nRSA\r\nPUBLIC\r\n", " RSA PUBLIC ");
    if (pem.StartsWith("\r")) {
-   pem = BFc.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (pem.StartsWith("\n")) {
-   pem = BFc.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (!pem.EndsWith("\r\n")) {
    pem += "\r\n";
@@ -464,10 +464,10 @@ internal class QBPOSQueryItemImpl : Uw {
    string pem = configured.Replace(" ", "\r\n");
    pem = pem.Replace("\r\nCERTIFICATE", " CERTIFICATE");
    if (pem.StartsWith("\r")) {
-   pem = BFc.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (pem.StartsWith("\n")) {
-   pem = BFc.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (!pem.EndsWith("\r\n")) {
    pem += "\r\n";
@@ -486,7 +486,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    } else {
    accepted = true;
-   cert = new oK();
+   cert = new SslCertificate();
    cert.e(configured);
    if (cert.e().Length != serverCert.Length) {
    accepted = false;
@@ -507,58 +507,58 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    internal class QBPOSConnectionManager : QBPOSOperationLogger {
-   protected internal void OpenConnection(llT operation, GPB connection) {
-   connection.Hj("QBPOS=True");
-   connection.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "12"));
-   connection.XI(Ro.uo(operation.Wo(""), "1.0"));
-   connection.hl(Ro.uo(operation.Wo("conn"), ""));
-   connection.Hj("EnforceMaxLength=False");
-   connection.Hj("IgnoreQBOEWarnings=True");
-   connection.Hj("AuthFlags=15");
-   connection.Lr();
+   protected internal void OpenConnection(OperationContext operation, GPB connection) {
+   connection.Config("QBPOS=True");
+   connection.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.GetInput("QBPOSVersion"), "12"));
+   connection.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   connection.SetConnectionString(TextHelper.OrFallback(operation.GetInput("conn"), ""));
+   connection.Config("EnforceMaxLength=False");
+   connection.Config("IgnoreQBOEWarnings=True");
+   connection.Config("AuthFlags=15");
+   connection.OpenConnection();
    }
-   protected internal void CloseConnection(llT operation, GPB connection) {
+   protected internal void CloseConnection(OperationContext operation, GPB connection) {
    try {
-   connection.NK();
+   connection.CloseConnection();
    } catch (System.Exception) {
    }
    }
-   protected internal void OpenQuery(llT operation, GKn query, string id) {
-   query.Hj("QBPOS=True");
-   query.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
-   query.Hj("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
-   query.XI(Ro.uo(operation.Wo(""), "1.0"));
-   query.hl(Ro.uo(operation.Wo("conn"), ""));
-   query.Hj("EnforceMaxLength=False");
-   query.Hj("IgnoreQBOEWarnings=True");
-   ((GFF)query).Lr();
+   protected internal void OpenQuery(OperationContext operation, QbxmlQuery query, string id) {
+   query.Config("QBPOS=True");
+   query.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.GetInput("QBPOSVersion"), "11"));
+   query.Config("QBPOSPractice=" + (TextHelper.ToBoolean(operation.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+   query.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   query.SetConnectionString(TextHelper.OrFallback(operation.GetInput("conn"), ""));
+   query.Config("EnforceMaxLength=False");
+   query.Config("IgnoreQBOEWarnings=True");
+   ((QbxmlSession)query).OpenConnection();
    QBPOSOperationLogger.Connections.y(id, query);
    }
-   protected internal void CloseQuery(llT operation, GKn query, string id) {
+   protected internal void CloseQuery(OperationContext operation, QbxmlQuery query, string id) {
    try {
    if (query.O() > 0) {
-   LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Query [" + id + "]");
-   query.Hj("StopIterator=True");
-   query.Lr();
+   LogMessage(operation.GetInput("logfile"), "Closed QuickBooks POS Query [" + id + "]");
+   query.Config("StopIterator=True");
+   query.SearchNext();
    }
-   LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
-   if (QBPOSOperationLogger.Connections.ContainsKey((object)id)) {
+   LogMessage(operation.GetInput("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
+   if (QBPOSOperationLogger.Connections.ContainsKey(id)) {
    QBPOSOperationLogger.Connections.Remove(id);
    }
    if (QBPOSOperationLogger.Connections.A() == 0) {
-   ((GFF)query).NK();
+   ((QbxmlSession)query).CloseConnection();
    }
    } catch (System.Exception) {
    }
    }
    }
    internal class QBPOSOperationLogger : QBPOSSslValidator {
-   protected internal llT CurrentOperation;
+   protected internal OperationContext CurrentOperation;
    protected internal string EntityName;
    protected internal string TableName;
    protected internal string ActionName;
    protected internal void LogExchange(int direction, string logFile, string message, string action) {
-   if (Ro.bo(logFile)) {
+   if (TextHelper.IsEmpty(logFile)) {
    return;
    }
    string header = "[" + EntityName + " ";
@@ -576,14 +576,14 @@ internal class QBPOSQueryItemImpl : Uw {
    } else if (direction == ResponseReceived) {
    header += " Response Received]";
    }
-   LmV.u(logFile).a(2, header);
-   LmV.u(logFile).k(3, message, (string[])null, false);
+   LogWriter.u(logFile).a(2, header);
+   LogWriter.u(logFile).Write(3, message, null, false);
    }
    protected internal void LogMessage(string logFile, string message) {
-   if (Ro.bo(logFile)) {
+   if (TextHelper.IsEmpty(logFile)) {
    return;
    }
-   LmV.u(logFile).k(3, message, (string[])null, true);
+   LogWriter.u(logFile).Write(3, message, null, true);
    }
    protected internal static lVj Connections = new lVj();
    public static string NamespaceDeclaration = "<ns prefix=quickbookspos name=http://www.namespaces.example/ns?QbposOps/v1/>";

@@ -7,36 +7,36 @@ using rqo240H;
 using ADO.NET;
 
 namespace dro150A {
-  internal class LXB : MM, Wol {
-    protected internal llT cdn;
-    protected internal string K;
+  internal class QBPOSAdoProcedure : Operation, RowReceiver {
+    protected internal OperationContext Context;
+    protected internal string ActionName;
     protected internal string r;
     protected internal string P;
-    protected internal lua[] t;
+    protected internal AttributeBag[] Columns;
     protected internal string s = "";
     protected internal string g = "";
     protected internal string a = "";
-    protected internal string W = "";
+    protected internal string ObjectType = "";
     protected internal string V = "";
-    protected internal string c = "";
-    protected internal lTF cdo = new lTF();
+    protected internal string SecondKeyValue = "";
+    protected internal lTF ChildTables = new lTF();
     protected internal int e = 1;
     protected internal string cdp = "";
     protected internal Wii<string> v = new Wii<string>();
-    protected internal Wii<string> cdq = new Wii<string>();
-    protected internal string cdr = "";
+    protected internal Wii<string> RequiredColumns = new Wii<string>();
+    protected internal string TableName = "";
 
-    protected internal sealed class dA {
-      public string M = "";
+    protected internal sealed class ChildTable {
+      public string Table = "";
       public string h = "";
-      public Wii<string> k = new Wii<string>();
-      public string Q = "";
-      public string x = "";
-      public string K = "";
+      public Wii<string> ListColumns = new Wii<string>();
+      public string Xml = "";
+      public string KeyColumn = "";
+      public string Prefix = "";
       public string B = "";
     }
 
-    protected internal static lVj d = new lVj();
+    protected internal static lVj QueryConnections = new lVj();
 
     public string mj() {
       lVn info = new lVn();
@@ -49,165 +49,165 @@ namespace dro150A {
         return result;
     }
 
-    public void mU(llT context) {
-      cdn = context;
-      lua input = cdn.SI();
-      Ro.ai(cdn.SR(), input, false);
-      QBPOSConnectionStringParser.ApplyConnectionAttributes(cdn, input);
+    public void Run(OperationContext context) {
+      Context = context;
+      AttributeBag input = Context.NewInput();
+      TextHelper.CopyAttributes(Context.Inputs(), input, false);
+      QBPOSConnectionStringParser.ApplyConnectionAttributes(Context, input);
 
-      K = input.Wq("Action");
-      r = Ro.uo(input.Wq("RepeatElement"), "");
-      P = Ro.uo(input.Wq("SubRepeatElement"), "");
-      a = Ro.uo(input.Wq("ObjectName"), "");
-      W = Ro.uo(input.Wq("ObjectType"), "");
+      ActionName = input.Get("Action");
+      r = TextHelper.OrFallback(input.Get("RepeatElement"), "");
+      P = TextHelper.OrFallback(input.Get("SubRepeatElement"), "");
+      a = TextHelper.OrFallback(input.Get("ObjectName"), "");
+      ObjectType = TextHelper.OrFallback(input.Get("ObjectType"), "");
 
-      lua tableQuery = cdn.SI();
-      LYB languageService = (LYB)cdn.Wk("language.service");
-      lua connection = languageService.Fh("_connection");
-      lua query = languageService.Fh("_query");
-      lua update = languageService.Fh("_update");
-      cdr = Ro.uo(query.Wq("Table"), "");
+      AttributeBag tableQuery = Context.NewInput();
+      LanguageService languageService = (LanguageService)Context.GetObject("language.service");
+      AttributeBag connection = languageService.Item("_connection");
+      AttributeBag query = languageService.Item("_query");
+      AttributeBag update = languageService.Item("_update");
+      TableName = TextHelper.OrFallback(query.Get("Table"), "");
 
-      tableQuery.oq("query:table", cdr);
-      tableQuery.oq(DataConnection.bti, Ro.uo(input.Wq("connectionobject"), ""));
-      t = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
+      tableQuery.Set("query:table", TableName);
+      tableQuery.Set(DataConnection.ConnectionInput, TextHelper.OrFallback(input.Get("connectionobject"), ""));
+      Columns = Context.RunNestedForRows(new GetTableColumnsProcedure(), tableQuery);
 
       string[] keys = GetKeyColumns();
       s = keys[0];
-      V = Ro.uo(input.Wq(s), "");
+      V = TextHelper.OrFallback(input.Get(s), "");
       g = keys[1];
-      c = Ro.uo(input.Wq(g), "");
+      SecondKeyValue = TextHelper.OrFallback(input.Get(g), "");
 
       CollectColumns(input);
 
-      if (K.Equals("Get")) {
+      if (ActionName.Equals("Get")) {
         QBPOSInputMapper.CopyInputs(query, input, new string[] { "QueryXML", "Limit" });
-        input.oq("PageSize", input.Wq("PageSize"));
-        input.oq("ItemsPushed", Ro.uo(input.Wq("rows@next"), ""));
+        input.Set("PageSize", input.Get("PageSize"));
+        input.Set("ItemsPushed", TextHelper.OrFallback(input.Get("rows@next"), ""));
 
-        Y(input);
+        SetUpChildTables(input);
         AddResponsePaths(input);
-        if (!d.ContainsKey(query.Wq("_hashcode"))) {
-          d.y(query.Wq("_hashcode"), connection.Wq("_hashcode"));
+        if (!QueryConnections.ContainsKey(query.Get("_hashcode"))) {
+          QueryConnections.y(query.Get("_hashcode"), connection.Get("_hashcode"));
         }
-        input.oq("connectionguid", query.Wq("_hashcode"));
-        if (!Ro.bo(c))
-          input.oq("ID", c);
-        else if (!Ro.bo(V))
-          input.oq("ID", V);
-        cdn.jc(new LUN(), input, this);
-      } else if (K.Equals("Post")) {
+        input.Set("connectionguid", query.Get("_hashcode"));
+        if (!TextHelper.IsEmpty(SecondKeyValue))
+          input.Set("ID", SecondKeyValue);
+        else if (!TextHelper.IsEmpty(V))
+          input.Set("ID", V);
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
+      } else if (ActionName.Equals("Post")) {
 
-        Y(input);
+        SetUpChildTables(input);
         AddRequestFields(update, input);
         // A Post that sets either key value is sent as an UPDATE, and K is changed to "Merge" so
         // that later element naming and checks follow the Merge rules.
-        if (!Ro.bo(V) || !Ro.bo(c)) {
-          input.oq("Operation", "UPDATE");
-          K = "Merge";
+        if (!TextHelper.IsEmpty(V) || !TextHelper.IsEmpty(SecondKeyValue)) {
+          input.Set("Operation", "UPDATE");
+          ActionName = "Merge";
         }
         else
-          input.oq("Operation", "INSERT");
+          input.Set("Operation", "INSERT");
 
-        lua[] response = cdn.ni(new LUE(), input);
-        if (!Ro.bo(response[0].Wq("responseXML")))
-          input.oq("responseXML", response[0].Wq("responseXML"));
+        AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
+        if (!TextHelper.IsEmpty(response[0].Get("responseXML")))
+          input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new LUN(), input, this);
-      } else if (K.Equals("Merge")) {
-        if (Ro.bo(V))
-          throw new Tc("AdoQBPOS", s + " must be set.");
-        else if (!Ro.bo(g) && Ro.bo(c))
-          throw new Tc("AdoQBPOS", g + " must be set.");
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
+      } else if (ActionName.Equals("Merge")) {
+        if (TextHelper.IsEmpty(V))
+          throw new OperationException("AdoQBPOS", s + " must be set.");
+        else if (!TextHelper.IsEmpty(g) && TextHelper.IsEmpty(SecondKeyValue))
+          throw new OperationException("AdoQBPOS", g + " must be set.");
 
-        Y(input);
+        SetUpChildTables(input);
         AddRequestFields(update, input);
-        input.oq("Operation", "UPDATE");
+        input.Set("Operation", "UPDATE");
 
-        lua[] response = cdn.ni(new LUE(), input);
-        if (!Ro.bo(response[0].Wq("responseXML")))
-          input.oq("responseXML", response[0].Wq("responseXML"));
+        AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
+        if (!TextHelper.IsEmpty(response[0].Get("responseXML")))
+          input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new LUN(), input, this);
-      } else if (K.Equals("Delete")) {
-        if (Ro.bo(V))
-          throw new Tc("AdoQBPOS", s + " must be set.");
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
+      } else if (ActionName.Equals("Delete")) {
+        if (TextHelper.IsEmpty(V))
+          throw new OperationException("AdoQBPOS", s + " must be set.");
 
         // When the second key is set, only the line-item fields are written as an UPDATE;
         // otherwise the whole record is deleted by its first key.
-        if (!Ro.bo(c)) {
+        if (!TextHelper.IsEmpty(SecondKeyValue)) {
           AddRequestFields(update, input);
-          input.oq("Operation", "UPDATE");
+          input.Set("Operation", "UPDATE");
         }
         else {
-          input.oq("requestFieldName#", s);
-          input.oq("requestFieldValue#", V);
-          input.oq("Operation", "DELETE");
+          input.Set("requestFieldName#", s);
+          input.Set("requestFieldValue#", V);
+          input.Set("Operation", "DELETE");
         }
 
-        lua[] response = cdn.ni(new LUE(), input);
+        AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
         // The answer to a delete holds no record: the record the send removed is the one row affected.
-        if (Ro.uE(response[0].Wq("success"), false))
-          cdn.Wk("affectedrows", 1);
-        if (!Ro.bo(response[0].Wq("responseXML")))
-          input.oq("responseXML", response[0].Wq("responseXML"));
+        if (TextHelper.ToBoolean(response[0].Get("success"), false))
+          Context.SetObject("affectedrows", 1);
+        if (!TextHelper.IsEmpty(response[0].Get("responseXML")))
+          input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new LUN(), input, this);
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       }
       else
         throw new iG("Only Get, Post, Merge, and Delete are valid actions.");
     }
 
-    public void aU(lua row) {
+    public void ReceiveRow(AttributeBag row) {
       BuildCustomFields(row);
 
       if (a.Equals("DataExtDef")) {
         lVn objects = new lVn();
-        for (int i = 0; i < row.WX("AssignToObject"); i++) {
+        for (int i = 0; i < row.ValueCount("AssignToObject"); i++) {
           if (i > 0)
             objects.cP(",");
-          objects.cP(row.oE("AssignToObject", i));
+          objects.cP(row.GetAt("AssignToObject", i));
         }
-        row.oq("AssignToObject", objects.ToString());
+        row.Set("AssignToObject", objects.ToString());
       }
 
-      if (Ro.uN(cdr, "CustomerShipAddresses")) {
+      if (TextHelper.EqualsIgnoreCase(TableName, "CustomerShipAddresses")) {
         // Ship-address rows with no address name get "BillingAddress", so the billing entry can be
         // told apart.
-        if (Ro.bo(row.Wq("shipaddressaddressname"))) {
-          row.oq("shipaddressaddressname#", "BillingAddress");
+        if (TextHelper.IsEmpty(row.Get("shipaddressaddressname"))) {
+          row.Set("shipaddressaddressname#", "BillingAddress");
         }
       }
 
       // Rows are expanded into child-table aggregates only when child tables were set up by Y;
       // otherwise the row is emitted as it is.
-      if (cdo.h() > 0)
-        D(row);
+      if (ChildTables.h() > 0)
+        WriteRowWithAggregates(row);
       else
-        cdn.SY();
+        Context.EndRow();
     }
 
-    private void BuildCustomFields(lua row) {
+    private void BuildCustomFields(AttributeBag row) {
       lVn fields = new lVn();
 
-      for (int i = 0; i < row.WX("CustomFieldName"); i++) {
+      for (int i = 0; i < row.ValueCount("CustomFieldName"); i++) {
         // Custom fields with empty values are left out of the built XML.
-        if(!Ro.bo(row.oE("CustomFieldValue", i))){
+        if(!TextHelper.IsEmpty(row.GetAt("CustomFieldValue", i))){
           fields.cP("<CustomField>");
-          fields.cP("<Name>").cP(row.oE("CustomFieldName", i)).cP("</Name>");
-          fields.cP("<Value>").cP(row.oE("CustomFieldValue", i)).cP("</Value>");
+          fields.cP("<Name>").cP(row.GetAt("CustomFieldName", i)).cP("</Name>");
+          fields.cP("<Value>").cP(row.GetAt("CustomFieldValue", i)).cP("</Value>");
           fields.cP("</CustomField>");
         }
       }
 
       if (fields.l() > 0)
-        row.oq("CustomFields", fields.ToString());
+        row.Set("CustomFields", fields.ToString());
     }
 
-    public void D(lua row) {
-      string[] elements = Ro.ta(row.Wq("ChildXMLElements"), ",");
+    public void WriteRowWithAggregates(AttributeBag row) {
+      string[] elements = TextHelper.Split(row.Get("ChildXMLElements"), ",");
       int[] maxIndexes = new int[elements.Length];
-      string[] attrs = row.Sv();
+      string[] attrs = row.Names();
 
       for (int i = 0; i < attrs.Length; i++) {
         string attr = attrs[i];
@@ -220,7 +220,7 @@ namespace dro150A {
             isChild = true;
             int end = attr.IndexOf('_', elements[j].Length + 1);
             if (end > 0) {
-              int index = Ro.um(BFc.oQ(attr, elements[j].Length + 1, end), 0);
+              int index = TextHelper.ToInt(StringHelpers.Slice(attr, elements[j].Length + 1, end), 0);
               if (index > maxIndexes[j])
                 maxIndexes[j] = index;
             }
@@ -228,130 +228,130 @@ namespace dro150A {
         }
 
         if (!isChild) {
-          for (int j = 0; j < row.WX(attr); j++)
-            cdn.aZ(attr, row.oE(attr, j));
+          for (int j = 0; j < row.ValueCount(attr); j++)
+            Context.SetValue(attr, row.GetAt(attr, j));
         }
       }
 
-      for (int i = 0; i < cdo.h(); i++) {
-        LXB.dA child = (LXB.dA)cdo.p(i);
+      for (int i = 0; i < ChildTables.h(); i++) {
+        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
 
         // Index 0 stands for the plain "element_" form, and any j above 0 stands for "element_j_".
         for (int j = 0; j <= maxIndexes[i]; j++) {
           string separator = "_";
           if (j > 0)
-            separator = separator + Ro.bg(j) + "_";
+            separator = separator + TextHelper.ToText(j) + "_";
 
-          for (int n = 0; n < child.k.tY(); n++) {
-            string attr = elements[i] + separator + child.k.ov(n).Substring(child.K.Length);
-            if (!Ro.bo(row.Wq(attr))) {
+          for (int n = 0; n < child.ListColumns.tY(); n++) {
+            string attr = elements[i] + separator + child.ListColumns.ov(n).Substring(child.Prefix.Length);
+            if (!TextHelper.IsEmpty(row.Get(attr))) {
 
               // Each row is opened only when its first non-empty value is found, so rows with no
               // values add no empty Row element.
-              if (Ro.bo(child.Q))
-                child.Q = "<" + child.M + "><Row>";
-              else if (child.Q.EndsWith("</Row>"))
-                child.Q += "<Row>";
+              if (TextHelper.IsEmpty(child.Xml))
+                child.Xml = "<" + child.Table + "><Row>";
+              else if (child.Xml.EndsWith("</Row>"))
+                child.Xml += "<Row>";
 
-              child.Q += "<" + child.k.ov(n) + ">" + Ro.bm(row.Wq(attr)) + "</" + child.k.ov(n) + ">";
+              child.Xml += "<" + child.ListColumns.ov(n) + ">" + TextHelper.XmlEscape(row.Get(attr)) + "</" + child.ListColumns.ov(n) + ">";
             }
           }
 
-          if (!Ro.bo(child.Q) && !child.Q.EndsWith("</Row>"))
-            child.Q += "</Row>";
+          if (!TextHelper.IsEmpty(child.Xml) && !child.Xml.EndsWith("</Row>"))
+            child.Xml += "</Row>";
         }
 
         // The outer element is closed only when at least one row was written; otherwise an empty
         // value is emitted for the aggregate column.
-        if (!Ro.bo(child.Q))
-          child.Q = child.Q + "</" + child.M + ">";
+        if (!TextHelper.IsEmpty(child.Xml))
+          child.Xml = child.Xml + "</" + child.Table + ">";
 
-        cdn.aZ(child.h, child.Q);
-        // Q is cleared because child objects are kept in cdo and used again for the next row.
-        child.Q = "";
+        Context.SetValue(child.h, child.Xml);
+        // Q is cleared because child objects are kept in ChildTables and used again for the next row.
+        child.Xml = "";
       }
-      cdn.SY();
+      Context.EndRow();
     }
 
-    private void AddResponsePaths(lua input) {
-      string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
+    private void AddResponsePaths(AttributeBag input) {
+      string listPrefix = TextHelper.OrFallback(input.Get("ListPrefix"), "");
 
-      foreach (lua column in t) {
-        string columnName = Ro.uo(column.Wq("columnName"), "");
-        string xPath = Ro.uo(column.Wq("other:xPath"), "");
+      foreach (AttributeBag column in Columns) {
+        string columnName = TextHelper.OrFallback(column.Get("columnName"), "");
+        string xPath = TextHelper.OrFallback(column.Get("other:xPath"), "");
 
-        if (Ro.uN(columnName, "CustomFields")) {
+        if (TextHelper.EqualsIgnoreCase(columnName, "CustomFields")) {
           // For each CustomFields column, three array response paths are set in order, one each
           // for name, value and owner ID.
-          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/DataExtName");
-          input.oq("xmlArrayResponseAttrName#", "CustomFieldName");
+          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/DataExtName");
+          input.Set("xmlArrayResponseAttrName#", "CustomFieldName");
 
-          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/DataExtValue");
-          input.oq("xmlArrayResponseAttrName#", "CustomFieldValue");
+          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/DataExtValue");
+          input.Set("xmlArrayResponseAttrName#", "CustomFieldValue");
 
-          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
-          input.oq("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
+          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
+          input.Set("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
         }
-        else if (Ro.uN(columnName, "AssignToObject")) {
-          input.oq("xmlArrayResponsePath#", r + "/AssignToObject");
-          input.oq("xmlArrayResponseAttrName#", "AssignToObject");
+        else if (TextHelper.EqualsIgnoreCase(columnName, "AssignToObject")) {
+          input.Set("xmlArrayResponsePath#", r + "/AssignToObject");
+          input.Set("xmlArrayResponseAttrName#", "AssignToObject");
         }
         else {
-          if (!Ro.bo(xPath)) {
+          if (!TextHelper.IsEmpty(xPath)) {
             // A relative xPath is resolved against the repeat element unless that element already
             // ends in "/".
             if (!xPath.StartsWith("/") && !r.EndsWith("/"))
               xPath = r + "/" + xPath;
 
             if (!v.Contains(columnName)) {
-              input.oq("xmlResponsePath#", xPath);
-              input.oq("xmlResponseAttrName#", columnName);
+              input.Set("xmlResponsePath#", xPath);
+              input.Set("xmlResponseAttrName#", columnName);
             }
             else {
-              input.oq("xmlArrayResponsePath#", xPath);
-              input.oq("xmlArrayResponseAttrName#", columnName);
+              input.Set("xmlArrayResponsePath#", xPath);
+              input.Set("xmlArrayResponseAttrName#", columnName);
             }
           }
-          else if (Ro.uE(column.Wq("isList"), false)) {
-            xPath = Ro.uo(input.Wq("SubRepeatElement"), "");
+          else if (TextHelper.ToBoolean(column.Get("isList"), false)) {
+            xPath = TextHelper.OrFallback(input.Get("SubRepeatElement"), "");
             if (!xPath.EndsWith("/"))
               xPath += "/";
 
             if (columnName.StartsWith(listPrefix)) {
               xPath += columnName.Remove(0, listPrefix.Length);
-              input.oq("xmlResponsePath#", xPath);
-              input.oq("xmlResponseAttrName#", columnName);
+              input.Set("xmlResponsePath#", xPath);
+              input.Set("xmlResponseAttrName#", columnName);
             }
           }
         }
       }
     }
 
-    private void AddRequestFields(lua values, lua input) {
-      jDh < string, int > columnIndexes = new jDh<string, int>();
-      for (int i = 0; i < t.Length; i++)
-        columnIndexes.l(t[i].Wq("columnName").ToLower(), i);
+    private void AddRequestFields(AttributeBag values, AttributeBag input) {
+      ValueMap < string, int > columnIndexes = new ValueMap<string, int>();
+      for (int i = 0; i < Columns.Length; i++)
+        columnIndexes.Set(Columns[i].Get("columnName").ToLower(), i);
 
       Wii < string > names = new Wii<string>();
       Wii < string > fieldValues = new Wii<string>();
 
       int rowNumber = 1;
 
-      if ((K.Equals("Post") || K.Equals("Merge") || K.Equals("Delete")) && !Ro.bo(c)) {
-        string resource = Ro.uo(input.Wq("resource"), "");
-        if(Ro.bo(resource))
-          throw new Tc("AdoQBPOS", "Resource must be set.");
+      if ((ActionName.Equals("Post") || ActionName.Equals("Merge") || ActionName.Equals("Delete")) && !TextHelper.IsEmpty(SecondKeyValue)) {
+        string resource = TextHelper.OrFallback(input.Get("resource"), "");
+        if(TextHelper.IsEmpty(resource))
+          throw new OperationException("AdoQBPOS", "Resource must be set.");
 
-        if (Ro.bo(V))
-          throw new Tc("AdoQBPOS", "Missing required column: " + s);
+        if (TextHelper.IsEmpty(V))
+          throw new OperationException("AdoQBPOS", "Missing required column: " + s);
 
-        if(input.Wq("Resource").ToLower().Equals("customershipaddresses")){
-          if(K.Equals("Delete")){
+        if(input.Get("Resource").ToLower().Equals("customershipaddresses")){
+          if(ActionName.Equals("Delete")){
             foreach(string column in v){
-              if(!Ro.uE(t[columnIndexes.l(column.ToLower())].Wq("isreadonly"), true)){
-                if(Ro.uN(column, g)){
+              if(!TextHelper.ToBoolean(Columns[columnIndexes.Get(column.ToLower())].Get("isreadonly"), true)){
+                if(TextHelper.EqualsIgnoreCase(column, g)){
                   names.Add(g + "#" + rowNumber);
-                  fieldValues.Add(c);
+                  fieldValues.Add(SecondKeyValue);
                 }
                 else{
                   names.Add(column + "#" + rowNumber);
@@ -362,81 +362,81 @@ namespace dro150A {
           }
         }
         else{
-          lua lookup = cdn.SI();
+          AttributeBag lookup = Context.NewInput();
           // The resource name is bracket-quoted with "]" doubled and the key value is
           // double-quoted with '"' doubled, so neither can end its quoting early inside the lookup
           // query.
-          lookup.oq("query", "SELECT * FROM [" + resource.Replace("]", "]]") + "] WHERE " + s + "=\"" + V.Replace("\"", "\"\"") + "\"");
-          lookup.oq("connection", input.Wq("connectionobject"));
-          lua[] rows = cdn.ni(new ExecuteQueryProcedure(), lookup);
+          lookup.Set("query", "SELECT * FROM [" + resource.Replace("]", "]]") + "] WHERE " + s + "=\"" + V.Replace("\"", "\"\"") + "\"");
+          lookup.Set("connection", input.Get("connectionobject"));
+          AttributeBag[] rows = Context.RunNestedForRows(new ExecuteQueryProcedure(), lookup);
 
           // Every existing row whose second key differs from the one being changed is sent back by
           // its own value under numbered names (#1, #2, ...), so the request carries the sibling
           // lines that are kept.
-          foreach (lua existing in rows) {
-            if (!existing.Wq(g).Equals(c)) {
+          foreach (AttributeBag existing in rows) {
+            if (!existing.Get(g).Equals(SecondKeyValue)) {
               names.Add(g + "#" + rowNumber);
-              fieldValues.Add(existing.Wq(g));
+              fieldValues.Add(existing.Get(g));
               rowNumber += 1;
             }
           }
         }
       }
 
-      string[] attrs = values.Sv();
+      string[] attrs = values.Names();
 
       for (int i = 0; i < attrs.Length; i++)
       {
         // A column given more than once cannot be matched to a single line, so the hash form is
         // required.
-        if (values.WX(attrs[i]) > 1)
-          throw new Tc("AdoQBPOS", "If you wish to update multiple line items, you must use the hash notation; for example, LineItem_Description#1 or LineItem_Description#2.");
+        if (values.ValueCount(attrs[i]) > 1)
+          throw new OperationException("AdoQBPOS", "If you wish to update multiple line items, you must use the hash notation; for example, LineItem_Description#1 or LineItem_Description#2.");
         names.Add(attrs[i].ToLower());
-        fieldValues.Add(values.Wq(attrs[i]));
+        fieldValues.Add(values.Get(attrs[i]));
 
       }
 
       // On Post without the first key, every required column must be present, either plain or as
       // its "#1" form; when the first key is set, only that key is checked if it is required.
-      if (Ro.uN(K, "Post")) {
-        if (Ro.bo(V)) {
-          foreach (string required in cdq)
+      if (TextHelper.EqualsIgnoreCase(ActionName, "Post")) {
+        if (TextHelper.IsEmpty(V)) {
+          foreach (string required in RequiredColumns)
             if (!names.Contains(required.ToLower()) && !names.Contains(required.ToLower() + "#1"))
-              throw new Tc("AdoQBPOS", "Missing required column: " + required);
+              throw new OperationException("AdoQBPOS", "Missing required column: " + required);
         }
-        else if (cdq.Contains(s)) {
+        else if (RequiredColumns.Contains(s)) {
           if (!names.Contains(s.ToLower()) && !names.Contains(s.ToLower() + "#1"))
-            throw new Tc("AdoQBPOS", "Missing required column: " + s);
+            throw new OperationException("AdoQBPOS", "Missing required column: " + s);
         }
       }
 
 
-      jDh<string, int> childIndexes = new jDh<string, int>();
-      for (int i = 0; i < cdo.h(); i++) {
-        LXB.dA child = (LXB.dA)cdo.p(i);
-        childIndexes.l(child.h.ToLower(), i);
+      ValueMap<string, int> childIndexes = new ValueMap<string, int>();
+      for (int i = 0; i < ChildTables.h(); i++) {
+        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
+        childIndexes.Set(child.h.ToLower(), i);
       }
 
-      if (!Ro.bo(V) && columnIndexes.ContainsKey(s.ToLower())) {
-        input.oq("requestFieldName#", s);
-        input.oq("requestFieldValue#", V);
+      if (!TextHelper.IsEmpty(V) && columnIndexes.ContainsKey(s.ToLower())) {
+        input.Set("requestFieldName#", s);
+        input.Set("requestFieldValue#", V);
       }
 
-      string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
+      string listPrefix = TextHelper.OrFallback(input.Get("ListPrefix"), "");
       // On Delete the second key is left out here, because AddRequestFields already wrote it into
       // the names list.
-      if (!Ro.bo(c) && columnIndexes.ContainsKey(g.ToLower()) && !K.Equals("Delete")) {
-        if(Ro.uN(cdr, "CustomerShipAddresses") && Ro.uN(c, "BillingAddress"))
-          throw new Tc("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
+      if (!TextHelper.IsEmpty(SecondKeyValue) && columnIndexes.ContainsKey(g.ToLower()) && !ActionName.Equals("Delete")) {
+        if(TextHelper.EqualsIgnoreCase(TableName, "CustomerShipAddresses") && TextHelper.EqualsIgnoreCase(SecondKeyValue, "BillingAddress"))
+          throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
-          string fieldName = GetListFieldName(Ro.bg(rowNumber), BFc.uF(g, listPrefix.Length));
-          input.oq("requestFieldName#", fieldName);
+          string fieldName = GetListFieldName(TextHelper.ToText(rowNumber), StringHelpers.SliceFrom(g, listPrefix.Length));
+          input.Set("requestFieldName#", fieldName);
         }
         else {
-          input.oq("requestFieldName#", g);
+          input.Set("requestFieldName#", g);
         }
-        input.oq("requestFieldValue#", c);
+        input.Set("requestFieldValue#", SecondKeyValue);
       }
 
       foreach (string name in names) {
@@ -444,58 +444,58 @@ namespace dro150A {
         string index = "";
         if (name.IndexOf('#') > 0) {
           int hash = name.IndexOf('#');
-          column = BFc.oQ(name, 0, hash);
-          index = BFc.uF(name, hash + 1);
+          column = StringHelpers.Slice(name, 0, hash);
+          index = StringHelpers.SliceFrom(name, hash + 1);
         }
 
         if (columnIndexes.ContainsKey(column.ToLower())) {
-          int columnIndex = columnIndexes.l(column.ToLower());
-          string dataType = t[columnIndex].Wq("datatype");
-          string readOnly = t[columnIndex].Wq("isreadonly");
+          int columnIndex = columnIndexes.Get(column.ToLower());
+          string dataType = Columns[columnIndex].Get("datatype");
+          string readOnly = Columns[columnIndex].Get("isreadonly");
 
           // Read-only columns are skipped unless they were given with a hash index, which marks
           // them as line-item references.
-          if (Ro.uE(readOnly, false) && name.IndexOf('#') <= 0)
+          if (TextHelper.ToBoolean(readOnly, false) && name.IndexOf('#') <= 0)
             continue;
 
-          if (Ro.uN(name, g))
+          if (TextHelper.EqualsIgnoreCase(name, g))
             continue;
 
           if (childIndexes.ContainsKey(name)) {
-            LXB.dA child = (LXB.dA)cdo.p(childIndexes.l(name));
+            QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(childIndexes.Get(name));
 
-            lua childRows = cdn.SI();
-            E(childRows, child.M, child.h, values.Wq(name), child.x);
-            jDh<string, string> childColumns = new jDh<string, string>();
-            foreach (string childColumn in child.k)
-              childColumns.l(childColumn.ToLower(), childColumn);
+            AttributeBag childRows = Context.NewInput();
+            ExpandChildXml(childRows, child.Table, child.h, values.Get(name), child.KeyColumn);
+            ValueMap<string, string> childColumns = new ValueMap<string, string>();
+            foreach (string childColumn in child.ListColumns)
+              childColumns.Set(childColumn.ToLower(), childColumn);
             
-            string[] childAttrs = childRows.Sv();
+            string[] childAttrs = childRows.Names();
             for (int i = 0; i < childAttrs.Length; i++) {
               string attr = childAttrs[i];
               if (childColumns.ContainsKey(attr)) {
-                for (int j = 0; j < childRows.WX(attr); j++) {
+                for (int j = 0; j < childRows.ValueCount(attr); j++) {
                   // Cells holding the "~DNA~" marker from back-filling are skipped, so no request
                   // field is written for a column that row never had.
-                  if (!childRows.oE(attr, j).Equals("~DNA~")) {
+                  if (!childRows.GetAt(attr, j).Equals("~DNA~")) {
 
                     string element = child.B;
                     // A "...Ret" element name becomes "...Add" on Post, or on Merge when the row
                     // has no key column, and "...Mod" for other Merge rows; for example "ItemRet"
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
-                      if (K.Equals("Post") || (K.Equals("Merge") && !Ro.uE(childRows.oE("RowHasKey", j), true)))
-                        element = BFc.oQ(element, 0, element.Length - 3) + "Add";
-                      else if (K.Equals("Merge"))
-                        element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
+                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !TextHelper.ToBoolean(childRows.GetAt("RowHasKey", j), true)))
+                        element = StringHelpers.Slice(element, 0, element.Length - 3) + "Add";
+                      else if (ActionName.Equals("Merge"))
+                        element = StringHelpers.Slice(element, 0, element.Length - 3) + "Mod";
                     }
 
                     // The built name takes the form element#row_column, with the child prefix
                     // removed from the column; row j here is the zero-based position inside the
                     // child XML.
-                    string fieldName = element + "#" + Ro.bg(j) + "_" + childColumns.l(attr).Substring(child.K.Length);
-                    input.oq("requestFieldName#", fieldName);
-                    input.oq("requestFieldValue#", childRows.oE(attr, j));
+                    string fieldName = element + "#" + TextHelper.ToText(j) + "_" + childColumns.Get(attr).Substring(child.Prefix.Length);
+                    input.Set("requestFieldName#", fieldName);
+                    input.Set("requestFieldValue#", childRows.GetAt(attr, j));
                   }
                 }
               }
@@ -504,154 +504,154 @@ namespace dro150A {
           else if (v.Contains(column.ToLower())) {
             string rowIndex = index;
             if (rowIndex.Length == 0)
-              rowIndex = Ro.bg(rowNumber);
-            string fieldName = GetListFieldName(rowIndex, t[columnIndex].Wq("columnName").Substring(listPrefix.Length));
+              rowIndex = TextHelper.ToText(rowNumber);
+            string fieldName = GetListFieldName(rowIndex, Columns[columnIndex].Get("columnName").Substring(listPrefix.Length));
 
-            input.oq("requestFieldName#", fieldName);
-            input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
+            input.Set("requestFieldName#", fieldName);
+            input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
           }
           else {
-            string columnName = t[columnIndex].Wq("columnName");
+            string columnName = Columns[columnIndex].Get("columnName");
             // Anything after '#' in the column name is cut off, so the request field uses only the
             // base name.
             if (columnName.IndexOf('#') > 0) {
               int hash = columnName.IndexOf('#');
-              columnName = BFc.oQ(columnName, 0, hash);
-              index = BFc.uF(columnName, hash + 1);
+              columnName = StringHelpers.Slice(columnName, 0, hash);
+              index = StringHelpers.SliceFrom(columnName, hash + 1);
             }
 
             string fieldName = "";
-            string xPath = Ro.uo(t[columnIndex].Wq("other:xPath"), "");
+            string xPath = TextHelper.OrFallback(Columns[columnIndex].Get("other:xPath"), "");
             if (xPath.Length > 0) {
               // The first "Ret/" in the xPath becomes "Add/" so that response paths map to request
               // element names; a leading "/" marks a path that is used as it stands.
               if (xPath.IndexOf("Ret/") > 0)
-                xPath = Ro.Mk(xPath, "Ret/", "Add/");
+                xPath = TextHelper.ReplaceAll(xPath, "Ret/", "Add/");
               if (xPath.StartsWith("/"))
-                fieldName = BFc.uF(xPath, 1);
+                fieldName = StringHelpers.SliceFrom(xPath, 1);
               else {
                 fieldName += xPath.Replace('/', '_');
-                fieldName = Ro.Mk(fieldName, "__", "_");
+                fieldName = TextHelper.ReplaceAll(fieldName, "__", "_");
               }
             }
             else
-              fieldName += Ro.uo(columnName, "");
+              fieldName += TextHelper.OrFallback(columnName, "");
 
-            input.oq("requestFieldName#", fieldName);
+            input.Set("requestFieldName#", fieldName);
 
             // Boolean values are lowercased because the request expects "true" or "false".
-            if (Ro.uN(dataType, "boolean"))
-              input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)).ToLower());
+            if (TextHelper.EqualsIgnoreCase(dataType, "boolean"))
+              input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)).ToLower());
             else
-              input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
+              input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
           }
         }
       }
     }
 
     private string GetListFieldName(string rowIndex, string column) {
-      string element = BFc.uF(P, P.LastIndexOf('/') + 1);
+      string element = StringHelpers.SliceFrom(P, P.LastIndexOf('/') + 1);
       if (element.EndsWith("Ret"))
       {
-        if (K.Equals("Post"))
-          element = BFc.oQ(element, 0, element.Length - 3) + "Add";
-        else if(K.Equals("Merge") || K.Equals("Delete"))
-          element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
+        if (ActionName.Equals("Post"))
+          element = StringHelpers.Slice(element, 0, element.Length - 3) + "Add";
+        else if(ActionName.Equals("Merge") || ActionName.Equals("Delete"))
+          element = StringHelpers.Slice(element, 0, element.Length - 3) + "Mod";
       }
 
       string fieldName = element + "#" + rowIndex + "_" + column;
       return fieldName;
     }
 
-    public void Y(lua input) {
+    public void SetUpChildTables(AttributeBag input) {
       // Child tables are set up only when both AggregateColumns and ChildTables are set, and only
       // when their counts match; the prefix and element lists are read at the same index, so they
       // must be at least that long.
-      if (!Ro.bo(cdn.Wo("AggregateColumns")) && !Ro.bo(cdn.Wo("ChildTables"))) {
+      if (!TextHelper.IsEmpty(Context.GetInput("AggregateColumns")) && !TextHelper.IsEmpty(Context.GetInput("ChildTables"))) {
         string tables = "";
-        string[] aggregates = Ro.ta(cdn.Wo("AggregateColumns"), ",");
-        string[] childTables = Ro.ta(cdn.Wo("ChildTables"), ",");
-        string[] prefixes = Ro.ta(cdn.Wo("ChildPrefixes"), ",");
-        string[] elements = Ro.ta(cdn.Wo("ChildXMLElements"), ",");
+        string[] aggregates = TextHelper.Split(Context.GetInput("AggregateColumns"), ",");
+        string[] childTables = TextHelper.Split(Context.GetInput("ChildTables"), ",");
+        string[] prefixes = TextHelper.Split(Context.GetInput("ChildPrefixes"), ",");
+        string[] elements = TextHelper.Split(Context.GetInput("ChildXMLElements"), ",");
         if (aggregates.Length >= 1 && aggregates.Length == childTables.Length)
           for (int i = 0; i < childTables.Length; i++) {
-            LXB.dA child = new LXB.dA();
-            child.M = childTables[i];
+            QBPOSAdoProcedure.ChildTable child = new QBPOSAdoProcedure.ChildTable();
+            child.Table = childTables[i];
             child.h = aggregates[i];
-            child.K = prefixes[i];
+            child.Prefix = prefixes[i];
             child.B = elements[i];
 
-            lua tableQuery = cdn.SI();
-            tableQuery.oq("query:table", child.M);
-            tableQuery.oq(DataConnection.bti, QBPOSConnectionStringParser.GetConnectionObject(cdn));
-            lua[] columns = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
+            AttributeBag tableQuery = Context.NewInput();
+            tableQuery.Set("query:table", child.Table);
+            tableQuery.Set(DataConnection.ConnectionInput, QBPOSConnectionStringParser.GetConnectionObject(Context));
+            AttributeBag[] columns = Context.RunNestedForRows(new GetTableColumnsProcedure(), tableQuery);
 
             for (int j = 0; j < columns.Length; j++) {
-              lua column = columns[j];
-              string columnName = column.Wq("ColumnName");
-              string isList = column.Wq("IsList");
-              if (!Ro.bo(isList) && isList.Equals("true")) {
-                child.k.Add(columnName);
-                if (column.Wq("IsKey").ToLower().Equals("true"))
-                  child.x = columnName;
+              AttributeBag column = columns[j];
+              string columnName = column.Get("ColumnName");
+              string isList = column.Get("IsList");
+              if (!TextHelper.IsEmpty(isList) && isList.Equals("true")) {
+                child.ListColumns.Add(columnName);
+                if (column.Get("IsKey").ToLower().Equals("true"))
+                  child.KeyColumn = columnName;
               }
             }
 
-            cdo.Add(child);
-            string xml = cdn.Wo(child.h);
-            if (!Ro.bo(xml)) {
-              tables = tables + child.M + ",";
-              E(input, child.M, child.h, xml, child.x);
+            ChildTables.Add(child);
+            string xml = Context.GetInput(child.h);
+            if (!TextHelper.IsEmpty(xml)) {
+              tables = tables + child.Table + ",";
+              ExpandChildXml(input, child.Table, child.h, xml, child.KeyColumn);
               // The raw aggregate XML is removed after being expanded into indexed attributes, so
               // it is not also sent as a plain field.
-              input.WZ(child.h);
+              input.Remove(child.h);
             }
           }
         // The names of the child tables that were given (each followed by a comma) go into
         // deleteabsentlines; this is set to an empty string when no child XML was given.
-        input.oq("deleteabsentlines", tables);
+        input.Set("deleteabsentlines", tables);
       }
     }
 
-    protected internal void E(lua target, string table, string aggregate, string xml, string keyColumn) {
-      GPj reader = new GPj();
-      reader.gt(xml);
+    protected internal void ExpandChildXml(AttributeBag target, string table, string aggregate, string xml, string keyColumn) {
+      ExpandedXmlStreamParser reader = new ExpandedXmlStreamParser();
+      reader.Parse(xml);
       keyColumn = keyColumn.ToLower();
       try {
         string root = "/" + table;
-        reader.Sy(root);
+        reader.SelectPath(root);
         // Element numbering begins at 1, so the bounds are count+1 and exclusive.
-        int rowEnd = reader.Ao() + 1;
+        int rowEnd = reader.GetChildCount() + 1;
         for (int row = 1; row < rowEnd; row++) {
-          reader.Sy(root + "/Row[" + row + "]");
-          int columnEnd = reader.Ao() + 1;
+          reader.SelectPath(root + "/Row[" + row + "]");
+          int columnEnd = reader.GetChildCount() + 1;
           bool hasKey = false;
           for (int column = 1; column < columnEnd; column++) {
-            reader.Sy(root + "/Row[" + row + "]/[" + column + "]");
+            reader.SelectPath(root + "/Row[" + row + "]/[" + column + "]");
 
-            if (Ro.uN(table, "CustomerShipAddresses") && reader.AR().ToLower().Equals(keyColumn) && reader.AE().ToLower().Equals("billingaddress"))
-              throw new Tc("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
+            if (TextHelper.EqualsIgnoreCase(table, "CustomerShipAddresses") && reader.GetElementName().ToLower().Equals(keyColumn) && reader.GetElementText().ToLower().Equals("billingaddress"))
+              throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
-            target.jX(reader.AR(), Ro.bY(reader.AE()), row - 1);
-            if (reader.AR().ToLower().Equals(keyColumn))
+            target.SetAt(reader.GetElementName(), TextHelper.XmlUnescape(reader.GetElementText()), row - 1);
+            if (reader.GetElementName().ToLower().Equals(keyColumn))
               hasKey = true;
 
             // A column missing from earlier rows is back-filled with the "~DNA~" marker at those
             // positions, so indexes stay aligned across rows; the walk stops at the first earlier
             // row that has the column.
             for (int previous = row - 1; previous > 0; previous--) {
-              if(!reader.Sr(root + "/Row[" + previous + "]/" + reader.AR()))
-                target.jX(reader.AR(), "~DNA~", previous - 1);
+              if(!reader.PathExists(root + "/Row[" + previous + "]/" + reader.GetElementName()))
+                target.SetAt(reader.GetElementName(), "~DNA~", previous - 1);
               else
                 break;
             }
           }
           // RowHasKey marks each row as holding the child key column or not; this chooses Add or
           // Mod in AddRequestFields.
-          target.jX("RowHasKey", Ro.bg(hasKey), row - 1);
+          target.SetAt("RowHasKey", TextHelper.ToText(hasKey), row - 1);
         }
       }
-      catch (Tc error) {
+      catch (OperationException error) {
         throw error;
       }
       catch (Exception) {
@@ -665,9 +665,9 @@ namespace dro150A {
     private string[] GetKeyColumns() {
       string[] keys = new string[2];
       int count = 0;
-      foreach (lua column in t) {
-        if (Ro.uE(column.Wq("isKey"), false)) {
-          keys[count] = column.Wq("columnName");
+      foreach (AttributeBag column in Columns) {
+        if (TextHelper.ToBoolean(column.Get("isKey"), false)) {
+          keys[count] = column.Get("columnName");
           count++;
           if (count == 2)
             return keys;
@@ -677,18 +677,18 @@ namespace dro150A {
       return keys;
     }
 
-    private void CollectColumns(lua input) {
-      foreach (lua column in t) {
-        bool isList = Ro.uE(column.Wq("IsList"), false);
-        bool required = Ro.uE(column.Wq("Required"), false);
-        string name = column.Wq("ColumnName");
+    private void CollectColumns(AttributeBag input) {
+      foreach (AttributeBag column in Columns) {
+        bool isList = TextHelper.ToBoolean(column.Get("IsList"), false);
+        bool required = TextHelper.ToBoolean(column.Get("Required"), false);
+        string name = column.Get("ColumnName");
 
         if (required)
-          cdq.Add(name.ToLower());
+          RequiredColumns.Add(name.ToLower());
         if (isList) {
           // Only list columns whose names start with ListPrefix are kept in v, so the prefix can
           // later be removed to give the sub-element field name.
-          string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
+          string listPrefix = TextHelper.OrFallback(input.Get("ListPrefix"), "");
           if (name.StartsWith(listPrefix))
             v.Add(name.ToLower());
         }
@@ -696,16 +696,16 @@ namespace dro150A {
     }
   }
 
-  internal class LXq : UG {
+  internal class QBPOSQueryItem : QueryItem {
     private QBPOSQueryItemImpl inner = new QBPOSQueryItemImpl();
 
-    public override Wii<string> SL() {
-      Wii<string> result = inner.SL();
+    public override Wii<string> Names() {
+      Wii<string> result = inner.Names();
       return result;
     }
 
-    public override string yM(string name, JU context) {
-      string result = inner.yM(name, context);
+    public override string ValueOf(string name, QueryItemContext context) {
+      string result = inner.ValueOf(name, context);
       return result;
     }
   }

@@ -6,8 +6,8 @@ using rqo240H;
 namespace OdbcRuntime
 {
 	/// <summary>
-	/// What every handle has: its diagnostic records, cleared at the start of each call (V) and read
-	/// through SQLGetDiagRec/SQLGetDiagField/SQLError, and its trace (Utm).
+	/// What every handle has: its diagnostic records, cleared at the start of each call (BeginCall) and read
+	/// through SQLGetDiagRec/SQLGetDiagField/SQLError, and its trace (Trace).
 	/// </summary>
 	internal abstract class DiagnosticsHandle
 	{
@@ -17,7 +17,7 @@ namespace OdbcRuntime
 		/// <summary>The value the Driver Manager holds for this handle.</summary>
 		internal IntPtr Value;
 
-		internal abstract TTD Utm { get; }
+		internal abstract ConnectionTrace Trace { get; }
 
 		public void AddError(OdbcError error)
 		{
@@ -26,20 +26,20 @@ namespace OdbcRuntime
 
 		public void LogTrace(LogLevel level, string fn, string format, object[] args)
 		{
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.w(level, fn, format, args);
+				Trace.Write(level, fn, format, args);
 			}
 		}
 
 		/// <summary>Starts a call: the records of the last call go.</summary>
-		internal void V()
+		internal void BeginCall()
 		{
 			errors.Clear();
 		}
 
 		/// <summary>Ends a call: an error gives SQL_ERROR, a warning SQL_SUCCESS_WITH_INFO.</summary>
-		internal int F(OdbcError diagnostic)
+		internal int EndCall(OdbcError diagnostic)
 		{
 			if (diagnostic != null)
 			{
@@ -53,7 +53,7 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>Releases the handle.</summary>
-		internal int UtY()
+		internal int ReleaseHandle()
 		{
 			HandleManager.Unregister(Value);
 			return 0;
@@ -70,12 +70,12 @@ namespace OdbcRuntime
 				return SQL_NO_DATA;
 			}
 			OdbcError error = errors[recNumber - 1];
-			TTF.F(error.SqlState, sqlstate, 6, IntPtr.Zero, typeof(short), true, codepage);
+			BufferMarshal.WriteString(error.SqlState, sqlstate, 6, IntPtr.Zero, typeof(short), true, codepage);
 			if (nativeError != IntPtr.Zero)
 			{
 				Marshal.WriteInt32(nativeError, error.NativeError);
 			}
-			return TTF.F(error.Message, messageText, bufferLength, textLength, typeof(short), true, codepage) == null ? 0 : 1;
+			return BufferMarshal.WriteString(error.Message, messageText, bufferLength, textLength, typeof(short), true, codepage) == null ? 0 : 1;
 		}
 
 		public int GetDiagField(short recNumber, short diagIdentifier, IntPtr diagInfo, short bufferLength, IntPtr stringLength, int codepage)
@@ -84,7 +84,7 @@ namespace OdbcRuntime
 			switch (diagIdentifier)
 			{
 				case 2: // SQL_DIAG_NUMBER
-					TTF.s(new TBZ(diagIdentifier, TBP.tiz, errors.Count), diagInfo, bufferLength, stringLength, typeof(short), codepage);
+					BufferMarshal.WriteField(new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.tiz, errors.Count), diagInfo, bufferLength, stringLength, typeof(short), codepage);
 					return 0;
 				case 4: // SQL_DIAG_SQLSTATE
 				case 5: // SQL_DIAG_NATIVE
@@ -98,8 +98,8 @@ namespace OdbcRuntime
 						return SQL_NO_DATA;
 					}
 					OdbcError error = errors[recNumber - 1];
-					TBZ field = diagIdentifier == 5 ? new TBZ(diagIdentifier, TBP.tiz, error.NativeError) : new TBZ(diagIdentifier, TBP.biY, diagIdentifier == 4 ? error.SqlState : error.Message);
-					truncated = TTF.s(field, diagInfo, bufferLength, stringLength, typeof(short), codepage);
+					DescriptorFieldValue field = diagIdentifier == 5 ? new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.tiz, error.NativeError) : new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.biY, diagIdentifier == 4 ? error.SqlState : error.Message);
+					truncated = BufferMarshal.WriteField(field, diagInfo, bufferLength, stringLength, typeof(short), codepage);
 					return truncated == null ? 0 : 1;
 			}
 			return -1;

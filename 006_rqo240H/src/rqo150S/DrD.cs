@@ -7,37 +7,37 @@ namespace rqo150S
   using rqo240H;
   
 
-  internal class DrD : lax, MM, Wol
+  internal class DrD : ExecutorBase, Operation, RowReceiver
   {
 
     // The rows the merge request returned.
-    private lTq<lua> u = new lTq<lua>();
+    private lTq<AttributeBag> u = new lTq<AttributeBag>();
 
-    public void mU(llT context)
+    public void Run(OperationContext context)
     {
-      D(context);
-      y(context);
+      ReadConnection(context);
+      AddConnectionSettings(context);
 
       // The request version is read once, both for the header and to decide which elements are
       // valid.
-      string version = dib.Wq("qbxmlversion");
+      string version = operationInput.Get("qbxmlversion");
 
       // Required
-      string type = context.Wo("Type");
-      string mergeFromId = context.Wo("MergeFromId");
-      string mergeFromName = context.Wo("MergeFromName");
+      string type = context.GetInput("Type");
+      string mergeFromId = context.GetInput("MergeFromId");
+      string mergeFromName = context.GetInput("MergeFromName");
 
-      string mergeToId = context.Wo("MergeToId");
-      string mergeToName = context.Wo("MergeToName");
+      string mergeToId = context.GetInput("MergeToId");
+      string mergeToName = context.GetInput("MergeToName");
 
-      bool overwrite = Ro.uE(context.Wo("OverwriteDuplicateShipToAddr"), false);
+      bool overwrite = TextHelper.ToBoolean(context.GetInput("OverwriteDuplicateShipToAddr"), false);
 
       // Each side of the merge needs an id or a name; both may be given.
-      if (Ro.bo(mergeFromId) && Ro.bo(mergeFromName))
-        throw Goy.F("500", "Either the MergeFromId or MergeFromName must be specified.");
+      if (TextHelper.IsEmpty(mergeFromId) && TextHelper.IsEmpty(mergeFromName))
+        throw CodedErrors.F("500", "Either the MergeFromId or MergeFromName must be specified.");
 
-      if (Ro.bo(mergeToId) && Ro.bo(mergeToName))
-        throw Goy.F("500", "Either the MergeToId or MergeToName must be specified.");
+      if (TextHelper.IsEmpty(mergeToId) && TextHelper.IsEmpty(mergeToName))
+        throw CodedErrors.F("500", "Either the MergeToId or MergeToName must be specified.");
 
       // Both entries are looked up before any XML is built, so a missing entry throws and nothing
       // is sent.
@@ -51,83 +51,83 @@ namespace rqo150S
 
       sb.Append("<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><ListMergeRq>");
       sb.Append("<ListMergeType>" + SecurityElement.Escape(type) + "</ListMergeType>");
-      sb.Append("<MergeFrom><ListID>" + SecurityElement.Escape(mf.Wq("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mf.Wq("editsequence")) + "</EditSequence></MergeFrom>");
-      sb.Append("<MergeTo><ListID>" + SecurityElement.Escape(mt.Wq("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mt.Wq("editsequence")) + "</EditSequence></MergeTo>");
+      sb.Append("<MergeFrom><ListID>" + SecurityElement.Escape(mf.Get("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mf.Get("editsequence")) + "</EditSequence></MergeFrom>");
+      sb.Append("<MergeTo><ListID>" + SecurityElement.Escape(mt.Get("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mt.Get("editsequence")) + "</EditSequence></MergeTo>");
       // Only the major part of the version counts: "13.0" gives 13 and adds the element, "8.0"
       // gives 8 and leaves it out. A version that does not parse counts as 0.
-      if (Ro.um(Ro.ta(version, ".")[0], 0) > 8)
+      if (TextHelper.ToInt(TextHelper.Split(version, ".")[0], 0) > 8)
       {
         sb.Append("<SameShipAddrOk>" + (overwrite ? "1" : "0") + "</SameShipAddrOk>");
       }
       sb.Append("</ListMergeRq></QBXMLMsgsRq></QBXML>");
 
-      dib.oq("rawxml", sb.ToString());
+      operationInput.Set("rawxml", sb.ToString());
 
       this.u.Clear();
       // Failures of the merge itself become a success=False row with the message instead of an
       // exception; lookup failures above still throw.
       try
       {
-        context.jc(new lPG(), dib, this);
-        context.aZ("success", "True");
+        context.RunNestedInto(new lPG(), operationInput, this);
+        context.SetValue("success", "True");
       }catch(Exception e)
       {
-        context.aZ("success", "False");
-        context.aZ("errormessage", e.GetBaseException().Message);
+        context.SetValue("success", "False");
+        context.SetValue("errormessage", e.GetBaseException().Message);
       }
-      context.SY();
+      context.EndRow();
     }
 
     /// <summary>
     /// Resolves a merge side to its list id and edit sequence; the edit sequence is needed for the
     /// merge to be accepted.
     /// </summary>
-    private lua FindListEntry(String type, String id, String name)
+    private AttributeBag FindListEntry(String type, String id, String name)
     {
-      lua entry = new lua();
-      lua search = o.SI();
-      Ro.ai(dib, search, false);
+      AttributeBag entry = new AttributeBag();
+      AttributeBag search = operationContext.NewInput();
+      TextHelper.CopyAttributes(operationInput, search, false);
 
-      if(!Ro.bo(id))
-        search.oq("id", id);
-      if (!Ro.bo(name))
-        search.oq("name", name);
+      if(!TextHelper.IsEmpty(id))
+        search.Set("id", id);
+      if (!TextHelper.IsEmpty(name))
+        search.Set("name", name);
 
       String foundId = "";
       String editSequence = "";
 
-      lua[] matches = null;
+      AttributeBag[] matches = null;
 
       // Types other than account, customer or vendor leave matches null and end in the not-found
       // error.
       if (type.ToLower().Equals("account"))
       {
-        matches = o.ni(new lPu(), search);
+        matches = operationContext.RunNestedForRows(new lPu(), search);
       }
       else if (type.ToLower().Equals("customer"))
       {
-        matches = o.ni(new lPe(), search);
+        matches = operationContext.RunNestedForRows(new lPe(), search);
       }
       else if (type.ToLower().Equals("vendor"))
       {
-        matches = o.ni(lax.dif.e("qbGetVendor"), search);
+        matches = operationContext.RunNestedForRows(ExecutorBase.registry.Create("qbGetVendor"), search);
       }
 
       if (matches == null || matches.Length == 0)
       {
         // The message names the id when one is given and the name otherwise.
-        throw Goy.F("500", "Could not find " + type + " with " + (Ro.bo(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
+        throw CodedErrors.F("500", "Could not find " + type + " with " + (TextHelper.IsEmpty(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
       }
 
       // When several entries match, the last one wins.
       foreach (var match in matches)
       {
-        foundId = match.Wq("id");
-        editSequence = match.Wq("editsequence");
+        foundId = match.Get("id");
+        editSequence = match.Get("editsequence");
       }
 
-      entry.oq("id", foundId);
-      entry.oq("editsequence", editSequence);
+      entry.Set("id", foundId);
+      entry.Set("editsequence", editSequence);
 
       return entry;
     }
@@ -155,7 +155,7 @@ namespace rqo150S
       return result;
     }
     
-    public void aU(lua row)
+    public void ReceiveRow(AttributeBag row)
     {
       this.u.Add(row);
     }

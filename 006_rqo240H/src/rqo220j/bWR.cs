@@ -4,122 +4,122 @@ using rqo240H;
 
 namespace rqo220j
 {
-	internal class bWR : lax, MM, Wol
+	internal class bWR : ExecutorBase, Operation, RowReceiver
 	{
-		public virtual void mU(llT context)
+		public virtual void Run(OperationContext context)
 		{
-			D(context);
-			s(context);
-			y(context);
+			ReadConnection(context);
+			ReadStatement(context);
+			AddConnectionSettings(context);
 			try
 			{
 				c(context);
 			}
-			catch (Tc ex)
+			catch (OperationException ex)
 			{
-				lax.e(ex);
+				ExecutorBase.PassError(ex);
 			}
 		}
 
-		public void c(llT context)
+		public void c(OperationContext context)
 		{
 			string methodName = "";
-			lSj query = this.A(context);
-			query.p("selectindividualcolumns");
-			if (!this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction") && !this.W.Equals("LineItem"))
+			SqlRequestBuilder query = this.NewRequestBuilder(context);
+			query.SetSelectMode("selectindividualcolumns");
+			if (!this.objectType.Equals("KnownList") && !this.objectType.Equals("KnownTransaction") && !this.objectType.Equals("LineItem"))
 			{
-				if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("OtherCollection"))
+				if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("OtherCollection"))
 				{
 					methodName = "qbUpdate";
-					query.u(true);
-					if (!Ro.bo(dib.Wq("listtype")))
+					query.SetPropertyMode(true);
+					if (!TextHelper.IsEmpty(operationInput.Get("listtype")))
 					{
-						dib.oq("objecttype", dib.Wq("listtype"));
+						operationInput.Set("objecttype", operationInput.Get("listtype"));
 					}
 					else
 					{
-						if (this.W.Equals("List"))
+						if (this.objectType.Equals("List"))
 						{
-							dib.oq("objecttype", "List");
+							operationInput.Set("objecttype", "List");
 						}
 						else
 						{
-							dib.oq("objecttype", "Txn");
+							operationInput.Set("objecttype", "Txn");
 						}
 					}
-					dib.oq("objectname", did);
+					operationInput.Set("objectname", did);
 				}
 			}
 			else
 			{
 				methodName = "qbUpdate" + did;
 			}
-			if (Ro.bo(methodName))
+			if (TextHelper.IsEmpty(methodName))
 			{
 				string errorCode = "500";
 				string errorMessage = "Unknown {0}. Please set one of the following: {1}.";
 				object[] args = new object[2];
 				args[0] = "ObjectType";
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
-				throw Goy.F(errorCode, errorMessage, args);
+				throw CodedErrors.F(errorCode, errorMessage, args);
 			}
-			query.p((joR)P.e(), dib);
-			string includeRetElements = query.V();
-			if (P.e() is joR && ((joR)P.e()).F() != null)
+			query.ReadUpdate((UpdateStatement)parsedStatement.Statement(), operationInput);
+			string includeRetElements = query.SelectColumns();
+			if (parsedStatement.Statement() is UpdateStatement && ((UpdateStatement)parsedStatement.Statement()).Source() != null)
 			{
-				throw Goy.F("500", "Bulk updates are not allowed at this time.");
+				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
 			}
-			string[] columns = Ro.Mh(qB.E((joR)P.e()), true, ",");
+			string[] columns = TextHelper.SplitAny(qB.NullColumns((UpdateStatement)parsedStatement.Statement()), true, ",");
 			foreach (string column in columns)
 			{
-				dib.oq(column, "");
+				operationInput.Set(column, "");
 			}
-			string id = query.b();
-			if (Ro.bo(id))
+			string id = query.RecordId();
+			if (TextHelper.IsEmpty(id))
 			{
-				throw Goy.F("500", "The Id must be specified to perform an update.");
+				throw CodedErrors.F("500", "The Id must be specified to perform an update.");
 			}
-			if (this.W.Equals("LineItem"))
+			if (this.objectType.Equals("LineItem"))
 			{
-				this.V(dib, "UPDATE");
-				this.O(id);
+				this.SetLineAction(operationInput, "UPDATE");
+				this.SetRecordId(id);
 			}
-			else if (this.W.Equals("OtherCollection"))
+			else if (this.objectType.Equals("OtherCollection"))
 			{
-				this.O(id);
-			}
-			else
-			{
-				dib.oq("id", id);
-			}
-			dib.oq("includeretelements", includeRetElements);
-			q.Clear();
-			context.jc(lax.dif.e(methodName), dib, (Wol)this);
-			if (!Ro.bo(die))
-			{
-				die = die.ToLower();
-			}
-			V(1);
-			if (!this.W.Equals("List") && !this.W.Equals("Transaction") && !this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction"))
-			{
-				if (this.W.Equals("LineItem"))
-				{
-					b(die, true);
-				}
-				else if (this.W.Equals("OtherCollection"))
-				{
-					w(die);
-				}
+				this.SetRecordId(id);
 			}
 			else
 			{
-				if (i.h() < 1)
+				operationInput.Set("id", id);
+			}
+			operationInput.Set("includeretelements", includeRetElements);
+			returnedRecords.Clear();
+			context.RunNestedInto(ExecutorBase.registry.Create(methodName), operationInput, this);
+			if (!TextHelper.IsEmpty(lineItemObjectName))
+			{
+				lineItemObjectName = lineItemObjectName.ToLower();
+			}
+			SetAffectedRows(1);
+			if (!this.objectType.Equals("List") && !this.objectType.Equals("Transaction") && !this.objectType.Equals("KnownList") && !this.objectType.Equals("KnownTransaction"))
+			{
+				if (this.objectType.Equals("LineItem"))
 				{
-					K();
+					WriteLineItemRecords(lineItemObjectName, true);
+				}
+				else if (this.objectType.Equals("OtherCollection"))
+				{
+					WriteCollectionRecords(lineItemObjectName);
+				}
+			}
+			else
+			{
+				if (childTableList.h() < 1)
+				{
+					WriteRecords();
 				}
 				else
 				{
-					this.w();
+					this.WriteRecordsWithChildTables();
 				}
 			}
 		}
@@ -130,10 +130,10 @@ namespace rqo220j
 			return result;
 		}
 
-		public void aU(lua message)
+		public void ReceiveRow(AttributeBag message)
 		{
-			lGG row = ((luS)message).V();
-			q.Add(row);
+			ResultRecord row = ((ReceivedRow)message).ToRecord();
+			returnedRecords.Add(row);
 		}
 	}
 

@@ -10,358 +10,358 @@ using System.Transactions;
 
 namespace rqo220j
 {
-	internal class bWb : lax, MM, Wol
+	internal class bWb : ExecutorBase, Operation, RowReceiver
 	{
 
-		public virtual void mU(llT context)
+		public virtual void Run(OperationContext context)
 		{
-			D(context);
-			s(context);
-			y(context);
+			ReadConnection(context);
+			ReadStatement(context);
+			AddConnectionSettings(context);
 			try
 			{
 				X(context);
 			}
-			catch (Tc ex)
+			catch (OperationException ex)
 			{
-				lax.e(ex);
+				ExecutorBase.PassError(ex);
 			}
 		}
 
-		public void X(llT context)
+		public void X(OperationContext context)
 		{
 			string methodName = "";
-			lSj query = this.A(context);
-			query.V(P.e(), dib);
-			string selectMode = query.bW();
+			SqlRequestBuilder query = this.NewRequestBuilder(context);
+			query.ReadSelect(parsedStatement.Statement(), operationInput);
+			string selectMode = query.CountModeName();
 			Wii<string> countColumns = new Wii<string>();
-			string includeRetElements = query.V();
-			string id = query.b();
-			i = query.bi();
-			if (!Ro.bo(dic.Ij("PageSize")))
+			string includeRetElements = query.SelectColumns();
+			string id = query.RecordId();
+			childTableList = query.ChildTableList();
+			if (!TextHelper.IsEmpty(driverConnection.GetSetting("PageSize")))
 			{
-				int pageSize = Ro.um(dic.Ij("PageSize"), 0);
+				int pageSize = TextHelper.ToInt(driverConnection.GetSetting("PageSize"), 0);
 				if (pageSize > 0)
 				{
-					dib.oq("pagesize", string.Concat((object)pageSize));
+					operationInput.Set("pagesize", string.Concat(pageSize));
 				}
 			}
 			if (selectMode.Equals("CountOnly"))
 			{
 				methodName = "qbGetCount";
-				dib.oq("specialquerytype", did);
-				dib.oq("objectname", did);
-				if (!Ro.bo(context.Wo("querytype")))
+				operationInput.Set("specialquerytype", did);
+				operationInput.Set("objectname", did);
+				if (!TextHelper.IsEmpty(context.GetInput("querytype")))
 				{
-					dib.oq("querytype", context.Wo("querytype"));
+					operationInput.Set("querytype", context.GetInput("querytype"));
 				}
 				else
 				{
-					dib.oq("querytype", did);
+					operationInput.Set("querytype", did);
 				}
-				if (P != null && P.e() != null)
+				if (parsedStatement != null && parsedStatement.Statement() != null)
 				{
-					countColumns = qB.F("count", P.e());
+					countColumns = qB.FunctionColumns("count", parsedStatement.Statement());
 				}
 			}
 			else
 			{
-				if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+				if (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
 				{
-					if (!did.Equals("Company") && Ro.bo(id))
+					if (!did.Equals("Company") && TextHelper.IsEmpty(id))
 					{
 						methodName = "qbSearch" + did;
-						dib.WZ("id");
+						operationInput.Remove("id");
 					}
 					else
 					{
-						dib.oq("id", id);
+						operationInput.Set("id", id);
 						methodName = "qbGet" + did;
 					}
 				}
-				else if (this.W.Equals("List") || this.W.Equals("Transaction"))
+				else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction"))
 				{
-					if (Ro.bo(id))
+					if (TextHelper.IsEmpty(id))
 					{
 						methodName = "qbSearchEntities";
-						dib.WZ("id");
+						operationInput.Remove("id");
 					}
 					else
 					{
 						methodName = "qbGet";
-						dib.oq("id", id);
+						operationInput.Set("id", id);
 					}
-					if (this.W.Equals("Transaction"))
+					if (this.objectType.Equals("Transaction"))
 					{
-						dib.oq("objecttype", "Txn");
+						operationInput.Set("objecttype", "Txn");
 					}
 					else
 					{
-						dib.oq("objecttype", "List");
+						operationInput.Set("objecttype", "List");
 					}
-					dib.oq("specialquerytype", did);
-					dib.oq("objectname", did);
-					if (Ro.bo(context.Wo("querytype")))
+					operationInput.Set("specialquerytype", did);
+					operationInput.Set("objectname", did);
+					if (TextHelper.IsEmpty(context.GetInput("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
-						args[0] = this.W;
-						throw Goy.F(code, message, args);
+						args[0] = this.objectType;
+						throw CodedErrors.F(code, message, args);
 					}
-					dib.oq("querytype", context.Wo("querytype"));
+					operationInput.Set("querytype", context.GetInput("querytype"));
 				}
-				else if (this.W.Equals("LineItem"))
+				else if (this.objectType.Equals("LineItem"))
 				{
 					methodName = "qbSearch" + did;
-					if (!Ro.bo(id))
+					if (!TextHelper.IsEmpty(id))
 					{
 						methodName = "qbGet" + did;
-						string[] idParts = Ro.ta(id, "|");
-						dib.oq("id", idParts[0]);
+						string[] idParts = TextHelper.Split(id, "|");
+						operationInput.Set("id", idParts[0]);
 						if (idParts.Length > 1)
 						{
-							a = idParts[1];
+							idLinePart = idParts[1];
 						}
 					}
 					else
 					{
-						dib.WZ("id");
+						operationInput.Remove("id");
 					}
 				}
-				else if (this.W.Equals("OtherCollection"))
+				else if (this.objectType.Equals("OtherCollection"))
 				{
 					methodName = "qbSearchEntities";
-					dib.oq("specialquerytype", did);
-					dib.oq("objectname", did);
-					if (Ro.bo(context.Wo("querytype")))
+					operationInput.Set("specialquerytype", did);
+					operationInput.Set("objectname", did);
+					if (TextHelper.IsEmpty(context.GetInput("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
-						args[0] = this.W;
-						throw Goy.F(code, message, args);
+						args[0] = this.objectType;
+						throw CodedErrors.F(code, message, args);
 					}
-					dib.oq("querytype", context.Wo("querytype"));
-					dib.oq("objecttype", context.Wo("listtype"));
-					if (!Ro.bo(id))
+					operationInput.Set("querytype", context.GetInput("querytype"));
+					operationInput.Set("objecttype", context.GetInput("listtype"));
+					if (!TextHelper.IsEmpty(id))
 					{
 						methodName = "qbGet";
 						if (j_yH(query))
 						{
-							dib.oq("id", id);
+							operationInput.Set("id", id);
 						}
 						else
 						{
-							string[] idParts = Ro.ta(id, "|");
-							dib.oq("id", idParts[0]);
+							string[] idParts = TextHelper.Split(id, "|");
+							operationInput.Set("id", idParts[0]);
 							if (idParts.Length > 1)
 							{
-								a = idParts[1];
+								idLinePart = idParts[1];
 							}
-							string qbxmlVersion = dib.Wq("qbxmlversion");
-							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + dib.Wq("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + dib.Wq("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
-							dib.oq("rawxml", rawXml);
+							string qbxmlVersion = operationInput.Get("qbxmlversion");
+							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + operationInput.Get("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + operationInput.Get("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
+							operationInput.Set("rawxml", rawXml);
 						}
 					}
 					else
 					{
-						dib.WZ("id");
+						operationInput.Remove("id");
 					}
 				}
 			}
-			dib.oq("PaidStatus", query.bX());
-			dib.oq("ActiveStatus", query.bM());
-			if (P.e().limit > 0)
+			operationInput.Set("PaidStatus", query.PaidStatus());
+			operationInput.Set("ActiveStatus", query.ActiveStatus());
+			if (parsedStatement.Statement().limit > 0)
 			{
-				dib.oq("maxresults", string.Concat((object)P.e().limit));
+				operationInput.Set("maxresults", string.Concat(parsedStatement.Statement().limit));
 			}
-			dib.oq("includeretelements", includeRetElements);
-			dib.oq("customFieldMode", dic.Ij("CustomFieldMode"));
-			string modifiedStart = query.p();
-			string modifiedEnd = query.s();
-			string txnStart = query.l();
-			string txnEnd = query.M();
-			if (Ro.bo(modifiedStart) && Ro.bo(modifiedEnd))
+			operationInput.Set("includeretelements", includeRetElements);
+			operationInput.Set("customFieldMode", driverConnection.GetSetting("CustomFieldMode"));
+			string modifiedStart = query.ModifiedFrom();
+			string modifiedEnd = query.ModifiedTo();
+			string txnStart = query.DateFrom();
+			string txnEnd = query.DateTo();
+			if (TextHelper.IsEmpty(modifiedStart) && TextHelper.IsEmpty(modifiedEnd))
 			{
-				dib.oq("starttxndate", txnStart);
-				dib.oq("endtxndate", txnEnd);
-			}
-			else
-			{
-				dib.oq("startmodifieddate", modifiedStart);
-				dib.oq("endmodifieddate", modifiedEnd);
-			}
-			if (!Ro.bo(query.e()))
-			{
-				dib.oq("totalbalance", query.e());
-			}
-			else if (!Ro.bo(query.u()))
-			{
-				dib.oq("maxbalance", query.u());
+				operationInput.Set("starttxndate", txnStart);
+				operationInput.Set("endtxndate", txnEnd);
 			}
 			else
 			{
-				dib.oq("minbalance", query.D());
+				operationInput.Set("startmodifieddate", modifiedStart);
+				operationInput.Set("endmodifieddate", modifiedEnd);
 			}
-			if (!Ro.bo(query.r()))
+			if (!TextHelper.IsEmpty(query.BalanceExact()))
 			{
-				dib.oq("name", query.r());
+				operationInput.Set("totalbalance", query.BalanceExact());
+			}
+			else if (!TextHelper.IsEmpty(query.BalanceTo()))
+			{
+				operationInput.Set("maxbalance", query.BalanceTo());
 			}
 			else
 			{
-				dib.WZ("name");
+				operationInput.Set("minbalance", query.BalanceFrom());
 			}
-			if (!Ro.bo(query.i()))
+			if (!TextHelper.IsEmpty(query.NameValue()))
 			{
-				dib.oq("namematchtype", query.i());
-			}
-			if (!Ro.bo(query.O()))
-			{
-				dib.oq("referencenumber", query.O());
+				operationInput.Set("name", query.NameValue());
 			}
 			else
 			{
-				dib.WZ("referencenumber");
+				operationInput.Remove("name");
 			}
-			if (!Ro.bo(query.N()))
+			if (!TextHelper.IsEmpty(query.NameMatch()))
 			{
-				dib.oq("referencenumbermatchtype", query.N());
+				operationInput.Set("namematchtype", query.NameMatch());
 			}
-			if (!Ro.bo(query.y()))
+			if (!TextHelper.IsEmpty(query.RefNumberValue()))
 			{
-				dib.oq("entity", query.y());
+				operationInput.Set("referencenumber", query.RefNumberValue());
 			}
 			else
 			{
-				dib.WZ("entity");
+				operationInput.Remove("referencenumber");
 			}
-			if (!Ro.bo(query.bH()))
+			if (!TextHelper.IsEmpty(query.RefNumberMatch()))
 			{
-				dib.oq("entitytype", query.bH());
+				operationInput.Set("referencenumbermatchtype", query.RefNumberMatch());
 			}
-			if (!Ro.bo(query.z()))
+			if (!TextHelper.IsEmpty(query.EntityValue()))
 			{
-				dib.oq("item", query.z());
+				operationInput.Set("entity", query.EntityValue());
 			}
 			else
 			{
-				dib.WZ("item");
+				operationInput.Remove("entity");
 			}
-			if (!Ro.bo(query.bj()))
+			if (!TextHelper.IsEmpty(query.EntityFilterType()))
 			{
-				dib.oq("itemtype", query.bj());
+				operationInput.Set("entitytype", query.EntityFilterType());
 			}
-			if (!Ro.bo(query.bV()))
+			if (!TextHelper.IsEmpty(query.ItemValue()))
 			{
-				dib.oq("account", query.bV());
+				operationInput.Set("item", query.ItemValue());
 			}
 			else
 			{
-				dib.WZ("account");
+				operationInput.Remove("item");
 			}
-			if (!Ro.bo(query.bp()))
+			if (!TextHelper.IsEmpty(query.ItemFilterType()))
 			{
-				dib.oq("accounttype", query.bp());
+				operationInput.Set("itemtype", query.ItemFilterType());
 			}
-			if (!Ro.bo(query.bb()))
+			if (!TextHelper.IsEmpty(query.AccountValue()))
 			{
-				dib.oq("class", query.bb());
+				operationInput.Set("account", query.AccountValue());
 			}
 			else
 			{
-				dib.WZ("class");
+				operationInput.Remove("account");
 			}
-			if (!Ro.bo(query.bf()))
+			if (!TextHelper.IsEmpty(query.AccountFilterType()))
 			{
-				dib.oq("classtype", query.bf());
+				operationInput.Set("accounttype", query.AccountFilterType());
 			}
-			if (!Ro.bo(query.bs()))
+			if (!TextHelper.IsEmpty(query.ClassValue()))
 			{
-				dib.oq("deltype", query.bs());
+				operationInput.Set("class", query.ClassValue());
 			}
-			if (!Ro.bo(query.bl()))
+			else
 			{
-				dib.oq("txntype", query.bl());
+				operationInput.Remove("class");
 			}
-			if (!Ro.bo(query.bg()))
+			if (!TextHelper.IsEmpty(query.ClassFilterType()))
 			{
-				dib.oq("detaillevel", query.bg());
+				operationInput.Set("classtype", query.ClassFilterType());
 			}
-			if (!Ro.bo(query.bk()))
+			if (!TextHelper.IsEmpty(query.DeletedTypes()))
 			{
-				dib.oq("postingstatus", query.bk());
+				operationInput.Set("deltype", query.DeletedTypes());
 			}
-			string tableName = P.e().b();
-			if (Ro.uN(tableName, "templates"))
+			if (!TextHelper.IsEmpty(query.Types()))
 			{
-				dib.WZ("isactive");
-				dib.WZ("name");
-				dib.WZ("startmodifieddate");
-				dib.WZ("endmodifieddate");
+				operationInput.Set("txntype", query.Types());
 			}
-			if (dib.Wq("entityname").ToLower().Equals("transaction"))
+			if (!TextHelper.IsEmpty(query.DetailLevel()))
 			{
-				dib.oq("includelineitems", "false");
+				operationInput.Set("detaillevel", query.DetailLevel());
 			}
-			if (Ro.bo(methodName))
+			if (!TextHelper.IsEmpty(query.PostingStatus()))
+			{
+				operationInput.Set("postingstatus", query.PostingStatus());
+			}
+			string tableName = parsedStatement.Statement().TableName();
+			if (TextHelper.EqualsIgnoreCase(tableName, "templates"))
+			{
+				operationInput.Remove("isactive");
+				operationInput.Remove("name");
+				operationInput.Remove("startmodifieddate");
+				operationInput.Remove("endmodifieddate");
+			}
+			if (operationInput.Get("entityname").ToLower().Equals("transaction"))
+			{
+				operationInput.Set("includelineitems", "false");
+			}
+			if (TextHelper.IsEmpty(methodName))
 			{
 				string errorCode = "500";
 				string errorMessage = "Unknown {0}. Please set one of the following: {1}.";
 				object[] errorArgs = new object[2];
 				errorArgs[0] = "ObjectType";
 				errorArgs[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction";
-				throw Goy.F(errorCode, errorMessage, errorArgs);
+				throw CodedErrors.F(errorCode, errorMessage, errorArgs);
 			}
-			string queryId = (string)context.Wk("queryid");
-			if (!lax.n.ContainsKey(queryId))
+			string queryId = (string)context.GetObject("queryid");
+			if (!ExecutorBase.openQueries.ContainsKey(queryId))
 			{
-				lax.n[queryId] = dib.Wq("conn");
+				ExecutorBase.openQueries[queryId] = operationInput.Get("conn");
 			}
-			dib.oq("connectionguid", queryId);
-			q.Clear();
-			context.jc(lax.dif.e(methodName), dib, (Wol)this);
-			if (!Ro.bo(die))
+			operationInput.Set("connectionguid", queryId);
+			returnedRecords.Clear();
+			context.RunNestedInto(ExecutorBase.registry.Create(methodName), operationInput, this);
+			if (!TextHelper.IsEmpty(lineItemObjectName))
 			{
-				die = die.ToLower();
+				lineItemObjectName = lineItemObjectName.ToLower();
 			}
 			if (methodName.Equals("qbGetCount"))
 			{
-				lGG countRow = (lGG)q.p(0);
-				qB.u(countColumns, countRow.y("count"), context);
-				context.SY();
+				ResultRecord countRow = (ResultRecord)returnedRecords.At(0);
+				qB.WriteCount(countColumns, countRow.Value("count"), context);
+				context.EndRow();
 			}
-			else if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+			else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
 			{
-				if (i.h() < 1)
+				if (childTableList.h() < 1)
 				{
-					K();
+					WriteRecords();
 				}
 				else
 				{
-					this.w();
+					this.WriteRecordsWithChildTables();
 				}
 			}
-			else if (this.W.Equals("LineItem"))
+			else if (this.objectType.Equals("LineItem"))
 			{
-				string nextPage = b(die, false);
-				while (!Ro.bo(nextPage))
+				string nextPage = WriteLineItemRecords(lineItemObjectName, false);
+				while (!TextHelper.IsEmpty(nextPage))
 				{
-					dib.oq("rows@next", nextPage);
-					q.Clear();
-					context.jc(lax.dif.e(methodName), dib, (Wol)this);
-					nextPage = b(die, false);
+					operationInput.Set("rows@next", nextPage);
+					returnedRecords.Clear();
+					context.RunNestedInto(ExecutorBase.registry.Create(methodName), operationInput, this);
+					nextPage = WriteLineItemRecords(lineItemObjectName, false);
 				}
 			}
-			else if (this.W.Equals("OtherCollection"))
+			else if (this.objectType.Equals("OtherCollection"))
 			{
-				w(die);
+				WriteCollectionRecords(lineItemObjectName);
 			}
 		}
 
-		private static bool j_yH(lSj query)
+		private static bool j_yH(SqlRequestBuilder query)
 		{
-			return !query.ba();
+			return !query.IsTableId();
 		}
 
 		public string mj()
@@ -370,10 +370,10 @@ namespace rqo220j
 			return result;
 		}
 
-		public void aU(lua message)
+		public void ReceiveRow(AttributeBag message)
 		{
-			lGG row = ((luS)message).V();
-			q.Add(row);
+			ResultRecord row = ((ReceivedRow)message).ToRecord();
+			returnedRecords.Add(row);
 		}
 	}
 

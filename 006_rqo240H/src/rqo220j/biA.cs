@@ -6,78 +6,78 @@ namespace rqo220j
 	/*
 	 * This class provides methods for executing DELETE statements.
 	 */
-	internal class biA : lax, MM, Wol
+	internal class biA : ExecutorBase, Operation, RowReceiver
 	{
 		/*
 		 * Request: Start response chain.
 		 */
-		public virtual void mU(llT b)
+		public virtual void Run(OperationContext b)
 		{
-			D(b);
-			s(b);
-			y(b);
+			ReadConnection(b);
+			ReadStatement(b);
+			AddConnectionSettings(b);
 			try
 			{
 				this.c(b);
 			}
-			catch (Tc e)
+			catch (OperationException e)
 			{
-				lax.e(e);
+				ExecutorBase.PassError(e);
 			}
 		}
 
 		/*
 		 * Request: Delete a record from a QuickBooks list or transaction type.
 		 */
-		public void c(llT b)
+		public void c(OperationContext b)
 		{
 			string text = "";
-			lSj builder = this.A(b);
-			builder.T((WPx)P.e());
-			string text2 = builder.b();
-			bool flag = Ro.bo(text2);
+			SqlRequestBuilder builder = this.NewRequestBuilder(b);
+			builder.ReadDelete((DeleteStatement)parsedStatement.Statement());
+			string text2 = builder.RecordId();
+			bool flag = TextHelper.IsEmpty(text2);
 			if (flag)
 			{
-				throw Goy.F("500", "The Id must be specified to perform a delete.", new object[0]);
+				throw CodedErrors.F("500", "The Id must be specified to perform a delete.", new object[0]);
 			}
-			flag = (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"));
+			flag = (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"));
 			if (flag)
 			{
 				text = "qbDelete" + this.did;
-				dib.oq("id", text2);
+				operationInput.Set("id", text2);
 			}
 			else
 			{
-				flag = (this.W.Equals("List") || this.W.Equals("Transaction"));
+				flag = (this.objectType.Equals("List") || this.objectType.Equals("Transaction"));
 				if (flag)
 				{
 					text = "qbDelete";
-					flag = this.W.Equals("List");
+					flag = this.objectType.Equals("List");
 					if (flag)
 					{
-						dib.oq("objecttype", "List");
+						operationInput.Set("objecttype", "List");
 					}
 					else
 					{
-						dib.oq("objecttype", "Txn");
+						operationInput.Set("objecttype", "Txn");
 					}
-					dib.oq("id", text2);
-					dib.oq("objectname", this.did);
+					operationInput.Set("id", text2);
+					operationInput.Set("objectname", this.did);
 				}
 				else
 				{
-					flag = this.W.Equals("LineItem");
+					flag = this.objectType.Equals("LineItem");
 					if (flag)
 					{
 						text = "qbUpdate" + this.did;
-						this.O(text2);
-						this.V(dib, "DELETE");
-						Kh columns = (Kh)b.Wk("table");
-						dib.oq("includeretelements", "EditSequence," + columns.l(0).vY("other:selectcolumnname"));
+						this.SetRecordId(text2);
+						this.SetLineAction(operationInput, "DELETE");
+						TableColumns columns = (TableColumns)b.GetObject("table");
+						operationInput.Set("includeretelements", "EditSequence," + columns.ColumnAt(0).OtherValue("other:selectcolumnname"));
 					}
 				}
 			}
-			flag = Ro.bo(text);
+			flag = TextHelper.IsEmpty(text);
 			if (flag)
 			{
 				string paramValue = "500";
@@ -87,14 +87,14 @@ namespace rqo220j
 					"ObjectType",
 					"KnownList, KnownTransaction, LineItem, List, or Transaction."
 				};
-				throw Goy.F(paramValue, paramValue2, messageObjs);
+				throw CodedErrors.F(paramValue, paramValue2, messageObjs);
 			}
-			this.q.Clear();
-			b.jc(lax.dif.e(text), dib, this);
-			flag = (this.q.h() > 0);
+			this.returnedRecords.Clear();
+			b.RunNestedInto(ExecutorBase.registry.Create(text), operationInput, this);
+			flag = (this.returnedRecords.Size() > 0);
 			if (flag)
 			{
-				V(1);
+				SetAffectedRows(1);
 			}
 		}
 
@@ -110,10 +110,10 @@ namespace rqo220j
 		/*
 		 * Response: Save single chunk of results.
 		 */
-		public void aU(lua response)
+		public void ReceiveRow(AttributeBag response)
 		{
-			lGG value = ((luS)response).V();
-			this.q.Add(value);
+			ResultRecord value = ((ReceivedRow)response).ToRecord();
+			this.returnedRecords.Add(value);
 		}
 	}
 }

@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPj : lPW, lSV, WM, IDisposable
+    internal class lPj : lPW, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        public lPj() : this((BMK)null)
+        public lPj() : this(null)
         {
         }
 
@@ -12,7 +12,7 @@ namespace rqo240H
         {
         }
 
-        private GMF component = null;
+        private Estimate component = null;
         private BMK listener = null;
 
         public lPj(BMK owner, object source)
@@ -20,7 +20,7 @@ namespace rqo240H
             listener = owner;
             try
             {
-                component = new GMF(this, source == null ? this : source);
+                component = new Estimate(this, source == null ? this : source);
                 component.e("");
                 component.x("");
                 component.M("");
@@ -30,8 +30,8 @@ namespace rqo240H
                 component.Hr(true);
                 component.b("");
                 component.HT("");
-                component.hl("");
-                component.y(0);
+                component.SetConnectionString("");
+                component.SetRequestMode(0);
                 component.F("");
                 component.z("");
                 component.A("");
@@ -41,7 +41,7 @@ namespace rqo240H
                 component.HF("");
                 component.r("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -57,7 +57,7 @@ namespace rqo240H
 
         public string T()
         {
-            string result = component.ia();
+            string result = component.GetTotalAmount();
             return result;
         }
 
@@ -73,9 +73,9 @@ namespace rqo240H
             {
                 component.e(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -91,9 +91,9 @@ namespace rqo240H
             {
                 component.x(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -109,9 +109,9 @@ namespace rqo240H
             {
                 component.M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -127,9 +127,9 @@ namespace rqo240H
             {
                 component.l(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -145,9 +145,9 @@ namespace rqo240H
             {
                 component.T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -163,15 +163,15 @@ namespace rqo240H
             {
                 component.p(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public bool h()
         {
-            bool result = component.ih();
+            bool result = component.IsActive();
             return result;
         }
 
@@ -181,9 +181,9 @@ namespace rqo240H
             {
                 component.Hr(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -199,7 +199,7 @@ namespace rqo240H
 
         public void K()
         {
-            component.UfP().Add(new GMq());
+            component.UfP().Add(new EstimateLine());
         }
 
         public int Q()
@@ -210,7 +210,7 @@ namespace rqo240H
 
         public string x(int index)
         {
-            string value = ((GMq)component.UfP()[index]).UfY();
+            string value = ((EstimateLine)component.UfP()[index]).GetXml();
             return value;
         }
 
@@ -218,17 +218,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).O(value);
+                ((EstimateLine)component.UfP()[index]).SetXml(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string e(int index)
         {
-            string value = ((GMq)component.UfP()[index]).Q();
+            string value = ((EstimateLine)component.UfP()[index]).Q();
             return value;
         }
 
@@ -236,17 +236,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql)(GMq)component.UfP()[index]).y(value);
+                ((ItemLine)(EstimateLine)component.UfP()[index]).y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string D(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).J();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).J();
             return value;
         }
 
@@ -254,17 +254,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).G(value);
+                ((EstimateLine)component.UfP()[index]).G(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string F(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).K();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).GetClassName();
             return value;
         }
 
@@ -272,17 +272,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).i(value);
+                ((EstimateLine)component.UfP()[index]).i(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string M(int index)
         {
-            string value = ((GMq)component.UfP()[index]).A();
+            string value = ((EstimateLine)component.UfP()[index]).A();
             return value;
         }
 
@@ -290,17 +290,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).h(value);
+                ((EstimateLine)component.UfP()[index]).h(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string K(int index)
         {
-            string value = ((GMq)component.UfP()[index]).p();
+            string value = ((EstimateLine)component.UfP()[index]).p();
             return value;
         }
 
@@ -308,17 +308,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).AA(value);
+                ((EstimateLine)component.UfP()[index]).AA(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Wl(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).G();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).G();
             return value;
         }
 
@@ -326,17 +326,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).AF(value);
+                ((EstimateLine)component.UfP()[index]).AF(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string WG(int index)
         {
-            string value = ((GMq)component.UfP()[index]).N();
+            string value = ((EstimateLine)component.UfP()[index]).GetItemId();
             return value;
         }
 
@@ -344,17 +344,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql)(GMq)component.UfP()[index]).A(value);
+                ((ItemLine)(EstimateLine)component.UfP()[index]).A(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Wu(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).i();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).i();
             return value;
         }
 
@@ -362,17 +362,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).F(value);
+                ((EstimateLine)component.UfP()[index]).F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string WT(int index)
         {
-            string value = ((Gqj)(GMq)component.UfP()[index]).D();
+            string value = ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).GetLineId();
             return value;
         }
 
@@ -380,17 +380,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gqj)(GMq)component.UfP()[index]).N(value);
+                ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).SetLineId(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string WV(int index)
         {
-            string value = ((GMq)component.UfP()[index]).F();
+            string value = ((EstimateLine)component.UfP()[index]).F();
             return value;
         }
 
@@ -398,17 +398,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).M(value);
+                ((EstimateLine)component.UfP()[index]).M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Wi(int index)
         {
-            string value = ((GMq)component.UfP()[index]).e();
+            string value = ((EstimateLine)component.UfP()[index]).GetMarkupRatePercent();
             return value;
         }
 
@@ -416,17 +416,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).N(value);
+                ((EstimateLine)component.UfP()[index]).N(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Wh(int index)
         {
-            string value = ((GMq)component.UfP()[index]).h();
+            string value = ((EstimateLine)component.UfP()[index]).h();
             return value;
         }
 
@@ -434,17 +434,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).y(value);
+                ((EstimateLine)component.UfP()[index]).y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Wy(int index)
         {
-            string value = ((GMq)component.UfP()[index]).y();
+            string value = ((EstimateLine)component.UfP()[index]).y();
             return value;
         }
 
@@ -452,11 +452,11 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).A(value);
+                ((EstimateLine)component.UfP()[index]).A(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -464,11 +464,11 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).z(value);
+                ((EstimateLine)component.UfP()[index]).z(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -476,17 +476,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).T(value);
+                ((EstimateLine)component.UfP()[index]).T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Wx(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).y();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).y();
             return value;
         }
 
@@ -494,17 +494,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).b(value);
+                ((EstimateLine)component.UfP()[index]).b(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string We(int index)
         {
-            string value = ((GMq)component.UfP()[index]).i();
+            string value = ((EstimateLine)component.UfP()[index]).i();
             return value;
         }
 
@@ -512,17 +512,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).Xg(value);
+                ((EstimateLine)component.UfP()[index]).Xg(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string WD(int index)
         {
-            string value = ((GMq)component.UfP()[index]).b();
+            string value = ((EstimateLine)component.UfP()[index]).b();
             return value;
         }
 
@@ -530,17 +530,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).XZ(value);
+                ((EstimateLine)component.UfP()[index]).XZ(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string WF(int index)
         {
-            string value = ((GMq)component.UfP()[index]).M();
+            string value = ((EstimateLine)component.UfP()[index]).M();
             return value;
         }
 
@@ -548,17 +548,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).D(value);
+                ((EstimateLine)component.UfP()[index]).D(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string WM(int index)
         {
-            string value = ((GMq)component.UfP()[index]).s();
+            string value = ((EstimateLine)component.UfP()[index]).GetSalesTaxCodeId();
             return value;
         }
 
@@ -566,17 +566,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).r(value);
+                ((EstimateLine)component.UfP()[index]).r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string WK(int index)
         {
-            string value = ((GMq)component.UfP()[index]).D();
+            string value = ((EstimateLine)component.UfP()[index]).GetSalesTaxCodeName();
             return value;
         }
 
@@ -584,17 +584,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).e(value);
+                ((EstimateLine)component.UfP()[index]).e(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string jl(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).b();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).b();
             return value;
         }
 
@@ -602,11 +602,11 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).V(value);
+                ((EstimateLine)component.UfP()[index]).V(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -618,43 +618,43 @@ namespace rqo240H
 
         public string jG(int index)
         {
-            string value = ((GKx)component.iM()[index]).e();
+            string value = ((LinkedTxn)component.iM()[index]).GetAmount();
             return value;
         }
 
         public string ju(int index)
         {
-            string value = ((GKx)component.iM()[index]).F();
+            string value = ((LinkedTxn)component.iM()[index]).F();
             return value;
         }
 
         public string jT(int index)
         {
-            string value = ((GKx)component.iM()[index]).p();
+            string value = ((LinkedTxn)component.iM()[index]).GetLinkType();
             return value;
         }
 
         public string jV(int index)
         {
-            string value = ((GKx)component.iM()[index]).r();
+            string value = ((LinkedTxn)component.iM()[index]).GetRefNumber();
             return value;
         }
 
         public string ji(int index)
         {
-            string value = ((GKx)component.iM()[index]).T();
+            string value = ((LinkedTxn)component.iM()[index]).GetTxnId();
             return value;
         }
 
         public string jh(int index)
         {
-            string value = ((GKx)component.iM()[index]).x();
+            string value = ((LinkedTxn)component.iM()[index]).GetTxnType();
             return value;
         }
 
         public string l()
         {
-            string result = component.z();
+            string result = component.GetMemo();
             return result;
         }
 
@@ -664,15 +664,15 @@ namespace rqo240H
             {
                 component.b(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string M()
         {
-            string result = component.iP();
+            string result = component.GetPoNumber();
             return result;
         }
 
@@ -682,15 +682,15 @@ namespace rqo240H
             {
                 component.HT(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string w()
         {
-            string result = component.mN();
+            string result = component.GetConnectionString();
             return result;
         }
 
@@ -698,17 +698,17 @@ namespace rqo240H
         {
             try
             {
-                component.hl(value);
+                component.SetConnectionString(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Hq()
         {
-            string result = ((GFq)component).M();
+            string result = ((QbxmlComponent)component).GetLastRequest();
             return result;
         }
 
@@ -716,17 +716,17 @@ namespace rqo240H
         {
             try
             {
-                component.y(value);
+                component.SetRequestMode(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string HX()
         {
-            string result = ((GFq)component).K();
+            string result = ((QbxmlComponent)component).GetLastResponse();
             return result;
         }
 
@@ -734,17 +734,17 @@ namespace rqo240H
         {
             try
             {
-                component.Xd(value);
+                component.LoadResponse(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string r()
         {
-            string result = component.mO();
+            string result = component.GetQbxmlVersion();
             return result;
         }
 
@@ -752,11 +752,11 @@ namespace rqo240H
         {
             try
             {
-                component.XI(value);
+                component.SetQbxmlVersion(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -768,7 +768,7 @@ namespace rqo240H
 
         public string z()
         {
-            string result = component.h();
+            string result = component.GetRefNumber();
             return result;
         }
 
@@ -778,9 +778,9 @@ namespace rqo240H
             {
                 component.F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -796,9 +796,9 @@ namespace rqo240H
             {
                 component.z(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -814,15 +814,15 @@ namespace rqo240H
             {
                 component.A(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string TD()
         {
-            string result = component.O();
+            string result = component.GetSalesTaxPercentage();
             return result;
         }
 
@@ -834,7 +834,7 @@ namespace rqo240H
 
         public string TA()
         {
-            string result = component.T();
+            string result = component.GetSubtotal();
             return result;
         }
 
@@ -844,9 +844,9 @@ namespace rqo240H
             {
                 component.K(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -862,9 +862,9 @@ namespace rqo240H
             {
                 component.y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -880,9 +880,9 @@ namespace rqo240H
             {
                 component.Hx(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -898,9 +898,9 @@ namespace rqo240H
             {
                 component.HF(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -916,9 +916,9 @@ namespace rqo240H
             {
                 component.r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -926,11 +926,11 @@ namespace rqo240H
         {
             try
             {
-                component.Zn();
+                component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -938,11 +938,11 @@ namespace rqo240H
         {
             try
             {
-                return component.Hj(value);
+                return component.Config(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -952,9 +952,9 @@ namespace rqo240H
             {
                 component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -962,11 +962,11 @@ namespace rqo240H
         {
             try
             {
-                component.XB(value);
+                component.Get(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -974,11 +974,11 @@ namespace rqo240H
         {
             try
             {
-                component.J(name, value);
+                component.SetCustomField(name, value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -986,15 +986,15 @@ namespace rqo240H
         {
             try
             {
-                component.ZW();
+                component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
-        public virtual void a(int code, string message)
+        public virtual void OnLog(int code, string message)
         {
             if (listener != null)
             {
@@ -1002,7 +1002,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+        public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
         {
             if (listener != null)
             {
@@ -1010,7 +1010,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string message)
+        public virtual void OnStatus(string message)
         {
             if (listener != null)
             {
@@ -1018,7 +1018,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string message)
+        public virtual void OnRequestText(string message)
         {
             if (listener != null)
             {
@@ -1026,7 +1026,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int level, string message)
+        public virtual void OnWarning(int level, string message)
         {
             if (listener != null)
             {
@@ -1035,13 +1035,13 @@ namespace rqo240H
         }
     }
 
-    internal class lPl : lPj, lSc
+    internal class lPl : lPj, ComponentWrapper
     {
         public lPl() : base()
         {
         }
 
-        public lPl(llT request)
+        public lPl(OperationContext request)
         {
             lSy.cU(request, this);
         }

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 
-    internal class lPT : lSF, MM
+    internal class lPT : lSF, Operation
     {
         public string mj()
         {
@@ -11,20 +11,20 @@ namespace rqo240H
             return result;
         }
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lqZ client = new lqZ(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
 
-        private void Retrieve(llT request, lqZ client)
+        private void Retrieve(OperationContext request, lqZ client)
         {
-            string id = request.Wo("id");
-            bool hasId = !Ro.bo(id);
+            string id = request.GetInput("id");
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
             r(request, "BillPaymentCheckQuery", null);
@@ -46,7 +46,7 @@ namespace rqo240H
         }
     }
 
-    internal class lPV : lSF, MM
+    internal class lPV : lSF, Operation
     {
         public string mj()
         {
@@ -54,7 +54,7 @@ namespace rqo240H
             return result;
         }
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lqZ client = new lqZ(request);
             client.pn(1);
@@ -62,13 +62,13 @@ namespace rqo240H
             Retrieve(request, client);
         }
 
-        private void Retrieve(llT request, lqZ client)
+        private void Retrieve(OperationContext request, lqZ client)
         {
-            string id = request.Wo("id");
-            bool hasId = !Ro.bo(id);
+            string id = request.GetInput("id");
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
             r(request, "BillPaymentCreditCardQuery", null);

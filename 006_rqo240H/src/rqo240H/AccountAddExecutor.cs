@@ -5,11 +5,11 @@ namespace rqo240H
 	/// <summary>
 	/// Insert executor for accounts. A name is required, and every other input is optional.
 	/// </summary>
-	internal class AccountAddExecutor : lSx, MM
+	internal class AccountAddExecutor : AccountExecutorBase, Operation
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
-		public void mU(llT com)
+		public void Run(OperationContext com)
 		{
 			lSh account = new lSh(com);
 
@@ -36,23 +36,23 @@ namespace rqo240H
 
 
 
-		private void AddAccount(llT com, lSh account)
+		private void AddAccount(OperationContext com, lSh account)
 		{
-			if (Ro.bo(com.Wo("name")))
+			if (TextHelper.IsEmpty(com.GetInput("name")))
 			{
 				//#region Mandatory Fields
-				throw Goy.F("500", "Account name is missing.");
+				throw CodedErrors.F("500", "Account name is missing.");
 			}
 			l(com, account);
 
-			if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 			{
 				account.Sd(1);
 			}
 			r(com, "AccountAdd", null);
 
 			//#region Submit unless WriteToFile was specified
-			if (Ro.bo(com.Wo("writetofile")))
+			if (TextHelper.IsEmpty(com.GetInput("writetofile")))
 			{
 				try
 				{
@@ -70,13 +70,13 @@ namespace rqo240H
 				b(com, "AccountAdd", null);
 				// Batch mode returns the AccountAddRq fragment for later combining, so no account
 				// columns are written.
-				if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+				if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 				{
 					string rawParse = account.Hq();
 					int startIdx = rawParse.IndexOf("<AccountAddRq>");
 					rawParse = rawParse.Substring(startIdx, rawParse.IndexOf("</QBXMLMsgsRq>") - startIdx);
-					com.aZ("QBBatchRequestAggregate", rawParse);
-					com.SY();
+					com.SetValue("QBBatchRequestAggregate", rawParse);
+					com.EndRow();
 				}
 				else
 				{

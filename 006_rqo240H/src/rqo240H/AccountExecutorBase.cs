@@ -6,63 +6,63 @@ namespace rqo240H
 	/// Shared input and output mapping for account commands; the add executor derives from it and
 	/// only the add path is shown here.
 	/// </summary>
-	internal class lSx : lSy
+	internal class AccountExecutorBase : lSy
 	{
 		/// <summary>
 		/// Copies each supplied named input onto the account request; inputs that are absent (null)
 		/// are skipped so the request carries only what the caller set. Any failure is wrapped in
 		/// iG.
 		/// </summary>
-		protected internal void l(llT com, lSh account)
+		protected internal void l(OperationContext com, lSh account)
 		{
 			try
 			{
 
-				if (com.Wo("bankaccount") != null)
+				if (com.GetInput("bankaccount") != null)
 				{
-					account.w(com.Wo("bankaccount"));
+					account.w(com.GetInput("bankaccount"));
 				}
-				if (com.Wo("name") != null)
+				if (com.GetInput("name") != null)
 				{
-					account.V(com.Wo("name"));
+					account.V(com.GetInput("name"));
 				}
-				if (com.Wo("number") != null)
+				if (com.GetInput("number") != null)
 				{
-					account.Q(com.Wo("number"));
+					account.Q(com.GetInput("number"));
 				}
-				if (com.Wo("description") != null)
+				if (com.GetInput("description") != null)
 				{
-					account.M(com.Wo("description"));
+					account.M(com.GetInput("description"));
 				}
-				// isactive is checked with Ro.bo rather than a null test, so a value that check
+				// isactive is checked with TextHelper.IsEmpty rather than a null test, so a value that check
 				// rejects leaves the active flag unset instead of being parsed.
-				if (!Ro.bo(com.Wo("isactive")))
+				if (!TextHelper.IsEmpty(com.GetInput("isactive")))
 				{
-					account.y(GuD.b(com.Wo("isactive")));
+					account.y(GuD.b(com.GetInput("isactive")));
 				}
 
-				if (com.Wo("openingbalance") != null)
+				if (com.GetInput("openingbalance") != null)
 				{
 					// The opening balance is passed through cT with 2, the same helper the DOUBLE
 					// property type uses with 5.
-					account.A(lSy.cT(com.Wo("openingbalance"), 2));
+					account.A(lSy.cT(com.GetInput("openingbalance"), 2));
 				}
-				if (com.Wo("openingdate") != null)
+				if (com.GetInput("openingdate") != null)
 				{
-					account.J(lSy.y(com.Wo("openingdate")));
+					account.J(lSy.y(com.GetInput("openingdate")));
 				}
-				if (com.Wo("parentid") != null)
+				if (com.GetInput("parentid") != null)
 				{
-					account.T(com.Wo("parentid"));
+					account.T(com.GetInput("parentid"));
 				}
-				if (com.Wo("parentname") != null)
+				if (com.GetInput("parentname") != null)
 				{
-					account.p(com.Wo("parentname"));
+					account.p(com.GetInput("parentname"));
 				}
 
 				//#region Set AccountType
-				string aType = com.Wo("type");
-				if (!Ro.bo(aType))
+				string aType = com.GetInput("type");
+				if (!TextHelper.IsEmpty(aType))
 				{
 					aType = aType.ToLower();
 					if (aType.Equals("accountspayable"))
@@ -135,25 +135,25 @@ namespace rqo240H
 
 					// A special account type is only sent when a non-empty type was also given,
 					// because this check sits inside the type block.
-					if (com.Wo("specialaccounttype") != null)
+					if (com.GetInput("specialaccounttype") != null)
 					{
 						// These fields have no dedicated setter and go through Sk as "Name=value"
 						// strings, the same form FullRequest=True uses.
-						account.Sk("SpecialAccountType=" + com.Wo("specialaccounttype"));
+						account.Sk("SpecialAccountType=" + com.GetInput("specialaccounttype"));
 					}
 				}
 
-				if (com.Wo("currencyname") != null)
+				if (com.GetInput("currencyname") != null)
 				{
-					account.Sk("CurrencyName=" + com.Wo("currencyname"));
+					account.Sk("CurrencyName=" + com.GetInput("currencyname"));
 				}
-				if (com.Wo("currencyid") != null)
+				if (com.GetInput("currencyid") != null)
 				{
-					account.Sk("CurrencyId=" + com.Wo("currencyid"));
+					account.Sk("CurrencyId=" + com.GetInput("currencyid"));
 				}
-				if (com.Wo("taxlineid") != null)
+				if (com.GetInput("taxlineid") != null)
 				{
-					account.Sk("TaxLineID=" + com.Wo("taxlineid"));
+					account.Sk("TaxLineID=" + com.GetInput("taxlineid"));
 				}
 			}
 			catch (Exception e)
@@ -165,7 +165,7 @@ namespace rqo240H
 		/// <summary>
 		/// Writes every output column; an empty column list means no filtering.
 		/// </summary>
-		protected internal void G(llT com, lSh account)
+		protected internal void G(OperationContext com, lSh account)
 		{
 			G(com, account, new lTq<string>());
 		}
@@ -175,7 +175,7 @@ namespace rqo240H
 		/// written; otherwise only the listed response names are. editsequence and rss:guid are
 		/// written regardless of the filter.
 		/// </summary>
-		protected internal void G(llT com, lSh account, lTq<string> onlyCols)
+		protected internal void G(OperationContext com, lSh account, lTq<string> onlyCols)
 		{
 			// The response XML is handed over before any column is read from the account.
 			b(com, null, account.HX());
@@ -184,61 +184,61 @@ namespace rqo240H
 			//#region Get out columns
 			if (cnt == 0 || onlyCols.Contains("BankNumber"))
 			{
-				com.aZ("bankaccount", account.C());
+				com.SetValue("bankaccount", account.C());
 			}
 			if (cnt == 0 || onlyCols.Contains("ListID"))
 			{
-				com.aZ("id", account.J());
+				com.SetValue("id", account.J());
 			}
 			if (cnt == 0 || onlyCols.Contains("Name"))
 			{
-				com.aZ("name", account.w());
+				com.SetValue("name", account.w());
 			}
 			if (cnt == 0 || onlyCols.Contains("FullName"))
 			{
-				com.aZ("fullname", account.Sk("FullName"));
+				com.SetValue("fullname", account.Sk("FullName"));
 			}
 			if (cnt == 0 || onlyCols.Contains("AccountNumber"))
 			{
-				com.aZ("number", account.r());
+				com.SetValue("number", account.r());
 			}
 			if (cnt == 0 || onlyCols.Contains("Desc"))
 			{
-				com.aZ("description", account.N());
+				com.SetValue("description", account.N());
 			}
 			if (cnt == 0 || onlyCols.Contains("Sublevel"))
 			{
-				com.aZ("sublevel", account.Sk("Sublevel"));
+				com.SetValue("sublevel", account.Sk("Sublevel"));
 			}
 			// editsequence has no filter check, so it is present even when onlyCols excludes it.
-			com.aZ("editsequence", account.Sk("EditSequence"));
+			com.SetValue("editsequence", account.Sk("EditSequence"));
 			if (cnt == 0 || onlyCols.Contains("TotalBalance"))
 			{
-				com.aZ("balance", account.Q());
+				com.SetValue("balance", account.Q());
 			}
 			if (cnt == 0 || onlyCols.Contains("Balance"))
 			{
-				com.aZ("accountbalance", account.Sk("NonInclusiveBalance"));
+				com.SetValue("accountbalance", account.Sk("NonInclusiveBalance"));
 			}
 			if (cnt == 0 || onlyCols.Contains("IsActive"))
 			{
-				com.aZ("isactive", string.Concat((object)account.s()));
+				com.SetValue("isactive", string.Concat(account.s()));
 			}
 			if (cnt == 0 || onlyCols.Contains("ParentRef"))
 			{
-				com.aZ("parentid", account.i());
-				com.aZ("parentname", account.D());
+				com.SetValue("parentid", account.i());
+				com.SetValue("parentname", account.D());
 			}
-			com.aZ("rss:guid", "QuickBoooks Account: " + account.w());
+			com.SetValue("rss:guid", "QuickBoooks Account: " + account.w());
 			// Timestamps are skipped when empty, so these columns can be missing from a row
 			// instead of blank.
-			if ((cnt == 0 || onlyCols.Contains("TimeCreated")) && !Ro.bo(account.Sk("TimeCreated")))
+			if ((cnt == 0 || onlyCols.Contains("TimeCreated")) && !TextHelper.IsEmpty(account.Sk("TimeCreated")))
 			{
-				com.aZ("timecreated", account.Sk("TimeCreated"));
+				com.SetValue("timecreated", account.Sk("TimeCreated"));
 			}
-			if ((cnt == 0 || onlyCols.Contains("TimeModified")) && !Ro.bo(account.Sk("TimeModified")))
+			if ((cnt == 0 || onlyCols.Contains("TimeModified")) && !TextHelper.IsEmpty(account.Sk("TimeModified")))
 			{
-				com.aZ("timemodified", account.Sk("TimeModified"));
+				com.SetValue("timemodified", account.Sk("TimeModified"));
 			}
 
 			//#region Get AccountType
@@ -311,24 +311,24 @@ namespace rqo240H
 					aType = "OTHERINCOME";
 				}
 
-				com.aZ("type", aType);
+				com.SetValue("type", aType);
 			}
 			if (cnt == 0 || onlyCols.Contains("SpecialAccountType"))
 			{
-				com.aZ("specialtype", account.Sk("SpecialAccountType"));
+				com.SetValue("specialtype", account.Sk("SpecialAccountType"));
 			}
 			if (cnt == 0 || onlyCols.Contains("CashFlowClassification"))
 			{
-				com.aZ("cashflowclassification", account.Sk("CashFlowClassification"));
+				com.SetValue("cashflowclassification", account.Sk("CashFlowClassification"));
 			}
 			if (cnt == 0 || onlyCols.Contains("CurrencyRef"))
 			{
-				com.aZ("currencyname", account.Sk("CurrencyName"));
-				com.aZ("currencyid", account.Sk("CurrencyId"));
+				com.SetValue("currencyname", account.Sk("CurrencyName"));
+				com.SetValue("currencyid", account.Sk("CurrencyId"));
 			}
 
 			//#region Get TaxLineInfoRet
-			if (!Ro.bo(account.Sk("TaxLineInfo")) &&
+			if (!TextHelper.IsEmpty(account.Sk("TaxLineInfo")) &&
 			(cnt == 0 || onlyCols.Contains("TaxLineInfoRet")))
 			{
 				string taxLineInfo = account.Sk("TaxLineInfo");
@@ -338,30 +338,30 @@ namespace rqo240H
 				// its opening tag is searched for.
 				if (taxLineInfo.IndexOf("</TaxLineID>") > -1)
 				{
-					com.aZ("taxlineid", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineID>") + 11, taxLineInfo.IndexOf("</TaxLineID>") - (taxLineInfo.IndexOf("<TaxLineID>") + 11)));
+					com.SetValue("taxlineid", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineID>") + 11, taxLineInfo.IndexOf("</TaxLineID>") - (taxLineInfo.IndexOf("<TaxLineID>") + 11)));
 				}
 				if (taxLineInfo.IndexOf("</TaxLineName>") > -1)
 				{
-					com.aZ("taxlinename", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineName>") + 13, taxLineInfo.IndexOf("</TaxLineName>") - (taxLineInfo.IndexOf("<TaxLineName>") + 13)));
+					com.SetValue("taxlinename", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineName>") + 13, taxLineInfo.IndexOf("</TaxLineName>") - (taxLineInfo.IndexOf("<TaxLineName>") + 13)));
 				}
 			}
 			//#endregion
-			com.SY();
+			com.EndRow();
 		}
 
-		protected internal void SubmitAdd(llT com, lSh account)
+		protected internal void SubmitAdd(OperationContext com, lSh account)
 		{
 			account.p();
 			lay.Ij(account, com, null);
 		}
 
-		protected internal void T(llT com, lSh account)
+		protected internal void T(OperationContext com, lSh account)
 		{
 			account.e();
 			lay.Ij(account, com, null);
 		}
 
-		protected internal void V(llT com, lSh account)
+		protected internal void V(OperationContext com, lSh account)
 		{
 			account.u();
 			lay.Ij(account, com, null);

@@ -41,10 +41,10 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void h(llT domQuery, lqZ icRequest) {
+		protected internal void h(OperationContext domQuery, lqZ icRequest) {
 
 			string[] existingRefIds = null;
-			int lineCount = domQuery.Wa("appliedtorefid");
+			int lineCount = domQuery.InputCount("appliedtorefid");
 			int i;
 			string updatedRefIds, refId, creditAmount, creditMemoId, discountAccountId, discountAccountName, discountAmount, amount, behavior;
 			int lineIndex, existingIndex;
@@ -70,14 +70,14 @@ namespace rqo240H {
 
 			updatedRefIds = "";
 			for (i = 0; i < lineCount; i++) {
-				refId = domQuery.ag("appliedtorefid", i);
-				creditAmount = domQuery.ag("appliedtocreditamount", i);
-				creditMemoId = domQuery.ag("appliedtocreditmemoid", i);
-				discountAccountId = domQuery.ag("appliedtodiscountaccountid", i);
-				discountAccountName = domQuery.ag("appliedtodiscountaccountname", i);
-				discountAmount = domQuery.ag("appliedtodiscountamount", i);
-				amount = domQuery.ag("appliedtoamount", i);
-				behavior = domQuery.ag("appliedto_behavior", i);
+				refId = domQuery.GetInputAt("appliedtorefid", i);
+				creditAmount = domQuery.GetInputAt("appliedtocreditamount", i);
+				creditMemoId = domQuery.GetInputAt("appliedtocreditmemoid", i);
+				discountAccountId = domQuery.GetInputAt("appliedtodiscountaccountid", i);
+				discountAccountName = domQuery.GetInputAt("appliedtodiscountaccountname", i);
+				discountAmount = domQuery.GetInputAt("appliedtodiscountamount", i);
+				amount = domQuery.GetInputAt("appliedtoamount", i);
+				behavior = domQuery.GetInputAt("appliedto_behavior", i);
 
 
 				// By default the line written to is the loop position. Update and Delete replace
@@ -88,9 +88,9 @@ namespace rqo240H {
 
 					// In update mode every line must name its behavior. An empty value stops the
 					// whole request with a 500 error.
-					if (Ro.bo(behavior)) {
+					if (TextHelper.IsEmpty(behavior)) {
 					
-						throw Goy.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
+						throw CodedErrors.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
 					}
 
 
@@ -116,7 +116,7 @@ namespace rqo240H {
 						// existing payment. Updating or deleting it is refused.
 						if (existingIndex == icRequest.s()) {
 
-							throw Goy.F("500", "The appliedto item of refid {0} can not be found.", refId);
+							throw CodedErrors.F("500", "The appliedto item of refid {0} can not be found.", refId);
 						}
 					}
 					if (behavior.ToUpper().Equals("DELETE")) {
@@ -176,9 +176,9 @@ namespace rqo240H {
 				// Pruning happens only in update mode and only when "deleteabsentlines" names a
 				// check or credit card applied-to list. Existing lines whose ref id was not listed
 				// are then removed.
-				if (!Ro.bo(domQuery.Wo("deleteabsentlines"))) {
+				if (!TextHelper.IsEmpty(domQuery.GetInput("deleteabsentlines"))) {
 
-					deleteAbsentLines = domQuery.Wo("deleteabsentlines").ToLower();
+					deleteAbsentLines = domQuery.GetInput("deleteabsentlines").ToLower();
 					if (deleteAbsentLines.Contains("billpaymentchecksappliedto") || deleteAbsentLines.Contains("" + "billpaymentcreditcardsappliedto")) {
 						for (i = 0; i < existingRefIds.Length; i++) {
 							existingRefId = existingRefIds[i];
@@ -200,52 +200,52 @@ namespace rqo240H {
 
 
 
-		protected internal void s(llT domQuery, lqZ icRequest, string paymentMethod) {
+		protected internal void s(OperationContext domQuery, lqZ icRequest, string paymentMethod) {
 
-			string accountsPayableId = domQuery.Wo("accountspayableid");
+			string accountsPayableId = domQuery.GetInput("accountspayableid");
 			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
 			///*** Accounts Payable ID
 			if (w(accountsPayableId))  {
 				icRequest.T(accountsPayableId);
 			}
 			///*** Accounts Payable
-			accountsPayable = domQuery.Wo("accountspayable");
+			accountsPayable = domQuery.GetInput("accountspayable");
 			if (w(accountsPayable))  {
 				icRequest.p(accountsPayable);
 			}
 
 			///*** Bank Account ID
-			bankAccountId = domQuery.Wo("bankaccountid");
+			bankAccountId = domQuery.GetInput("bankaccountid");
 			if (w(bankAccountId))  {
 				icRequest.pp(bankAccountId);
 			}
 			///*** Bank Account Name
-			bankAccountName = domQuery.Wo("bankaccountname");
+			bankAccountName = domQuery.GetInput("bankaccountname");
 			if (w(bankAccountName))  {
 				icRequest.pC(bankAccountName);
 			}
 			///*** Credit Card ID
-			creditCardId = domQuery.Wo("creditcardid");
+			creditCardId = domQuery.GetInput("creditcardid");
 			if (w(creditCardId))  {
 				icRequest.pA(creditCardId);
 			}
 			///*** Credit Card Name
-			creditCardName = domQuery.Wo("creditcardname");
+			creditCardName = domQuery.GetInput("creditcardname");
 			if (w(creditCardName))  {
 				icRequest.pm(creditCardName);
 			}
 			///*** Memo
-			memo = domQuery.Wo("memo");
+			memo = domQuery.GetInput("memo");
 			if (w(memo))  {
 				icRequest.pq(memo);
 			}
 			///*** Payee ID
-			payeeId = domQuery.Wo("payeeid");
+			payeeId = domQuery.GetInput("payeeid");
 			if (w(payeeId))  {
 				icRequest.ph(payeeId);
 			}
 			///*** Payee Name
-			payeeName = domQuery.Wo("payeename");
+			payeeName = domQuery.GetInput("payeename");
 			if (w(payeeName))  {
 				icRequest.pO(payeeName);
 			}
@@ -263,30 +263,30 @@ namespace rqo240H {
 				}
 			}
 			///*** To Be Printed
-			referenceNumber = domQuery.Wo("referencenumber");
-			isToBePrinted = domQuery.Wo("istobeprinted");
+			referenceNumber = domQuery.GetInput("referencenumber");
+			isToBePrinted = domQuery.GetInput("istobeprinted");
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
-			if (icRequest.z() == 0 && Ro.uE(isToBePrinted, false) && !Ro.bo(referenceNumber)) {
-				throw Goy.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
+			if (icRequest.z() == 0 && TextHelper.ToBoolean(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
+				throw CodedErrors.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
 			}
 
 			// A reference number takes precedence. The to-be-printed flag is sent only when no
 			// reference number is given.
-			if (!Ro.bo(referenceNumber)) {
+			if (!TextHelper.IsEmpty(referenceNumber)) {
 				icRequest.pk(referenceNumber);
 			}
 			else {
-				icRequest.pD(Ro.uE(isToBePrinted, false));
+				icRequest.pD(TextHelper.ToBoolean(isToBePrinted, false));
 			}
 
 			///*** Date
-			date = domQuery.Wo("date");
+			date = domQuery.GetInput("date");
 			if (w(date))  {
 				icRequest.pE(lSy.y(date));
 			}
 			///*** Exchange Rate
-			exchangeRate = domQuery.Wo("exchangerate");
+			exchangeRate = domQuery.GetInput("exchangerate");
 			if (w(exchangeRate))  {
 				icRequest.Sk("ExchangeRate=" + exchangeRate);
 			}
@@ -300,13 +300,13 @@ namespace rqo240H {
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
 		/// <param name="attr"></param>
-		protected internal void A(llT domQuery, lqZ icRequest, string attr) {
+		protected internal void A(OperationContext domQuery, lqZ icRequest, string attr) {
 
 			D(domQuery, icRequest, attr, new lTq<string>());
 
 		}
 
-		protected internal void D(llT domQuery, lqZ icRequest, string attr, lTq<string> outputFields) {
+		protected internal void D(OperationContext domQuery, lqZ icRequest, string attr, lTq<string> outputFields) {
 			this.F(domQuery, icRequest, attr, "", outputFields);
 		}
 
@@ -322,18 +322,18 @@ namespace rqo240H {
 		/// <param name="attr"></param>
 		/// <param name="rowsNext"></param>
 		/// <param name="outputFields"></param>
-		protected internal void F(llT domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
+		protected internal void F(OperationContext domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
 			// The raw response is recorded before any rows are written.
 			b(domQuery, null, icRequest.HX());
 
 			djn = true;
 
-			string outputItem = domQuery.Wo("outputitem");
+			string outputItem = domQuery.GetInput("outputitem");
 
 			// True only when "outputitem" is exactly "applyto", which is case-sensitive. Then each
 			// applied-to line becomes its own row carrying the payment fields. Otherwise one row
 			// holds the payment with all its lines.
-			if (!(Ro.bo(outputItem) || !outputItem.Equals("applyto"))) {
+			if (!(TextHelper.IsEmpty(outputItem) || !outputItem.Equals("applyto"))) {
 				WriteAppliedToLines(domQuery, icRequest, true, rowsNext, outputFields);   // only extract each applyto
 			}
 			else {
@@ -341,8 +341,8 @@ namespace rqo240H {
 				WritePaymentFields(domQuery, icRequest, outputFields);
 				WriteAppliedToLines(domQuery, icRequest, false, rowsNext, outputFields);  // extract both payment and each part
 
-				domQuery.aZ("rows@next", rowsNext);
-				domQuery.SY();
+				domQuery.SetValue("rows@next", rowsNext);
+				domQuery.EndRow();
 
 			}
 
@@ -350,22 +350,22 @@ namespace rqo240H {
 
 
 
-		private void WritePaymentFields(llT domQuery, lqZ icRequest, lTq<string> outputFields) {
+		private void WritePaymentFields(OperationContext domQuery, lqZ icRequest, lTq<string> outputFields) {
 
 			int fieldCount = outputFields.i();
 
 			// An empty outputFields list means every field is written. A non-empty list limits the
 			// output to the fields it names.
 			if (fieldCount == 0 || outputFields.Contains("TxnID") ) {
-				domQuery.aZ("id", icRequest.gL());
+				domQuery.SetValue("id", icRequest.gL());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("RefNumber") ) {
-				domQuery.aZ("referencenumber", icRequest.gg());
+				domQuery.SetValue("referencenumber", icRequest.gg());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("TxnNumber") ) {
-				domQuery.aZ("txnnumber", icRequest.Sk("TransactionNumber"));
+				domQuery.SetValue("txnnumber", icRequest.Sk("TransactionNumber"));
 			}
 
 
@@ -376,77 +376,77 @@ namespace rqo240H {
 			// When all fields are requested, amount is written even if it is empty. When it is
 			// named explicitly, it is written only if it has a value. ExchangeRate and
 			// AmountInHomeCurrency follow the same rule.
-			if (fieldCount == 0 || (outputFields.Contains("Amount") && !Ro.bo(icRequest.x()))) {
-				domQuery.aZ("amount", icRequest.x());
+			if (fieldCount == 0 || (outputFields.Contains("Amount") && !TextHelper.IsEmpty(icRequest.x()))) {
+				domQuery.SetValue("amount", icRequest.x());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("Memo") ) {
-				domQuery.aZ("memo", icRequest.w());
+				domQuery.SetValue("memo", icRequest.w());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("APAccountRef") ) {
-				domQuery.aZ("accountspayableid", icRequest.K());
-				domQuery.aZ("accountspayable", icRequest.V());
+				domQuery.SetValue("accountspayableid", icRequest.K());
+				domQuery.SetValue("accountspayable", icRequest.V());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("BankAccountRef") ) {
-				domQuery.aZ("bankaccountid", icRequest.h());
-				domQuery.aZ("bankaccountname", icRequest.F());
+				domQuery.SetValue("bankaccountid", icRequest.h());
+				domQuery.SetValue("bankaccountname", icRequest.F());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("CreditCardAccountRef") ) {
-				domQuery.aZ("creditcardid", icRequest.b());
-				domQuery.aZ("creditcardname", icRequest.T());
+				domQuery.SetValue("creditcardid", icRequest.b());
+				domQuery.SetValue("creditcardname", icRequest.T());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("PayeeEntityRef") ) {
-				domQuery.aZ("payeeid", icRequest.y());
-				domQuery.aZ("payeename", icRequest.C());
+				domQuery.SetValue("payeeid", icRequest.y());
+				domQuery.SetValue("payeename", icRequest.C());
 			}
 
 			// These two are written whatever outputFields holds.
-			domQuery.aZ("istobeprinted", icRequest.D() ? "true" : "false");
+			domQuery.SetValue("istobeprinted", icRequest.D() ? "true" : "false");
 
 
 			if (icRequest.z() == 0) {
 				// Check
-				domQuery.aZ("paymentmethod", "Check");
+				domQuery.SetValue("paymentmethod", "Check");
 			}
 			else if (icRequest.z() == 1) {
 				// CC
-				domQuery.aZ("paymentmethod", "CreditCard");
+				domQuery.SetValue("paymentmethod", "CreditCard");
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !Ro.bo(icRequest.gN())) {
-				domQuery.aZ("date", icRequest.gN());
+			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !TextHelper.IsEmpty(icRequest.gN())) {
+				domQuery.SetValue("date", icRequest.gN());
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !Ro.bo(icRequest.Sk("TimeCreated"))) {
-				domQuery.aZ("timecreated", icRequest.Sk("TimeCreated"));
+			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !TextHelper.IsEmpty(icRequest.Sk("TimeCreated"))) {
+				domQuery.SetValue("timecreated", icRequest.Sk("TimeCreated"));
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TimeModified")) && !Ro.bo(icRequest.Sk("TimeModified"))) {
-				domQuery.aZ("timemodified", icRequest.Sk("TimeModified"));
+			if ((fieldCount == 0 || outputFields.Contains("TimeModified")) && !TextHelper.IsEmpty(icRequest.Sk("TimeModified"))) {
+				domQuery.SetValue("timemodified", icRequest.Sk("TimeModified"));
 			}
 
-			if (fieldCount == 0 || (outputFields.Contains("ExchangeRate") && !Ro.bo(icRequest.Sk("ExchangeRate")))) {
-				domQuery.aZ("exchangerate", icRequest.Sk("ExchangeRate"));
+			if (fieldCount == 0 || (outputFields.Contains("ExchangeRate") && !TextHelper.IsEmpty(icRequest.Sk("ExchangeRate")))) {
+				domQuery.SetValue("exchangerate", icRequest.Sk("ExchangeRate"));
 			}
 
-			if (fieldCount == 0 || (outputFields.Contains("AmountInHomeCurrency") && !Ro.bo(icRequest.Sk("AmountInHomeCurrency")))) {
-				domQuery.aZ("amountinhomecurrency", icRequest.Sk("AmountInHomeCurrency"));
+			if (fieldCount == 0 || (outputFields.Contains("AmountInHomeCurrency") && !TextHelper.IsEmpty(icRequest.Sk("AmountInHomeCurrency")))) {
+				domQuery.SetValue("amountinhomecurrency", icRequest.Sk("AmountInHomeCurrency"));
 			}
 		
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
-			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && Ro.uE(domQuery.Wo("IncludeLineItems"), false) && icRequest.s() > 0) {
-				domQuery.aZ("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
+			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.ToBoolean(domQuery.GetInput("IncludeLineItems"), false) && icRequest.s() > 0) {
+				domQuery.SetValue("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
 			}
 
 			F(domQuery, icRequest.HX());
 		}
 
-		private void WriteAppliedToLines(llT domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
+		private void WriteAppliedToLines(OperationContext domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
 			// Starts at -1, so the first increment in combined mode gives row 0. In per-line mode
 			// the row stays 0, and each line is flushed with SY before the next one.
 			int row = -1;
@@ -459,42 +459,42 @@ namespace rqo240H {
 					row++;
 				}
 
-				if (!Ro.bo(icRequest.A(i))) {
-					domQuery.jW("appliedtoamount", icRequest.A(i), row);
+				if (!TextHelper.IsEmpty(icRequest.A(i))) {
+					domQuery.SetValueAt("appliedtoamount", icRequest.A(i), row);
 				}
 
-				if (!Ro.bo(icRequest.D(i))) {
-					domQuery.jW("appliedtobalanceremaining", icRequest.D(i), row);
+				if (!TextHelper.IsEmpty(icRequest.D(i))) {
+					domQuery.SetValueAt("appliedtobalanceremaining", icRequest.D(i), row);
 				}
 
-				if (!Ro.bo(icRequest.h(i))) {
-					domQuery.jW("appliedtocreditamount", icRequest.h(i), row);
+				if (!TextHelper.IsEmpty(icRequest.h(i))) {
+					domQuery.SetValueAt("appliedtocreditamount", icRequest.h(i), row);
 				}
 
 				// These values are written even when empty, so every row has the column.
-				domQuery.jW("appliedtocreditmemoid", icRequest.O(i), row);
-				domQuery.jW("appliedtodiscountaccountid", icRequest.r(i), row);
-				domQuery.jW("appliedtodiscountaccountname", icRequest.G(i), row);
+				domQuery.SetValueAt("appliedtocreditmemoid", icRequest.O(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountid", icRequest.r(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountname", icRequest.G(i), row);
 
-				if (!Ro.bo(icRequest.F(i))) {
-					domQuery.jW("appliedtodiscountamount", icRequest.F(i), row);
+				if (!TextHelper.IsEmpty(icRequest.F(i))) {
+					domQuery.SetValueAt("appliedtodiscountamount", icRequest.F(i), row);
 				}
 
-				domQuery.jW("appliedtorefid", icRequest.J(i), row);
-				domQuery.jW("appliedtoreferencenumber", icRequest.y(i), row);
+				domQuery.SetValueAt("appliedtorefid", icRequest.J(i), row);
+				domQuery.SetValueAt("appliedtoreferencenumber", icRequest.y(i), row);
 
-				if (!Ro.bo(icRequest.l(i))) {
-					domQuery.jW("appliedtotxndate", icRequest.l(i), row);
+				if (!TextHelper.IsEmpty(icRequest.l(i))) {
+					domQuery.SetValueAt("appliedtotxndate", icRequest.l(i), row);
 				}
 
-				domQuery.jW("appliedtotxntype", icRequest.pT(i), row);
+				domQuery.SetValueAt("appliedtotxntype", icRequest.pT(i), row);
 
 				if (eachLine) {
 					// In per-line mode each row also carries the payment header, so the header is
 					// rewritten for every line.
 					WritePaymentFields(domQuery, icRequest, outputFields);
-					domQuery.aZ("rows@next", attr);
-					domQuery.SY();
+					domQuery.SetValue("rows@next", attr);
+					domQuery.EndRow();
 				}
 			} // end of for
 			
@@ -504,9 +504,9 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void x(llT domQuery, lqZ icRequest) {
+		protected internal void x(OperationContext domQuery, lqZ icRequest) {
 
-			int fieldCount = domQuery.Wa("customfield_name");
+			int fieldCount = domQuery.InputCount("customfield_name");
 			bool hasCustomFields = false;
 
 
@@ -523,11 +523,11 @@ namespace rqo240H {
 			}
 
 			for (int i = 0; i < fieldCount; i++) {
-				string name = domQuery.ag("customfield_name", i);
+				string name = domQuery.GetInputAt("customfield_name", i);
 				// Rows with an empty custom field name are skipped. A null value is sent as an
 				// empty string.
-				if (!Ro.bo(name)) {
-					string value = domQuery.ag("customfield_value", i);
+				if (!TextHelper.IsEmpty(name)) {
+					string value = domQuery.GetInputAt("customfield_value", i);
 					value = (value != null ? value : "");
 					icRequest.G(name, value);
 					hasCustomFields = true;
@@ -540,23 +540,23 @@ namespace rqo240H {
 
 		}
 
-		protected internal void T(llT domQuery, lqZ icRequest) {
+		protected internal void T(OperationContext domQuery, lqZ icRequest) {
 			icRequest.gj();
 			lay.Ij(icRequest, domQuery, null);
 
 		}
-		protected internal void Q(llT domQuery, lqZ icRequest, string id) {
+		protected internal void Q(OperationContext domQuery, lqZ icRequest, string id) {
 			icRequest.pv(id);
 			lay.Ij(icRequest, domQuery, null);
 		}
-		protected internal void F(llT domQuery, lqZ icRequest) {
+		protected internal void F(OperationContext domQuery, lqZ icRequest) {
 			icRequest.gx();
 			lay.Ij(icRequest, domQuery, null);
 
 
 		}
 
-		protected internal void M(llT domQuery, lqZ icRequest) {
+		protected internal void M(OperationContext domQuery, lqZ icRequest) {
 			icRequest.go();
 			lay.Ij(icRequest, domQuery, null);
 
@@ -611,9 +611,9 @@ namespace rqo240H {
 	/// <summary>
 	/// for check payment.
 	/// </summary>
-	class lSq : lSF, MM {
+	class lSq : lSF, Operation {
 		#region ~ GetResults - Generate ResultSet
-		public void mU(llT domQuery) {
+		public void Run(OperationContext domQuery) {
 
 			lqZ icRequest = new lqZ(domQuery);
 
@@ -635,19 +635,19 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCheckPayment(llT domQuery, lqZ icRequest) {
+		private void AddCheckPayment(OperationContext domQuery, lqZ icRequest) {
 
 			s(domQuery, icRequest, "check");
 
 			// As in AddBill, batch mode must be set before the request text is generated.
-			if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+			if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 				icRequest.Sd(1);
 			}
 
 	
 			r(domQuery, "BillPaymentCheckAdd", null);
 
-			if (Ro.bo(domQuery.Wo("writetofile")))  {
+			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
 					try {
 						T(domQuery, icRequest);
@@ -664,11 +664,11 @@ namespace rqo240H {
 				// transaction id returned by it.
 				x(domQuery, icRequest);
 
-				if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-					domQuery.aZ("QBBatchRequestAggregate", batchRequest);
-					domQuery.SY();
+					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
+					domQuery.EndRow();
 				}
 				else {
 					A(domQuery, icRequest, "Add BillPayment Success.");
@@ -700,9 +700,9 @@ namespace rqo240H {
 	/// <summary>
 	/// for Credit Card payment.
 	/// </summary>
-	class lSM : lSF, MM {
+	class lSM : lSF, Operation {
 		#region ~ GetResults - Generate ResultSet
-		public void mU(llT domQuery) {
+		public void Run(OperationContext domQuery) {
 
 			lqZ icRequest = new lqZ(domQuery);
 
@@ -723,18 +723,18 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCreditCardPayment(llT domQuery, lqZ icRequest) {
+		private void AddCreditCardPayment(OperationContext domQuery, lqZ icRequest) {
 
 			s(domQuery, icRequest, "creditcard");
 
-			if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+			if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 				icRequest.Sd(1);
 			}
 
 	
 			r(domQuery, "BillPaymentCreditCardAdd", null);
 
-			if (Ro.bo(domQuery.Wo("writetofile")))  {
+			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
 					try {
 						T(domQuery, icRequest);
@@ -749,12 +749,12 @@ namespace rqo240H {
 				b(domQuery, "BillPaymentCreditCardAdd", null);
 				x(domQuery, icRequest);
 
-				if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					// Same cut as the check request, starting at the credit card add tag.
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-					domQuery.aZ("QBBatchRequestAggregate", batchRequest);
-					domQuery.SY();
+					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
+					domQuery.EndRow();
 				}
 				else {
 					A(domQuery, icRequest, "Add BillPayment Success.");

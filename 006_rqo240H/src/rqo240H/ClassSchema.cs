@@ -6,7 +6,7 @@ namespace rqo240H {
   internal partial class lSy {
 
     protected internal string T(string name, string value) {
-      if(Ro.bo(value)) {
+      if(TextHelper.IsEmpty(value)) {
         return "";
       }
       return "<" + name + ">" + value + "</" + name + ">";
@@ -29,7 +29,7 @@ namespace rqo240H {
       return result;
     }
 
-    protected internal void Q(llT item, string prefix, string xml) {
+    protected internal void Q(OperationContext item, string prefix, string xml) {
       try {
         string full = "";
         string line1 = "";
@@ -37,7 +37,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr1>", start);
           if(end != -1) {
-            line1 = Ro.bY(lVc.i(xml, start + 7, end));
+            line1 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = line1;
           }
         }
@@ -46,7 +46,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr2>", start);
           if(end != -1) {
-            line2 = Ro.bY(lVc.i(xml, start + 7, end));
+            line2 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + (full.Equals("") ? "" : ", ") + line2;
           }
         }
@@ -55,7 +55,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr3>", start);
           if(end != -1) {
-            line3 = Ro.bY(lVc.i(xml, start + 7, end));
+            line3 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + "\r\n" + line3;
           }
         }
@@ -64,7 +64,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr4>", start);
           if(end != -1) {
-            line4 = Ro.bY(lVc.i(xml, start + 7, end));
+            line4 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + "\r\n" + line4;
           }
         }
@@ -73,7 +73,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr5>", start);
           if(end != -1) {
-            line5 = Ro.bY(lVc.i(xml, start + 7, end));
+            line5 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + "\r\n" + line5;
           }
         }
@@ -82,7 +82,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</City>", start);
           if(end != -1) {
-            city = Ro.bY(lVc.i(xml, start + 6, end));
+            city = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
             full = full + "\r\n" + city;
           }
         }
@@ -91,7 +91,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</State>", start);
           if(end != -1) {
-            state = Ro.bY(lVc.i(xml, start + 7, end));
+            state = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + (city.Equals("") ? "\r\n" : ", ") + state;
           }
         }
@@ -100,7 +100,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</PostalCode>", start);
           if(end != -1) {
-            postalCode = Ro.bY(lVc.i(xml, start + 12, end));
+            postalCode = TextHelper.XmlUnescape(lVc.i(xml, start + 12, end));
             full = full + " " + postalCode;
           }
         }
@@ -109,7 +109,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Country>", start);
           if(end != -1) {
-            country = Ro.bY(lVc.i(xml, start + 9, end));
+            country = TextHelper.XmlUnescape(lVc.i(xml, start + 9, end));
             full = full + " " + country;
           }
         }
@@ -118,66 +118,66 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Note>", start);
           if(end != -1) {
-            note = Ro.bY(lVc.i(xml, start + 6, end));
+            note = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
             full = full + " " + note;
           }
         }
-        item.aZ(prefix + "address", full);
-        item.aZ(prefix + "line1", line1);
-        item.aZ(prefix + "line2", line2);
-        item.aZ(prefix + "line3", line3);
-        item.aZ(prefix + "line4", line4);
-        item.aZ(prefix + "line5", line5);
-        item.aZ(prefix + "city", city);
-        item.aZ(prefix + "state", state);
-        item.aZ(prefix + "postalcode", postalCode);
-        item.aZ(prefix + "country", country);
-        item.aZ(prefix + "note", note);
+        item.SetValue(prefix + "address", full);
+        item.SetValue(prefix + "line1", line1);
+        item.SetValue(prefix + "line2", line2);
+        item.SetValue(prefix + "line3", line3);
+        item.SetValue(prefix + "line4", line4);
+        item.SetValue(prefix + "line5", line5);
+        item.SetValue(prefix + "city", city);
+        item.SetValue(prefix + "state", state);
+        item.SetValue(prefix + "postalcode", postalCode);
+        item.SetValue(prefix + "country", country);
+        item.SetValue(prefix + "note", note);
       } catch(System.Exception ex) {
         throw new iG(ex);
       }
     }
 
-    protected internal string F(llT item, string prefix, string defaultAddress) {
-      bool useDefault = Ro.uE(item.Wo("useDefaultAddress"), true);
+    protected internal string F(OperationContext item, string prefix, string defaultAddress) {
+      bool useDefault = TextHelper.ToBoolean(item.GetInput("useDefaultAddress"), true);
       bool hasFields = false;
-      if(item.SR().Wg(prefix + "*").Length > 0) {
+      if(item.Inputs().FindNames(prefix + "*").Length > 0) {
         hasFields = true;
       }
       try {
         BqK address = new BqK();
-        if(!Ro.bo(defaultAddress) && useDefault && !hasFields) {
+        if(!TextHelper.IsEmpty(defaultAddress) && useDefault && !hasFields) {
           address.l(defaultAddress);
         } else {
-          if(item.Wo(prefix + "line1") != null) {
-            address.T(item.Wo(prefix + "line1"));
+          if(item.GetInput(prefix + "line1") != null) {
+            address.T(item.GetInput(prefix + "line1"));
           }
-          if(item.Wo(prefix + "line2") != null) {
-            address.V(item.Wo(prefix + "line2"));
+          if(item.GetInput(prefix + "line2") != null) {
+            address.V(item.GetInput(prefix + "line2"));
           }
-          if(item.Wo(prefix + "line3") != null) {
-            address.i(item.Wo(prefix + "line3"));
+          if(item.GetInput(prefix + "line3") != null) {
+            address.i(item.GetInput(prefix + "line3"));
           }
-          if(item.Wo(prefix + "line4") != null) {
-            address.h(item.Wo(prefix + "line4"));
+          if(item.GetInput(prefix + "line4") != null) {
+            address.h(item.GetInput(prefix + "line4"));
           }
-          if(item.Wo(prefix + "line5") != null) {
-            address.y(item.Wo(prefix + "line5"));
+          if(item.GetInput(prefix + "line5") != null) {
+            address.y(item.GetInput(prefix + "line5"));
           }
-          if(item.Wo(prefix + "city") != null) {
-            address.G(item.Wo(prefix + "city"));
+          if(item.GetInput(prefix + "city") != null) {
+            address.G(item.GetInput(prefix + "city"));
           }
-          if(item.Wo(prefix + "state") != null) {
-            address.D(item.Wo(prefix + "state"));
+          if(item.GetInput(prefix + "state") != null) {
+            address.D(item.GetInput(prefix + "state"));
           }
-          if(item.Wo(prefix + "postalcode") != null) {
-            address.e(item.Wo(prefix + "postalcode"));
+          if(item.GetInput(prefix + "postalcode") != null) {
+            address.e(item.GetInput(prefix + "postalcode"));
           }
-          if(item.Wo(prefix + "country") != null) {
-            address.u(item.Wo(prefix + "country"));
+          if(item.GetInput(prefix + "country") != null) {
+            address.u(item.GetInput(prefix + "country"));
           }
-          if(item.Wo(prefix + "note") != null) {
-            address.x(item.Wo(prefix + "note"));
+          if(item.GetInput(prefix + "note") != null) {
+            address.x(item.GetInput(prefix + "note"));
           }
         }
         return address.l();
@@ -223,8 +223,8 @@ namespace rqo240H {
         + ".'/>";
     }
 
-    protected internal string BuildDataExt(llT item, string name, int index) {
-      lTq<string[]> fields = ParseNameValuePairs(item.ag(name, index), name, "CustomField");
+    protected internal string BuildDataExt(OperationContext item, string name, int index) {
+      lTq<string[]> fields = ParseNameValuePairs(item.GetInputAt(name, index), name, "CustomField");
       lVn result = new lVn();
       foreach(string[] field in fields) {
         result.cP(string.Format("<DataExt><OwnerID>0</OwnerID><DataExtName>{0}</DataExtName><DataExtValue>{1}</DataExtValue></DataExt>", field[0], field[1]));
@@ -232,11 +232,11 @@ namespace rqo240H {
       return result.ToString();
     }
 
-    protected internal string GetCustomFields(llT item, string xml) {
-      return GetCustomFields(item, xml, false, item.Wo("customFieldMode"));
+    protected internal string GetCustomFields(OperationContext item, string xml) {
+      return GetCustomFields(item, xml, false, item.GetInput("customFieldMode"));
     }
 
-    protected internal string GetCustomFields(llT item, string xml, bool lineOnly, string mode) {
+    protected internal string GetCustomFields(OperationContext item, string xml, bool lineOnly, string mode) {
       int from = 0;
       if(lineOnly && xml.IndexOf("LineRet>") > -1) {
         from = xml.LastIndexOf("LineRet>");
@@ -269,9 +269,9 @@ namespace rqo240H {
             if(n > 1) {
               result.cP(", ");
             }
-            result.cP(string.Format("{0}:{1}", Ro.bv(name), Ro.bv(value)));
+            result.cP(string.Format("{0}:{1}", TextHelper.EscapeListSeparators(name), TextHelper.EscapeListSeparators(value)));
           } else {
-            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(Ro.bm(value)).cP("</Value></CustomField>");
+            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(TextHelper.XmlEscape(value)).cP("</Value></CustomField>");
           }
         }
       }
@@ -281,7 +281,7 @@ namespace rqo240H {
       return result.ToString();
     }
 
-    protected internal void F(llT item, string xml) {
+    protected internal void F(OperationContext item, string xml) {
       int index = 0;
       int from = 0;
       int lineRet = xml.LastIndexOf("LineRet>");
@@ -304,10 +304,10 @@ namespace rqo240H {
           valueEnd = block.IndexOf("</DataExtValue>", valueStart);
         }
         if(nameEnd != -1 && valueEnd != -1) {
-          string name = Ro.bY(lVc.i(block, nameStart + 13, nameEnd));
-          string value = Ro.bY(lVc.i(block, valueStart + 14, valueEnd));
-          item.jW("customfield_name", name, index);
-          item.jW("customfield_value", value, index);
+          string name = TextHelper.XmlUnescape(lVc.i(block, nameStart + 13, nameEnd));
+          string value = TextHelper.XmlUnescape(lVc.i(block, valueStart + 14, valueEnd));
+          item.SetValueAt("customfield_name", name, index);
+          item.SetValueAt("customfield_value", value, index);
           index++;
         }
         start = xml.IndexOf("<DataExtRet>", start + 12);
@@ -317,7 +317,7 @@ namespace rqo240H {
 
     protected internal lTq<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
       lTq<string[]> pairs = new lTq<string[]>();
-      if(!Ro.bo(xml)) {
+      if(!TextHelper.IsEmpty(xml)) {
         Tul reader = new Tul();
         reader.WT("<Item>" + xml + "</Item>");
         reader.K("/Item");
@@ -327,19 +327,19 @@ namespace rqo240H {
             string[] pair = new string[2];
             reader.K("/Item/" + element + "[" + n + "]/Name");
             pair[0] = reader.x();
-            if(Ro.bo(pair[0])) {
+            if(TextHelper.IsEmpty(pair[0])) {
               continue;
             }
-            pair[0] = Ro.bY(pair[0]);
+            pair[0] = TextHelper.XmlUnescape(pair[0]);
             reader.K("/Item/" + element + "[" + n + "]/Value");
             pair[1] = reader.x();
-            if(!Ro.bo(pair[1])) {
-              pair[1] = Ro.bY(pair[1]);
+            if(!TextHelper.IsEmpty(pair[1])) {
+              pair[1] = TextHelper.XmlUnescape(pair[1]);
             }
             pairs.Add(pair);
           }
         } catch(System.Exception) {
-          throw Goy.F("500", "The {0} input has an invalid format.", new object[] { inputName });
+          throw CodedErrors.F("500", "The {0} input has an invalid format.", new object[] { inputName });
         }
       }
       return pairs;
@@ -350,7 +350,7 @@ namespace rqo240H {
       if(!isTxn) {
         request += string.Format("<ListDataExtType>{0}</ListDataExtType><ListObjRef><ListID>{1}</ListID></ListObjRef>", type, ownerId);
       } else {
-        request += string.Format("<TxnDataExtType>{0}</TxnDataExtType><TxnID>{1}</TxnID>{2}", type, ownerId, Ro.bo(lineId) ? "" : "<TxnLineID>" + lineId + "</TxnLineID>", action);
+        request += string.Format("<TxnDataExtType>{0}</TxnDataExtType><TxnID>{1}</TxnID>{2}", type, ownerId, TextHelper.IsEmpty(lineId) ? "" : "<TxnLineID>" + lineId + "</TxnLineID>", action);
       }
       if(!action.Equals("Del")) {
         request = request + "<DataExtValue>" + value + "</DataExtValue>";
@@ -359,13 +359,13 @@ namespace rqo240H {
       return request;
     }
 
-    protected internal string SendRaw(llT item, string request, string connection) {
-      Goh client = new Goh(item);
+    protected internal string SendRaw(OperationContext item, string request, string connection) {
+      RawRequestWrapper client = new RawRequestWrapper(item);
       client.Sv(connection);
       return T(item, request, client);
     }
 
-    protected internal string T(llT item, string request, Goh client) {
+    protected internal string T(OperationContext item, string request, RawRequestWrapper client) {
       string response = null;
       if(client.T() == 0) {
         response = client.p(request);
@@ -377,20 +377,20 @@ namespace rqo240H {
       return response;
     }
 
-    protected internal void V(llT item, Goo query, string fromModified, string toModified, string maxResults) {
+    protected internal void V(OperationContext item, Goo query, string fromModified, string toModified, string maxResults) {
       try {
         query.h(true);
-        if(!Ro.bo(fromModified)) {
+        if(!TextHelper.IsEmpty(fromModified)) {
           query.xF(fromModified);
         }
-        if(!Ro.bo(toModified)) {
+        if(!TextHelper.IsEmpty(toModified)) {
           query.xT(toModified);
         }
-        string name = item.Wo("name");
-        if(!Ro.bo(item.Wo("name"))) {
+        string name = item.GetInput("name");
+        if(!TextHelper.IsEmpty(item.GetInput("name"))) {
           string matchType;
-          if(!Ro.bo(item.Wo("namematchtype"))) {
-            matchType = item.Wo("namematchtype").ToUpper();
+          if(!TextHelper.IsEmpty(item.GetInput("namematchtype"))) {
+            matchType = item.GetInput("namematchtype").ToUpper();
           } else {
             matchType = "CONTAINS";
           }
@@ -401,11 +401,11 @@ namespace rqo240H {
           } else if(matchType.Equals("CONTAINS")) {
             query.xU(name);
           } else {
-            throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
-        string activeStatus = item.Wo("activestatus");
-        if(Ro.bo(activeStatus)) {
+        string activeStatus = item.GetInput("activestatus");
+        if(TextHelper.IsEmpty(activeStatus)) {
           query.N(0);
         } else if(activeStatus.Equals("ALL")) {
           query.N(3);
@@ -414,19 +414,19 @@ namespace rqo240H {
         } else if(activeStatus.Equals("INACTIVE")) {
           query.N(2);
         }
-        if(!Ro.bo(item.Wo("isactive"))) {
-          string isActive = item.Wo("isactive").ToLower();
+        if(!TextHelper.IsEmpty(item.GetInput("isactive"))) {
+          string isActive = item.GetInput("isactive").ToLower();
           if(isActive.Equals("true") || isActive.Equals("t") || isActive.Equals("1")) {
             query.N(1);
           } else if(isActive.Equals("false") || isActive.Equals("f") || isActive.Equals("0")) {
             query.N(2);
           }
         }
-        if(!Ro.bo(maxResults)) {
+        if(!TextHelper.IsEmpty(maxResults)) {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
-            throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
@@ -434,26 +434,26 @@ namespace rqo240H {
       }
     }
 
-    protected internal void o(llT item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
+    protected internal void o(OperationContext item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
       try {
-        string connection = item.Wo("");
+        string connection = item.GetInput("");
         query.SP(connection);
         query.x(true);
         query.h(true);
-        if(!Ro.bo(item.Wo(""))) {
-          if(item.Wo("").ToLower().Equals("false")) {
+        if(!TextHelper.IsEmpty(item.GetInput(""))) {
+          if(item.GetInput("").ToLower().Equals("false")) {
             query.x(false);
           }
         }
-        if(!Ro.bo(item.Wo("includelineitems"))) {
-          if(item.Wo("includelineitems").ToLower().Equals("false")) {
+        if(!TextHelper.IsEmpty(item.GetInput("includelineitems"))) {
+          if(item.GetInput("includelineitems").ToLower().Equals("false")) {
             query.h(false);
           }
         }
-        if(!Ro.bo(refNumber)) {
+        if(!TextHelper.IsEmpty(refNumber)) {
           string matchType;
-          if(!Ro.bo(item.Wo("referencenumbermatchtype"))) {
-            matchType = item.Wo("referencenumbermatchtype").ToUpper();
+          if(!TextHelper.IsEmpty(item.GetInput("referencenumbermatchtype"))) {
+            matchType = item.GetInput("referencenumbermatchtype").ToUpper();
           } else {
             matchType = "CONTAINS";
           }
@@ -466,38 +466,38 @@ namespace rqo240H {
           } else if(matchType.Equals("EXACT")) {
             query.xg(refNumber);
           } else {
-            throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
-        if(!Ro.bo(filter1)) {
+        if(!TextHelper.IsEmpty(filter1)) {
           query.r(filter1);
         }
-        if(!Ro.bo(filter2)) {
+        if(!TextHelper.IsEmpty(filter2)) {
           query.O(filter2);
         }
-        if(!Ro.bo(filter3)) {
+        if(!TextHelper.IsEmpty(filter3)) {
           query.y(filter3);
         }
-        if(!Ro.bo(filter4)) {
+        if(!TextHelper.IsEmpty(filter4)) {
           query.C(filter4);
         }
-        if(!Ro.bo(filter5)) {
+        if(!TextHelper.IsEmpty(filter5)) {
           query.xW(filter5);
         }
-        if(!Ro.bo(filter6)) {
+        if(!TextHelper.IsEmpty(filter6)) {
           query.xa(filter6);
         }
-        if(!Ro.bo(fromModified)) {
+        if(!TextHelper.IsEmpty(fromModified)) {
           query.xF(fromModified);
         }
-        if(!Ro.bo(toModified)) {
+        if(!TextHelper.IsEmpty(toModified)) {
           query.xT(toModified);
         }
-        if(!Ro.bo(maxResults)) {
+        if(!TextHelper.IsEmpty(maxResults)) {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
-            throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
@@ -505,14 +505,14 @@ namespace rqo240H {
       }
     }
 
-    protected internal string mJ(llT item, int maxReturned) {
+    protected internal string mJ(OperationContext item, int maxReturned) {
       lVn filter = new lVn();
       try {
         filter.cP(T("MaxReturned", maxReturned));
-        string refNumber = item.Wo("referencenumber");
-        if(!Ro.bo(refNumber)) {
-          string matchType = item.Wo("referencenumbermatchtype");
-          if(!Ro.bo(matchType)) {
+        string refNumber = item.GetInput("referencenumber");
+        if(!TextHelper.IsEmpty(refNumber)) {
+          string matchType = item.GetInput("referencenumbermatchtype");
+          if(!TextHelper.IsEmpty(matchType)) {
             matchType = matchType.ToUpper();
             if(matchType.Equals("EXACT")) {
               filter.cP(T("RefNumberCaseSensitive", refNumber));
@@ -523,51 +523,51 @@ namespace rqo240H {
             } else if(matchType.Equals("CONTAINS")) {
               filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "Contains"), T("RefNumber", refNumber)));
             } else {
-              throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+              throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
             }
           }
         }
-        string fromModified = mr(item, item.Wo("startmodifieddate"));
-        string toModified = mr(item, item.Wo("endmodifieddate"));
-        if(!Ro.bo(fromModified) && !Ro.bo(toModified)) {
+        string fromModified = mr(item, item.GetInput("startmodifieddate"));
+        string toModified = mr(item, item.GetInput("endmodifieddate"));
+        if(!TextHelper.IsEmpty(fromModified) && !TextHelper.IsEmpty(toModified)) {
           filter.cP(Wrap("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified), T("ToModifiedDate", toModified)));
-        } else if(!Ro.bo(fromModified)) {
+        } else if(!TextHelper.IsEmpty(fromModified)) {
           filter.cP(T("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified)));
-        } else if(!Ro.bo(toModified)) {
+        } else if(!TextHelper.IsEmpty(toModified)) {
           filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
         }
-        string date = y(item.Wo("date"));
-        string fromDate = Ro.bo(date) ? y(item.Wo("starttxndate")) : date;
-        string toDate = Ro.bo(date) ? y(item.Wo("endtxndate")) : date;
-        if(!Ro.bo(fromDate) && !Ro.bo(toDate)) {
+        string date = y(item.GetInput("date"));
+        string fromDate = TextHelper.IsEmpty(date) ? y(item.GetInput("starttxndate")) : date;
+        string toDate = TextHelper.IsEmpty(date) ? y(item.GetInput("endtxndate")) : date;
+        if(!TextHelper.IsEmpty(fromDate) && !TextHelper.IsEmpty(toDate)) {
           filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
-        } else if(!Ro.bo(fromDate)) {
+        } else if(!TextHelper.IsEmpty(fromDate)) {
           filter.cP(T("TransactionDateRangeFilter", T("FromTxnDate", fromDate)));
-        } else if(!Ro.bo(toDate)) {
+        } else if(!TextHelper.IsEmpty(toDate)) {
           filter.cP(T("TransactionDateRangeFilter", T("ToTxnDate", toDate)));
         }
         filter.cP(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
         filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
         filter.cP(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
         filter.cP(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
-        if(!Ro.bo(item.Wo("txntype"))) {
-          string[] types = Ro.ta(item.Wo("txntype"), ",");
+        if(!TextHelper.IsEmpty(item.GetInput("txntype"))) {
+          string[] types = TextHelper.Split(item.GetInput("txntype"), ",");
           lVn typeFilter = new lVn();
           for(int n = 0; n < types.Length; n++) {
             typeFilter.cP(T("TxnTypeFilter", types[n]));
           }
           filter.cP(T("TransactionTypeFilter", typeFilter.ToString()));
         }
-        string detailLevel = item.Wo("detaillevel");
-        if(!Ro.bo(detailLevel)) {
+        string detailLevel = item.GetInput("detaillevel");
+        if(!TextHelper.IsEmpty(detailLevel)) {
           filter.cP(T("TransactionDetailLevelFilter", detailLevel));
         }
-        string postingStatus = item.Wo("postingstatus");
-        if(!Ro.bo(postingStatus)) {
+        string postingStatus = item.GetInput("postingstatus");
+        if(!TextHelper.IsEmpty(postingStatus)) {
           filter.cP(T("TransactionPostingStatusFilter", postingStatus));
         }
-        string paidStatus = item.Wo("paidstatus");
-        if(!Ro.bo(paidStatus)) {
+        string paidStatus = item.GetInput("paidstatus");
+        if(!TextHelper.IsEmpty(paidStatus)) {
           if(paidStatus.ToUpper().Equals("ALL")) {
             filter.cP(T("TransactionPaidStatusFilter", "Either"));
           } else if(paidStatus.ToUpper().Equals("PAID")) {
@@ -582,19 +582,19 @@ namespace rqo240H {
       return filter.ToString();
     }
 
-    protected internal string BuildRefFilter(llT item, string filterName, string nameKey, string idKey) {
-      string name = item.Wo(nameKey.ToLower());
-      string id = item.Wo(idKey.ToLower());
-      if(!Ro.bo(id)) {
+    protected internal string BuildRefFilter(OperationContext item, string filterName, string nameKey, string idKey) {
+      string name = item.GetInput(nameKey.ToLower());
+      string id = item.GetInput(idKey.ToLower());
+      if(!TextHelper.IsEmpty(id)) {
         return T(filterName, T("ListID", id));
       }
-      if(!Ro.bo(name)) {
+      if(!TextHelper.IsEmpty(name)) {
         return T(filterName, T("FullName", name));
       }
       return "";
     }
 
-    protected internal void p(llT item, Tul reader, string path) {
+    protected internal void p(OperationContext item, Tul reader, string path) {
       reader.K(path);
       for(int n = 0; n < reader.s(); n++) {
         string element = reader.e(n);
@@ -602,18 +602,18 @@ namespace rqo240H {
             || element.Equals("RelatedUnit") || element.Equals("DefaultUnit") || element.Equals("PriceLevelPerItemRet") || element.Equals("RateHistory")) {
           reader.K(path + "/[" + (n + 1) + "]");
           if(element.Equals("LineRet")) {
-            item.aZ("LineAggregateAgg#", reader.b());
+            item.SetValue("LineAggregateAgg#", reader.b());
           } else {
-            item.aZ(element + "Agg#", reader.b());
+            item.SetValue(element + "Agg#", reader.b());
           }
           p(item, reader, path + "/[" + (n + 1) + "]/");
           reader.K(path);
-        } else if(!Ro.bo(reader.M(n))) {
+        } else if(!TextHelper.IsEmpty(reader.M(n))) {
           if(lVc.p(path, 1).IndexOf("/") > -1) {
-            string prefix = Ro.Mk(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
-            item.aZ(prefix + "_" + reader.e(n) + "#", reader.M(n));
+            string prefix = TextHelper.ReplaceAll(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
+            item.SetValue(prefix + "_" + reader.e(n) + "#", reader.M(n));
           } else {
-            item.aZ(reader.e(n) + "#", reader.M(n));
+            item.SetValue(reader.e(n) + "#", reader.M(n));
           }
         } else {
           p(item, reader, path + "/" + reader.e(n));
@@ -624,9 +624,9 @@ namespace rqo240H {
       }
     }
 
-    /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (lPc.i, p).</summary>
-    protected internal void WriteRecord(llT item, string xml) {
-      if(Ro.bo(xml)) {
+    /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (SearchExecutorBase.i, p).</summary>
+    protected internal void WriteRecord(OperationContext item, string xml) {
+      if(TextHelper.IsEmpty(xml)) {
         return;
       }
       Tul reader = new Tul();
@@ -646,24 +646,24 @@ namespace rqo240H {
 
     protected internal void mV(string version, double minimum) {
       if(Q(version) < minimum) {
-        throw Goy.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
+        throw CodedErrors.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
       }
     }
 
     protected internal static string y(string value) {
-      return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
+      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
     }
 
     protected internal string A(string value) {
-      return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("");
+      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("");
     }
 
-    protected internal string mr(llT item, string value) {
+    protected internal string mr(OperationContext item, string value) {
       return A(value);
     }
 
     protected internal static string cT(string value, int digits) {
-      if(!Ro.bo(value)) {
+      if(!TextHelper.IsEmpty(value)) {
         int point = value.IndexOf('.');
         if(point > -1 && value.Length > point + digits + 1) {
           value = lVc.i(value, 0, point + digits + 1);
@@ -678,89 +678,89 @@ namespace rqo240H {
       return string.Format("{0:0.00}", amount);
     }
 
-    protected internal void cc(llT item, string xml) {
-      string file = item.Wo("writetofile");
-      if(!Ro.bo(file)) {
+    protected internal void cc(OperationContext item, string xml) {
+      string file = item.GetInput("writetofile");
+      if(!TextHelper.IsEmpty(file)) {
         Woi.T(item, file, xml, 2, true);
-        ((FD) item.Wk("connection")).IL().t(3, Vc.Sm, xml, new object[0]);
-        item.of("writetofile", "The request XML aggregate is saved to " + file);
+        ((OperationConnection) item.GetObject("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
+        item.EndRowWithMessage("writetofile", "The request XML aggregate is saved to " + file);
       }
     }
 
-    protected internal void ca(llT item, Goo query) {
-      r(item, item.Wo("entityname") + "Query", query.Sk("SearchAggregate"));
+    protected internal void ca(OperationContext item, Goo query) {
+      r(item, item.GetInput("entityname") + "Query", query.Sk("SearchAggregate"));
     }
 
-    protected internal void r(llT item, string name, string xml) {
-      TV log = ((FD) item.Wk("connection")).IL();
+    protected internal void r(OperationContext item, string name, string xml) {
+      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = Ro.uo(item.Wo("connectionId"), "");
-        if(!Ro.bo(name)) {
+        string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
+        if(!TextHelper.IsEmpty(name)) {
           log.t(2, Vc.k.RW(connectionId), " {0}Rq", new object[] { name });
         }
-        if(!Ro.bo(xml)) {
+        if(!TextHelper.IsEmpty(xml)) {
           log.t(3, Vc.k.RW(connectionId), xml, new object[0]);
         }
       }
     }
 
-    protected internal void b(llT item, string name, string xml) {
-      TV log = ((FD) item.Wk("connection")).IL();
+    protected internal void b(OperationContext item, string name, string xml) {
+      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = Ro.uo(item.Wo("connectionId"), "");
-        if(!Ro.bo(name)) {
+        string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
+        if(!TextHelper.IsEmpty(name)) {
           log.t(2, Vc.f.RW(connectionId), "{0}Rs", new object[] { name });
         }
-        if(!Ro.bo(xml)) {
+        if(!TextHelper.IsEmpty(xml)) {
           log.t(3, Vc.f.RW(connectionId), xml, new object[0]);
         }
       }
     }
 
-    protected internal void x(llT item, string message) {
-      TV log = ((FD) item.Wk("connection")).IL();
+    protected internal void x(OperationContext item, string message) {
+      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = Ro.uo(item.Wo("connectionId"), "");
+        string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         log.t(3, Vc.g.RW(connectionId), message, new object[0]);
       }
     }
 
-    protected internal void ce(llT item, Goo query) {
-      if(Ro.bo(item.Wo("writetofile")) && query.T() == 0) {
+    protected internal void ce(OperationContext item, Goo query) {
+      if(TextHelper.IsEmpty(item.GetInput("writetofile")) && query.T() == 0) {
         query.V();
       }
     }
 
-    public static void cU(llT item, lSc client) {
+    public static void cU(OperationContext item, ComponentWrapper client) {
       client.Sk("EnforceMaxLength=False");
       client.Sk("IgnoreQBOEWarnings=True");
       client.Sk("AuthFlags=15");
       client.Sk("UserAgent=EvdeFen Data Provider Engine - www.evdefen.example - Accepts: gzip");
-      if(!Ro.bo(item.Wo("delayafteropen"))) {
-        client.Sk("DelayAfterOpen=" + item.Wo("delayafteropen"));
+      if(!TextHelper.IsEmpty(item.GetInput("delayafteropen"))) {
+        client.Sk("DelayAfterOpen=" + item.GetInput("delayafteropen"));
       }
-      string recordFile = item.Wo("recordtofile");
-      if(!Ro.bo(recordFile)) {
+      string recordFile = item.GetInput("recordtofile");
+      if(!TextHelper.IsEmpty(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
-      // The version input is qbxmlversion (djp); with no version the session keeps its own (GFF.k).
-      if(!Ro.bo(item.Wo("qbxmlversion"))) {
-        client.SP(item.Wo("qbxmlversion"));
+      // The version input is qbxmlversion (djp); with no version the session keeps its own (QbxmlSession.k).
+      if(!TextHelper.IsEmpty(item.GetInput("qbxmlversion"))) {
+        client.SP(item.GetInput("qbxmlversion"));
       }
-      string conn = item.Wo("conn");
-      if(!Ro.bo(conn)) {
+      string conn = item.GetInput("conn");
+      if(!TextHelper.IsEmpty(conn)) {
         client.Sv(conn);
       }
       int mode;
-      if(Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+      if(TextHelper.EqualsIgnoreCase(item.GetInput("provideroperation"), "reckonaccountshostedadoops")) {
         mode = 1;
       } else {
-        mode = Ro.bo(item.Wo("")) ? 0 : 1;
+        mode = TextHelper.IsEmpty(item.GetInput("")) ? 0 : 1;
       }
       client.Sd(mode);
       try {
-        string serverCert = item.Wo("SSLServerCert");
-        if(!Ro.bo(serverCert)) {
+        string serverCert = item.GetInput("SSLServerCert");
+        if(!TextHelper.IsEmpty(serverCert)) {
           client.Sk("SSLAcceptServerCert=" + serverCert);
         }
       } catch(System.Exception ex) {
@@ -768,12 +768,12 @@ namespace rqo240H {
       }
     }
 
-    protected internal void cw(llT item, Goo query) {
+    protected internal void cw(OperationContext item, Goo query) {
       on(item, query, "");
     }
 
-    protected internal void on(llT item, Goo query, string id) {
-      bool writingToFile = !Ro.bo(item.Wo("writetofile"));
+    protected internal void on(OperationContext item, Goo query, string id) {
+      bool writingToFile = !TextHelper.IsEmpty(item.GetInput("writetofile"));
       try {
         if(!writingToFile) {
           if(query.M() > 0) {
@@ -794,8 +794,8 @@ namespace rqo240H {
     }
 
     protected internal static void cp(string list, lTq<string> values) {
-      if(!Ro.bo(list)) {
-        foreach(string value in Ro.tj(list, ',')) {
+      if(!TextHelper.IsEmpty(list)) {
+        foreach(string value in TextHelper.Split(list, ',')) {
           values.Add(value);
         }
       }
@@ -803,7 +803,7 @@ namespace rqo240H {
 
     public static CultureInfo e(string name) {
       CultureInfo invariant = CultureInfo.InvariantCulture;
-      if(Ro.bo(name)) {
+      if(TextHelper.IsEmpty(name)) {
         return invariant;
       }
       if(name.ToLowerInvariant().Equals("invariant")) {
@@ -814,7 +814,7 @@ namespace rqo240H {
 
     protected internal string cH(string xml, string element) {
       lVn result = new lVn();
-      while(Ro.z(xml, "<" + element + ">", true)) {
+      while(TextHelper.Contains(xml, "<" + element + ">", true)) {
         int start = xml.IndexOf("<" + element + ">");
         int end = xml.IndexOf("</" + element + ">") + element.Length + 3;
         result.jZ(xml, start, end);
@@ -827,70 +827,70 @@ namespace rqo240H {
       return result.l() > 0 ? result.ToString() : "";
     }
 
-    public static void cy(lSc client, llT item) {
+    public static void cy(ComponentWrapper client, OperationContext item) {
       oo(client, null, item);
     }
 
-    public static void oo(lSc client, string ticket, llT item) {
+    public static void oo(ComponentWrapper client, string ticket, OperationContext item) {
       GoW session = new GoW(item);
       if(session.F()) {
-        session.e(Ro.uo(ticket, client.Hq()), client.HX());
+        session.e(TextHelper.OrFallback(ticket, client.Hq()), client.HX());
       } else if(session.O()) {
-        session.V(Ro.uo(ticket, client.Hq()));
+        session.V(TextHelper.OrFallback(ticket, client.Hq()));
         client.SB(session.K());
       }
     }
 
-    protected internal void cN(Goo query, llT item) {
+    protected internal void cN(Goo query, OperationContext item) {
       query.y();
       lay.Ij(query, item, null);
     }
 
-    protected internal void cB(llT item, Goo query) {
+    protected internal void cB(OperationContext item, Goo query) {
       query.N();
       lay.Ij(query, item, null);
     }
 
-    protected internal void oQ(llT item, lMS request, string id) {
+    protected internal void oQ(OperationContext item, lMS request, string id) {
       request.lD(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oV(llT item, lMS request, string id) {
+    protected internal void oV(OperationContext item, lMS request, string id) {
       request.lb(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oF(llT item, lSh request, string id) {
+    protected internal void oF(OperationContext item, lSh request, string id) {
       request.b(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oL(llT item, lSh request, string id) {
+    protected internal void oL(OperationContext item, lSh request, string id) {
       request.r(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void ow(llT item, Gui request, string id) {
+    protected internal void ow(OperationContext item, Gui request, string id) {
       request.ge(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oS(llT item, Gui request, string id) {
+    protected internal void oS(OperationContext item, Gui request, string id) {
       request.gX(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void cL(llT item, lMR request) {
-      if(!Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+    protected internal void cL(OperationContext item, lMR request) {
+      if(!TextHelper.EqualsIgnoreCase(item.GetInput("provideroperation"), "reckonaccountshostedadoops")) {
         if(request.l() == 0) {
           request.Ar();
         }
         lay.Ij(request, item, null);
       }
     }
-    public void oM(lSc client, llT item, string key) {
-      if(!Ro.bo(key)) {
+    public void oM(ComponentWrapper client, OperationContext item, string key) {
+      if(!TextHelper.IsEmpty(key)) {
         m = (lVj) qB.eO(qB.xn(item), "lookupresponse");
         if(m.ContainsKey(key)) {
           client.Sd(1);

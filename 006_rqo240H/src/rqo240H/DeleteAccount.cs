@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteAccount : lSx, MM {
+{		internal class DeleteAccount : AccountExecutorBase, Operation {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lSh request = new lSh(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -23,12 +23,12 @@ namespace rqo240H
 		/// bracketed by r with the step name before, r with request.Hq() in finally, and b with
 		/// request.HX() only when the call returned.
 		/// </summary>
-		private void InvokeNonBatch(llT context, lSh request) {
-			string id = context.Wo("id");
+		private void InvokeNonBatch(OperationContext context, lSh request) {
+			string id = context.GetInput("id");
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
+			if(TextHelper.IsEmpty(id)) {
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
 			}
 			r(context, "AccountQuery", null);
 			try {
@@ -52,9 +52,9 @@ namespace rqo240H
 			b(context, "ListDel", request.HX());
 			// id and success are written only after both steps returned. A caller therefore never
 			// sees success "true" after a failed lookup or delete.
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteAccount() {}

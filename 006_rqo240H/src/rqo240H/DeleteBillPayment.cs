@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteBillPayment : lSF, MM {
+{		internal class DeleteBillPayment : lSF, Operation {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lqZ request = new lqZ(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,14 +18,14 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lqZ request) {
+		private void InvokeNonBatch(OperationContext context, lqZ request) {
 			// pn(0) is set before the id check and applies to both steps below.
 			// DeleteBillPaymentCreditCard uses the same request type and calls, but with pn(1) and
 			// a different lookup step name.
 			request.pn(0);
-			string id = context.Wo("id");
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+			string id = context.GetInput("id");
+			if(TextHelper.IsEmpty(id)) {
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}
 			r(context, "BillPaymentCheckQuery", null);
 			try {
@@ -45,9 +45,9 @@ namespace rqo240H
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteBillPayment() {}

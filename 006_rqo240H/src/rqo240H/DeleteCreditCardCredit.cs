@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCreditCardCredit : lFW, MM {
+{		internal class DeleteCreditCardCredit : CreditCardCreditExecutorBase, Operation {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lMy request = new lMy(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,10 +18,10 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lMy request) {
-			string id = context.Wo("id");
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});
+		private void InvokeNonBatch(OperationContext context, lMy request) {
+			string id = context.GetInput("id");
+			if(TextHelper.IsEmpty(id)) {
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});
 			}
 			r(context, "CreditCardCreditQuery", null);
 			try {
@@ -34,7 +34,7 @@ namespace rqo240H
 			b(context, "CreditCardCreditQuery", request.HX());
 			r(context, "TxnDel", null);
 			try {
-				// base.F binds to the F inherited from lFW, even if this class later declares its
+				// base.F binds to the F inherited from CreditCardCreditExecutorBase, even if this class later declares its
 				// own F.
 				base.F(context, request);
 			}
@@ -43,9 +43,9 @@ namespace rqo240H
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteCreditCardCredit() {}

@@ -1,16 +1,16 @@
 using System;
 
 namespace rqo240H
-{	internal class DeleteEntity : lSn, MM {
+{	internal class DeleteEntity : ObjectExecutorBase, Operation {
 		
 		/// <summary>
 		/// p runs before the request object is built. When F(request) returns true, the non-batch
 		/// path is skipped entirely. Any exception is wrapped in a new iG, including an iG already
 		/// thrown by InvokeNonBatch.
 		/// </summary>
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			p(context);
-			Goh request = new Goh(context);
+			RawRequestWrapper request = new RawRequestWrapper(context);
 			try {
 				if(!F(request)) {
 					InvokeNonBatch(context, request);
@@ -29,10 +29,10 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, Goh request) {
-			string id = context.Wo("id");
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "The id must be specified.", new object[0]);
+		private void InvokeNonBatch(OperationContext context, RawRequestWrapper request) {
+			string id = context.GetInput("id");
+			if(TextHelper.IsEmpty(id)) {
+				throw CodedErrors.F("500", "The id must be specified.", new object[0]);
 			}
 			// Step names come from the request. If M() returns "Invoice", this step is
 			// "InvoiceQuery", and the delete step joins O() with "Del" the same way.

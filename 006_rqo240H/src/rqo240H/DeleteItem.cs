@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteItem : lFD, MM {
+{		internal class DeleteItem : ItemExecutorBase, Operation {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lZD request = new lZD(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,10 +18,10 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lZD request) {
-			string id = context.Wo("id");
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Item"});
+		private void InvokeNonBatch(OperationContext context, lZD request) {
+			string id = context.GetInput("id");
+			if(TextHelper.IsEmpty(id)) {
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Item"});
 			}
 			r(context, "ItemQuery", null);
 			try {
@@ -41,9 +41,9 @@ namespace rqo240H
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "ListDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteItem() {}

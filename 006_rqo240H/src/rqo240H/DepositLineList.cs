@@ -3,9 +3,9 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// The deposit lines of a deposit (GMh): each DepositLineRet node becomes a GMy.
+	/// The deposit lines of a deposit (Deposit): each DepositLineRet node becomes a DepositLine.
 	/// </summary>
-	internal sealed class DepositLineList : GqB
+	internal sealed class DepositLineList : LineList
 	{
 		internal DepositLineList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)
@@ -13,13 +13,13 @@ namespace rqo240H
 		{
 		}
 
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			if (T == null)
 			{
-				T = new uGy();
+				T = new ItemList();
 			}
-			T.Add(new GMy(nodeXML));
+			T.Add(new DepositLine(nodeXML));
 		}
 	}
 }

@@ -4,10 +4,10 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGB : lSn,MM {
-public void mU(llT input) {
+internal class GGB : ObjectExecutorBase,Operation {
+public void Run(OperationContext input) {
 this.p(input);
-Goh item=new Goh(input);
+RawRequestWrapper item=new RawRequestWrapper(input);
 bool handled=this.F(item);
 if(!handled) {
 this.s(input,item);
@@ -21,35 +21,35 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-protected internal void s(llT input,Goh item) {
-string id=input.Wo("id");
+protected internal void s(OperationContext input,RawRequestWrapper item) {
+string id=input.GetInput("id");
 bool flag=id!=null&&!id.Equals("");
 if(!flag) {
-throw Goy.F("500","The id must be specified.",new object[0]);
+throw CodedErrors.F("500","The id must be specified.",new object[0]);
 }
-this.r(input,item.M()+"Query",(string)null);
-flag=Ro.bo(input.Wo("includeretelements"));
+this.r(input,item.M()+"Query",null);
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 try {
 this.V(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,item.M()+"Query",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,item.M()+"Query",item.HX());
 string editSequence=item.V("EditSequence");
 item.p();
-item.s(input.Wo("objectname"));
-item.A(input.Wo("objecttype"));
-item.p(input.Wo("objecttype")+"ID",id);
+item.s(input.GetInput("objectname"));
+item.A(input.GetInput("objecttype"));
+item.p(input.GetInput("objecttype")+"ID",id);
 item.p("EditSequence",editSequence);
 this.A(item);
-this.r(input,item.M()+"Mod",(string)null);
+this.r(input,item.M()+"Mod",null);
 try {
 this.T(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.G(input,item,false,"Mod");
+} finally {this.r(input,null,item.Hq());}this.G(input,item,false,"Mod");
 }
 }
 }

@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGD : lFi,MM {
-public void mU(llT input) {
+internal class GGD : EmployeeExecutorBase,Operation {
+public void Run(OperationContext input) {
 lPo item=new lPo(input);
 try {
 this.UpdateEmployee(input,item);
@@ -17,32 +17,32 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateEmployee(llT input,lPo item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateEmployee(OperationContext input,lPo item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Employee"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"EmployeeQuery",(string)null);
+this.r(input,"EmployeeQuery",null);
 try {
 this.IY(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
 this.N(input,item);
-this.r(input,"EmployeeMod",(string)null);
+this.r(input,"EmployeeMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EmployeeMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeMod",null);
 this.y(input,item);
 this.O(input,item);
 }

@@ -5,8 +5,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGF : lFn,MM {
-public void mU(llT input) {
+internal class GGF : InvoiceExecutorBase,Operation {
+public void Run(OperationContext input) {
 lZx item=new lZx(input);
 try {
 this.UpdateInvoice(input,item);
@@ -21,35 +21,35 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateInvoice(llT input,lZx item) {
+private void UpdateInvoice(OperationContext input,lZx item) {
 lMS customer=new lMS(input);
-string id=input.Wo("id");
+string id=input.GetInput("id");
 string billingAddress;
 string shippingAddress;
-bool flag=Ro.bo(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-flag=!Ro.bo(id);
+flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Invoice"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-this.r(input,"InvoiceQuery",(string)null);
+this.r(input,"InvoiceQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
-string customerName=input.Wo("customername");
-string customerId=input.Wo("customerid");
-flag=Ro.bo(customerName)&&Ro.bo(customerId);
+} finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
+string customerName=input.GetInput("customername");
+string customerId=input.GetInput("customerid");
+flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
-this.r(input,"CustomerQuery",(string)null);
+this.r(input,"CustomerQuery",null);
 try {
-flag=Ro.bo(customerName);
+flag=TextHelper.IsEmpty(customerName);
 if(!flag) {
 this.oV(input,customer,customerName);
 item.h(customerName);
@@ -59,32 +59,32 @@ item.T(customerId);
 }
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
+} finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
 } else {
 billingAddress=item.l();
 shippingAddress=item.be();
 }
-flag=Ro.bo(input.Wo("template"));
+flag=TextHelper.IsEmpty(input.GetInput("template"));
 if(!flag) {
-item.lc(input.Wo("template"));
+item.lc(input.GetInput("template"));
 }
 System.Globalization.CultureInfo culture=CultureInfo.CurrentCulture;
-flag=Ro.bo(input.Wo("rcculture"));
+flag=TextHelper.IsEmpty(input.GetInput("rcculture"));
 if(!flag) {
-culture=lSy.e(input.Wo("rcculture"));
+culture=lSy.e(input.GetInput("rcculture"));
 }
 item.u(this.F(input,"billing",billingAddress));
 item.lT(this.F(input,"shipping",shippingAddress));
 this.l(input,item);
 this.G(input,item);
-this.r(input,"InvoiceMod",(string)null);
+this.r(input,"InvoiceMod",null);
 try {
 this.i(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InvoiceMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceMod",null);
 this.u(input,item);
 this.l(input,item,culture);
 }

@@ -4,12 +4,12 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGG : GGl,lSV,WM,System.IDisposable {
+internal class GGG : TimeTrackingEvents,QbxmlSessionEvents,TransportEvents,System.IDisposable {
 public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
-private GPM component=null;
+private TimeTracking component=null;
 private BPB handler=null;
-public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?(object)this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.hl("");this.component.y(0);this.component.G("");this.component.T("");this.component.D("");} catch (GKa) { }}
+public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new TimeTracking(this,sender==null?this:sender);this.component.aD(0);this.component.SetCustomerId("");this.component.i("");this.component.K("");this.component.SetEntityId("");this.component.M("");this.component.SetNotes("");this.component.F("");this.component.SetPayrollItemWageName("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
 public void Dispose() {
 bool disposed=this.component==null;
 if(!disposed) {
@@ -24,8 +24,8 @@ return result;
 public void l(int value) {
 try {
 this.component.aD(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string J() {
@@ -34,20 +34,20 @@ return result;
 }
 public void G(string value) {
 try {
-this.component.O(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetCustomerId(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string T() {
-string result=this.component.J();
+string result=this.component.GetCustomerName();
 return result;
 }
 public void u(string value) {
 try {
 this.component.i(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string p() {
@@ -57,8 +57,8 @@ return result;
 public void T(string value) {
 try {
 this.component.K(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string u() {
@@ -67,20 +67,20 @@ return result;
 }
 public void V(string value) {
 try {
-this.component.x(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetEntityId(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string e() {
-string result=this.component.Q();
+string result=this.component.GetEntityName();
 return result;
 }
 public void i(string value) {
 try {
 this.component.M(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string r() {
@@ -89,9 +89,9 @@ return result;
 }
 public void h(string value) {
 try {
-this.component.z(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetNotes(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string N() {
@@ -101,8 +101,8 @@ return result;
 public void y(string value) {
 try {
 this.component.F(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string y() {
@@ -111,45 +111,45 @@ return result;
 }
 public void x(string value) {
 try {
-this.component.Q(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetPayrollItemWageName(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void Sv(string value) {
 try {
-this.component.hl(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetConnectionString(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string Hq() {
-string result=this.component.M();
+string result=this.component.GetLastRequest();
 return result;
 }
 public void Sd(int value) {
 try {
-this.component.y(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetRequestMode(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string HX() {
-string result=this.component.K();
+string result=this.component.GetLastResponse();
 return result;
 }
 public void SB(string value) {
 try {
-this.component.Xd(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.LoadResponse(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void SP(string value) {
 try {
-this.component.XI(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetQbxmlVersion(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string V() {
@@ -163,8 +163,8 @@ return result;
 public void e(string value) {
 try {
 this.component.G(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string z() {
@@ -174,88 +174,88 @@ return result;
 public void D(string value) {
 try {
 this.component.T(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string gi() {
-string result=this.component.O();
+string result=this.component.GetTxnDate();
 return result;
 }
 public void F(string value) {
 try {
 this.component.D(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void gg() {
 try {
-this.component.Zn();
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.Add();
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string Sk(string value) {
 try {
-return this.component.Hj(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+return this.component.Config(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void gS() {
 try {
 this.component.WG();
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void M(string value) {
 try {
-this.component.XB(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.Get(value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void V(string name,string value) {
 try {
-this.component.J(name,value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.SetCustomField(name,value);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void gc() {
 try {
-this.component.ZW();
-} catch(GKa ex) {
-throw new Bqa(ex);
+this.component.Update();
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
-public virtual void a(int code,string text) {
+public virtual void OnLog(int code,string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.Ek(code,text);
 }
 }
-public virtual void f(byte[] data,string first,string second,string third,bool[] flags) {
+public virtual void OnServerCertificate(byte[] data,string first,string second,string third,bool[] flags) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.jv(data,first,second,third,flags);
 }
 }
-public virtual void m(string text) {
+public virtual void OnStatus(string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.Udm(text);
 }
 }
-public virtual void St(string text) {
+public virtual void OnRequestText(string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.Uda(text);
 }
 }
-public virtual void tt(int code,string text) {
+public virtual void OnWarning(int code,string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.En(code,text);

@@ -1,11 +1,11 @@
 using System;
 namespace rqo240H
 {
-    class GGK : lFq, MM
+    class GGK : JournalEntryExecutorBase, Operation
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lZK record = new lZK(request);
             try
@@ -35,24 +35,24 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateJournalEntry(llT request, lZK record)
+        private void UpdateJournalEntry(OperationContext request, lZK record)
         {
             string id;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "JournalEntryQuery", (string)null);
+            r(request, "JournalEntryQuery", null);
             try
             {
                 this.T(request, record, id);
@@ -63,14 +63,14 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "JournalEntryQuery", record.HX());
 
             this.F(request, record);
             A(request, record);
-            r(request, "JournalEntryMod", (string)null);
+            r(request, "JournalEntryMod", null);
             try
             {
                 V(request, record);
@@ -81,7 +81,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "JournalEntryMod", null);

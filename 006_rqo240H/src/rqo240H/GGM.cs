@@ -1,27 +1,27 @@
 using System;
 namespace rqo240H
 {
-    class GGM : lFS, MM
+    class GGM : ItemReceiptExecutorBase, Operation
     {
         // this call is used to modify an existing ItemReceipt in the company file.
-        private void UpdateItemReceipt(llT request, lZF record)
+        private void UpdateItemReceipt(OperationContext request, lZF record)
         {
             string id;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemReceiptQuery", (string)null);
+            r(request, "ItemReceiptQuery", null);
             try
             {
                 b(request, record, id);
@@ -32,13 +32,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemReceiptQuery", record.HX());
 
             this.M(request, record);
-            r(request, "ItemReceiptMod", (string)null);
+            r(request, "ItemReceiptMod", null);
             try
             {
                 b(request, record);
@@ -49,7 +49,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemReceiptMod", null);
@@ -58,7 +58,7 @@ namespace rqo240H
             p(request, record);
         }
 
-    public void mU(llT request) 
+    public void Run(OperationContext request) 
     { 
         lZF record = new lZF(request);
         try 

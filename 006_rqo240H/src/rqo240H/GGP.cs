@@ -1,17 +1,17 @@
 using System;
 namespace rqo240H
 {
-    class GGP : lFK, MM
+    class GGP : PriceLevelExecutorBase, Operation
     {
 
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             GoG record = new GoG(request);
             try
             {
-                string value = request.Wo("qbxmlversion");
+                string value = request.GetInput("qbxmlversion");
                 mV(value, 4d);
                 UpdatePriceLevel(request, record);
             }
@@ -39,24 +39,24 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdatePriceLevel(llT request, GoG record)
+        private void UpdatePriceLevel(OperationContext request, GoG record)
         {
             string id;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PriceLevelQuery", (string)null);
+            r(request, "PriceLevelQuery", null);
             try
             {
                 y(request, record, id);
@@ -67,13 +67,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PriceLevelQuery", record.HX());
             b(request, record);
             this.i(request, record);
-            r(request, "PriceLevelMod", (string)null);
+            r(request, "PriceLevelMod", null);
             try
             {
                 C(request, record);
@@ -84,7 +84,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PriceLevelMod", null);

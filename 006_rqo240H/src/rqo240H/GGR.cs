@@ -4,15 +4,15 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGR : lSF,MM {
+internal class GGR : lSF,Operation {
 public string mj() {
 string result="";
 return result;
 }
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lqZ item=new lqZ(input);
 try {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(1);
 this.UpdateCreditCardPayment(input,item);
@@ -24,32 +24,32 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardPayment(llT input,lqZ item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateCreditCardPayment(OperationContext input,lqZ item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"BillPaymentCreditCardQuery",(string)null);
+this.r(input,"BillPaymentCreditCardQuery",null);
 try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
 this.s(input,item,"credit");
-this.r(input,"BillPaymentCreditCardMod",(string)null);
+this.r(input,"BillPaymentCreditCardMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");
 }

@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGS : lFy,MM {
-public void mU(llT input) {
+internal class GGS : InventoryAdjustmentExecutorBase,Operation {
+public void Run(OperationContext input) {
 lqD item=new lqD(input);
 try {
 this.UpdateInventoryAdjustment(input,item);
@@ -17,33 +17,33 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateInventoryAdjustment(llT input,lqD item) {
-string id=input.Wo("id");
-bool flag=Ro.bo(input.Wo("includeretelements"));
+private void UpdateInventoryAdjustment(OperationContext input,lqD item) {
+string id=input.GetInput("id");
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-flag=!Ro.bo(id);
+flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "InventoryAdjustment"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-this.r(input,"InventoryAdjustmentQuery",(string)null);
+this.r(input,"InventoryAdjustmentQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InventoryAdjustmentQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"InventoryAdjustmentQuery",item.HX());
 this.F(input,item);
 this.A(input,item);
-this.r(input,"InventoryAdjustmentMod",(string)null);
+this.r(input,"InventoryAdjustmentMod",null);
 try {
 this.e(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.r(input,"InventoryAdjustmentMod",(string)null);
+} finally {this.r(input,null,item.Hq());}this.r(input,"InventoryAdjustmentMod",null);
 this.r(input,item);
 }
 protected internal override int Hg() {

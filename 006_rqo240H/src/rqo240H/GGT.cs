@@ -4,11 +4,11 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGT : lSx,MM {
-public void mU(llT input) {
+internal class GGT : AccountExecutorBase,Operation {
+public void Run(OperationContext input) {
 lSh item=new lSh(input);
 try {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateAccount(input,item);
 } catch(System.Exception ex) {
@@ -23,32 +23,32 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateAccount(llT input,lSh item) {
-bool flag=Ro.bo(input.Wo("includeretelements"));
+private void UpdateAccount(OperationContext input,lSh item) {
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-string id=input.Wo("id");
-flag=!Ro.bo(id);
+string id=input.GetInput("id");
+flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Account"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-this.r(input,"AccountQuery",(string)null);
+this.r(input,"AccountQuery",null);
 try {
 this.oF(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"AccountQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"AccountQuery",item.HX());
 this.l(input,item);
-this.r(input,"AccountMod",(string)null);
+this.r(input,"AccountMod",null);
 try {
 this.V(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"AccountMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"AccountMod",null);
 this.G(input,item);
 }
 }

@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGV : lSa,MM {
-public void mU(llT input) {
+internal class GGV : BillExecutorBase,Operation {
+public void Run(OperationContext input) {
 lqM item=new lqM(input);
 try {
 this.UpdateBill(input,item);
@@ -21,32 +21,32 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateBill(llT input,lqM item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateBill(OperationContext input,lqM item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Bill"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"BillQuery",(string)null);
+this.r(input,"BillQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillQuery",item.HX());
 this.F(input,item);
-this.r(input,"BillMod",(string)null);
+this.r(input,"BillMod",null);
 try {
 this.A(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillMod",null);
 this.K(input,item);
 this.y(input,item);
 }

@@ -1,9 +1,9 @@
 namespace rqo240H {
-  internal class GGW:GGo, lSc {
+  internal class GGW:GGo, ComponentWrapper {
     public GGW() {
     }
 
-    public GGW(llT rows) {
+    public GGW(OperationContext rows) {
       /// Subscribe to events
       lSy.cU(rows,this) ;
     }

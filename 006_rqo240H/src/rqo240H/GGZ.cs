@@ -2,13 +2,13 @@ using System;
 
 namespace rqo240H
 {
-    class GGZ : lFZ, MM 
+    class GGZ : PurchaseOrderExecutorBase, Operation 
     {
         #region MM Members
 
-                public void mU(llT request)
+                public void Run(OperationContext request)
                 {
-                    GoT record = new GoT(request);
+                    PurchaseOrderWrapper record = new PurchaseOrderWrapper(request);
                     try
                     {
                         UpdatePurchaseOrder(request, record);
@@ -31,26 +31,26 @@ namespace rqo240H
 
         #endregion
 
-        private void UpdatePurchaseOrder(llT request, GoT record)
+        private void UpdatePurchaseOrder(OperationContext request, PurchaseOrderWrapper record)
         {
             #region Begin
             Gui vendor = new Gui(request);
             int k;
             string id, vendorId, vendorName;
-            bool isGreater = Ro.bo(request.Wo("includeretelements"));
+            bool isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PurchaseOrderQuery", (string)null);
+            r(request, "PurchaseOrderQuery", null);
             try
             {
                 b(request, record, id);
@@ -61,7 +61,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PurchaseOrderQuery", record.HX());
@@ -75,16 +75,16 @@ namespace rqo240H
                     k--;
                 }
             }
-            vendorId = request.Wo("vendorid");
-            vendorName = request.Wo("vendorname");
-            isGreater = Ro.bo(vendorName) && Ro.bo(vendorId);
+            vendorId = request.GetInput("vendorid");
+            vendorName = request.GetInput("vendorname");
+            isGreater = TextHelper.IsEmpty(vendorName) && TextHelper.IsEmpty(vendorId);
            
             if (!isGreater)
             {
-                r(request, "VendorQuery", (string)null);
+                r(request, "VendorQuery", null);
                 try
                 {
-                    isGreater = Ro.bo(vendorName);
+                    isGreater = TextHelper.IsEmpty(vendorName);
                     if (!isGreater)
                     {
                         oS(request, vendor, vendorName);
@@ -102,7 +102,7 @@ namespace rqo240H
                 }
                 finally
                 {
-                    r(request, (string)null, vendor.Hq());
+                    r(request, null, vendor.Hq());
                 }
                 b(request, "VendorQuery", vendor.HX());
 
@@ -111,7 +111,7 @@ namespace rqo240H
             this.x(request, record, "update");
             b(request, record);
             h(request, record);
-            r(request, "PurchaseOrderMod", (string)null);
+            r(request, "PurchaseOrderMod", null);
             try
             {
                 isGreater = record.N() > 1;
@@ -119,7 +119,7 @@ namespace rqo240H
                 {
                     for (k = 0; k < record.N(); k++)
                     {
-                        isGreater = !Ro.bo(request.Wo("ismanuallyclosed"));
+                        isGreater = !TextHelper.IsEmpty(request.GetInput("ismanuallyclosed"));
                         if (!isGreater)
                             record.RG(k, 0);
                     }
@@ -132,7 +132,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PurchaseOrderMod", null);

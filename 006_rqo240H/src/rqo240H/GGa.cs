@@ -5,8 +5,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGa : lFc,MM {
-public void mU(llT input) {
+internal class GGa : EstimateExecutorBase,Operation {
+public void Run(OperationContext input) {
 lPl item=new lPl(input);
 try {
 this.UpdateEstimate(input,item);
@@ -18,35 +18,35 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateEstimate(llT input,lPl item) {
+private void UpdateEstimate(OperationContext input,lPl item) {
 lMS customer=new lMS(input);
-string id=input.Wo("id");
+string id=input.GetInput("id");
 string billingAddress;
 string shippingAddress;
-bool flag=Ro.bo(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-flag=!Ro.bo(id);
+flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Estimate"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-this.r(input,"EstimateQuery",(string)null);
+this.r(input,"EstimateQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
-string customerName=input.Wo("customername");
-string customerId=input.Wo("customerid");
-flag=Ro.bo(customerName)&&Ro.bo(customerId);
+} finally {this.r(input,null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
+string customerName=input.GetInput("customername");
+string customerId=input.GetInput("customerid");
+flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
-this.r(input,"CustomerQuery",(string)null);
+this.r(input,"CustomerQuery",null);
 try {
-flag=Ro.bo(customerName);
+flag=TextHelper.IsEmpty(customerName);
 if(!flag) {
 this.oV(input,customer,customerName);
 item.V(customerName);
@@ -56,7 +56,7 @@ item.G(customerId);
 }
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
+} finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
 } else {
@@ -64,18 +64,18 @@ billingAddress=item.D();
 shippingAddress=item.Sk("ShippingAddress");
 }
 item.l(this.F(input,"billing",billingAddress));
-flag=!item.r().Equals("CA2.0")&&!item.r().Equals("CA3.0")&&!item.r().Equals("UK2.0")&&!item.r().Equals("UK3.0")&&!item.r().Equals("OZ2.0")&&!item.r().Equals("AU3.0")&&!(Ro.b(item.r(),8.0,CultureInfo.InvariantCulture)<7.0);
+flag=!item.r().Equals("CA2.0")&&!item.r().Equals("CA3.0")&&!item.r().Equals("UK2.0")&&!item.r().Equals("UK3.0")&&!item.r().Equals("OZ2.0")&&!item.r().Equals("AU3.0")&&!(TextHelper.ToDouble(item.r(),8.0,CultureInfo.InvariantCulture)<7.0);
 if(flag) {
 item.Sk("ShippingAddress="+this.F(input,"shipping",shippingAddress));
 }
 this.A(input,item);
 this.x(input,item);
-this.r(input,"EstimateMod",(string)null);
+this.r(input,"EstimateMod",null);
 try {
 this.s(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EstimateMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"EstimateMod",null);
 this.y(input,item);
 this.G(input,item);
 }

@@ -4,11 +4,11 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGc : lSK,MM {
-public void mU(llT input) {
+internal class GGc : CheckExecutorBase,Operation {
+public void Run(OperationContext input) {
 lMu item=new lMu(input);
 try {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateCheck(input,item);
 } catch(System.Exception ex) {
@@ -23,32 +23,32 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCheck(llT input,lMu item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateCheck(OperationContext input,lMu item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Check"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CheckQuery",(string)null);
+this.r(input,"CheckQuery",null);
 try {
 this.D(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CheckQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CheckQuery",item.HX());
 this.N(input,item);
-this.r(input,"CheckMod",(string)null);
+this.r(input,"CheckMod",null);
 try {
 this.u(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CheckMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CheckMod",null);
 this.x(input,item);
 this.K(input,item);
 }

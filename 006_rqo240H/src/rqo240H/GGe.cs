@@ -4,11 +4,11 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGe : lFT,MM {
-public void mU(llT input) {
+internal class GGe : DepositExecutorBase,Operation {
+public void Run(OperationContext input) {
 try {
 lKK item=new lKK(input);
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,7.0);
 this.UpdateDeposit(input,item);
 } catch(System.Exception ex) {
@@ -19,32 +19,32 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateDeposit(llT input,lKK item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateDeposit(OperationContext input,lKK item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Deposit"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"DepositQuery",(string)null);
+this.r(input,"DepositQuery",null);
 try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"DepositQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"DepositQuery",item.HX());
 this.h(input,item);
-this.r(input,"DepositMod",(string)null);
+this.r(input,"DepositMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"DepositMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"DepositMod",null);
 this.F(input,item);
 this.T(input,item);
 }

@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGh : lSZ,MM {
-public void mU(llT input) {
+internal class GGh : CreditCardChargeExecutorBase,Operation {
+public void Run(OperationContext input) {
 lMj item=new lMj(input);
 try {
 this.UpdateCreditCardCharge(input,item);
@@ -21,32 +21,32 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardCharge(llT input,lMj item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateCreditCardCharge(OperationContext input,lMj item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditCardCharge"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CreditCardChargeQuery",(string)null);
+this.r(input,"CreditCardChargeQuery",null);
 try {
 this.M(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardChargeQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeQuery",item.HX());
 this.V(input,item);
-this.r(input,"CreditCardChargeMod",(string)null);
+this.r(input,"CreditCardChargeMod",null);
 try {
 this.p(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardChargeMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeMod",null);
 this.G(input,item);
 this.b(input,item);
 }

@@ -2,17 +2,17 @@ using System;
 using System.Data.Common;
 
 namespace rqo240H {
-  internal class GGj:lSy, MM {
-  public void mU(llT rows) {
+  internal class GGj:lSy, Operation {
+  public void Run(OperationContext rows) {
     /// Create a client instance.
-    Goh client=new Goh(rows) ;
+    RawRequestWrapper client=new RawRequestWrapper(rows) ;
 
     /// Set connection properties.
     string connection, message ;
     bool skip ;
     try {
-      connection=rows.Wo("conn") ;
-      skip=Ro.bo(connection) ;
+      connection=rows.GetInput("conn") ;
+      skip=TextHelper.IsEmpty(connection) ;
       if (!skip) {
         client.Sv(connection) ;
       }
@@ -26,21 +26,21 @@ namespace rqo240H {
       }
 
       /// Indicate that the process was a success
-      rows.aZ("success","true") ;
-      rows.SY() ;
+      rows.SetValue("success","true") ;
+      rows.EndRow() ;
     } catch (System.Exception ex) {
       message=ex.Message ;
       skip=message.IndexOf("Connection timed out: connect") < 0 && message.IndexOf("Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time") < 0 ;
       if (!skip) {
-        throw Goy.F("500","Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.") ;
+        throw CodedErrors.F("500","Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.") ;
       }
       skip=message.IndexOf("Connection refused: connect") < 0 && message.IndexOf("Connection failed: No connection could be made because the target machine actively refused it") < 0 ;
       if (!skip) {
-        throw Goy.F("500","Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.") ;
+        throw CodedErrors.F("500","Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.") ;
       }
       skip=message.IndexOf("401 Authorization Required") < 0 ;
       if (!skip) {
-        throw Goy.F("500","Authorization failed. Please specify the correct User and Password.") ;
+        throw CodedErrors.F("500","Authorization failed. Please specify the correct User and Password.") ;
       }
 
       throw new iG(ex) ;

@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGn : lFu,MM {
-public void mU(llT input) {
+internal class GGn : CustomerExecutorBase,Operation {
+public void Run(OperationContext input) {
 lMS item=new lMS(input);
 try {
 this.UpdateCustomer(input,item);
@@ -17,37 +17,37 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateCustomer(llT input,lMS item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateCustomer(OperationContext input,lMS item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Customer"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CustomerQuery",(string)null);
+this.r(input,"CustomerQuery",null);
 try {
 this.oQ(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CustomerQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CustomerQuery",item.HX());
 this.V(input,item);
 this.s(input,item);
 this.b(input,item);
 this.p(input,item);
 item.b(this.F(input,"billing",item.b()));
 item.ll(this.F(input,"shipping",item.PJ()));
-this.r(input,"CustomerMod",(string)null);
+this.r(input,"CustomerMod",null);
 try {
 this.O(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CustomerMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CustomerMod",null);
 this.i(input,item);
 this.e(input,item);
 }

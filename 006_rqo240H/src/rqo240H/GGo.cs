@@ -4,73 +4,73 @@ using System.Data.SqlTypes;
 using System.Windows.Forms;
 
 namespace rqo240H {
-  internal class GGo:GlZ, lSV, WM, System.IDisposable {
-  public virtual void a(int code,string text) {
+  internal class GGo:ChargeEvents, QbxmlSessionEvents, TransportEvents, System.IDisposable {
+  public virtual void OnLog(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.EB(code,text) ;
     }
   }
 
-  public virtual void f(byte[] data,string name,string value,string extra,bool[] result) {
+  public virtual void OnServerCertificate(byte[] data,string name,string value,string extra,bool[] result) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.jt(data,name,value,extra,result) ;
     }
   }
 
-  public virtual void m(string text) {
+  public virtual void OnStatus(string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.UdI(text) ;
     }
   }
 
-  public virtual void St(string text) {
+  public virtual void OnRequestText(string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.UdY(text) ;
     }
   }
 
-  public virtual void tt(int code,string text) {
+  public virtual void OnWarning(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.EP(code,text) ;
     }
   }
 
-  public GGo():this((BPG)null) {
+  public GGo():this(null) {
   }
 
-  private GPS component=null ;
+  private Charge component=null ;
   private BPG listener=null ;
-  public GGo(BPG eventListener):this(eventListener,(object)null) {
+  public GGo(BPG eventListener):this(eventListener,null) {
   }
 
   public GGo(BPG eventListener,object owner) {
     listener=eventListener ;
     try {
-      component=new GPS(this,owner == null ? this : owner) ;
+      component=new Charge(this,owner == null ? this : owner) ;
       component.e("") ;
-      component.D("") ;
-      component.r("") ;
-      component.Q("") ;
-      component.F("") ;
-      component.O("") ;
-      component.s("") ;
-      component.p("") ;
-      component.K("") ;
-      component.G("") ;
-      component.T("") ;
-      component.z("") ;
-      component.hl("") ;
-      component.y(0) ;
+      component.SetArAccountId("") ;
+      component.SetArAccountName("") ;
+      component.SetBilledDate("") ;
+      component.SetClassId("") ;
+      component.SetClassName("") ;
+      component.SetCustomerId("") ;
+      component.SetCustomerName("") ;
+      component.SetDesc("") ;
+      component.SetDueDate("") ;
+      component.SetItemId("") ;
+      component.SetItemName("") ;
+      component.SetConnectionString("") ;
+      component.SetRequestMode(0) ;
       component.pn("") ;
       component.pp("") ;
-      component.ps("") ;
-      component.pH("") ;
-    } catch (GKa ) {
+      component.SetRefNumber("") ;
+      component.SetTxnDate("") ;
+    } catch (ComponentException ) {
     }
   }
 
@@ -83,59 +83,59 @@ namespace rqo240H {
   }
 
   public string l() {
-    string result=component.y() ;
+    string result=component.GetAmount() ;
     return result ;
   }
 
   public void K(string value) {
     try {
       component.e(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string G() {
-    string result=component.p() ;
+    string result=component.GetArAccountId() ;
     return result ;
   }
 
   public void G(string value) {
     try {
-      component.D(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetArAccountId(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string u() {
-    string result=component.w() ;
+    string result=component.GetArAccountName() ;
     return result ;
   }
 
   public void s(string value) {
     try {
-      component.r(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetArAccountName(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string T() {
-    string result=component.N() ;
+    string result=component.GetBalanceRemaining() ;
     return result ;
   }
 
   public string V() {
-    string result=component.F() ;
+    string result=component.GetBilledDate() ;
     return result ;
   }
 
   public void D(string value) {
     try {
-      component.Q(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetBilledDate(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -146,105 +146,105 @@ namespace rqo240H {
 
   public void V(string value) {
     try {
-      component.F(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetClassId(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string h() {
-    string result=component.Q() ;
+    string result=component.GetClassName() ;
     return result ;
   }
 
   public void p(string value) {
     try {
-      component.O(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetClassName(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string y() {
-    string result=component.e() ;
+    string result=component.GetCustomerId() ;
     return result ;
   }
 
   public void l(string value) {
     try {
-      component.s(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetCustomerId(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string x() {
-    string result=component.T() ;
+    string result=component.GetCustomerName() ;
     return result ;
   }
 
   public void u(string value) {
     try {
-      component.p(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetCustomerName(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string e() {
-    string result=component.V() ;
+    string result=component.GetDesc() ;
     return result ;
   }
 
   public void b(string value) {
     try {
-      component.K(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetDesc(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string D() {
-    string result=component.r() ;
+    string result=component.GetDueDate() ;
     return result ;
   }
 
   public void x(string value) {
     try {
-      component.G(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetDueDate(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public bool F() {
-    bool result=component.mT() ;
+    bool result=component.IsPaid() ;
     return result ;
   }
 
   public string M() {
-    string result=component.me() ;
+    string result=component.GetItemId() ;
     return result ;
   }
 
   public void y(string value) {
     try {
-      component.T(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetItemId(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string K() {
-    string result=component.mw() ;
+    string result=component.GetItemName() ;
     return result ;
   }
 
   public void RK(string value) {
     try {
-      component.z(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetItemName(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -255,148 +255,148 @@ namespace rqo240H {
 
   public void Sv(string value) {
     try {
-      component.hl(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetConnectionString(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string Hq() {
-    string result=component.M() ;
+    string result=component.GetLastRequest() ;
     return result ;
   }
 
   public void Sd(int value) {
     try {
-      component.y(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetRequestMode(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string HX() {
-    string result=component.K() ;
+    string result=component.GetLastResponse() ;
     return result ;
   }
 
   public void SB(string value) {
     try {
-      component.Xd(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.LoadResponse(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void SP(string value) {
     try {
-      component.XI(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetQbxmlVersion(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string WG() {
-    string result=component.my() ;
+    string result=component.GetQuantity() ;
     return result ;
   }
 
   public void RG(string value) {
     try {
       component.pn(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string Wu() {
-    string result=component.mN() ;
+    string result=component.GetRate() ;
     return result ;
   }
 
   public void Rs(string value) {
     try {
       component.pp(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string WT() {
-    string result=component.mJ() ;
+    string result=component.GetTxnId() ;
     return result ;
   }
 
   public string WV() {
-    string result=component.mF() ;
+    string result=component.GetRefNumber() ;
     return result ;
   }
 
   public void RD(string value) {
     try {
-      component.ps(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetRefNumber(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string Wi() {
-    string result=component.mQ() ;
+    string result=component.GetTxnDate() ;
     return result ;
   }
 
   public void RV(string value) {
     try {
-      component.pH(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetTxnDate(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Wh() {
     try {
-      component.Zn() ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.Add() ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string Sk(string value) {
     try {
-      return component.Hj(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      return component.Config(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Wy() {
     try {
       component.WG() ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Rp(string value) {
     try {
-      component.XB(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.Get(value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void l(string name,string value) {
     try {
-      component.J(name,value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.SetCustomField(name,value) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Wx() {
     try {
-      component.ZW() ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+      component.Update() ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
   }

@@ -1,11 +1,11 @@
 using System;
 namespace rqo240H
 {
-    class GGq : lFD, MM
+    class GGq : ItemExecutorBase, Operation
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lZD record = new lZD(request);
             try
@@ -36,24 +36,24 @@ namespace rqo240H
         }
 
         // this call is used to modify an existing item in the company file.
-        private void UpdateItem(llT request, lZD record)
+        private void UpdateItem(OperationContext request, lZD record)
         {
             string id;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements") + ",IncomeAccountRef,ExpenseAccount,SalesOrPurchase,SalesAndPurchase");
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements") + ",IncomeAccountRef,ExpenseAccount,SalesOrPurchase,SalesAndPurchase");
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemQuery", (string)null);
+            r(request, "ItemQuery", null);
             try
             {
                 II(request, record, id);
@@ -64,18 +64,18 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemQuery", record.HX());
-            isGreater = request.Wo("newname") == null;
+            isGreater = request.GetInput("newname") == null;
             if (!isGreater)
             {
-                record.y(request.Wo("newname"));
+                record.y(request.GetInput("newname"));
             }
             this.T(request, record);
             // do the modification
-            r(request, "ItemMod", (string)null);
+            r(request, "ItemMod", null);
             try
             {
                 u(request, record);
@@ -86,7 +86,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemMod", null);

@@ -3,9 +3,9 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGu : GGG,lSc {
+internal class GGu : GGG,ComponentWrapper {
 public GGu() {}
-public GGu(llT input) {
+public GGu(OperationContext input) {
 lSy.cU(input,this);
 }
 }

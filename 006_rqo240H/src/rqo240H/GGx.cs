@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGx : lFl,MM {
-public void mU(llT input) {
+internal class GGx : CreditMemoExecutorBase,Operation {
+public void Run(OperationContext input) {
 lMe item=new lMe(input);
 try {
 this.UpdateCreditMemo(input,item);
@@ -17,33 +17,33 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateCreditMemo(llT input,lMe item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateCreditMemo(OperationContext input,lMe item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditMemo"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 this.r(input,"CreditMemoQuery",id);
 try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditMemoQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",item.HX());
 this.l(input,item);
 this.G(input,item);
-this.r(input,"CreditMemoMod",(string)null);
+this.r(input,"CreditMemoMod",null);
 try {
 this.h(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditMemoQuery",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",null);
 this.u(input,item);
 this.T(input,item);
 }

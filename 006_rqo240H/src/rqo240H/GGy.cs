@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGy : lFW,MM {
-public void mU(llT input) {
+internal class GGy : CreditCardCreditExecutorBase,Operation {
+public void Run(OperationContext input) {
 lMy item=new lMy(input);
 try {
 this.UpdateCreditCardCredit(input,item);
@@ -21,32 +21,32 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardCredit(llT input,lMy item) {
-string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+private void UpdateCreditCardCredit(OperationContext input,lMy item) {
+string id=input.GetInput("id");
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditCardCredit"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CreditCardCreditQuery",(string)null);
+this.r(input,"CreditCardCreditQuery",null);
 try {
 this.w(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardCreditQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditQuery",item.HX());
 this.u(input,item);
-this.r(input,"CreditCardCreditMod",(string)null);
+this.r(input,"CreditCardCreditMod",null);
 try {
 this.N(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardCreditMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditMod",null);
 this.G(input,item);
 this.V(input,item);
 }

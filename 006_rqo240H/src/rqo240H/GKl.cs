@@ -2,7 +2,7 @@ using rqo240H;
 
 namespace rqo240H
 {
-	internal sealed class GKl : GqB 
+	internal sealed class GKl : LineList 
 	{
 
 		#region Constructors
@@ -12,7 +12,7 @@ namespace rqo240H
 		internal GKl ( object owner, string name, string groupName, string retName, string groupRetName, int minVersion, int maxVersion, int side ) 
 			: base ( owner, name, groupName, retName, groupRetName, minVersion, maxVersion, side ) { } //GKl
 
-		public override void gR ( string value )
+		public override void AddItem ( string value )
 		{
 			T.Add ( new GPD ( value ) );
 		} //gR
@@ -21,7 +21,7 @@ namespace rqo240H
 		/// The output is only the lines' XML joined in order, with no wrapping element; it is empty
 		/// when there are no lines.
 		/// </summary>
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			string xml = "";
 			for ( int index = 0; index < T.Count; index++ )

@@ -7,17 +7,17 @@ namespace rqo240H
     /// </summary>
     internal sealed class GPD : ICloneable
     {
-        private GZn salesTaxItem;
+        private ReferenceField salesTaxItem;
 
         public GPD()
         {
-            salesTaxItem = new GZn(null, "", "ItemSalesTax", "ItemSalesTaxRef", 0, 0, 2);
+            salesTaxItem = new ReferenceField(null, "", "ItemSalesTax", "ItemSalesTaxRef", 0, 0, 2);
         }
 
         public GPD(string exceptionPrefix)
             : this()
         {
-            salesTaxItem.XW(exceptionPrefix);
+            salesTaxItem.SetText(exceptionPrefix);
         }
 
         /// <summary>
@@ -32,12 +32,12 @@ namespace rqo240H
 
         public void M(string value)
         {
-            salesTaxItem.M(value);
+            salesTaxItem.SetFullName(value);
         }
 
         public void N(string value)
         {
-            salesTaxItem.i(value);
+            salesTaxItem.SetListId(value);
         }
 
         /// <summary>
@@ -46,19 +46,19 @@ namespace rqo240H
         /// <returns>Full name of the ItemSalesTaxRef</returns>
         public string Q()
         {
-            string result = salesTaxItem.A();
+            string result = salesTaxItem.GetFullName();
             return result;
         }
 
         public string w()
         {
-            string result = salesTaxItem.F();
+            string result = salesTaxItem.GetListId();
             return result;
         }
 
         public string y()
         {
-            string result = salesTaxItem.Zg();
+            string result = salesTaxItem.ToXml();
             return result;
         }
     }

@@ -2,18 +2,18 @@ namespace rqo240H {
 	using System;
 	
 	
-	sealed class GPG : GqW, System.ICloneable {
-		private GZu cardNumberField;
+	sealed class GPG : QbAggregateField, System.ICloneable {
+		private StringField cardNumberField;
 		
-		private GZi expirationMonthField;
+		private NumberField expirationMonthField;
 		
-		private GZi expirationYearField;
+		private NumberField expirationYearField;
 		
-		private GZu nameOnCardField;
+		private StringField nameOnCardField;
 		
-		private GZu cardAddressField;
+		private StringField cardAddressField;
 		
-		private GZu postalCodeField;
+		private StringField postalCodeField;
 		
 		// Constructor
 		public GPG() {
@@ -26,57 +26,57 @@ namespace rqo240H {
 			return copy;
 		}
 		
-		protected internal override void UfI() {
-			cardNumberField = new GZu((object)null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
-			expirationMonthField = new GZi((object)null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
-			expirationYearField = new GZi((object)null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
-			nameOnCardField = new GZu((object)null, "", "NameOnCard", "NameOnCard", 1, 1, 2);
-			cardAddressField = new GZu((object)null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
-			postalCodeField = new GZu((object)null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
+		protected internal override void InitializeFields() {
+			cardNumberField = new StringField(null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
+			expirationMonthField = new NumberField(null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
+			expirationYearField = new NumberField(null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
+			nameOnCardField = new StringField(null, "", "NameOnCard", "NameOnCard", 1, 1, 2);
+			cardAddressField = new StringField(null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
+			postalCodeField = new StringField(null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
 			// The slot order sets the order of child elements in the XML, so it must follow the
-			// CreditCardInfo schema sequence. The count in fad must match the array length.
-			((Gqo)this).o = new GFZ[6];
-			this.fad = 6;
-			((Gqo)this).o[0] = this.cardNumberField;
-			((Gqo)this).o[1] = this.expirationMonthField;
-			((Gqo)this).o[2] = this.expirationYearField;
-			((Gqo)this).o[3] = this.nameOnCardField;
-			((Gqo)this).o[4] = this.cardAddressField;
-			((Gqo)this).o[5] = this.postalCodeField;
+			// CreditCardInfo schema sequence. The count in fieldCount must match the array length.
+			((QbFieldGroup)this).o = new QbField[6];
+			this.fieldCount = 6;
+			((QbFieldGroup)this).o[0] = this.cardNumberField;
+			((QbFieldGroup)this).o[1] = this.expirationMonthField;
+			((QbFieldGroup)this).o[2] = this.expirationYearField;
+			((QbFieldGroup)this).o[3] = this.nameOnCardField;
+			((QbFieldGroup)this).o[4] = this.cardAddressField;
+			((QbFieldGroup)this).o[5] = this.postalCodeField;
 			// The block is tied to qbXML 3.0 and is only valid in requests of that version or
 			// later.
 			h("3.0");
-			base.T();
+			base.Mark();
 		}
 		
 		// properties
 		public string l() {
-			string value = cardAddressField.r();
+			string value = cardAddressField.GetValue();
 			return value;
 		}
 		
 		public int G() {
-			int value = expirationMonthField.Q();
+			int value = expirationMonthField.GetValue();
 			return value;
 		}
 		
 		public int u() {
-			int value = expirationYearField.Q();
+			int value = expirationYearField.GetValue();
 			return value;
 		}
 		
 		public string T() {
-			string value = nameOnCardField.r();
+			string value = nameOnCardField.GetValue();
 			return value;
 		}
 		
 		public string V() {
-			string value = cardNumberField.r();
+			string value = cardNumberField.GetValue();
 			return value;
 		}
 		
 		public string i() {
-			string value = postalCodeField.r();
+			string value = postalCodeField.GetValue();
 			return value;
 		}
 		

@@ -217,7 +217,7 @@ namespace rqo240H
         {
             if (value < 0 || value > 3)
             {
-                throw new GKS(104, "Illegal value for ActiveStatus");
+                throw new QbxmlException(104, "Illegal value for ActiveStatus");
             }
             activeStatus = value;
         }
@@ -248,7 +248,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Amounts are normalised through vC, so what is stored is GPF's formatted form of the
+        /// Amounts are normalised through vC, so what is stored is AmountField's formatted form of the
         /// input rather than the raw text.
         /// </summary>
         public void de(string value)
@@ -347,7 +347,7 @@ namespace rqo240H
         {
             if (value < 0 || value > 3)
             {
-                throw new GKS(104, "Illegal value for PaidStatus");
+                throw new QbxmlException(104, "Illegal value for PaidStatus");
             }
             paidStatus = value;
         }
@@ -358,14 +358,14 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Only 0 to 13 is accepted. Note that this check throws GKa, while the other range checks
-        /// throw GKS.
+        /// Only 0 to 13 is accepted. Note that this check throws ComponentException, while the other range checks
+        /// throw QbxmlException.
         /// </summary>
         public void Uz(int value)
         {
             if (value < 0 || value > 13)
             {
-                throw new GKa(104, "Illegal value for ItemType.");
+                throw new ComponentException(104, "Illegal value for ItemType.");
             }
             itemType = value;
         }
@@ -387,7 +387,7 @@ namespace rqo240H
         {
             if (value < 0 || value > 16)
             {
-                throw new GKS(104, "Illegal value for this AccountType");
+                throw new QbxmlException(104, "Illegal value for this AccountType");
             }
             accountType = value;
         }
@@ -597,21 +597,21 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Runs the value through GZV's date handling and returns that object's text form.
+        /// Runs the value through DateField's date handling and returns that object's text form.
         /// </summary>
         private string ve(string value)
         {
-            GZV date = new GZV();
-            date.XW(value);
-            string result = date.r();
+            DateField date = new DateField();
+            date.SetText(value);
+            string result = date.GetValue();
             return result;
         }
 
         private string vC(string value)
         {
-            GPF amount = new GPF();
-            amount.x(value);
-            string result = amount.T();
+            AmountField amount = new AmountField();
+            amount.ChangeValue(value);
+            string result = amount.GetValue();
             return result;
         }
 

@@ -3,7 +3,7 @@ using System.Data.Odbc;
 
 namespace rqo240H
 {
-	internal class GlG: lPc,MM
+	internal class GlG: SearchExecutorBase,Operation
 	{
         private string [] itemDeletionTypes = new string[]{"ItemDiscount", "ItemFixedAsset", "ItemGroup", "ItemInventory", "ItemInventoryAssembly", "ItemNonInventory", "ItemOtherCharge", "ItemPayment", "ItemSalesTax", "ItemSalesTaxGroup", "ItemService", "ItemSubtotal"};
 		internal int maxResultsLimit;
@@ -12,15 +12,15 @@ namespace rqo240H
 			string rs="";
 			return rs ;
 		}
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			Goo rrMD4=new Goo(rsMetaData);
 			try 
 			{
 				rrMD4.Sk("WarningCodes=500");
 				rrMD4.h(true);
-				string maxResults=rsMetaData.Wo("maxresults");
-				if (Ro.bo(maxResults))
+				string maxResults=rsMetaData.GetInput("maxresults");
+				if (TextHelper.IsEmpty(maxResults))
 				{
 					maxResultsLimit=0;
 				}
@@ -38,19 +38,19 @@ namespace rqo240H
 				rrMD4.F(maxResultsLimit);
 				// Set the Modified Qualifiers
 				rrMD4.M(34);
-				string sStartModifiedDate=A(rsMetaData.Wo("startmodifieddate"));
-				string sEndModifiedDate=A(rsMetaData.Wo("endmodifieddate"));
-				if (!Ro.bo(sStartModifiedDate))
+				string sStartModifiedDate=A(rsMetaData.GetInput("startmodifieddate"));
+				string sEndModifiedDate=A(rsMetaData.GetInput("endmodifieddate"));
+				if (!TextHelper.IsEmpty(sStartModifiedDate))
 				{
 					rrMD4.Sk("TransactionDateStart="+sStartModifiedDate);
 				}
-				if (!Ro.bo(sEndModifiedDate))
+				if (!TextHelper.IsEmpty(sEndModifiedDate))
 				{
 					rrMD4.Sk("TransactionDateEnd="+sEndModifiedDate);
 				}
 				int iPageSize=0;
-				string pageSize=rsMetaData.Wo("pagesize");
-				if (!Ro.bo(pageSize))
+				string pageSize=rsMetaData.GetInput("pagesize");
+				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
 					{
@@ -59,7 +59,7 @@ namespace rqo240H
 					catch (System.Exception e)
 					{
 						
-						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(rrMD4.F());
@@ -75,8 +75,8 @@ namespace rqo240H
 					}
 				}
 				this.ce(rsMetaData,rrMD4);
-                string delType = rsMetaData.Wo("deltype");
-                if (Ro.bo(delType))
+                string delType = rsMetaData.GetInput("deltype");
+                if (TextHelper.IsEmpty(delType))
                 {
                     throw new iG("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
                 }
@@ -99,13 +99,13 @@ namespace rqo240H
 			}
       		
 		}
-        private void processQuery(llT rsMetaData, Goo rrMD4, String delType, int iPageSize)
+        private void processQuery(OperationContext rsMetaData, Goo rrMD4, String delType, int iPageSize)
         {
             int iEnteredRows = 0;
             rrMD4.Sk("DeletionType=" + delType);
             this.ca(rsMetaData, rrMD4);
             this.cB(rsMetaData, rrMD4);
-            b(rsMetaData, rsMetaData.Wo("entityname") + "Query", null);
+            b(rsMetaData, rsMetaData.GetInput("entityname") + "Query", null);
             int i = 0;
             while (i < rrMD4.K())
             {
@@ -113,7 +113,7 @@ namespace rqo240H
                 {
                     break;
                 }
-                tv(rsMetaData, rrMD4.K(i));
+                WriteRecord(rsMetaData, rrMD4.K(i));
                 iEnteredRows++;
                 i++;
             }
@@ -131,7 +131,7 @@ namespace rqo240H
                     {
                         break;
                     }
-                    tv(rsMetaData, rrMD4.K(i));
+                    WriteRecord(rsMetaData, rrMD4.K(i));
                     iEnteredRows++;
                     i++;
                 }

@@ -3,15 +3,15 @@ using System.Data.Common;
 using System.Data.SqlTypes;
 
 namespace rqo240H {
-  internal class GlK:lqc, MM {
-  public void mU(llT rows) {
+  internal class GlK:VendorExecutorBase, Operation {
+  public void Run(OperationContext rows) {
     int rowCount=0 ;
-    string nextRow=rows.Wo("rows@next") ;
-    string connectionGuid=rows.Wo("connectionguid") ;
+    string nextRow=rows.GetInput("rows@next") ;
+    string connectionGuid=rows.GetInput("connectionguid") ;
     System.Exception failure=null ;
     Goo query=new Goo(rows) ;
     query.Sk("WarningCodes=500") ;
-    string retElements=rows.Wo("includeretelements") ;
+    string retElements=rows.GetInput("includeretelements") ;
     lTq<string> retElementList=new lTq<string>() ;
     lSy.cp(retElements,retElementList) ;
     int maxResults, pageSize ;
@@ -21,16 +21,16 @@ namespace rqo240H {
       /// Get the max results set by the user
       maxResults=0 ;
       pageSize=0 ;
-      string version=rows.Wo("qbxmlversion") ;
-      string maxResultsText=rows.Wo("maxresults") ;
-      string pageSizeText=rows.Wo("pagesize") ;
-      bool skip=Ro.bo(pageSizeText) ;
+      string version=rows.GetInput("qbxmlversion") ;
+      string maxResultsText=rows.GetInput("maxresults") ;
+      string pageSizeText=rows.GetInput("pagesize") ;
+      bool skip=TextHelper.IsEmpty(pageSizeText) ;
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
         try {
           pageSize=(int)GuD.r(pageSizeText) ;
         } catch (System.Exception) {
-          throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+          throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
         }
       }
 
@@ -43,7 +43,7 @@ namespace rqo240H {
 
       skip=pageSize <= 0 ;
       if (!skip) {
-        skip=Ro.bo(maxResultsText) ;
+        skip=TextHelper.IsEmpty(maxResultsText) ;
         if (!skip) {
           maxResults=(int)GuD.r(maxResultsText) ;
         }
@@ -55,32 +55,32 @@ namespace rqo240H {
       }
 
       bool newQuery=true ;
-      skip=Ro.bo(nextRow) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
       if (!skip) {
         /// Next Page clicked - continue the stored query
         newQuery=false ;
       } else {
-        skip=Ro.bo(nextRow) ;
+        skip=TextHelper.IsEmpty(nextRow) ;
         if (!skip) {
-          throw Goy.F("500","Unable to retrieve next page of results from a closed connection.") ;
+          throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
         }
-        skip=Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
         if (!skip) {
-          throw Goy.F("500","Attempted to retrieve next page of results without a starting point.") ;
+          throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
         }
       }
       skip=!newQuery ;
       if (!skip) {
         handler=new Gui(rows) ;
-        string nameMatchType=Ro.uo(rows.Wo("namematchtype"),"") ;
+        string nameMatchType=TextHelper.OrFallback(rows.GetInput("namematchtype"),"") ;
         handler.Sk("WarningCodes=500") ;
         /// An exact name match looks the vendor up by its full name
         skip=!nameMatchType.Equals("EXACT") ;
         if (!skip) {
-          string name=rows.Wo("name") ;
-          skip=!Ro.bo(name) ;
+          string name=rows.GetInput("name") ;
+          skip=!TextHelper.IsEmpty(name) ;
           if (!skip) {
-            throw Goy.F("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
+            throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
           }
           /// Call an API to get vendor by its fullname
           try {
@@ -102,34 +102,34 @@ namespace rqo240H {
         query.M(1) ;
 
         /// Use Query methods to set the relevant search arguments.
-        string startDate=A(rows.Wo("startdate")) ;
-        string endDate=A(rows.Wo("enddate")) ;
-        skip=Ro.bo(rows.Wo("startmodifieddate")) ;
+        string startDate=A(rows.GetInput("startdate")) ;
+        string endDate=A(rows.GetInput("enddate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("startmodifieddate")) ;
         if (!skip) {
-          startDate=A(rows.Wo("startmodifieddate")) ;
+          startDate=A(rows.GetInput("startmodifieddate")) ;
         }
-        skip=Ro.bo(rows.Wo("endmodifieddate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("endmodifieddate")) ;
         if (!skip) {
-          endDate=A(rows.Wo("endmodifieddate")) ;
+          endDate=A(rows.GetInput("endmodifieddate")) ;
         }
 
         /// Table specific...
-        string minBalance=rows.Wo("minbalance") ;
-        string maxBalance=rows.Wo("maxbalance") ;
-        string totalBalance=rows.Wo("totalbalance") ;
-        skip=Ro.bo(totalBalance) ;
+        string minBalance=rows.GetInput("minbalance") ;
+        string maxBalance=rows.GetInput("maxbalance") ;
+        string totalBalance=rows.GetInput("totalbalance") ;
+        skip=TextHelper.IsEmpty(totalBalance) ;
         if (!skip) {
           query.Sk("TotalBalance=" + totalBalance) ;
         }
-        skip=Ro.bo(maxBalance) ;
+        skip=TextHelper.IsEmpty(maxBalance) ;
         if (!skip) {
           query.xE(maxBalance) ;
         }
-        skip=Ro.bo(minBalance) ;
+        skip=TextHelper.IsEmpty(minBalance) ;
         if (!skip) {
           query.xB(minBalance) ;
         }
-        skip=Ro.bo(retElements) ;
+        skip=TextHelper.IsEmpty(retElements) ;
         if (!skip) {
           query.Sk("IncludeRetElements=" + retElements) ;
         }
@@ -152,7 +152,7 @@ namespace rqo240H {
         this.cB(rows,query) ;
 
         /// Loop for each row in the results collection and place it into the buffer.
-        b(rows,rows.Wo("entityname") + "Query",null) ;
+        b(rows,rows.GetInput("entityname") + "Query",null) ;
         /// Start the counter at '0' to start with the first element in the list.
         for (int index=0 ; index < query.K() ; index++) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -168,14 +168,14 @@ namespace rqo240H {
           // Set the xml...
           handler.SB(query.K(index)) ;
           /// Clear the current buffer.
-          rows.Wt(null) ;
+          rows.RestartRow(null) ;
 
           /// Add the row to the memory structure.
           rowCount++ ;
           skip=maxResults == rowCount || query.M() == 0 ;
           if (!skip) {
             /// Only provide a next link if there are more results to retrieve and the max rows for the table have not been hit.
-            rows.aZ("rows@next",rowCount + "") ;
+            rows.SetValue("rows@next",rowCount + "") ;
           }
 
           /// Add the row to the buffer.
@@ -199,7 +199,7 @@ namespace rqo240H {
             on(rows,query,connectionGuid) ;
           } else {
             /// Move the cursor to the next row of the obect to retrieve...
-            string nextRowText=rows.Wo("rows@next") ;
+            string nextRowText=rows.GetInput("rows@next") ;
             rowCount=int.Parse(nextRowText) ;
             cN(query,rows) ;
 
@@ -219,14 +219,14 @@ namespace rqo240H {
               // Set the xml...
               handler.SB(query.K(index)) ;
               /// Clear the current buffer.
-              rows.Wt(null) ;
+              rows.RestartRow(null) ;
 
               /// Add the row to the memory structure.
               rowCount++ ;
               skip=maxResults == rowCount || query.M() == 0 ;
               if (!skip) {
                 /// Only provide a next link if there are more results to retrieve and the max rows for the table have not been hit.
-                rows.aZ("rows@next",rowCount + "") ;
+                rows.SetValue("rows@next",rowCount + "") ;
               }
 
               /// Add the row to the buffer.
@@ -254,7 +254,7 @@ namespace rqo240H {
         /// Fixed this to prevent error the next time the query is executed
         on(rows,query,connectionGuid) ;
         /// Rethrow
-        throw new iG(Ro.qj(failure)) ;
+        throw new iG(TextHelper.ErrorMessage(failure)) ;
       }
     }
   }

@@ -3,35 +3,35 @@ using System.Data.Common;
 using System.Data.SqlTypes;
 
 namespace rqo240H {
-  internal class GlP:lqy, MM {
-  public void mU(llT rows) {
+  internal class GlP:VendorCreditExecutorBase, Operation {
+  public void Run(OperationContext rows) {
     int rowCount=0 ;
-    string nextRow=rows.Wo("rows@next") ;
-    string connectionGuid=rows.Wo("connectionguid") ;
-    string outputItem=Ro.uo(rows.Wo("outputitem"),"transaction") ;
+    string nextRow=rows.GetInput("rows@next") ;
+    string connectionGuid=rows.GetInput("connectionguid") ;
+    string outputItem=TextHelper.OrFallback(rows.GetInput("outputitem"),"transaction") ;
     System.Exception failure=null ;
     Goo query=new Goo(rows) ;
     query.Sk("WarningCodes=500") ;
-    string retElements=rows.Wo("includeretelements") ;
+    string retElements=rows.GetInput("includeretelements") ;
     lTq<string> retElementList=new lTq<string>() ;
     lSy.cp(retElements,retElementList) ;
     int maxResults, pageSize ;
-    Guh bill ;
+    VendorCreditWrapper bill ;
 
     try {
       /// Get the max results set by the user
       maxResults=0 ;
       pageSize=0 ;
-      string version=rows.Wo("") ;
-      string maxResultsText=rows.Wo("maxresults") ;
-      string pageSizeText=rows.Wo("pagesize") ;
-      bool skip=Ro.bo(pageSizeText) ;
+      string version=rows.GetInput("") ;
+      string maxResultsText=rows.GetInput("maxresults") ;
+      string pageSizeText=rows.GetInput("pagesize") ;
+      bool skip=TextHelper.IsEmpty(pageSizeText) ;
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
         try {
           pageSize=(int)GuD.r(pageSizeText) ;
         } catch (System.Exception) {
-          throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+          throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
         }
       }
 
@@ -44,7 +44,7 @@ namespace rqo240H {
 
       skip=pageSize <= 0 ;
       if (!skip) {
-        skip=Ro.bo(maxResultsText) ;
+        skip=TextHelper.IsEmpty(maxResultsText) ;
         if (!skip) {
           maxResults=(int)GuD.r(maxResultsText) ;
         }
@@ -56,18 +56,18 @@ namespace rqo240H {
       }
 
       bool newQuery=true ;
-      skip=Ro.bo(nextRow) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
       if (!skip) {
         /// Next Page clicked - continue the stored query
         newQuery=false ;
       } else {
-        skip=Ro.bo(nextRow) ;
+        skip=TextHelper.IsEmpty(nextRow) ;
         if (!skip) {
-          throw Goy.F("500","Unable to retrieve next page of results from a closed connection.") ;
+          throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
         }
-        skip=Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
         if (!skip) {
-          throw Goy.F("500","Attempted to retrieve next page of results without a starting point.") ;
+          throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
         }
       }
       skip=!newQuery ;
@@ -82,38 +82,38 @@ namespace rqo240H {
         query.M(6) ;
 
         /// Read the search arguments
-        string referenceNumber=rows.Wo("referencenumber") ;
-        string vendorName=rows.Wo("vendorname") ;
-        string vendorId=rows.Wo("vendorid") ;
-        string accountsPayable=rows.Wo("accountspayable") ;
-        string accountsPayableId=rows.Wo("accountspayableid") ;
-        string startDate=lSy.y(rows.Wo("startdate")) ;
-        string endDate=lSy.y(rows.Wo("enddate")) ;
-        skip=Ro.bo(rows.Wo("starttxndate")) ;
+        string referenceNumber=rows.GetInput("referencenumber") ;
+        string vendorName=rows.GetInput("vendorname") ;
+        string vendorId=rows.GetInput("vendorid") ;
+        string accountsPayable=rows.GetInput("accountspayable") ;
+        string accountsPayableId=rows.GetInput("accountspayableid") ;
+        string startDate=lSy.y(rows.GetInput("startdate")) ;
+        string endDate=lSy.y(rows.GetInput("enddate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("starttxndate")) ;
         if (!skip) {
-          startDate=lSy.y(rows.Wo("starttxndate")) ;
+          startDate=lSy.y(rows.GetInput("starttxndate")) ;
         }
-        skip=Ro.bo(rows.Wo("endtxndate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("endtxndate")) ;
         if (!skip) {
-          endDate=lSy.y(rows.Wo("endtxndate")) ;
+          endDate=lSy.y(rows.GetInput("endtxndate")) ;
         }
-        skip=Ro.bo(rows.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate) ;
         if (!skip) {
-          startDate=lSy.y(rows.Wo("date")) ;
-          endDate=lSy.y(rows.Wo("date")) ;
+          startDate=lSy.y(rows.GetInput("date")) ;
+          endDate=lSy.y(rows.GetInput("date")) ;
         }
 
-        string startModifiedDate=mr(rows,rows.Wo("startmodifieddate")) ;
-        string endModifiedDate=mr(rows,rows.Wo("endmodifieddate")) ;
+        string startModifiedDate=mr(rows,rows.GetInput("startmodifieddate")) ;
+        string endModifiedDate=mr(rows,rows.GetInput("endmodifieddate")) ;
 
         /// Table specific arguments
-        skip=Ro.bo(retElements) ;
+        skip=TextHelper.IsEmpty(retElements) ;
         if (!skip) {
           query.Sk("IncludeRetElements=" + retElements) ;
         }
 
         this.o(rows,query,referenceNumber,vendorName,vendorId,accountsPayable,accountsPayableId,startDate,endDate,startModifiedDate,endModifiedDate,maxResultsText) ;
-        string paidStatus=rows.Wo("paidstatus").ToLower() ;
+        string paidStatus=rows.GetInput("paidstatus").ToLower() ;
         skip=!paidStatus.Equals("all") ;
         if (!skip) {
           query.xy(1) ;
@@ -146,7 +146,7 @@ namespace rqo240H {
         this.cB(rows,query) ;
 
         /// Loop for each row in the results collection and place it into the buffer.
-        b(rows,rows.Wo("entityname") + "Query",null) ;
+        b(rows,rows.GetInput("entityname") + "Query",null) ;
         /// Start the counter at '0' to start with the first element in the list.
         for (int index=0 ; index < query.K() ; index++) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -156,13 +156,13 @@ namespace rqo240H {
           }
 
           /// Create a QBFCHandler instance.
-          bill=new Guh() ;
+          bill=new VendorCreditWrapper() ;
           bill.Sk("EnforceMaxLength=False") ;
 
           // Set the xml...
           bill.SB(query.K(index)) ;
           /// Clear the current buffer.
-          rows.Wt(null) ;
+          rows.RestartRow(null) ;
 
           /// Add the row to the memory structure, but only according to outputitem
           /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
@@ -187,8 +187,8 @@ namespace rqo240H {
               continue ;
             }
             /// This rowset has no next, but we still have to check of appended child tables in the RowInfoSet have a next link. We add a blank row to make sure this is detected.
-            rows.aZ("rows@next",rowCount + "") ;
-            rows.SY() ;
+            rows.SetValue("rows@next",rowCount + "") ;
+            rows.EndRow() ;
           }
         }
 
@@ -209,7 +209,7 @@ namespace rqo240H {
             on(rows,query,connectionGuid) ;
           } else {
             /// Move the cursor to the next row of the obect to retrieve...
-            string nextRowText=rows.Wo("rows@next") ;
+            string nextRowText=rows.GetInput("rows@next") ;
             rowCount=int.Parse(nextRowText) ;
             cN(query,rows) ;
 
@@ -223,13 +223,13 @@ namespace rqo240H {
               }
 
               /// Create a handler instance.
-              bill=new Guh() ;
+              bill=new VendorCreditWrapper() ;
               bill.Sk("EnforceMaxLength=False") ;
 
               // Set the xml...
               bill.SB(query.K(index)) ;
               /// Clear the current buffer.
-              rows.Wt(null) ;
+              rows.RestartRow(null) ;
 
               /// Add the row to the memory structure, but only according to outputitem
               /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
@@ -254,8 +254,8 @@ namespace rqo240H {
                   continue ;
                 }
                 /// This rowset has no next, but we still have to check of appended child tables in the RowInfoSet have a next link. We add a blank row to make sure this is detected.
-                rows.aZ("rows@next",rowCount + "") ;
-                rows.SY() ;
+                rows.SetValue("rows@next",rowCount + "") ;
+                rows.EndRow() ;
               }
             }
 
@@ -280,7 +280,7 @@ namespace rqo240H {
         /// Fixed this to prevent error the next time the query is executed
         on(rows,query,connectionGuid) ;
         /// Rethrow
-        throw new iG(Ro.qj(failure)) ;
+        throw new iG(TextHelper.ErrorMessage(failure)) ;
       }
     }
   }

@@ -5,28 +5,28 @@ using System.Security.Authentication;
 using System.Windows.Forms;
 
 namespace rqo240H {
-internal class GlR : lFy, MM {
-public void mU(llT context){
+internal class GlR : InventoryAdjustmentExecutorBase, Operation {
+public void Run(OperationContext context){
 int rowCount=0;
-string nextRow=context.Wo("rows@next");
-string connectionId=context.Wo("connectionguid");
-string outputItem=Ro.uo(context.Wo("outputitem"), "transaction");
+string nextRow=context.GetInput("rows@next");
+string connectionId=context.GetInput("connectionguid");
+string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "transaction");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
-string includeRetElements=context.Wo("includeretelements");
+string includeRetElements=context.GetInput("includeretelements");
 lTq<string> retElements=new lTq<string>();
 lSy.cp(includeRetElements,retElements);
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.Wo("");
-string maxResultsText=context.Wo("maxresults");
-string pageSizeText=context.Wo("pagesize");
-if(!Ro.bo(pageSizeText)){
+string versionText=context.GetInput("");
+string maxResultsText=context.GetInput("maxresults");
+string pageSizeText=context.GetInput("pagesize");
+if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
-throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
 double version=Q(versionText);
@@ -34,7 +34,7 @@ if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
-if(!Ro.bo(maxResultsText)){
+if(!TextHelper.IsEmpty(maxResultsText)){
 maxResults=(int)GuD.r(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
@@ -42,43 +42,43 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
-if(!Ro.bo(nextRow)){
-throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+if(!TextHelper.IsEmpty(nextRow)){
+throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
 lSy.q.y(connectionId,request);
 ce(context,request);request.M(21);
-string referenceNumber=context.Wo("referencenumber");
-string customerName=context.Wo("customername");
-string customerId=context.Wo("customerid");
-string account=context.Wo("account");
-string accountId=context.Wo("accountid");
-string startDate=lSy.y(context.Wo("startdate"));
-string endDate=lSy.y(context.Wo("enddate"));
-if(!Ro.bo(context.Wo("starttxndate"))){
-startDate=lSy.y(context.Wo("starttxndate"));
+string referenceNumber=context.GetInput("referencenumber");
+string customerName=context.GetInput("customername");
+string customerId=context.GetInput("customerid");
+string account=context.GetInput("account");
+string accountId=context.GetInput("accountid");
+string startDate=lSy.y(context.GetInput("startdate"));
+string endDate=lSy.y(context.GetInput("enddate"));
+if(!TextHelper.IsEmpty(context.GetInput("starttxndate"))){
+startDate=lSy.y(context.GetInput("starttxndate"));
 }
-if(!Ro.bo(context.Wo("endtxndate"))){
-endDate=lSy.y(context.Wo("endtxndate"));
+if(!TextHelper.IsEmpty(context.GetInput("endtxndate"))){
+endDate=lSy.y(context.GetInput("endtxndate"));
 }
-if(!Ro.bo(context.Wo("date"))&&Ro.bo(startDate)&&Ro.bo(endDate)){
-startDate=lSy.y(context.Wo("date"));
-endDate=lSy.y(context.Wo("date"));
+if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
+startDate=lSy.y(context.GetInput("date"));
+endDate=lSy.y(context.GetInput("date"));
 }
-string startModifiedDate=mr(context,context.Wo("startmodifieddate"));
-string endModifiedDate=mr(context,context.Wo("endmodifieddate"));
-if(!Ro.bo(includeRetElements)){
+string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
+string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
+if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
 this.o(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
-string paidStatus=context.Wo("paidstatus").ToLower();
+string paidStatus=context.GetInput("paidstatus").ToLower();
 if(paidStatus.Equals("all")){
 request.xy(1);
 }else if(paidStatus.Equals("paid")){
@@ -88,8 +88,8 @@ request.xy(3);
 }else{
 request.xy(0);
 }
-if(!Ro.bo(context.Wo("ispaid"))){
-string isPaid=context.Wo("ispaid");
+if(!TextHelper.IsEmpty(context.GetInput("ispaid"))){
+string isPaid=context.GetInput("ispaid");
 if(isPaid.Equals("true")||isPaid.Equals("t")||isPaid.Equals("1")){
 request.xy(2);
 }else if(isPaid.Equals("false")||isPaid.Equals("f")||isPaid.Equals("0")){
@@ -103,7 +103,7 @@ request.F(pageSize);
 }
 this.ca(context,request);
 this.cB(context,request);
-b(context,context.Wo("entityname")+"Query",null);
+b(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -112,7 +112,7 @@ break;
 lqD row=new lqD();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -121,8 +121,8 @@ h(context,row,rowCount+"", retElements);
 h(context,row,"", retElements);
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -134,7 +134,7 @@ if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 on(context,request,connectionId);
 }else{
-string nextRowText=context.Wo("rows@next");
+string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
 cN(request,context);
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
@@ -144,7 +144,7 @@ break;
 lqD row=new lqD();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -153,8 +153,8 @@ h(context,row,rowCount+"", retElements);
 h(context,row,"", retElements);
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -165,12 +165,12 @@ on(context,request,connectionId);
 on(context,request,connectionId);
 }
 }
-}catch(Tc exception){
+}catch(OperationException exception){
 error=exception;
 }finally{
 if(error!=null){
 on(context,request,connectionId);
-throw new iG(Ro.qj(error));
+throw new iG(TextHelper.ErrorMessage(error));
 }
 }
 }

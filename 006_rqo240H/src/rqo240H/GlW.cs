@@ -4,28 +4,28 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class GlW: lFW,MM
+	internal class GlW: CreditCardCreditExecutorBase,Operation
 	{
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
-			string rowsNext=rsMetaData.Wo("rows@next");
-			string connectionGuid=rsMetaData.Wo("connectionguid");
-			string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"transaction");
+			string rowsNext=rsMetaData.GetInput("rows@next");
+			string connectionGuid=rsMetaData.GetInput("connectionguid");
+			string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"transaction");
 			System.Exception caughtError=null;
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
-			string includeRetElements = rsMetaData.Wo("includeretelements");
+			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
 			lSy.cp(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
 				int iPageSize=0;
-				string sFromModifiedDate=rsMetaData.Wo("");				
-				string maxResults=rsMetaData.Wo("maxresults");
-				string pageSize=rsMetaData.Wo("pagesize");
-				if (!Ro.bo(pageSize))
+				string sFromModifiedDate=rsMetaData.GetInput("");				
+				string maxResults=rsMetaData.GetInput("maxresults");
+				string pageSize=rsMetaData.GetInput("pagesize");
+				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
 					{
@@ -33,7 +33,7 @@ namespace rqo240H
 					}
 					catch (System.Exception e)
 					{	
-						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(sFromModifiedDate);
@@ -43,7 +43,7 @@ namespace rqo240H
 				}
 				if (iPageSize>0)
 				{
-					if (!Ro.bo(maxResults))
+					if (!TextHelper.IsEmpty(maxResults))
 					{
 						iMaxResults=(int)GuD.r(maxResults);
 					}
@@ -53,19 +53,19 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
 				else
 				{
-					if (!Ro.bo(rowsNext))
+					if (!TextHelper.IsEmpty(rowsNext))
 					{
-						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
-						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				if (bExecute)
@@ -74,30 +74,30 @@ namespace rqo240H
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(10);
-						string referencenumber=rsMetaData.Wo("referencenumber");
-						string payeename=rsMetaData.Wo("payeename");
-						string payeeid=rsMetaData.Wo("payeeid");
-						string accountname=rsMetaData.Wo("accountname");
-						string accountid=rsMetaData.Wo("accountid");
-						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
-						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
-						if (!Ro.bo(rsMetaData.Wo("starttxndate")))
+						string referencenumber=rsMetaData.GetInput("referencenumber");
+						string payeename=rsMetaData.GetInput("payeename");
+						string payeeid=rsMetaData.GetInput("payeeid");
+						string accountname=rsMetaData.GetInput("accountname");
+						string accountid=rsMetaData.GetInput("accountid");
+						string dStartDate=lSy.y(rsMetaData.GetInput("startdate"));
+						string dEndDate=lSy.y(rsMetaData.GetInput("enddate"));
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.Wo("starttxndate"));
+							dStartDate=lSy.y(rsMetaData.GetInput("starttxndate"));
 						}
-						if (!Ro.bo(rsMetaData.Wo("endtxndate")))
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.Wo("endtxndate"));
+							dEndDate=lSy.y(rsMetaData.GetInput("endtxndate"));
 						}
-					    if (!Ro.bo(rsMetaData.Wo("date")) && Ro.bo(dStartDate) && Ro.bo(dEndDate))
+					    if (!TextHelper.IsEmpty(rsMetaData.GetInput("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
-						    dStartDate = lSy.y(rsMetaData.Wo("date"));
-						    dEndDate   = lSy.y(rsMetaData.Wo("date"));
+						    dStartDate = lSy.y(rsMetaData.GetInput("date"));
+						    dEndDate   = lSy.y(rsMetaData.GetInput("date"));
 					    }
-						string startModifiedDate=mr(rsMetaData,rsMetaData.Wo("startmodifieddate"));
-						string endModifiedDate=mr(rsMetaData,rsMetaData.Wo("endmodifieddate"));
+						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
+						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
 					    // Set include RetElements
-					    if (!Ro.bo(includeRetElements))
+					    if (!TextHelper.IsEmpty(includeRetElements))
 					    {
 						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					    }
@@ -105,7 +105,7 @@ namespace rqo240H
 						endModifiedDate,maxResults);
 						rrMD4.x(false);			
 						// Take a look at IsPaid/PaidStatus - PaidStatus normal, IsPaid is backwards compatible
-						string tpilpaid=rsMetaData.Wo("paidstatus").ToLower();	
+						string tpilpaid=rsMetaData.GetInput("paidstatus").ToLower();	
 						rrMD4.xy(0);
 						if (tpilpaid.Equals("all"))
 						{
@@ -123,9 +123,9 @@ namespace rqo240H
 					    {
 							rrMD4.xy(0);
 						}
-						if (!Ro.bo(rsMetaData.Wo("ispaid")))
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("ispaid")))
 						{
-							string tpilpaid2=rsMetaData.Wo("ispaid");
+							string tpilpaid2=rsMetaData.GetInput("ispaid");
 							if (tpilpaid2.Equals("true") || tpilpaid2.Equals("t") || tpilpaid2.Equals("1") )
 							{
 							   rrMD4.xy(2);
@@ -157,7 +157,7 @@ namespace rqo240H
 							lMy rrRow=new lMy();
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
-							rsMetaData.Wt(null);							
+							rsMetaData.RestartRow(null);							
 							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.b()>0) || (outputItem.Equals("expenseitem") && rrRow.p()>0)))
 							{
 								iEnteredRows++;						
@@ -174,8 +174,8 @@ namespace rqo240H
 							{
 							    if (rrMD4.M()>0)
 							    {
-								    rsMetaData.aZ("rows@next",""+iEnteredRows);											
-								    rsMetaData.SY();
+								    rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+								    rsMetaData.EndRow();
 							    }
 							}
 							i++;
@@ -197,7 +197,7 @@ namespace rqo240H
 							}
 							else
 							{
-								string srwn=rsMetaData.Wo("rows@next");
+								string srwn=rsMetaData.GetInput("rows@next");
 								// Pick up where the start of our last querystring ended
 								iEnteredRows=int.Parse(srwn);
 								cN(rrMD4,rsMetaData);
@@ -211,7 +211,7 @@ namespace rqo240H
 									lMy rrRow=new lMy();
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
-									rsMetaData.Wt(null);							
+									rsMetaData.RestartRow(null);							
 									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.b()>0) || (outputItem.Equals("expenseitem") && rrRow.p()>0)))
 									{
 										iEnteredRows++;				
@@ -228,8 +228,8 @@ namespace rqo240H
 									{
 										if (rrMD4.M()>0)
 										{
-											rsMetaData.aZ("rows@next",""+iEnteredRows);											
-											rsMetaData.SY();
+											rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+											rsMetaData.EndRow();
 										}
 									}
 									i++;
@@ -255,7 +255,7 @@ namespace rqo240H
 				if (caughtError!=null)
 				{
 					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(Ro.qj(caughtError));
+					throw new iG(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

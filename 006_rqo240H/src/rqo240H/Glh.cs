@@ -5,25 +5,25 @@ using System.Security.Authentication;
 using System.Windows.Forms;
 
 namespace rqo240H {
-internal class Glh : lFD, MM {
-public void mU(llT context){
+internal class Glh : ItemExecutorBase, Operation {
+public void Run(OperationContext context){
 int rowCount=0;
-string nextRow=context.Wo("rows@next");
-string connectionId=context.Wo("connectionguid");
-string outputItem=Ro.uo(context.Wo("outputitem"), "entity");
+string nextRow=context.GetInput("rows@next");
+string connectionId=context.GetInput("connectionguid");
+string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "entity");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.Wo("");
-string maxResultsText=context.Wo("maxresults");
-string pageSizeText=context.Wo("pagesize");
-if(!Ro.bo(pageSizeText)){
+string versionText=context.GetInput("");
+string maxResultsText=context.GetInput("maxresults");
+string pageSizeText=context.GetInput("pagesize");
+if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
-throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
 double version=Q(versionText);
@@ -31,7 +31,7 @@ if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
-if(!Ro.bo(maxResultsText)){
+if(!TextHelper.IsEmpty(maxResultsText)){
 maxResults=(int)GuD.r(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
@@ -39,24 +39,24 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
-if(!Ro.bo(nextRow)){
-throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+if(!TextHelper.IsEmpty(nextRow)){
+throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
-string nameMatchType=Ro.uo(context.Wo("namematchtype"), "");
+string nameMatchType=TextHelper.OrFallback(context.GetInput("namematchtype"), "");
 if(nameMatchType.Equals("EXACT")){
 lZD getRequest = new lZD(context);
 getRequest.Sk("WarningCodes=500");
-string name=context.Wo("name");
-if (Ro.bo(name)){
-throw Goy.F("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
+string name=context.GetInput("name");
+if (TextHelper.IsEmpty(name)){
+throw CodedErrors.F("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
 }
 try{
 IY(context,getRequest,name);
@@ -68,20 +68,20 @@ return;
 }
 lSy.q.y(connectionId,request);
 ce(context,request);request.M(18);
-string startModifiedDate=mr(context,context.Wo("startdate"));
-string endModifiedDate=mr(context,context.Wo("enddate"));
-if(!Ro.bo(context.Wo("startmodifieddate"))){
-startModifiedDate=mr(context,context.Wo("startmodifieddate"));
+string startModifiedDate=mr(context,context.GetInput("startdate"));
+string endModifiedDate=mr(context,context.GetInput("enddate"));
+if(!TextHelper.IsEmpty(context.GetInput("startmodifieddate"))){
+startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
 }
-if(!Ro.bo(context.Wo("endmodifieddate"))){
-endModifiedDate=mr(context,context.Wo("endmodifieddate"));
+if(!TextHelper.IsEmpty(context.GetInput("endmodifieddate"))){
+endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
 }
-string includeRetElements=context.Wo("includeretelements");
-if(!Ro.bo(includeRetElements)){
+string includeRetElements=context.GetInput("includeretelements");
+if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
 V(context, request, startModifiedDate, endModifiedDate, maxResultsText);
-string itemType=Ro.uo(context.Wo("type"), "all").ToLower();
+string itemType=TextHelper.OrFallback(context.GetInput("type"), "all").ToLower();
 if(itemType.Equals("all")){
 request.xh(0);
 }else if(itemType.Equals("discount")){
@@ -114,7 +114,7 @@ request.F(pageSize);
 }
 this.ca(context,request);
 this.cB(context,request);
-b(context,context.Wo("entityname")+"Query",null);
+b(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -123,7 +123,7 @@ break;
 lZD row=new lZD();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -132,8 +132,8 @@ Ij(context,row,rowCount+"");
 Ij(context,row,"");
 }
 }else if (request.M()>0 && outputItem.Equals("lineitem")){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -145,7 +145,7 @@ if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 on(context,request,connectionId);
 }else{
-string nextRowText=context.Wo("rows@next");
+string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
 cN(request,context);
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
@@ -155,7 +155,7 @@ break;
 lZD row=new lZD(context);
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -164,8 +164,8 @@ Ij(context,row,rowCount+"");
 Ij(context,row,"");
 }
 }else if (request.M()>0 && outputItem.Equals("lineitem")){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -179,7 +179,7 @@ on(context,request,connectionId);
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
 on(context,request,connectionId);
-throw new iG(Ro.qj(error));
+throw new iG(TextHelper.ErrorMessage(error));
 }
 }
 }

@@ -4,29 +4,29 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class Glj: lFl,MM
+	internal class Glj: CreditMemoExecutorBase,Operation
 	{
 		private static string searchName="searchcreditmemos";
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
-			string rowsNext=rsMetaData.Wo("rows@next");
-			string connectionGuid=rsMetaData.Wo("connectionguid");
-			string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"transaction");
+			string rowsNext=rsMetaData.GetInput("rows@next");
+			string connectionGuid=rsMetaData.GetInput("connectionguid");
+			string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"transaction");
 			System.Exception caughtError=null;
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
-			string includeRetElements = rsMetaData.Wo("includeretelements");
+			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
 			lSy.cp(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
 				int iPageSize=0;
-				string sFromModifiedDate=rsMetaData.Wo("");				
-				string maxResults=rsMetaData.Wo("maxresults");
-				string pageSize=rsMetaData.Wo("pagesize");
-				if (!Ro.bo(pageSize))
+				string sFromModifiedDate=rsMetaData.GetInput("");				
+				string maxResults=rsMetaData.GetInput("maxresults");
+				string pageSize=rsMetaData.GetInput("pagesize");
+				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
 					{
@@ -34,7 +34,7 @@ namespace rqo240H
 					}
 					catch (System.Exception e)
 					{	
-						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(sFromModifiedDate);
@@ -44,7 +44,7 @@ namespace rqo240H
 				}
 				if (iPageSize>0)
 				{
-					if (!Ro.bo(maxResults))
+					if (!TextHelper.IsEmpty(maxResults))
 					{
 						iMaxResults=(int)GuD.r(maxResults);
 					}
@@ -54,19 +54,19 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
 				else
 				{
-					if (!Ro.bo(rowsNext))
+					if (!TextHelper.IsEmpty(rowsNext))
 					{
-						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
-						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				if (bExecute)
@@ -75,30 +75,30 @@ namespace rqo240H
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(5);
-						string referencenumber=rsMetaData.Wo("referencenumber");
-						string customername=rsMetaData.Wo("customername");
-						string customerid=rsMetaData.Wo("customerid");
-						string accountsreceivable=rsMetaData.Wo("accountsreceivable");
-						string accountsreceivableid=rsMetaData.Wo("accountsreceivableid");
-						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
-						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
-						if (!Ro.bo(rsMetaData.Wo("starttxndate")))
+						string referencenumber=rsMetaData.GetInput("referencenumber");
+						string customername=rsMetaData.GetInput("customername");
+						string customerid=rsMetaData.GetInput("customerid");
+						string accountsreceivable=rsMetaData.GetInput("accountsreceivable");
+						string accountsreceivableid=rsMetaData.GetInput("accountsreceivableid");
+						string dStartDate=lSy.y(rsMetaData.GetInput("startdate"));
+						string dEndDate=lSy.y(rsMetaData.GetInput("enddate"));
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.Wo("starttxndate"));
+							dStartDate=lSy.y(rsMetaData.GetInput("starttxndate"));
 						}
-						if (!Ro.bo(rsMetaData.Wo("endtxndate")))
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.Wo("endtxndate"));
+							dEndDate=lSy.y(rsMetaData.GetInput("endtxndate"));
 						}
-					    if (!Ro.bo(rsMetaData.Wo("date")) && Ro.bo(dStartDate) && Ro.bo(dEndDate))
+					    if (!TextHelper.IsEmpty(rsMetaData.GetInput("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
-						    dStartDate = lSy.y(rsMetaData.Wo("date"));
-						    dEndDate   = lSy.y(rsMetaData.Wo("date"));
+						    dStartDate = lSy.y(rsMetaData.GetInput("date"));
+						    dEndDate   = lSy.y(rsMetaData.GetInput("date"));
 					    }
-						string startModifiedDate=mr(rsMetaData,rsMetaData.Wo("startmodifieddate"));
-						string endModifiedDate=mr(rsMetaData,rsMetaData.Wo("endmodifieddate"));
+						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
+						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
 					    // Set include RetElements
-					    if (!Ro.bo(includeRetElements))
+					    if (!TextHelper.IsEmpty(includeRetElements))
 					    {
 						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					    }
@@ -125,7 +125,7 @@ namespace rqo240H
 							lMe rrRow=new lMe();
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
-							rsMetaData.Wt(null);							
+							rsMetaData.RestartRow(null);							
 							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
 							{
 								iEnteredRows++;						
@@ -142,8 +142,8 @@ namespace rqo240H
 							{
 							    if (rrMD4.M()>0)
 							    {
-								    rsMetaData.aZ("rows@next",""+iEnteredRows);											
-								    rsMetaData.SY();
+								    rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+								    rsMetaData.EndRow();
 							    }
 							}
 							i++;
@@ -165,7 +165,7 @@ namespace rqo240H
 							}
 							else
 							{
-								string srwn=rsMetaData.Wo("rows@next");
+								string srwn=rsMetaData.GetInput("rows@next");
 								// Pick up where the start of our last querystring ended
 								iEnteredRows=int.Parse(srwn);
 								cN(rrMD4,rsMetaData);
@@ -179,7 +179,7 @@ namespace rqo240H
 									lMe rrRow=new lMe();
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
-									rsMetaData.Wt(null);							
+									rsMetaData.RestartRow(null);							
 									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
 									{
 										iEnteredRows++;				
@@ -196,8 +196,8 @@ namespace rqo240H
 									{
 										if (rrMD4.M()>0)
 										{
-											rsMetaData.aZ("rows@next",""+iEnteredRows);											
-											rsMetaData.SY();
+											rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+											rsMetaData.EndRow();
 										}
 									}
 									i++;
@@ -223,7 +223,7 @@ namespace rqo240H
 				if (caughtError!=null)
 				{
 					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(Ro.qj(caughtError));
+					throw new iG(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

@@ -3,28 +3,28 @@ using System.Data.Odbc;
 
 namespace rqo240H
 {
-	internal class Gll: lFu,MM
+	internal class Gll: CustomerExecutorBase,Operation
 	{
 		private static string searchName="searchcustomers";
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
-			string rowsNext=rsMetaData.Wo("rows@next");
-			string connectionGuid=rsMetaData.Wo("connectionguid");
+			string rowsNext=rsMetaData.GetInput("rows@next");
+			string connectionGuid=rsMetaData.GetInput("connectionguid");
 			System.Exception caughtError=null;
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
-			string includeRetElements = rsMetaData.Wo("includeretelements");
+			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
 			lSy.cp(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
 				int iPageSize=0;
-				string sFromModifiedDate=rsMetaData.Wo("");				
-				string maxResults=rsMetaData.Wo("maxresults");
-				string pageSize=rsMetaData.Wo("pagesize");
-				if (!Ro.bo(pageSize))
+				string sFromModifiedDate=rsMetaData.GetInput("");				
+				string maxResults=rsMetaData.GetInput("maxresults");
+				string pageSize=rsMetaData.GetInput("pagesize");
+				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
 					{
@@ -32,7 +32,7 @@ namespace rqo240H
 					}
 					catch (System.Exception ex)
 					{	
-						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(sFromModifiedDate);
@@ -42,7 +42,7 @@ namespace rqo240H
 				}
 				if (iPageSize>0)
 				{
-					if (!Ro.bo(maxResults))
+					if (!TextHelper.IsEmpty(maxResults))
 					{
 						iMaxResults=(int)GuD.r(maxResults);
 					}
@@ -52,35 +52,35 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
 				else
 				{
-					if (!Ro.bo(rowsNext))
+					if (!TextHelper.IsEmpty(rowsNext))
 					{
-						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
-						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
-				bool includeJobs=GuD.b(rsMetaData.Wo("includeJobs"));
+				bool includeJobs=GuD.b(rsMetaData.GetInput("includeJobs"));
 				if (bExecute)
 				{
-					string tpmt=Ro.uo(rsMetaData.Wo("namematchtype"),"");
+					string tpmt=TextHelper.OrFallback(rsMetaData.GetInput("namematchtype"),"");
 					lMS rrMD5=new lMS(rsMetaData);
 					// Set warning codes
 					rrMD5.Sk("WarningCodes=500");
-					rrMD5.SP(rsMetaData.Wo(""));
+					rrMD5.SP(rsMetaData.GetInput(""));
 					if (tpmt.Equals("EXACT"))
 					{
-						string entityFullName=rsMetaData.Wo("name");
-						if (Ro.bo(entityFullName))
+						string entityFullName=rsMetaData.GetInput("name");
+						if (TextHelper.IsEmpty(entityFullName))
 						{
-							throw Goy.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
+							throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
 						}
 						try
 						{
@@ -98,32 +98,32 @@ namespace rqo240H
 					// Set the Modified Qualifiers
 					rrMD4.M(12);
 					// Set include RetElements
-					if (!Ro.bo(includeRetElements))
+					if (!TextHelper.IsEmpty(includeRetElements))
 					{
 						rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					}
-					string dStartDate=A(rsMetaData.Wo("startdate"));
-					string dEndDate=A(rsMetaData.Wo("enddate"));
-					if (!Ro.bo(rsMetaData.Wo("startmodifieddate")))
+					string dStartDate=A(rsMetaData.GetInput("startdate"));
+					string dEndDate=A(rsMetaData.GetInput("enddate"));
+					if (!TextHelper.IsEmpty(rsMetaData.GetInput("startmodifieddate")))
 					{
-						dStartDate=A(rsMetaData.Wo("startmodifieddate"));
+						dStartDate=A(rsMetaData.GetInput("startmodifieddate"));
 					}
-					if (!Ro.bo(rsMetaData.Wo("endmodifieddate")))
+					if (!TextHelper.IsEmpty(rsMetaData.GetInput("endmodifieddate")))
 					{
-						dEndDate=A(rsMetaData.Wo("endmodifieddate"));
+						dEndDate=A(rsMetaData.GetInput("endmodifieddate"));
 					}
-					string smint=rsMetaData.Wo("minbalance");
-					string smaxt=rsMetaData.Wo("maxbalance");
-					string stbt=rsMetaData.Wo("totalbalance");
-					if (!Ro.bo(stbt))
+					string smint=rsMetaData.GetInput("minbalance");
+					string smaxt=rsMetaData.GetInput("maxbalance");
+					string stbt=rsMetaData.GetInput("totalbalance");
+					if (!TextHelper.IsEmpty(stbt))
 					{
 						rrMD4.Sk("TotalBalance="+stbt);
 					}
-					if (!Ro.bo(smaxt))
+					if (!TextHelper.IsEmpty(smaxt))
 					{
 						rrMD4.xE(smaxt);
 					}
-					if (!Ro.bo(smint))
+					if (!TextHelper.IsEmpty(smint))
 					{
 						rrMD4.xB(smint);
 					}
@@ -139,7 +139,7 @@ namespace rqo240H
 					this.ca(rsMetaData,rrMD4);
 					this.cB(rsMetaData,rrMD4);
 					b(rsMetaData,"CustomerQuery",null);
-					string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"entity");
+					string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"entity");
 					int i=0;
 					while (i< rrMD4.K())
 					{
@@ -148,16 +148,16 @@ namespace rqo240H
 							break;
 						}
 						lMS rrRow=new lMS();
-						rrRow.SP(rsMetaData.Wo(""));
+						rrRow.SP(rsMetaData.GetInput(""));
 						rrRow.Sk("EnforceMaxLength=False");
 						rrRow.SB(rrMD4.K(i));
-						rsMetaData.Wt(null);					
+						rsMetaData.RestartRow(null);					
 						if (!rrRow.PO().Equals("") && includeJobs==false)
 						{
 							i++;
 							continue;
 						}
-						if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && Ro.gf(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && Ro.gf(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && Ro.gf(rrRow.Sk("ContactsRetCount"))>0))
+						if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && TextHelper.ToInt(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && TextHelper.ToInt(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && TextHelper.ToInt(rrRow.Sk("ContactsRetCount"))>0))
 						{
 							iEnteredRows++;						
 							if (iMaxResults==iEnteredRows || rrMD4.M()==0)
@@ -173,8 +173,8 @@ namespace rqo240H
 						{
 							if (rrMD4.M()>0)
 							{
-								rsMetaData.aZ("rows@next",""+iEnteredRows);											
-								rsMetaData.SY();
+								rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+								rsMetaData.EndRow();
 							}
 						}
 						i++;
@@ -196,7 +196,7 @@ namespace rqo240H
 							}
 							else
 							{
-								string srwn=rsMetaData.Wo("rows@next");
+								string srwn=rsMetaData.GetInput("rows@next");
 								// Pick up where the start of our last querystring ended
 								iEnteredRows=int.Parse(srwn);
 								cN(rrMD4,rsMetaData);
@@ -208,17 +208,17 @@ namespace rqo240H
 										break;
 									}
 									lMS rrRow=new lMS();
-									rrRow.SP(rsMetaData.Wo(""));
+									rrRow.SP(rsMetaData.GetInput(""));
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
-									rsMetaData.Wt(null);				
-							        string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"entity");
+									rsMetaData.RestartRow(null);				
+							        string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"entity");
 							        if (!rrRow.PO().Equals("") && includeJobs==false)
 							        {
 								        i++;
 								        continue;
 							        }				
-									if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && Ro.gf(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && Ro.gf(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && Ro.gf(rrRow.Sk("ContactsRetCount"))>0))
+									if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && TextHelper.ToInt(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && TextHelper.ToInt(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && TextHelper.ToInt(rrRow.Sk("ContactsRetCount"))>0))
 									{
 										iEnteredRows++;				
 										if (iMaxResults==iEnteredRows || rrMD4.M()==0)
@@ -234,8 +234,8 @@ namespace rqo240H
 									{
 										if (rrMD4.M()>0)
 										{
-											rsMetaData.aZ("rows@next",""+iEnteredRows);											
-											rsMetaData.SY();
+											rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+											rsMetaData.EndRow();
 										}
 									}
 									i++;
@@ -261,7 +261,7 @@ namespace rqo240H
 				if (caughtError!=null)
 				{
 					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(Ro.qj(caughtError));
+					throw new iG(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

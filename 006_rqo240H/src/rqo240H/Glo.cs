@@ -4,30 +4,30 @@ using System.Security;
 using System.Xml.XPath;
 
 namespace rqo240H {
-    internal class Glo : lSZ, MM {
-        public void mU(llT c) {
+    internal class Glo : CreditCardChargeExecutorBase, Operation {
+        public void Run(OperationContext c) {
             int rowCount = 0;
-            string nextRows = c.Wo("rows@next");
-            string connectionGuid = c.Wo("connectionguid");
-            string outputItem = Ro.uo(c.Wo("outputitem"), "transaction");
+            string nextRows = c.GetInput("rows@next");
+            string connectionGuid = c.GetInput("connectionguid");
+            string outputItem = TextHelper.OrFallback(c.GetInput("outputitem"), "transaction");
             Exception error = null;
             Goo query = new Goo(c);
             query.Sk("WarningCodes=500");
-            string includeRetElements = c.Wo("includeretelements");
+            string includeRetElements = c.GetInput("includeretelements");
             lTq<string> retElements = new lTq<string>();
             lSy.cp(includeRetElements, retElements);
             try {
                 int maxResults = 0;
                 int pageSize = 0;
-                string versionText = c.Wo("");
-                string maxResultsText = c.Wo("maxresults");
-                string pageSizeText = c.Wo("pagesize");
-                bool flag = Ro.bo(pageSizeText);
+                string versionText = c.GetInput("");
+                string maxResultsText = c.GetInput("maxresults");
+                string pageSizeText = c.GetInput("pagesize");
+                bool flag = TextHelper.IsEmpty(pageSizeText);
                 if (!flag) {
                     try {
                         pageSize = (int)GuD.r(pageSizeText);
                     } catch (Exception) {
-                        throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+                        throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
                     }
                 }
                 double min;
@@ -38,7 +38,7 @@ namespace rqo240H {
                 }
                 flag = pageSize <= 0;
                 if (!flag) {
-                    flag = Ro.bo(maxResultsText);
+                    flag = TextHelper.IsEmpty(maxResultsText);
                     if (!flag) {
                         maxResults = (int)GuD.r(maxResultsText);
                     }
@@ -48,17 +48,17 @@ namespace rqo240H {
                     }
                 }
                 bool newQuery = true;
-                flag = Ro.bo(nextRows) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                flag = TextHelper.IsEmpty(nextRows) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
                 if (!flag) {
                     newQuery = false;
                 } else {
-                    flag = Ro.bo(nextRows);
+                    flag = TextHelper.IsEmpty(nextRows);
                     if (!flag) {
-                        throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+                        throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
                     }
-                    flag = Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                    flag = TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
                     if (!flag) {
-                        throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+                        throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
                     }
                 }
                 flag = !newQuery;
@@ -66,35 +66,35 @@ namespace rqo240H {
                     lSy.q.y(connectionGuid, query);
                     ce(c, query);
                     query.M(11);
-                    string referenceNumber = c.Wo("referencenumber");
-                    string payeeName = c.Wo("payeename");
-                    string payeeId = c.Wo("payeeid");
-                    string accountName = c.Wo("accountname");
-                    string accountId = c.Wo("accountid");
-                    string startDate = lSy.y(c.Wo("startdate"));
-                    string endDate = lSy.y(c.Wo("enddate"));
-                    flag = Ro.bo(c.Wo("starttxndate"));
+                    string referenceNumber = c.GetInput("referencenumber");
+                    string payeeName = c.GetInput("payeename");
+                    string payeeId = c.GetInput("payeeid");
+                    string accountName = c.GetInput("accountname");
+                    string accountId = c.GetInput("accountid");
+                    string startDate = lSy.y(c.GetInput("startdate"));
+                    string endDate = lSy.y(c.GetInput("enddate"));
+                    flag = TextHelper.IsEmpty(c.GetInput("starttxndate"));
                     if (!flag) {
-                        startDate = lSy.y(c.Wo("starttxndate"));
+                        startDate = lSy.y(c.GetInput("starttxndate"));
                     }
-                    flag = Ro.bo(c.Wo("endtxndate"));
+                    flag = TextHelper.IsEmpty(c.GetInput("endtxndate"));
                     if (!flag) {
-                        endDate = lSy.y(c.Wo("endtxndate"));
+                        endDate = lSy.y(c.GetInput("endtxndate"));
                     }
-                    flag = Ro.bo(c.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate);
+                    flag = TextHelper.IsEmpty(c.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
                     if (!flag) {
-                        startDate = lSy.y(c.Wo("date"));
-                        endDate = lSy.y(c.Wo("date"));
+                        startDate = lSy.y(c.GetInput("date"));
+                        endDate = lSy.y(c.GetInput("date"));
                     }
-                    string startModifiedDate = mr(c, c.Wo("startmodifieddate"));
-                    string endModifiedDate = mr(c, c.Wo("endmodifieddate"));
-                    flag = Ro.bo(includeRetElements);
+                    string startModifiedDate = mr(c, c.GetInput("startmodifieddate"));
+                    string endModifiedDate = mr(c, c.GetInput("endmodifieddate"));
+                    flag = TextHelper.IsEmpty(includeRetElements);
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
                     }
                     this.o(c, query, referenceNumber, payeeName, payeeId, accountName, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
                     query.x(false);
-                    string paidStatus = c.Wo("paidstatus").ToLower();
+                    string paidStatus = c.GetInput("paidstatus").ToLower();
                     query.xy(0);
                     flag = !paidStatus.Equals("all");
                     if (!flag) {
@@ -112,9 +112,9 @@ namespace rqo240H {
                             }
                         }
                     }
-                    flag = Ro.bo(c.Wo("ispaid"));
+                    flag = TextHelper.IsEmpty(c.GetInput("ispaid"));
                     if (!flag) {
-                        string isPaid = c.Wo("ispaid");
+                        string isPaid = c.GetInput("ispaid");
                         flag = !isPaid.Equals("true") && !isPaid.Equals("t") && !isPaid.Equals("1");
                         if (!flag) {
                             query.xy(2);
@@ -143,7 +143,7 @@ namespace rqo240H {
                         lMj charge = new lMj();
                         charge.Sk("EnforceMaxLength=False");
                         charge.SB(query.K(i));
-                        c.Wt(null);
+                        c.RestartRow(null);
                         flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
                         if (!flag) {
                             rowCount++;
@@ -156,8 +156,8 @@ namespace rqo240H {
                         } else {
                             flag = query.M() <= 0;
                             if (!flag) {
-                                c.aZ("rows@next", rowCount.ToString());
-                                c.SY();
+                                c.SetValue("rows@next", rowCount.ToString());
+                                c.EndRow();
                             }
                         }
                     }
@@ -173,7 +173,7 @@ namespace rqo240H {
                         if (!flag) {
                             on(c, query, connectionGuid);
                         } else {
-                            string nextRowsText = c.Wo("rows@next");
+                            string nextRowsText = c.GetInput("rows@next");
                             rowCount = int.Parse(nextRowsText);
                             cN(query, c);
                             for (int i = 0; i < query.K(); i++) {
@@ -184,7 +184,7 @@ namespace rqo240H {
                                 lMj charge = new lMj();
                                 charge.Sk("EnforceMaxLength=False");
                                 charge.SB(query.K(i));
-                                c.Wt(null);
+                                c.RestartRow(null);
                                 flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
                                 if (!flag) {
                                     rowCount++;
@@ -197,8 +197,8 @@ namespace rqo240H {
                                 } else {
                                     flag = query.M() <= 0;
                                     if (!flag) {
-                                        c.aZ("rows@next", rowCount.ToString());
-                                        c.SY();
+                                        c.SetValue("rows@next", rowCount.ToString());
+                                        c.EndRow();
                                     }
                                 }
                             }
@@ -217,7 +217,7 @@ namespace rqo240H {
                 bool succeeded = error == null;
                 if (!succeeded) {
                     on(c, query, connectionGuid);
-                    throw new iG(Ro.qj(error));
+                    throw new iG(TextHelper.ErrorMessage(error));
                 }
             }
         }

@@ -3,22 +3,22 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: StandardItem component.
 	/// </summary>
-	internal class GqG: Gql
+	internal class GqG: ItemLine
 	{
 		//user-accessible variables		
-        protected internal GZn      o;          //ref     0 PriceLevelRef
+        protected internal ReferenceField      priceLevelRef;          //ref     0 PriceLevelRef
         /// <summary>
-        /// W hides Gql.W, and j hides Gql.j. In this class j is the OverrideUOMSet reference, while
+        /// W hides ItemLine.W, and j hides ItemLine.inventorySiteLocationRef. In this class j is the OverrideUOMSet reference, while
         /// base.j is still the site location reference used in the array.
         /// </summary>
-        protected internal GZn      W;          //ref     0 InventorySiteRef
-        protected internal GZn      j;          //ref     0 OverrideUOMSetRef
-        protected internal GZh		q;          //bool    0 IsTaxable
-		protected internal GPF	    P;          //double  0 Rate
-        protected internal GZy      T;          //double  0 RatePercent        
-		protected internal GZV	    far;        //time    0 ServiceDate
-		protected internal GZu      fas;        //string  0 OtherField1
-		protected internal GZu      H;          //string  0 OtherField2
+        protected internal ReferenceField      inventorySiteRef;          //ref     0 InventorySiteRef
+        protected internal ReferenceField      overrideUOMSetRef;          //ref     0 OverrideUOMSetRef
+        protected internal BoolFlagField		isTaxable;          //bool    0 IsTaxable
+		protected internal AmountField	    rate;          //double  0 Rate
+        protected internal DecimalField      ratePercent;          //double  0 RatePercent        
+		protected internal DateField	    far;        //time    0 ServiceDate
+		protected internal StringField      other1;        //string  0 OtherField1
+		protected internal StringField      other2;          //string  0 OtherField2
 		
 		public GqG() 
 		    : base() 
@@ -29,118 +29,118 @@ namespace rqo240H
 		public GqG(string text): base()
 		{
 			V("Items Undefined", 1, 1, 2); 
-			XW(text);
-			((GqW)this).W = text;
+			SetText(text);
+			((QbAggregateField)this).W = text;
 		}
 
 		//Internal functions
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
 			// The base fields are built first, and then the array is replaced with this class's
 			// 22-entry layout.
-			base.UfI();			
+			base.InitializeFields();			
     	
-			j  = new GZn(null, "", "OverrideUOMSet", "OverrideUOMSetRef", 1, 1, 2);			
-			o  = new GZn(null, "", "PriceLevel"		, "PriceLevelRef"  , 1, 1, 2);
-			W  = new GZn(null, "", "InventorySite", "InventorySiteRef"  , 1, 1, 2);
-			q = new GZh((object)null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
-			P = new GPF((object)null, "", "Rate"					, "Rate"         , 1, 1, 2);
-            T = new GZy((object)null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
-			far = new GZV((object)null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
-			fas = new GZu((object)null, "", "Other1"				, "Other1"       , 1, 1, 2);
-			H = new GZu((object)null, "", "Other2"					, "Other2"       , 1, 1, 2);
-			// fal and fam are created again, so they replace the base instances.
-			fal = new GZu((object)null, "", "SerialNumber"			, "SerialNumber" , 1, 1, 2);
-			fam = new GZu((object)null, "", "LotNumber"				, "LotNumber"    , 1, 1, 2);
+			overrideUOMSetRef  = new ReferenceField(null, "", "OverrideUOMSet", "OverrideUOMSetRef", 1, 1, 2);			
+			priceLevelRef  = new ReferenceField(null, "", "PriceLevel"		, "PriceLevelRef"  , 1, 1, 2);
+			inventorySiteRef  = new ReferenceField(null, "", "InventorySite", "InventorySiteRef"  , 1, 1, 2);
+			isTaxable = new BoolFlagField(null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
+			rate = new AmountField(null, "", "Rate"					, "Rate"         , 1, 1, 2);
+            ratePercent = new DecimalField(null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
+			far = new DateField(null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
+			other1 = new StringField(null, "", "Other1"				, "Other1"       , 1, 1, 2);
+			other2 = new StringField(null, "", "Other2"					, "Other2"       , 1, 1, 2);
+			// serialNumber and lotNumber are created again, so they replace the base instances.
+			serialNumber = new StringField(null, "", "SerialNumber"			, "SerialNumber" , 1, 1, 2);
+			lotNumber = new StringField(null, "", "LotNumber"				, "LotNumber"    , 1, 1, 2);
 
-            j.h("7.0");
-            o.h("4.0");
-            W.h("10.0");
-            q.h("4.0");
-            fas.h("6.0");
-            H.h("6.0");
+            overrideUOMSetRef.h("7.0");
+            priceLevelRef.h("4.0");
+            inventorySiteRef.h("10.0");
+            isTaxable.h("4.0");
+            other1.h("6.0");
+            other2.h("6.0");
             // The sales tax code field drops to version 1.0 and is renamed to TaxCodeRef in both
             // name slots.
-            faj.h("1.0");
-            fal.h("11.0");
-            fam.h("11.0");
+            salesTaxCodeRef.h("1.0");
+            serialNumber.h("11.0");
+            lotNumber.h("11.0");
 			
-			faj.T("TaxCodeRef");
-            faj.V("TaxCodeRef");
-			// fad ends at 22, the array length.
-			fad = 0;
-			((Gqo)this).o = new GFZ[22];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = base.o;
-			((Gqo)this).o[fad++] = ((Gqj)this).o;
-			((Gqo)this).o[fad++] = fak;
-			((Gqo)this).o[fad++] = faf;
-			((Gqo)this).o[fad++] = ((Gqj)this).W;
-			((Gqo)this).o[fad++] = j;
-			((Gqo)this).o[fad++] = P;
-			((Gqo)this).o[fad++] = T;			
-			((Gqo)this).o[fad++] = o;
-			((Gqo)this).o[fad++] = fai;
-			((Gqo)this).o[fad++] = fan;
-			((Gqo)this).o[fad++] = W;
-			((Gqo)this).o[fad++] = base.j;
-            ((Gqo)this).o[fad++] = fal;
-            ((Gqo)this).o[fad++] = fam;
-			((Gqo)this).o[fad++] = far;
-			((Gqo)this).o[fad++] = faj;
-			((Gqo)this).o[fad++] = q;
-			((Gqo)this).o[fad++] = B;
-			((Gqo)this).o[fad++] = fas;
-			((Gqo)this).o[fad++] = H;
+			salesTaxCodeRef.SetAlternateName("TaxCodeRef");
+            salesTaxCodeRef.SetSecondaryName("TaxCodeRef");
+			// fieldCount ends at 22, the array length.
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[22];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = base.itemRef;
+			((QbFieldGroup)this).o[fieldCount++] = ((QbRefAggregateField)this).o;
+			((QbFieldGroup)this).o[fieldCount++] = desc;
+			((QbFieldGroup)this).o[fieldCount++] = quantity;
+			((QbFieldGroup)this).o[fieldCount++] = ((QbRefAggregateField)this).W;
+			((QbFieldGroup)this).o[fieldCount++] = overrideUOMSetRef;
+			((QbFieldGroup)this).o[fieldCount++] = rate;
+			((QbFieldGroup)this).o[fieldCount++] = ratePercent;			
+			((QbFieldGroup)this).o[fieldCount++] = priceLevelRef;
+			((QbFieldGroup)this).o[fieldCount++] = classRef;
+			((QbFieldGroup)this).o[fieldCount++] = amount;
+			((QbFieldGroup)this).o[fieldCount++] = inventorySiteRef;
+			((QbFieldGroup)this).o[fieldCount++] = base.inventorySiteLocationRef;
+            ((QbFieldGroup)this).o[fieldCount++] = serialNumber;
+            ((QbFieldGroup)this).o[fieldCount++] = lotNumber;
+			((QbFieldGroup)this).o[fieldCount++] = far;
+			((QbFieldGroup)this).o[fieldCount++] = salesTaxCodeRef;
+			((QbFieldGroup)this).o[fieldCount++] = isTaxable;
+			((QbFieldGroup)this).o[fieldCount++] = overrideItemAccountRef;
+			((QbFieldGroup)this).o[fieldCount++] = other1;
+			((QbFieldGroup)this).o[fieldCount++] = other2;
 		}
 
         public string i()						//get item rate
         {
-            string retS = this.P.T();
+            string retS = this.rate.GetValue();
             return retS;
         }
         public string b()						//get item rate percent
         {
-            string retS = this.T.C();
+            string retS = this.ratePercent.GetValue();
             return retS;
         }
 		public string M()						//get date of service
 		{
-			string retS = this.far.r();
+			string retS = this.far.GetValue();
 			return retS;
 		}
 		public string h()						//get other1 string
 		{
-			string retS = this.fas.r();
+			string retS = this.other1.GetValue();
 			return retS;
 		}
 		public string y()						//get other2 string
 		{
-			string retS = this.H.r();
+			string retS = this.other2.GetValue();
 			return retS;
 		}
         /// <summary>
-        /// These read GqG.W; the base methods read the hidden Gql.W.
+        /// These read GqG.inventorySiteRef; the base methods read the hidden ItemLine.W.
         /// </summary>
         public override string Ufa()
         {
-            string retS = this.W.A();
+            string retS = this.inventorySiteRef.GetFullName();
             return retS;
         }
         public override string Ufo()
         {
-            string retS = this.W.F();
+            string retS = this.inventorySiteRef.GetListId();
             return retS;
         }
-		public string K()
+		public string GetOverrideUOMSetName()
 		{
-			string retS = this.j.A();
+			string retS = this.overrideUOMSetRef.GetFullName();
 			return retS;
 		}
-		public string J()
+		public string GetOverrideUOMSetId()
 		{
-			string retS = this.j.F();
+			string retS = this.overrideUOMSetRef.GetListId();
 			return retS;
 		}
 
@@ -152,41 +152,41 @@ namespace rqo240H
 		public void y(string value)				//set other1 string
 		{
 			io();
-			this.fas.V(value);
+			this.other1.V(value);
 		}
 		public void A(string value)				//set other2 string
 		{
 			io();
-			this.H.V(value);
+			this.other2.V(value);
 		}
         public override void XH(string value)
         {
             io();     
-            this.W.M(value);
+            this.inventorySiteRef.SetFullName(value);
             
         }
         public override void XE(string value)
         {
             io();
-            this.W.i(value);
+            this.inventorySiteRef.SetListId(value);
         }
 		public void s(string value)
 		{
 			io();     
-			this.j.M(value);			
+			this.overrideUOMSetRef.SetFullName(value);			
 		}
 		public void Q(string value)
 		{
 			io();
-			this.j.i(value);
+			this.overrideUOMSetRef.SetListId(value);
 		}
 		public void l(bool value)
 		{		
-		    this.P.u(value);
+		    this.rate.SetModified(value);
 		}
 		public void F(bool value)
 		{		
-		    this.T.u(value);
+		    this.ratePercent.SetModified(value);
         }	
         /// <summary>
         /// Rate, rate percent and price level exclude each other, so setting any one of them clears
@@ -195,63 +195,63 @@ namespace rqo240H
         public virtual void Xg(string value)                    //set item rate
         {
             io();
-            P.x(value);
-            T.u(false);        
-            this.T.h("");
-            o.u(false);        
-            o.XW("");
+            rate.ChangeValue(value);
+            ratePercent.SetModified(false);        
+            this.ratePercent.h("");
+            priceLevelRef.SetModified(false);        
+            priceLevelRef.SetText("");
         }            
         public virtual void XZ(string value)                    //set item rate percent
         {
             io();
-            this.T.b(value);       
-            P.u(false);
-            P.A("");
-            o.u(false);        
-            o.XW("");
+            this.ratePercent.ChangeValue(value);       
+            rate.SetModified(false);
+            rate.A("");
+            priceLevelRef.SetModified(false);        
+            priceLevelRef.SetText("");
         } 
         public virtual void gf(string value) {//set item price level
 
 			io();
-			this.o.M(value);
-            P.u(false);
-            P.A("");
-			this.T.u(false);
-			this.T.h("");
+			this.priceLevelRef.SetFullName(value);
+            rate.SetModified(false);
+            rate.A("");
+			this.ratePercent.SetModified(false);
+			this.ratePercent.h("");
 		}
         public virtual void gU(string value) {//set item price level
 
 			io();
-			this.o.i(value);
-            P.u(false);
-            P.A("");
-			this.T.u(false);
-			this.T.h("");
+			this.priceLevelRef.SetListId(value);
+            rate.SetModified(false);
+            rate.A("");
+			this.ratePercent.SetModified(false);
+			this.ratePercent.h("");
 		}        
         public void F()
         {
             io();
-            P.u(false);
-            P.A("");        
+            rate.SetModified(false);
+            rate.A("");        
         }
 
         public void G()
         {
             io();
-            T.u(false);        
-            this.T.h("");        
+            ratePercent.SetModified(false);        
+            this.ratePercent.h("");        
         }		
 		//  utility functions
-		protected internal override string Uff()
+		protected internal override string RenderFields()
 		{
 			string retS;
-			// When ezw is 1 and the item reference matches "subtotal", only the line ID and the
+			// When renderMode is 1 and the item reference matches "subtotal", only the line ID and the
 			// item group fields are written; every other case uses the full base output.
-			bool useBase = ezw != 1 || !BFc.uj(base.i(), "subtotal");
+			bool useBase = renderMode != 1 || !StringHelpers.EqualsIgnoreCase(base.i(), "subtotal");
 			if(!useBase)
-				retS = fae.e(ezw) + base.o.e(ezw);
+				retS = lineId.e(renderMode) + base.itemRef.e(renderMode);
 			else
-				retS = base.Uff();
+				retS = base.RenderFields();
 			return retS; 
 		}
 		 		

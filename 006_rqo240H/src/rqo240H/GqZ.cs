@@ -1,21 +1,21 @@
 using System.Transactions;
 
 namespace rqo240H {
-  internal class GqZ : GqB {
+  internal class GqZ : LineList {
     internal GqZ(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
     }
     /// <summary>
     /// Each new line takes this collection's line, group and ret element names, so it serializes
     /// under the same tags.
     /// </summary>
-    public override void gR(string source) {
-      if (T == null) T = new uGy();
+    public override void AddItem(string source) {
+      if (T == null) T = new ItemList();
       T.Add(new GqG(source));
 
-      ((Gqj)(GqG)Bqi.y(T)).i(i);
-      ((GqG)Bqi.y(T)).u(S);
-      ((Gqj)(GqG)Bqi.y(T)).p(g);
-      ((GqG)Bqi.y(T)).K(c);
+      ((QbRefAggregateField)(GqG)Bqi.y(T)).SetBaseName(i);
+      ((GqG)Bqi.y(T)).SetElementName(S);
+      ((QbRefAggregateField)(GqG)Bqi.y(T)).SetReferenceName(g);
+      ((GqG)Bqi.y(T)).SetExtraName(c);
     }
   }// GqZ
 }

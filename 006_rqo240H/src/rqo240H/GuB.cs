@@ -1,13 +1,13 @@
 using System;
 namespace rqo240H
 {
-    class GuB : lqy, MM
+    class GuB : VendorCreditExecutorBase, Operation
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
-            Guh record = new Guh(request);
+            VendorCreditWrapper record = new VendorCreditWrapper(request);
             try
             {
                 this.UpdateVendorCredit(request, record);
@@ -33,22 +33,22 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateVendorCredit(llT request, Guh record)
+        private void UpdateVendorCredit(OperationContext request, VendorCreditWrapper record)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorCreditQuery", (string)null);
+            r(request, "VendorCreditQuery", null);
             try
             {
                 this.x(request, record, id);
@@ -59,13 +59,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorCreditQuery", record.HX());
 
             this.G(request, record);
-            r(request, "VendorCreditMod", (string)null);
+            r(request, "VendorCreditMod", null);
             try
             {
                 h(request, record);
@@ -76,7 +76,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorCreditMod", null);

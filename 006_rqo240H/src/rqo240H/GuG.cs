@@ -1,11 +1,11 @@
 using System;
 namespace rqo240H
 {
-    class GuG : lqi, MM
+    class GuG : TimeTrackingExecutorBase, Operation
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             GGu record = new GGu(request);
             try
@@ -30,22 +30,22 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateTimeTracking(llT request, GGu record)
+        private void UpdateTimeTracking(OperationContext request, GGu record)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "TimeTracking" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "TimeTracking" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "TimeTrackingQuery", (string)null);
+            r(request, "TimeTrackingQuery", null);
             try
             {
                 A(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "TimeTrackingQuery", record.HX());
 
             this.T(request, record);
-            r(request, "TimeTrackingMod", (string)null);
+            r(request, "TimeTrackingMod", null);
             try
             {
                 h(request, record);
@@ -73,7 +73,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "TimeTrackingMod", null);

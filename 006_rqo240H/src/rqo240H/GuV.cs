@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuV : GuT, lSV, WM, IDisposable
+    class GuV : VendorEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
 
         #region Function Constructors
@@ -16,7 +16,7 @@ namespace rqo240H
         {
         }
 
-        private GPK inner = null;
+        private Vendor inner = null;
         private BPV owner = null;
 
         public GuV(BPV outFunc, object outerObject)
@@ -24,31 +24,31 @@ namespace rqo240H
             owner = outFunc;
             try
             {
-                this.inner = new GPK(this, (outerObject == null) ? this : outerObject);
-                this.inner.vs("");
-                this.inner.vK("");
-                this.inner.y("");
-                this.inner.vQ("");
+                this.inner = new Vendor(this, (outerObject == null) ? this : outerObject);
+                this.inner.SetName("");
+                this.inner.SetCompanyName("");
+                this.inner.SetFirstName("");
+                this.inner.SetLastName("");
                 this.inner.T("");
-                this.inner.C("");
-                this.inner.HK("0");
-                this.inner.vy(false);
-                this.inner.vT("");
-                this.inner.vD("");
-                this.inner.D(true);
-                this.inner.s("");
-                this.inner.HT("");
+                this.inner.SetFax("");
+                this.inner.SetCreditLimit("0");
+                this.inner.SetEligibleFor1099(false);
+                this.inner.SetEmail("");
+                this.inner.SetContact("");
+                this.inner.SetActive(true);
+                this.inner.SetAccountNumber("");
+                this.inner.SetNotes("");
                 this.inner.vA("");
-                this.inner.hl("");
-                this.inner.y(0);
-                this.inner.vC("");
-                this.inner.HD("");
+                this.inner.SetConnectionString("");
+                this.inner.SetRequestMode(0);
+                this.inner.SetAltPhone("");
+                this.inner.SetNameOnCheck("");
                 this.inner.HQ("");
                 this.inner.Q("");
-                this.inner.HA("");
-                this.inner.Hw("");
+                this.inner.SetTaxIdent("");
+                this.inner.SetAltContact("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -66,7 +66,7 @@ namespace rqo240H
 
         public string T()
         {
-            string temp = this.inner.gu();
+            string temp = this.inner.GetName();
             return temp;
         }
 
@@ -74,18 +74,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vs(val);
+                this.inner.SetName(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string x()
         {
-            string temp = this.inner.N();
+            string temp = this.inner.GetCompanyName();
             return temp;
         }
 
@@ -93,11 +93,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vK(val);
+                this.inner.SetCompanyName(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -112,11 +112,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.y(val);
+                this.inner.SetFirstName(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -131,24 +131,24 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vQ(val);
+                this.inner.SetLastName(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string p()
         {
-            string temp = this.inner.gJ();
+            string temp = this.inner.GetBalance();
             return temp;
         }
 
         public string e()
         {
-            string temp = this.inner.p();
+            string temp = this.inner.GetPhone();
             return temp;
         }
 
@@ -158,9 +158,9 @@ namespace rqo240H
             {
                 this.inner.T(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -175,18 +175,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.C(val);
+                this.inner.SetFax(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string y()
         {
-            string temp = this.inner.ge();
+            string temp = this.inner.GetCreditLimit();
             return temp;
         }
 
@@ -194,18 +194,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HK(val);
+                this.inner.SetCreditLimit(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public bool K()
         {
-            bool temp = this.inner.gp();
+            bool temp = this.inner.GetEligibleFor1099();
             return temp;
         }
 
@@ -213,18 +213,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vy(val);
+                this.inner.SetEligibleFor1099(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string b()
         {
-            string temp = this.inner.gi();
+            string temp = this.inner.GetEmail();
             return temp;
         }
 
@@ -232,18 +232,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vT(val);
+                this.inner.SetEmail(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string l()
         {
-            string temp = this.inner.z();
+            string temp = this.inner.GetContact();
             return temp;
         }
 
@@ -251,11 +251,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vD(val);
+                this.inner.SetContact(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -270,11 +270,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.D(val);
+                this.inner.SetActive(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -289,18 +289,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.s(val);
+                this.inner.SetAccountNumber(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string z()
         {
-            string temp = this.inner.gD();
+            string temp = this.inner.GetNotes();
             return temp;
         }
 
@@ -308,11 +308,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HT(val);
+                this.inner.SetNotes(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -329,9 +329,9 @@ namespace rqo240H
             {
                 this.inner.vA(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -340,18 +340,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.hl(val);
+                this.inner.SetConnectionString(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string Hq()
         {
-            string temp = this.inner.M();
+            string temp = this.inner.GetLastRequest();
             return temp;
         }
 
@@ -359,18 +359,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.y(val);
+                this.inner.SetRequestMode(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string HX()
         {
-            string temp = this.inner.K();
+            string temp = this.inner.GetLastResponse();
             return temp;
         }
 
@@ -378,11 +378,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Xd(val);
+                this.inner.LoadResponse(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -391,11 +391,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.XI(val);
+                this.inner.SetQbxmlVersion(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -408,7 +408,7 @@ namespace rqo240H
 
         public string HF()
         {
-            string temp = this.inner.gT();
+            string temp = this.inner.GetAltPhone();
             return temp;
         }
 
@@ -416,18 +416,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vC(val);
+                this.inner.SetAltPhone(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string Hr()
         {
-            string temp = this.inner.gV();
+            string temp = this.inner.GetNameOnCheck();
             return temp;
         }
 
@@ -435,11 +435,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HD(val);
+                this.inner.SetNameOnCheck(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -456,9 +456,9 @@ namespace rqo240H
             {
                 this.inner.HQ(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -475,16 +475,16 @@ namespace rqo240H
             {
                 this.inner.Q(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string Hu()
         {
-            string temp = this.inner.gN();
+            string temp = this.inner.GetTaxIdent();
             return temp;
         }
 
@@ -492,18 +492,18 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HA(val);
+                this.inner.SetTaxIdent(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
 
         public string Hy()
         {
-            string temp = this.inner.gr();
+            string temp = this.inner.GetAltContact();
             return temp;
         }
 
@@ -511,11 +511,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Hw(val);
+                this.inner.SetAltContact(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -524,11 +524,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Zn();
+                this.inner.Add();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -537,11 +537,11 @@ namespace rqo240H
         {
             try
             {
-                return this.inner.Hj(path);
+                return this.inner.Config(path);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -552,9 +552,9 @@ namespace rqo240H
             {
                 this.inner.WG();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -563,11 +563,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.XB(val);
+                this.inner.Get(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -576,11 +576,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Xk(val);
+                this.inner.GetByName(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -589,11 +589,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Zc();
+                this.inner.Reset();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -601,11 +601,11 @@ namespace rqo240H
         {
             try
             {
-                this.inner.J(path, val);
+                this.inner.SetCustomField(path, val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -614,15 +614,15 @@ namespace rqo240H
         {
             try
             {
-                this.inner.ZW();
+                this.inner.Update();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
-        public virtual void a(int severityText, string descriptionText)
+        public virtual void OnLog(int severityText, string descriptionText)
         {
             if (owner != null)
             {
@@ -630,7 +630,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] fileData, string filePath, string schemaExpansion, string schemaVersion, bool[] retObjectsToReturn)
+        public virtual void OnServerCertificate(byte[] fileData, string filePath, string schemaExpansion, string schemaVersion, bool[] retObjectsToReturn)
         {
             if (owner != null)
             {
@@ -638,7 +638,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string result)
+        public virtual void OnStatus(string result)
         {
             if (owner != null)
             {
@@ -646,7 +646,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string result)
+        public virtual void OnRequestText(string result)
         {
             if (owner != null)
             {
@@ -654,7 +654,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int severityText, string descriptionText)
+        public virtual void OnWarning(int severityText, string descriptionText)
         {
             if (owner != null)
             {

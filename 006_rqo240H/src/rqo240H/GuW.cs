@@ -1,12 +1,12 @@
 using System;
 namespace rqo240H
 {
-    class GuW : lql, MM
+    class GuW : SalesOrderExecutorBase, Operation
     {
         #region MM Members
-public void mU(llT request)
+public void Run(OperationContext request)
 {
-    GjD record = new GjD(request);
+    SalesOrderWrapper record = new SalesOrderWrapper(request);
     try
     {
         UpdateSalesOrder(request, record);
@@ -25,26 +25,26 @@ public string mj()
 
         #endregion
 
-private void UpdateSalesOrder(llT request, GjD record)
+private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record)
 {
     lMS customer = new lMS(request);
     string billing, shipping, id;
     string customerName, customerId;
     bool isGreater;
-    isGreater = Ro.bo(request.Wo("includeretelements"));
+    isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
     if (!isGreater)
     {
-        record.Sk("IncludeRetElements=" + request.Wo("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
+        record.Sk("IncludeRetElements=" + request.GetInput("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
     }
-    id = request.Wo("id");
+    id = request.GetInput("id");
     // check for id
-    isGreater = !Ro.bo(id);
+    isGreater = !TextHelper.IsEmpty(id);
     if (!isGreater)
     {
-        throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
+        throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
     }
     // process the query response to get the list id and edit sequence.
-    r(request, "SalesOrderQuery", (string)null);
+    r(request, "SalesOrderQuery", null);
     try
     {
         u(request, record, id);
@@ -55,19 +55,19 @@ private void UpdateSalesOrder(llT request, GjD record)
     }
     finally
     {
-        r(request, (string)null, record.Hq());
+        r(request, null, record.Hq());
     }
 
     b(request, "SalesOrderQuery", record.HX());
-    customerName = request.Wo("customername");
-    customerId = request.Wo("customerid");
-    isGreater = Ro.bo(customerName) && Ro.bo(customerId);
+    customerName = request.GetInput("customername");
+    customerId = request.GetInput("customerid");
+    isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
     if (!isGreater)
     {
-        r(request, "CustomerQuery", (string)null);
+        r(request, "CustomerQuery", null);
         try
         {
-            isGreater = Ro.bo(customerName);
+            isGreater = TextHelper.IsEmpty(customerName);
             if (!isGreater)
             {
                 oV(request, customer, customerName);
@@ -85,7 +85,7 @@ private void UpdateSalesOrder(llT request, GjD record)
         }
         finally
         {
-            r(request, (string)null, customer.Hq());
+            r(request, null, customer.Hq());
         }
 
         b(request, "CustomerQuery", customer.HX());
@@ -101,7 +101,7 @@ private void UpdateSalesOrder(llT request, GjD record)
     record.et(this.F(request, "shipping", shipping));
     u(request, record);
     this.T(request, record);
-    r(request, "SalesOrderMod", (string)null);
+    r(request, "SalesOrderMod", null);
     try
     {
         h(request, record);
@@ -112,7 +112,7 @@ private void UpdateSalesOrder(llT request, GjD record)
     }
     finally
     {
-        r(request, (string)null, record.Hq());
+        r(request, null, record.Hq());
     }
 
     b(request, "SalesOrderMod", null);

@@ -1,12 +1,12 @@
 using rqo240H;
 namespace rqo240H
 {
-    internal class Gui : GuV, lSc
+    internal class Gui : GuV, ComponentWrapper
     {
         public Gui()
         {
         }
-        public Gui(llT request)
+        public Gui(OperationContext request)
         {
             lSy.cU(request, this);
         }

@@ -1,21 +1,21 @@
 using System;
 namespace rqo240H
 {
-    class Guj : lqu, MM
+    class Guj : SalesReceiptExecutorBase, Operation
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
-            GjF record = new GjF(request);
+            SalesReceiptWrapper record = new SalesReceiptWrapper(request);
             try
             {
-                string id = request.Wo("id");
-                if (!Ro.bo(id))
+                string id = request.GetInput("id");
+                if (!TextHelper.IsEmpty(id))
                     UpdateSalesReceipt(request, record);
                 else
                 {
-                    throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                    throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
                 }
               
             }
@@ -38,27 +38,27 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateSalesReceipt(llT request, GjF record)
+        private void UpdateSalesReceipt(OperationContext request, SalesReceiptWrapper record)
         {
             #region Begin
             lMS customer = new lMS(request);
             string billing, shipping, id;
             string customerName, customerId;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "SalesReceiptQuery", (string)null);
+            r(request, "SalesReceiptQuery", null);
             try
             {
                 this.F(request, record, id);
@@ -69,19 +69,19 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "SalesReceiptQuery", record.HX());
-            customerName = request.Wo("customername");
-            customerId = request.Wo("customerid");
-            isGreater = Ro.bo(customerName) && Ro.bo(customerId);
+            customerName = request.GetInput("customername");
+            customerId = request.GetInput("customerid");
+            isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
             if (!isGreater)
             {
-                r(request, "CustomerQuery", (string)null);
+                r(request, "CustomerQuery", null);
                 try
                 {
-                    isGreater = Ro.bo(customerName);
+                    isGreater = TextHelper.IsEmpty(customerName);
                     if (!isGreater)
                     {
                         oV(request, customer, customerName);
@@ -89,7 +89,7 @@ namespace rqo240H
                     }
                     else
                     {
-                        isGreater = Ro.bo(customerId);
+                        isGreater = TextHelper.IsEmpty(customerId);
                         if (!isGreater)
                         {
                             oQ(request, customer, customerId);
@@ -103,7 +103,7 @@ namespace rqo240H
                 }
                 finally
                 {
-                    r(request, (string)null, customer.Hq());
+                    r(request, null, customer.Hq());
                 }
                 b(request, "CustomerQuery", customer.HX());
                 billing = customer.b();
@@ -118,7 +118,7 @@ namespace rqo240H
             record.Cd(this.F(request, "shipping", shipping));
             this.F(request, record);
             r(request, record);
-            r(request, "SalesReceiptMod", (string)null);
+            r(request, "SalesReceiptMod", null);
             try
             {
                 u(request, record);
@@ -129,7 +129,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "SalesReceiptMod", null);

@@ -1,11 +1,11 @@
 using System;
 namespace rqo240H
 {
-    class Gul : lqT, MM
+    class Gul : StatementChargeExecutorBase, Operation
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             GGW record = new GGW(request);
             try
@@ -30,22 +30,22 @@ namespace rqo240H
 
         #endregion
 
-        private void UpdateStatementCharge(llT request, GGW record)
+        private void UpdateStatementCharge(OperationContext request, GGW record)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ChargeQuery", (string)null);
+            r(request, "ChargeQuery", null);
             try
             {
                 this.i(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ChargeQuery", record.HX());
 
             V(request, record);
-            r(request, "ChargeMod", (string)null);
+            r(request, "ChargeMod", null);
             try
             {
                 this.M(request, record);
@@ -73,7 +73,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ChargeMod", null);

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    class Guo : lqW, MM
+    class Guo : ReceivePaymentExecutorBase, Operation
     {
         #region MM Members
 
@@ -12,12 +12,12 @@ namespace rqo240H
             return s;
         }
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
-            Goe record = new Goe(request);
+            ReceivePaymentWrapper record = new ReceivePaymentWrapper(request);
             try
             {
-                string value = request.Wo("qbxmlversion");
+                string value = request.GetInput("qbxmlversion");
                 mV(value, 6d);
                 UpdateReceivePayment(request, record);
             }
@@ -35,21 +35,21 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateReceivePayment(llT request, Goe record)
+        private void UpdateReceivePayment(OperationContext request, ReceivePaymentWrapper record)
         {
             string id;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ReceivePayment" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ReceivePayment" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "ReceivePaymentQuery", lSy.djo);
@@ -68,7 +68,7 @@ namespace rqo240H
             b(request, "ReceivePaymentQuery", record.HX());
 
             this.K(request, record);
-            r(request, "ReceivePaymentMod", (string)null);
+            r(request, "ReceivePaymentMod", null);
             try
             {
                 w(request, record);

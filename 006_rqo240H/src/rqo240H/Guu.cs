@@ -1,11 +1,11 @@
 using System;
 namespace rqo240H
 {
-    class Guu : lqc, MM
+    class Guu : VendorExecutorBase, Operation
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             Gui record = new Gui(request);
             try
@@ -30,22 +30,22 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateVendor(llT request, Gui record)
+        private void UpdateVendor(OperationContext request, Gui record)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Vendor" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Vendor" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorQuery", (string)null);
+            r(request, "VendorQuery", null);
             try
             {
                 ow(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorQuery", record.HX());
 
             Q(request, record);
-            r(request, "VendorMod", (string)null);
+            r(request, "VendorMod", null);
             try
             {
                 O(request, record);
@@ -73,7 +73,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorMod", null);

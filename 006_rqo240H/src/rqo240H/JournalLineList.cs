@@ -3,9 +3,9 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// The lines of a journal entry (GKi): each JournalDebitLine or JournalCreditLine node becomes a GKR.
+	/// The lines of a journal entry (JournalEntry): each JournalDebitLine or JournalCreditLine node becomes a JournalLine.
 	/// </summary>
-	internal sealed class JournalLineList : GqB
+	internal sealed class JournalLineList : LineList
 	{
 		internal JournalLineList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)
@@ -13,13 +13,13 @@ namespace rqo240H
 		{
 		}
 
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			if (T == null)
 			{
-				T = new uGy();
+				T = new ItemList();
 			}
-			T.Add(new GKR(nodeXML));
+			T.Add(new JournalLine(nodeXML));
 		}
 	}
 }

@@ -6,14 +6,14 @@ namespace rqo240H
 	/// Insert executor for generic objects. It tries a raw or file request first and builds one
 	/// from properties only when none was given.
 	/// </summary>
-	internal class ObjectAddExecutor : lSn, MM
+	internal class ObjectAddExecutor : ObjectExecutorBase, Operation
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
-		public void mU(llT com)
+		public void Run(OperationContext com)
 		{
 			p(com);
-			Goh qbResult = new Goh(com);
+			RawRequestWrapper qbResult = new RawRequestWrapper(com);
 
 			// Call the Insert stuff
 			try
@@ -22,7 +22,7 @@ namespace rqo240H
 
 				if (!success)
 				{
-					AddObject(djt, qbResult);
+					AddObject(command, qbResult);
 				}
 			}
 			catch (Exception e)
@@ -38,18 +38,18 @@ namespace rqo240H
 			return pipeList;
 		}
 
-		private void AddObject(llT com, Goh qbResult) {
+		private void AddObject(OperationContext com, RawRequestWrapper qbResult) {
 			A(qbResult);
 
 			// The batch flag must be set before the add is logged and submitted.
-			if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 			{
 				qbResult.Sd(1);
 			}
 			r(com, qbResult.M() + "Add", null);
 
 			//#region Submit unless WriteToFile was specified
-			if (Ro.bo(com.Wo("writetofile")))
+			if (TextHelper.IsEmpty(com.GetInput("writetofile")))
 			{
 				try
 				{
@@ -65,15 +65,15 @@ namespace rqo240H
 					r(com, null, qbResult.Hq());
 				}
 				G(com, qbResult, false, "Add");
-				if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+				if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 				{
 					// Reports the part of the request from the AddRq element up to the end of the
 					// message block. The substring assumes both tags are present.
 					string rawParse = qbResult.Hq();
 					int startIdx = rawParse.IndexOf("<" + qbResult.M() + "AddRq>");
 					rawParse = rawParse.Substring(startIdx, rawParse.IndexOf("</QBXMLMsgsRq>") - startIdx);
-					com.aZ("QBBatchRequestAggregate", rawParse);
-					com.SY();
+					com.SetValue("QBBatchRequestAggregate", rawParse);
+					com.EndRow();
 				}
 			}
 			else

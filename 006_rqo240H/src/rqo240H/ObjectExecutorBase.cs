@@ -6,10 +6,10 @@ namespace rqo240H
 	/// Generic executor that either sends caller-supplied qbXML or builds a request from property,
 	/// propertyvalue and propertytype lists. Hg in the subclass selects add (0) or mod (1) naming.
 	/// </summary>
-	internal class lSn : lSy
+	internal class ObjectExecutorBase : lSy
 	{
 
-		protected internal llT djt = null;
+		protected internal OperationContext command = null;
 
 		protected internal new bool q = false;
 
@@ -17,28 +17,28 @@ namespace rqo240H
 		/// Returns true when a raw or batch request was run, and false when there was nothing to
 		/// send, so the caller falls back to A (building the request).
 		/// </summary>
-		protected internal bool F(Goh qbResult)
+		protected internal bool F(RawRequestWrapper qbResult)
 		{
-			qbResult.s(djt.Wo("objectname"));
+			qbResult.s(command.GetInput("objectname"));
 
-			qbResult.A(djt.Wo("objecttype"));
+			qbResult.A(command.GetInput("objecttype"));
 
-			string rawResponce = djt.Wo("rawxml");
-			string file = djt.Wo("file");
+			string rawResponce = command.GetInput("rawxml");
+			string file = command.GetInput("file");
 			string aggregateType = "Query";
 			// A file is read only when rawxml is empty; streaming overrides both. Batch responses
 			// accept every warning code.
-			if ((Ro.bo(rawResponce) && !Ro.bo(file)) || q)
+			if ((TextHelper.IsEmpty(rawResponce) && !TextHelper.IsEmpty(file)) || q)
 			{
-				rawResponce = ReadRequest(djt, file, q);
+				rawResponce = ReadRequest(command, file, q);
 				aggregateType = "Batch";
 				qbResult.Sk("WarningCodes=*");
 			}
 			if (rawResponce != null && !rawResponce.Equals(""))
 			{
-				r(djt, qbResult.M() + "Query", rawResponce);
-				ExecuteRequest(djt, qbResult, rawResponce);
-				G(djt, qbResult, Ro.uE(djt.Wo("OutputRawResponse"), false), aggregateType);
+				r(command, qbResult.M() + "Query", rawResponce);
+				ExecuteRequest(command, qbResult, rawResponce);
+				G(command, qbResult, TextHelper.ToBoolean(command.GetInput("OutputRawResponse"), false), aggregateType);
 				return true;
 			}
 			return false;
@@ -48,7 +48,7 @@ namespace rqo240H
 		/// <summary>
 		/// Raw text is stored on the result only when T() is 0, before the request is submitted.
 		/// </summary>
-		protected internal void ExecuteRequest(llT com, Goh qbResult, string rawResponce)
+		protected internal void ExecuteRequest(OperationContext com, RawRequestWrapper qbResult, string rawResponce)
 		{
 			if (qbResult.T() == 0)
 			{
@@ -62,34 +62,34 @@ namespace rqo240H
 		/// the leaf. A name such as "Foo#2" keeps separate repeated elements named Foo. The
 		/// property and value counts must match, but type entries may be fewer.
 		/// </summary>
-		protected internal void A(Goh qbResult)
+		protected internal void A(RawRequestWrapper qbResult)
 		{
-			int propCount = djt.Wa("property");
-			int propValCount = djt.Wa("propertyvalue");
-			int propTypeCount = djt.Wa("propertytype");
+			int propCount = command.InputCount("property");
+			int propValCount = command.InputCount("propertyvalue");
+			int propTypeCount = command.InputCount("propertytype");
 			//#region Validate that property count and propertyvalue count match
 			if (propCount != propValCount)
 			{
-				throw Goy.F("500", "The count of property and propertyvalue doesn't match!");
+				throw CodedErrors.F("500", "The count of property and propertyvalue doesn't match!");
 			}
 			//#endregion
 			lVl xmlRoot = new lVl();
 			xmlRoot.Add("Root");
 			for (int i = 0; i < propCount; i++)
 			{
-				String currProp = djt.ag("property", i);
-				String currPropVal = Ro.bm(djt.ag("propertyvalue", i));
+				String currProp = command.GetInputAt("property", i);
+				String currPropVal = TextHelper.XmlEscape(command.GetInputAt("propertyvalue", i));
 				//#region PropertyType
 				if (i < propTypeCount)
 				{
-					currPropVal = FormatPropertyValue(currProp, currPropVal, djt.ag("propertytype", i));
+					currPropVal = FormatPropertyValue(currProp, currPropVal, command.GetInputAt("propertytype", i));
 				}
 				//#endregion
 				//#region Replace 'Ret" at the end of currProp with 'Add'/'Mod'
 				if (Hg() == 0)
 				{
 					//#region Add
-					if (Ro.bo(currPropVal))
+					if (TextHelper.IsEmpty(currPropVal))
 					{
 						continue;
 					}
@@ -130,7 +130,7 @@ namespace rqo240H
 					}
 				}
 				//#endregion
-				string[] propParts = Ro.ta(currProp, "_");
+				string[] propParts = TextHelper.Split(currProp, "_");
 				AddNode(xmlRoot, propParts, 0, currPropVal);
 
 			}
@@ -147,7 +147,7 @@ namespace rqo240H
 			if (proptype.ToUpper().Equals("DATE"))
 			{
 				//already formatted as yyyy-MM-dd when non-empty with dashes at positions 4 and 7
-				if (!Ro.bo(val) && !(val.Length == 10 && val.IndexOf('-') == 4 && val.LastIndexOf('-') == 7))
+				if (!TextHelper.IsEmpty(val) && !(val.Length == 10 && val.IndexOf('-') == 4 && val.LastIndexOf('-') == 7))
 				{
 					//#region Fix the date
 					try
@@ -170,7 +170,7 @@ namespace rqo240H
 				{
 					if (proptype.ToUpper().Equals("BOOLEAN"))
 					{
-						if (Ro.uE(val, false))
+						if (TextHelper.ToBoolean(val, false))
 						{
 							val = "true";
 						}
@@ -227,7 +227,7 @@ namespace rqo240H
 		/// request on qbResult, keyed by the child name without any "#" suffix. Depth 1 writes no
 		/// tags of its own, so only depth 2 and deeper emit elements.
 		/// </summary>
-		private string BuildXml(Goh qbResult, lVl aNode, int depth)
+		private string BuildXml(RawRequestWrapper qbResult, lVl aNode, int depth)
 		{
 			lVn sb = new lVn();
 			String currObjStr = (String)aNode.i(0);
@@ -365,19 +365,19 @@ namespace rqo240H
 			return nodeIdx;
 		}
 
-		protected internal void G(llT com, Goh qbResult, bool outputRawResponse, string aggregateType)
+		protected internal void G(OperationContext com, RawRequestWrapper qbResult, bool outputRawResponse, string aggregateType)
 		{
 			b(com, qbResult.O() + aggregateType, qbResult.HX());
 			if (outputRawResponse)
 			{
-				com.aZ("RawXMLResponse", qbResult.HX());
-				com.SY();
+				com.SetValue("RawXMLResponse", qbResult.HX());
+				com.EndRow();
 			}
 			else
 			{
 				// Batch responses are streamed row by row by the lqS handler. Other responses emit
 				// one row per non-empty aggregate.
-				if (!Ro.bo(aggregateType) && aggregateType.Equals("Batch"))
+				if (!TextHelper.IsEmpty(aggregateType) && aggregateType.Equals("Batch"))
 				{
 					Tul responseNode = new Tul();
 					responseNode.G(false);
@@ -391,13 +391,13 @@ namespace rqo240H
 					responseNode.WG("CacheContent=true");
 					for (int i = 0; i < qbResult.b(); i++)
 					{
-						if (!Ro.bo(qbResult.u(i)))
+						if (!TextHelper.IsEmpty(qbResult.u(i)))
 						{
 							//#region Write aggregates
 							responseNode.WT(qbResult.u(i));
 							responseNode.K("/");
 							p(com, responseNode, "/" + responseNode.D());
-							com.SY();
+							com.EndRow();
 							//#endregion
 						}
 					}
@@ -408,21 +408,21 @@ namespace rqo240H
 		///<param name='com'>The command Collection from command builder</param>
 		/// <param name='file'>file path from request or null</param>
 		/// <returns>A string.</returns>
-		private static string ReadRequest(llT com, string file, bool stream)
+		private static string ReadRequest(OperationContext com, string file, bool stream)
 		{
 			string requestXml = "";
-			if (!Ro.bo(file))
+			if (!TextHelper.IsEmpty(file))
 			{
 				requestXml = Woi.K(com, file, 2);
 			}
 			else if (stream)
 			{
-				ljh tmpStream = (ljh)com.Wk("stream:Content");
-				requestXml = Woi.h((System.IO.Stream)tmpStream, (string)null);
+				ljh tmpStream = (ljh)com.GetObject("stream:Content");
+				requestXml = Woi.h(tmpStream, null);
 			}
-			if (!Ro.bo(com.Wo("continueOnError")))
+			if (!TextHelper.IsEmpty(com.GetInput("continueOnError")))
 			{
-				bool continueOnError = Ro.uE(com.Wo("continueOnError"), true);
+				bool continueOnError = TextHelper.ToBoolean(com.GetInput("continueOnError"), true);
 				int starterIdx = requestXml.IndexOf("<QBXMLMsgsRq");
 				//#region Find default onError of request
 				int defIdx = requestXml.IndexOf("onError=");
@@ -458,30 +458,30 @@ namespace rqo240H
 			return requestXml;
 		}
 
-		protected internal void p(llT com)
+		protected internal void p(OperationContext com)
 		{
-			djt = com;
+			command = com;
 		}
 
-		protected internal void SubmitAdd(llT com, Goh qbResult)
+		protected internal void SubmitAdd(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.w();
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void u(llT com, Goh qbResult)
+		protected internal void u(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.l();
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void V(llT com, Goh qbResult, string id)
+		protected internal void V(OperationContext com, RawRequestWrapper qbResult, string id)
 		{
 			qbResult.b(id);
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void T(llT com, Goh qbResult)
+		protected internal void T(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.s();
 			lay.Ij(qbResult, com, null);

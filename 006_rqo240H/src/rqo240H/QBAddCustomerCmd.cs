@@ -3,8 +3,8 @@ namespace rqo240H {
     /// Command that adds a customer. Errors from the add are wrapped in iG so callers see one
     /// exception type.
     /// </summary>
-    internal class QBAddCustomerCmd : lFu, MM {
-        public void mU(llT request) {
+    internal class QBAddCustomerCmd : CustomerExecutorBase, Operation {
+        public void Run(OperationContext request) {
             lMS customer = new lMS(request);
             customer.ce(null);
             try {
@@ -17,13 +17,13 @@ namespace rqo240H {
             string description = "";
             return description;
         }
-        private void AddCustomer(llT request, lMS customer) {
+        private void AddCustomer(OperationContext request, lMS customer) {
             string batchRequest;
             // A customer name is required; an empty or missing name fails before any field is
             // mapped.
-            bool check = !Ro.bo(request.Wo("name"));
+            bool check = !TextHelper.IsEmpty(request.GetInput("name"));
             if (!check) {
-                throw Goy.F("500", "Customer name is missing.", new object[0]);
+                throw CodedErrors.F("500", "Customer name is missing.", new object[0]);
             }
             V(request, customer);
             s(request, customer);
@@ -33,14 +33,14 @@ namespace rqo240H {
             customer.ll(this.F(request, "shipping", ""));
             // For a batch request the message is marked with Sd(1) before it is built, so the
             // request text can be cut out later.
-            check = !Ro.uN(request.Wo("isBatchRequest"), "true");
+            check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
             if (!check) {
                 customer.Sd(1);
             }
-            r(request, "CustomerAdd", (string)null);
+            r(request, "CustomerAdd", null);
             // If writetofile is empty the request is sent; otherwise it is only serialized with
             // FullRequest=True and handed to cc.
-            check = !Ro.bo(request.Wo("writetofile"));
+            check = !TextHelper.IsEmpty(request.GetInput("writetofile"));
             if (!check) {
                 try {
                     try {
@@ -50,18 +50,18 @@ namespace rqo240H {
                     }
                 } finally {
                     // In finally, so the request text is recorded even when the add throws.
-                    r(request, (string)null, customer.Hq());
+                    r(request, null, customer.Hq());
                 }
                 b(request, "CustomerAdd", null);
                 this.i(request, customer);
-                check = !Ro.uN(request.Wo("isBatchRequest"), "true");
+                check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (!check) {
                     batchRequest = customer.Hq();
                     // Keeps only the text from <CustomerAddRq> up to </QBXMLMsgsRq>, so several
                     // adds can be joined into one batch aggregate.
                     batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<CustomerAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-                    request.aZ("QBBatchRequestAggregate", batchRequest);
-                    request.SY();
+                    request.SetValue("QBBatchRequestAggregate", batchRequest);
+                    request.EndRow();
                 } else {
                     e(request, customer);
                 }

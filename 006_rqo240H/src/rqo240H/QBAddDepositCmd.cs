@@ -2,8 +2,8 @@ namespace rqo240H {
     /// <summary>
     /// Command that adds a deposit. Mode 0 means the line items are always built fresh.
     /// </summary>
-    internal class QBAddDepositCmd : lFT, MM {
-        public void mU(llT request) {
+    internal class QBAddDepositCmd : DepositExecutorBase, Operation {
+        public void Run(OperationContext request) {
             lKK deposit = new lKK(request);
             try {
                 this.AddDeposit(request, deposit);
@@ -15,15 +15,15 @@ namespace rqo240H {
             string description = "";
             return description;
         }
-        private void AddDeposit(llT request, lKK deposit) {
+        private void AddDeposit(OperationContext request, lKK deposit) {
             h(request, deposit);
-            if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
+            if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")) {
                 deposit.Sd(1);
             }
-            r(request, "DepositAdd", (string)null);
+            r(request, "DepositAdd", null);
             // This branch order is the reverse of the customer command: a non-empty writetofile
             // writes the request to a file, and an empty one sends it.
-            if (!Ro.bo(request.Wo("writetofile"))) {
+            if (!TextHelper.IsEmpty(request.GetInput("writetofile"))) {
                 deposit.Sk("FullRequest=True");
                 cc(request, deposit.Hq());
             } else {
@@ -34,19 +34,19 @@ namespace rqo240H {
                         throw new iG(ex);
                     }
                 } finally {
-                    r(request, (string)null, deposit.Hq());
+                    r(request, null, deposit.Hq());
                 }
                 b(request, "DepositAdd", null);
                 // Custom fields need the new transaction id, so they are set only after the add
                 // succeeds.
                 this.F(request, deposit);
-                if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
+                if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")) {
                     string batchRequest = deposit.Hq();
                     // Cuts from <DepositAddRq> up to </QBXMLMsgsRq> so the request can be merged
                     // into a batch.
                     batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<DepositAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-                    request.aZ("QBBatchRequestAggregate", batchRequest);
-                    request.SY();
+                    request.SetValue("QBBatchRequestAggregate", batchRequest);
+                    request.EndRow();
                 } else {
                     this.T(request, deposit);
                 }

@@ -11,17 +11,17 @@ namespace rqo240H
 	
 
         /// <summary>
-        /// This type wraps the incurred-cost request. It exposes two row lists, the one from Gqh's
+        /// This type wraps the incurred-cost request. It exposes two row lists, the one from LineTransactionBase's
         /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
-        /// GKa as Bqa.
+        /// ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class lqq : lqF, lSV, WM, IDisposable
+        internal class lqq : lqF, QbxmlSessionEvents, TransportEvents, IDisposable
         {
             public lqq() : this(null) {}
 
             public lqq(BMo pluginif) : this(pluginif, null) {}
 
-            private Gqn byzvobj = null;
+            private Bill byzvobj = null;
             private BMo plugin = null; 
 
             public lqq(BMo pluginif, Object parent)
@@ -30,26 +30,26 @@ namespace rqo240H
 				try {
                	 	// As with the vendor-credit wrapper, the parent defaults to this instance when
                	 	// none is given.
-               	 	byzvobj = new Gqn(this, parent == null ? this : parent);
-                	// Every field is cleared, the flag reached through the GqV view is set to
+               	 	byzvobj = new Bill(this, parent == null ? this : parent);
+                	// Every field is cleared, the flag reached through the TransactionBase view is set to
                 	// false, and the numeric setting is set to 0. Some fields are reached through
-                	// the GqV, Gqy and Gqx views of the same object. A GKa raised here is
+                	// the TransactionBase, PurchaseTxnBase and VendorTxnBase views of the same object. A ComponentException raised here is
                 	// swallowed.
-                	byzvobj.b("");
-                	byzvobj.V("");
+                	byzvobj.SetApAccountId("");
+                	byzvobj.SetApAccountName("");
                 	byzvobj.s("");
-                	((GqV)byzvobj).i(false);
+                	((TransactionBase)byzvobj).i(false);
                 	byzvobj.Q("");
                 	byzvobj.M("");
-                	byzvobj.hl("");
-                	byzvobj.y(0);
+                	byzvobj.SetConnectionString("");
+                	byzvobj.SetRequestMode(0);
                 	byzvobj.O("");
-                	byzvobj.A("");
-                	byzvobj.u("");
-                	((Gqy)byzvobj).A("");
-                	((Gqx)byzvobj).s("");
-                	byzvobj.p("");
-                }catch (GKa) {}
+                	byzvobj.SetTermsId("");
+                	byzvobj.SetTermsName("");
+                	((PurchaseTxnBase)byzvobj).A("");
+                	((VendorTxnBase)byzvobj).SetVendorId("");
+                	byzvobj.SetVendorName("");
+                }catch (ComponentException) {}
             }
 
 			public void Dispose()
@@ -71,37 +71,37 @@ namespace rqo240H
 
              public String y()
 			{
-			    String retobj = byzvobj.G();
+			    String retobj = byzvobj.GetApAccountId();
 			    return retobj;            	
 			}
 
              public void i(String param) 
             {
                 try {
-                    byzvobj.b(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    byzvobj.SetApAccountId(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public String A()
 			{
-			    String retobj = ((Gqx)byzvobj).l();
+			    String retobj = ((VendorTxnBase)byzvobj).GetApAccountName();
 			    return retobj;            	
 			}
 
              public void M(String param) 
             {
                 try {
-                    byzvobj.V(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    byzvobj.SetApAccountName(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public String s()
 			{
-			    String retobj = byzvobj.A();
+			    String retobj = byzvobj.GetDueDate();
 			    return retobj;            	
 			}
 
@@ -109,240 +109,240 @@ namespace rqo240H
             {
                 try {
                     byzvobj.s(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             /// <summary>
-            /// Row methods index the list from Gqh's l() directly, so an index outside 0 to F() - 1
+            /// Row methods index the list from LineTransactionBase's l() directly, so an index outside 0 to F() - 1
             /// throws from the indexer.
             /// </summary>
             public void y(int row)
             {
-                ((Gqh) byzvobj).l().RemoveAt(row);
+                ((LineTransactionBase) byzvobj).l().RemoveAt(row);
             }
 
             public void Q()
             {
-                 ((Gqh) byzvobj).l().Clear();
+                 ((LineTransactionBase) byzvobj).l().Clear();
             }
 
             /// <summary>
-            /// Appends an empty GMM row, which then has its fields set by index.
+            /// Appends an empty ExpenseLine row, which then has its fields set by index.
             /// </summary>
             public void l()
             { 
-                ((Gqh) byzvobj).l().Add(new GMM());
+                ((LineTransactionBase) byzvobj).l().Add(new ExpenseLine());
             }             
 
             public int F() {
-				int size = ((Gqh) byzvobj).l().Count;
+				int size = ((LineTransactionBase) byzvobj).l().Count;
 				return size;
 			}
 
             public String h(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).x();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).x();
                 return retobj;
             }
 
             public void i(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).V(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).V(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String b(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).s();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).s();
                 return retobj;
             }
 
             public void J(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).b(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).b(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String J(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).G();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetAmount();
                 return retobj;
             }
 
             public void T(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).p(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetAmount(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public int Q(int row)
             {
-                int retobj = ((GMM) ((Gqh) byzvobj).l()[row]).F();
+                int retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetBillableStatus();
                 return retobj;
             }
 
             public void p(int row, int param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).u(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetBillableStatus(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String p(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).b();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetClassId();
                 return retobj;
             }
 
             public void u(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).i(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetClassId(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String O(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).O();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetClassName();
                 return retobj;
             }
 
             public void e(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).N(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String x(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).J();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).J();
                 return retobj;
             }
 
             public void r(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).l(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).l(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String l(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).y();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).y();
                 return retobj;
             }
 
             public void N(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).M(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).M(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String G(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).D();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetLineId();
                 return retobj;
             }
 
             public void y(int row, String param)
             {
                 try {
-                    ((Gqj) (GMM) ((Gqh) byzvobj).l()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetLineId(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String D(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).V();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).V();
                 return retobj;
             }
 
             public void V(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).s(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).s(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String C(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).h();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).h();
                 return retobj;
             }
 
             public void D(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).e(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).e(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String z(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).z();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).z();
                 return retobj;
             }
 
             public void z(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).D(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).D(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             /// <summary>
-            /// This reads the same flag that the constructor clears through the GqV view. Mi writes
+            /// This reads the same flag that the constructor clears through the TransactionBase view. Mi writes
             /// that flag.
             /// </summary>
             public bool V()
 			{
-			    bool retobj = ((GqV)byzvobj).l();
+			    bool retobj = ((TransactionBase)byzvobj).l();
 			    return retobj;            	
 			}
 
              public void Mi(bool param) 
             {
                 try {
-                    ((GqV)byzvobj).i(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((TransactionBase)byzvobj).i(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public bool w()
 			{
-			    bool retobj = byzvobj.p();
+			    bool retobj = byzvobj.IsPaid();
 			    return retobj;            	
 			}
 
@@ -361,11 +361,11 @@ namespace rqo240H
             }
 
             /// <summary>
-            /// Appends an empty Gql row, which then has its fields set by index.
+            /// Appends an empty ItemLine row, which then has its fields set by index.
             /// </summary>
             public void u()
             { 
-                byzvobj.UfP().Add(new Gql());
+                byzvobj.UfP().Add(new ItemLine());
             }             
 
             public int G() {
@@ -375,289 +375,289 @@ namespace rqo240H
 
             public String Ma(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).UfY();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetXml();
                 return retobj;
             }
 
             public void gi(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).O(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).SetXml(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mv(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).Q();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).Q();
                 return retobj;
             }
 
             public void gg(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).y(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).y(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public int MW(int row)
             {
-                int retobj = ((Gql) byzvobj.UfP()[row]).z();
+                int retobj = ((ItemLine) byzvobj.UfP()[row]).z();
                 return retobj;
             }
 
             public void gS(int row, int param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).Ao(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).Ao(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mn(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).J();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).J();
                 return retobj;
             }
 
             public void gc(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).G(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).G(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Me(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).K();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetClassName();
                 return retobj;
             }
 
             public void gJ(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).i(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).i(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String My(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).iH();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).iH();
                 return retobj;
             }
 
             public void gT(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).AS(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).AS(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mh(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).ii();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetCustomerId();
                 return retobj;
             }
 
             public void gp(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).Ak(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).Ak(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mb(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).iR();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetCustomerName();
                 return retobj;
             }
 
             public void gu(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).Aq(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).Aq(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String MJ(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).A();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).A();
                 return retobj;
             }
 
             public void ge(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).h(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).h(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String MU(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).p();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).p();
                 return retobj;
             }
 
             public void gX(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).AA(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).AA(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String MQ(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).G();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).G();
                 return retobj;
             }
 
             public void gm(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).AF(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).AF(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mf(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).N();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetItemId();
                 return retobj;
             }
 
             public void gr(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).A(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).A(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mp(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).i();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).i();
                 return retobj;
             }
 
             public void go(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).F(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).F(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mk(int row)
             {
-                String retobj = ((Gqj) (Gql) byzvobj.UfP()[row]).D();
+                String retobj = ((QbRefAggregateField) (ItemLine) byzvobj.UfP()[row]).GetLineId();
                 return retobj;
             }
 
             public void gf(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).SetLineId(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public void gk(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).z(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).z(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public void gW(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).T(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).T(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mt(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).y();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).y();
                 return retobj;
             }
 
             public void gN(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).b(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).b(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String MO(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).s();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetSalesTaxCodeId();
                 return retobj;
             }
 
             public void gq(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).r(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).r(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Mx(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).D();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetSalesTaxCodeName();
                 return retobj;
             }
 
             public void gy(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).e(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).e(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String Ml(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).b();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).b();
                 return retobj;
             }
 
             public void gL(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).V(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((ItemLine) byzvobj.UfP()[row]).V(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -672,47 +672,47 @@ namespace rqo240H
 
              public String MG(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).e();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetAmount();
 			    return retobj;            	
 			}
 
              public String MR(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).F();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).F();
 			    return retobj;            	
 			}
 
              public String MD(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).p();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetLinkType();
 			    return retobj;            	
 			}
 
              public String MS(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).r();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetRefNumber();
 			    return retobj;            	
 			}
 
              public String MC(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).T();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetTxnId();
 			    return retobj;            	
 			}
 
              public String Mz(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).x();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetTxnType();
 			    return retobj;            	
 			}
 
              /// <summary>
-             /// K reads the field through the main object, but z and Dy read through the Gqy view.
+             /// K reads the field through the main object, but z and Dy read through the PurchaseTxnBase view.
              /// Setter and getter pairs do not always use the same view.
              /// </summary>
              public String K()
 			{
-			    String retobj = byzvobj.l();
+			    String retobj = byzvobj.GetLinkToTxnId();
 			    return retobj;            	
 			}
 
@@ -720,14 +720,14 @@ namespace rqo240H
             {
                 try {
                     byzvobj.Q(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public String z()
 			{
-			    String retobj = ((Gqy)byzvobj).u();
+			    String retobj = ((PurchaseTxnBase)byzvobj).GetMemo();
 			    return retobj;            	
 			}
 
@@ -735,23 +735,23 @@ namespace rqo240H
             {
                 try {
                     byzvobj.M(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public String Dj()
 			{
-			    String retobj = byzvobj.mN();
+			    String retobj = byzvobj.GetConnectionString();
 			    return retobj;            	
 			}
 
              public void Sv(String param) 
             {
                 try {
-                    byzvobj.hl(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    byzvobj.SetConnectionString(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -760,7 +760,7 @@ namespace rqo240H
 			/// reads it after the final add.
 			/// </summary>
 			public String Hq() {
-				String retobj = byzvobj.M();
+				String retobj = byzvobj.GetLastRequest();
 				return retobj;
 			}
 
@@ -769,118 +769,118 @@ namespace rqo240H
 			/// </summary>
 			public void Sd(int param) {
 				try {
-					byzvobj.y(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.SetRequestMode(param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String HX() {
-				String retobj = byzvobj.K();
+				String retobj = byzvobj.GetLastResponse();
 				return retobj;
 			}
 
 			public void SB(String xmlfragment) {
 				try {
-					byzvobj.Xd(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.LoadResponse(xmlfragment);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String DD() {
-				String retobj = byzvobj.mO();
+				String retobj = byzvobj.GetQbxmlVersion();
 				return retobj;
 			}
 
 			public void SP(String xmlfragment) {
 				try {
-					byzvobj.XI(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.SetQbxmlVersion(xmlfragment);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String Dy() {
-				String retobj = ((Gqy)byzvobj).l();
+				String retobj = ((PurchaseTxnBase)byzvobj).l();
 				return retobj;
 			}
 
 			public String DH() {
-				String retobj = ((Gqy)byzvobj).T();
+				String retobj = ((PurchaseTxnBase)byzvobj).T();
 				return retobj;
 			}
 
 			public void ae(String param) {
 				try {
 					byzvobj.O(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String DA() {
-				String retobj = byzvobj.Q();
+				String retobj = byzvobj.GetTermsId();
 				return retobj;
 			}
 
 			public void ay(String param) {
 				try {
-					byzvobj.A(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.SetTermsId(param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String DB() {
-				String retobj = byzvobj.b();
+				String retobj = byzvobj.GetTermsName();
 				return retobj;
 			}
 
 			public void ah(String param) {
 				try {
-					byzvobj.u(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.SetTermsName(param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String Ds() {
-				String retobj = ((Gqy)byzvobj).G();
+				String retobj = ((PurchaseTxnBase)byzvobj).G();
 				return retobj;
 			}
 
 			public void ab(String param) {
 				try {
-					((Gqy)byzvobj).A(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					((PurchaseTxnBase)byzvobj).A(param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String Do() {
-				String retobj = byzvobj.T();
+				String retobj = byzvobj.GetVendorId();
 				return retobj;
 			}
 
 			public void aJ(String param) {
 				try {
-					((Gqx)byzvobj).s(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					((VendorTxnBase)byzvobj).SetVendorId(param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String Dt() {
-				String retobj = byzvobj.u();
+				String retobj = byzvobj.GetVendorName();
 				return retobj;
 			}
 
 			public void aQ(String param) {
 				try {
-					byzvobj.p(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.SetVendorName(param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -888,11 +888,11 @@ namespace rqo240H
 			{
 				try
 				{ 
-					byzvobj.Zn();
+					byzvobj.Add();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			}
 	
@@ -900,11 +900,11 @@ namespace rqo240H
 			{
 				try
 				{
-					return byzvobj.Hj(inParam);
+					return byzvobj.Config(inParam);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 	
@@ -914,9 +914,9 @@ namespace rqo240H
 				{
 					byzvobj.WG();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 
@@ -924,31 +924,31 @@ namespace rqo240H
 			{
 				try
 				{
-					byzvobj.XB(field);
+					byzvobj.Get(field);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 
 			/// <summary>
-			/// This sets a named field, given as biName, on the request. Failures surface as Bqa
+			/// This sets a named field, given as biName, on the request. Failures surface as ComponentWrapperException
 			/// like the other setters.
 			/// </summary>
 			public void ga(string biName, String param) {
 				try {
-					byzvobj.J(biName, param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.SetCustomField(biName, param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public void Dn() {
 				try {
-					byzvobj.ZW();
-				} catch (GKa e) {
-					throw new Bqa(e);
+					byzvobj.Update();
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -956,7 +956,7 @@ namespace rqo240H
 			/// The callbacks in this block forward to the plugin only when one was supplied.
 			/// Otherwise they do nothing.
 			/// </summary>
-			public virtual void a(Int32 handle, String omnivalidationxmlfaultdetail)
+			public virtual void OnLog(Int32 handle, String omnivalidationxmlfaultdetail)
 			{
 				if (plugin!=null)
 				{
@@ -964,7 +964,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void f(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
+			public virtual void OnServerCertificate(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
 			{
 				if (plugin!=null)
 				{
@@ -972,7 +972,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void m(String url)
+			public virtual void OnStatus(String url)
 			{
 				if (plugin!=null)
 				{
@@ -980,7 +980,7 @@ namespace rqo240H
 				}
 			} 
 			
-			public virtual void St(String url)
+			public virtual void OnRequestText(String url)
 			{
 				if (plugin!=null)
 				{
@@ -988,7 +988,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void tt(Int32 handle, String securitytoken)
+			public virtual void OnWarning(Int32 handle, String securitytoken)
 			{
 				if (plugin!=null)
 				{
@@ -998,7 +998,7 @@ namespace rqo240H
 			
         }      
 
-        internal class lqM : lqq, lSc
+        internal class lqM : lqq, ComponentWrapper
         {
             public lqM() : base() {}
 
@@ -1006,7 +1006,7 @@ namespace rqo240H
             /// This constructor passes the new instance to lSy.cU together with the handle map, in
             /// the same way as the vendor-credit subclass.
             /// </summary>
-            public lqM(llT handlemap) : base()
+            public lqM(OperationContext handlemap) : base()
             {
                 lSy.cU(handlemap,this);
             }

@@ -2,37 +2,37 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The Item list entity (qbXML ItemQuery answers ItemServiceRet, ItemInventoryRet…; ItemXMod, ListDel): the fields
-	/// the item operations (lFD and the operations on it) read and write. The item type comes from the element a
+	/// the item operations (ItemExecutorBase and the operations on it) read and write. The item type comes from the element a
 	/// response holds (ItemServiceRet gives "Service") and names the Mod and ListDel requests that follow; a query
 	/// asks for "Item". It is wrapped by lZD.
 	/// </summary>
-	internal sealed class QbItem : GFM
+	internal sealed class QbItem : QbListEntity
 	{
 		private string itemType = "";
 
-		private GZu idField;
+		private StringField idField;
 
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 
-		private GZu nameField;
+		private StringField nameField;
 
-		private GZu fullNameField;
+		private StringField fullNameField;
 
-		private GZx isActiveField;
+		private BoolField isActiveField;
 
 		private RawStringField salesOrPurchaseField;
 
 		private RawStringField salesOrPurchaseModField;
 
-		private GZu salesDescField;
+		private StringField salesDescField;
 
-		private GPF salesPriceField;
+		private AmountField salesPriceField;
 
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			return "Item" + itemType;
 		}
@@ -41,36 +41,36 @@ namespace rqo240H
 		{
 			if (owner is lMD)
 			{
-				exq = (lMD) owner;
+				events = (lMD) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			itemType = "";
-			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2, 31);
-			fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0);
-			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
+			idField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new StringField(this, "", "Name", "Name", 0, 1, 2, 31);
+			fullNameField = new StringField(this, "", "FullName", "FullName", 2, 2, 0);
+			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
 			salesOrPurchaseField = new RawStringField(this, "", "SalesOrPurchase", "SalesOrPurchase", 1, 2, 0);
 			salesOrPurchaseModField = new RawStringField(this, "", "SalesOrPurchaseMod", "SalesOrPurchaseMod", 2, 1, 2);
 			salesOrPurchaseModField.SetAlwaysWritten(false);
-			salesDescField = new GZu(this, "", "SalesDesc", "SalesDesc", 2, 2, 0);
-			salesPriceField = new GPF(this, "", "SalesPrice", "SalesPrice", 2, 2, 0);
-			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
+			salesDescField = new StringField(this, "", "SalesDesc", "SalesDesc", 2, 2, 0);
+			salesPriceField = new AmountField(this, "", "SalesPrice", "SalesPrice", 2, 2, 0);
+			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, salesOrPurchaseField, salesOrPurchaseModField, salesDescField, salesPriceField };
-			eyx = base.o.Length;
+			fieldCount = base.fields.Length;
 		}
 
 		/// <summary>The type is the loaded element's name between "Item" and "Ret".</summary>
-		protected internal override void Xo(GPj parser)
+		protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser)
 		{
-			parser.Sy("/[1]");
-			string element = parser.AR();
+			parser.SelectPath("/[1]");
+			string element = parser.GetElementName();
 			if (element.StartsWith("Item") && element.EndsWith("Ret"))
 			{
 				itemType = element.Substring(4, element.Length - 7);
@@ -97,9 +97,9 @@ namespace rqo240H
 		private int CountOf(string name)
 		{
 			int count = 0;
-			for (int n = 0; n < L.Count; n++)
+			for (int n = 0; n < unmatchedNames.Count; n++)
 			{
-				if (name.Equals(L[n]))
+				if (name.Equals(unmatchedNames[n]))
 				{
 					count++;
 				}
@@ -109,73 +109,73 @@ namespace rqo240H
 
 		public string GetId()
 		{
-			return idField.r();
+			return idField.GetValue();
 		}
 
 		public string GetName()
 		{
-			return nameField.r();
+			return nameField.GetValue();
 		}
 
 		public void SetName(string name)
 		{
-			nameField.gW(name);
+			nameField.ChangeValue(name);
 		}
 
 		public string GetFullName()
 		{
-			return fullNameField.r();
+			return fullNameField.GetValue();
 		}
 
 		public bool GetIsActive()
 		{
-			return isActiveField.F();
+			return isActiveField.GetValue();
 		}
 
 		public void SetIsActive(bool isActive)
 		{
-			isActiveField.F(isActive);
+			isActiveField.ChangeValue(isActive);
 		}
 
 		public string GetSalesOrPurchase()
 		{
-			return salesOrPurchaseField.r();
+			return salesOrPurchaseField.GetValue();
 		}
 
 		/// <summary>Sets the SalesOrPurchase element an add sends (the element and its content, as written).</summary>
 		public void SetSalesOrPurchase(string xml)
 		{
-			salesOrPurchaseField.gW(xml);
+			salesOrPurchaseField.ChangeValue(xml);
 		}
 
 		public void SetSalesOrPurchaseMod(string xml)
 		{
-			salesOrPurchaseModField.gW(xml);
+			salesOrPurchaseModField.ChangeValue(xml);
 		}
 
 		public string GetSalesDesc()
 		{
-			return salesDescField.r();
+			return salesDescField.GetValue();
 		}
 
 		public string GetSalesPrice()
 		{
-			return salesPriceField.T();
+			return salesPriceField.GetValue();
 		}
 
 		public string GetEditSequence()
 		{
-			return editSequenceField.r();
+			return editSequenceField.GetValue();
 		}
 
 		public string GetTimeCreated()
 		{
-			return timeCreatedField.r();
+			return timeCreatedField.GetValue();
 		}
 
 		public string GetTimeModified()
 		{
-			return timeModifiedField.r();
+			return timeModifiedField.GetValue();
 		}
 	}
 }

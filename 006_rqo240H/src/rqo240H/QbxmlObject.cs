@@ -2,27 +2,27 @@ using System;
 
 namespace rqo240H
 {
-  internal abstract class Gqy : Gqh
+  internal abstract class PurchaseTxnBase : LineTransactionBase
   {
-    internal GZu L;
-    internal GZi F;
-    internal GZu fbn;
-    internal GZu w;
-    internal GZu a;
-    internal GZV fbo;
-    internal GZu E;
-    internal GPF t;
-    internal GZu fbp;
-    internal GZx fbq;
-    internal GZn fbr;
-    internal GZK j;
-    internal GZx fbs;
-    internal GZx fbt;
-    internal GZn fbu;
+    internal StringField txnId;
+    internal NumberField txnNumber;
+    internal StringField timeCreated;
+    internal StringField timeModified;
+    internal StringField editSequence;
+    internal DateField fbo;
+    internal StringField memo;
+    internal AmountField t;
+    internal StringField refNumber;
+    internal BoolField isTaxIncluded;
+    internal ReferenceField salesTaxCodeRef;
+    internal ItemLineList itemLines;
+    internal BoolField clearItemLines;
+    internal BoolField clearExpenseLines;
+    internal ReferenceField currencyRef;
 
     #region constructor
 
-    public Gqy(object parent) : base(parent)
+    public PurchaseTxnBase(object parent) : base(parent)
     {
 
     }
@@ -30,86 +30,86 @@ namespace rqo240H
 
     #region methods
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      L = new GZu((object) this, "", "Id", "TxnID", 2, 0, 2);
-      fbn = new GZu((object) this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      w = new GZu((object) this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      this.a = new GZu((object) this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-      this.F = new GZi((object) this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      fbp = new GZu((object) this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-      j = new GZK(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
-      base.V = new GKF(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
-      E = new GZu((object) this, "", "Memo", "Memo", 1, 1, 2, 4095);
-      this.q = new GPF((object) this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-      base.w = new GPF((object) this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
-      fbb = new GZu((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      ((GqV) this).V = new GZy((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      fbu = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
-      this.q.h("CA2.0");
-      base.w.h("CA2.0");
+      txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+      timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      this.txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      itemLines = new ItemLineList(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
+      base.expenseLines = new ExpenseLineList(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
+      memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      this.tax1Total = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      base.tax2Total = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((TransactionBase) this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      this.tax1Total.h("CA2.0");
+      base.tax2Total.h("CA2.0");
       fbb.h("CA2.0");
-      ((GFZ) this.q).x("6.0");
-      ((GFZ) base.w).x("CA3.0");
-      fbb.x("CA3.0");
-      ((GFZ) ((GqV) this).V).h("8.0");
-      fbu.h("8.0");
-      fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      fbr = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      fbq.h("6.0");
-      fbr.h("6.0");
-      fbq.T();
-      fbr.T();
-      fbu.T();
-      fbs = new GZx(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
-      fbt = new GZx(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
+      ((QbField) this.tax1Total).SetMaxVersion("6.0");
+      ((QbField) base.tax2Total).SetMaxVersion("CA3.0");
+      fbb.SetMaxVersion("CA3.0");
+      ((QbField) ((TransactionBase) this).V).h("8.0");
+      currencyRef.h("8.0");
+      isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      isTaxIncluded.h("6.0");
+      salesTaxCodeRef.h("6.0");
+      isTaxIncluded.Mark();
+      salesTaxCodeRef.Mark();
+      currencyRef.Mark();
+      clearItemLines = new BoolField(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
+      clearExpenseLines = new BoolField(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
     }
 
     public string l()
     {
-      string result = L.r();
+      string result = txnId.GetValue();
       return result;
     }
 
     public string G()
     {
-      string result = fbo.r();
+      string result = fbo.GetValue();
       return result;
     }
 
-    public string u()
+    public string GetMemo()
     {
-      string result = E.r();
+      string result = memo.GetValue();
       return result;
     }
 
     public string T()
     {
-      string result = fbp.r();
+      string result = refNumber.GetValue();
       return result;
     }
 
     public string V()
     {
-      string result = t.T();
+      string result = t.GetValue();
       return result;
     }
 
-    public override uGy UfP()
+    public override ItemList UfP()
     {
-      uGy result = j.A();
+      ItemList result = itemLines.GetItems();
       return result;
     }
 
-    public bool i()
+    public bool GetClearItemLines()
     {
-      bool result = fbs.F();
+      bool result = clearItemLines.GetValue();
       return result;
     }
 
-    public bool h()
+    public bool GetClearExpenseLines()
     {
-      bool result = fbt.F();
+      bool result = clearExpenseLines.GetValue();
       return result;
     }
 
@@ -120,22 +120,22 @@ namespace rqo240H
 
     public void M(string value)
     {
-      E.V(value);
+      memo.V(value);
     }
 
     public void O(string value)
     {
-      fbp.V(value);
+      refNumber.V(value);
     }
 
-    public void x(bool value)
+    public void SetClearItemLines(bool value)
     {
-      fbs.F(value);
+      clearItemLines.ChangeValue(value);
     }
 
-    public void r(bool value)
+    public void SetClearExpenseLines(bool value)
     {
-      fbt.F(value);
+      clearExpenseLines.ChangeValue(value);
     }
 
     public bool y()
@@ -147,7 +147,7 @@ namespace rqo240H
       }
       else
       {
-        result = this.i();
+        result = this.GetClearItemLines();
       }
       return result;
     }
@@ -156,7 +156,7 @@ namespace rqo240H
     {
       if (value && this.UfP() != null)
       {
-        this.x(true);
+        this.SetClearItemLines(true);
         this.UfP().Clear();
       }
     }
@@ -170,7 +170,7 @@ namespace rqo240H
       }
       else
       {
-        result = this.h();
+        result = this.GetClearExpenseLines();
       }
       return result;
     }
@@ -179,166 +179,166 @@ namespace rqo240H
     {
       if (value && base.l() != null)
       {
-        this.r(true);
+        this.SetClearExpenseLines(true);
         base.l().Clear();
       }
     }
 
-    protected internal override string Hj(BFR request)
+    protected internal override string Config(ConfigLine request)
     {
-      if (request.K("ClearExpenseLinesFlag"))
+      if (request.IsNamed("ClearExpenseLinesFlag"))
       {
-        if (request.A())
+        if (request.IsRead())
         {
           return this.x() ? "True" : "False";
         }
-        this.i(request.b());
+        this.i(request.GetBool());
         return "";
       }
-      if (request.K("ClearItemLinesFlag"))
+      if (request.IsNamed("ClearItemLinesFlag"))
       {
-        if (request.A())
+        if (request.IsRead())
         {
           return this.y() ? "True" : "False";
         }
-        this.K(request.b());
+        this.K(request.GetBool());
         return "";
       }
-      if (request.K("ItemLineLinkToTxnId"))
+      if (request.IsNamed("ItemLineLinkToTxnId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Uft();
         }
-        line.Xq(request.V());
+        line.Xq(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineLinkToTxnLineId"))
+      if (request.IsNamed("ItemLineLinkToTxnLineId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Ufv();
         }
-        line.XX(request.V());
+        line.XX(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteName") || request.K("LineItems.InventorySiteName"))
+      if (request.IsNamed("ItemLineInventorySiteName") || request.IsNamed("LineItems.InventorySiteName"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Ufa();
         }
-        line.XH(request.V());
+        line.XH(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteId") || request.K("LineItems.InventorySiteId"))
+      if (request.IsNamed("ItemLineInventorySiteId") || request.IsNamed("LineItems.InventorySiteId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Ufo();
         }
-        line.XE(request.V());
+        line.XE(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteLocationName") || request.K("LineItems.InventorySiteLocationName"))
+      if (request.IsNamed("ItemLineInventorySiteLocationName") || request.IsNamed("LineItems.InventorySiteLocationName"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
-          return line.C();
+          return line.GetInventorySiteLocationName();
         }
-        line.p(request.V());
+        line.p(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteLocationId") || request.K("LineItems.InventorySiteLocationId"))
+      if (request.IsNamed("ItemLineInventorySiteLocationId") || request.IsNamed("LineItems.InventorySiteLocationId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
-          return line.u();
+          return line.GetInventorySiteLocationId();
         }
-        line.D(request.V());
+        line.D(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineSerialNumber") || request.K("LineItems.SerialNumber"))
+      if (request.IsNamed("ItemLineSerialNumber") || request.IsNamed("LineItems.SerialNumber"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.iE();
         }
-        line.An(request.V());
+        line.An(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineLotNumber") || request.K("LineItems.LotNumber"))
+      if (request.IsNamed("ItemLineLotNumber") || request.IsNamed("LineItems.LotNumber"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.iW();
         }
-        line.Ap(request.V());
+        line.Ap(request.GetValue());
         return "";
       }
-      return base.Hj(request);
+      return base.Config(request);
     }
 
-    private Gql ItemLineAt(BFR request)
+    private ItemLine ItemLineAt(ConfigLine request)
     {
-      int index = request.N();
-      if (index < 0 || index >= this.j.A().Count)
+      int index = request.GetIndex();
+      if (index < 0 || index >= this.itemLines.GetItems().Count)
       {
         return null;
       }
-      return (Gql) this.j.A()[index];
+      return (ItemLine) this.itemLines.GetItems()[index];
     }
     #endregion
   }
 
-  internal abstract class Gqx : Gqy
+  internal abstract class VendorTxnBase : PurchaseTxnBase
   {
-    internal GZn fbv;
-    internal GZn fbw;
+    internal ReferenceField vendorRef;
+    internal ReferenceField apAccountRef;
 
     #region constructor
 
-    public Gqx(object parent) : base(parent)
+    public VendorTxnBase(object parent) : base(parent)
     {
 
     }
@@ -346,361 +346,361 @@ namespace rqo240H
 
     #region methods
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
-      this.fbv = new GZn(this, "", "Vendor", "VendorRef", 0, 1, 2);
-      this.fbw = new GZn(this, "", "APAccount", "APAccountRef", 1, 1, 2);
-      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 0, 1, 2);
-      this.fbw.h("2.0");
+      base.BuildFields();
+      this.vendorRef = new ReferenceField(this, "", "Vendor", "VendorRef", 0, 1, 2);
+      this.apAccountRef = new ReferenceField(this, "", "APAccount", "APAccountRef", 1, 1, 2);
+      this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.apAccountRef.h("2.0");
     }
 
-    public string l()
+    public string GetApAccountName()
     {
-      string result = fbw.A();
+      string result = apAccountRef.GetFullName();
       return result;
     }
 
-    public string G()
+    public string GetApAccountId()
     {
-      string result = fbw.F();
+      string result = apAccountRef.GetListId();
       return result;
     }
 
-    public string u()
+    public string GetVendorName()
     {
-      string result = this.fbv.A();
+      string result = this.vendorRef.GetFullName();
       return result;
     }
 
-    public string T()
+    public string GetVendorId()
     {
-      string result = this.fbv.F();
+      string result = this.vendorRef.GetListId();
       return result;
     }
 
-    public void V(string value)
+    public void SetApAccountName(string value)
     {
-      this.fbw.M(value);
+      this.apAccountRef.SetFullName(value);
     }
 
-    public void b(string value)
+    public void SetApAccountId(string value)
     {
-      this.fbw.i(value);
+      this.apAccountRef.SetListId(value);
     }
 
-    public void p(string value)
+    public void SetVendorName(string value)
     {
-      this.fbv.M(value);
+      this.vendorRef.SetFullName(value);
     }
 
-    public void s(string value)
+    public void SetVendorId(string value)
     {
-      this.fbv.i(value);
+      this.vendorRef.SetListId(value);
     }
     #endregion
   }
 
-  internal sealed class Gqn : Gqx
+  internal sealed class Bill : VendorTxnBase
   {
-    internal GZV t;
-    internal GZn F;
-    internal GZu j;
-    internal GZx h;
+    internal DateField dueDate;
+    internal ReferenceField termsRef;
+    internal StringField linkToTxnId;
+    internal BoolField isPaid;
 
     #region constructor
 
-    public Gqn(object component, object parent) : base(parent)
+    public Bill(object component, object parent) : base(parent)
     {
       if (component is lqF)
       {
-        this.exq = (lqF) component;
+        this.events = (lqF) component;
       }
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "Bill";
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 20;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 22;
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
-      this.o = new GFZ[27];
-      this.eyx = 27;
-      this.t = new GZV((object) this, "", "DueDate", "DueDate", 1, 1, 2);
-      base.t = new GPF((object) this, "", "Amount", "AmountDue", 2, 2, 0);
-      this.j = new GZu((object) this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
-      this.F = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
-      this.h = new GZx(this, false, "IsPaid", "IsPaid", 2, 2, 0);
-      this.fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      this.fbr = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-      this.j.h("4.0");
-      this.j.T();
-      this.o[0] = this.L;
-      this.o[1] = fbn;
-      this.o[2] = w;
-      this.o[3] = a;
-      this.o[4] = base.F;
-      this.o[5] = fbv;
-      this.o[7] = fbo;
-      this.o[6] = fbw;
-      this.o[8] = t;
-      this.o[9] = base.t;
-      this.o[10] = fbu;
-      this.o[18] = j;
-      this.o[11] = fbp;
-      this.o[12] = this.F;
-      this.o[13] = E;
-      this.o[14] = fbq;
-      this.o[15] = fbr;
-      this.o[19] = this.fbt;
-      this.o[20] = ((Gqh) this).V;
-      this.o[21] = fbs;
-      this.o[22] = base.j;
-      this.o[23] = fba;
-      this.o[17] = h;
-      this.o[24] = this.q;
-      this.o[25] = ((GqV) this).w;
-      this.o[26] = fbb;
-      this.o[16] = ((GqV) this).V;
+      base.BuildFields();
+      this.fields = new QbField[27];
+      this.fieldCount = 27;
+      this.dueDate = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
+      base.t = new AmountField(this, "", "Amount", "AmountDue", 2, 2, 0);
+      this.linkToTxnId = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      this.termsRef = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+      this.isPaid = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
+      this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.linkToTxnId.h("4.0");
+      this.linkToTxnId.Mark();
+      this.fields[0] = this.txnId;
+      this.fields[1] = timeCreated;
+      this.fields[2] = timeModified;
+      this.fields[3] = editSequence;
+      this.fields[4] = base.txnNumber;
+      this.fields[5] = vendorRef;
+      this.fields[7] = fbo;
+      this.fields[6] = apAccountRef;
+      this.fields[8] = dueDate;
+      this.fields[9] = base.t;
+      this.fields[10] = currencyRef;
+      this.fields[18] = linkToTxnId;
+      this.fields[11] = refNumber;
+      this.fields[12] = this.termsRef;
+      this.fields[13] = memo;
+      this.fields[14] = isTaxIncluded;
+      this.fields[15] = salesTaxCodeRef;
+      this.fields[19] = this.clearExpenseLines;
+      this.fields[20] = ((LineTransactionBase) this).expenseLines;
+      this.fields[21] = clearItemLines;
+      this.fields[22] = base.itemLines;
+      this.fields[23] = linkedTxns;
+      this.fields[17] = isPaid;
+      this.fields[24] = this.tax1Total;
+      this.fields[25] = ((TransactionBase) this).tax2Total;
+      this.fields[26] = fbb;
+      this.fields[16] = ((TransactionBase) this).V;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
-      if (!((GFF) this).D("3.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("3.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify bills.");
+        throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify bills.");
       }
     }
 
-    public string A()
+    public string GetDueDate()
     {
-      string result = t.r();
+      string result = dueDate.GetValue();
       return result;
     }
 
-    public string Q()
+    public string GetTermsId()
     {
-      string result = F.F();
+      string result = termsRef.GetListId();
       return result;
     }
 
-    public string b()
+    public string GetTermsName()
     {
-      string result = F.A();
+      string result = termsRef.GetFullName();
       return result;
     }
 
-    public bool p()
+    public bool IsPaid()
     {
-      bool result = h.F();
+      bool result = isPaid.GetValue();
       return result;
     }
 
-    public string l()
+    public string GetLinkToTxnId()
     {
-      string result = j.r();
+      string result = linkToTxnId.GetValue();
       return result;
     }
 
-    public uGy x()
+    public ItemList x()
     {
-      uGy result = fba.A();
+      ItemList result = linkedTxns.GetItems();
       return result;
     }
 
     public void s(string value)
     {
-      t.V(value);
+      dueDate.V(value);
     }
 
-    public void A(string value)
+    public void SetTermsId(string value)
     {
-      F.i(value);
+      termsRef.SetListId(value);
     }
 
-    public void u(string value)
+    public void SetTermsName(string value)
     {
-      F.M(value);
+      termsRef.SetFullName(value);
     }
 
     public void Q(string value)
     {
-      j.V(value);
+      linkToTxnId.V(value);
     }
     #endregion
   }
 
-  internal sealed class Gqe : GqV
+  internal sealed class BillPayment : TransactionBase
   {
-    private GZu txnId;
-    private GZu timeCreated;
-    private GZu timeModified;
-    private GZu editSequence;
-    private GZi txnNumber;
-    private GZn payeeEntity;
-    private GZn apAccount;
-    private GZV txnDate;
-    private GZn bankAccount;
-    private GZn creditCardAccount;
-    private GPF amount;
-    private GZn currency;
-    private GPF amountInHomeCurrency;
-    private GZx isToBePrinted;
-    private GZu refNumber;
-    private GZu memo;
-    private GZP appliedToTxn;
-    private Gqu address;
-    private Gqu addressBlock;
+    private StringField txnId;
+    private StringField timeCreated;
+    private StringField timeModified;
+    private StringField editSequence;
+    private NumberField txnNumber;
+    private ReferenceField payeeEntity;
+    private ReferenceField apAccount;
+    private DateField txnDate;
+    private ReferenceField bankAccount;
+    private ReferenceField creditCardAccount;
+    private AmountField amount;
+    private ReferenceField currency;
+    private AmountField amountInHomeCurrency;
+    private BoolField isToBePrinted;
+    private StringField refNumber;
+    private StringField memo;
+    private AppliedToTxnList appliedToTxn;
+    private AddressField address;
+    private AddressField addressBlock;
 
     private int paymentMethod;
     private int toBePrintedIndex = -1;
     
     #region constructor
 
-    public Gqe(object component, object parent) : base(parent)
+    public BillPayment(object component, object parent) : base(parent)
     {
       if (component is lqK)
       {
-        this.exq = (lqK) component;
+        this.events = (lqK) component;
       }
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "BillPayment" + (this.l() == 0 ? "Check" : "CreditCard");
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = -1;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = -1;
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      this.o = new GFZ[20];
-      this.eyx = 20;
-      this.txnId = new GZu((object) this, "", "Id", "TxnID", 2, 0, 0);
-      this.timeCreated = new GZu((object) this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      this.timeModified = new GZu((object) this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      this.editSequence = new GZu((object) this, "", "EditSequence", "EditSequence", 2, 0, 0);
-      this.txnNumber = new GZi((object) this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      this.payeeEntity = new GZn(this, "", "PayeeEntity", "PayeeEntityRef", 0, 2, 2);
-      this.apAccount = new GZn(this, "", "APAccount", "APAccountRef", 1, 2, 2);
-      this.txnDate = new GZV((object) this, "", "TxnDate", "TxnDate", 1, 1, 2);
-      this.bankAccount = new GZn(this, "", "BankAccount", "BankAccountRef", 0, 1, 0);
-      this.creditCardAccount = new GZn(this, "", "CreditCardAccount", "CreditCardAccountRef", 0, 2, 2);
-      this.amount = new GPF((object) this, "", "Amount", "Amount", 2, 1, 2);
-      this.currency = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
-      this.amountInHomeCurrency = new GPF((object) this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
-      base.V = new GZy((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      this.isToBePrinted = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 3, 2);
-      this.refNumber = new GZu((object) this, "", "RefNumber", "RefNumber", 1, 1, 2);
-      this.memo = new GZu((object) this, "", "Memo", "Memo", 1, 1, 2);
-      this.address = new Gqu((object) this, "", "Address", "Address", 2, 2, 0);
-      this.addressBlock = new Gqu((object) this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
-      this.appliedToTxn = new GZP(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
+      this.fields = new QbField[20];
+      this.fieldCount = 20;
+      this.txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+      this.timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      this.timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0);
+      this.txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      this.payeeEntity = new ReferenceField(this, "", "PayeeEntity", "PayeeEntityRef", 0, 2, 2);
+      this.apAccount = new ReferenceField(this, "", "APAccount", "APAccountRef", 1, 2, 2);
+      this.txnDate = new DateField(this, "", "TxnDate", "TxnDate", 1, 1, 2);
+      this.bankAccount = new ReferenceField(this, "", "BankAccount", "BankAccountRef", 0, 1, 0);
+      this.creditCardAccount = new ReferenceField(this, "", "CreditCardAccount", "CreditCardAccountRef", 0, 2, 2);
+      this.amount = new AmountField(this, "", "Amount", "Amount", 2, 1, 2);
+      this.currency = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      this.amountInHomeCurrency = new AmountField(this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
+      base.V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      this.isToBePrinted = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 3, 2);
+      this.refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2);
+      this.memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2);
+      this.address = new AddressField(this, "", "Address", "Address", 2, 2, 0);
+      this.addressBlock = new AddressField(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
+      this.appliedToTxn = new AppliedToTxnList(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
       this.addressBlock.V(true);
-      ((GFZ) base.V).h("8.0");
+      ((QbField) base.V).h("8.0");
       this.currency.h("8.0");
-      this.currency.T();
+      this.currency.Mark();
       this.amountInHomeCurrency.h("8.0");
-      this.eyx = 0;
-      this.o[this.eyx++] = this.txnId;
-      this.o[this.eyx++] = this.timeCreated;
-      this.o[this.eyx++] = this.timeModified;
-      this.o[this.eyx++] = this.editSequence;
-      this.o[this.eyx++] = this.txnNumber;
-      this.o[this.eyx++] = this.payeeEntity;
-      this.o[this.eyx++] = this.apAccount;
-      this.o[this.eyx++] = this.txnDate;
-      this.o[this.eyx++] = this.bankAccount;
-      this.o[this.eyx++] = this.creditCardAccount;
-      this.o[this.eyx++] = this.amount;
-      this.o[this.eyx++] = this.currency;
-      this.o[this.eyx++] = this.amountInHomeCurrency;
-      this.o[this.eyx++] = base.V;
-      this.o[this.eyx++] = this.isToBePrinted;
-      this.toBePrintedIndex = this.eyx - 1;
-      this.o[this.eyx++] = this.refNumber;
-      this.o[this.eyx++] = this.memo;
-      this.o[this.eyx++] = this.appliedToTxn;
-      this.o[this.eyx++] = this.address;
-      this.o[this.eyx++] = this.addressBlock;
+      this.fieldCount = 0;
+      this.fields[this.fieldCount++] = this.txnId;
+      this.fields[this.fieldCount++] = this.timeCreated;
+      this.fields[this.fieldCount++] = this.timeModified;
+      this.fields[this.fieldCount++] = this.editSequence;
+      this.fields[this.fieldCount++] = this.txnNumber;
+      this.fields[this.fieldCount++] = this.payeeEntity;
+      this.fields[this.fieldCount++] = this.apAccount;
+      this.fields[this.fieldCount++] = this.txnDate;
+      this.fields[this.fieldCount++] = this.bankAccount;
+      this.fields[this.fieldCount++] = this.creditCardAccount;
+      this.fields[this.fieldCount++] = this.amount;
+      this.fields[this.fieldCount++] = this.currency;
+      this.fields[this.fieldCount++] = this.amountInHomeCurrency;
+      this.fields[this.fieldCount++] = base.V;
+      this.fields[this.fieldCount++] = this.isToBePrinted;
+      this.toBePrintedIndex = this.fieldCount - 1;
+      this.fields[this.fieldCount++] = this.refNumber;
+      this.fields[this.fieldCount++] = this.memo;
+      this.fields[this.fieldCount++] = this.appliedToTxn;
+      this.fields[this.fieldCount++] = this.address;
+      this.fields[this.fieldCount++] = this.addressBlock;
       // The payment method (Check at first) outlives the reset after each response.
       this.gi(this.paymentMethod);
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
-      if (!((GFF) this).D("6.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("6.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
+        throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
       }
       if (this.l() != 0)
       {
-        throw new GKS(421, "Updates are only allowed for the 'Check' PaymentMethod.");
+        throw new QbxmlException(421, "Updates are only allowed for the 'Check' PaymentMethod.");
       }
     }
 
-    public override void XI(string version)
+    public override void SetQbxmlVersion(string version)
     {
-      if (!GFF.l(version, "2.0"))
+      if (!QbxmlSession.IsVersionAtLeast(version, "2.0"))
       {
-        throw new GKS(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
+        throw new QbxmlException(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
       }
-      base.XI(version);
+      base.SetQbxmlVersion(version);
     }
 
-    public override void Zn()
+    public override void Add()
     {
       if (this.l() == 0)
       {
-        if (!(this.isToBePrinted.ZX() || this.refNumber.ZX()))
+        if (!(this.isToBePrinted.HasValue() || this.refNumber.HasValue()))
         {
-          throw new GKS(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
+          throw new QbxmlException(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
         }
       }
-      base.Zn();
+      base.Add();
     }
 
-    protected internal override int vj(int index, int mode)
+    protected internal override int GetSpecialUsage(int index, int mode)
     {
       int result;
       if (index == this.toBePrintedIndex)
       {
-        if (mode == 1 && this.refNumber.ZX())
+        if (mode == 1 && this.refNumber.HasValue())
         {
           result = 2;
         }
@@ -711,7 +711,7 @@ namespace rqo240H
       }
       else
       {
-        result = base.vj(index, mode);
+        result = base.GetSpecialUsage(index, mode);
       }
       return result;
     }
@@ -722,87 +722,87 @@ namespace rqo240H
       return result;
     }
 
-    public string G()
+    public string GetTxnId()
     {
-      string result = this.txnId.r();
+      string result = this.txnId.GetValue();
       return result;
     }
 
     public string u()
     {
-      string result = this.apAccount.F();
+      string result = this.apAccount.GetListId();
       return result;
     }
 
     public string T()
     {
-      string result = this.apAccount.A();
+      string result = this.apAccount.GetFullName();
       return result;
     }
 
     public string V()
     {
-      string result = this.bankAccount.F();
+      string result = this.bankAccount.GetListId();
       return result;
     }
 
     public string i()
     {
-      string result = this.bankAccount.A();
+      string result = this.bankAccount.GetFullName();
       return result;
     }
 
     public string h()
     {
-      string result = this.creditCardAccount.F();
+      string result = this.creditCardAccount.GetListId();
       return result;
     }
 
     public string y()
     {
-      string result = this.creditCardAccount.A();
+      string result = this.creditCardAccount.GetFullName();
       return result;
     }
 
-    public bool x()
+    public bool IsToBePrinted()
     {
-      bool result = this.isToBePrinted.F();
+      bool result = this.isToBePrinted.GetValue();
       return result;
     }
 
-    public string e()
+    public string GetMemo()
     {
-      string result = this.memo.r();
+      string result = this.memo.GetValue();
       return result;
     }
 
     public string D()
     {
-      string result = this.payeeEntity.F();
+      string result = this.payeeEntity.GetListId();
       return result;
     }
 
     public string F()
     {
-      string result = this.payeeEntity.A();
+      string result = this.payeeEntity.GetFullName();
       return result;
     }
 
     public string M()
     {
-      string result = this.refNumber.r();
+      string result = this.refNumber.GetValue();
       return result;
     }
 
-    public string K()
+    public string GetTxnDate()
     {
-      string result = this.txnDate.r();
+      string result = this.txnDate.GetValue();
       return result;
     }
 
-    public string Wl()
+    public string GetAmount()
     {
-      string result = this.amount.T();
+      string result = this.amount.GetValue();
       return result;
     }
 
@@ -812,78 +812,78 @@ namespace rqo240H
       return result;
     }
 
-    public string Wu()
+    public string GetAmountInHomeCurrency()
     {
-      string result = this.amountInHomeCurrency.T();
+      string result = this.amountInHomeCurrency.GetValue();
       return result;
     }
 
     public void i(string value)
     {
-      this.apAccount.i(value);
+      this.apAccount.SetListId(value);
     }
 
     public void J(string value)
     {
-      this.apAccount.M(value);
+      this.apAccount.SetFullName(value);
     }
 
     public void T(string value)
     {
-      this.bankAccount.i(value);
+      this.bankAccount.SetListId(value);
     }
 
     public void p(string value)
     {
-      this.bankAccount.M(value);
+      this.bankAccount.SetFullName(value);
     }
 
     public void u(string value)
     {
-      this.creditCardAccount.i(value);
+      this.creditCardAccount.SetListId(value);
     }
 
     public void e(string value)
     {
-      this.creditCardAccount.M(value);
+      this.creditCardAccount.SetFullName(value);
     }
 
     public void r(bool value)
     {
-      this.isToBePrinted.F(value);
+      this.isToBePrinted.ChangeValue(value);
       if (this.paymentMethod == 0)
       {
-        this.refNumber.XW(this.refNumber.e());
+        this.refNumber.SetText(this.refNumber.e());
       }
     }
 
-    public void N(string value)
+    public void SetMemo(string value)
     {
-      this.memo.gW(value);
+      this.memo.ChangeValue(value);
     }
 
     public void y(string value)
     {
-      this.payeeEntity.i(value);
+      this.payeeEntity.SetListId(value);
     }
 
     public void V(string value)
     {
-      this.payeeEntity.M(value);
+      this.payeeEntity.SetFullName(value);
     }
 
     public void D(string value)
     {
-      this.refNumber.gW(value);
+      this.refNumber.ChangeValue(value);
       if (this.paymentMethod == 0)
       {
         this.isToBePrinted.h();
       }
     }
 
-    public void z(string value)
+    public void SetTxnDate(string value)
     {
-      this.txnDate.gW(value);
+      this.txnDate.ChangeValue(value);
     }
 
     public void gi(int method)
@@ -891,187 +891,187 @@ namespace rqo240H
       switch (method)
       {
       case 0:
-        this.bankAccount.G(0);
-        this.creditCardAccount.G(2);
-        this.refNumber.G(1);
-        this.isToBePrinted.G(1);
+        this.bankAccount.SetAddMode(0);
+        this.creditCardAccount.SetAddMode(2);
+        this.refNumber.SetAddMode(1);
+        this.isToBePrinted.SetAddMode(1);
         break;
       case 1:
-        this.bankAccount.G(2);
-        this.creditCardAccount.G(0);
-        this.refNumber.G(0);
-        this.isToBePrinted.G(2);
+        this.bankAccount.SetAddMode(2);
+        this.creditCardAccount.SetAddMode(0);
+        this.refNumber.SetAddMode(0);
+        this.isToBePrinted.SetAddMode(2);
         break;
       default:
-        throw new GKS(104, "Invalid value for PaymentMethod.");
+        throw new QbxmlException(104, "Invalid value for PaymentMethod.");
       }
       this.paymentMethod = method;
     }
 
-    public uGy WT()
+    public ItemList WT()
     {
-      uGy result = this.appliedToTxn.A();
+      ItemList result = this.appliedToTxn.GetItems();
       return result;
     }
 
-    protected internal override void Xo(GPj parser)
+    protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser)
     {
       this.appliedToTxn.G(parser);
-      base.Xo(parser);
+      base.ParseOtherElements(parser);
     }
 
-    protected internal override string Hj(BFR request)
+    protected internal override string Config(ConfigLine request)
     {
-      if (request.K("AppliedToAggregate"))
+      if (request.IsNamed("AppliedToAggregate"))
       {
-        int index = request.N();
-        if (index < 0 || index >= this.appliedToTxn.A().Count)
+        int index = request.GetIndex();
+        if (index < 0 || index >= this.appliedToTxn.GetItems().Count)
         {
           return "";
         }
-        Gqc applied = (Gqc) this.appliedToTxn.A()[index];
-        if (request.A())
+        AppliedToTxn applied = (AppliedToTxn) this.appliedToTxn.GetItems()[index];
+        if (request.IsRead())
         {
-          return applied.Zq();
+          return applied.GetText();
         }
-        applied.N(request.V());
+        applied.N(request.GetValue());
         return "";
       }
-      if (request.K("AmountInHomeCurrency") && request.A())
+      if (request.IsNamed("AmountInHomeCurrency") && request.IsRead())
       {
-        return this.Wu();
+        return this.GetAmountInHomeCurrency();
       }
-      return base.Hj(request);
+      return base.Config(request);
     }
     #endregion
   }
 
-  internal abstract class GqD : Gqy
+  internal abstract class CardTxnBase : PurchaseTxnBase
   {
-    internal GZn P;
-    internal GZn fci;
+    internal ReferenceField payeeEntityRef;
+    internal ReferenceField accountRef;
 
     #region constructor
 
-    public GqD(object parent) : base(parent)
+    public CardTxnBase(object parent) : base(parent)
     {
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
     #region methods
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 16;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 18;
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      this.o = new GFZ[22];
-      this.eyx = 22;
-      base.ZP();
-      this.P = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
-      this.fci = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      this.t = new GPF((object) this, "", "Amount", "Amount", 2, 2, 0);
-      this.o[0] = this.L;
-      this.o[4] = F;
-      this.o[6] = P;
-      this.o[5] = this.fci;
-      this.o[10] = this.fbp;
-      this.o[7] = this.fbo;
-      this.o[15] = this.fbt;
-      this.o[16] = ((Gqh) this).V;
-      this.o[17] = this.fbs;
-      this.o[18] = this.j;
-      this.o[8] = t;
-      this.o[9] = fbu;
-      this.o[11] = E;
-      this.o[12] = this.fbq;
-      this.o[13] = this.fbr;
-      this.o[1] = this.fbn;
-      this.o[2] = this.w;
-      this.o[3] = this.a;
-      this.o[19] = this.q;
-      this.o[20] = ((GqV) this).w;
-      this.o[21] = this.fbb;
-      this.o[14] = ((GqV) this).V;
+      this.fields = new QbField[22];
+      this.fieldCount = 22;
+      base.BuildFields();
+      this.payeeEntityRef = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.accountRef = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      this.t = new AmountField(this, "", "Amount", "Amount", 2, 2, 0);
+      this.fields[0] = this.txnId;
+      this.fields[4] = txnNumber;
+      this.fields[6] = payeeEntityRef;
+      this.fields[5] = this.accountRef;
+      this.fields[10] = this.refNumber;
+      this.fields[7] = this.fbo;
+      this.fields[15] = this.clearExpenseLines;
+      this.fields[16] = ((LineTransactionBase) this).expenseLines;
+      this.fields[17] = this.clearItemLines;
+      this.fields[18] = this.itemLines;
+      this.fields[8] = t;
+      this.fields[9] = currencyRef;
+      this.fields[11] = memo;
+      this.fields[12] = this.isTaxIncluded;
+      this.fields[13] = this.salesTaxCodeRef;
+      this.fields[1] = this.timeCreated;
+      this.fields[2] = this.timeModified;
+      this.fields[3] = this.editSequence;
+      this.fields[19] = this.tax1Total;
+      this.fields[20] = ((TransactionBase) this).tax2Total;
+      this.fields[21] = this.fbb;
+      this.fields[14] = ((TransactionBase) this).V;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
-      if (!((GFF) this).D("6.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("6.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
+        throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
       }
     }
 
-    public string l()
+    public string GetPayeeEntityName()
     {
-      string result = this.P.A();
+      string result = this.payeeEntityRef.GetFullName();
       return result;
     }
 
-    public string G()
+    public string GetPayeeEntityId()
     {
-      string result = this.P.F();
+      string result = this.payeeEntityRef.GetListId();
       return result;
     }
 
-    public string u()
+    public string GetAccountName()
     {
-      string result = this.fci.A();
+      string result = this.accountRef.GetFullName();
       return result;
     }
 
-    public string T()
+    public string GetAccountId()
     {
-      string result = this.fci.F();
+      string result = this.accountRef.GetListId();
       return result;
     }
 
-    public void i(string value)
+    public void SetPayeeEntityName(string value)
     {
-      this.P.M(value);
+      this.payeeEntityRef.SetFullName(value);
     }
 
-    public void M(string value)
+    public void SetPayeeEntityId(string value)
     {
-      this.P.i(value);
+      this.payeeEntityRef.SetListId(value);
     }
 
-    public void e(string value)
+    public void SetAccountName(string value)
     {
-      this.fci.M(value);
+      this.accountRef.SetFullName(value);
     }
 
-    public void y(string value)
+    public void SetAccountId(string value)
     {
-      this.fci.i(value);
+      this.accountRef.SetListId(value);
     }
     #endregion
   }
 
-  internal sealed class Gqa : GqD
+  internal sealed class CreditCardCharge : CardTxnBase
   {
     #region constructor
 
-    public Gqa(object component, object parent) : base(parent)
+    public CreditCardCharge(object component, object parent) : base(parent)
     {
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "CreditCardCharge";
       return result;
@@ -1079,18 +1079,18 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class GqS : GqD
+  internal sealed class CreditCardCredit : CardTxnBase
   {
     #region constructor
 
-    public GqS(object component, object parent) : base(parent)
+    public CreditCardCredit(object component, object parent) : base(parent)
     {
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "CreditCardCredit";
       return result;
@@ -1098,46 +1098,46 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class GqF : Gqo
+  internal sealed class ApplyCheckToTxnField : QbFieldGroup
   {
-    internal GPF M;
-    internal GZu h;
+    internal AmountField amount;
+    internal StringField txnId;
 
     #region constructor
 
-    public GqF(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
+    public ApplyCheckToTxnField(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
     {
-      this.h = new GZu((object) this, "", "TxnID", "TxnID", 0, 0, 2);
-      this.M = new GPF((object) this, "", "Amount", "Amount", 1, 1, 2);
-      this.o = new GFZ[2];
-      this.o[this.fad++] = h;
-      this.o[this.fad++] = this.M;
+      this.txnId = new StringField(this, "", "TxnID", "TxnID", 0, 0, 2);
+      this.amount = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
+      this.o = new QbField[2];
+      this.o[this.fieldCount++] = txnId;
+      this.o[this.fieldCount++] = this.amount;
       this.h("7.0");
-      this.T();
+      this.Mark();
     }
     #endregion
 
     #region methods
 
-    public override string UfU()
+    public override string GetAddOpenTag()
     {
       string result = "<ApplyCheckToTxnAdd>";
       return result;
     }
 
-    public override string UfR()
+    public override string GetAddCloseTag()
     {
       string result = "</ApplyCheckToTxnAdd>";
       return result;
     }
 
-    public override string UfL()
+    public override string GetModOpenTag()
     {
       string result = "<ApplyCheckToTxnMod>";
       return result;
     }
 
-    public override string Ufj()
+    public override string GetModCloseTag()
     {
       string result = "</ApplyCheckToTxnMod>";
       return result;
@@ -1145,215 +1145,215 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqq : Gqy
+  internal sealed class Check : PurchaseTxnBase
   {
-    internal GZn fcj;
-    internal GZn fck;
-    internal Gqu Q;
-    internal GZx H;
-    internal GZx R;
-    internal GZn C;
-    internal GqF Y;
+    internal ReferenceField payeeEntityRef;
+    internal ReferenceField accountRef;
+    internal AddressField address;
+    internal BoolField isToBePrinted;
+    internal BoolField isTaxIncluded;
+    internal ReferenceField salesTaxCodeRef;
+    internal ApplyCheckToTxnField applyCheckToTxn;
 
     #region constructor
 
-    public Gqq(object component, object parent) : base(parent)
+    public Check(object component, object parent) : base(parent)
     {
       if (component is lMl)
       {
-        this.exq = (lMl) component;
+        this.events = (lMl) component;
       }
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "Check";
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 19;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 21;
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
-      this.o = new GFZ[25];
-      this.eyx = 25;
-      this.fcj = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
-      this.fck = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      t = new GPF((object) this, "", "Amount", "Amount", 2, 2, 0);
-      this.Q = new Gqu((object) this, "", "Address", "Address", 1, 1, 2);
-      this.H = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
-      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 0, 1, 2);
-      this.C = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      this.R = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      this.Y = new GqF(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
-      this.R.h("6.0");
-      this.C.h("6.0");
-      this.Y.h("7.0");
-      this.Q.T();
-      this.C.T();
-      this.R.T();
-      this.Y.T();
-      this.o[0] = this.L;
-      this.o[1] = fbn;
-      this.o[2] = base.w;
-      this.o[3] = a;
-      this.o[4] = base.F;
-      this.o[6] = fcj;
-      this.o[8] = this.fbo;
-      this.o[5] = fck;
-      this.o[9] = t;
-      this.o[10] = fbu;
-      this.o[18] = this.fbt;
-      this.o[19] = ((Gqh) this).V;
-      this.o[20] = this.fbs;
-      this.o[21] = j;
-      this.o[12] = Q;
-      this.o[11] = E;
-      this.o[7] = this.fbp;
-      this.o[14] = this.R;
-      this.o[15] = this.C;
-      this.o[13] = H;
-      this.o[22] = this.q;
-      this.o[23] = ((GqV) this).w;
-      this.o[24] = fbb;
-      this.o[16] = ((GqV) this).V;
-      this.o[17] = this.Y;
+      base.BuildFields();
+      this.fields = new QbField[25];
+      this.fieldCount = 25;
+      this.payeeEntityRef = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.accountRef = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      t = new AmountField(this, "", "Amount", "Amount", 2, 2, 0);
+      this.address = new AddressField(this, "", "Address", "Address", 1, 1, 2);
+      this.isToBePrinted = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+      this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.applyCheckToTxn = new ApplyCheckToTxnField(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
+      this.isTaxIncluded.h("6.0");
+      this.salesTaxCodeRef.h("6.0");
+      this.applyCheckToTxn.h("7.0");
+      this.address.Mark();
+      this.salesTaxCodeRef.Mark();
+      this.isTaxIncluded.Mark();
+      this.applyCheckToTxn.Mark();
+      this.fields[0] = this.txnId;
+      this.fields[1] = timeCreated;
+      this.fields[2] = base.timeModified;
+      this.fields[3] = editSequence;
+      this.fields[4] = base.txnNumber;
+      this.fields[6] = payeeEntityRef;
+      this.fields[8] = this.fbo;
+      this.fields[5] = accountRef;
+      this.fields[9] = t;
+      this.fields[10] = currencyRef;
+      this.fields[18] = this.clearExpenseLines;
+      this.fields[19] = ((LineTransactionBase) this).expenseLines;
+      this.fields[20] = this.clearItemLines;
+      this.fields[21] = itemLines;
+      this.fields[12] = address;
+      this.fields[11] = memo;
+      this.fields[7] = this.refNumber;
+      this.fields[14] = this.isTaxIncluded;
+      this.fields[15] = this.salesTaxCodeRef;
+      this.fields[13] = isToBePrinted;
+      this.fields[22] = this.tax1Total;
+      this.fields[23] = ((TransactionBase) this).tax2Total;
+      this.fields[24] = fbb;
+      this.fields[16] = ((TransactionBase) this).V;
+      this.fields[17] = this.applyCheckToTxn;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
-      if (!((GFF) this).D("6.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("6.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
+        throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
       }
     }
 
-    public string T()
+    public string GetPayeeEntityName()
     {
-      string result = this.fcj.A();
+      string result = this.payeeEntityRef.GetFullName();
       return result;
     }
 
-    public string x()
+    public string GetPayeeEntityId()
     {
-      string result = this.fcj.F();
+      string result = this.payeeEntityRef.GetListId();
       return result;
     }
 
-    public string F()
+    public string GetAccountName()
     {
-      string result = this.fck.A();
+      string result = this.accountRef.GetFullName();
       return result;
     }
 
-    public string r()
+    public string GetAccountId()
     {
-      string result = this.fck.F();
+      string result = this.accountRef.GetListId();
       return result;
     }
 
     public string p()
     {
-      string result = this.Q.z();
+      string result = this.address.z();
       return result;
     }
 
-    public bool e()
+    public bool IsToBePrinted()
     {
-      bool result = this.H.F();
+      bool result = this.isToBePrinted.GetValue();
       return result;
     }
 
-    public void w(string value)
+    public void SetPayeeEntityName(string value)
     {
-      this.fcj.M(value);
+      this.payeeEntityRef.SetFullName(value);
     }
 
-    public void G(string value)
+    public void SetPayeeEntityId(string value)
     {
-      this.fcj.i(value);
+      this.payeeEntityRef.SetListId(value);
     }
 
-    public void A(string value)
+    public void SetAccountName(string value)
     {
-      this.fck.M(value);
+      this.accountRef.SetFullName(value);
     }
 
-    public void e(string value)
+    public void SetAccountId(string value)
     {
-      this.fck.i(value);
+      this.accountRef.SetListId(value);
     }
 
     public void i(string value)
     {
-      this.Q.ii(value);
+      this.address.ii(value);
     }
 
-    public void l(bool value)
+    public void SetToBePrinted(bool value)
     {
-      this.H.F(value);
+      this.isToBePrinted.ChangeValue(value);
     }
 
-    protected internal override string Hj(BFR request)
+    protected internal override string Config(ConfigLine request)
     {
       string result;
-      if (request.K("ApplyCheckToTxnId"))
+      if (request.IsNamed("ApplyCheckToTxnId"))
       {
-        if (request.A())
+        if (request.IsRead())
         {
-          result = this.Y.x("");
+          result = this.applyCheckToTxn.GetFieldText("");
         }
         else
         {
-          this.Y.T("TxnID", request.V());
+          this.applyCheckToTxn.SetFieldText("TxnID", request.GetValue());
           result = "";
         }
       }
       else
       {
-        if (request.K("ApplyCheckToTxnAmount"))
+        if (request.IsNamed("ApplyCheckToTxnAmount"))
         {
-          if (request.A())
+          if (request.IsRead())
           {
-            result = this.Y.x("Amount");
+            result = this.applyCheckToTxn.GetFieldText("Amount");
           }
           else
           {
-            this.Y.T("Amount", request.V());
+            this.applyCheckToTxn.SetFieldText("Amount", request.GetValue());
             result = "";
           }
         }
         else
         {
-          result = base.Hj(request);
+          result = base.Config(request);
         }
       }
       return result;
     }
     #endregion
   }
-  internal sealed class GqM : GFZ
+  internal sealed class SubscribedServicesField : QbField
   {
-    private uGy subscribedServices = new uGy();
+    private ItemList subscribedServices = new ItemList();
 
     #region constructor
 
-    internal GqM(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
+    internal SubscribedServicesField(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
     {
 
     }
@@ -1361,67 +1361,67 @@ namespace rqo240H
 
     #region methods
 
-    internal override string Zg()
+    internal override string ToXml()
     {
       string result = "";
       return result;
     }
 
-    internal override bool ZX()
+    internal override bool HasValue()
     {
       bool result = false;
       return result;
     }
 
-    internal override string Zq()
+    internal override string GetText()
     {
       string result = "";
       return result;
     }
 
-    internal override void XW(string value)
+    internal override void SetText(string value)
     {
-      this.subscribedServices = new uGy();
+      this.subscribedServices = new ItemList();
       try
       {
-        GPj parser = new GPj();
-        parser.Sp(true);
-        parser.gt("<SubscribedServices>" + value + "</SubscribedServices>");
-        parser.Sy("/SubscribedServices");
-        uGy services = parser.Ag();
+        ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
+        parser.SetBuildDom(true);
+        parser.Parse("<SubscribedServices>" + value + "</SubscribedServices>");
+        parser.SelectPath("/SubscribedServices");
+        ItemList services = parser.GetChildren();
         for (int serviceIndex = 0; serviceIndex < services.Count; serviceIndex++)
         {
-          uGy elements = ((uni) services[serviceIndex]).K();
+          ItemList elements = ((ParsedElement) services[serviceIndex]).GetChildren();
           string serviceName = "";
           string domain = "";
           string status = "";
           for (int elementIndex = 0; elementIndex < elements.Count; elementIndex++)
           {
-            uni element = (uni) elements[elementIndex];
-            if (element.u().Equals("Name"))
+            ParsedElement element = (ParsedElement) elements[elementIndex];
+            if (element.GetName().Equals("Name"))
             {
-              serviceName = element.WG();
+              serviceName = element.GetText();
             }
-            else if (element.u().Equals("Domain"))
+            else if (element.GetName().Equals("Domain"))
             {
-              domain = element.WG();
+              domain = element.GetText();
             }
-            else if (element.u().Equals("ServiceStatus"))
+            else if (element.GetName().Equals("ServiceStatus"))
             {
-              status = element.WG();
+              status = element.GetText();
             }
           }
           this.subscribedServices.Add(new GqP(serviceName, domain, status));
         }
       }
-      catch (GKa)
+      catch (ComponentException)
       {
       }
     }
 
-    public uGy N()
+    public ItemList N()
     {
-      uGy result = subscribedServices;
+      ItemList result = subscribedServices;
       return result;
     }
     #endregion

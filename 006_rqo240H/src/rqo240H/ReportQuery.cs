@@ -10,12 +10,12 @@ namespace rqo240H
 	/// qbReportGeneralDetail that laF (CreateReportSchema) and rqo150S/DDu (quickbooksadoDesktopExecuteReport) call by
 	/// name. Not in the tree; written from those callers: the inputs laF sends (reporttype, ReportPeriod, the account,
 	/// entity, item, class, transaction type and modified date filters, DetailLevel, PostingStatus, ReportAsOf and the
-	/// family's own inputs) become the family's …ReportQueryRq, sent through the query component (Goo over GKn, whose
+	/// family's own inputs) become the family's …ReportQueryRq, sent through the query component (Goo over QbxmlQuery, whose
 	/// document types name the report queries); each title row of the ReportRet answered (ColDesc/ColTitle) and each row
 	/// of its ReportData is one row: rowtype (TitleData, then Text, Data, Subtotal or Total), column_value (one value a
 	/// column) and, when includedatatypes is true, datatype (the ColDesc dataType of each column).
 	/// </summary>
-	internal abstract class ReportQuery : lSy, MM
+	internal abstract class ReportQuery : lSy, Operation
 	{
 		private readonly string family;
 		private readonly string[] elements;
@@ -31,12 +31,12 @@ namespace rqo240H
 		/// <summary>The filter elements the report families share, in qbXML order.</summary>
 		protected const string Filters = "ReportPeriod ReportAccountFilter ReportEntityFilter ReportItemFilter ReportClassFilter ReportTxnTypeFilter ReportModifiedDateRangeFilter ReportDetailLevelFilter ReportPostingStatusFilter ";
 
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			Goo component = new Goo(context);
 			try
 			{
-				component.M(lPc.h("OtherTransaction"));
+				component.M(SearchExecutorBase.h("OtherTransaction"));
 				component.xr(family + "Report");
 				component.Sk("RawSearchCriteriaXML=" + Criteria(context));
 				ce(context, component);
@@ -47,7 +47,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(Ro.qj(ex));
+				throw new iG(TextHelper.ErrorMessage(ex));
 			}
 			finally
 			{
@@ -61,15 +61,15 @@ namespace rqo240H
 		}
 
 		/// <summary>The report type, then each element of the family whose input is given.</summary>
-		internal string Criteria(llT context)
+		internal string Criteria(OperationContext context)
 		{
-			string type = context.Wo("reporttype");
+			string type = context.GetInput("reporttype");
 			// The only custom detail report type qbXML knows is CustomTxnDetail (laF's list names it CustomDetail).
-			if (family == "CustomDetail" && Ro.uN(type, "CustomDetail"))
+			if (family == "CustomDetail" && TextHelper.EqualsIgnoreCase(type, "CustomDetail"))
 			{
 				type = "CustomTxnDetail";
 			}
-			string xml = T(family + "ReportType", Ro.bm(type));
+			string xml = T(family + "ReportType", TextHelper.XmlEscape(type));
 			foreach (string element in elements)
 			{
 				xml += Element(context, element);
@@ -77,74 +77,74 @@ namespace rqo240H
 			return xml;
 		}
 
-		private string Element(llT context, string element)
+		private string Element(OperationContext context, string element)
 		{
 			switch (element)
 			{
 				case "ReportPeriod":
-					return Range(context.Wo("ReportPeriod"), "ReportPeriod", "FromReportDate", "ToReportDate", "ReportDateMacro");
+					return Range(context.GetInput("ReportPeriod"), "ReportPeriod", "FromReportDate", "ToReportDate", "ReportDateMacro");
 				case "ReportModifiedDateRangeFilter":
-					return Range(context.Wo("ModifiedDateRange"), element, "FromReportModifiedDate", "ToReportModifiedDate", "ReportModifiedDateRangeMacro");
+					return Range(context.GetInput("ModifiedDateRange"), element, "FromReportModifiedDate", "ToReportModifiedDate", "ReportModifiedDateRangeMacro");
 				case "ReportAccountFilter":
-					return Filter(element, "AccountTypeFilter", context.Wo("AccountType"), context.Wo("AccountList"), context.Wo("AccountListType"));
+					return Filter(element, "AccountTypeFilter", context.GetInput("AccountType"), context.GetInput("AccountList"), context.GetInput("AccountListType"));
 				case "ReportEntityFilter":
-					return Filter(element, "EntityTypeFilter", context.Wo("EntityType"), context.Wo("EntityList"), context.Wo("EntityListType"));
+					return Filter(element, "EntityTypeFilter", context.GetInput("EntityType"), context.GetInput("EntityList"), context.GetInput("EntityListType"));
 				case "ReportItemFilter":
-					return Filter(element, "ItemTypeFilter", context.Wo("ItemType"), context.Wo("ItemList"), context.Wo("ItemListType"));
+					return Filter(element, "ItemTypeFilter", context.GetInput("ItemType"), context.GetInput("ItemList"), context.GetInput("ItemListType"));
 				case "ReportClassFilter":
-					return Filter(element, null, null, context.Wo("ClassList"), context.Wo("ClassListType"));
+					return Filter(element, null, null, context.GetInput("ClassList"), context.GetInput("ClassListType"));
 				case "ReportTxnTypeFilter":
-					return List(element, "TxnTypeFilter", context.Wo("TransactionTypes"));
+					return List(element, "TxnTypeFilter", context.GetInput("TransactionTypes"));
 				case "IncludeColumn":
-					return List(null, element, context.Wo("IncludeColumns"));
+					return List(null, element, context.GetInput("IncludeColumns"));
 				case "IncludeSubcolumns":
-					return Ro.bo(context.Wo("IncludeSubColumns")) ? "" : T(element, Ro.uE(context.Wo("IncludeSubColumns"), false) ? "true" : "false");
+					return TextHelper.IsEmpty(context.GetInput("IncludeSubColumns")) ? "" : T(element, TextHelper.ToBoolean(context.GetInput("IncludeSubColumns"), false) ? "true" : "false");
 				case "ReportOpenBalanceAsOf":
 				case "ReportAgingAsOf":
-					return Single(element, context.Wo("ReportAsOf"));
+					return Single(element, context.GetInput("ReportAsOf"));
 				case "ReportDetailLevelFilter":
-					return Single(element, context.Wo("DetailLevel"));
+					return Single(element, context.GetInput("DetailLevel"));
 				case "ReportPostingStatusFilter":
-					return Single(element, context.Wo("PostingStatus"));
+					return Single(element, context.GetInput("PostingStatus"));
 				default:
 					// SummarizeColumnsBy, SummarizeRowsBy, ReportCalendar, ReturnRows, ReturnColumns, ReportBasis,
 					// IncludeAccounts, FiscalYear, BudgetCriterion, SummarizeBudget…By: the input of the element's name.
-					return Single(element, context.Wo(element));
+					return Single(element, context.GetInput(element));
 			}
 		}
 
 		private string Single(string element, string value)
 		{
-			return T(element, Ro.bm(Value(value)));
+			return T(element, TextHelper.XmlEscape(Value(value)));
 		}
 
 		/// <summary>A period "from:to" (either may be empty) as its two dates, else a macro (THISYEAR gives ThisYear).</summary>
 		private string Range(string value, string element, string from, string to, string macro)
 		{
-			if (Ro.bo(value))
+			if (TextHelper.IsEmpty(value))
 			{
 				return "";
 			}
 			int colon = value.IndexOf(':');
 			if (colon < 0)
 			{
-				return T(macro, Ro.bm(Value(value.Trim())));
+				return T(macro, TextHelper.XmlEscape(Value(value.Trim())));
 			}
 			string first = value.Substring(0, colon).Trim(), last = value.Substring(colon + 1).Trim();
-			return Wrap(element, T(from, Ro.bm(first)), T(to, Ro.bm(last)));
+			return Wrap(element, T(from, TextHelper.XmlEscape(first)), T(to, TextHelper.XmlEscape(last)));
 		}
 
 		/// <summary>A list of names or ids (one element each, named by the list type: ListID, FullName…), else the type.</summary>
 		private string Filter(string element, string typeElement, string type, string list, string listType)
 		{
 			string inner;
-			if (!Ro.bo(list))
+			if (!TextHelper.IsEmpty(list))
 			{
-				inner = List(null, Value(Ro.uo(listType, "FULLNAME")), list);
+				inner = List(null, Value(TextHelper.OrFallback(listType, "FULLNAME")), list);
 			}
-			else if (typeElement != null && !Ro.bo(type))
+			else if (typeElement != null && !TextHelper.IsEmpty(type))
 			{
-				inner = T(typeElement, Ro.bm(Value(type)));
+				inner = T(typeElement, TextHelper.XmlEscape(Value(type)));
 			}
 			else
 			{
@@ -156,14 +156,14 @@ namespace rqo240H
 		/// <summary>One element a value of a comma separated list, inside the element given (if any).</summary>
 		private string List(string element, string itemElement, string list)
 		{
-			if (Ro.bo(list))
+			if (TextHelper.IsEmpty(list))
 			{
 				return "";
 			}
 			string inner = "";
 			foreach (string value in list.Split(','))
 			{
-				inner += T(itemElement, Ro.bm(Value(value.Trim())));
+				inner += T(itemElement, TextHelper.XmlEscape(Value(value.Trim())));
 			}
 			return element == null ? inner : Wrap(element, inner, "");
 		}
@@ -209,7 +209,7 @@ namespace rqo240H
 		}
 
 		/// <summary>One row a title row (ColTitle values by titleRow) and one a ReportData row (ColData values by colID).</summary>
-		private static void Rows(llT context, string response)
+		private static void Rows(OperationContext context, string response)
 		{
 			XmlDocument document = new XmlDocument();
 			document.LoadXml(response);
@@ -224,8 +224,8 @@ namespace rqo240H
 			{
 				types[n] = ((XmlElement)columns[n]).GetAttribute("dataType");
 			}
-			bool withTypes = Ro.uE(context.Wo("includedatatypes"), false);
-			int titleRows = Ro.um(report.SelectSingleNode("NumColTitleRows")?.InnerText, 1);
+			bool withTypes = TextHelper.ToBoolean(context.GetInput("includedatatypes"), false);
+			int titleRows = TextHelper.ToInt(report.SelectSingleNode("NumColTitleRows")?.InnerText, 1);
 			for (int row = 1; row <= titleRows; row++)
 			{
 				string[] values = new string[columns.Count];
@@ -251,7 +251,7 @@ namespace rqo240H
 				}
 				foreach (XmlElement cell in line.SelectNodes("ColData"))
 				{
-					int column = Ro.um(cell.GetAttribute("colID"), 0) - 1;
+					int column = TextHelper.ToInt(cell.GetAttribute("colID"), 0) - 1;
 					if (column >= 0 && column < values.Length)
 					{
 						values[column] = cell.GetAttribute("value");
@@ -262,18 +262,18 @@ namespace rqo240H
 			}
 		}
 
-		private static void Row(llT context, string rowType, string[] values, string[] types)
+		private static void Row(OperationContext context, string rowType, string[] values, string[] types)
 		{
-			context.aZ("rowtype", rowType);
+			context.SetValue("rowtype", rowType);
 			for (int n = 0; n < values.Length; n++)
 			{
-				context.aZ("column_value#", values[n] ?? "");
+				context.SetValue("column_value#", values[n] ?? "");
 				if (types != null)
 				{
-					context.aZ("datatype#", types[n]);
+					context.SetValue("datatype#", types[n]);
 				}
 			}
-			context.SY();
+			context.EndRow();
 		}
 	}
 

@@ -5,28 +5,28 @@ namespace rqo240H
 	/// <summary>
 	/// qbSearchEntities: the SELECT of a List or Transaction table with no ID (rqo220j/bWb calls it by this name with
 	/// objecttype, objectname, querytype/specialquerytype and pagesize). Not in the tree; written from that caller and
-	/// from its siblings GlG (search of deleted entities) and lPh (count): the lPc query (with the linked transactions
-	/// when includelinkedtxns is true), one row a returned record (lPc.tv), the further pages of the iterator (lSy.cN).
+	/// from its siblings GlG (search of deleted entities) and lPh (count): the SearchExecutorBase query (with the linked transactions
+	/// when includelinkedtxns is true), one row a returned record (SearchExecutorBase.tv), the further pages of the iterator (lSy.cN).
 	/// </summary>
-	internal class SearchEntities : lPc, MM
+	internal class SearchEntities : SearchExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			Goo component = new Goo(context);
 			try
 			{
 				component.Sk("WarningCodes=500");
-				if (context.Wo("qbxmlversion") != null)
+				if (context.GetInput("qbxmlversion") != null)
 				{
-					component.SP(context.Wo("qbxmlversion"));
+					component.SP(context.GetInput("qbxmlversion"));
 				}
 				component.h(true);
-				if (Ro.uE(context.Wo("includelinkedtxns"), false))
+				if (TextHelper.ToBoolean(context.GetInput("includelinkedtxns"), false))
 				{
 					component.x(true);
 				}
-				lPc.tB(context, component);
-				int pageSize = Ro.um(context.Wo("pagesize"), 0);
+				SearchExecutorBase.SetSearchFilters(context, component);
+				int pageSize = TextHelper.ToInt(context.GetInput("pagesize"), 0);
 				if (pageSize > 0)
 				{
 					component.F(pageSize);
@@ -34,12 +34,12 @@ namespace rqo240H
 				ce(context, component);
 				ca(context, component);
 				cB(context, component);
-				b(context, context.Wo("entityname") + "Query", null);
+				b(context, context.GetInput("entityname") + "Query", null);
 				do
 				{
 					for (int i = 0; i < component.K(); i++)
 					{
-						tv(context, component.K(i));
+						WriteRecord(context, component.K(i));
 					}
 					if (pageSize <= 0 || component.M() <= 0)
 					{
@@ -51,7 +51,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(Ro.qj(ex));
+				throw new iG(TextHelper.ErrorMessage(ex));
 			}
 			finally
 			{

@@ -1,14 +1,14 @@
 using System;
 namespace rqo240H {
 		/// Stored procedure that adds sales receipts.
-		internal class SalesReceiptAdd : lqu, MM {
+		internal class SalesReceiptAdd : SalesReceiptExecutorBase, Operation {
 			/// Adds a Sales Receipt to the QuickBooks Application
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
-			public void mU(llT Arguments) {
+			public void Run(OperationContext Arguments) {
 
 				// The request object is built from the arguments before the try block. A failure
 				// here is not wrapped in iG, unlike failures inside InternalExecute.
-				GjF rq = new GjF(Arguments);
+				SalesReceiptWrapper rq = new SalesReceiptWrapper(Arguments);
 				try {
 					this.InternalExecute(Arguments, rq);
 				}
@@ -27,31 +27,31 @@ namespace rqo240H {
 
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="rq"> The sales receipt request.</param>
-			private void InternalExecute(llT Arguments, GjF rq) {
+			private void InternalExecute(OperationContext Arguments, SalesReceiptWrapper rq) {
 
 				lMS customerRq = new lMS(Arguments);
-				string customerName = Arguments.Wo("customername");
-				string customerId = Arguments.Wo("customerid");
+				string customerName = Arguments.GetInput("customername");
+				string customerId = Arguments.GetInput("customerid");
 
-				// The batch flag is compared as text with "true" through Ro.uN. The same flag
+				// The batch flag is compared as text with "true" through TextHelper.EqualsIgnoreCase. The same flag
 				// picks both the extra customer step and the aggregate output further on.
-				bool isBatchRequest = Ro.uN(Arguments.Wo("isBatchRequest"), "true");
+				bool isBatchRequest = TextHelper.EqualsIgnoreCase(Arguments.GetInput("isBatchRequest"), "true");
 
 				if(isBatchRequest) {
 					// This customer step runs only for batch requests, before the customer query
-					// below. It receives the id and the name through Ro.uo.
-					oM(customerRq, Arguments, Ro.uo(customerId, customerName));
+					// below. It receives the id and the name through TextHelper.OrFallback.
+					oM(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
 				}
 
-				r(Arguments, "CustomerQuery", (string)null);
+				r(Arguments, "CustomerQuery", null);
 				try {
 					// A customer name takes precedence: the id is used only when the name check
 					// fails. Only one of the two ends up on the receipt.
-					if(!Ro.bo(customerName)) {
+					if(!TextHelper.IsEmpty(customerName)) {
 						oV(Arguments, customerRq, customerName);
 						rq.s(customerName);
 					}
-					else if(!Ro.bo(customerId)) {
+					else if(!TextHelper.IsEmpty(customerId)) {
 						oQ(Arguments, customerRq, customerId);
 						rq.h(customerId);
 					}
@@ -63,7 +63,7 @@ namespace rqo240H {
 				{
 					// The customer query text is recorded in the finally block, so it is kept
 					// whether the lookup succeeded or threw.
-					r(Arguments, (string)null, customerRq.Hq());
+					r(Arguments, null, customerRq.Hq());
 				}
 				b(Arguments, "CustomerQuery", customerRq.HX());
 
@@ -82,12 +82,12 @@ namespace rqo240H {
 					rq.Sd(1);
 				}
 				
-				r(Arguments, "SalesReceiptAdd", (string)null);
+				r(Arguments, "SalesReceiptAdd", null);
 
 				// When this check on writetofile holds, the request is sent and its response is
 				// read back. Otherwise the request is only marked FullRequest=True and its text is
 				// handed to cc, so nothing reaches the accounting program.
-				if(Ro.bo(Arguments.Wo("writetofile"))) {
+				if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 					try {
 						p(Arguments, rq);
 					}
@@ -97,7 +97,7 @@ namespace rqo240H {
 					finally
 					{
 						// The sent request text is recorded even when sending fails.
-						r(Arguments, (string)null, rq.Hq());
+						r(Arguments, null, rq.Hq());
 					}
 					b(Arguments, "SalesReceiptAdd", null);
 					this.T(Arguments, rq);
@@ -113,8 +113,8 @@ namespace rqo240H {
 						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
 						// In batch mode the caller gets this aggregate text instead of the result
 						// fields that x writes in the non-batch branch.
-						Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);
-						Arguments.SY();
+						Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);
+						Arguments.EndRow();
 					}
 					else
 					{

@@ -1,72 +1,72 @@
 namespace rqo240H
 {
   /// <summary>
-  /// A VendorCredit transaction (written from its wrapper Guh and the readable qbXML model; the fields of
-  /// the vendor transaction base Gqx, as the Bill Gqn): vendor, AP account, date, reference number, memo,
+  /// A VendorCredit transaction (written from its wrapper VendorCreditWrapper and the readable qbXML model; the fields of
+  /// the vendor transaction base VendorTxnBase, as the Bill Bill): vendor, AP account, date, reference number, memo,
   /// credit amount, item and expense lines and linked transactions.
   /// </summary>
-  internal sealed class VendorCredit : Gqx
+  internal sealed class VendorCredit : VendorTxnBase
   {
     public VendorCredit(object component, object parent) : base(parent)
     {
-      this.ZP();
+      this.BuildFields();
     }
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "VendorCredit";
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 17;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 19;
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
-      this.o = new GFZ[23];
-      this.eyx = 23;
-      base.t = new GPF((object) this, "", "Amount", "CreditAmount", 2, 2, 0);
-      this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-      this.o[0] = this.L;
-      this.o[1] = fbn;
-      this.o[2] = w;
-      this.o[3] = a;
-      this.o[4] = base.F;
-      this.o[5] = fbv;
-      this.o[6] = fbw;
-      this.o[7] = fbo;
-      this.o[8] = base.t;
-      this.o[9] = fbu;
-      this.o[10] = fbp;
-      this.o[11] = E;
-      this.o[12] = fbq;
-      this.o[13] = fbr;
-      this.o[14] = ((GqV) this).V;
-      this.o[15] = fba;
-      this.o[16] = this.fbt;
-      this.o[17] = ((Gqh) this).V;
-      this.o[18] = fbs;
-      this.o[19] = base.j;
-      this.o[20] = this.q;
-      this.o[21] = ((GqV) this).w;
-      this.o[22] = fbb;
+      base.BuildFields();
+      this.fields = new QbField[23];
+      this.fieldCount = 23;
+      base.t = new AmountField(this, "", "Amount", "CreditAmount", 2, 2, 0);
+      this.linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.fields[0] = this.txnId;
+      this.fields[1] = timeCreated;
+      this.fields[2] = timeModified;
+      this.fields[3] = editSequence;
+      this.fields[4] = base.txnNumber;
+      this.fields[5] = vendorRef;
+      this.fields[6] = apAccountRef;
+      this.fields[7] = fbo;
+      this.fields[8] = base.t;
+      this.fields[9] = currencyRef;
+      this.fields[10] = refNumber;
+      this.fields[11] = memo;
+      this.fields[12] = isTaxIncluded;
+      this.fields[13] = salesTaxCodeRef;
+      this.fields[14] = ((TransactionBase) this).V;
+      this.fields[15] = linkedTxns;
+      this.fields[16] = this.clearExpenseLines;
+      this.fields[17] = ((LineTransactionBase) this).expenseLines;
+      this.fields[18] = clearItemLines;
+      this.fields[19] = base.itemLines;
+      this.fields[20] = this.tax1Total;
+      this.fields[21] = ((TransactionBase) this).tax2Total;
+      this.fields[22] = fbb;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
-      if (!((GFF) this).D("8.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("8.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 8.0 or higher to modify Vendor Credits.");
+        throw new QbxmlException(752, "QBXMLVersion must be 8.0 or higher to modify Vendor Credits.");
       }
     }
   }

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace rqo240H {
 internal partial class WT {
-  private static jDh<string, jDh<string, string>> keywordMaps;
+  private static ValueMap<string, ValueMap<string, string>> keywordMaps;
 
-  private static jDh<string, List<string[]>> statementLists;
+  private static ValueMap<string, List<string[]>> statementLists;
 
-  private jDh<string, string> keywordMap;
+  private ValueMap<string, string> keywordMap;
   private List<string[]> statements;
 
   /// <summary>
@@ -19,7 +19,7 @@ internal partial class WT {
     } else {
       String upKey = messageKey.ToUpper();
       if (keywordMap.ContainsKey(upKey)) {
-        statement = keywordMap.l(upKey);
+        statement = keywordMap.Get(upKey);
       }
     }
     return statement;
@@ -35,11 +35,11 @@ internal partial class WT {
   }
 
   public string[] g() {
-    lTP e = keywordMap.T();
-    String[] names = new String[keywordMap.h()];
+    ItemWalker e = keywordMap.WalkKeys();
+    String[] names = new String[keywordMap.Size()];
     int i = 0;
-    while (e.Hf()) {
-      names[i++] = (String) e.SZ();
+    while (e.HasNext()) {
+      names[i++] = (String) e.Next();
     }
     return names;
   }
@@ -60,24 +60,24 @@ internal partial class WT {
     string key = maprec.ToUpper();
     WT mRecord = new WT();
     if (keywordMaps.ContainsKey(key)) {
-      mRecord.keywordMap = keywordMaps.l(key);
-      mRecord.statements = statementLists.l(key);
+      mRecord.keywordMap = keywordMaps.Get(key);
+      mRecord.statements = statementLists.Get(key);
     } 
     return mRecord;
   }
 
 
   static WT() {
-    keywordMaps = new jDh<string, jDh<string, string>>();
-    statementLists = new jDh<string, List<string[]>>();
+    keywordMaps = new ValueMap<string, ValueMap<string, string>>();
+    statementLists = new ValueMap<string, List<string[]>>();
     initQuickBooks();
   }
 
   private static void initQuickBooks() {
     List<string[]> ct = new Wii<string[]>();
     // The key is upper-cased to match the lookups in L and R.
-    statementLists.l("QuickBooks".ToUpper(), ct);
-    keywordMaps.l("QuickBooks".ToUpper(), new jDh<string, string>());
+    statementLists.Set("QuickBooks".ToUpper(), ct);
+    keywordMaps.Set("QuickBooks".ToUpper(), new ValueMap<string, string>());
     AddTables(ct);
   }
 

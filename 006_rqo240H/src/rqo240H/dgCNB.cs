@@ -1,28 +1,28 @@
 using System;
 
 namespace rqo240H {
-	internal class Gol : Goj, lSV, WM, IDisposable {
+	internal class Gol : PriceLevelEvents, QbxmlSessionEvents, TransportEvents, IDisposable {
 	
 		public Gol() : this(null) {
 		}
 		public Gol(BKh listener) : this(listener, null) {
 		}
 
-		private GKM client = null;
+		private PriceLevel client = null;
 		private BKh events = null;
 		public Gol(BKh listener, Object owner) {
 			events = listener;
 
 			try {
-				client = new GKM(this, (owner == null ? this : owner));
+				client = new PriceLevel(this, (owner == null ? this : owner));
 	
 				client.A("");
-				client.F(true);
-				client.p("");
+				client.SetActive(true);
+				client.SetName("");
 				client.M(0);
-				client.hl("");
-				client.y(0);
-			} catch (GKa) {
+				client.SetConnectionString("");
+				client.SetRequestMode(0);
+			} catch (ComponentException) {
 			}
 
         }
@@ -35,31 +35,31 @@ namespace rqo240H {
 		}
 
 		public String s() {
-			return client.Ufc();
+			return client.GetFixedPercentage();
 		}
 
 		public void N(String value) {
 			try {
 				client.A(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public bool A() {
-			return client.Ufn();
+			return client.IsActive();
 		}
 
 		public void K(bool value) {
 			try {
-				client.F(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetActive(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void u() {
-			client.UfH().Add(new GKK());
+			client.UfH().Add(new PriceLevelPerItem());
 		}
 
 		public Int32 Q() {
@@ -67,194 +67,194 @@ namespace rqo240H {
 		}
 
 		public String A(Int32 index) {
-			return ((GKK)(client.UfH()[index])).w();
+			return ((PriceLevelPerItem)(client.UfH()[index])).GetCustomPrice();
 		}
 
 		public void M(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).p(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((PriceLevelPerItem)(client.UfH()[index])).p(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String G(Int32 index) {
-			return ((GKK)(client.UfH()[index])).Q();
+			return ((PriceLevelPerItem)(client.UfH()[index])).GetCustomPricePercent();
 		}
 
 		public void w(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).s(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((PriceLevelPerItem)(client.UfH()[index])).s(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String V(Int32 index) {
-			return ((GKK)(client.UfH()[index])).x();
+			return ((PriceLevelPerItem)(client.UfH()[index])).GetItemId();
 		}
 
 		public void i(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).V(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((PriceLevelPerItem)(client.UfH()[index])).SetItemId(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String C(Int32 index) {
-			return ((GKK)(client.UfH()[index])).i();
+			return ((PriceLevelPerItem)(client.UfH()[index])).i();
 		}
 
 		public void s(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).b(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((PriceLevelPerItem)(client.UfH()[index])).SetItemName(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String b() {
-			return client.UfS();
+			return client.GetName();
 		}
 
 		public void b(String value) {
 			try {
-				client.p(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetName(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public Int32 V() {
-			return client.UfW();
+			return client.GetPriceLevelType();
 		}
 
 		public void T(Int32 value) {
 			try {
 				client.M(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String p() {
-			return client.Ufk();
+			return client.GetId();
 		}
 
 		public void M() {
 			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
-				return client.Hj(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void w() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void y(String value) {
 			try {
-				client.XB(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void z(String value) {
 			try {
-				client.Xk(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.GetByName(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void z() {
 			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public virtual void a(Int32 code, String message) {
+		public virtual void OnLog(Int32 code, String message) {
 			if (events != null) {
 				events.HX(code, message);
 			}
 		}
 
-		public virtual void f(Byte[] data, String first, String second, String third, bool[] flags) {
+		public virtual void OnServerCertificate(Byte[] data, String first, String second, String third, bool[] flags) {
 			if (events != null) {
 				events.jR(data, first, second, third, flags);
 			}
 		}
 
-		public virtual void m(String value) {
+		public virtual void OnStatus(String value) {
 			if (events != null) {
 				events.UvW(value);
 			}
 		}
 
-		public virtual void St(String value) {
+		public virtual void OnRequestText(String value) {
 			if (events != null) {
 				events.Uvc(value);
 			}
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 			if (events != null) {
 				events.Hg(code, message);
 			}
@@ -264,12 +264,12 @@ namespace rqo240H {
 	/// <summary>
 	///   Connection Class
 	/// </summary>
-	internal class GoG : Gol, lSc {
+	internal class GoG : Gol, ComponentWrapper {
 
 		public GoG() {
 		}
 
-		public GoG(llT settings) {
+		public GoG(OperationContext settings) {
 			lSy.cU(settings, this);
 		}
 

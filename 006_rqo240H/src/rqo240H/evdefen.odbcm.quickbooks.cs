@@ -2,23 +2,23 @@ using System;
 
 namespace rqo240H
 {
-	internal class GZu : GFZ
+	internal class StringField : QbField
 	{
 		protected internal string currentValue;
 		protected internal string originalValue;
 		protected internal int maxLength;
 		internal bool alwaysWrite;
-		internal GZu()
+		internal StringField()
 		{
 		}
-		internal GZu(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal StringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.currentValue = defaultValue;
 			this.originalValue = defaultValue;
 			this.maxLength = 0;
 			this.alwaysWrite = true;
 		}
-		internal GZu(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxLength) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal StringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxLength) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.currentValue = defaultValue;
 			this.originalValue = defaultValue;
@@ -36,7 +36,7 @@ namespace rqo240H
 			}
 			else
 			{
-				flag = this.M();
+				flag = this.IsMaxLengthEnforced();
 				if (!flag)
 				{
 					this.currentValue = value;
@@ -48,28 +48,28 @@ namespace rqo240H
 					flag = value.Length > this.maxLength && this.maxLength != 0;
 					if (flag)
 					{
-						this.currentValue = BFc.oQ(value, 0, this.maxLength);
-						throw new GKS(101, "String " + value + " too long. Maximum length: " + this.maxLength);
+						this.currentValue = StringHelpers.Slice(value, 0, this.maxLength);
+						throw new QbxmlException(101, "String " + value + " too long. Maximum length: " + this.maxLength);
 					}
 					this.currentValue = value;
 				}
 			}
 		}
-		internal void gW(string value)
+		internal void ChangeValue(string value)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.V(value);
 		}
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
 			this.V(value);
 		}
-		internal string r()
+		internal string GetValue()
 		{
 			string result = this.currentValue;
 			return result;
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result = this.currentValue;
 			return result;
@@ -79,12 +79,12 @@ namespace rqo240H
 			string result = this.originalValue;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = !this.currentValue.Equals(this.originalValue);
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			// An empty value is left out of the XML unless alwaysWrite is set; the constructors
 			// turn it on by default.
@@ -95,11 +95,11 @@ namespace rqo240H
 				result = string.Concat(new string[]
 				{
 					"<",
-					this.ZZ(),
+					this.GetXmlName(),
 					">",
-					GPj.b(this.currentValue),
+					ExpandedXmlStreamParser.b(this.currentValue),
 					"</",
-					this.ZZ(),
+					this.GetXmlName(),
 					">"
 				});
 			}
@@ -119,12 +119,12 @@ namespace rqo240H
 			this.alwaysWrite = value;
 		}
 	}
-	internal sealed class RawStringField : GZu
+	internal sealed class RawStringField : StringField
 	{
 		internal RawStringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			bool flag = this.IsAlwaysWritten() || this.currentValue.Length != 0;
 			string result;
@@ -141,13 +141,13 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class TaxIdField : GZu
+	internal sealed class TaxIdField : StringField
 	{
 		internal TaxIdField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.maxLength = 0;
 		}
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
 			// Values read from XML are stored exactly as given, with no checking.
 			this.currentValue = value;
@@ -157,9 +157,9 @@ namespace rqo240H
 			bool flag = value == null;
 			if (flag)
 			{
-				throw new GKS(102);
+				throw new QbxmlException(102);
 			}
-			flag = this.F();
+			flag = this.HasRegionalVersion();
 			if (flag)
 			{
 				this.currentValue = value.Trim();
@@ -168,7 +168,7 @@ namespace rqo240H
 			{
 				// Once the version check D("6.0") passes, the value is only trimmed, and the
 				// strict format checks below are skipped.
-				flag = ((GFF)this.V()).D("6.0");
+				flag = ((QbxmlSession)this.V()).IsVersionAtLeast("6.0");
 				if (flag)
 				{
 					this.currentValue = value.Trim();
@@ -188,7 +188,7 @@ namespace rqo240H
 						flag = (text.Length < 10);
 						if (flag)
 						{
-							throw new GKS(102);
+							throw new QbxmlException(102);
 						}
 						flag = (text.Length == 10);
 						if (flag)
@@ -234,7 +234,7 @@ namespace rqo240H
 						flag = !valid;
 						if (flag)
 						{
-							throw new GKS(102);
+							throw new QbxmlException(102);
 						}
 					}
 					// The untrimmed value is stored even though the checks ran on the trimmed
@@ -244,13 +244,13 @@ namespace rqo240H
 			}
 		}
 	}
-	internal sealed class GZV : GZu
+	internal sealed class DateField : StringField
 	{
-		internal GZV()
+		internal DateField()
 		{
 			this.originalValue = "";
 		}
-		internal GZV(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
+		internal DateField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.maxLength = 0;
 		}
@@ -279,13 +279,13 @@ namespace rqo240H
 				}
 				// The first part becomes the month and the second the day, padded to two digits,
 				// so "3/7/24" becomes "2024-03-07".
-				month = month + BFc.oQ(value, 0, first);
+				month = month + StringHelpers.Slice(value, 0, first);
 				flag = (second - first == 2);
 				if (flag)
 				{
 					day = "0";
 				}
-				day = day + BFc.oQ(value, first + 1, second);
+				day = day + StringHelpers.Slice(value, first + 1, second);
 				// Only a two-digit year gets the "20" prefix; a four-digit year is copied as it
 				// is.
 				flag = (value.Length - second == 3);
@@ -293,7 +293,7 @@ namespace rqo240H
 				{
 					year = "20";
 				}
-				year = year + BFc.uF(value, second + 1);
+				year = year + StringHelpers.SliceFrom(value, second + 1);
 				text = year + "-" + month + "-" + day;
 				result = text;
 			}
@@ -328,7 +328,7 @@ namespace rqo240H
 			bool flag = value == null;
 			if (flag)
 			{
-				throw new GKS(103, "Bad date format. Dates may be YYYY-MM-DD.");
+				throw new QbxmlException(103, "Bad date format. Dates may be YYYY-MM-DD.");
 			}
 			// The original value is accepted as it is, even if it is empty or not in YYYY-MM-DD
 			// form.
@@ -383,20 +383,20 @@ namespace rqo240H
 				flag = !valid;
 				if (flag)
 				{
-					throw new GKS(103, "Bad date format " + value + ". Dates may be YYYY-MM-DD.");
+					throw new QbxmlException(103, "Bad date format " + value + ". Dates may be YYYY-MM-DD.");
 				}
 			}
 			this.currentValue = value;
 		}
 	}
-	internal class GZi : GFZ
+	internal class NumberField : QbField
 	{
 		protected internal int value;
 		protected internal int originalValue;
-		internal GZi()
+		internal NumberField()
 		{
 		}
-		internal GZi(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal NumberField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
@@ -407,10 +407,10 @@ namespace rqo240H
 		}
 		internal virtual void gc(int value)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.p(value);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			// Empty text leaves the current value unchanged; it is not reset to 0.
 			bool flag = !text.Equals("");
@@ -424,45 +424,45 @@ namespace rqo240H
 				catch (FormatException)
 				{
 					parsed = 0;
-					throw new GKS(105, "Failure to parse integer " + text);
+					throw new QbxmlException(105, "Failure to parse integer " + text);
 				}
 				this.value = parsed;
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			return this.value.ToString();
 		}
-		internal int Q()
+		internal int GetValue()
 		{
 			int result = this.value;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.value != this.originalValue;
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new object[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
 				this.value,
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
 	}
-	internal sealed class GZR : GZi
+	internal sealed class EnumField : NumberField
 	{
 		internal string[] names;
 		internal int maxIndex;
 		internal bool alwaysWrite;
-		internal GZR(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxIndex) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
+		internal EnumField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxIndex) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.names = new string[maxIndex + 1];
 			// Index 0 is the empty name, so a value of 0 writes nothing when alwaysWrite is off.
@@ -474,7 +474,7 @@ namespace rqo240H
 		{
 			this.names[index] = name;
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			bool flag = this.value < 0 || this.value > this.maxIndex;
@@ -493,12 +493,12 @@ namespace rqo240H
 			bool flag = value < 0 || value > this.maxIndex;
 			if (flag)
 			{
-				throw new GKS(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
+				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.GetXmlName());
 			}
-			this.u(true);
+			this.SetModified(true);
 			this.p(value);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = !text.Equals("");
 			if (flag)
@@ -530,30 +530,30 @@ namespace rqo240H
 						this.value = 0;
 						// The value is reset to 0 before the error is thrown, so a failed parse
 						// leaves the field empty.
-						throw new GKS(104, "Unrecognized value " + text + " in enumerated field " + this.ZZ());
+						throw new QbxmlException(104, "Unrecognized value " + text + " in enumerated field " + this.GetXmlName());
 					}
 				}
 				flag = (this.value < 0 || this.value > this.maxIndex);
 				if (flag)
 				{
-					throw new GKS(104, "Illegal value " + text + " for enumerated field " + this.ZZ());
+					throw new QbxmlException(104, "Illegal value " + text + " for enumerated field " + this.GetXmlName());
 				}
 			}
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			bool flag = this.IsAlwaysWritten() || this.Zq().Length != 0;
+			bool flag = this.IsAlwaysWritten() || this.GetText().Length != 0;
 			string result;
 			if (flag)
 			{
 				result = string.Concat(new string[]
 				{
 					"<",
-					this.ZZ(),
+					this.GetXmlName(),
 					">",
-					this.Zq(),
+					this.GetText(),
 					"</",
-					this.ZZ(),
+					this.GetXmlName(),
 					">"
 				});
 			}
@@ -573,7 +573,7 @@ namespace rqo240H
 			this.alwaysWrite = value;
 		}
 	}
-	internal sealed class DurationField : GZi
+	internal sealed class DurationField : NumberField
 	{
 		internal bool isSet = false;
 		internal DurationField()
@@ -583,7 +583,7 @@ namespace rqo240H
 		{
 			this.isSet = false;
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = !text.Equals("");
 			if (!flag)
@@ -619,18 +619,18 @@ namespace rqo240H
 						flag = (hourIndex != -1);
 						if (flag)
 						{
-							hours = int.Parse(BFc.oQ(text, timeIndex + 1, hourIndex));
+							hours = int.Parse(StringHelpers.Slice(text, timeIndex + 1, hourIndex));
 							flag = (minuteIndex != -1);
 							if (flag)
 							{
-								minutes = int.Parse(BFc.oQ(text, hourIndex + 1, minuteIndex));
+								minutes = int.Parse(StringHelpers.Slice(text, hourIndex + 1, minuteIndex));
 							}
 						}
 						else
 						{
 							// With no 'H' the text must contain 'M'; if it does not, the substring
 							// call fails and the catch reports an invalid interval.
-							minutes = int.Parse(BFc.oQ(text, timeIndex + 1, minuteIndex));
+							minutes = int.Parse(StringHelpers.Slice(text, timeIndex + 1, minuteIndex));
 						}
 						// For example, "-PT1H30M" gives sign -1, hours 1 and minutes 30, so value
 						// is -90 minutes.
@@ -639,13 +639,13 @@ namespace rqo240H
 					catch (Exception)
 					{
 						this.value = 0;
-						throw new GKS(110, "Invalid time interval representation " + text + ".");
+						throw new QbxmlException(110, "Invalid time interval representation " + text + ".");
 					}
 					this.isSet = true;
 				}
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			// The division happens before Math.Abs, so -90 gives hours 1 and minutes 30, which is
 			// written as "-PT1H30M".
@@ -661,16 +661,16 @@ namespace rqo240H
 				"M"
 			});
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new object[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
-				this.Zq(),
+				this.GetText(),
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
@@ -730,25 +730,25 @@ namespace rqo240H
 						if (flag)
 						{
 							sign = -1;
-							text = BFc.uF(text, 1);
+							text = StringHelpers.SliceFrom(text, 1);
 						}
 						int colonIndex = text.IndexOf(':');
 						flag = (colonIndex == -1);
 						if (flag)
 						{
-							throw new GKS(110, "This property must be in the format hours:minutes. The colon is required.");
+							throw new QbxmlException(110, "This property must be in the format hours:minutes. The colon is required.");
 						}
-						hours = int.Parse(BFc.oQ(text, 0, colonIndex));
+						hours = int.Parse(StringHelpers.Slice(text, 0, colonIndex));
 						flag = (colonIndex + 1 < text.Length);
 						if (flag)
 						{
-							minutes = int.Parse(BFc.uF(text, colonIndex + 1));
+							minutes = int.Parse(StringHelpers.SliceFrom(text, colonIndex + 1));
 						}
 						else
 						{
 							// A trailing colon with nothing after it, as in "3:", reparses the
 							// whole text; because the colon is still there this throws
-							// FormatException, not the GKS error.
+							// FormatException, not the QbxmlException error.
 							hours = int.Parse(text);
 						}
 						this.value = (60 * hours + minutes) * sign;
@@ -767,7 +767,7 @@ namespace rqo240H
 			if (flag)
 			{
 				sign = -1;
-				text = BFc.uF(text, 1);
+				text = StringHelpers.SliceFrom(text, 1);
 			}
 			int dotIndex = text.IndexOf('.');
 			flag = (dotIndex == -1);
@@ -777,8 +777,8 @@ namespace rqo240H
 			}
 			else
 			{
-				hours = int.Parse(BFc.oQ(text, 0, dotIndex));
-				string digits = BFc.uF(text, dotIndex + 1);
+				hours = int.Parse(StringHelpers.Slice(text, 0, dotIndex));
+				string digits = StringHelpers.SliceFrom(text, dotIndex + 1);
 				// The fraction is the digits after the dot over ten to their count, for example
 				// "1.25" gives 25/100 = 0.25.
 				fraction = int.Parse(digits) / Math.Pow(10.0, digits.Length);
@@ -792,7 +792,7 @@ namespace rqo240H
 			// The fraction of an hour becomes minutes and is rounded half up, so 0.25 gives 15 and
 			// "1.25" gives 75 minutes.
 			fraction *= 60.0;
-			double remainder = fraction - (double)((int)fraction);
+			double remainder = fraction - (int)fraction;
 			flag = (remainder >= 0.5);
 			if (flag)
 			{
@@ -805,13 +805,13 @@ namespace rqo240H
 		/// A duration counts as changed only once it has been set by parsing or by SetHoursMinutes;
 		/// gc does not set isSet.
 		/// </summary>
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.isSet;
 			return result;
 		}
 	}
-	internal sealed class GZh : GFZ
+	internal sealed class BoolFlagField : QbField
 	{
 		/// <summary>
 		/// State 0 means unset, 1 means true and 2 means false; only states 1 and 2 count as
@@ -819,26 +819,26 @@ namespace rqo240H
 		/// </summary>
 		private int state = 0;
 		private int originalState = 0;
-		internal GZh()
+		internal BoolFlagField()
 		{
 		}
-		internal GZh(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal BoolFlagField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.state = defaultValue;
 			this.originalState = defaultValue;
 		}
-		internal void i(int value)
+		internal void SetState(int value)
 		{
 			bool flag = value < 0 || value >= 3;
 			if (flag)
 			{
-				throw new GKS(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
+				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.GetXmlName());
 			}
 			this.state = value;
 			// The change mark follows the new state, so setting state 0 clears it.
-			this.u(this.ZX());
+			this.SetModified(this.HasValue());
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = text == null || text.Length == 0;
 			if (flag)
@@ -861,11 +861,11 @@ namespace rqo240H
 					this.state = 2;
 					break;
 				default:
-					throw new GKS(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
+					throw new QbxmlException(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
 				}
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			switch (this.state)
@@ -885,48 +885,48 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal int h()
+		internal int GetState()
 		{
 			int result = this.state;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.state > 0;
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new string[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
-				this.Zq(),
+				this.GetText(),
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
 	}
-	internal sealed class GPF : GFZ
+	internal sealed class AmountField : QbField
 	{
 		protected internal string value;
 		protected internal string originalValue;
-		internal GPF()
+		internal AmountField()
 		{
 		}
-		internal GPF(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal AmountField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
 		}
-		internal void x(string text)
+		internal void ChangeValue(string text)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.A(text);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = text == null || text.Equals("");
 			if (flag)
@@ -943,7 +943,7 @@ namespace rqo240H
 				}
 				catch (FormatException)
 				{
-					throw new GKS(108, "Internal Error: Failure to parse float " + text);
+					throw new QbxmlException(108, "Internal Error: Failure to parse float " + text);
 				}
 				// float.Parse follows the current culture, so whether "1,5" or "1.5" is accepted
 				// depends on the machine settings.
@@ -952,9 +952,9 @@ namespace rqo240H
 		}
 		internal void A(string text)
 		{
-			this.XW(text);
+			this.SetText(text);
 		}
-		internal string T()
+		internal string GetValue()
 		{
 			string result = this.value;
 			return result;
@@ -964,36 +964,36 @@ namespace rqo240H
 			string result = this.originalValue;
 			return result;
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result = this.value;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = !this.value.Equals(this.originalValue);
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new string[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
 				this.value,
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
 	}
-	internal sealed class GZx : GFZ
+	internal sealed class BoolField : QbField
 	{
 		private bool value;
 		private bool originalValue;
 		private bool changed;
-		internal GZx(object owner, bool defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal BoolField(object owner, bool defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
@@ -1003,12 +1003,12 @@ namespace rqo240H
 			this.value = value;
 			this.changed = true;
 		}
-		internal void F(bool value)
+		internal void ChangeValue(bool value)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.M(value);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = !text.Equals("");
 			if (flag)
@@ -1039,14 +1039,14 @@ namespace rqo240H
 				}
 				else
 				{
-					throw new GKS(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
+					throw new QbxmlException(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
 				}
 				// Any successful parse marks the field changed, even when the value is the same as
 				// before.
 				this.changed = true;
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			bool flag = this.value;
@@ -1061,26 +1061,26 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal bool F()
+		internal bool GetValue()
 		{
 			bool result = this.value;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.changed;
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new string[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
-				this.Zq(),
+				this.GetText(),
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
@@ -1089,18 +1089,18 @@ namespace rqo240H
 			this.changed = false;
 		}
 	}
-	internal sealed class GZn : GFZ
+	internal sealed class ReferenceField : QbField
 	{
 		private string listId;
 		private string fullName;
 		private string emptyValue;
-		internal GZn(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal ReferenceField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.listId = defaultValue;
 			this.fullName = defaultValue;
 			this.emptyValue = defaultValue;
 		}
-		internal void i(string value)
+		internal void SetListId(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -1111,9 +1111,9 @@ namespace rqo240H
 			// A reference holds either a list ID or a full name; setting one resets the other to
 			// the empty value.
 			this.fullName = this.emptyValue;
-			this.u(true);
+			this.SetModified(true);
 		}
-		internal void M(string value)
+		internal void SetFullName(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -1122,19 +1122,19 @@ namespace rqo240H
 			}
 			this.listId = this.emptyValue;
 			this.fullName = value;
-			this.u(true);
+			this.SetModified(true);
 		}
-		internal string F()
+		internal string GetListId()
 		{
 			string result = this.listId;
 			return result;
 		}
-		internal string A()
+		internal string GetFullName()
 		{
 			string result = this.fullName;
 			return result;
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			this.listId = this.emptyValue;
 			this.fullName = this.emptyValue;
@@ -1153,7 +1153,7 @@ namespace rqo240H
 						// The ListID offset of 8 is the length of "<ListID>", and the FullName
 						// offset of 10 is the length of "<FullName>". Only the full name is
 						// unescaped.
-						this.listId = BFc.oQ(text, start + 8, end);
+						this.listId = StringHelpers.Slice(text, start + 8, end);
 					}
 				}
 				start = text.IndexOf("<FullName>", StringComparison.Ordinal);
@@ -1164,35 +1164,35 @@ namespace rqo240H
 					flag = (end != -1);
 					if (flag)
 					{
-						this.fullName = GPj.V(BFc.oQ(text, start + 10, end));
+						this.fullName = ExpandedXmlStreamParser.Decode(StringHelpers.Slice(text, start + 10, end));
 					}
 				}
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			try
 			{
-				result = this.Zg();
+				result = this.ToXml();
 			}
-			catch (GKa)
+			catch (ComponentException)
 			{
 				result = "";
 			}
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = !this.listId.Equals(this.emptyValue) || !this.fullName.Equals(this.emptyValue);
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			string text = "<" + this.ZZ() + ">";
+			string text = "<" + this.GetXmlName() + ">";
 			// When w() is true the full name is preferred over the ID; otherwise the ID wins.
 			// Whichever is chosen is written even if empty.
-			bool flag = this.w();
+			bool flag = this.IsExporting();
 			string result;
 			if (flag)
 			{
@@ -1203,7 +1203,7 @@ namespace rqo240H
 					{
 						text,
 						"<FullName>",
-						GPj.b(this.fullName),
+						ExpandedXmlStreamParser.b(this.fullName),
 						"</FullName>"
 					});
 				}
@@ -1225,60 +1225,60 @@ namespace rqo240H
 					{
 						text,
 						"<FullName>",
-						GPj.b(this.fullName),
+						ExpandedXmlStreamParser.b(this.fullName),
 						"</FullName>"
 					});
 				}
 			}
-			text = text + "</" + this.ZZ() + ">";
+			text = text + "</" + this.GetXmlName() + ">";
 			result = text;
 			return result;
 		}
 	}
-	internal sealed class GZe : Gqo
+	internal sealed class CreditCardInfoField : QbFieldGroup
 	{
-		private GZu creditCardNumber;
-		private GZu expirationMonth;
-		private GZu expirationYear;
-		private GZu nameOnCard;
-		private GZu creditCardAddress;
-		private GZu creditCardPostalCode;
-		private GZu commercialCardCode;
-		private GZu resultCode;
-		private GZu resultMessage;
-		private GZu creditCardTransId;
-		private GZu merchantAccountNumber;
-		private GZu authorizationCode;
-		private GZu avsStreet;
-		private GZu avsZip;
-		private GZu reconBatchId;
-		private GZu paymentGroupingCode;
-		private GZu paymentStatus;
-		private GZu txnAuthorizationTime;
-		private GZu txnAuthorizationStamp;
+		private StringField creditCardNumber;
+		private StringField expirationMonth;
+		private StringField expirationYear;
+		private StringField nameOnCard;
+		private StringField creditCardAddress;
+		private StringField creditCardPostalCode;
+		private StringField commercialCardCode;
+		private StringField resultCode;
+		private StringField resultMessage;
+		private StringField creditCardTransId;
+		private StringField merchantAccountNumber;
+		private StringField authorizationCode;
+		private StringField avsStreet;
+		private StringField avsZip;
+		private StringField reconBatchId;
+		private StringField paymentGroupingCode;
+		private StringField paymentStatus;
+		private StringField txnAuthorizationTime;
+		private StringField txnAuthorizationStamp;
 		private int resultStartIndex = 0;
-		internal GZe(object owner, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal CreditCardInfoField(object owner, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
-			this.creditCardNumber = new GZu(owner, "", "CreditCardNumber", "CreditCardNumber", 0, 2, 2, 0);
-			this.expirationMonth = new GZu(owner, "", "ExpirationMonth", "ExpirationMonth", 0, 2, 2, 0);
-			this.expirationYear = new GZu(owner, "", "ExpirationYear", "ExpirationYear", 0, 2, 2, 0);
-			this.nameOnCard = new GZu(owner, "", "NameOnCard", "NameOnCard", 0, 2, 2, 0);
-			this.creditCardAddress = new GZu(owner, "", "CreditCardAddress", "CreditCardAddress", 1, 2, 2, 0);
-			this.creditCardPostalCode = new GZu(owner, "", "CreditCardPostalCode", "CreditCardPostalCode", 0, 2, 2, 0);
-			this.commercialCardCode = new GZu(owner, "", "CommercialCardCode", "CommercialCardCode", 1, 2, 2, 0);
-			this.resultCode = new GZu(owner, "", "ResultCode", "ResultCode", 0, 2, 2, 0);
-			this.resultMessage = new GZu(owner, "", "ResultMessage", "ResultMessage", 0, 2, 2, 0);
-			this.creditCardTransId = new GZu(owner, "", "CreditCardTransID", "CreditCardTransID", 0, 2, 2, 0);
-			this.merchantAccountNumber = new GZu(owner, "", "MerchantAccountNumber", "MerchantAccountNumber", 0, 2, 2, 0);
-			this.authorizationCode = new GZu(owner, "", "AuthorizationCode", "AuthorizationCode", 0, 2, 2, 0);
-			this.avsStreet = new GZu(owner, "", "AVSStreet", "AVSStreet", 0, 2, 2, 0);
-			this.avsZip = new GZu(owner, "", "AVSZip", "AVSZip", 0, 2, 2, 0);
-			this.reconBatchId = new GZu(owner, "", "ReconBatchID", "ReconBatchID", 0, 2, 2, 0);
-			this.paymentGroupingCode = new GZu(owner, "", "PaymentGroupingCode", "PaymentGroupingCode", 0, 2, 2, 0);
-			this.paymentStatus = new GZu(owner, "", "PaymentStatus", "PaymentStatus", 0, 2, 2, 0);
-			this.txnAuthorizationTime = new GZu(owner, "", "TxnAuthorizationTime", "TxnAuthorizationTime", 0, 2, 2, 0);
-			this.txnAuthorizationStamp = new GZu(owner, "", "TxnAuthorizationStamp", "TxnAuthorizationStamp", 0, 2, 2, 0);
-			this.o = new GFZ[19];
+			this.creditCardNumber = new StringField(owner, "", "CreditCardNumber", "CreditCardNumber", 0, 2, 2, 0);
+			this.expirationMonth = new StringField(owner, "", "ExpirationMonth", "ExpirationMonth", 0, 2, 2, 0);
+			this.expirationYear = new StringField(owner, "", "ExpirationYear", "ExpirationYear", 0, 2, 2, 0);
+			this.nameOnCard = new StringField(owner, "", "NameOnCard", "NameOnCard", 0, 2, 2, 0);
+			this.creditCardAddress = new StringField(owner, "", "CreditCardAddress", "CreditCardAddress", 1, 2, 2, 0);
+			this.creditCardPostalCode = new StringField(owner, "", "CreditCardPostalCode", "CreditCardPostalCode", 0, 2, 2, 0);
+			this.commercialCardCode = new StringField(owner, "", "CommercialCardCode", "CommercialCardCode", 1, 2, 2, 0);
+			this.resultCode = new StringField(owner, "", "ResultCode", "ResultCode", 0, 2, 2, 0);
+			this.resultMessage = new StringField(owner, "", "ResultMessage", "ResultMessage", 0, 2, 2, 0);
+			this.creditCardTransId = new StringField(owner, "", "CreditCardTransID", "CreditCardTransID", 0, 2, 2, 0);
+			this.merchantAccountNumber = new StringField(owner, "", "MerchantAccountNumber", "MerchantAccountNumber", 0, 2, 2, 0);
+			this.authorizationCode = new StringField(owner, "", "AuthorizationCode", "AuthorizationCode", 0, 2, 2, 0);
+			this.avsStreet = new StringField(owner, "", "AVSStreet", "AVSStreet", 0, 2, 2, 0);
+			this.avsZip = new StringField(owner, "", "AVSZip", "AVSZip", 0, 2, 2, 0);
+			this.reconBatchId = new StringField(owner, "", "ReconBatchID", "ReconBatchID", 0, 2, 2, 0);
+			this.paymentGroupingCode = new StringField(owner, "", "PaymentGroupingCode", "PaymentGroupingCode", 0, 2, 2, 0);
+			this.paymentStatus = new StringField(owner, "", "PaymentStatus", "PaymentStatus", 0, 2, 2, 0);
+			this.txnAuthorizationTime = new StringField(owner, "", "TxnAuthorizationTime", "TxnAuthorizationTime", 0, 2, 2, 0);
+			this.txnAuthorizationStamp = new StringField(owner, "", "TxnAuthorizationStamp", "TxnAuthorizationStamp", 0, 2, 2, 0);
+			this.o = new QbField[19];
 			this.o[0] = this.creditCardNumber;
 			this.o[1] = this.expirationMonth;
 			this.o[2] = this.expirationYear;
@@ -1301,16 +1301,16 @@ namespace rqo240H
 			this.o[16] = this.paymentStatus;
 			this.o[17] = this.txnAuthorizationTime;
 			this.o[18] = this.txnAuthorizationStamp;
-			this.fad = 19;
+			this.fieldCount = 19;
 			this.h("4.1");
-			this.T();
+			this.Mark();
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			Bqh builder = new Bqh();
-			builder.UtI("<" + this.ZZ() + ">");
-			builder.UtI("<CreditCardTxnInputInfo>");
-			for (int i = 0; i < this.fad; i++)
+			TextBuffer builder = new TextBuffer();
+			builder.Append("<" + this.GetXmlName() + ">");
+			builder.Append("<CreditCardTxnInputInfo>");
+			for (int i = 0; i < this.fieldCount; i++)
 			{
 				// The input block is closed and the result block opened exactly once, at
 				// resultStartIndex, so the first seven entries of o always land in
@@ -1318,34 +1318,34 @@ namespace rqo240H
 				bool flag = i == this.resultStartIndex;
 				if (flag)
 				{
-					builder.UtI("</CreditCardTxnInputInfo>");
-					builder.UtI("<CreditCardTxnResultInfo>");
+					builder.Append("</CreditCardTxnInputInfo>");
+					builder.Append("<CreditCardTxnResultInfo>");
 				}
 				// A missing field is an error only when it is unchanged and its requirement level
 				// is 0; unchanged optional fields are skipped, not written empty.
-				flag = (!this.o[i].ZX() && this.o[i].Xn(ezw) == 0);
+				flag = (!this.o[i].HasValue() && this.o[i].GetUsage(renderMode) == 0);
 				if (flag)
 				{
-					throw new GKS(201, "Required property '" + this.o[i].oM() + "' missing.");
+					throw new QbxmlException(201, "Required property '" + this.o[i].oM() + "' missing.");
 				}
-				flag = this.o[i].ZX();
+				flag = this.o[i].HasValue();
 				if (flag)
 				{
-					builder.UtI(this.o[i].Zg());
+					builder.Append(this.o[i].ToXml());
 				}
 			}
-			builder.UtI("</CreditCardTxnResultInfo>");
-			builder.UtI("</" + this.ZZ() + ">");
-			return builder.u();
+			builder.Append("</CreditCardTxnResultInfo>");
+			builder.Append("</" + this.GetXmlName() + ">");
+			return builder.GetText();
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			// The fragment is wrapped in a CreditCardTxnInfo root so that the absolute paths used
 			// in K resolve.
 			this.K("<CreditCardTxnInfo>" + text + "</CreditCardTxnInfo>");
 			// A value read back from XML is not a user edit, so the change mark is cleared after
 			// loading.
-			this.u(false);
+			this.SetModified(false);
 		}
 		public void K(string xml)
 		{
@@ -1356,159 +1356,159 @@ namespace rqo240H
 				// in place.
 				for (int i = 0; i < 19; i++)
 				{
-					this.o[i].XW("");
+					this.o[i].SetText("");
 				}
 			}
 			else
 			{
-				GPj parser = new GPj();
-				parser.UfW();
+				ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
+				parser.Reset();
 				try
 				{
-					parser.Sp(true);
-					parser.gt(xml);
+					parser.SetBuildDom(true);
+					parser.Parse(xml);
 				}
 				catch (Exception)
 				{
 					// Any parser failure is reported as one error code, and the inner exception is
 					// dropped.
-					throw new GKS(901, "Unable to parse CreditCardTxnInfo. (Invalid XML)");
+					throw new QbxmlException(901, "Unable to parse CreditCardTxnInfo. (Invalid XML)");
 				}
-				uni inputInfo = parser.SN("/CreditCardTxnInfo/CreditCardTxnInputInfo");
+				ParsedElement inputInfo = parser.FindElement("/CreditCardTxnInfo/CreditCardTxnInputInfo");
 				// Any field absent from the input block is reset to empty, so a load never keeps
 				// stale values from an earlier record.
 				for (int i = 0; i < this.resultStartIndex; i++)
 				{
-					uni node = null;
+					ParsedElement node = null;
 					bool found = inputInfo != null;
 					if (found)
 					{
-						node = inputInfo.M(this.o[i].ZZ());
+						node = inputInfo.FindChild(this.o[i].GetXmlName());
 					}
 					found = (node != null);
 					if (found)
 					{
-						this.o[i].XW(node.WG());
+						this.o[i].SetText(node.GetText());
 					}
 					else
 					{
-						this.o[i].XW("");
+						this.o[i].SetText("");
 					}
 				}
-				uni resultInfo = parser.SN("/CreditCardTxnInfo/CreditCardTxnResultInfo");
-				for (int i = this.resultStartIndex; i < this.fad; i++)
+				ParsedElement resultInfo = parser.FindElement("/CreditCardTxnInfo/CreditCardTxnResultInfo");
+				for (int i = this.resultStartIndex; i < this.fieldCount; i++)
 				{
-					uni node = null;
+					ParsedElement node = null;
 					bool found = resultInfo != null;
 					if (found)
 					{
-						node = resultInfo.M(this.o[i].ZZ());
+						node = resultInfo.FindChild(this.o[i].GetXmlName());
 					}
 					found = (node != null);
 					if (found)
 					{
-						this.o[i].XW(node.WG());
+						this.o[i].SetText(node.GetText());
 					}
 					else
 					{
-						this.o[i].XW("");
+						this.o[i].SetText("");
 					}
 				}
 			}
 		}
 	}
-	internal sealed class AdditionalContactRef : Gqj, ICloneable
+	internal sealed class AdditionalContactRef : QbRefAggregateField, ICloneable
 	{
-		private GZu contactName;
-		private GZu contactValue;
+		private StringField contactName;
+		private StringField contactValue;
 		public AdditionalContactRef()
 		{
 			this.V("AdditionalContactRef", 1, 1, 2);
 		}
 		public object Clone()
 		{
-			// This is a shallow copy, so the clone shares its GZu instances with the
+			// This is a shallow copy, so the clone shares its StringField instances with the
 			// original.
 			object result = this.MemberwiseClone();
 			return result;
 		}
-		public override string Ufm()
+		public override string GetElementName()
 		{
 			string result = "AdditionalContactRef";
 			return result;
 		}
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			this.contactName = new GZu(null, "", "ContactName", "ContactName", 0, 0, 2);
-			this.contactValue = new GZu(null, "", "ContactValue", "ContactValue", 0, 1, 2);
-			this.fad = 0;
-			((Gqo)this).o = new GFZ[2];
+			this.contactName = new StringField(null, "", "ContactName", "ContactName", 0, 0, 2);
+			this.contactValue = new StringField(null, "", "ContactValue", "ContactValue", 0, 1, 2);
+			this.fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[2];
 			// The order here fixes the index used above: index 1 must stay contactValue.
-			((Gqo)this).o[this.fad++] = this.contactName;
-			((Gqo)this).o[this.fad++] = this.contactValue;
+			((QbFieldGroup)this).o[this.fieldCount++] = this.contactName;
+			((QbFieldGroup)this).o[this.fieldCount++] = this.contactValue;
 		}
 		public string GetContactName()
 		{
-			string result = this.contactName.r();
+			string result = this.contactName.GetValue();
 			return result;
 		}
 		public void SetContactName(string value)
 		{
-			this.contactName.gW(value);
+			this.contactName.ChangeValue(value);
 		}
 		public string GetContactValue()
 		{
-			string result = this.contactValue.r();
+			string result = this.contactValue.GetValue();
 			return result;
 		}
 		public void SetContactValue(string value)
 		{
-			this.contactValue.gW(value);
+			this.contactValue.ChangeValue(value);
 		}
-		protected internal override string Uff()
+		protected internal override string RenderFields()
 		{
 			string text = "";
-			for (int i = 0; i < this.fad; i++)
+			for (int i = 0; i < this.fieldCount; i++)
 			{
-				bool flag = ((Gqo)this).o[i] != null;
+				bool flag = ((QbFieldGroup)this).o[i] != null;
 				if (flag)
 				{
-					int requirement = ((Gqo)this).o[i].Xn(ezw);
-					flag = (requirement == 0 && !((Gqo)this).o[i].ZX());
+					int requirement = ((QbFieldGroup)this).o[i].GetUsage(renderMode);
+					flag = (requirement == 0 && !((QbFieldGroup)this).o[i].HasValue());
 					if (flag)
 					{
-						throw new GKS(201, "Required field " + ((Gqo)this).o[i].oM() + " not specified.");
+						throw new QbxmlException(201, "Required field " + ((QbFieldGroup)this).o[i].oM() + " not specified.");
 					}
 					// The field at index 1 (contactValue) is also written when the object's ZE()
 					// is true, even if Xc does not select it.
-					flag = ((requirement == 1 || requirement == 0) && (((Gqo)this).o[i].Xc(ezw) || (i == 1 && ((Gqo)this).o[i].ZE())));
+					flag = ((requirement == 1 || requirement == 0) && (((QbFieldGroup)this).o[i].IsIncluded(renderMode) || (i == 1 && ((QbFieldGroup)this).o[i].IsModified())));
 					if (flag)
 					{
-						text += ((Gqo)this).o[i].e(ezw);
+						text += ((QbFieldGroup)this).o[i].e(renderMode);
 					}
 				}
 			}
 			return text;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			bool flag = ((GqW)this).o.Length <= 0 || this.ZE();
+			bool flag = ((QbAggregateField)this).o.Length <= 0 || this.IsModified();
 			string result;
 			if (!flag)
 			{
-				result = ((GqW)this).o;
+				result = ((QbAggregateField)this).o;
 			}
 			else
 			{
-				((GqW)this).o = "";
+				((QbAggregateField)this).o = "";
 				result = string.Concat(new string[]
 				{
 					"<",
-					this.Ufm(),
+					this.GetElementName(),
 					">",
-					base.Zg(),
+					base.ToXml(),
 					"</",
-					this.Ufm(),
+					this.GetElementName(),
 					">"
 				});
 			}

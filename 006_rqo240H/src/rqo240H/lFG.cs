@@ -1,8 +1,8 @@
 using System;
 
 namespace rqo240H {
-    internal class lFG : lFl, MM {
-        public void mU(llT context) {
+    internal class lFG : CreditMemoExecutorBase, Operation {
+        public void Run(OperationContext context) {
             lMe creditMemo = new lMe(context);
             try {
                 AddCreditMemo(context, creditMemo);
@@ -18,22 +18,22 @@ namespace rqo240H {
         /// Customer lookup runs first so its billing and shipping addresses can be copied onto the
         /// credit memo before it is built.
         /// </summary>
-        private void AddCreditMemo(llT context, lMe creditMemo) {
+        private void AddCreditMemo(OperationContext context, lMe creditMemo) {
             lMS customerQuery = new lMS(context);
-            string customerName = context.Wo("customername");
-            string customerId = context.Wo("customerid");
+            string customerName = context.GetInput("customername");
+            string customerId = context.GetInput("customerid");
             // At least one of name or id must be given; if both are present, the name wins below.
-            if (Ro.bo(customerName) && Ro.bo(customerId)) {
-                throw Goy.F("500", "Customer name or id is missing.");
+            if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId)) {
+                throw CodedErrors.F("500", "Customer name or id is missing.");
             }
-            if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
-                oM(customerQuery, context, Ro.uo(customerId, customerName));
+            if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
+                oM(customerQuery, context, TextHelper.OrFallback(customerId, customerName));
             }
             // The lookup request and its XML are logged through r even when the lookup throws,
             // because the finally block records customerQuery.Hq().
             r(context, "CustomerQuery", null);
             try {
-                if (!Ro.bo(customerName)) {
+                if (!TextHelper.IsEmpty(customerName)) {
                     oV(context, customerQuery, customerName);
                     creditMemo.C(customerName);
                 } else {
@@ -50,13 +50,13 @@ namespace rqo240H {
             creditMemo.Ne(F(context, "shipping", customerQuery.PJ()));
             l(context, creditMemo);
             G(context, creditMemo);
-            if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+            if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                 creditMemo.Sd(1);
             }
             r(context, "CreditMemoAdd", null);
             // Only an empty writetofile value sends or batches the request; any other value
             // returns the full request text without sending.
-            if (Ro.bo(context.Wo("writetofile"))) {
+            if (TextHelper.IsEmpty(context.GetInput("writetofile"))) {
                 try {
                     V(context, creditMemo);
                 } catch (Exception E) {
@@ -66,13 +66,13 @@ namespace rqo240H {
                 }
                 b(context, "CreditMemoAdd", null);
                 u(context, creditMemo);
-                if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+                if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                     string requestXml = creditMemo.Hq();
                     // In batch mode only the span from <CreditMemoAddRq> up to </QBXMLMsgsRq> is
                     // kept, so several requests can be joined under one envelope.
                     requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditMemoAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
-                    context.aZ("QBBatchRequestAggregate", requestXml);
-                    context.SY();
+                    context.SetValue("QBBatchRequestAggregate", requestXml);
+                    context.EndRow();
                 } else {
                     base.T(context, creditMemo);
                 }

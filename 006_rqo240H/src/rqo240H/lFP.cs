@@ -12,12 +12,12 @@ namespace rqo240H
   /// <summary>
   /// Add operation for price levels.
   /// </summary>
-  internal class lFP : lFK, MM
+  internal class lFP : PriceLevelExecutorBase, Operation
   {
 
     // Methods
 
-    public void mU(llT row)
+    public void Run(OperationContext row)
     {
       GoG priceLevel = new GoG(row);
       try
@@ -40,23 +40,23 @@ namespace rqo240H
     /// A name is required. Header fields are filled before items, and the batch flag is set before
     /// any request is built.
     /// </summary>
-    private void e(llT row, GoG priceLevel)
+    private void e(OperationContext row, GoG priceLevel)
     {
       string text;
-      if (Ro.bo(row.Wo("name")))
+      if (TextHelper.IsEmpty(row.GetInput("name")))
       {
-        throw Goy.F("500", "PriceLevel name is missing.", new object[0]);
+        throw CodedErrors.F("500", "PriceLevel name is missing.", new object[0]);
       }
       this.b(row, priceLevel);
       this.i(row, priceLevel);
-      if (Ro.uN(row.Wo("isBatchRequest"), "true"))
+      if (TextHelper.EqualsIgnoreCase(row.GetInput("isBatchRequest"), "true"))
       {
         priceLevel.Sd(1);
       }
       // When writetofile is set, FullRequest is set and the whole request goes to cc without
       // being sent.
-      this.r(row, "PriceLevelAdd", (string)null);
-      if (Ro.bo(row.Wo("writetofile")))
+      this.r(row, "PriceLevelAdd", null);
+      if (TextHelper.IsEmpty(row.GetInput("writetofile")))
       {
         try
         {
@@ -69,17 +69,17 @@ namespace rqo240H
         finally
         {
           // Runs even when F fails, so the request text is still recorded.
-          this.r(row, (string)null, priceLevel.Hq());
+          this.r(row, null, priceLevel.Hq());
         }
         this.b(row, "PriceLevelAdd", null);
-        if (Ro.uN(row.Wo("isBatchRequest"), "true"))
+        if (TextHelper.EqualsIgnoreCase(row.GetInput("isBatchRequest"), "true"))
         {
           text = priceLevel.Hq();
           // In batch mode only the part from <PriceLevelAddRq> up to </QBXMLMsgsRq> is kept, so
           // several adds can be joined into one message.
           text = lVc.i(text, text.IndexOf("<PriceLevelAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
-          row.aZ("QBBatchRequestAggregate", text);
-          row.SY();
+          row.SetValue("QBBatchRequestAggregate", text);
+          row.EndRow();
         }
         else
         {

@@ -3,14 +3,14 @@ using System.Data;
 using rqo240H;
 namespace rqo240H
 {
-    class lFR : lFi, MM
+    class lFR : EmployeeExecutorBase, Operation
     {
         #region MM Members
         /// <summary>
         /// Validate and generate the request depending on the StatementType : INSERT.
         /// </summary>
         /// <param name="c">The request needs to be sent to quickbook server and response needs to be captured.</param>
-        public void mU(llT c)
+        public void Run(OperationContext c)
         {
             lPo requestinfo = new lPo(c);
             try
@@ -39,21 +39,21 @@ namespace rqo240H
 
         #endregion
 
-        private void GenerateAddRequest(llT request, lPo requestinfo)
+        private void GenerateAddRequest(OperationContext request, lPo requestinfo)
         {
             bool hasErrors;
             string innerStr;
             // A request without a name is rejected before any request text is built.
-            hasErrors = !Ro.bo(request.Wo("name"));
+            hasErrors = !TextHelper.IsEmpty(request.GetInput("name"));
             if (hasErrors == false)
             {
-                throw Goy.F("500", "Employee name is missing.", new object[] { });
+                throw CodedErrors.F("500", "Employee name is missing.", new object[] { });
             }
 
             base.N(request, requestinfo);
             // Batch requests are marked on requestinfo before the "EmployeeAdd" body is started,
             // so the marking is in place for everything built after it.
-            hasErrors = !Ro.uN(request.Wo("isBatchRequest"), "true");
+            hasErrors = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
             if (hasErrors == false)
             {
                 requestinfo.Sd(1);
@@ -62,7 +62,7 @@ namespace rqo240H
             r(request, "EmployeeAdd", null);
             // Without "writetofile" the request is sent; with it, the whole request is marked as a
             // full request and written to that file.
-            hasErrors = !Ro.bo(request.Wo("writetofile"));
+            hasErrors = !TextHelper.IsEmpty(request.GetInput("writetofile"));
             if (hasErrors == false)
             {
                 try
@@ -81,7 +81,7 @@ namespace rqo240H
                 }
                 b(request, "EmployeeAdd", null);
                 y(request, requestinfo);
-                hasErrors = !Ro.uN(request.Wo("isBatchRequest"), "true");
+                hasErrors = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (hasErrors == false)
                 {
                     innerStr = requestinfo.Hq();
@@ -89,9 +89,9 @@ namespace rqo240H
                     // "</QBXMLMsgsRq>" is kept and added to the shared batch aggregate, so the
                     // envelope is not repeated per item.
                     innerStr = lVc.i(innerStr, innerStr.IndexOf("<EmployeeAddRq>"), innerStr.IndexOf("</QBXMLMsgsRq>"));
-                    request.aZ("QBBatchRequestAggregate", innerStr);
+                    request.SetValue("QBBatchRequestAggregate", innerStr);
                     // The batch item is finished here; O is not called for batch items.
-                    request.SY();
+                    request.EndRow();
                 }
                 else
                 {

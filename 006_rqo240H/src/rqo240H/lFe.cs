@@ -5,10 +5,10 @@ using rqo240H;
 
 namespace rqo240H
 {
-	internal class lFe : lFn, MM
+	internal class lFe : InvoiceExecutorBase, Operation
 	{
 		
-		public void mU(llT request)
+		public void Run(OperationContext request)
 		{
 			lZx invoice = new lZx(request);
 
@@ -32,19 +32,19 @@ namespace rqo240H
 		/// Requires a customer name or id; when both are given, the name is used for the lookup and
 		/// the id is ignored.
 		/// </summary>
-		private void AddInvoice(llT request, lZx invoice)
+		private void AddInvoice(OperationContext request, lZx invoice)
 		{
 			lMS customerQuery = new lMS(request);
-			string customerName = request.Wo("customername");
-			string customerId = request.Wo("customerid");
+			string customerName = request.GetInput("customername");
+			string customerId = request.GetInput("customerid");
 
 			if (!this.w(customerName) && !this.w(customerId)) {
 				
-				throw Goy.F("500", "Customer name or id is missing.");
+				throw CodedErrors.F("500", "Customer name or id is missing.");
 			}
 
-			if(Ro.uN(request.Wo("isBatchRequest"), "true")){
-				oM(customerQuery, request, Ro.uo(customerId, customerName));
+			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
+				oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 
 			this.r(request, "CustomerQuery", null);
@@ -71,8 +71,8 @@ namespace rqo240H
 			invoice.u(this.F(request, "billing", customerQuery.b()));
 			invoice.lT(this.F(request, "shipping", customerQuery.PJ()));
 
-			if(!Ro.bo(request.Wo("template"))){
-				invoice.lc(request.Wo("template"));
+			if(!TextHelper.IsEmpty(request.GetInput("template"))){
+				invoice.lc(request.GetInput("template"));
 			}
 			
 			base.l(request, invoice);
@@ -81,18 +81,18 @@ namespace rqo240H
 
 			// Falls back to the current culture unless rcculture is given.
 			CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture; 
-			if (!Ro.bo(request.Wo("rcculture"))) {
-				culture = lSy.e(request.Wo("rcculture"));
+			if (!TextHelper.IsEmpty(request.GetInput("rcculture"))) {
+				culture = lSy.e(request.GetInput("rcculture"));
 			}
 			
-			if(Ro.uN(request.Wo("isBatchRequest"), "true")){
+			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
 				invoice.Sd(1);
 			}
 			
 			r(request, "InvoiceAdd", null);
 			// Only when writetofile is empty is the request actually sent; otherwise the full
 			// request is written out instead.
-			if (Ro.bo(request.Wo("writetofile")))
+			if (TextHelper.IsEmpty(request.GetInput("writetofile")))
 			{
 				try
 				{
@@ -108,14 +108,14 @@ namespace rqo240H
 				this.b(request, "InvoiceAdd", null);
 				
 				u(request, invoice);
-				if(Ro.uN(request.Wo("isBatchRequest"), "true")){
+				if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
 					string batchXml = invoice.Hq();
 					// Keeps only the text from the opening InvoiceAdd request up to the closing
 					// message-set tag, so just the invoice request itself is added to the batch
 					// aggregate.
 					batchXml = lVc.i(batchXml, batchXml.IndexOf("<InvoiceAddRq>"),batchXml.IndexOf("</QBXMLMsgsRq>"));
-					request.aZ("QBBatchRequestAggregate", batchXml);
-					request.SY();
+					request.SetValue("QBBatchRequestAggregate", batchXml);
+					request.EndRow();
 				} else {
 					this.l(request, invoice, culture);
 				}

@@ -1,8 +1,8 @@
 using System;
 
 namespace rqo240H {
-	internal class lFj : lFW, MM {
-		public void mU(llT context) {
+	internal class lFj : CreditCardCreditExecutorBase, Operation {
+		public void Run(OperationContext context) {
 			lMy request = new lMy(context);
 			try {
 				this.ProcessRequest(context, request);
@@ -16,15 +16,15 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void ProcessRequest(llT context, lMy request) {
+		private void ProcessRequest(OperationContext context, lMy request) {
 			this.u(context, request);
 			string requestXml;
-			bool condition = !Ro.uN(context.Wo("isBatchRequest"), "true");
+			bool condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");
 			if (!condition) {
 				request.Sd(1);
 			}
 			this.r(context, "CreditCardCreditAdd", null);
-			condition = !Ro.bo(context.Wo("writetofile"));
+			condition = !TextHelper.IsEmpty(context.GetInput("writetofile"));
 			if (!condition) {
 				try {
 					try {
@@ -38,15 +38,15 @@ namespace rqo240H {
 				}
 				this.b(context, "CreditCardCreditAdd", null);
 				this.G(context, request);
-				condition = !Ro.uN(context.Wo("isBatchRequest"), "true");
+				condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");
 				if (!condition) {
 					requestXml = request.Hq();
 					// The offsets run from the opening CreditCardCreditAddRq tag to the closing
 					// QBXMLMsgsRq tag, so only the request element goes into the batch aggregate.
 					// IndexOf returns -1 if a tag is absent.
 					requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditCardCreditAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
-					context.aZ("QBBatchRequestAggregate", requestXml);
-					context.SY();
+					context.SetValue("QBBatchRequestAggregate", requestXml);
+					context.EndRow();
 				} else {
 					this.V(context, request);
 				}

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H {
-	internal class lFo : lSZ, MM {
-		public void mU(llT context) {
+	internal class lFo : CreditCardChargeExecutorBase, Operation {
+		public void Run(OperationContext context) {
 			lMj request = new lMj(context);
 			try {
 				ExecuteAdd(context, request);
@@ -15,16 +15,16 @@ namespace rqo240H {
 			return result;
 		}
 		
-		private void ExecuteAdd(llT context, lMj request) {
+		private void ExecuteAdd(OperationContext context, lMj request) {
 			V(context, request);
 			string text;
-			if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				request.Sd(1);
 			}
 			r(context, "CreditCardChargeAdd", null);
 			// Unless writetofile is true, the full request text is handed back and nothing is
 			// sent.
-			if (!Ro.bo(context.Wo("writetofile"))) {
+			if (!TextHelper.IsEmpty(context.GetInput("writetofile"))) {
 				request.Sk("FullRequest=True");
 				cc(context, request.Hq());
 				return;
@@ -39,14 +39,14 @@ namespace rqo240H {
 			}
 			b(context, "CreditCardChargeAdd", null);
 			G(context, request);
-			if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				text = request.Hq();
 				// For batches, only the span from the opening CreditCardChargeAddRq tag up to the
 				// closing QBXMLMsgsRq tag is added to the aggregate, so the message wrapper is
 				// left out.
 				text = lVc.i(text, text.IndexOf("<CreditCardChargeAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
-				context.aZ("QBBatchRequestAggregate", text);
-				context.SY();
+				context.SetValue("QBBatchRequestAggregate", text);
+				context.EndRow();
 				return;
 			}
 			b(context, request);

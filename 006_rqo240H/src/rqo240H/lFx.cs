@@ -9,14 +9,14 @@ namespace rqo240H
   /// Handler for addinventoryadjustment. Hg() returns 0, so inherited line handling builds new
   /// lines.
   /// </summary>
-  internal class lFx: lFy ,MM
+  internal class lFx: InventoryAdjustmentExecutorBase ,Operation
     {
 
         /// <summary>
         /// Handles the data event of the addinventoryadjustment command.
         /// </summary>
         /// <param name="pi">a reference to the row pipeline instance. </param>
-        public void mU(llT pi)
+        public void Run(OperationContext pi)
         {
           lqD oRows = new lqD(pi);
           try
@@ -41,25 +41,25 @@ namespace rqo240H
         /// <param name="pi">a pointer to row pipeline instance</param>
         /// <param name="oRows">Request instance where the values needs to
         /// bet set</param>
-        private void u(llT pi, lqD oRows)
+        private void u(OperationContext pi, lqD oRows)
         {
           lSh accountQuery = new lSh(pi);
-          string name = pi.Wo("account");
-          string id = pi.Wo("accountid");
+          string name = pi.GetInput("account");
+          string id = pi.GetInput("accountid");
 
           // The account is required; either a non-empty name or an id is enough, and the name is
           // used when both are given.
           if (!this.w(name) && !this.w(id))
           {
-            throw Goy.F("500",
+            throw CodedErrors.F("500",
                               "Account name or id is missing."
                               );
           }
           // In a batch the account lookup is passed to oM, keyed by the id first and then the
           // name.
-          if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+          if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
           {
-            oM(accountQuery, pi, Ro.uo(id, name));
+            oM(accountQuery, pi, TextHelper.OrFallback(id, name));
           }
 
             this.r(pi, "AccountQuery", null);
@@ -93,13 +93,13 @@ namespace rqo240H
             // is set.
             this.F(pi, oRows);
             this.A(pi, oRows);
-          if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+          if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
           {
             oRows.Sd(1);
           }
             this.r(pi, "InventoryAdjustmentAdd", null);
 
-          if (Ro.bo(pi.Wo("writetofile")))
+          if (TextHelper.IsEmpty(pi.GetInput("writetofile")))
           {
                 try
                 {
@@ -116,14 +116,14 @@ namespace rqo240H
 
                 this.b(pi,"InventoryAdjustmentAdd",null);
 
-            if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+            if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
             {
               string res = oRows.Hq();
               // For a batch, the text from the InventoryAdjustmentAddRq element up to the closing
               // messages tag is kept for the caller to combine with other requests.
               res = lVc.i(res, res.IndexOf("<InventoryAdjustmentAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
-              pi.aZ("QBBatchRequestAggregate", res);
-              pi.SY();
+              pi.SetValue("QBBatchRequestAggregate", res);
+              pi.EndRow();
             }
             else
             {

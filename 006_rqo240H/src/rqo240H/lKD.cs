@@ -1,12 +1,12 @@
 using System;
 using System.Data.Common;
 namespace rqo240H {
-    internal class lKD : lqT, MM {
+    internal class lKD : StatementChargeExecutorBase, Operation {
         /// <summary>
         /// Entry point. Any exception escaping the delete is wrapped in iG, so callers only ever
         /// see that one type.
         /// </summary>
-        public void mU(llT request) {
+        public void Run(OperationContext request) {
             GGW operation = new GGW(request);
             try {
                 this.DeleteRecord(request, operation);
@@ -22,39 +22,39 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(llT request, GGW operation) {
-            string id = request.Wo("id");
+        private void DeleteRecord(OperationContext request, GGW operation) {
+            string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
-            bool hasId = !Ro.bo(id);
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId) {
                 string code = "500";
                 string message = "Please enter the ID of the {0} you want to delete.";
                 object[] args = new object[1];
                 args[0] = "StatementCharge";
-                throw Goy.F(code, message, args);
+                throw CodedErrors.F(code, message, args);
             }
-            r(request, "ChargeQuery", (string)null);
+            r(request, "ChargeQuery", null);
             try {
                 this.i(request, operation, id);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "ChargeQuery", operation.HX());
-            r(request, "TxnDel", (string)null);
+            r(request, "TxnDel", null);
             try {
                 base.l(request, operation);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
-            request.aZ("id", id);
-            request.aZ("success", "true");
-            request.SY();
+            request.SetValue("id", id);
+            request.SetValue("success", "true");
+            request.EndRow();
         }
     }
 }

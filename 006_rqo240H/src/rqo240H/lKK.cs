@@ -3,14 +3,14 @@ namespace rqo240H {
     /// <summary>
     /// A wrapper bound to a request.
     /// </summary>
-    internal class lKK : lKM, lSc {
+    internal class lKK : lKM, ComponentWrapper {
         public lKK() {
         }
         /// <summary>
         /// Passes the request and this wrapper to lSy.cU once the base constructor has set up the
         /// component with no listener.
         /// </summary>
-        public lKK(llT request) {
+        public lKK(OperationContext request) {
             lSy.cU(request, this);
         }
     }

@@ -2,27 +2,27 @@ using System;
 using System.Data.Common;
 namespace rqo240H {
     /// <summary>
-    /// Wraps one GMh component. Its setters and actions turn GKa into Bqa, and its events go to an
+    /// Wraps one Deposit component. Its setters and actions turn ComponentException into ComponentWrapperException, and its events go to an
     /// optional listener.
     /// </summary>
-    internal class lKM : lKq, lSV, WM, IDisposable {
+    internal class lKM : lKq, QbxmlSessionEvents, TransportEvents, IDisposable {
         /// <summary>
         /// Creates a wrapper with no listener, so every event is dropped.
         /// </summary>
-        public lKM() : this((BMS)null) {
+        public lKM() : this(null) {
         }
         public lKM(BMS listener) : this(listener, null) {
         }
-        private GMh component = null;
+        private Deposit component = null;
         private rqo240H.BMS listener = null;
         /// <summary>
-        /// When owner is null, the wrapper itself is passed to GMh as owner, so the component
+        /// When owner is null, the wrapper itself is passed to Deposit as owner, so the component
         /// always gets a non-null owner.
         /// </summary>
         public lKM(BMS listener, object owner) {
             this.listener = listener;
             try {
-                component = new GMh(this, (owner == null) ? this : owner);
+                component = new Deposit(this, (owner == null) ? this : owner);
                 // Each setting starts as an empty string, and y starts at 0, before the caller can
                 // change any of them.
                 component.p("");
@@ -30,12 +30,12 @@ namespace rqo240H {
                 component.u("");
                 component.l("");
                 component.D("");
-                component.s("");
+                component.SetDepositToAccountName("");
                 component.G("");
-                component.hl("");
-                component.y(0);
+                component.SetConnectionString("");
+                component.SetRequestMode(0);
                 component.K("");
-            } catch (GKa) {}
+            } catch (ComponentException) {}
         }
         /// <summary>
         /// Safe to call more than once: component is set to null after the first call, and later
@@ -49,21 +49,21 @@ namespace rqo240H {
             }
         }
         /// <summary>
-        /// Getters call the component directly, so unlike the setters they do not turn GKa into
-        /// Bqa.
+        /// Getters call the component directly, so unlike the setters they do not turn ComponentException into
+        /// ComponentWrapperException.
         /// </summary>
         public string l() {
             string result = component.T();
             return result;
         }
         /// <summary>
-        /// Setters rethrow GKa as Bqa, so callers handle one exception type for invalid values.
+        /// Setters rethrow ComponentException as ComponentWrapperException, so callers handle one exception type for invalid values.
         /// </summary>
         public void F(string value) {
             try {
                 component.p(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string G() {
@@ -73,8 +73,8 @@ namespace rqo240H {
         public void e(string value) {
             try {
                 component.V(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string u() {
@@ -84,8 +84,8 @@ namespace rqo240H {
         public void b(string value) {
             try {
                 component.u(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string T() {
@@ -99,8 +99,8 @@ namespace rqo240H {
         public void K(string value) {
             try {
                 component.l(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
@@ -114,180 +114,180 @@ namespace rqo240H {
             component.b().Clear();
         }
         /// <summary>
-        /// Adds a new, empty GMy entry at the end of the list. Fill it in afterwards through the
+        /// Adds a new, empty DepositLine entry at the end of the list. Fill it in afterwards through the
         /// indexed setters with index y() - 1.
         /// </summary>
         public void h() {
-            component.b().Add(new GMy());
+            component.b().Add(new DepositLine());
         }
         public int y() {
             int count = component.b().Count;
             return count;
         }
         /// <summary>
-        /// The indexed accessors cast each entry to GMy. An entry of another type throws
+        /// The indexed accessors cast each entry to DepositLine. An entry of another type throws
         /// InvalidCastException.
         /// </summary>
         public string O(int index) {
-            string result = ((GMy)component.b()[index]).O();
+            string result = ((DepositLine)component.b()[index]).O();
             return result;
         }
         public void K(int index, string value) {
             try {
-                ((GMy)component.b()[index]).x(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).x(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string w(int index) {
-            string result = ((GMy)component.b()[index]).T();
+            string result = ((DepositLine)component.b()[index]).T();
             return result;
         }
         public void G(int index, string value) {
             try {
-                ((GMy)component.b()[index]).l(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).l(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string A(int index) {
-            string result = ((GMy)component.b()[index]).aM();
+            string result = ((DepositLine)component.b()[index]).GetAmount();
             return result;
         }
         public void s(int index, string value) {
             try {
-                ((GMy)component.b()[index]).b(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).SetAmount(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string h(int index) {
-            string result = ((GMy)component.b()[index]).Q();
+            string result = ((DepositLine)component.b()[index]).GetCheckNumber();
             return result;
         }
         public void D(int index, string value) {
             try {
-                ((GMy)component.b()[index]).Q(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).SetCheckNumber(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string G(int index) {
-            string result = ((GMy)component.b()[index]).z();
+            string result = ((DepositLine)component.b()[index]).GetClassId();
             return result;
         }
         public void V(int index, string value) {
             try {
-                ((GMy)component.b()[index]).N(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).N(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string s(int index) {
-            string result = ((GMy)component.b()[index]).aD();
+            string result = ((DepositLine)component.b()[index]).GetClassName();
             return result;
         }
         public void p(int index, string value) {
             try {
-                ((GMy)component.b()[index]).s(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).s(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eF(int index) {
-            string result = ((GMy)component.b()[index]).x();
+            string result = ((DepositLine)component.b()[index]).x();
             return result;
         }
         public void l(int index, string value) {
             try {
-                ((GMy)component.b()[index]).p(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).p(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string ee(int index) {
-            string result = ((GMy)component.b()[index]).i();
+            string result = ((DepositLine)component.b()[index]).i();
             return result;
         }
         public void u(int index, string value) {
             try {
-                ((GMy)component.b()[index]).y(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).y(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
-        /// This pair casts the entry to Gqj instead of GMy, so an entry must be a Gqj for these two
+        /// This pair casts the entry to QbRefAggregateField instead of DepositLine, so an entry must be a QbRefAggregateField for these two
         /// calls to work.
         /// </summary>
         public string eb(int index) {
-            string result = ((Gqj)component.b()[index]).D();
+            string result = ((QbRefAggregateField)component.b()[index]).GetLineId();
             return result;
         }
         public void b(int index, string value) {
             try {
-                ((Gqj)component.b()[index]).N(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((QbRefAggregateField)component.b()[index]).SetLineId(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eK(int index) {
-            string result = ((GMy)component.b()[index]).G();
+            string result = ((DepositLine)component.b()[index]).G();
             return result;
         }
         public void x(int index, string value) {
             try {
-                ((GMy)component.b()[index]).r(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).SetMemo(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string ey(int index) {
-            string result = ((GMy)component.b()[index]).ax();
+            string result = ((DepositLine)component.b()[index]).GetPaymentTxnId();
             return result;
         }
         public void y(int index, string value) {
             try {
-                ((GMy)component.b()[index]).w(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).SetPaymentTxnId(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string ec(int index) {
-            string result = ((GMy)component.b()[index]).ai();
+            string result = ((DepositLine)component.b()[index]).GetPaymentTxnLineId();
             return result;
         }
         public void RK(int index, string value) {
             try {
-                ((GMy)component.b()[index]).z(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).SetPaymentTxnLineId(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eq(int index) {
-            string result = ((GMy)component.b()[index]).F();
+            string result = ((DepositLine)component.b()[index]).F();
             return result;
         }
         public void RG(int index, string value) {
             try {
-                ((GMy)component.b()[index]).J(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).J(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string et(int index) {
-            string result = ((GMy)component.b()[index]).K();
+            string result = ((DepositLine)component.b()[index]).K();
             return result;
         }
         public void Rs(int index, string value) {
             try {
-                ((GMy)component.b()[index]).G(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                ((DepositLine)component.b()[index]).G(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eO(int index) {
-            string result = ((GMy)component.b()[index]).M();
+            string result = ((DepositLine)component.b()[index]).GetRefTxnId();
             return result;
         }
         public string x() {
@@ -297,8 +297,8 @@ namespace rqo240H {
         public void ew(string value) {
             try {
                 component.D(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string e() {
@@ -307,59 +307,59 @@ namespace rqo240H {
         }
         public void eL(string value) {
             try {
-                component.s(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.SetDepositToAccountName(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string D() {
-            string result = component.Q();
+            string result = component.GetMemo();
             return result;
         }
         public void eA(string value) {
             try {
                 component.G(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void Sv(string value) {
             try {
-                component.hl(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.SetConnectionString(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
-        /// Reads M through the GFq view of the component, not through GMh's own M.
+        /// Reads M through the QbxmlComponent view of the component, not through Deposit's own M.
         /// </summary>
         public string Hq() {
-            string result = ((GFq)component).M();
+            string result = ((QbxmlComponent)component).GetLastRequest();
             return result;
         }
         public void Sd(int value) {
             try {
-                component.y(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.SetRequestMode(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string HX() {
-            string result = component.K();
+            string result = component.GetLastResponse();
             return result;
         }
         public void SB(string value) {
             try {
-                component.Xd(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.LoadResponse(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void SP(string value) {
             try {
-                component.XI(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.SetQbxmlVersion(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string F() {
@@ -367,7 +367,7 @@ namespace rqo240H {
             return result;
         }
         public string M() {
-            string result = component.w();
+            string result = component.GetDepositTotal();
             return result;
         }
         public string K() {
@@ -377,86 +377,86 @@ namespace rqo240H {
         public void ed(string value) {
             try {
                 component.K(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void Wl() {
             try {
-                component.Zn();
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.Add();
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
-        /// The only action here that returns a value. A GKa is still turned into Bqa rather than
+        /// The only action here that returns a value. A ComponentException is still turned into ComponentWrapperException rather than
         /// giving a result.
         /// </summary>
         public string Sk(string value) {
             try {
-                string result = component.Hj(value);
+                string result = component.Config(value);
                 return result;
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void WG() {
             try {
                 component.WG();
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void eU(string value) {
             try {
-                component.XB(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.Get(value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void RD(string name, string value) {
             try {
-                component.J(name, value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.SetCustomField(name, value);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void Wu() {
             try {
-                component.ZW();
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+                component.Update();
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
         /// The event forwarders below do nothing when no listener was given, so events raised
         /// without one are dropped silently.
         /// </summary>
-        virtual public void a(int code, string message) {
+        virtual public void OnLog(int code, string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.HY(code, message);
             }
         }
-        virtual public void f(byte[] data, string first, string second, string third, bool[] flags) {
+        virtual public void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.LH(data, first, second, third, flags);
             }
         }
-        virtual public void m(string message) {
+        virtual public void OnStatus(string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.UvU(message);
             }
         }
-        virtual public void St(string message) {
+        virtual public void OnRequestText(string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.UvR(message);
             }
         }
-        virtual public void tt(int code, string message) {
+        virtual public void OnWarning(int code, string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.Hm(code, message);

@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-    internal class lKZ : lKP, lSV, WM, IDisposable
+    internal class lKZ : lKP, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        public lKZ() : this((BMq)null)
+        public lKZ() : this(null)
         {
         }
 
@@ -12,7 +12,7 @@ namespace rqo240H
         {
         }
 
-        private GMe component = null;
+        private Employee component = null;
         private BMq listener = null;
 
         public lKZ(BMq owner, object source)
@@ -20,28 +20,28 @@ namespace rqo240H
             this.listener = owner;
             try
             {
-                component = new GMe(this, source == null ? this : source);
-                component.mw("");
-                component.y("");
+                component = new Employee(this, source == null ? this : source);
+                component.SetFirstName("");
+                component.SetLastName("");
                 component.F("");
-                component.J("");
-                component.w("");
-                component.V(0);
-                component.r(0);
-                component.mT("");
-                component.T(true);
+                component.SetEmail("");
+                component.SetMobile("");
+                component.SetGender(0);
+                component.SetEmployeeType(0);
+                component.SetHiredDate("");
+                component.SetActive(true);
                 component.e("");
                 component.mr(0);
-                component.cT("");
-                component.ce("");
-                component.N("");
-                component.hl("");
-                component.y(0);
-                component.me("");
-                component.Q("");
+                component.SetSsn("");
+                component.SetAccountNumber("");
+                component.SetNotes("");
+                component.SetConnectionString("");
+                component.SetRequestMode(0);
+                component.SetSalutation("");
+                component.SetPrintAs("");
                 component.cw(0);
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -57,7 +57,7 @@ namespace rqo240H
 
         public string i()
         {
-            string result = component.oF();
+            string result = component.GetFirstName();
             return result;
         }
 
@@ -65,11 +65,11 @@ namespace rqo240H
         {
             try
             {
-                component.mw(value);
+                component.SetFirstName(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -83,17 +83,17 @@ namespace rqo240H
         {
             try
             {
-                component.y(value);
+                component.SetLastName(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string T()
         {
-            string result = component.J();
+            string result = component.GetPhone();
             return result;
         }
 
@@ -103,9 +103,9 @@ namespace rqo240H
             {
                 component.F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -142,9 +142,9 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).h(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -160,9 +160,9 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).p(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -178,9 +178,9 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).x(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -196,15 +196,15 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).C(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string r()
         {
-            string result = component.p();
+            string result = component.GetEmail();
             return result;
         }
 
@@ -212,17 +212,17 @@ namespace rqo240H
         {
             try
             {
-                component.J(value);
+                component.SetEmail(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string N()
         {
-            string result = component.w();
+            string result = component.GetMobile();
             return result;
         }
 
@@ -230,11 +230,11 @@ namespace rqo240H
         {
             try
             {
-                component.w(value);
+                component.SetMobile(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -248,17 +248,17 @@ namespace rqo240H
         {
             try
             {
-                component.V(value);
+                component.SetGender(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public int V()
         {
-            int result = component.b();
+            int result = component.GetEmployeeType();
             return result;
         }
 
@@ -266,17 +266,17 @@ namespace rqo240H
         {
             try
             {
-                component.r(value);
+                component.SetEmployeeType(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string D()
         {
-            string result = component.oV();
+            string result = component.GetHiredDate();
             return result;
         }
 
@@ -284,17 +284,17 @@ namespace rqo240H
         {
             try
             {
-                component.mT(value);
+                component.SetHiredDate(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public bool z()
         {
-            bool result = component.Q();
+            bool result = component.IsActive();
             return result;
         }
 
@@ -302,11 +302,11 @@ namespace rqo240H
         {
             try
             {
-                component.T(value);
+                component.SetActive(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -322,9 +322,9 @@ namespace rqo240H
             {
                 component.e(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -340,15 +340,15 @@ namespace rqo240H
             {
                 component.mr(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string gS()
         {
-            string result = component.ob();
+            string result = component.GetSsn();
             return result;
         }
 
@@ -356,17 +356,17 @@ namespace rqo240H
         {
             try
             {
-                component.cT(value);
+                component.SetSsn(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string gc()
         {
-            string result = component.Vn();
+            string result = component.GetAccountNumber();
             return result;
         }
 
@@ -374,17 +374,17 @@ namespace rqo240H
         {
             try
             {
-                component.ce(value);
+                component.SetAccountNumber(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string gJ()
         {
-            string result = component.A();
+            string result = component.GetNotes();
             return result;
         }
 
@@ -392,11 +392,11 @@ namespace rqo240H
         {
             try
             {
-                component.N(value);
+                component.SetNotes(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -404,17 +404,17 @@ namespace rqo240H
         {
             try
             {
-                component.hl(value);
+                component.SetConnectionString(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Hq()
         {
-            string result = ((GFq)component).M();
+            string result = component.GetLastRequest();
             return result;
         }
 
@@ -422,17 +422,17 @@ namespace rqo240H
         {
             try
             {
-                component.y(value);
+                component.SetRequestMode(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string HX()
         {
-            string result = component.K();
+            string result = component.GetLastResponse();
             return result;
         }
 
@@ -440,11 +440,11 @@ namespace rqo240H
         {
             try
             {
-                component.Xd(value);
+                component.LoadResponse(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -452,11 +452,11 @@ namespace rqo240H
         {
             try
             {
-                component.XI(value);
+                component.SetQbxmlVersion(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -468,7 +468,7 @@ namespace rqo240H
 
         public string gp()
         {
-            string result = component.oQ();
+            string result = component.GetId();
             return result;
         }
 
@@ -476,11 +476,11 @@ namespace rqo240H
         {
             try
             {
-                component.me(value);
+                component.SetSalutation(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -496,9 +496,9 @@ namespace rqo240H
             {
                 component.VQ().D(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -514,9 +514,9 @@ namespace rqo240H
             {
                 component.VQ().M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -532,9 +532,9 @@ namespace rqo240H
             {
                 component.VQ().r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -550,9 +550,9 @@ namespace rqo240H
             {
                 component.VQ().y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -568,9 +568,9 @@ namespace rqo240H
             {
                 component.VQ().T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -586,9 +586,9 @@ namespace rqo240H
             {
                 component.VQ().F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -604,9 +604,9 @@ namespace rqo240H
             {
                 component.VQ().C(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -620,11 +620,11 @@ namespace rqo240H
         {
             try
             {
-                component.Q(value);
+                component.SetPrintAs(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -640,9 +640,9 @@ namespace rqo240H
             {
                 component.cw(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -658,9 +658,9 @@ namespace rqo240H
             {
                 component.VL().D(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -676,9 +676,9 @@ namespace rqo240H
             {
                 component.VL().M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -694,9 +694,9 @@ namespace rqo240H
             {
                 component.VL().r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -712,9 +712,9 @@ namespace rqo240H
             {
                 component.VL().y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -730,9 +730,9 @@ namespace rqo240H
             {
                 component.VL().T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -748,9 +748,9 @@ namespace rqo240H
             {
                 component.VL().F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -766,9 +766,9 @@ namespace rqo240H
             {
                 component.VL().C(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -776,11 +776,11 @@ namespace rqo240H
         {
             try
             {
-                component.Zn();
+                component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -788,11 +788,11 @@ namespace rqo240H
         {
             try
             {
-                return component.Hj(value);
+                return component.Config(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -802,9 +802,9 @@ namespace rqo240H
             {
                 component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -812,11 +812,11 @@ namespace rqo240H
         {
             try
             {
-                component.XB(value);
+                component.Get(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -824,11 +824,11 @@ namespace rqo240H
         {
             try
             {
-                component.Xk(value);
+                component.GetByName(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -836,11 +836,11 @@ namespace rqo240H
         {
             try
             {
-                component.J(name, value);
+                component.SetCustomField(name, value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -848,15 +848,15 @@ namespace rqo240H
         {
             try
             {
-                component.ZW();
+                component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
-        public virtual void a(int code, string message)
+        public virtual void OnLog(int code, string message)
         {
             if (this.listener != null)
             {
@@ -864,7 +864,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+        public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
         {
             if (this.listener != null)
             {
@@ -872,7 +872,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string message)
+        public virtual void OnStatus(string message)
         {
             if (this.listener != null)
             {
@@ -880,7 +880,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string message)
+        public virtual void OnRequestText(string message)
         {
             if (this.listener != null)
             {
@@ -888,7 +888,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int level, string message)
+        public virtual void OnWarning(int level, string message)
         {
             if (this.listener != null)
             {
@@ -897,13 +897,13 @@ namespace rqo240H
         }
     }
 
-    internal class lPo : lKZ, lSc
+    internal class lPo : lKZ, ComponentWrapper
     {
         public lPo() : base()
         {
         }
 
-        public lPo(llT request)
+        public lPo(OperationContext request)
         {
             lSy.cU(request, this);
         }

@@ -1,12 +1,12 @@
 using System;
 using System.Data.Common;
 namespace rqo240H {
-    internal class lKa : lqi, MM {
+    internal class lKa : TimeTrackingExecutorBase, Operation {
         /// <summary>
         /// Entry point. Any exception escaping the delete is wrapped in iG, so callers only ever
         /// see that one type.
         /// </summary>
-        public void mU(llT request) {
+        public void Run(OperationContext request) {
             GGu operation = new GGu(request);
             try {
                 this.DeleteRecord(request, operation);
@@ -22,39 +22,39 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(llT request, GGu operation) {
-            string id = request.Wo("id");
+        private void DeleteRecord(OperationContext request, GGu operation) {
+            string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
-            bool hasId = !Ro.bo(id);
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId) {
                 string code = "500";
                 string message = "Please enter the ID of the {0} you want to delete.";
                 object[] args = new object[1];
                 args[0] = "TimeTracking";
-                throw Goy.F(code, message, args);
+                throw CodedErrors.F(code, message, args);
             }
-            r(request, "TimeTrackingQuery", (string)null);
+            r(request, "TimeTrackingQuery", null);
             try {
                 this.A(request, operation, id);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "TimeTrackingQuery", operation.HX());
-            r(request, "TxnDel", (string)null);
+            r(request, "TxnDel", null);
             try {
                 this.D(request, operation);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
-            request.aZ("id", id);
-            request.aZ("success", "true");
-            request.SY();
+            request.SetValue("id", id);
+            request.SetValue("success", "true");
+            request.EndRow();
         }
     }
 }

@@ -1,13 +1,13 @@
 using System;
 using System.Data.Common;
 namespace rqo240H {
-    internal class lKx : lqW, MM {
+    internal class lKx : ReceivePaymentExecutorBase, Operation {
         /// <summary>
         /// Entry point. Any exception escaping the delete is wrapped in iG, so callers only ever
         /// see that one type.
         /// </summary>
-        public void mU(llT request) {
-            Goe operation = new Goe(request);
+        public void Run(OperationContext request) {
+            ReceivePaymentWrapper operation = new ReceivePaymentWrapper(request);
             try {
                 DeleteRecord(request, operation);
             } catch (Exception ex) {
@@ -22,18 +22,18 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(llT request, Goe operation) {
-            string id = request.Wo("id");
+        private void DeleteRecord(OperationContext request, ReceivePaymentWrapper operation) {
+            string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
-            bool hasId = !Ro.bo(id);
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId) {
                 string code = "500";
                 string message = "Please enter the ID of the {0} you want to delete.";
                 object[] args = new object[1];
                 args[0] = "ReceivePayment";
-                throw Goy.F(code, message, args);
+                throw CodedErrors.F(code, message, args);
             }
-            r(request, "ReceivePaymentQuery", (string)null);
+            r(request, "ReceivePaymentQuery", null);
             try {
                 r(request, operation, id);
             } catch (Exception ex) {
@@ -42,7 +42,7 @@ namespace rqo240H {
                 base.r(request, (string)null, operation.Hq());
             }
             b(request, "ReceivePaymentQuery", operation.HX());
-            r(request, "TxnDel", (string)null);
+            r(request, "TxnDel", null);
             try {
                 this.G(request, operation);
             } catch (Exception ex) {
@@ -52,9 +52,9 @@ namespace rqo240H {
             }
             b(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
-            request.aZ("id", id);
-            request.aZ("success", "true");
-            request.SY();
+            request.SetValue("id", id);
+            request.SetValue("success", "true");
+            request.EndRow();
         }
     }
 }

@@ -7,17 +7,17 @@ using System.Runtime;
 namespace rqo240H
 {
   /// <summary>
-  /// Wraps one Gqq engine component. Settings and two entry lists are read and written through it.
-  /// Engine GKa errors from writes and actions are rethrown as Bqa, and engine callbacks are
+  /// Wraps one Check engine component. Settings and two entry lists are read and written through it.
+  /// Engine ComponentException errors from writes and actions are rethrown as ComponentWrapperException, and engine callbacks are
   /// forwarded to an optional BMc listener.
   /// </summary>
-  internal class lMG:lMl,lSV,WM,System.IDisposable 
+  internal class lMG:lMl,QbxmlSessionEvents,TransportEvents,System.IDisposable 
   {
 
 		/// <summary>
 		/// With no listener, every callback below becomes a no-op.
 		/// </summary>
-		public lMG():this((BMc)null)
+		public lMG():this(null)
 		{
 		}
 
@@ -26,7 +26,7 @@ namespace rqo240H
 		{
 		}
 
-		private Gqq component = null;
+		private Check component = null;
 
     private BMc eventListener = null;
 		/// <summary>
@@ -36,27 +36,27 @@ namespace rqo240H
 		public lMG(BMc listener, object owner)
 		{
 			eventListener = listener;
-			// A GKa raised while building or resetting the component is caught and not rethrown,
+			// A ComponentException raised while building or resetting the component is caught and not rethrown,
 			// unlike in the setters, so construction still completes.
 			try
 			{
-				component = new Gqq(this, (owner == null) ? this : owner);
+				component = new Check(this, (owner == null) ? this : owner);
 				// Every setting is written once here in a fixed sequence: strings to empty, the
 				// flag to false and the number to 0. Getters return these values until a caller
 				// sets them.
-				component.e("");
-				component.A("");
+				component.SetAccountId("");
+				component.SetAccountName("");
 				component.i("");
-				component.l(false);
+				component.SetToBePrinted(false);
 				component.M("");
-				component.G("");
-				component.w("");
-				component.hl("");
-				component.y(0);
+				component.SetPayeeEntityId("");
+				component.SetPayeeEntityName("");
+				component.SetConnectionString("");
+				component.SetRequestMode(0);
 				component.O("");
-				((Gqy)component).A("");
+				((PurchaseTxnBase)component).A("");
 			}
-			catch (GKa )
+			catch (ComponentException )
 			{
 			}
 		}
@@ -77,33 +77,33 @@ namespace rqo240H
 
 		/// <summary>
 		/// Getters call the engine directly and let its exceptions pass unchanged. Only setters and
-		/// actions translate GKa into Bqa.
+		/// actions translate ComponentException into ComponentWrapperException.
 		/// </summary>
 		public string e()
 		{
-			string result = component.r();
+			string result = component.GetAccountId();
 			return result;
 		}
 
 		/// <summary>
-		/// Setter pattern used throughout: the engine's GKa is wrapped in a Bqa built from the
-		/// original, so callers only need to catch Bqa.
+		/// Setter pattern used throughout: the engine's ComponentException is wrapped in a ComponentWrapperException built from the
+		/// original, so callers only need to catch ComponentWrapperException.
 		/// </summary>
 		public void p(string value)
 		{
 			try
 			{
-				component.e(value);
+				component.SetAccountId(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string C()
 		{
-			string result = component.F();
+			string result = component.GetAccountName();
 			return result;
 		}
 
@@ -111,11 +111,11 @@ namespace rqo240H
 		{
 			try
 			{
-				component.A(value);
+				component.SetAccountName(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -131,9 +131,9 @@ namespace rqo240H
 			{
 				component.i(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -150,26 +150,26 @@ namespace rqo240H
 		/// </summary>
 		public void D(int index)
 		{
-			((Gqh)component).l().RemoveAt(index);
+			((LineTransactionBase)component).l().RemoveAt(index);
 		}
 
 		public void w()
 		{
-			((Gqh)component).l().Clear();
+			((LineTransactionBase)component).l().Clear();
 		}
 
 		/// <summary>
-		/// Appends a fresh GMM with the engine's defaults. The indexed accessors below cast every
-		/// element to GMM, and this is the only kind of element this class adds.
+		/// Appends a fresh ExpenseLine with the engine's defaults. The indexed accessors below cast every
+		/// element to ExpenseLine, and this is the only kind of element this class adds.
 		/// </summary>
 		public void Q()
 		{
-			((Gqh)component).l().Add(new GMM());
+			((LineTransactionBase)component).l().Add(new ExpenseLine());
 		}
 
 		public int V()
 		{
-			int count = ((Gqh)component).l().Count;
+			int count = ((LineTransactionBase)component).l().Count;
 			return count;
 		}
 
@@ -177,7 +177,7 @@ namespace rqo240H
 		{
 			// index must lie within 0..V()-1. The indexed pairs below follow the same rule, each
 			// getter reading and each setter writing one field of the same entry.
-			string result = ((GMM)((Gqh)component).l()[index]).x();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).x();
 			return result;
 		}
 
@@ -185,17 +185,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).V(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).V(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Q(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).s();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).s();
 			return result;
 		}
 
@@ -203,17 +203,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).b(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).b(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string O(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).G();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetAmount();
 			return result;
 		}
 
@@ -221,17 +221,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).p(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).SetAmount(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public int F(int index)
 		{
-			int result = ((GMM)((Gqh)component).l()[index]).F();
+			int result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetBillableStatus();
 			return result;
 		}
 
@@ -239,16 +239,16 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).u(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).SetBillableStatus(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public string K(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).b();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetClassId();
 			return result;
 		}
 
@@ -256,17 +256,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).i(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).SetClassId(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string G(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).O();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetClassName();
 			return result;
 		}
 
@@ -274,17 +274,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).N(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).N(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string T(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).J();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).J();
 			return result;
 		}
 
@@ -292,17 +292,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).l(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).l(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string z(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).y();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).y();
 			return result;
 		}
 
@@ -310,39 +310,39 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).M(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).M(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pn(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).D();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetLineId();
 			return result;
 		}
 
 		/// <summary>
-		/// This setter goes through the Gqj view of the entry, while the paired getter pn reads D
-		/// from GMM directly.
+		/// This setter goes through the QbRefAggregateField view of the entry, while the paired getter pn reads D
+		/// from ExpenseLine directly.
 		/// </summary>
 		public void h(int index, string value)
 		{
 			try
 			{
-				((Gqj)((GMM)((Gqh)component).l()[index])).N(value);
+				((QbRefAggregateField)((ExpenseLine)((LineTransactionBase)component).l()[index])).SetLineId(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pp(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).V();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).V();
 			return result;
 		}
 
@@ -350,17 +350,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).s(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).s(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string ps(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).h();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).h();
 			return result;
 		}
 
@@ -368,17 +368,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).e(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).e(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pH(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).z();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).z();
 			return result;
 		}
 
@@ -386,16 +386,16 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).D(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).D(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public bool p()
 		{
-			bool result = component.e();
+			bool result = component.IsToBePrinted();
 			return result;
 		}
 
@@ -403,17 +403,17 @@ namespace rqo240H
 		{
 			try
 			{
-				component.l(value);
+				component.SetToBePrinted(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		/// <summary>
 		/// Second list, kept on component.UfP(). It follows the same positional rules as the first
-		/// and holds Gql elements appended by s().
+		/// and holds ItemLine elements appended by s().
 		/// </summary>
 		public void pr(int index)
 		{
@@ -427,7 +427,7 @@ namespace rqo240H
 
 		public void s()
 		{
-			component.UfP().Add(new Gql());
+			component.UfP().Add(new ItemLine());
 		}
 
 		public int D()
@@ -440,7 +440,7 @@ namespace rqo240H
 		{
 			// index must lie within 0..D()-1 for this and every indexed accessor on the second
 			// list.
-			string result = ((Gql)component.UfP()[index]).UfY();
+			string result = ((ItemLine)component.UfP()[index]).GetXml();
 			return result;
 		}
 
@@ -448,17 +448,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).O(value);
+				((ItemLine)component.UfP()[index]).SetXml(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pe(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).Q();
+			string result = ((ItemLine)component.UfP()[index]).Q();
 			return result;
 		}
 
@@ -466,17 +466,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).y(value);
+				((ItemLine)component.UfP()[index]).y(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public int pc(int index)
 		{
-			int result = ((Gql)component.UfP()[index]).z();
+			int result = ((ItemLine)component.UfP()[index]).z();
 			return result;
 		}
 
@@ -484,17 +484,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).Ao(value);
+				((ItemLine)component.UfP()[index]).Ao(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pW(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).J();
+			string result = ((ItemLine)component.UfP()[index]).J();
 			return result;
 		}
 
@@ -502,17 +502,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).G(value);
+				((ItemLine)component.UfP()[index]).G(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pB(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).K();
+			string result = ((ItemLine)component.UfP()[index]).GetClassName();
 			return result;
 		}
 
@@ -520,17 +520,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).i(value);
+				((ItemLine)component.UfP()[index]).i(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pj(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).iH();
+			string result = ((ItemLine)component.UfP()[index]).iH();
 			return result;
 		}
 
@@ -538,17 +538,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).AS(value);
+				((ItemLine)component.UfP()[index]).AS(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pI(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).ii();
+			string result = ((ItemLine)component.UfP()[index]).GetCustomerId();
 			return result;
 		}
 
@@ -556,17 +556,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).Ak(value);
+				((ItemLine)component.UfP()[index]).Ak(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pQ(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).iR();
+			string result = ((ItemLine)component.UfP()[index]).GetCustomerName();
 			return result;
 		}
 
@@ -574,17 +574,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).Aq(value);
+				((ItemLine)component.UfP()[index]).Aq(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pY(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).A();
+			string result = ((ItemLine)component.UfP()[index]).A();
 			return result;
 		}
 
@@ -592,17 +592,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).h(value);
+				((ItemLine)component.UfP()[index]).h(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pa(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).p();
+			string result = ((ItemLine)component.UfP()[index]).p();
 			return result;
 		}
 
@@ -610,17 +610,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).AA(value);
+				((ItemLine)component.UfP()[index]).AA(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pv(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).G();
+			string result = ((ItemLine)component.UfP()[index]).G();
 			return result;
 		}
 
@@ -628,17 +628,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).AF(value);
+				((ItemLine)component.UfP()[index]).AF(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pU(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).N();
+			string result = ((ItemLine)component.UfP()[index]).GetItemId();
 			return result;
 		}
 
@@ -646,17 +646,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).A(value);
+				((ItemLine)component.UfP()[index]).A(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pO(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).i();
+			string result = ((ItemLine)component.UfP()[index]).i();
 			return result;
 		}
 
@@ -664,20 +664,20 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).F(value);
+				((ItemLine)component.UfP()[index]).F(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		/// <summary>
-		/// The getter reads through the Gqj view, while its setter en calls N on Gql directly.
+		/// The getter reads through the QbRefAggregateField view, while its setter en calls N on ItemLine directly.
 		/// </summary>
 		public string pL(int index)
 		{
-			string result = ((Gqj)((Gql)component.UfP()[index])).D();
+			string result = ((QbRefAggregateField)((ItemLine)component.UfP()[index])).GetLineId();
 			return result;
 		}
 
@@ -685,17 +685,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).N(value);
+				((ItemLine)component.UfP()[index]).SetLineId(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pF(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).M();
+			string result = ((ItemLine)component.UfP()[index]).GetOverrideItemAccountId();
 			return result;
 		}
 
@@ -703,17 +703,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).z(value);
+				((ItemLine)component.UfP()[index]).z(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pm(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).V();
+			string result = ((ItemLine)component.UfP()[index]).GetOverrideItemAccountName();
 			return result;
 		}
 
@@ -721,17 +721,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).T(value);
+				((ItemLine)component.UfP()[index]).T(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pK(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).y();
+			string result = ((ItemLine)component.UfP()[index]).y();
 			return result;
 		}
 
@@ -739,17 +739,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).b(value);
+				((ItemLine)component.UfP()[index]).b(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pG(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).s();
+			string result = ((ItemLine)component.UfP()[index]).GetSalesTaxCodeId();
 			return result;
 		}
 
@@ -757,17 +757,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).r(value);
+				((ItemLine)component.UfP()[index]).r(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pT(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).D();
+			string result = ((ItemLine)component.UfP()[index]).GetSalesTaxCodeName();
 			return result;
 		}
 
@@ -775,17 +775,17 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).e(value);
+				((ItemLine)component.UfP()[index]).e(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string pz(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).b();
+			string result = ((ItemLine)component.UfP()[index]).b();
 			return result;
 		}
 
@@ -793,16 +793,16 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).V(value);
+				((ItemLine)component.UfP()[index]).V(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public string N()
 		{
-			string result = component.u();
+			string result = component.GetMemo();
 			return result;
 		}
 
@@ -812,15 +812,15 @@ namespace rqo240H
 			{
 				component.M(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string J()
 		{
-			string result = component.x();
+			string result = component.GetPayeeEntityId();
 			return result;
 		}
 
@@ -828,17 +828,17 @@ namespace rqo240H
 		{
 			try
 			{
-				component.G(value);
+				component.SetPayeeEntityId(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string u()
 		{
-			string result = component.T();
+			string result = component.GetPayeeEntityName();
 			return result;
 		}
 
@@ -846,17 +846,17 @@ namespace rqo240H
 		{
 			try
 			{
-				component.w(value);
+				component.SetPayeeEntityName(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string ae()
 		{
-			string result = component.mN();
+			string result = component.GetConnectionString();
 			return result;
 		}
 
@@ -864,17 +864,17 @@ namespace rqo240H
 		{
 			try
 			{
-				component.hl(value);
+				component.SetConnectionString(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Hq()
 		{
-			string result = component.M();
+			string result = component.GetLastRequest();
 			return result;
 		}
 
@@ -882,17 +882,17 @@ namespace rqo240H
 		{
 			try
 			{
-				component.y(value);
+				component.SetRequestMode(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string HX()
 		{
-			string result = component.K();
+			string result = component.GetLastResponse();
 			return result;
 		}
 
@@ -900,17 +900,17 @@ namespace rqo240H
 		{
 			try
 			{
-				component.Xd(value);
+				component.LoadResponse(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string aC()
 		{
-			string result = component.mO();
+			string result = component.GetQbxmlVersion();
 			return result;
 		}
 
@@ -918,11 +918,11 @@ namespace rqo240H
 		{
 			try
 			{
-				component.XI(value);
+				component.SetQbxmlVersion(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -934,7 +934,7 @@ namespace rqo240H
 
 		public string al()
 		{
-			string result = ((Gqy)component).T();
+			string result = ((PurchaseTxnBase)component).T();
 			return result;
 		}
 
@@ -944,9 +944,9 @@ namespace rqo240H
 			{
 				component.O(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -960,26 +960,26 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gqy)component).A(value);
+				((PurchaseTxnBase)component).A(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		/// <summary>
-		/// Actions and the named lookup below translate GKa to Bqa like the setters; Sk returns the
+		/// Actions and the named lookup below translate ComponentException to ComponentWrapperException like the setters; Sk returns the
 		/// engine's value unchanged.
 		/// </summary>
 		public void aQ()
 		{
 			try
 			{
-				component.Zn();
+				component.Add();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -987,11 +987,11 @@ namespace rqo240H
 		{
 			try
 			{
-				return component.Hj(name);
+				return component.Config(name);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -1001,9 +1001,9 @@ namespace rqo240H
 			{
 				component.WG();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -1011,11 +1011,11 @@ namespace rqo240H
 		{
 			try
 			{
-				component.XB(value);
+				component.Get(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -1023,22 +1023,22 @@ namespace rqo240H
 		{
 			try
 			{
-				component.J(name, value);
+				component.SetCustomField(name, value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public void ap()
 		{
 			try
 			{
-				component.ZW();
+				component.Update();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}	
 		/// <summary>
@@ -1046,7 +1046,7 @@ namespace rqo240H
 		/// and does nothing when no listener was given. Being virtual, they may be overridden by a
 		/// subclass.
 		/// </summary>
-		public virtual void a(int code, string message)
+		public virtual void OnLog(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1059,7 +1059,7 @@ namespace rqo240H
 		/// The arrays are passed by reference, so the listener sees and can modify the same data
 		/// and flags the engine supplied.
 		/// </summary>
-		public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+		public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1068,7 +1068,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void m(string text)
+		public virtual void OnStatus(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1077,7 +1077,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void St(string text)
+		public virtual void OnRequestText(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1086,7 +1086,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void tt(int code, string message)
+		public virtual void OnWarning(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)

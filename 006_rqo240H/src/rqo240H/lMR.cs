@@ -5,9 +5,9 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class lMR:lMi,lSc
+  internal class lMR:lMi,ComponentWrapper
   {
-		public lMR(llT settings)
+		public lMR(OperationContext settings)
 		{
 			// The base lMi() constructor runs first, so the component exists when lSy.cU applies
 			// the settings.

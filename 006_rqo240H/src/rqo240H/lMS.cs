@@ -2,19 +2,19 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Customer wrapper (entity GMV) bound to an operation context, in the form of the other wrappers (Gol/GoG):
-	/// GKa from the entity becomes Bqa; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
+	/// The Customer wrapper (entity Customer) bound to an operation context, in the form of the other wrappers (Gol/GoG):
+	/// ComponentException from the entity becomes ComponentWrapperException; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
 	/// parent's full name (set for a job), lD/lb get a customer by ID/full name; Add, Update and Delete send.
 	/// </summary>
-	internal class lMS : lMD, lSc, IDisposable {
+	internal class lMS : lMD, ComponentWrapper, IDisposable {
 
-		private GMV client = null;
+		private Customer client = null;
 
 		public lMS() {
-			client = new GMV(this, this);
+			client = new Customer(this, this);
 		}
 
-		public lMS(llT settings) : this() {
+		public lMS(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -28,8 +28,8 @@ namespace rqo240H {
 		public void ce(String value) {
 			try {
 				client.SetId(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -40,8 +40,8 @@ namespace rqo240H {
 		public void b(String value) {
 			try {
 				client.SetBillAddress(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -52,8 +52,8 @@ namespace rqo240H {
 		public void ll(String value) {
 			try {
 				client.SetShipAddress(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -68,8 +68,8 @@ namespace rqo240H {
 		public void SetId(String value) {
 			try {
 				client.SetId(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -80,8 +80,8 @@ namespace rqo240H {
 		public void SetName(String value) {
 			try {
 				client.SetName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -96,8 +96,8 @@ namespace rqo240H {
 		public void SetIsActive(bool value) {
 			try {
 				client.SetIsActive(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -108,8 +108,8 @@ namespace rqo240H {
 		public void SetParentName(String value) {
 			try {
 				client.SetParentName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -120,8 +120,8 @@ namespace rqo240H {
 		public void SetParentId(String value) {
 			try {
 				client.SetParentId(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -132,8 +132,8 @@ namespace rqo240H {
 		public void SetCompanyName(String value) {
 			try {
 				client.SetCompanyName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -144,8 +144,8 @@ namespace rqo240H {
 		public void SetFirstName(String value) {
 			try {
 				client.SetFirstName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -156,8 +156,8 @@ namespace rqo240H {
 		public void SetLastName(String value) {
 			try {
 				client.SetLastName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -168,8 +168,8 @@ namespace rqo240H {
 		public void SetPhone(String value) {
 			try {
 				client.SetPhone(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -180,8 +180,8 @@ namespace rqo240H {
 		public void SetEmail(String value) {
 			try {
 				client.SetEmail(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -196,8 +196,8 @@ namespace rqo240H {
 		public void SetNotes(String value) {
 			try {
 				client.SetNotes(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -214,54 +214,54 @@ namespace rqo240H {
 		}
 
 		public String GetQBXMLVersion() {
-			return client.mO();
+			return client.GetQbxmlVersion();
 		}
 
 		public String PC() {
-			return client.mO();
+			return client.GetQbxmlVersion();
 		}
 
 		public String GetConnectionString() {
-			return client.mN();
+			return client.GetConnectionString();
 		}
 
 		public void lD(String id) {
 			try {
-				client.XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void lb(String fullName) {
 			try {
-				client.Xk(fullName);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.GetByName(fullName);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -278,66 +278,66 @@ namespace rqo240H {
 				return count.ToString();
 			}
 			try {
-				return client.Hj(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public String HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		// No listener: the component's events end here.
-		public virtual void a(Int32 level, String message) {
+		public virtual void OnLog(Int32 level, String message) {
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 		}
 
-		public virtual void St(String text) {
+		public virtual void OnRequestText(String text) {
 		}
 
-		public virtual void m(String text) {
+		public virtual void OnStatus(String text) {
 		}
 
-		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		public virtual void OnServerCertificate(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
 		}
 	}
 }

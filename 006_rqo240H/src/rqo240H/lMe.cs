@@ -3,20 +3,20 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditMemo wrapper (entity GMl) bound to an operation context, in the form of the other wrappers
-	/// (lMS): GKa from the entity becomes Bqa; O/C set the customer by ID/full name, y/Ne the billing/shipping
+	/// The CreditMemo wrapper (entity CreditMemo) bound to an operation context, in the form of the other wrappers
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; O/C set the customer by ID/full name, y/Ne the billing/shipping
 	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
 	/// </summary>
-	internal class lMe : lSc, IDisposable {
+	internal class lMe : ComponentWrapper, IDisposable {
 
-		private GMl client = null;
+		private CreditMemo client = null;
 
 		public lMe() {
-			client = new GMl(this, this);
+			client = new CreditMemo(this, this);
 		}
 
-		public lMe(llT settings) : this() {
+		public lMe(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -29,138 +29,138 @@ namespace rqo240H {
 
 		public void O(string value) {
 			try {
-				((GMW)client).s(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.s(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void C(string value) {
 			try {
-				((GMW)client).p(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.p(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void y(string value) {
 			try {
-				((GMW)client).G(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((SalesTxnBase)client).G(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Ne(string value) {
 			try {
-				((GMW)client).K(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.K(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void e(bool value) {
-			((GqV)client).J(value);
+			client.J(value);
 		}
 
 		public int ww() {
-			return ((GqB)((GFq)client).o[client.UfB()]).A().Count;
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
 		public int wm() {
-			return ((GqB)client.fba).A().Count;
+			return client.linkedTxns.GetItems().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)((GFq)client).o[client.UfB()]).A();
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {
 			try {
-				((GFq)client).J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetCustomField(name, value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
-				((GFq)client).Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Get(string id) {
 			try {
-				((GFq)client).XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
-				((GFq)client).ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
-				((GFq)client).WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((QbxmlComponent)client).WG();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Sk(string config) {
 			try {
-				return ((GFq)client).Hj(config);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(config);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Hq() {
-			return ((GFq)client).M();
+			return ((QbxmlComponent)client).GetLastRequest();
 		}
 
 		public string HX() {
-			return ((GFq)client).K();
+			return ((QbxmlComponent)client).GetLastResponse();
 		}
 
 		public void SB(string response) {
 			try {
-				((GFq)client).Xd(response);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(response);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(int mode) {
 			try {
-				((GFq)client).y(mode);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(mode);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(string version) {
 			try {
-				((GFq)client).XI(version);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(version);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(string connection) {
 			try {
-				((GFq)client).hl(connection);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(connection);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 	}

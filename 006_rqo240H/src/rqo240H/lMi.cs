@@ -7,12 +7,12 @@ using System.Runtime;
 namespace rqo240H
 {
   /// <summary>
-  /// Counterpart of lMG over a GqK component and a BMy listener. Most values are read-only here;
-  /// only a few settings can be written, and GKa from writes and actions becomes Bqa.
+  /// Counterpart of lMG over a Company component and a BMy listener. Most values are read-only here;
+  /// only a few settings can be written, and ComponentException from writes and actions becomes ComponentWrapperException.
   /// </summary>
-  internal class lMi : lMV, lSV, WM, System.IDisposable 
+  internal class lMi : lMV, QbxmlSessionEvents, TransportEvents, System.IDisposable 
   {
-		public lMi():this((BMy)null)
+		public lMi():this(null)
 		{
 		}
 
@@ -21,7 +21,7 @@ namespace rqo240H
 		{
 		}
 
-		private GqK component = null;
+		private Company component = null;
 
         private BMy eventListener = null;
 		public lMi(BMy listener, object owner)
@@ -30,13 +30,13 @@ namespace rqo240H
 			try
 			{
 				// A null owner is replaced by this instance. Only three settings are reset, to
-				// empty, empty and 0, and a GKa here is caught and not rethrown.
-				component = new GqK(this, (owner == null) ? this : owner);
+				// empty, empty and 0, and a ComponentException here is caught and not rethrown.
+				component = new Company(this, (owner == null) ? this : owner);
 				component.T("");
-				component.hl("");
-				component.y(0);
+				component.SetConnectionString("");
+				component.SetRequestMode(0);
 			}
-			catch (GKa )
+			catch (ComponentException )
 			{
 			}
 		}
@@ -124,26 +124,26 @@ namespace rqo240H
 		{
 			try
 			{
-				component.hl(value);
+				component.SetConnectionString(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		/// <summary>
-		/// These two read through the GFq view of the component rather than through GqK directly.
+		/// These two read through the QbxmlComponent view of the component rather than through Company directly.
 		/// </summary>
 		public string Hq()
 		{
-			string result = ((GFq)component).M();
+			string result = ((QbxmlComponent)component).GetLastRequest();
 			return result;
 		}
 
 		public int l()
 		{
-			int result = ((GFq)component).F();
+			int result = ((QbxmlComponent)component).GetRequestMode();
 			return result;
 		}
 
@@ -151,17 +151,17 @@ namespace rqo240H
 		{
 			try
 			{
-				component.y(value);
+				component.SetRequestMode(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string HX()
 		{
-			string result = component.K();
+			string result = component.GetLastResponse();
 			return result;
 		}
 
@@ -169,11 +169,11 @@ namespace rqo240H
 		{
 			try
 			{
-				component.Xd(value);
+				component.LoadResponse(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -181,16 +181,16 @@ namespace rqo240H
 		{
 			try
 			{
-				component.XI(value);
+				component.SetQbxmlVersion(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		/// <summary>
-		/// This class never adds, removes or clears entries in the GqK list. index must lie within
+		/// This class never adds, removes or clears entries in the Company list. index must lie within
 		/// 0..i()-1 for the three accessors below.
 		/// </summary>
 		public int i()
@@ -244,11 +244,11 @@ namespace rqo240H
 		{
 			try
 			{
-				return component.Hj(name);
+				return component.Config(name);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -258,16 +258,16 @@ namespace rqo240H
 			{
 				component.V();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		/// <summary>
 		/// Callbacks forward to the listener unchanged and are no-ops without one.
 		/// </summary>
-		public virtual void a(int code, string message)
+		public virtual void OnLog(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -276,7 +276,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+		public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -285,7 +285,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void m(string text)
+		public virtual void OnStatus(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -294,7 +294,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void St(string text)
+		public virtual void OnRequestText(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -303,7 +303,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void tt(int code, string message)
+		public virtual void OnWarning(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)

@@ -3,24 +3,24 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditCardCharge wrapper (entity Gqa) bound to an operation context, in the form of the other wrappers
-	/// (lMS): GKa from the entity becomes Bqa; fields go through Sk ("Name=value"), lines through ItemLines and
+	/// The CreditCardCharge wrapper (entity CreditCardCharge) bound to an operation context, in the form of the other wrappers
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through ItemLines and
 	/// ExpenseLines; x/K count the item and expense lines; Add, Get, Update, Delete send. lMy is the same wrapper over
 	/// CreditCardCredit.
 	/// </summary>
-	internal class lMj : lSc, IDisposable {
+	internal class lMj : ComponentWrapper, IDisposable {
 
-		private GqD client = null;
+		private CardTxnBase client = null;
 
 		public lMj() {
 			client = Create();
 		}
 
-		protected virtual GqD Create() {
-			return new Gqa(this, this);
+		protected virtual CardTxnBase Create() {
+			return new CreditCardCharge(this, this);
 		}
 
-		public lMj(llT settings) : this() {
+		public lMj(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -32,108 +32,108 @@ namespace rqo240H {
 		}
 
 		public int x() {
-			return ((GqB)client.o[client.UfB()]).A().Count;
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
 		public int K() {
-			return ((GqB)client.o[client.Ufd()]).A().Count;
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)client.o[client.UfB()]).A();
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((GqB)client.o[client.Ufd()]).A();
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {
 			try {
-				client.J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetCustomField(name, value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Get(string id) {
 			try {
-				client.XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Sk(string config) {
 			try {
-				return client.Hj(config);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(config);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public string HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(string response) {
 			try {
-				client.Xd(response);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(response);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(int mode) {
 			try {
-				client.y(mode);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(mode);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(string version) {
 			try {
-				client.XI(version);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(version);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(string connection) {
 			try {
-				client.hl(connection);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(connection);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 	}

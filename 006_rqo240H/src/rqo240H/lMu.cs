@@ -5,13 +5,13 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class lMu:lMG,lSc
+  internal class lMu:lMG,ComponentWrapper
   {
 		/// <summary>
 		/// The base lMG() constructor runs first, so the component exists before lSy.cU applies the
 		/// settings.
 		/// </summary>
-		public lMu(llT settings)
+		public lMu(OperationContext settings)
 		{
 			lSy.cU(settings, this);
 		}

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditCardCredit wrapper (entity GqS): the CreditCardCharge wrapper lMj over the other entity, with b/p
+	/// The CreditCardCredit wrapper (entity CreditCardCredit): the CreditCardCharge wrapper lMj over the other entity, with b/p
 	/// counting the item and expense lines.
 	/// </summary>
 	internal class lMy : lMj {
@@ -10,12 +10,12 @@ namespace rqo240H {
 		public lMy() {
 		}
 
-		public lMy(llT settings) {
+		public lMy(OperationContext settings) {
 			lSy.cU(settings, this);
 		}
 
-		protected override GqD Create() {
-			return new GqS(this, this);
+		protected override CardTxnBase Create() {
+			return new CreditCardCredit(this, this);
 		}
 
 		public int b() {

@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPB : lSa, MM
+    internal class lPB : BillExecutorBase, Operation
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lqM client = new lqM(request);
             client.Sk("WarningCodes=500");
@@ -18,13 +18,13 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, lqM client)
+        private void Retrieve(OperationContext request, lqM client)
         {
-            string id = request.Wo("id");
-            bool hasId = !Ro.bo(id);
+            string id = request.GetInput("id");
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
             }
 
             r(request, "BillQuery", null);

@@ -3,9 +3,9 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPD : lFT, MM
+	internal class lPD : DepositExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lKK component = new lKK(context);
 			component.Sk("WarningCodes=500");
@@ -18,18 +18,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lKK component)
+		private void RunQuery(OperationContext context, lKK component)
 		{
-			string value = context.Wo("id");
-			bool flag = !Ro.bo(value);
+			string value = context.GetInput("id");
+			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"Deposit"
 				});
 			}
-			r(context, "DepositQuery", (string)null);
+			r(context, "DepositQuery", null);
 			try
 			{
 				try
@@ -43,7 +43,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "DepositQuery", null);
 			this.T(context, component);

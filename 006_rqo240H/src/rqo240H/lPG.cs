@@ -2,30 +2,30 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPG : lSn, MM
+    internal class lPG : ObjectExecutorBase, Operation
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
-            Goh client = new Goh(request);
+            RawRequestWrapper client = new RawRequestWrapper(request);
             client.Sk("WarningCodes=500");
             try
             {
                 p(request);
-                this.q = request.Wk("stream:Content") != null;
+                this.q = request.GetObject("stream:Content") != null;
                 bool handled = this.F(client);
                 if (!handled)
                 {
-                    this.Retrieve(this.djt, client);
+                    this.Retrieve(this.command, client);
                 }
             }
             catch (Exception ex)
             {
-                bool isBatch = Ro.uN(this.djt.Wo("isbatchrequest"), "true");
+                bool isBatch = TextHelper.EqualsIgnoreCase(this.command.GetInput("isbatchrequest"), "true");
                 if (isBatch)
                 {
-                    lay.Ij(client, request, this.djt.Wo("rawxml"));
-                    djt.aZ("RawXMLResponse", client.HX());
-                    this.djt.SY();
+                    lay.Ij(client, request, this.command.GetInput("rawxml"));
+                    command.SetValue("RawXMLResponse", client.HX());
+                    this.command.EndRow();
                 }
                 else
                 {
@@ -40,20 +40,20 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, Goh client)
+        private void Retrieve(OperationContext request, RawRequestWrapper client)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool hasId = id != null && !id.Equals("");
             if (!hasId)
             {
-                throw Goy.F("500", "The id must be specified.");
+                throw CodedErrors.F("500", "The id must be specified.");
             }
-            bool enabled = Ro.uE(request.Wo("includelineitems"), false);
+            bool enabled = TextHelper.ToBoolean(request.GetInput("includelineitems"), false);
             if (enabled)
             {
                 client.Sk("IncludeLineItems=True");
             }
-            enabled = Ro.uE(request.Wo(""), false);
+            enabled = TextHelper.ToBoolean(request.GetInput(""), false);
             if (enabled)
             {
                 client.Sk("IncludeLinkedTxns=True");

@@ -2,14 +2,14 @@ using System;
 
 namespace rqo240H
 {
-internal class lPM: lFD, MM
+internal class lPM: ItemExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       // The warning code is set on the request before the read, so it applies to the whole item
       // query.
@@ -37,26 +37,26 @@ internal class lPM: lFD, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, lZD request)
+   private void ExecuteRead(OperationContext query, lZD request)
    {
-      string id = query.Wo("id");
-      string name = query.Wo("name");
+      string id = query.GetInput("id");
+      string name = query.GetInput("name");
 
       // The query fails only when both id and name are missing. If either one is given, the read
       // goes ahead.
-      bool missing = (Ro.bo(id) && Ro.bo(name));
+      bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw Goy.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try. The finally block below then always pairs it with
       // the request's Hq() value, even when the read throws.
-      this.r(query, "ItemQuery", (string)null);
+      this.r(query, "ItemQuery", null);
       try
       {
          //Execute Read Request
          //
-         missing = !Ro.bo(id);
+         missing = !TextHelper.IsEmpty(id);
          // The id wins when both are given, so the name is used only when the id is missing.
          if (missing)
          {
@@ -73,7 +73,7 @@ internal class lPM: lFD, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
       this.b(query, "ItemQuery", null);

@@ -3,9 +3,9 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPS : lFc, MM
+	internal class lPS : EstimateExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lPl component = new lPl(context);
 			component.Sk("WarningCodes=500");
@@ -19,18 +19,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lPl component)
+		private void RunQuery(OperationContext context, lPl component)
 		{
-			string value = context.Wo("id");
-			bool flag = !Ro.bo(value);
+			string value = context.GetInput("id");
+			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"Estimate"
 				});
 			}
-			r(context, "EstimateQuery", (string)null);
+			r(context, "EstimateQuery", null);
 			try
 			{
 				try
@@ -44,7 +44,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "EstimateQuery", null);
 			this.G(context, component);

@@ -3,9 +3,9 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPa : lFi, MM
+	internal class lPa : EmployeeExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lPo component = new lPo(context);
 			component.Sk("WarningCodes=500");
@@ -18,21 +18,21 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lPo component)
+		private void RunQuery(OperationContext context, lPo component)
 		{
-			string value = context.Wo("id");
-			string value2 = context.Wo("name");
-			bool flag = !Ro.bo(value) || !Ro.bo(value2);
+			string value = context.GetInput("id");
+			string value2 = context.GetInput("name");
+			bool flag = !TextHelper.IsEmpty(value) || !TextHelper.IsEmpty(value2);
 			if (!flag)
 			{
-				throw Goy.F("500", "Either id or name must be provided.", new object[0]);
+				throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);
 			}
-			r(context, "EmployeeQuery", (string)null);
+			r(context, "EmployeeQuery", null);
 			try
 			{
 				try
 				{
-					flag = Ro.bo(value);
+					flag = TextHelper.IsEmpty(value);
 					if (!flag)
 					{
 						this.IY(context, component, value);
@@ -49,7 +49,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "EmployeeQuery", null);
 			O(context, component);

@@ -3,9 +3,9 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPe : lFu, MM
+	internal class lPe : CustomerExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lMS component = new lMS(context);
 			component.Sk("WarningCodes=500");
@@ -18,21 +18,21 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lMS component)
+		private void RunQuery(OperationContext context, lMS component)
 		{
-			string value = context.Wo("id");
-			string value2 = context.Wo("name");
-			bool flag = !Ro.bo(value) || !Ro.bo(value2);
+			string value = context.GetInput("id");
+			string value2 = context.GetInput("name");
+			bool flag = !TextHelper.IsEmpty(value) || !TextHelper.IsEmpty(value2);
 			if (!flag)
 			{
-				throw Goy.F("500", "Either id or name must be provided.", new object[0]);
+				throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);
 			}
-			r(context, "CustomerQuery", (string)null);
+			r(context, "CustomerQuery", null);
 			try
 			{
 				try
 				{
-					flag = Ro.bo(value);
+					flag = TextHelper.IsEmpty(value);
 					if (!flag)
 					{
 						this.oQ(context, component, value);
@@ -49,7 +49,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "CustomerQuery", null);
 			e(context, component);

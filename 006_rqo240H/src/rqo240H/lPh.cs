@@ -3,22 +3,22 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPh : lPc, MM
+	internal class lPh : SearchExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			Exception ex = null;
 			Goo component = new Goo(context);
 			component.Sk("WarningCodes=500");
 			try
 			{
-				bool flag = context.Wo("qbxmlversion") != null;
+				bool flag = context.GetInput("qbxmlversion") != null;
 				if (flag)
 				{
-					component.SP(context.Wo("qbxmlversion"));
+					component.SP(context.GetInput("qbxmlversion"));
 				}
-				lPc.tB(context, component);
-				flag = Ro.Mi(SupportedEntities, context.Wo("entityname"), true);
+				SearchExecutorBase.SetSearchFilters(context, component);
+				flag = TextHelper.ListContains(SupportedEntities, context.GetInput("entityname"), true);
 				if (!flag)
 				{
 					component.F(1);
@@ -26,9 +26,9 @@ namespace rqo240H
 				ce(context, component);
 				this.ca(context, component);
 				this.cB(context, component);
-				b(context, context.Wo("entityname") + "Query", component.HX());
-				context.aZ("count", string.Concat((object)(component.K() + component.M())));
-				context.SY();
+				b(context, context.GetInput("entityname") + "Query", component.HX());
+				context.SetValue("count", string.Concat(component.K() + component.M()));
+				context.EndRow();
 				cw(context, component);
 			}
 			catch (Exception ex2)
@@ -41,7 +41,7 @@ namespace rqo240H
 				if (flag)
 				{
 					cw(context, component);
-					throw new iG(Ro.qj(ex));
+					throw new iG(TextHelper.ErrorMessage(ex));
 				}
 			}
 		}

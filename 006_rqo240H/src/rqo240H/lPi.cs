@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPi : lSK, MM
+    internal class lPi : CheckExecutorBase, Operation
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lMu client = new lMu(request);
             client.Sk("WarningCodes=500");
@@ -17,13 +17,13 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, lMu client)
+        private void Retrieve(OperationContext request, lMu client)
         {
-            string id = request.Wo("id");
-            bool hasId = !Ro.bo(id);
+            string id = request.GetInput("id");
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
             }
 
             r(request, "CheckQuery", null);

@@ -3,9 +3,9 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPn : lFl, MM
+	internal class lPn : CreditMemoExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lMe component = new lMe(context);
 			component.Sk("WarningCodes=500");
@@ -19,18 +19,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lMe component)
+		private void RunQuery(OperationContext context, lMe component)
 		{
-			string value = context.Wo("id");
-			bool flag = !Ro.bo(value);
+			string value = context.GetInput("id");
+			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"CreditMemo"
 				});
 			}
-			r(context, "CreditMemoQuery", (string)null);
+			r(context, "CreditMemoQuery", null);
 			try
 			{
 				try
@@ -44,7 +44,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "CreditMemoQuery", null);
 			this.T(context, component);

@@ -4,17 +4,17 @@ namespace rqo240H
 	using System.Globalization;
 	using System.Xml.XPath;
 
-	internal class lPq : lFn, MM
+	internal class lPq : InvoiceExecutorBase, Operation
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lZx component = new lZx(context);
 			component.Sk("WarningCodes=500");
 			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-			bool flag = Ro.bo(context.Wo("rcculture"));
+			bool flag = TextHelper.IsEmpty(context.GetInput("rcculture"));
 			if (!flag)
 			{
-				culture = lSy.e(context.Wo("rcculture"));
+				culture = lSy.e(context.GetInput("rcculture"));
 			}
 			component.e(true);
 			RunQuery(context, component, culture);
@@ -26,18 +26,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lZx component, System.Globalization.CultureInfo culture)
+		private void RunQuery(OperationContext context, lZx component, System.Globalization.CultureInfo culture)
 		{
-			string value = context.Wo("id");
-			bool flag = !Ro.bo(value);
+			string value = context.GetInput("id");
+			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"Invoice"
 				});
 			}
-			r(context, "InvoiceQuery", (string)null);
+			r(context, "InvoiceQuery", null);
 			try
 			{
 				try
@@ -51,7 +51,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "InvoiceQuery", null);
 			l(context, component, culture);

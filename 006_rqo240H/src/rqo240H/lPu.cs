@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPu : lSx, MM
+    internal class lPu : AccountExecutorBase, Operation
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lSh client = new lSh(request);
             client.Sk("WarningCodes=500");
@@ -17,20 +17,20 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, lSh client)
+        private void Retrieve(OperationContext request, lSh client)
         {
-            string id = request.Wo("id");
-            string name = request.Wo("name");
-            bool hasKey = !Ro.bo(id) || !Ro.bo(name);
+            string id = request.GetInput("id");
+            string name = request.GetInput("name");
+            bool hasKey = !TextHelper.IsEmpty(id) || !TextHelper.IsEmpty(name);
             if (!hasKey)
             {
-                throw Goy.F("500", "Either id or name must be provided.");
+                throw CodedErrors.F("500", "Either id or name must be provided.");
             }
 
             r(request, "AccountQuery", null);
             try
             {
-                bool idMissing = Ro.bo(id);
+                bool idMissing = TextHelper.IsEmpty(id);
                 if (!idMissing)
                 {
                     oF(request, client, id);

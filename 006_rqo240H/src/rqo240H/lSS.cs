@@ -2,9 +2,9 @@ using System;
 
 
 namespace rqo240H {
-	class lSS : lSa, MM {
+	class lSS : BillExecutorBase, Operation {
 
-		public void mU(llT idTable) {
+		public void Run(OperationContext idTable) {
 
 			lqM icRequest = new lqM(idTable);
 
@@ -28,22 +28,22 @@ namespace rqo240H {
 		#endregion
 
 
-		private void AddBill(llT idTable, lqM icRequest) {
+		private void AddBill(OperationContext idTable, lqM icRequest) {
 
 			base.F(idTable, icRequest);
 			string aReturn;
 
 			//*** Generic Insert Code END
-			if ((Ro.uN(idTable.Wo("isBatchRequest"), "true"))) {
+			if ((TextHelper.EqualsIgnoreCase(idTable.GetInput("isBatchRequest"), "true"))) {
 				// Batch mode is switched on before the request is built, so the generated text
 				// takes the batched form that is cut apart further down.
 				icRequest.Sd(1);
 			}
 			r(idTable, "BillAdd", null);
 
-			// When Ro.bo holds for "writetofile", the request is built, sent and its results
+			// When TextHelper.IsEmpty holds for "writetofile", the request is built, sent and its results
 			// returned. Otherwise the full request text is only written out and nothing is sent.
-			if (Ro.bo(idTable.Wo("writetofile"))) {
+			if (TextHelper.IsEmpty(idTable.GetInput("writetofile"))) {
 				try {
 					try {
 						O(idTable, icRequest);
@@ -59,14 +59,14 @@ namespace rqo240H {
 				//execute request
 				b(idTable, "BillAdd", null);
 				K(idTable, icRequest);
-				if (Ro.uN(idTable.Wo("isBatchRequest"), "true")) {
+				if (TextHelper.EqualsIgnoreCase(idTable.GetInput("isBatchRequest"), "true")) {
 					aReturn = icRequest.Hq();
 					// Keeps only the text from the opening request tag up to, but not including,
 					// the closing messages tag, so the request can be joined into a batch
 					// aggregate. If either tag is missing, IndexOf returns -1.
 					aReturn = lVc.i(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
-					idTable.aZ("QBBatchRequestAggregate", aReturn);
-					idTable.SY();
+					idTable.SetValue("QBBatchRequestAggregate", aReturn);
+					idTable.EndRow();
 				}
 				else {
 					y(idTable, icRequest);

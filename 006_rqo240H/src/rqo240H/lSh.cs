@@ -2,11 +2,11 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Account wrapper (entity QbAccount) bound to an operation context, in the form of the other wrappers: GKa
-	/// from the entity becomes Bqa. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
-	/// ID (b) or full name (r), and the lSc members.
+	/// The Account wrapper (entity QbAccount) bound to an operation context, in the form of the other wrappers: ComponentException
+	/// from the entity becomes ComponentWrapperException. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
+	/// ID (b) or full name (r), and the ComponentWrapper members.
 	/// </summary>
-	internal class lSh : lSi, lSc, IDisposable {
+	internal class lSh : lSi, ComponentWrapper, IDisposable {
 
 		private QbAccount client = null;
 
@@ -14,7 +14,7 @@ namespace rqo240H {
 			client = new QbAccount(this, this);
 		}
 
-		public lSh(llT settings) : this() {
+		public lSh(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -32,8 +32,8 @@ namespace rqo240H {
 		public void w(String value) {
 			try {
 				client.SetBankNumber(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -48,8 +48,8 @@ namespace rqo240H {
 		public void V(String value) {
 			try {
 				client.SetAccountName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -60,8 +60,8 @@ namespace rqo240H {
 		public void Q(String value) {
 			try {
 				client.SetAccountNumber(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -72,8 +72,8 @@ namespace rqo240H {
 		public void M(String value) {
 			try {
 				client.SetDescription(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -84,8 +84,8 @@ namespace rqo240H {
 		public void T(String value) {
 			try {
 				client.SetParentId(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -96,8 +96,8 @@ namespace rqo240H {
 		public void p(String value) {
 			try {
 				client.SetParentName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -112,8 +112,8 @@ namespace rqo240H {
 		public void y(bool value) {
 			try {
 				client.SetIsActive(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -124,129 +124,129 @@ namespace rqo240H {
 		public void F(Int32 value) {
 			try {
 				client.SetAccountType(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void A(String value) {
 			try {
 				client.SetOpeningBalance(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void J(String value) {
 			try {
 				client.SetOpeningBalanceDate(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void p() {
 			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void u() {
 			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void e() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void b(String id) {
 			try {
-				client.XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void r(String fullName) {
 			try {
-				client.Xk(fullName);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.GetByName(fullName);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
-				return client.Hj(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public String HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		// No listener: the component's events end here.
-		public virtual void a(Int32 level, String message) {
+		public virtual void OnLog(Int32 level, String message) {
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 		}
 
-		public virtual void St(String text) {
+		public virtual void OnRequestText(String text) {
 		}
 
-		public virtual void m(String text) {
+		public virtual void OnStatus(String text) {
 		}
 
-		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		public virtual void OnServerCertificate(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
 		}
 	}
 }

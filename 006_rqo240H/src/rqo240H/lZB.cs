@@ -6,16 +6,16 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZB: lql, MM
+internal class lZB: SalesOrderExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
-      GjD request = new GjD(query);
+      SalesOrderWrapper request = new SalesOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
       request.V(true);
@@ -41,22 +41,22 @@ internal class lZB: lql, MM
 /// </summary>
 /// <param name="query">QueryImpl data</param>
 /// <param name="request">RecordSetWriter class</param>
-   private void ExecuteRead(llT query, GjD request)
+   private void ExecuteRead(OperationContext query, SalesOrderWrapper request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "SalesOrder" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "SalesOrderQuery", (string)null);
+      this.r(query, "SalesOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -69,7 +69,7 @@ internal class lZB: lql, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and response handling follows it.
       this.b(query, "SalesOrderQuery", null);

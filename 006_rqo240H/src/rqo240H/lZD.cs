@@ -2,10 +2,10 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of lMS: GKa from the entity becomes
-	/// Bqa; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
+	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
+	/// ComponentWrapperException; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
 	/// </summary>
-	internal class lZD : lMD, lSc, IDisposable {
+	internal class lZD : lMD, ComponentWrapper, IDisposable {
 
 		private QbItem client = null;
 
@@ -13,7 +13,7 @@ namespace rqo240H {
 			client = new QbItem(this, this);
 		}
 
-		public lZD(llT settings) : this() {
+		public lZD(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -27,8 +27,8 @@ namespace rqo240H {
 		public void y(String value) {
 			try {
 				client.SetName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -59,8 +59,8 @@ namespace rqo240H {
 		public void SetIsActive(bool value) {
 			try {
 				client.SetIsActive(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -71,16 +71,16 @@ namespace rqo240H {
 		public void SetSalesOrPurchase(String value) {
 			try {
 				client.SetSalesOrPurchase(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SetSalesOrPurchaseMod(String value) {
 			try {
 				client.SetSalesOrPurchaseMod(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -106,17 +106,17 @@ namespace rqo240H {
 
 		public void GetById(String id) {
 			try {
-				client.XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void GetByName(String fullName) {
 			try {
-				client.Xk(fullName);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.GetByName(fullName);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -125,99 +125,99 @@ namespace rqo240H {
 		}
 
 		public String GetQBXMLVersion() {
-			return client.mO();
+			return client.GetQbxmlVersion();
 		}
 
 		public String GetConnectionString() {
-			return client.mN();
+			return client.GetConnectionString();
 		}
 
 		public void Add() {
 			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
-				return client.Hj(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public String HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		// No listener: the component's events end here.
-		public virtual void a(Int32 level, String message) {
+		public virtual void OnLog(Int32 level, String message) {
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 		}
 
-		public virtual void St(String text) {
+		public virtual void OnRequestText(String text) {
 		}
 
-		public virtual void m(String text) {
+		public virtual void OnStatus(String text) {
 		}
 
-		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		public virtual void OnServerCertificate(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
 		}
 	}
 }

@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-    internal class lZF : lZS, lSc
+    internal class lZF : lZS, ComponentWrapper
     {
         public lZF()
         {
@@ -9,7 +9,7 @@ namespace rqo240H
         /// <summary>
         /// Base setup runs first without a listener, then lSy.cU receives this.
         /// </summary>
-        public lZF(llT accessRestrictedProperties)
+        public lZF(OperationContext accessRestrictedProperties)
         {
             lSy.cU(accessRestrictedProperties, this);
         }

@@ -3,12 +3,12 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Same pattern around GKi: GKa from setters and operations becomes Bqa, and callbacks go to
+    /// Same pattern around JournalEntry: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
     /// the optional BKu listener.
     /// </summary>
-    internal class lZM : lZq, lSV, WM, IDisposable
+    internal class lZM : lZq, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        private GKi component;
+        private JournalEntry component;
         private BKu events;
         public lZM() : this(null)
         {
@@ -19,7 +19,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The listener may be null. A GKa during setup is swallowed. If GKi's constructor threw,
+        /// The listener may be null. A ComponentException during setup is swallowed. If JournalEntry's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
         public lZM(BKu events, object owner)
@@ -29,16 +29,16 @@ namespace rqo240H
             this.events = events;
             try
             {
-                this.component = new GKi(this, (owner == null) ? this : owner);
+                this.component = new JournalEntry(this, (owner == null) ? this : owner);
                 // Defaults, applied in this order: V and y set to 0, text settings empty. A
                 // failure skips the calls after it.
-                this.component.V(0);
-                this.component.hl("");
-                this.component.y(0);
-                this.component.p("");
+                this.component.SetAdjustment(0);
+                this.component.SetConnectionString("");
+                this.component.SetRequestMode(0);
+                this.component.SetRefNumber("");
                 this.component.b("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -56,18 +56,18 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Getter outside any try, so a GKa from r() is not translated.
+        /// Getter outside any try, so a ComponentException from r() is not translated.
         /// </summary>
         public int T()
         {
-            int num = this.component.r();
+            int num = this.component.GetIsAdjustment();
             return num;
         }
 
         /// <summary>
         /// Virtual forwarders that do nothing without a listener.
         /// </summary>
-        public virtual void a(int status, string message)
+        public virtual void OnLog(int status, string message)
         {
             bool flag = this.events != null;
             if (flag)
@@ -80,7 +80,7 @@ namespace rqo240H
         /// The status array reference is handed through, so the listener's writes are visible to
         /// the caller.
         /// </summary>
-        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        public virtual void OnServerCertificate(byte[] data, string type, string method, string variable, bool[] status)
         {
             bool flag = this.events != null;
             if (flag)
@@ -93,15 +93,15 @@ namespace rqo240H
         {
             try
             {
-                this.component.V(newValue);
+                this.component.SetAdjustment(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
-        public virtual void m(string url)
+        public virtual void OnStatus(string url)
         {
             bool flag = this.events != null;
             if (flag)
@@ -110,7 +110,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string str)
+        public virtual void OnRequestText(string str)
         {
             bool flag = this.events != null;
             if (flag)
@@ -119,7 +119,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int number, string name)
+        public virtual void OnWarning(int number, string name)
         {
             bool flag = this.events != null;
             if (flag)
@@ -143,11 +143,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The new GKR entry lands at the index e() returned before the call.
+        /// The new JournalLine entry lands at the index e() returned before the call.
         /// </summary>
         public void A()
         {
-            this.component.p().Add(new GKR());
+            this.component.p().Add(new JournalLine());
         }
 
         public int e()
@@ -158,30 +158,30 @@ namespace rqo240H
 
         public string x(int index)
         {
-            // The element is fetched again and cast to GKR on every access. Valid indexes run from
+            // The element is fetched again and cast to JournalLine on every access. Valid indexes run from
             // 0 to e() - 1.
-            string str = ((GKR) this.component.p()[index]).e();
+            string str = ((JournalLine) this.component.p()[index]).e();
             return str;
         }
 
         /// <summary>
-        /// Only GKa is translated to Bqa; other exceptions pass through.
+        /// Only ComponentException is translated to ComponentWrapperException; other exceptions pass through.
         /// </summary>
         public void V(int index, string newValue)
         {
             try
             {
-                ((GKR) this.component.p()[index]).y(newValue);
+                ((JournalLine) this.component.p()[index]).y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string l(int index)
         {
-            string str = ((GKR) this.component.p()[index]).F();
+            string str = ((JournalLine) this.component.p()[index]).F();
             return str;
         }
 
@@ -189,17 +189,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).D(newValue);
+                ((JournalLine) this.component.p()[index]).D(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string r(int index)
         {
-            string str = ((GKR) this.component.p()[index]).b();
+            string str = ((JournalLine) this.component.p()[index]).GetAmount();
             return str;
         }
 
@@ -207,17 +207,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).A(newValue);
+                ((JournalLine) this.component.p()[index]).SetAmount(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public int Q(int index)
         {
-            int num = ((GKR) this.component.p()[index]).h();
+            int num = ((JournalLine) this.component.p()[index]).GetBillableStatus();
             return num;
         }
 
@@ -225,17 +225,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).w(newValue);
+                ((JournalLine) this.component.p()[index]).SetBillableStatus(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string J(int index)
         {
-            string str = ((GKR) this.component.p()[index]).A();
+            string str = ((JournalLine) this.component.p()[index]).GetClassId();
             return str;
         }
 
@@ -243,17 +243,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).V(newValue);
+                ((JournalLine) this.component.p()[index]).V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string G(int index)
         {
-            string str = ((GKR) this.component.p()[index]).w();
+            string str = ((JournalLine) this.component.p()[index]).GetClassName();
             return str;
         }
 
@@ -261,17 +261,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).F(newValue);
+                ((JournalLine) this.component.p()[index]).SetClassName(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string N(int index)
         {
-            string str = ((GKR) this.component.p()[index]).O();
+            string str = ((JournalLine) this.component.p()[index]).O();
             return str;
         }
 
@@ -279,17 +279,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).l(newValue);
+                ((JournalLine) this.component.p()[index]).l(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string s(int index)
         {
-            string str = ((GKR) this.component.p()[index]).y();
+            string str = ((JournalLine) this.component.p()[index]).y();
             return str;
         }
 
@@ -297,17 +297,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).Q(newValue);
+                ((JournalLine) this.component.p()[index]).Q(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string b(int index)
         {
-            string str = ((GKR) this.component.p()[index]).D();
+            string str = ((JournalLine) this.component.p()[index]).GetLineId();
             return str;
         }
 
@@ -315,17 +315,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).N(newValue);
+                ((JournalLine) this.component.p()[index]).SetLineId(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public int w(int index)
         {
-            int num = ((GKR) this.component.p()[index]).eF();
+            int num = ((JournalLine) this.component.p()[index]).GetLineType();
             return num;
         }
 
@@ -333,17 +333,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).G(newValue);
+                ((JournalLine) this.component.p()[index]).SetLineType(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string z(int index)
         {
-            string str = ((GKR) this.component.p()[index]).K();
+            string str = ((JournalLine) this.component.p()[index]).GetMemo();
             return str;
         }
 
@@ -351,17 +351,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).s(newValue);
+                ((JournalLine) this.component.p()[index]).s(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string vp(int index)
         {
-            string str = ((GKR) this.component.p()[index]).G();
+            string str = ((JournalLine) this.component.p()[index]).G();
             return str;
         }
 
@@ -369,17 +369,17 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).x(newValue);
+                ((JournalLine) this.component.p()[index]).x(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string vy(int index)
         {
-            string str = ((GKR) this.component.p()[index]).s();
+            string str = ((JournalLine) this.component.p()[index]).s();
             return str;
         }
 
@@ -387,11 +387,11 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).u(newValue);
+                ((JournalLine) this.component.p()[index]).u(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -399,17 +399,17 @@ namespace rqo240H
         {
             try
             {
-                this.component.hl(newValue);
+                this.component.SetConnectionString(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Hq()
         {
-            string str = this.component.M();
+            string str = this.component.GetLastRequest();
             return str;
         }
 
@@ -417,17 +417,17 @@ namespace rqo240H
         {
             try
             {
-                this.component.y(newValue);
+                this.component.SetRequestMode(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string HX()
         {
-            string str = this.component.K();
+            string str = this.component.GetLastResponse();
             return str;
         }
 
@@ -435,11 +435,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.Xd(newValue);
+                this.component.LoadResponse(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -447,11 +447,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.XI(newValue);
+                this.component.SetQbxmlVersion(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -471,11 +471,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.p(newValue);
+                this.component.SetRefNumber(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -491,24 +491,24 @@ namespace rqo240H
             {
                 this.component.b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Calls Zn, with GKa turned into Bqa.
+        /// Calls Zn, with ComponentException turned into ComponentWrapperException.
         /// </summary>
         public void h()
         {
             try
             {
-                this.component.Zn();
+                this.component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -520,11 +520,11 @@ namespace rqo240H
             string str;
             try
             {
-                str = this.component.Hj(sql);
+                str = this.component.Config(sql);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
             return str;
         }
@@ -535,9 +535,9 @@ namespace rqo240H
             {
                 this.component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -548,11 +548,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.XB(tableNames);
+                this.component.Get(tableNames);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -560,11 +560,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.J(tableName, columnName);
+                this.component.SetCustomField(tableName, columnName);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -572,11 +572,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.ZW();
+                this.component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
     }

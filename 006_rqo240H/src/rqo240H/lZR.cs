@@ -6,14 +6,14 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZR: lqc, MM
+internal class lZR: VendorExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       Gui request = new Gui(query);
       request.Sk("WarningCodes=500");
@@ -39,27 +39,27 @@ internal class lZR: lqc, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, Gui request)
+   private void ExecuteRead(OperationContext query, Gui request)
    {
       //Get the query parameters from the connector specification
 
-      string id = query.Wo("id");
-      string name = query.Wo("name");
+      string id = query.GetInput("id");
+      string name = query.GetInput("name");
 
       // The query fails only when both id and name are missing. Either one alone is enough.
-      bool missing = (Ro.bo(id) && Ro.bo(name));
+      bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw Goy.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "VendorQuery", (string)null);
+      this.r(query, "VendorQuery", null);
       try
       {
          //Execute Read Request
          //
-         missing = !Ro.bo(id);
+         missing = !TextHelper.IsEmpty(id);
          // The id takes precedence, so the name is used only when no id was given.
          if (missing)
          {
@@ -76,7 +76,7 @@ internal class lZR: lqc, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. Response handling follows it.
       this.b(query, "VendorQuery", null);

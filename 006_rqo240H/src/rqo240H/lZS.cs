@@ -3,14 +3,14 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Wraps one GKT component. It forwards settings and list entries to the component, turns GKa
-    /// raised by setters and operations into Bqa, and relays callbacks to the optional BKl
+    /// Wraps one ItemReceipt component. It forwards settings and list entries to the component, turns ComponentException
+    /// raised by setters and operations into ComponentWrapperException, and relays callbacks to the optional BKl
     /// listener. Every member except Dispose dereferences component, so each one needs a live
     /// component.
     /// </summary>
-    internal class lZS : lZa, lSV, WM, IDisposable
+    internal class lZS : lZa, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        private GKT component;
+        private ItemReceipt component;
         private BKl events;
         /// <summary>
         /// Chains to the full constructor with no listener and no owner, so this wrapper becomes
@@ -26,35 +26,35 @@ namespace rqo240H
 
         /// <summary>
         /// events may be null, and then every callback method below does nothing. A null owner
-        /// makes this wrapper the owner passed to GKT.
+        /// makes this wrapper the owner passed to ItemReceipt.
         /// </summary>
         public lZS(BKl events, object owner)
         {
             this.component = null;
             this.events = null;
             this.events = events;
-            // A GKa from creating or setting up the component is swallowed, so construction always
-            // returns. If GKT's constructor threw, component stays null and later members throw
+            // A ComponentException from creating or setting up the component is swallowed, so construction always
+            // returns. If ItemReceipt's constructor threw, component stays null and later members throw
             // NullReferenceException. If a later setter threw, the defaults after it are not
             // applied.
             try
             {
-                this.component = new GKT(this, (owner == null) ? this : owner);
-                // Defaults: every text setting empty, the GqV flag false and the y setting 0. They
+                this.component = new ItemReceipt(this, (owner == null) ? this : owner);
+                // Defaults: every text setting empty, the TransactionBase flag false and the y setting 0. They
                 // are applied in this order, and a failure stops at the failing call.
-                this.component.b("");
-                this.component.V("");
-                ((GqV) this.component).i(false);
+                this.component.SetApAccountId("");
+                this.component.SetApAccountName("");
+                ((TransactionBase) this.component).i(false);
                 this.component.gL("");
                 this.component.M("");
-                this.component.hl("");
-                this.component.y(0);
+                this.component.SetConnectionString("");
+                this.component.SetRequestMode(0);
                 this.component.O("");
                 this.component.A("");
-                this.component.s("");
-                this.component.p("");
+                this.component.SetVendorId("");
+                this.component.SetVendorName("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -74,8 +74,8 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Getters call the component outside any try, so a GKa they raise reaches the caller as
-        /// GKa, not Bqa.
+        /// Getters call the component outside any try, so a ComponentException they raise reaches the caller as
+        /// ComponentException, not ComponentWrapperException.
         /// </summary>
         public string D()
         {
@@ -85,7 +85,7 @@ namespace rqo240H
 
         public string M()
         {
-            string str = this.component.G();
+            string str = this.component.GetApAccountId();
             return str;
         }
 
@@ -93,7 +93,7 @@ namespace rqo240H
         /// The callback forwarders are virtual, so a subclass can override them. With no listener
         /// the event is dropped.
         /// </summary>
-        public virtual void a(int status, string message)
+        public virtual void OnLog(int status, string message)
         {
             bool flag = this.events != null;
             if (flag)
@@ -106,7 +106,7 @@ namespace rqo240H
         /// data and status are passed on as the same array references, so changes the listener
         /// makes to status are visible to whoever supplied it.
         /// </summary>
-        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        public virtual void OnServerCertificate(byte[] data, string type, string method, string variable, bool[] status)
         {
             bool flag = this.events != null;
             if (flag)
@@ -116,22 +116,22 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Setter pattern used throughout: only GKa is translated to Bqa, with the original passed
+        /// Setter pattern used throughout: only ComponentException is translated to ComponentWrapperException, with the original passed
         /// in. Other exception types pass through unchanged.
         /// </summary>
         public void i(string newName)
         {
             try
             {
-                this.component.b(newName);
+                this.component.SetApAccountId(newName);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
-        public virtual void m(string url)
+        public virtual void OnStatus(string url)
         {
             bool flag = this.events != null;
             if (flag)
@@ -142,11 +142,11 @@ namespace rqo240H
 
         public string r()
         {
-            string str = this.component.l();
+            string str = this.component.GetApAccountName();
             return str;
         }
 
-        public virtual void St(string str)
+        public virtual void OnRequestText(string str)
         {
             bool flag = this.events != null;
             if (flag)
@@ -155,7 +155,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int number, string name)
+        public virtual void OnWarning(int number, string name)
         {
             bool flag = this.events != null;
             if (flag)
@@ -168,35 +168,35 @@ namespace rqo240H
         {
             try
             {
-                this.component.V(newValue);
+                this.component.SetApAccountName(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// List operations on the Gqh list run outside any try, so whatever the list throws for a
+        /// List operations on the LineTransactionBase list run outside any try, so whatever the list throws for a
         /// bad index reaches the caller unchanged.
         /// </summary>
         public void C(int index)
         {
-            ((Gqh) this.component).l().RemoveAt(index);
+            ((LineTransactionBase) this.component).l().RemoveAt(index);
         }
 
         public void y()
         {
-            ((Gqh) this.component).l().Clear();
+            ((LineTransactionBase) this.component).l().Clear();
         }
 
         /// <summary>
-        /// Appends an entry with GMM defaults. Its index is the count before the call; for example,
+        /// Appends an entry with ExpenseLine defaults. Its index is the count before the call; for example,
         /// it lands at 2 when C() returned 2.
         /// </summary>
         public void T()
         {
-            ((Gqh) this.component).l().Add(new GMM());
+            ((LineTransactionBase) this.component).l().Add(new ExpenseLine());
         }
 
         /// <summary>
@@ -204,15 +204,15 @@ namespace rqo240H
         /// </summary>
         public int C()
         {
-            int num = ((Gqh) this.component).l().Count;
+            int num = ((LineTransactionBase) this.component).l().Count;
             return num;
         }
 
         public string u(int index)
         {
-            // Each accessor fetches the element again by index and casts it to GMM, so an element
+            // Each accessor fetches the element again by index and casts it to ExpenseLine, so an element
             // of any other type throws InvalidCastException.
-            string str = ((GMM) ((Gqh) this.component).l()[index]).x();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).x();
             return str;
         }
 
@@ -220,17 +220,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).V(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string A(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).s();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).s();
             return str;
         }
 
@@ -238,17 +238,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).b(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string y(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).G();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetAmount();
             return str;
         }
 
@@ -256,17 +256,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).p(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetAmount(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public int b(int index)
         {
-            int num = ((GMM) ((Gqh) this.component).l()[index]).F();
+            int num = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetBillableStatus();
             return num;
         }
 
@@ -274,17 +274,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).u(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetBillableStatus(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string K(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).b();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetClassId();
             return str;
         }
 
@@ -292,17 +292,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).i(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetClassId(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string J(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).O();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetClassName();
             return str;
         }
 
@@ -310,17 +310,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).N(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).N(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Q(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).J();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).J();
             return str;
         }
 
@@ -328,17 +328,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).l(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).l(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string D(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).y();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).y();
             return str;
         }
 
@@ -346,38 +346,38 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).M(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).M(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string s(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).D();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetLineId();
             return str;
         }
 
         /// <summary>
-        /// Same element, but N is called through the Gqj view, so the call binds to Gqj's N.
+        /// Same element, but N is called through the QbRefAggregateField view, so the call binds to QbRefAggregateField's N.
         /// </summary>
         public void Q(int index, string newValue)
         {
             try
             {
-                ((Gqj) (GMM) ((Gqh) this.component).l()[index]).N(newValue);
+                ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetLineId(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string V(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).V();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).V();
             return str;
         }
 
@@ -385,17 +385,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).s(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).s(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string M(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).h();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).h();
             return str;
         }
 
@@ -403,17 +403,17 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).e(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string G(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).z();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).z();
             return str;
         }
 
@@ -421,20 +421,20 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).D(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).D(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Reads the GqV flag that the constructor sets to false and that p(bool) writes.
+        /// Reads the TransactionBase flag that the constructor sets to false and that p(bool) writes.
         /// </summary>
         public bool F()
         {
-            bool flag = ((GqV) this.component).l();
+            bool flag = ((TransactionBase) this.component).l();
             return flag;
         }
 
@@ -442,17 +442,17 @@ namespace rqo240H
         {
             try
             {
-                ((GqV) this.component).i(newValue);
+                ((TransactionBase) this.component).i(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Second list, from UfP, holding Gql entries. It follows the same index rules as the GMM
-        /// list, and RemoveAt, Clear and Add likewise get no Bqa translation.
+        /// Second list, from UfP, holding ItemLine entries. It follows the same index rules as the ExpenseLine
+        /// list, and RemoveAt, Clear and Add likewise get no ComponentWrapperException translation.
         /// </summary>
         public void z(int index)
         {
@@ -469,7 +469,7 @@ namespace rqo240H
         /// </summary>
         public void N()
         {
-            this.component.UfP().Add(new Gql());
+            this.component.UfP().Add(new ItemLine());
         }
 
         public int i()
@@ -480,7 +480,7 @@ namespace rqo240H
 
         public string iH(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).UfY();
+            string str = ((ItemLine) this.component.UfP()[index]).GetXml();
             return str;
         }
 
@@ -488,17 +488,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).O(newValue);
+                ((ItemLine) this.component.UfP()[index]).SetXml(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string ii(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).Q();
+            string str = ((ItemLine) this.component.UfP()[index]).Q();
             return str;
         }
 
@@ -506,17 +506,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).y(newValue);
+                ((ItemLine) this.component.UfP()[index]).y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public int iR(int index)
         {
-            int num = ((Gql) this.component.UfP()[index]).z();
+            int num = ((ItemLine) this.component.UfP()[index]).z();
             return num;
         }
 
@@ -524,17 +524,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).Ao(newValue);
+                ((ItemLine) this.component.UfP()[index]).Ao(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iE(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).J();
+            string str = ((ItemLine) this.component.UfP()[index]).J();
             return str;
         }
 
@@ -542,17 +542,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).G(newValue);
+                ((ItemLine) this.component.UfP()[index]).G(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iW(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).K();
+            string str = ((ItemLine) this.component.UfP()[index]).GetClassName();
             return str;
         }
 
@@ -560,17 +560,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).i(newValue);
+                ((ItemLine) this.component.UfP()[index]).i(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string io(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).iH();
+            string str = ((ItemLine) this.component.UfP()[index]).iH();
             return str;
         }
 
@@ -578,17 +578,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).AS(newValue);
+                ((ItemLine) this.component.UfP()[index]).AS(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iN(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).ii();
+            string str = ((ItemLine) this.component.UfP()[index]).GetCustomerId();
             return str;
         }
 
@@ -596,17 +596,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).Ak(newValue);
+                ((ItemLine) this.component.UfP()[index]).Ak(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iC(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).iR();
+            string str = ((ItemLine) this.component.UfP()[index]).GetCustomerName();
             return str;
         }
 
@@ -614,17 +614,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).Aq(newValue);
+                ((ItemLine) this.component.UfP()[index]).Aq(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iu(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).A();
+            string str = ((ItemLine) this.component.UfP()[index]).A();
             return str;
         }
 
@@ -632,17 +632,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).h(newValue);
+                ((ItemLine) this.component.UfP()[index]).h(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iA(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).p();
+            string str = ((ItemLine) this.component.UfP()[index]).p();
             return str;
         }
 
@@ -650,17 +650,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).AA(newValue);
+                ((ItemLine) this.component.UfP()[index]).AA(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iy(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).G();
+            string str = ((ItemLine) this.component.UfP()[index]).G();
             return str;
         }
 
@@ -668,17 +668,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).AF(newValue);
+                ((ItemLine) this.component.UfP()[index]).AF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string ib(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).N();
+            string str = ((ItemLine) this.component.UfP()[index]).GetItemId();
             return str;
         }
 
@@ -686,17 +686,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).A(newValue);
+                ((ItemLine) this.component.UfP()[index]).A(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iK(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).i();
+            string str = ((ItemLine) this.component.UfP()[index]).i();
             return str;
         }
 
@@ -704,20 +704,20 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).F(newValue);
+                ((ItemLine) this.component.UfP()[index]).F(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Reads through the Gqj view, while RC(int, string) writes through Gql itself.
+        /// Reads through the QbRefAggregateField view, while RC(int, string) writes through ItemLine itself.
         /// </summary>
         public string iJ(int index)
         {
-            string str = ((Gqj) (Gql) this.component.UfP()[index]).D();
+            string str = ((QbRefAggregateField) (ItemLine) this.component.UfP()[index]).GetLineId();
             return str;
         }
 
@@ -725,11 +725,11 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).N(newValue);
+                ((ItemLine) this.component.UfP()[index]).SetLineId(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -737,11 +737,11 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).z(newValue);
+                ((ItemLine) this.component.UfP()[index]).z(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -749,17 +749,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).T(newValue);
+                ((ItemLine) this.component.UfP()[index]).T(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iQ(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).y();
+            string str = ((ItemLine) this.component.UfP()[index]).y();
             return str;
         }
 
@@ -767,17 +767,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).b(newValue);
+                ((ItemLine) this.component.UfP()[index]).b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iD(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).s();
+            string str = ((ItemLine) this.component.UfP()[index]).GetSalesTaxCodeId();
             return str;
         }
 
@@ -785,17 +785,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).r(newValue);
+                ((ItemLine) this.component.UfP()[index]).r(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string @is(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).D();
+            string str = ((ItemLine) this.component.UfP()[index]).GetSalesTaxCodeName();
             return str;
         }
 
@@ -803,17 +803,17 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).e(newValue);
+                ((ItemLine) this.component.UfP()[index]).e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string iX(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).b();
+            string str = ((ItemLine) this.component.UfP()[index]).b();
             return str;
         }
 
@@ -821,16 +821,16 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).V(newValue);
+                ((ItemLine) this.component.UfP()[index]).V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Third list, from i(), holding GKx entries. This wrapper only reads it, with indexes 0 to
+        /// Third list, from i(), holding LinkedTxn entries. This wrapper only reads it, with indexes 0 to
         /// e() - 1.
         /// </summary>
         public int e()
@@ -841,37 +841,37 @@ namespace rqo240H
 
         public string iV(int index)
         {
-            string str = ((GKx) this.component.i()[index]).e();
+            string str = ((LinkedTxn) this.component.i()[index]).GetAmount();
             return str;
         }
 
         public string iM(int index)
         {
-            string str = ((GKx) this.component.i()[index]).F();
+            string str = ((LinkedTxn) this.component.i()[index]).F();
             return str;
         }
 
         public string @if(int index)
         {
-            string str = ((GKx) this.component.i()[index]).p();
+            string str = ((LinkedTxn) this.component.i()[index]).GetLinkType();
             return str;
         }
 
         public string iG(int index)
         {
-            string str = ((GKx) this.component.i()[index]).r();
+            string str = ((LinkedTxn) this.component.i()[index]).GetRefNumber();
             return str;
         }
 
         public string it(int index)
         {
-            string str = ((GKx) this.component.i()[index]).T();
+            string str = ((LinkedTxn) this.component.i()[index]).GetTxnId();
             return str;
         }
 
         public string ip(int index)
         {
-            string str = ((GKx) this.component.i()[index]).x();
+            string str = ((LinkedTxn) this.component.i()[index]).GetTxnType();
             return str;
         }
 
@@ -881,18 +881,18 @@ namespace rqo240H
             {
                 this.component.gL(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Reads through the Gqy view of the component.
+        /// Reads through the PurchaseTxnBase view of the component.
         /// </summary>
         public string w()
         {
-            string str = ((Gqy) this.component).u();
+            string str = ((PurchaseTxnBase) this.component).GetMemo();
             return str;
         }
 
@@ -902,15 +902,15 @@ namespace rqo240H
             {
                 this.component.M(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string p()
         {
-            string str = this.component.mN();
+            string str = this.component.GetConnectionString();
             return str;
         }
 
@@ -918,17 +918,17 @@ namespace rqo240H
         {
             try
             {
-                this.component.hl(newValue);
+                this.component.SetConnectionString(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Hq()
         {
-            string str = this.component.M();
+            string str = this.component.GetLastRequest();
             return str;
         }
 
@@ -936,17 +936,17 @@ namespace rqo240H
         {
             try
             {
-                this.component.y(newValue);
+                this.component.SetRequestMode(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string HX()
         {
-            string str = this.component.K();
+            string str = this.component.GetLastResponse();
             return str;
         }
 
@@ -954,17 +954,17 @@ namespace rqo240H
         {
             try
             {
-                this.component.Xd(newValue);
+                this.component.LoadResponse(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string x()
         {
-            string str = this.component.mO();
+            string str = this.component.GetQbxmlVersion();
             return str;
         }
 
@@ -972,23 +972,23 @@ namespace rqo240H
         {
             try
             {
-                this.component.XI(newValue);
+                this.component.SetQbxmlVersion(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string kD()
         {
-            string str = ((Gqy) this.component).l();
+            string str = ((PurchaseTxnBase) this.component).l();
             return str;
         }
 
         public string kM()
         {
-            string str = ((Gqy) this.component).T();
+            string str = ((PurchaseTxnBase) this.component).T();
             return str;
         }
 
@@ -998,15 +998,15 @@ namespace rqo240H
             {
                 this.component.O(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string kr()
         {
-            string str = ((Gqy) this.component).G();
+            string str = ((PurchaseTxnBase) this.component).G();
             return str;
         }
 
@@ -1016,15 +1016,15 @@ namespace rqo240H
             {
                 this.component.A(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string ky()
         {
-            string str = this.component.T();
+            string str = this.component.GetVendorId();
             return str;
         }
 
@@ -1032,17 +1032,17 @@ namespace rqo240H
         {
             try
             {
-                this.component.s(newValue);
+                this.component.SetVendorId(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string kT()
         {
-            string str = this.component.u();
+            string str = this.component.GetVendorName();
             return str;
         }
 
@@ -1050,26 +1050,26 @@ namespace rqo240H
         {
             try
             {
-                this.component.p(newValue);
+                this.component.SetVendorName(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Operations forward to the component and translate GKa to Bqa.
+        /// Operations forward to the component and translate ComponentException to ComponentWrapperException.
         /// </summary>
         public void kC()
         {
             try
             {
-                this.component.Zn();
+                this.component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1081,11 +1081,11 @@ namespace rqo240H
             string str;
             try
             {
-                str = this.component.Hj(sql);
+                str = this.component.Config(sql);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
             return str;
         }
@@ -1096,9 +1096,9 @@ namespace rqo240H
             {
                 this.component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1109,11 +1109,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.XB(tableNames);
+                this.component.Get(tableNames);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1121,11 +1121,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.J(tableName, columnName);
+                this.component.SetCustomField(tableName, columnName);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1133,11 +1133,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.ZW();
+                this.component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
     }

@@ -6,16 +6,16 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZT: lqu, MM
+internal class lZT: SalesReceiptExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
-      GjF request = new GjF(query);
+      SalesReceiptWrapper request = new SalesReceiptWrapper(query);
       request.Sk("WarningCodes=500");
       this.ExecuteRead(query, request);
    }
@@ -39,22 +39,22 @@ internal class lZT: lqu, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GjF request)
+   private void ExecuteRead(OperationContext query, SalesReceiptWrapper request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "SalesReceipts" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "SalesReceiptQuery", (string)null);
+      this.r(query, "SalesReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -67,7 +67,7 @@ internal class lZT: lqu, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
       this.b(query, "SalesReceiptQuery", null);

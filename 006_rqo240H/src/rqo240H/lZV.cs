@@ -6,14 +6,14 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZV: lqT, MM
+internal class lZV: StatementChargeExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       GGW request = new GGW(query);
       request.Sk("WarningCodes=500");
@@ -39,22 +39,22 @@ internal class lZV: lqT, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GGW request)
+   private void ExecuteRead(OperationContext query, GGW request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "StatementCharge" });
       }
       // The query label used here is "ChargeQuery", and the closing call below repeats it. The
       // finally block always records the request's Hq() value.
-      this.r(query, "ChargeQuery", (string)null);
+      this.r(query, "ChargeQuery", null);
       try
       {
          //Execute Read Request
@@ -67,7 +67,7 @@ internal class lZV: lqT, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read, and response handling follows it.
       this.b(query, "ChargeQuery", null);

@@ -6,14 +6,14 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZW: lFq, MM
+internal class lZW: JournalEntryExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       lZK request = new lZK(query);
       request.Sk("WarningCodes=500");
@@ -39,22 +39,22 @@ internal class lZW: lFq, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, lZK request)
+   private void ExecuteRead(OperationContext query, lZK request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted here. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "JournalEntry" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block can always pair it with the
       // request's Hq() value.
-      this.r(query, "JournalEntryQuery", (string)null);
+      this.r(query, "JournalEntryQuery", null);
       try
       {
          //Execute Read Request
@@ -67,7 +67,7 @@ internal class lZW: lFq, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only when the read did not throw. Response handling follows it.
       this.b(query, "JournalEntryQuery", null);

@@ -3,13 +3,13 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Wraps a GKn component and the sub-object returned by its e(), which most x-prefixed setters
-    /// write to. It uses the same GKa-to-Bqa translation and optional BKR listener as the sibling
+    /// Wraps a QbxmlQuery component and the sub-object returned by its e(), which most x-prefixed setters
+    /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional BKR listener as the sibling
     /// wrappers.
     /// </summary>
-    internal class lZZ : lZP, lSV, WM, IDisposable
+    internal class lZZ : lZP, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        private GKn component;
+        private QbxmlQuery component;
         private BKR events;
         public lZZ() : this(null)
         {
@@ -20,7 +20,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The listener may be null. A GKa during setup is swallowed. If GKn's constructor threw,
+        /// The listener may be null. A ComponentException during setup is swallowed. If QbxmlQuery's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
         public lZZ(BKR events, object owner)
@@ -30,20 +30,20 @@ namespace rqo240H
             this.events = events;
             try
             {
-                this.component = new GKn(this, (owner == null) ? this : owner);
+                this.component = new QbxmlQuery(this, (owner == null) ? this : owner);
                 // Defaults, applied in order: r and u true, F and K false, numeric settings 0,
                 // text settings empty. A failure skips the rest.
                 this.component.r(true);
                 this.component.F(false);
                 this.component.u(true);
                 this.component.e(0);
-                this.component.hl("");
+                this.component.SetConnectionString("");
                 this.component.l(0);
                 this.component.p(0);
                 this.component.K(false);
                 this.component.y("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -60,7 +60,7 @@ namespace rqo240H
         /// <summary>
         /// Virtual forwarders that do nothing without a listener.
         /// </summary>
-        public virtual void a(int status, string message)
+        public virtual void OnLog(int status, string message)
         {
             bool flag = this.events != null;
             if (flag)
@@ -69,7 +69,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        public virtual void OnServerCertificate(byte[] data, string type, string method, string variable, bool[] status)
         {
             bool flag = this.events != null;
             if (flag)
@@ -84,13 +84,13 @@ namespace rqo240H
             {
                 this.component.r(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
-        public virtual void m(string url)
+        public virtual void OnStatus(string url)
         {
             bool flag = this.events != null;
             if (flag)
@@ -105,9 +105,9 @@ namespace rqo240H
             {
                 this.component.F(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -117,7 +117,7 @@ namespace rqo240H
             return flag;
         }
 
-        public virtual void St(string str)
+        public virtual void OnRequestText(string str)
         {
             bool flag = this.events != null;
             if (flag)
@@ -126,7 +126,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int number, string name)
+        public virtual void OnWarning(int number, string name)
         {
             bool flag = this.events != null;
             if (flag)
@@ -141,9 +141,9 @@ namespace rqo240H
             {
                 this.component.u(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -159,9 +159,9 @@ namespace rqo240H
             {
                 this.component.e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -169,23 +169,23 @@ namespace rqo240H
         {
             try
             {
-                this.component.hl(newValue);
+                this.component.SetConnectionString(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string Hq()
         {
-            string str = this.component.mK();
+            string str = this.component.GetRequestXml();
             return str;
         }
 
         public int T()
         {
-            int num = this.component.mN();
+            int num = this.component.GetMode();
             return num;
         }
 
@@ -195,15 +195,15 @@ namespace rqo240H
             {
                 this.component.l(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         public string HX()
         {
-            string str = this.component.mO();
+            string str = this.component.GetResponseXml();
             return str;
         }
 
@@ -213,18 +213,18 @@ namespace rqo240H
             {
                 this.component.b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// The cast binds to GFF's mO, which need not be the member HX() reaches through GKn.
+        /// The cast binds to QbxmlSession's mO, which need not be the member HX() reaches through QbxmlQuery.
         /// </summary>
         public string F()
         {
-            string str = ((GFF) this.component).mO();
+            string str = ((QbxmlSession) this.component).GetQbxmlVersion();
             return str;
         }
 
@@ -232,11 +232,11 @@ namespace rqo240H
         {
             try
             {
-                this.component.XI(newValue);
+                this.component.SetQbxmlVersion(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -246,9 +246,9 @@ namespace rqo240H
             {
                 this.component.p(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -283,9 +283,9 @@ namespace rqo240H
             {
                 this.component.e().Ue(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -295,9 +295,9 @@ namespace rqo240H
             {
                 this.component.e().UF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -307,9 +307,9 @@ namespace rqo240H
             {
                 this.component.e().vF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -319,9 +319,9 @@ namespace rqo240H
             {
                 this.component.e().h(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -331,9 +331,9 @@ namespace rqo240H
             {
                 this.component.e().Ui(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -343,9 +343,9 @@ namespace rqo240H
             {
                 this.component.e().Ub(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -358,9 +358,9 @@ namespace rqo240H
             {
                 this.component.e().Uz(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -372,12 +372,12 @@ namespace rqo240H
         {
             try
             {
-                // Null and unknown names raise GKa inside the try, so the catch below turns them
-                // into Bqa like any component error.
+                // Null and unknown names raise ComponentException inside the try, so the catch below turns them
+                // into ComponentWrapperException like any component error.
                 bool flag = !(resourceString == null);
                 if (!flag)
                 {
-                    throw new GKa("The Enum string value can't be null.");
+                    throw new ComponentException("The Enum string value can't be null.");
                 }
                 // The numbers here are what xh receives, so changing a case value changes the
                 // stored setting.
@@ -426,12 +426,12 @@ namespace rqo240H
                         this.xh(13);
                         break;
                     default:
-                        throw new GKa("The Enum string value '" + resourceString + "' is invalid.");
+                        throw new ComponentException("The Enum string value '" + resourceString + "' is invalid.");
                 }
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -441,9 +441,9 @@ namespace rqo240H
             {
                 this.component.e().e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -453,9 +453,9 @@ namespace rqo240H
             {
                 this.component.e().F(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -465,9 +465,9 @@ namespace rqo240H
             {
                 this.component.e().db(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -477,9 +477,9 @@ namespace rqo240H
             {
                 this.component.e().dF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -489,9 +489,9 @@ namespace rqo240H
             {
                 this.component.e().z(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -501,9 +501,9 @@ namespace rqo240H
             {
                 this.component.e().O(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -513,9 +513,9 @@ namespace rqo240H
             {
                 this.component.e().di(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -525,9 +525,9 @@ namespace rqo240H
             {
                 this.component.e().Uh(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -537,9 +537,9 @@ namespace rqo240H
             {
                 this.component.e().UO(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -549,9 +549,9 @@ namespace rqo240H
             {
                 this.component.e().dh(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -561,9 +561,9 @@ namespace rqo240H
             {
                 this.component.e().dz(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -573,9 +573,9 @@ namespace rqo240H
             {
                 this.component.e().dM(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -585,9 +585,9 @@ namespace rqo240H
             {
                 this.component.e().dl(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -597,9 +597,9 @@ namespace rqo240H
             {
                 this.component.e().dO(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -609,9 +609,9 @@ namespace rqo240H
             {
                 this.component.e().dC(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -621,9 +621,9 @@ namespace rqo240H
             {
                 this.component.e().de(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -633,9 +633,9 @@ namespace rqo240H
             {
                 this.component.e().C(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -645,14 +645,14 @@ namespace rqo240H
             {
                 this.component.e().Q(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Writes to GKn itself rather than to the e() object.
+        /// Writes to QbxmlQuery itself rather than to the e() object.
         /// </summary>
         public void xr(string newValue)
         {
@@ -660,24 +660,24 @@ namespace rqo240H
             {
                 this.component.y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// The call binds through the GFF view.
+        /// The call binds through the QbxmlSession view.
         /// </summary>
         public void C()
         {
             try
             {
-                ((GFF) this.component).NK();
+                ((QbxmlSession) this.component).CloseConnection();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -686,28 +686,28 @@ namespace rqo240H
             string str;
             try
             {
-                str = this.component.Hj(sql);
+                str = this.component.Config(sql);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
             return str;
         }
 
         /// <summary>
-        /// y() and V() both call Lr, but V() binds through GFF, so the two need not reach the same
+        /// y() and V() both call Lr, but V() binds through QbxmlSession, so the two need not reach the same
         /// member.
         /// </summary>
         public void y()
         {
             try
             {
-                this.component.Lr();
+                this.component.SearchNext();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -715,26 +715,26 @@ namespace rqo240H
         {
             try
             {
-                ((GFF) this.component).Lr();
+                ((QbxmlSession) this.component).OpenConnection();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Calls me, with GKa turned into Bqa.
+        /// Calls me, with ComponentException turned into ComponentWrapperException.
         /// </summary>
         public void N()
         {
             try
             {
-                this.component.me();
+                this.component.Search();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
     }

@@ -6,17 +6,17 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZc: lqy, MM
+internal class lZc: VendorCreditExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
-      Guh request = new Guh(query);
+      VendorCreditWrapper request = new VendorCreditWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
       request.AA(true);
@@ -42,22 +42,22 @@ internal class lZc: lqy, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, Guh request)
+   private void ExecuteRead(OperationContext query, VendorCreditWrapper request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "VendorCredit" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "VendorCreditQuery", (string)null);
+      this.r(query, "VendorCreditQuery", null);
       try
       {
          //Execute Read Request
@@ -70,7 +70,7 @@ internal class lZc: lqy, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and responses are handled after it.
       this.b(query, "VendorCreditQuery", null);

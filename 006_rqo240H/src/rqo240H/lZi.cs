@@ -6,14 +6,14 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZi: lqi, MM
+internal class lZi: TimeTrackingExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
       GGu request = new GGu(query);
@@ -40,22 +40,22 @@ internal class lZi: lqi, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GGu request)
+   private void ExecuteRead(OperationContext query, GGu request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "TimeTracking" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "TimeTrackingQuery", (string)null);
+      this.r(query, "TimeTrackingQuery", null);
       try
       {
          //Execute Read Request
@@ -68,7 +68,7 @@ internal class lZi: lqi, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only on success, and responses are handled after it.
       this.b(query, "TimeTrackingQuery", null);

@@ -6,14 +6,14 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE PROVIDER OF THE CONNECTOR
 /// </summary>
-internal class lZj: lFK, MM
+internal class lZj: PriceLevelExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       GoG request = new GoG(query);
       request.Sk("WarningCodes=500");
@@ -39,29 +39,29 @@ internal class lZj: lFK, MM
 /// </summary>
 ///	<param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GoG request)
+   private void ExecuteRead(OperationContext query, GoG request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
-      string name = query.Wo("name");
+      string id = query.GetInput("id");
+      string name = query.GetInput("name");
 
       // Either id or name is enough. The error message mentions only the id even though a name is
       // also accepted.
-      bool missing = (Ro.bo(id) && Ro.bo(name));
+      bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "PriceLevel" });
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "PriceLevelQuery", (string)null);
+      this.r(query, "PriceLevelQuery", null);
       try
       {
          //Execute Read Request
          //
-         missing = !Ro.bo(id);
+         missing = !TextHelper.IsEmpty(id);
          // The id takes precedence, so the name is used only when no id was given.
          if (missing)
          {
@@ -78,7 +78,7 @@ internal class lZj: lFK, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. The response step is given an empty message.
       this.b(query, "PriceLevelQuery", null);

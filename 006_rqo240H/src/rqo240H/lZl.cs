@@ -6,16 +6,16 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE PROVIDER OF THE CONNECTOR
 /// </summary>
-internal class lZl: lFZ, MM
+internal class lZl: PurchaseOrderExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
-      GoT request = new GoT(query);
+      PurchaseOrderWrapper request = new PurchaseOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
       request.b(true);
@@ -41,23 +41,23 @@ internal class lZl: lFZ, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GoT request)
+   private void ExecuteRead(OperationContext query, PurchaseOrderWrapper request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "PurchaseOrder" });   //CR# 10386
       }
 
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "PurchaseOrderQuery", (string)null);
+      this.r(query, "PurchaseOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -70,7 +70,7 @@ internal class lZl: lFZ, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only on success, and response handling follows it.
       this.b(query, "PurchaseOrderQuery", null);

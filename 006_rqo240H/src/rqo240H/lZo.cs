@@ -6,14 +6,14 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZo: lFS, MM
+internal class lZo: ItemReceiptExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       lZF request = new lZF(query);
       request.Sk("WarningCodes=500");
@@ -41,22 +41,22 @@ internal class lZo: lFS, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, lZF request)
+   private void ExecuteRead(OperationContext query, lZF request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted here, and a missing id fails before anything is sent.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "ItemReceipt" });
       }
       // This opening call comes before the try. The finally block always records the request's
       // Hq() value, even if the read fails.
-      this.r(query, "ItemReceiptQuery", (string)null);
+      this.r(query, "ItemReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -69,7 +69,7 @@ internal class lZo: lFS, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read, and only then are the responses handled.
       this.b(query, "ItemReceiptQuery", null);

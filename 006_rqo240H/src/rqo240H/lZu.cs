@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZu: lqW, MM
+internal class lZu: ReceivePaymentExecutorBase, Operation
 {
    #region " mj() "
    /// <summary>
@@ -25,10 +25,10 @@ internal class lZu: lqW, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
-      Goe request = new Goe(query);
+      ReceivePaymentWrapper request = new ReceivePaymentWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -40,22 +40,22 @@ internal class lZu: lqW, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, Goe request)
+   private void ExecuteRead(OperationContext query, ReceivePaymentWrapper request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "ReceivePayment" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "ReceivePaymentQuery", (string)null);
+      this.r(query, "ReceivePaymentQuery", null);
       try
       {
          //Execute Read Request

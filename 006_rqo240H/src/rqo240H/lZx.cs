@@ -2,19 +2,19 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Invoice wrapper (entity GMZ) bound to an operation context, in the form of lMS: GKa from the entity becomes
-	/// Bqa. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
+	/// The Invoice wrapper (entity Invoice) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
+	/// ComponentWrapperException. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
 	/// template, e whether line items are asked for, bH the number of lines, bp of linked transactions.
 	/// </summary>
-	internal class lZx : lZh, lSc, IDisposable {
+	internal class lZx : lZh, ComponentWrapper, IDisposable {
 
-		private GMZ client = null;
+		private Invoice client = null;
 
 		public lZx() {
-			client = new GMZ(this, this);
+			client = new Invoice(this, this);
 		}
 
-		public lZx(llT settings) : this() {
+		public lZx(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -25,36 +25,36 @@ namespace rqo240H {
 			}
 		}
 
-		private void Set(GZu field, String value) {
+		private void Set(StringField field, String value) {
 			try {
-				field.gW(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				field.ChangeValue(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void h(String value) {
-			((GMW) client).L.M(value);
+			((SalesTxnBase) client).L.SetFullName(value);
 		}
 
 		public void T(String value) {
-			((GMW) client).L.i(value);
+			((SalesTxnBase) client).L.SetListId(value);
 		}
 
 		public String l() {
-			return ((GMW) client).m.h();
+			return client.billAddress.h();
 		}
 
 		public void u(String value) {
-			((GMW) client).m.z(value);
+			client.billAddress.z(value);
 		}
 
 		public String be() {
-			return ((GMW) client).b.h();
+			return client.shipAddress.h();
 		}
 
 		public void lT(String value) {
-			((GMW) client).b.z(value);
+			client.shipAddress.z(value);
 		}
 
 		public void lc(String value) {
@@ -74,88 +74,88 @@ namespace rqo240H {
 		}
 
 		public String GetId() {
-			return ((GMW) client).H.r();
+			return client.txnId.GetValue();
 		}
 
 		public String GetEditSequence() {
-			return ((GMW) client).E.r();
+			return client.editSequence.GetValue();
 		}
 
 		public String GetTimeCreated() {
-			return ((GMW) client).fcw.r();
+			return client.timeCreated.GetValue();
 		}
 
 		public String GetTimeModified() {
-			return ((GMW) client).R.r();
+			return client.timeModified.GetValue();
 		}
 
 		public String GetCustomerName() {
-			return ((GMW) client).L.A();
+			return ((SalesTxnBase) client).L.GetFullName();
 		}
 
 		public String GetCustomerId() {
-			return ((GMW) client).L.F();
+			return ((SalesTxnBase) client).L.GetListId();
 		}
 
 		public String GetRefNumber() {
-			return ((GMW) client).W.r();
+			return ((SalesTxnBase) client).refNumber.GetValue();
 		}
 
 		public void SetRefNumber(String value) {
-			Set(((GMW) client).W, value);
+			Set(((SalesTxnBase) client).refNumber, value);
 		}
 
 		public String GetDate() {
-			return ((GMW) client).fcx.r();
+			return client.txnDate.GetValue();
 		}
 
 		public void SetDate(String value) {
-			Set(((GMW) client).fcx, value);
+			Set(client.txnDate, value);
 		}
 
 		public String GetDueDate() {
-			return ((GMW) client).N.r();
+			return client.dueDate.GetValue();
 		}
 
 		public void SetDueDate(String value) {
-			Set(((GMW) client).N, value);
+			Set(client.dueDate, value);
 		}
 
 		public String GetMemo() {
-			return ((GMW) client).o.r();
+			return client.memo.GetValue();
 		}
 
 		public void SetMemo(String value) {
-			Set(((GMW) client).o, value);
+			Set(client.memo, value);
 		}
 
 		public String GetPONumber() {
-			return ((GMj) client).W.r();
+			return client.poNumber.GetValue();
 		}
 
 		public void SetPONumber(String value) {
-			Set(((GMj) client).W, value);
+			Set(client.poNumber, value);
 		}
 
 		public void SetTerms(String value) {
-			((GMj) client).j.M(value);
+			((ReceivableTxnBase) client).termsRef.SetFullName(value);
 		}
 
 		public String GetSubtotal() {
-			return ((GMW) client).fcy.T();
+			return client.subtotal.GetValue();
 		}
 
 		public String GetBalanceRemaining() {
-			return client.h();
+			return client.GetBalanceRemaining();
 		}
 
 		public bool GetIsPaid() {
-			return client.M();
+			return client.IsPaid();
 		}
 
-		/// <summary>The line at index (a GKo; group lines are left to the raw XML).</summary>
-		public GKo Line(int index) {
-			return client.UfP()[index] as GKo;
+		/// <summary>The line at index (an InvoiceLine; group lines are left to the raw XML).</summary>
+		public InvoiceLine Line(int index) {
+			return client.UfP()[index] as InvoiceLine;
 		}
 
 		/// <summary>Removes the line at index.</summary>
@@ -164,106 +164,106 @@ namespace rqo240H {
 		}
 
 		/// <summary>Adds an empty line and gives it.</summary>
-		public GKo AddLine() {
-			GKo line = new GKo();
+		public InvoiceLine AddLine() {
+			InvoiceLine line = new InvoiceLine();
 			client.UfP().Add(line);
 			return line;
 		}
 
 		public void GetById(String id) {
 			try {
-				client.XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
-				((GFq) client).WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((QbxmlComponent) client).WG();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
-				return client.Hj(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Hq() {
-			return ((GFq) client).M();
+			return ((QbxmlComponent) client).GetLastRequest();
 		}
 
 		public String HX() {
-			return ((GFq) client).K();
+			return ((QbxmlComponent) client).GetLastResponse();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		// No listener: the component's events end here.
-		public virtual void a(Int32 level, String message) {
+		public virtual void OnLog(Int32 level, String message) {
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 		}
 
-		public virtual void St(String text) {
+		public virtual void OnRequestText(String text) {
 		}
 
-		public virtual void m(String text) {
+		public virtual void OnStatus(String text) {
 		}
 
-		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		public virtual void OnServerCertificate(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
 		}
 	}
 }

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace rqo240H
 {
-    internal class laF : lax, MM, Wol
+    internal class laF : ExecutorBase, Operation, RowReceiver
     {
         /// <summary>
         /// Always returns an empty string.
@@ -15,20 +15,20 @@ namespace rqo240H
         }
     
         /// <summary>
-        /// Runs the schema build, and errors of type Tc are passed to lax.e instead of propagating.
+        /// Runs the schema build, and errors of type OperationException are passed to ExecutorBase.PassError instead of propagating.
         /// </summary>
-        public virtual void mU(llT v1)
+        public virtual void Run(OperationContext v1)
         {
-            D(v1);
-            dic.G(Pl.a, "CreateReportSchema");
-            s(v1);
+            ReadConnection(v1);
+            driverConnection.CheckPermission(Pl.a, "CreateReportSchema");
+            ReadStatement(v1);
 
             try
             {
                 i(v1);
             }
-            catch (Tc E) {
-              lax.e(E);
+            catch (OperationException E) {
+              ExecutorBase.PassError(E);
             }
         }
     
@@ -36,20 +36,20 @@ namespace rqo240H
         /// Checks the inputs, runs the report to read its title rows, and writes the .rsd schema
         /// for it. Errors raised here stop the run before any file is written.
         /// </summary>
-        public void i(llT v1)
+        public void i(OperationContext v1)
         {
-            string report_name  = v1.Wo("ReportName");
-            string report_type  = v1.Wo("ReportType");
+            string report_name  = v1.GetInput("ReportName");
+            string report_type  = v1.GetInput("ReportType");
         
             // if FileStream is set this get Set
-            ljh fs = (ljh)v1.Wk("stream:FileStream");
+            ljh fs = (ljh)v1.GetObject("stream:FileStream");
             String rsdFilename = "";
                         
             lTF columnCaptions   = new lTF();
             lTF columns          = new lTF();
-            lua message; 
+            AttributeBag message; 
             string col_caption;
-            laq col;
+            ReportColumn col;
       
             int j, i;
       
@@ -67,9 +67,9 @@ namespace rqo240H
                   
             // A missing type is rejected first, because every later step (validation, grouping,
             // the report run and the file text) depends on it.
-            if (Ro.bo(report_type))
+            if (TextHelper.IsEmpty(report_type))
             {
-                throw Goy.F("500", "The ReportType is missing", new Object[0]);
+                throw CodedErrors.F("500", "The ReportType is missing", new Object[0]);
             }
 
             // Validate the report type
@@ -78,8 +78,8 @@ namespace rqo240H
             // becomes operationName, and it also forms the default name, so "generalledger" with
             // no ReportName yields the name "ReportGeneralLedger".
             for (j = 0; j < reportTypes.Length; j++) {
-              if (Ro.uN(report_type, reportTypes[j])) {
-                if (Ro.bo(report_name)) {
+              if (TextHelper.EqualsIgnoreCase(report_type, reportTypes[j])) {
+                if (TextHelper.IsEmpty(report_name)) {
                   report_name = "Report" + reportTypes[j];
                 }
                 operationName = reportTypes[j];
@@ -89,8 +89,8 @@ namespace rqo240H
               
             // operationName stays empty when no list entry matched, which makes an unknown type
             // fail here before any file or report work.
-            if (Ro.bo(operationName)) {
-              throw Goy.F("500", "The ReportType is not valid", new Object[0]);
+            if (TextHelper.IsEmpty(operationName)) {
+              throw CodedErrors.F("500", "The ReportType is not valid", new Object[0]);
             }
             
             if (report_name.IndexOf("%") > 0) {
@@ -102,18 +102,18 @@ namespace rqo240H
             }
             
             //Checked for illegal chars in the ReportName
-            report_name = Ro.bh(report_name);
+            report_name = TextHelper.ToIdentifier(report_name);
         
-            String filePath = dic.em();
+            String filePath = driverConnection.GetLocation();
             // With no FileStream, a Location must be set. The file then goes to Location plus a
             // separator plus "<name>.rsd", for example "C:\schemas" gives
             // "C:\schemas\ReportGeneralLedger.rsd".
-            if (fs == null && !Ro.bo(filePath)) {
-              dic.G(Pl.bkt, "CreateReportSchema");
+            if (fs == null && !TextHelper.IsEmpty(filePath)) {
+              driverConnection.CheckPermission(Pl.bkt, "CreateReportSchema");
             }
         
-            if (Ro.bo(filePath) && fs == null) {
-              throw Goy.F("500", "Please set the Location connection string property. "
+            if (TextHelper.IsEmpty(filePath) && fs == null) {
+              throw CodedErrors.F("500", "Please set the Location connection string property. "
                   + "The Location is the folder where schema files are created and it must be specified to define new schemas or set FileStream.", new Object[0]);
             }else {
               rsdFilename = report_name + ".rsd";
@@ -127,8 +127,8 @@ namespace rqo240H
         
             // These settings go into the request used by the report run below. Including data
             // types lets each header cell carry the "datatype" that GetSchemaType maps.
-            dib.oq("reporttype", report_type);
-            dib.oq("includedatatypes", "true");
+            operationInput.Set("reporttype", report_type);
+            operationInput.Set("includedatatypes", "true");
             
             grandFatherParentName = "";
             
@@ -136,47 +136,47 @@ namespace rqo240H
             // filter inputs are sent, which inputs are declared in the file, and the operationname
             // written into the file. Any type not named in these branches falls into the general
             // detail group.
-            if (Ro.uN(report_type, "APAGINGDETAIL") || Ro.uN(report_type, "APAGINGSUMMARY")
-                  || Ro.uN(report_type, "ARAGINGDETAIL") || Ro.uN(report_type, "ARAGINGSUMMARY")
-                  || Ro.uN(report_type, "COLLECTIONSREPORT")) {
+            if (TextHelper.EqualsIgnoreCase(report_type, "APAGINGDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "APAGINGSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "ARAGINGDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "ARAGINGSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "COLLECTIONSREPORT")) {
                   grandFatherParentName = "qbReportAging";
-                } else if (Ro.uN(report_type, "BALANCESHEETBUDGETOVERVIEW") || Ro.uN(report_type, "BALANCESHEETBUDGETVSACTUAL")
-                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETOVERVIEW")
-                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETPERFORMANCE")
-                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETVSACTUAL")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETBUDGETOVERVIEW") || TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETBUDGETVSACTUAL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBUDGETOVERVIEW")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBUDGETPERFORMANCE")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBUDGETVSACTUAL")) {
                   grandFatherParentName = "qbReportBudgetSummary";
-                } else if (Ro.uN(report_type, "TIMEBYITEM") || Ro.uN(report_type, "TIMEBYJOBDETAIL")
-                  || Ro.uN(report_type, "TIMEBYJOBSUMMARY") || Ro.uN(report_type, "TIMEBYNAME")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "TIMEBYITEM") || TextHelper.EqualsIgnoreCase(report_type, "TIMEBYJOBDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "TIMEBYJOBSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "TIMEBYNAME")) {
                   grandFatherParentName = "qbReportTime";
-                } else if (Ro.uN(report_type, "ITEMESTIMATESVSACTUALS")
-                  || Ro.uN(report_type, "ITEMPROFITABILITY") || Ro.uN(report_type, "JOBESTIMATESVSACTUALSDETAIL")
-                  || Ro.uN(report_type, "JOBESTIMATESVSACTUALSSUMMARY") || Ro.uN(report_type, "JOBPROFITABILITYDETAIL")
-                  || Ro.uN(report_type, "JOBPROFITABILITYSUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "ITEMESTIMATESVSACTUALS")
+                  || TextHelper.EqualsIgnoreCase(report_type, "ITEMPROFITABILITY") || TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYSUMMARY")) {
                   grandFatherParentName = "qbReportJob";
-                } else if (Ro.uN(report_type, "EMPLOYEESTATETAXESDETAIL")
-                  || Ro.uN(report_type, "PAYROLLITEMDETAIL") || Ro.uN(report_type, "PAYROLLREVIEWDETAIL")
-                  || Ro.uN(report_type, "PAYROLLTRANSACTIONDETAIL") || Ro.uN(report_type, "PAYROLLTRANSACTIONSBYPAYEE")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "EMPLOYEESTATETAXESDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLITEMDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLREVIEWDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLTRANSACTIONDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLTRANSACTIONSBYPAYEE")) {
                   grandFatherParentName = "qbReportPayrollDetail";
-                } else if (Ro.uN(report_type, "EMPLOYEEEARNINGSSUMMARY")
-                  || Ro.uN(report_type, "PAYROLLLIABILITYBALANCES") || Ro.uN(report_type, "PAYROLLSUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "EMPLOYEEEARNINGSSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLLIABILITYBALANCES") || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLSUMMARY")) {
                   grandFatherParentName = "qbReportPayrollSummary";
-                } else if (Ro.uN(report_type, "BALANCESHEETPREVYEARCOMP")
-                  || Ro.uN(report_type, "BALANCESHEETSTANDARD") || Ro.uN(report_type, "BALANCESHEETSUMMARY")
-                  || Ro.uN(report_type, "CUSTOMERBALANCESUMMARY") || Ro.uN(report_type, "EXPENSEBYVENDORSUMMARY")
-                  || Ro.uN(report_type, "INCOMEBYCUSTOMERSUMMARY") || Ro.uN(report_type, "INVENTORYSTOCKSTATUSBYITEM")
-                  || Ro.uN(report_type, "INVENTORYSTOCKSTATUSBYVENDOR") || Ro.uN(report_type, "INCOMETAXSUMMARY")
-                  || Ro.uN(report_type, "INVENTORYVALUATIONSUMMARY") || Ro.uN(report_type, "PHYSICALINVENTORYWORKSHEET")
-                  || Ro.uN(report_type, "PROFITANDLOSSBYCLASS") || Ro.uN(report_type, "PROFITANDLOSSBYJOB")
-                  || Ro.uN(report_type, "PROFITANDLOSSPREVYEARCOMP") || Ro.uN(report_type, "PROFITANDLOSSSTANDARD")
-                  || Ro.uN(report_type, "PROFITANDLOSSYTDCOMP") || Ro.uN(report_type, "PURCHASEBYITEMSUMMARY")
-                  || Ro.uN(report_type, "PURCHASEBYVENDORSUMMARY") || Ro.uN(report_type, "SALESBYCUSTOMERSUMMARY")
-                  || Ro.uN(report_type, "SALESBYITEMSUMMARY") || Ro.uN(report_type, "SALESBYREPSUMMARY")
-                  || Ro.uN(report_type, "SALESTAXLIABILITY") || Ro.uN(report_type, "SALESTAXREVENUESUMMARY")
-                  || Ro.uN(report_type, "TRIALBALANCE") || Ro.uN(report_type, "VENDORBALANCESUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETPREVYEARCOMP")
+                  || TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETSTANDARD") || TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "CUSTOMERBALANCESUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "EXPENSEBYVENDORSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "INCOMEBYCUSTOMERSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "INVENTORYSTOCKSTATUSBYITEM")
+                  || TextHelper.EqualsIgnoreCase(report_type, "INVENTORYSTOCKSTATUSBYVENDOR") || TextHelper.EqualsIgnoreCase(report_type, "INCOMETAXSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "INVENTORYVALUATIONSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "PHYSICALINVENTORYWORKSHEET")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBYCLASS") || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBYJOB")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSPREVYEARCOMP") || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSSTANDARD")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSYTDCOMP") || TextHelper.EqualsIgnoreCase(report_type, "PURCHASEBYITEMSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PURCHASEBYVENDORSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "SALESBYCUSTOMERSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "SALESBYITEMSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "SALESBYREPSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "SALESTAXLIABILITY") || TextHelper.EqualsIgnoreCase(report_type, "SALESTAXREVENUESUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "TRIALBALANCE") || TextHelper.EqualsIgnoreCase(report_type, "VENDORBALANCESUMMARY")) {
                   grandFatherParentName = "qbReportGeneralSummary";
-                } else if (Ro.uN(report_type, "CUSTOMDETAIL")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "CUSTOMDETAIL")) {
                   grandFatherParentName = "qbReportCustomDetail";
-                } else if (Ro.uN(report_type, "CUSTOMSUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "CUSTOMSUMMARY")) {
                   grandFatherParentName = "qbReportCustomSummary";
                 } else {
                   // This covers every listed type not named above, for example GeneralLedger,
@@ -184,10 +184,10 @@ namespace rqo240H
                   grandFatherParentName = "qbReportGeneralDetail";
                 }
             
-            reportPeriod = (Ro.bo(v1.Wo("ReportPeriod"))) ? "" : v1.Wo("ReportPeriod");
-            if (!(Ro.bo(reportPeriod))) {
-              String[] reportPeriodArray = Ro.ta(reportPeriod, ":");
-              String[] macroValuesArray = Ro.ta(ReportPeriodMacros, ",");
+            reportPeriod = (TextHelper.IsEmpty(v1.GetInput("ReportPeriod"))) ? "" : v1.GetInput("ReportPeriod");
+            if (!(TextHelper.IsEmpty(reportPeriod))) {
+              String[] reportPeriodArray = TextHelper.Split(reportPeriod, ":");
+              String[] macroValuesArray = TextHelper.Split(ReportPeriodMacros, ",");
               foreach (string value in reportPeriodArray)
               {
                 try
@@ -208,7 +208,7 @@ namespace rqo240H
                 catch (iG) {
                   // The check runs against the comma list of macros. The value is kept as entered;
                   // only the parse failure decides whether it is treated as a macro.
-                  if (!(Ro.Mi(macroValuesArray, value, true))) {
+                  if (!(TextHelper.ListContains(macroValuesArray, value, true))) {
                     throw new iG(
                         "The operation CreateReportSchema.rsb expects one of the following as a value for the attribute ReportPeriod. "
                             + "Supported date format: yyyy-MM-dd OR Supported Macro values are " + ReportPeriodMacros);
@@ -220,56 +220,56 @@ namespace rqo240H
         
             // Every optional input is set to "" when it is absent, so later code tests only for
             // emptiness and AddDefaultValue writes no default for it.
-            transactionTypes = (Ro.bo(v1.Wo("TransactionTypes"))) ? "" : v1.Wo("TransactionTypes");
-            summarizeColumnsBy = (Ro.bo(v1.Wo("SummarizeColumnsBy"))) ? "" : v1.Wo("SummarizeColumnsBy");
-            accountType = (Ro.bo(v1.Wo("AccountType"))) ? "" : v1.Wo("AccountType");
-            accountList = (Ro.bo(v1.Wo("AccountList"))) ? "" : v1.Wo("AccountList");
-            accountListType = (Ro.bo(v1.Wo("AccountListType"))) ? "" : v1.Wo("AccountListType");
-            entityType = (Ro.bo(v1.Wo("EntityType"))) ? "" : v1.Wo("EntityType");
-            entityList = (Ro.bo(v1.Wo("EntityList"))) ? "" : v1.Wo("EntityList");
-            entityListType = (Ro.bo(v1.Wo("EntityListType"))) ? "" : v1.Wo("EntityListType");
-            itemType = (Ro.bo(v1.Wo("ItemType"))) ? "" : v1.Wo("ItemType");
-            itemList = (Ro.bo(v1.Wo("ItemList"))) ? "" : v1.Wo("ItemList");
-            itemListType = (Ro.bo(v1.Wo("ItemListType"))) ? "" : v1.Wo("ItemListType");
-            classList = (Ro.bo(v1.Wo("ClassList"))) ? "" : v1.Wo("ClassList");
-            classListType = (Ro.bo(v1.Wo("ClassListType"))) ? "" : v1.Wo("ClassListType");
-            modifiedDateRange = (Ro.bo(v1.Wo("ModifiedDateRange"))) ? "" : v1.Wo("ModifiedDateRange");
-            detailLevel = (Ro.bo(v1.Wo("DetailLevel"))) ? "" : v1.Wo("DetailLevel");
-            includeSubColumns = (Ro.bo(v1.Wo("IncludeSubColumns"))) ? "" : v1.Wo("IncludeSubColumns");
-            includeColumns = (Ro.bo(v1.Wo("IncludeColumns"))) ? "" : v1.Wo("IncludeColumns");
-            includeAccounts = (Ro.bo(v1.Wo("IncludeAccounts"))) ? "" : v1.Wo("IncludeAccounts");
-            summarizeRowsBy = (Ro.bo(v1.Wo("SummarizeRowsBy"))) ? "" : v1.Wo("SummarizeRowsBy");
-            reportCalendar = (Ro.bo(v1.Wo("ReportCalendar"))) ? "" : v1.Wo("ReportCalendar");
-            returnRows = (Ro.bo(v1.Wo("ReturnRows"))) ? "" : v1.Wo("ReturnRows");
-            returnColumns = (Ro.bo(v1.Wo("ReturnColumns"))) ? "" : v1.Wo("ReturnColumns");
-            postingStatus = (Ro.bo(v1.Wo("PostingStatus"))) ? "" : v1.Wo("PostingStatus");
-            reportAsOf = (Ro.bo(v1.Wo("ReportAsOf"))) ? "" : v1.Wo("ReportAsOf");
-            reportBasis = (Ro.bo(v1.Wo("ReportBasis"))) ? "" : v1.Wo("ReportBasis");
-            fiscalYear = (Ro.bo(v1.Wo("FiscalYear"))) ? "" : v1.Wo("FiscalYear");
-            budgetCriterion = (Ro.bo(v1.Wo("BudgetCriterion"))) ? "" : v1.Wo("BudgetCriterion");
-            summarizeBudgetColumnsBy = (Ro.bo(v1.Wo("SummarizeBudgetColumnsBy"))) ? "" : v1.Wo("SummarizeBudgetColumnsBy");
-            summarizeBudgetRowsBy = (Ro.bo(v1.Wo("SummarizeBudgetRowsBy"))) ? "" : v1.Wo("SummarizeBudgetRowsBy");
+            transactionTypes = (TextHelper.IsEmpty(v1.GetInput("TransactionTypes"))) ? "" : v1.GetInput("TransactionTypes");
+            summarizeColumnsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeColumnsBy"))) ? "" : v1.GetInput("SummarizeColumnsBy");
+            accountType = (TextHelper.IsEmpty(v1.GetInput("AccountType"))) ? "" : v1.GetInput("AccountType");
+            accountList = (TextHelper.IsEmpty(v1.GetInput("AccountList"))) ? "" : v1.GetInput("AccountList");
+            accountListType = (TextHelper.IsEmpty(v1.GetInput("AccountListType"))) ? "" : v1.GetInput("AccountListType");
+            entityType = (TextHelper.IsEmpty(v1.GetInput("EntityType"))) ? "" : v1.GetInput("EntityType");
+            entityList = (TextHelper.IsEmpty(v1.GetInput("EntityList"))) ? "" : v1.GetInput("EntityList");
+            entityListType = (TextHelper.IsEmpty(v1.GetInput("EntityListType"))) ? "" : v1.GetInput("EntityListType");
+            itemType = (TextHelper.IsEmpty(v1.GetInput("ItemType"))) ? "" : v1.GetInput("ItemType");
+            itemList = (TextHelper.IsEmpty(v1.GetInput("ItemList"))) ? "" : v1.GetInput("ItemList");
+            itemListType = (TextHelper.IsEmpty(v1.GetInput("ItemListType"))) ? "" : v1.GetInput("ItemListType");
+            classList = (TextHelper.IsEmpty(v1.GetInput("ClassList"))) ? "" : v1.GetInput("ClassList");
+            classListType = (TextHelper.IsEmpty(v1.GetInput("ClassListType"))) ? "" : v1.GetInput("ClassListType");
+            modifiedDateRange = (TextHelper.IsEmpty(v1.GetInput("ModifiedDateRange"))) ? "" : v1.GetInput("ModifiedDateRange");
+            detailLevel = (TextHelper.IsEmpty(v1.GetInput("DetailLevel"))) ? "" : v1.GetInput("DetailLevel");
+            includeSubColumns = (TextHelper.IsEmpty(v1.GetInput("IncludeSubColumns"))) ? "" : v1.GetInput("IncludeSubColumns");
+            includeColumns = (TextHelper.IsEmpty(v1.GetInput("IncludeColumns"))) ? "" : v1.GetInput("IncludeColumns");
+            includeAccounts = (TextHelper.IsEmpty(v1.GetInput("IncludeAccounts"))) ? "" : v1.GetInput("IncludeAccounts");
+            summarizeRowsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeRowsBy"))) ? "" : v1.GetInput("SummarizeRowsBy");
+            reportCalendar = (TextHelper.IsEmpty(v1.GetInput("ReportCalendar"))) ? "" : v1.GetInput("ReportCalendar");
+            returnRows = (TextHelper.IsEmpty(v1.GetInput("ReturnRows"))) ? "" : v1.GetInput("ReturnRows");
+            returnColumns = (TextHelper.IsEmpty(v1.GetInput("ReturnColumns"))) ? "" : v1.GetInput("ReturnColumns");
+            postingStatus = (TextHelper.IsEmpty(v1.GetInput("PostingStatus"))) ? "" : v1.GetInput("PostingStatus");
+            reportAsOf = (TextHelper.IsEmpty(v1.GetInput("ReportAsOf"))) ? "" : v1.GetInput("ReportAsOf");
+            reportBasis = (TextHelper.IsEmpty(v1.GetInput("ReportBasis"))) ? "" : v1.GetInput("ReportBasis");
+            fiscalYear = (TextHelper.IsEmpty(v1.GetInput("FiscalYear"))) ? "" : v1.GetInput("FiscalYear");
+            budgetCriterion = (TextHelper.IsEmpty(v1.GetInput("BudgetCriterion"))) ? "" : v1.GetInput("BudgetCriterion");
+            summarizeBudgetColumnsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeBudgetColumnsBy"))) ? "" : v1.GetInput("SummarizeBudgetColumnsBy");
+            summarizeBudgetRowsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeBudgetRowsBy"))) ? "" : v1.GetInput("SummarizeBudgetRowsBy");
 
             //- Parameter validation based on Report Type/report_name
-            if (Ro.uN(report_type, "JOBESTIMATESVSACTUALSDETAIL") || Ro.uN(report_type, "JOBPROFITABILITYDETAIL")) {
-              if (Ro.bo(v1.Wo("EntityList")) && Ro.bo(v1.Wo("EntityListType"))) {
-                throw Goy.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
+            if (TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYDETAIL")) {
+              if (TextHelper.IsEmpty(v1.GetInput("EntityList")) && TextHelper.IsEmpty(v1.GetInput("EntityListType"))) {
+                throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
                   report_type});
               }
-            } else if (Ro.uN(report_type, "MISSINGCHECKS") && Ro.bo(v1.Wo("AccountList"))
-                && Ro.bo(v1.Wo("AccountListType"))) {
-              throw Goy.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
+            } else if (TextHelper.EqualsIgnoreCase(report_type, "MISSINGCHECKS") && TextHelper.IsEmpty(v1.GetInput("AccountList"))
+                && TextHelper.IsEmpty(v1.GetInput("AccountListType"))) {
+              throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
                   report_type});
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")
-                && Ro.bo(fiscalYear)) {
-              throw Goy.F("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
+                && TextHelper.IsEmpty(fiscalYear)) {
+              throw CodedErrors.F("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
             }
 
             //- qbReportAging, qbReportGeneralDetail, qbReportBudgetSummary and
             //qbReportCustomDetail do not support the SummarizeColumnsBy input.
-            if ((Ro.uN(grandFatherParentName, "qbReportGeneralDetail") || Ro.uN(grandFatherParentName, "qbReportAging")
-                || Ro.uN(grandFatherParentName, "qbReportBudgetSummary") || Ro.uN(grandFatherParentName, "qbReportCustomDetail")) && !(Ro.bo(summarizeColumnsBy))) {
-              throw Goy.F("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
+            if ((TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralDetail") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging")
+                || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportBudgetSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomDetail")) && !(TextHelper.IsEmpty(summarizeColumnsBy))) {
+              throw CodedErrors.F("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
             }
 
             // This group list and the branches inside it decide which filters are sent for the
@@ -282,239 +282,239 @@ namespace rqo240H
                 || grandFatherParentName.Equals("qbReportPayrollDetail") || grandFatherParentName.Equals(
                     "qbReportPayrollSummary") || grandFatherParentName.Equals(
                         "qbReportTime") || grandFatherParentName.Equals("qbReportCustomSummary")) {
-              if (!(Ro.bo(reportPeriod))) {
-                dib.oq("ReportPeriod", reportPeriod);
+              if (!(TextHelper.IsEmpty(reportPeriod))) {
+                operationInput.Set("ReportPeriod", reportPeriod);
               }
 
               // Time reports take neither account filters nor, further down, transaction type,
               // modified date, detail level or posting status.
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
-                if (!(Ro.bo(accountType))) {
-                  dib.oq("AccountType", accountType);
+                if (!(TextHelper.IsEmpty(accountType))) {
+                  operationInput.Set("AccountType", accountType);
                 }
-                if (!(Ro.bo(accountList))) {
-                  dib.oq("AccountList", accountList);
+                if (!(TextHelper.IsEmpty(accountList))) {
+                  operationInput.Set("AccountList", accountList);
                 }
-                if (!(Ro.bo(accountListType))) {
-                  dib.oq("AccountListType", accountListType);
+                if (!(TextHelper.IsEmpty(accountListType))) {
+                  operationInput.Set("AccountListType", accountListType);
                 }
               }
-              if (!(Ro.bo(entityType))) {
-                dib.oq("EntityType", entityType);
+              if (!(TextHelper.IsEmpty(entityType))) {
+                operationInput.Set("EntityType", entityType);
               }
-              if (!(Ro.bo(entityList))) {
-                dib.oq("EntityList", entityList);
+              if (!(TextHelper.IsEmpty(entityList))) {
+                operationInput.Set("EntityList", entityList);
               }
-              if (!(Ro.bo(entityListType))) {
-                dib.oq("EntityListType", entityListType);
+              if (!(TextHelper.IsEmpty(entityListType))) {
+                operationInput.Set("EntityListType", entityListType);
               }
-              if (!(Ro.bo(itemType))) {
-                dib.oq("ItemType", itemType);
+              if (!(TextHelper.IsEmpty(itemType))) {
+                operationInput.Set("ItemType", itemType);
               }
-              if (!(Ro.bo(itemList))) {
-                dib.oq("ItemList", itemList);
+              if (!(TextHelper.IsEmpty(itemList))) {
+                operationInput.Set("ItemList", itemList);
               }
-              if (!(Ro.bo(itemListType))) {
-                dib.oq("ItemListType", itemListType);
+              if (!(TextHelper.IsEmpty(itemListType))) {
+                operationInput.Set("ItemListType", itemListType);
               }
-              if (!(Ro.bo(classList))) {
-                dib.oq("ClassList", classList);
+              if (!(TextHelper.IsEmpty(classList))) {
+                operationInput.Set("ClassList", classList);
               }
-              if (!(Ro.bo(classListType))) {
-                dib.oq("ClassListType", classListType);
+              if (!(TextHelper.IsEmpty(classListType))) {
+                operationInput.Set("ClassListType", classListType);
               }
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
-                if (!(Ro.bo(transactionTypes))) {
-                  dib.oq("TransactionTypes", transactionTypes);
+                if (!(TextHelper.IsEmpty(transactionTypes))) {
+                  operationInput.Set("TransactionTypes", transactionTypes);
                 }
-                if (!(Ro.bo(modifiedDateRange))) {
-                  dib.oq("ModifiedDateRange", modifiedDateRange);
+                if (!(TextHelper.IsEmpty(modifiedDateRange))) {
+                  operationInput.Set("ModifiedDateRange", modifiedDateRange);
                 }
-                if (!(Ro.bo(detailLevel))) {
-                  dib.oq("DetailLevel", detailLevel);
+                if (!(TextHelper.IsEmpty(detailLevel))) {
+                  operationInput.Set("DetailLevel", detailLevel);
                 }
-                if (!(Ro.bo(postingStatus))) {
-                  dib.oq("PostingStatus", postingStatus);
+                if (!(TextHelper.IsEmpty(postingStatus))) {
+                  operationInput.Set("PostingStatus", postingStatus);
                 }
               }
               // ReportAsOf is not sent for payroll summary or time reports.
               if (!(grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
-                  "qbReportTime")) && !(Ro.bo(reportAsOf))) {
-                dib.oq("ReportAsOf", reportAsOf);
+                  "qbReportTime")) && !(TextHelper.IsEmpty(reportAsOf))) {
+                operationInput.Set("ReportAsOf", reportAsOf);
               }
 
               if (grandFatherParentName.Equals("qbReportGeneralSummary") || grandFatherParentName.Equals(
                   "qbReportCustomSummary")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeSubColumns))) {
-                  dib.oq("IncludeSubColumns", includeSubColumns);
+                if (!(TextHelper.IsEmpty(includeSubColumns))) {
+                  operationInput.Set("IncludeSubColumns", includeSubColumns);
                 }
-                if (!(Ro.bo(reportBasis))) {
-                  dib.oq("ReportBasis", reportBasis);
+                if (!(TextHelper.IsEmpty(reportBasis))) {
+                  operationInput.Set("ReportBasis", reportBasis);
                 }
-                if (!(Ro.bo(returnColumns))) {
-                  dib.oq("ReturnColumns", returnColumns);
+                if (!(TextHelper.IsEmpty(returnColumns))) {
+                  operationInput.Set("ReturnColumns", returnColumns);
                 }
-                if (!(Ro.bo(returnRows))) {
-                  dib.oq("ReturnRows", returnRows);
+                if (!(TextHelper.IsEmpty(returnRows))) {
+                  operationInput.Set("ReturnRows", returnRows);
                 }
-                if (!(Ro.bo(reportCalendar))) {
-                  dib.oq("ReportCalendar", reportCalendar);
+                if (!(TextHelper.IsEmpty(reportCalendar))) {
+                  operationInput.Set("ReportCalendar", reportCalendar);
                 }
                 // SummarizeRowsBy is sent only for custom summary reports in this shared summary
                 // branch.
                 if ((grandFatherParentName.Equals("qbReportCustomSummary") && !(
-                    Ro.bo(summarizeRowsBy)))) {
-                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                    TextHelper.IsEmpty(summarizeRowsBy)))) {
+                  operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportGeneralDetail")) {
-                if (!(Ro.bo(includeAccounts))) {
-                  dib.oq("IncludeAccounts", includeAccounts);
+                if (!(TextHelper.IsEmpty(includeAccounts))) {
+                  operationInput.Set("IncludeAccounts", includeAccounts);
                 }
-                if (!(Ro.bo(reportBasis))) {
-                  dib.oq("ReportBasis", reportBasis);
+                if (!(TextHelper.IsEmpty(reportBasis))) {
+                  operationInput.Set("ReportBasis", reportBasis);
                 }
-                if (!(Ro.bo(includeColumns))) {
-                  dib.oq("IncludeColumns", includeColumns);
+                if (!(TextHelper.IsEmpty(includeColumns))) {
+                  operationInput.Set("IncludeColumns", includeColumns);
                 }
-                if (!(Ro.bo(summarizeRowsBy))) {
-                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
+                  operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportJob")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeSubColumns))) {
-                  dib.oq("IncludeSubColumns", includeSubColumns);
+                if (!(TextHelper.IsEmpty(includeSubColumns))) {
+                  operationInput.Set("IncludeSubColumns", includeSubColumns);
                 }
               } else if ((grandFatherParentName.Equals("qbReportAging"))) {
-                if (!(Ro.bo(includeColumns))) {
-                  dib.oq("IncludeColumns", includeColumns);
+                if (!(TextHelper.IsEmpty(includeColumns))) {
+                  operationInput.Set("IncludeColumns", includeColumns);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollDetail")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeColumns))) {
-                  dib.oq("IncludeColumns", includeColumns);
+                if (!(TextHelper.IsEmpty(includeColumns))) {
+                  operationInput.Set("IncludeColumns", includeColumns);
                 }
-                if (!(Ro.bo(includeAccounts))) {
-                  dib.oq("IncludeAccounts", includeAccounts);
+                if (!(TextHelper.IsEmpty(includeAccounts))) {
+                  operationInput.Set("IncludeAccounts", includeAccounts);
                 }
-                if (!(Ro.bo(summarizeRowsBy))) {
-                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
+                  operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
                   "qbReportTime")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeSubColumns))) {
-                  dib.oq("IncludeSubColumns", includeSubColumns);
+                if (!(TextHelper.IsEmpty(includeSubColumns))) {
+                  operationInput.Set("IncludeSubColumns", includeSubColumns);
                 }
-                if (!(Ro.bo(reportCalendar))) {
-                  dib.oq("ReportCalendar", reportCalendar);
+                if (!(TextHelper.IsEmpty(reportCalendar))) {
+                  operationInput.Set("ReportCalendar", reportCalendar);
                 }
-                if (!(Ro.bo(returnRows))) {
-                  dib.oq("ReturnRows", returnRows);
+                if (!(TextHelper.IsEmpty(returnRows))) {
+                  operationInput.Set("ReturnRows", returnRows);
                 }
-                if (!(Ro.bo(returnColumns))) {
-                  dib.oq("ReturnColumns", returnColumns);
+                if (!(TextHelper.IsEmpty(returnColumns))) {
+                  operationInput.Set("ReturnColumns", returnColumns);
                 }
               }
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")) {
-              if (!(Ro.bo(fiscalYear))) {
-                dib.oq("FiscalYear", fiscalYear);
+              if (!(TextHelper.IsEmpty(fiscalYear))) {
+                operationInput.Set("FiscalYear", fiscalYear);
               }
-              if (!(Ro.bo(reportPeriod))) {
-                dib.oq("ReportPeriod", reportPeriod);
+              if (!(TextHelper.IsEmpty(reportPeriod))) {
+                operationInput.Set("ReportPeriod", reportPeriod);
               }
-              if (!(Ro.bo(budgetCriterion))) {
-                dib.oq("BudgetCriterion", budgetCriterion);
+              if (!(TextHelper.IsEmpty(budgetCriterion))) {
+                operationInput.Set("BudgetCriterion", budgetCriterion);
               }
-              if (!(Ro.bo(summarizeBudgetColumnsBy))) {
-                dib.oq("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
+              if (!(TextHelper.IsEmpty(summarizeBudgetColumnsBy))) {
+                operationInput.Set("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
               }
-              if (!(Ro.bo(summarizeBudgetRowsBy))) {
-                dib.oq("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
+              if (!(TextHelper.IsEmpty(summarizeBudgetRowsBy))) {
+                operationInput.Set("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
               }
-              if (!(Ro.bo(classList))) {
-                dib.oq("ClassList", classList);
+              if (!(TextHelper.IsEmpty(classList))) {
+                operationInput.Set("ClassList", classList);
               }
-              if (!(Ro.bo(classListType))) {
-                dib.oq("ClassListType", classListType);
+              if (!(TextHelper.IsEmpty(classListType))) {
+                operationInput.Set("ClassListType", classListType);
               }
             } else if (grandFatherParentName.Equals("qbReportCustomDetail")) {
-              if (!(Ro.bo(reportPeriod))) {
-                dib.oq("ReportPeriod", reportPeriod);
+              if (!(TextHelper.IsEmpty(reportPeriod))) {
+                operationInput.Set("ReportPeriod", reportPeriod);
               }
-              if (!(Ro.bo(accountType))) {
-                dib.oq("AccountType", accountType);
+              if (!(TextHelper.IsEmpty(accountType))) {
+                operationInput.Set("AccountType", accountType);
               }
-              if (!(Ro.bo(accountListType))) {
-                dib.oq("AccountListType", accountListType);
+              if (!(TextHelper.IsEmpty(accountListType))) {
+                operationInput.Set("AccountListType", accountListType);
               }
-              if (!(Ro.bo(accountList))) {
-                dib.oq("AccountList", accountList);
+              if (!(TextHelper.IsEmpty(accountList))) {
+                operationInput.Set("AccountList", accountList);
               }
-              if (!(Ro.bo(entityType))) {
-                dib.oq("EntityType", entityType);
+              if (!(TextHelper.IsEmpty(entityType))) {
+                operationInput.Set("EntityType", entityType);
               }
-              if (!(Ro.bo(entityListType))) {
-                dib.oq("EntityListType", entityListType);
+              if (!(TextHelper.IsEmpty(entityListType))) {
+                operationInput.Set("EntityListType", entityListType);
               }
-              if (!(Ro.bo(entityList))) {
-                dib.oq("EntityList", entityList);
+              if (!(TextHelper.IsEmpty(entityList))) {
+                operationInput.Set("EntityList", entityList);
               }
-              if (!(Ro.bo(itemType))) {
-                dib.oq("ItemType", itemType);
+              if (!(TextHelper.IsEmpty(itemType))) {
+                operationInput.Set("ItemType", itemType);
               }
-              if (!(Ro.bo(itemListType))) {
-                dib.oq("ItemListType", itemListType);
+              if (!(TextHelper.IsEmpty(itemListType))) {
+                operationInput.Set("ItemListType", itemListType);
               }
-              if (!(Ro.bo(itemList))) {
-                dib.oq("ItemList", itemList);
+              if (!(TextHelper.IsEmpty(itemList))) {
+                operationInput.Set("ItemList", itemList);
               }
-              if (!(Ro.bo(classListType))) {
-                dib.oq("ClassListType", classListType);
+              if (!(TextHelper.IsEmpty(classListType))) {
+                operationInput.Set("ClassListType", classListType);
               }
-              if (!(Ro.bo(transactionTypes))) {
-                dib.oq("TransactionTypes", transactionTypes);
+              if (!(TextHelper.IsEmpty(transactionTypes))) {
+                operationInput.Set("TransactionTypes", transactionTypes);
               }
-              if (!(Ro.bo(detailLevel))) {
-                dib.oq("DetailLevel", detailLevel);
+              if (!(TextHelper.IsEmpty(detailLevel))) {
+                operationInput.Set("DetailLevel", detailLevel);
               }
-              if (!(Ro.bo(postingStatus))) {
-                dib.oq("PostingStatus", postingStatus);
+              if (!(TextHelper.IsEmpty(postingStatus))) {
+                operationInput.Set("PostingStatus", postingStatus);
               }
-              if (!(Ro.bo(summarizeRowsBy))) {
-                dib.oq("SummarizeRowsBy", summarizeRowsBy);
+              if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
+                operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
               }
-              if (!(Ro.bo(includeColumns))) {
-                dib.oq("IncludeColumns", includeColumns);
+              if (!(TextHelper.IsEmpty(includeColumns))) {
+                operationInput.Set("IncludeColumns", includeColumns);
               }
-              if (!(Ro.bo(includeAccounts))) {
-                dib.oq("IncludeAccounts", includeAccounts);
+              if (!(TextHelper.IsEmpty(includeAccounts))) {
+                operationInput.Set("IncludeAccounts", includeAccounts);
               }
-              if (!(Ro.bo(reportAsOf))) {
-                dib.oq("ReportAsOf", reportAsOf);
+              if (!(TextHelper.IsEmpty(reportAsOf))) {
+                operationInput.Set("ReportAsOf", reportAsOf);
               }
-              if (!(Ro.bo(reportBasis))) {
-                dib.oq("ReportBasis", reportBasis);
+              if (!(TextHelper.IsEmpty(reportBasis))) {
+                operationInput.Set("ReportBasis", reportBasis);
               }
             }
         
             //- GetReportOpPackage call to get the operation package based on the report category
-            v1.jc(lax.dif.e(grandFatherParentName), dib, this);
+            v1.RunNestedInto(ExecutorBase.registry.Create(grandFatherParentName), operationInput, this);
             
           //Building Schema XML
           columnCaptions = new lTF();
           columns = new lTF();
-          for (i = 0; i < base.q.h(); i++) {
-            message = (lua)(base.q.r(i));
-            String tableName = message.Wq("rowtype");
+          for (i = 0; i < base.returnedRecords.Size(); i++) {
+            message = (AttributeBag)(base.returnedRecords.ItemAt(i));
+            String tableName = message.Get("rowtype");
             // Only the leading run of "TitleData" rows feeds the column headers. Scanning stops at
             // the first row of any other type, so title rows that come after data rows are
             // ignored.
@@ -522,22 +522,22 @@ namespace rqo240H
               break;
             }
             // Get Column Names for the report
-            for (j = 0; j < message.WX("column_value"); j++) {
+            for (j = 0; j < message.ValueCount("column_value"); j++) {
               col_caption = "";
               // Only rows after the first are merged. A caption from a later title row is prefixed
               // with the caption already stored at the same index, so stacked headers become one
               // name: "Jan" over "Amount" gives "Jan_Amount". An empty cell in a later row leaves
               // col_caption empty, and that cell then goes to the Label branch below.
-              if (i != 0 && columns.h() > j && !((laq)(columns.r(j))).T.StartsWith("Label")) {
-                if (!Ro.bo(message.oE("column_value", j))) {
-                  col_caption = ((laq)(columns.r(j))).T
-                      + "_" + message.oE("column_value", j);
+              if (i != 0 && columns.h() > j && !((ReportColumn)(columns.r(j))).T.StartsWith("Label")) {
+                if (!TextHelper.IsEmpty(message.GetAt("column_value", j))) {
+                  col_caption = ((ReportColumn)(columns.r(j))).T
+                      + "_" + message.GetAt("column_value", j);
                 }
               } else {
-                col_caption = message.oE("column_value", j);
+                col_caption = message.GetAt("column_value", j);
               }
               if ((!(col_caption.Equals("")))) {
-                col = new laq();
+                col = new ReportColumn();
                 col.H = col_caption;
                 // Replace the # char
                 if (col_caption.IndexOf("#") > -1) {
@@ -555,7 +555,7 @@ namespace rqo240H
                 if (col_caption.IndexOf(" < ") > -1) {
                   col_caption = col_caption.Replace(" < ", " Less Than ");
                 }
-                col_caption = Ro.bh(col_caption);
+                col_caption = TextHelper.ToIdentifier(col_caption);
                 int i2 = 2;
                 String modifiedCoulumn = col_caption;
                 // Captions must be unique. A repeat gets a numeric suffix starting at 2, so
@@ -567,7 +567,7 @@ namespace rqo240H
                 }
                 col_caption = modifiedCoulumn;
                 col.T = col_caption;
-                col.q = message.oE("datatype", j);
+                col.q = message.GetAt("datatype", j);
                 col.S = GetSchemaType(col.q);
                 // The position is 1-based and matches the report's value index. It is written out
                 // as ColumnValue{f} in the call section, so the first header cell maps to
@@ -584,7 +584,7 @@ namespace rqo240H
                   columnCaptions.Add(col.T);
                 }
               } else {
-                col = new laq();
+                col = new ReportColumn();
                 col_caption = "Label";
                 int i2 = 2;
                 String modifiedCoulumn = col_caption;
@@ -598,7 +598,7 @@ namespace rqo240H
                 }
                 col_caption = modifiedCoulumn;
                 col.T = col_caption;
-                col.q = message.oE("datatype", j);
+                col.q = message.GetAt("datatype", j);
                 col.S = GetSchemaType(col.q);
                 col.f = j + 1;
                 // This has the same overwrite-or-append rule as the named-caption branch, so both
@@ -613,8 +613,8 @@ namespace rqo240H
               }
             }
           }
-          reportDescription = v1.Wo("ReportDescription");
-          if (Ro.bo(reportDescription)) {
+          reportDescription = v1.GetInput("ReportDescription");
+          if (TextHelper.IsEmpty(reportDescription)) {
             // The description is only derived when the caller gave none. The type's matching
             // display name gets " Report" added, so "GeneralLedger" gives "General Ledger Report".
             String[] reportType = lVc.V(ReportTypeList, ",");
@@ -623,7 +623,7 @@ namespace rqo240H
               // ReportTypeList and ReportNameList are paired by position. Adding, removing or
               // reordering an entry in one without the other gives every later report the wrong
               // description.
-              if (Ro.uN(report_type, reportType[i].Trim().ToUpper())) {
+              if (TextHelper.EqualsIgnoreCase(report_type, reportType[i].Trim().ToUpper())) {
                 reportDescription = reportName[i].Trim() + " Report";
                 break;
               }
@@ -642,19 +642,19 @@ namespace rqo240H
           // Add columns info to the XML Buffer.
           XMLBufferToBeSet3 = "    ";
           for (i = 0; i < columns.h(); i++) {
-            col = (laq)(columns.r(i));
+            col = (ReportColumn)(columns.r(i));
             // Each column's schema type decides the extra attributes written between the type and
             // readonly.
-            int typeI = WuM.p(col.S);
-            int[] nameRel1 = WuM.q(dic, typeI, null, null, null, false);
+            int typeI = ScriptDataTypes.p(col.S);
+            int[] nameRel1 = ScriptDataTypes.q(driverConnection, typeI, null, null, null, false);
             XMLBufferToBeSet1_2.cP(XMLBufferToBeSet3 + "<attr name=\"" + EscapeValue(col.T, true)
                 + "\" xs:type=\"" + EscapeValue(col.S, true)
                 + "\""
-                + qB.G(typeI, nameRel1[0], nameRel1[1], nameRel1[2]) + "readonly=\"true\" desc=\"The " + EscapeValue(col.T, true) + " column of the " +  EscapeValue(operationName, true) + " report.\" />\r\n");
+                + qB.SizeAttributes(typeI, nameRel1[0], nameRel1[1], nameRel1[2]) + "readonly=\"true\" desc=\"The " + EscapeValue(col.T, true) + " column of the " +  EscapeValue(operationName, true) + " report.\" />\r\n");
           }
           // RowType is declared only when IncludeRowtype is true. No value for it is set in the
           // call block, since it is not one of the header-derived columns.
-          if (Ro.uE(v1.Wo("IncludeRowtype"), false)) {
+          if (TextHelper.ToBoolean(v1.GetInput("IncludeRowtype"), false)) {
             XMLBufferToBeSet1_2
                 .cP(
                     XMLBufferToBeSet3 + "<attr name=\"RowType\" xs:type=\"string\" readonly=\"true\" desc=\"The type of data in the row. For example, Text, Data, Subtotal, or Total.\" />\r\n");
@@ -663,15 +663,15 @@ namespace rqo240H
         
           // This group list must match the one used when sending filters above, so that each
           // declared input matches a filter the run accepted.
-          if (Ro.uN(grandFatherParentName, "qbReportAging") || Ro.uN(grandFatherParentName,
-              "qbReportGeneralDetail") || Ro.uN(grandFatherParentName, "qbReportGeneralSummary")
-              || Ro.uN(grandFatherParentName, "qbReportJob") || Ro.uN(grandFatherParentName, "qbReportPayrollDetail")
-              || Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName, "qbReportTime")
-              || Ro.uN(grandFatherParentName, "qbReportCustomSummary")) {
+          if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
+              "qbReportGeneralDetail") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralSummary")
+              || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportJob") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollDetail")
+              || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime")
+              || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomSummary")) {
             // Each input is declared even when empty; a non-empty value that was used to build the
             // schema becomes its default.
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
-            if (!(Ro.uN(grandFatherParentName, "qbReportTime"))) {
+            if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime"))) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
@@ -684,17 +684,17 @@ namespace rqo240H
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
-            if (!(Ro.uN(grandFatherParentName, "qbReportTime"))) {
+            if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime"))) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
             }
-            if (!(Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName,
+            if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportTime"))) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
             }
-            if (Ro.uN(grandFatherParentName, "qbReportGeneralSummary") || Ro.uN(grandFatherParentName,
+            if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportCustomSummary")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
@@ -702,27 +702,27 @@ namespace rqo240H
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
-              if (Ro.uN(grandFatherParentName, "qbReportCustomSummary")) {
+              if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomSummary")) {
                 XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
               }
-            } else if (Ro.uN(grandFatherParentName, "qbReportGeneralDetail")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralDetail")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
-            } else if (Ro.uN(grandFatherParentName, "qbReportJob")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportJob")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
-            } else if (Ro.uN(grandFatherParentName, "qbReportAging")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging")) {
               // This line adds the input without the leading indentation that the other
               // declarations use.
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(IncludeColumnsInput, includeColumns));
-            } else if (Ro.uN(grandFatherParentName, "qbReportPayrollDetail")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollDetail")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
-            } else if (Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName,
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportTime")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
@@ -730,7 +730,7 @@ namespace rqo240H
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
             }
-          } else if (Ro.uN(grandFatherParentName, "qbReportBudgetSummary")) {
+          } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportBudgetSummary")) {
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + FiscalYearInput, fiscalYear));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + BudgetCriterionInput, budgetCriterion));
@@ -738,7 +738,7 @@ namespace rqo240H
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetColumnsByInput, summarizeBudgetColumnsBy));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetRowsByInput, summarizeBudgetRowsBy));
-          } else if (Ro.uN(grandFatherParentName, "qbReportCustomDetail")) {
+          } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomDetail")) {
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
@@ -780,8 +780,8 @@ namespace rqo240H
 
           // The provider operation value chooses the name of the execute call. When it is empty,
           // the QuickBooks desktop call is written.
-          String plOperation = dib.Wq("provideroperation");
-          if (!(Ro.bo(plOperation))) {
+          String plOperation = operationInput.Get("provideroperation");
+          if (!(TextHelper.IsEmpty(plOperation))) {
             if (plOperation.Equals("reckonadoops")) {
               XMLBufferToBeSet1_2
                   .cP("  <api:call op=\"reckonadoDesktopExecuteReport\">\r\n");
@@ -796,7 +796,7 @@ namespace rqo240H
           // Each column is bound by its 1-based cell index. def() is used as the fallback for
           // missing values, so columns keep the header order captured above.
           for (i = 0; i < columns.h(); i++) {
-            col = (laq)(columns.r(i));
+            col = (ReportColumn)(columns.r(i));
             XMLBufferToBeSet1_2.cP("    <api:set attr=\"" + EscapeValue(col.T, true)
               + "\" value=\"[ColumnValue" + col.f + " | def()]\" />\r\n");
           }
@@ -809,7 +809,7 @@ namespace rqo240H
           // Create the .rsd file
           if (!(fs == null)) {
             try {
-              fs.WL(Ro.qf(XMLBufferToBeSet1_2.ToString()));
+              fs.WL(TextHelper.Utf8Bytes(XMLBufferToBeSet1_2.ToString()));
             } catch (System.IO.IOException Ie) {
               // IO errors from the stream are rethrown as the operation's own error type.
               throw new iG(Ie);
@@ -819,12 +819,12 @@ namespace rqo240H
           // Without a stream, the file is written under the name "<name>.rsd", and its full path
           // is reported back as schemafile.
           Woi.T(v1, XMLBufferToBeSet1_2.ToString(), rsdFilename, 2, false);
-          v1.aZ("schemafile", filePath);
+          v1.SetValue("schemafile", filePath);
           }
-          v1.aZ("result", "success");
+          v1.SetValue("result", "success");
           // The count is one more than the number of header-derived columns.
-          v1.aZ("columns", (columns.h() + 1) + "");
-          v1.of("Schema: " + report_name + ".rsd", "The schema " + filePath + " was created.");
+          v1.SetValue("columns", (columns.h() + 1) + "");
+          v1.EndRowWithMessage("Schema: " + report_name + ".rsd", "The schema " + filePath + " was created.");
           
         }
         
@@ -847,13 +847,13 @@ namespace rqo240H
           String s;
           // An empty value leaves the template untouched, so the input is still declared but has
           // no default.
-          if (!(Ro.bo(v2))) {
+          if (!(TextHelper.IsEmpty(v2))) {
           // Each input template ends in `" />\r\n`. Dropping the last 4 characters ("/>\r\n")
           // leaves the closing quote of desc and a space, and then the default attribute and a new
           // terminator are added. For example, `desc="x" />\r\n` with "TODAY" becomes `desc="x"
           // default="TODAY" />\r\n`. The templates must keep exactly that 4-character ending, or
           // the cut lands in the wrong place.
-          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + Ro.bm(v2) + "\" />\r\n";
+          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + TextHelper.XmlEscape(v2) + "\" />\r\n";
           }
           s = v1;
           return s;
@@ -863,9 +863,9 @@ namespace rqo240H
         /// Collects each message returned by the report run. The header scan reads them in arrival
         /// order, so title rows must arrive first.
         /// </summary>
-        public void aU(lua v1)
+        public void ReceiveRow(AttributeBag v1)
         {
-          base.q.Add(v1);
+          base.returnedRecords.Add(v1);
         }
     
         /// <summary>
@@ -874,7 +874,7 @@ namespace rqo240H
         private String EscapeValue(String v1, Boolean v2)
         {
           String s;
-          if (Ro.bo(v1))
+          if (TextHelper.IsEmpty(v1))
           {
             s = v1;
           }
@@ -883,7 +883,7 @@ namespace rqo240H
             // When v2 is true, backslashes are escaped before the brackets. Escaping them in the
             // other order would double the backslashes that bracket escaping adds, so "[a]" must
             // come out as "\[a\]".
-            v1 = Ro.bm(Ro.bm(v1));
+            v1 = TextHelper.XmlEscape(TextHelper.XmlEscape(v1));
             if (v2)
             {
               v1 = v1

@@ -5,81 +5,81 @@ using System.Linq;
 
 namespace rqo240H
 {
-  internal class lan : lax, MM, Wol
+  internal class lan : ExecutorBase, Operation, RowReceiver
   {
-    public virtual void mU(llT c)
+    public virtual void Run(OperationContext c)
     {
-      base.o = c;
-      this.D(c);
-      this.s(c);
-      this.y(c);
+      base.operationContext = c;
+      this.ReadConnection(c);
+      this.ReadStatement(c);
+      this.AddConnectionSettings(c);
       try
       {
         this.h(c);
         return;
-      } catch (Tc ex) {
-        lax.e(ex);
+      } catch (OperationException ex) {
+        ExecutorBase.PassError(ex);
         return;
       }
     }
-    public void h(llT c)
+    public void h(OperationContext c)
     {
         string requestName = "";
         bool isBulk = false;
         int lineNumber = 1;
-        qK session = null;
-        lSj builder = this.A(c);
-        builder.p("selectindividualcolumns");
-        if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+        QuerySession session = null;
+        SqlRequestBuilder builder = this.NewRequestBuilder(c);
+        builder.SetSelectMode("selectindividualcolumns");
+        if (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
         {
             requestName = "qbAdd" + this.did;
         }
-        else if (!this.W.Equals("List") && !this.W.Equals("Transaction") && !this.W.Equals("OtherCollection"))
+        else if (!this.objectType.Equals("List") && !this.objectType.Equals("Transaction") && !this.objectType.Equals("OtherCollection"))
         {
-            if (this.W.Equals("LineItem"))
+            if (this.objectType.Equals("LineItem"))
             {
                 requestName = "qbAdd" + this.did;
-                string objectPrefix = lax.x(this.did);
-                string existingId = qB.eF(this.P.e().da(), objectPrefix + "id");
-                if (!Ro.bo(existingId))
+                string objectPrefix = ExecutorBase.ColumnPrefix(this.did);
+                string existingId = qB.ColumnValue(this.parsedStatement.Statement().Columns(), objectPrefix + "id");
+                if (!TextHelper.IsEmpty(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
-                    this.dib.oq("id", existingId);
+                    this.operationInput.Set("id", existingId);
                 }
             }
         }
         else
         {
             requestName = "qbAdd";
-            builder.u(true);
-            if (!Ro.bo(this.dib.Wq("listtype")))
+            builder.SetPropertyMode(true);
+            if (!TextHelper.IsEmpty(this.operationInput.Get("listtype")))
             {
-                this.dib.oq("objecttype", this.dib.Wq("listtype"));
+                this.operationInput.Set("objecttype", this.operationInput.Get("listtype"));
             }
-            else if (!this.W.Equals("List"))
+            else if (!this.objectType.Equals("List"))
             {
-                this.dib.oq("objecttype", "Txn");
+                this.operationInput.Set("objecttype", "Txn");
             }
             else
             {
-                this.dib.oq("objecttype", "List");
+                this.operationInput.Set("objecttype", "List");
             }
-            this.dib.oq("objectname", this.did);
+            this.operationInput.Set("objectname", this.did);
         }
-        if (Ro.bo(requestName))
+        if (TextHelper.IsEmpty(requestName))
         {
             string statusCode = "500";
             string arg = "Unknown {0}. Please set one of the following: {1}.";
             object[] array = new object[2];
             array[0] = "ObjectType";
             array[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
-            throw Goy.F(statusCode, arg, array);
+            throw CodedErrors.F(statusCode, arg, array);
         }
-        base.q.Clear();
-        if (this.P.my() != null && this.P.my().p() != null)
+        base.returnedRecords.Clear();
+        if (this.parsedStatement.AsInsert() != null && this.parsedStatement.AsInsert().Source() != null)
         {
             isBulk = true;
-            bool loadsLookups = Ro.Mi(new string[]
+            bool loadsLookups = TextHelper.ListContains(new string[]
             {
                     "CreditMemos",
                     "Estimates",
@@ -88,45 +88,45 @@ namespace rqo240H
                     "SalesReceipts",
                     "InventoryAdjustments",
                     "PurchaseOrders"
-            }, this.P.my().b(), true);
-            int batchSize = Ro.um(this.dic.Ij("batchsize"), 0);
+            }, this.parsedStatement.AsInsert().TableName(), true);
+            int batchSize = TextHelper.ToInt(this.driverConnection.GetSetting("batchsize"), 0);
             if (batchSize == 0 || batchSize > 500)
             {
                 batchSize = 500;
             }
-            this.dib.oq("batchsize", string.Concat(batchSize));
-            session = this.dic.Ig();
-            string sourceQuery = this.P.my().p().dm().M();
-            qF rows = null;
+            this.operationInput.Set("batchsize", string.Concat(batchSize));
+            session = this.driverConnection.GetSession();
+            string sourceQuery = this.parsedStatement.AsInsert().Source().Table().Name();
+            QueryRows rows = null;
             try
             {
                 if (loadsLookups)
                 {
-                    this.AddLookupColumns(session.mR(jou.p(sourceQuery).y()), this.P.my().b());
+                    this.AddLookupColumns(session.Query(TableReference.FromText(sourceQuery).Text()), this.parsedStatement.AsInsert().TableName());
                 }
-                rows = session.mR(jou.p(sourceQuery).y());
+                rows = session.Query(TableReference.FromText(sourceQuery).Text());
             }
             catch (Exception ex)
             {
-                throw new iG(liR.F(ex));
+                throw new iG(ErrorDetails.Message(ex));
             }
-            if (rows != null && rows.mR() > 0)
+            if (rows != null && rows.RowCount() > 0)
             {
                 lVj singleValues = new lVj();
-                qS schema = new qS(rows, this.P.my().p().da(), this.P.my().da(), this.P.my().dm(), this.dic);
-                while (rows.YZ())
+                qS schema = new qS(rows, this.parsedStatement.AsInsert().Source().Columns(), this.parsedStatement.AsInsert().Columns(), this.parsedStatement.AsInsert().Table(), this.driverConnection);
+                while (rows.Next())
                 {
-                    lua row = base.o.SI();
-                    Ro.ai(this.dib, row, false);
-                    if (Ro.uN(this.W, "LineItem"))
+                    AttributeBag row = base.operationContext.NewInput();
+                    TextHelper.CopyAttributes(this.operationInput, row, false);
+                    if (TextHelper.EqualsIgnoreCase(this.objectType, "LineItem"))
                     {
-                        string lineItemName = lax.l(this.die);
+                        string lineItemName = ExecutorBase.LineBehaviorInput(this.lineItemObjectName);
                         for (int i = 0; i < schema.bja.Length; i++)
                         {
-                            jjT column = schema.biz[i];
-                            string columnName = column.e();
-                            string value = rows.Yq(i);
-                            bool isArray = Ro.uE(column.vY("other:isArray"), false);
+                            ColumnInfo column = schema.biz[i];
+                            string columnName = column.ColumnName();
+                            string value = rows.ValueAt(i);
+                            bool isArray = TextHelper.ToBoolean(column.OtherValue("other:isArray"), false);
                             if (!isArray)
                             {
                                 if (singleValues.ContainsKey(columnName))
@@ -137,18 +137,18 @@ namespace rqo240H
                                         string arg2 = "Multiple values found for the {0} column. Please specify only a single value.";
                                         object[] array = new object[1];
                                         array[0] = columnName;
-                                        throw Goy.F(statusCode, arg2, array);
+                                        throw CodedErrors.F(statusCode, arg2, array);
                                     }
                                 }
                                 else
                                 {
-                                    row.oq(columnName, value);
+                                    row.Set(columnName, value);
                                     singleValues.y(columnName, value);
                                 }
                             }
                             else
                             {
-                                row.oq(string.Concat(new object[]
+                                row.Set(string.Concat(new object[]
                                 {
                                         columnName,
                                         "#",
@@ -156,13 +156,13 @@ namespace rqo240H
                                 }), value);
                             }
                         }
-                        row.oq(string.Concat(new object[]
+                        row.Set(string.Concat(new object[]
                         {
                                 lineItemName,
                                 "#",
                                 lineNumber++
                         }), "ADD");
-                        Ro.ai(row, this.dib, false);
+                        TextHelper.CopyAttributes(row, this.operationInput, false);
                     }
                     else
                     {
@@ -174,9 +174,9 @@ namespace rqo240H
                         lVn values = new lVn();
                         for (int j = 0; j < schema.bja.Length; j++)
                         {
-                            jjT column = schema.biz[j];
-                            columns.cP(column.e()).cP(", ");
-                            values.cP("'").cP(Ro.Mk(rows.Yq(j), "'", "''")).cP("'").cP(", ");
+                            ColumnInfo column = schema.biz[j];
+                            columns.cP(column.ColumnName()).cP(", ");
+                            values.cP("'").cP(TextHelper.ReplaceAll(rows.ValueAt(j), "'", "''")).cP("'").cP(", ");
                         }
                         if (columns.l() > 1)
                         {
@@ -186,20 +186,20 @@ namespace rqo240H
                         {
                             values.T(values.l() - 2);
                         }
-                        string sql = "INSERT INTO " + this.P.my().dm().M() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
-                        WZD statement = WZD.b(sql);
-                        row.oq("isParentBulk", "true");
+                        string sql = "INSERT INTO " + this.parsedStatement.AsInsert().Table().Name() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
+                        ParsedStatement statement = ParsedStatement.Parse(sql);
+                        row.Set("isParentBulk", "true");
                         try
                         {
-                            this.ExecuteRequest(isBulk, builder, statement.my(), requestName, session, row);
+                            this.ExecuteRequest(isBulk, builder, statement.AsInsert(), requestName, session, row);
                         }
-                        catch (Tc ex)
+                        catch (OperationException ex)
                         {
-                            lua errorRow = WVM.T();
-                            errorRow.oq("Success", "false");
-                            errorRow.oq("ErrorStatusCode", "500");
-                            errorRow.oq("ErrorMessage", Ro.qj(ex));
-                            errorRow.oq("ErrorDescription", "Insert Values: " + values.ToString());
+                            AttributeBag errorRow = RowFactory.NewRow();
+                            errorRow.Set("Success", "false");
+                            errorRow.Set("ErrorStatusCode", "500");
+                            errorRow.Set("ErrorMessage", TextHelper.ErrorMessage(ex));
+                            errorRow.Set("ErrorDescription", "Insert Values: " + values.ToString());
                             this.batchResults.Add(errorRow);
                         }
                     }
@@ -210,48 +210,48 @@ namespace rqo240H
                 }
                 if (this.batchResults.i() > 0)
                 {
-                    qB.V(null, session, this.batchResults);
+                    qB.KeepBatchResults(null, session, this.batchResults);
                 }
-                if (Ro.uN(this.W, "LineItem"))
+                if (TextHelper.EqualsIgnoreCase(this.objectType, "LineItem"))
                 {
                     if (singleValues.ContainsKey(this.did.ToLower() + "id"))
                     {
                         requestName = "qbUpdate" + this.did;
-                        this.dib.oq("id", (string)singleValues.D(this.did.ToLower() + "id"));
+                        this.operationInput.Set("id", (string)singleValues.D(this.did.ToLower() + "id"));
                     }
-                    this.RunRequest(isBulk, requestName, lineNumber, session, this.dib);
+                    this.RunRequest(isBulk, requestName, lineNumber, session, this.operationInput);
                 }
             }
         }
         else
         {
-            this.ExecuteRequest(isBulk, builder, this.P.my(), requestName, session, this.dib);
+            this.ExecuteRequest(isBulk, builder, this.parsedStatement.AsInsert(), requestName, session, this.operationInput);
         }
     }
-    private void ExecuteRequest(bool isBulk, lSj builder, WPe statement, string requestName, qK session, lua input)
+    private void ExecuteRequest(bool isBulk, SqlRequestBuilder builder, InsertStatement statement, string requestName, QuerySession session, AttributeBag input)
     {
-        builder.djd = this.dic;
+        builder.connection = this.driverConnection;
         if (isBulk)
         {
-            input.WZ("property");
-            input.WZ("propertyvalue");
-            input.WZ("propertytype");
+            input.Remove("property");
+            input.Remove("propertyvalue");
+            input.Remove("propertytype");
         }
-        builder.b(statement, input);
-        if (Ro.D(requestName, "qbUpdate", false))
+        builder.ReadInsert(statement, input);
+        if (TextHelper.StartsWith(requestName, "qbUpdate", false))
         {
-            this.V(input, "ADD");
-            input.oq("includeretelements", builder.V());
+            this.SetLineAction(input, "ADD");
+            input.Set("includeretelements", builder.SelectColumns());
         }
-        this.i = builder.bi();
-        if (isBulk && Ro.uE(input.Wq("SupportsBatch"), false))
+        this.childTableList = builder.ChildTableList();
+        if (isBulk && TextHelper.ToBoolean(input.Get("SupportsBatch"), false))
         {
             isBulk = false;
-            input.oq("isBatchRequest", "true");
+            input.Set("isBatchRequest", "true");
         }
         this.RunRequest(isBulk, requestName, 2, session, input);
     }
-    private void RunRequest(bool isBulk, string requestName, int rowCount, qK session, lua input)
+    private void RunRequest(bool isBulk, string requestName, int rowCount, QuerySession session, AttributeBag input)
     {
         if (isBulk)
         {
@@ -260,12 +260,12 @@ namespace rqo240H
             string errorCode = "";
             try
             {
-                base.o.jc(lax.dif.e(requestName), input, this);
+                base.operationContext.RunNestedInto(ExecutorBase.registry.Create(requestName), input, this);
             }
             catch (Exception ex)
             {
-                errorMessage = liR.F(ex);
-                errorCode = string.Concat(liR.A(ex));
+                errorMessage = ErrorDetails.Message(ex);
+                errorCode = string.Concat(ErrorDetails.StatusCode(ex));
                 succeeded = false;
             }
             lVj resultColumns = new lVj();
@@ -280,59 +280,59 @@ namespace rqo240H
             while (rowIndex < rowCount)
             {
                 string id = "";
-                if (base.q.h() < rowCount && rowIndex <= base.q.h())
+                if (base.returnedRecords.Size() < rowCount && rowIndex <= base.returnedRecords.Size())
                 {
-                    id = ((lGG)base.q.p(rowIndex - 1)).y("id");
+                    id = ((ResultRecord)base.returnedRecords.At(rowIndex - 1)).Value("id");
                 }
-                lua result = base.o.SI();
-                result.cU(true);
+                AttributeBag result = base.operationContext.NewInput();
+                result.SetColumnForm(true);
                 lTF resultValues = new lTF();
-                resultValues.Add(Ro.uo(id, ""));
+                resultValues.Add(TextHelper.OrFallback(id, ""));
                 resultValues.Add(succeeded ? "true" : "false");
                 resultValues.Add(errorCode);
                 resultValues.Add(errorMessage);
                 resultValues.Add("");
                 resultValues.Add(succeeded ? "1" : "0");
-                result.cR(resultColumns);
-                result.cL(resultValues);
+                result.SetColumnMap(resultColumns);
+                result.SetColumnValues(resultValues);
                 try
                 {
-                    session.LE("LastResultInfo", result);
+                    session.KeepResult("LastResultInfo", result);
                 }
                 catch (Exception ex)
                 {
-                    throw new Tc("", liR.F(ex));
+                    throw new OperationException("", ErrorDetails.Message(ex));
                 }
                 rowIndex++;
             }
             return;
         }
-        base.o.jc(lax.dif.e(requestName), input, this);
-        if (!Ro.bo(this.die))
+        base.operationContext.RunNestedInto(ExecutorBase.registry.Create(requestName), input, this);
+        if (!TextHelper.IsEmpty(this.lineItemObjectName))
         {
-            this.die = this.die.ToLower();
+            this.lineItemObjectName = this.lineItemObjectName.ToLower();
         }
-        this.V(1);
-        if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+        this.SetAffectedRows(1);
+        if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
         {
-            if (this.i.h() >= 1)
+            if (this.childTableList.h() >= 1)
             {
-                this.w();
+                this.WriteRecordsWithChildTables();
                 return;
             }
-            this.K();
+            this.WriteRecords();
             return;
         }
-        else if (this.W.Equals("LineItem"))
+        else if (this.objectType.Equals("LineItem"))
         {
-            this.b(this.die, true);
+            this.WriteLineItemRecords(this.lineItemObjectName, true);
             return;
         }
         else
         {
-            if (this.W.Equals("OtherCollection"))
+            if (this.objectType.Equals("OtherCollection"))
             {
-                this.w(this.die);
+                this.WriteCollectionRecords(this.lineItemObjectName);
             }
             return;
         }
@@ -342,31 +342,31 @@ namespace rqo240H
         string arg_21_0 = "";
         return arg_21_0;
     }
-    public void aU(lua c)
+    public void ReceiveRow(AttributeBag c)
     {
         if (this.collectingRawResponse)
         {
-            this.rawResponse.cP(c.Wq("RawXMLResponse"));
+            this.rawResponse.cP(c.Get("RawXMLResponse"));
             return;
         }
-        if (!Ro.bo(c.Wq("QBBatchRequestAggregate")))
+        if (!TextHelper.IsEmpty(c.Get("QBBatchRequestAggregate")))
         {
-            this.batchRequests.Add(c.Wq("QBBatchRequestAggregate"));
+            this.batchRequests.Add(c.Get("QBBatchRequestAggregate"));
             return;
         }
-        lGG result = ((luS)c).V();
-        base.q.Add(result);
+        ResultRecord result = ((ReceivedRow)c).ToRecord();
+        base.returnedRecords.Add(result);
     }
     private void SendBatch()
     {
         this.collectingRawResponse = true;
-        lua request = WVM.T();
-        Ro.ai(base.o.SR(), request, false);
-        lay.x(base.o, request);
-        request.oq("qbxmlversion", this.dib.Wq("qbxmlversion"));
-        request.oq("OutputRawResponse", "true");
-        request.oq("isBatchRequest", "true");
-        lVn xml = new lVn(Ro.tg("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", Ro.C(this.dib.Wq("qbxmlversion"), ".0", false) ? this.dib.Wq("qbxmlversion") : (this.dib.Wq("qbxmlversion") + ".0")));
+        AttributeBag request = RowFactory.NewRow();
+        TextHelper.CopyAttributes(base.operationContext.Inputs(), request, false);
+        lay.x(base.operationContext, request);
+        request.Set("qbxmlversion", this.operationInput.Get("qbxmlversion"));
+        request.Set("OutputRawResponse", "true");
+        request.Set("isBatchRequest", "true");
+        lVn xml = new lVn(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.EndsWith(this.operationInput.Get("qbxmlversion"), ".0", false) ? this.operationInput.Get("qbxmlversion") : (this.operationInput.Get("qbxmlversion") + ".0")));
         lVG<string> requests = this.batchRequests.J();
         try
         {
@@ -383,30 +383,30 @@ namespace rqo240H
             }
         }
         xml.cP("</QBXMLMsgsRq></QBXML>");
-        request.oq("RawXML", xml.ToString());
-        base.o.jc(new lPG(), request, this);
-        Bo parser = new Bo(base.o);
+        request.Set("RawXML", xml.ToString());
+        base.operationContext.RunNestedInto(new lPG(), request, this);
+        Bo parser = new Bo(base.operationContext);
         parser.y(false);
         parser.T(this.rawResponse.ToString(), "/QBXML/QBXMLMsgsRs/*");
         if (parser.V() > 0)
         {
-            lVG<lua> responses = parser.C().J();
+            lVG<AttributeBag> responses = parser.C().J();
             try
             {
                 while (responses.MoveNext())
                 {
-                    lua response = responses.Current;
-                    lua result = WVM.T();
-                    if (Ro.uN(response.Wq("_@statusseverity"), "error"))
+                    AttributeBag response = responses.Current;
+                    AttributeBag result = RowFactory.NewRow();
+                    if (TextHelper.EqualsIgnoreCase(response.Get("_@statusseverity"), "error"))
                     {
-                        result.oq("Success", "false");
-                        result.oq("ErrorStatusCode", response.Wq("_@statuscode"));
-                        result.oq("ErrorMessage", response.Wq("_@statusmessage"));
+                        result.Set("Success", "false");
+                        result.Set("ErrorStatusCode", response.Get("_@statuscode"));
+                        result.Set("ErrorMessage", response.Get("_@statusmessage"));
                     }
                     else
                     {
-                        result.oq("Id", response.Wq(this.dib.Wq("batchIdcolumn")));
-                        result.oq("Success", "true");
+                        result.Set("Id", response.Get(this.operationInput.Get("batchIdcolumn")));
+                        result.Set("Success", "true");
                     }
                     this.batchResults.Add(result);
                 }
@@ -423,12 +423,12 @@ namespace rqo240H
         this.rawResponse = new lVn();
         this.collectingRawResponse = false;
     }
-    private void AddLookupColumns(qF rows, string tableName)
+    private void AddLookupColumns(QueryRows rows, string tableName)
     {
-        if (rows != null && rows.mR() > 0)
+        if (rows != null && rows.RowCount() > 0)
         {
             string lookupName = "";
-            if (Ro.Mi(new string[]
+            if (TextHelper.ListContains(new string[]
             {
                     "CreditMemos",
                     "Estimates",
@@ -439,39 +439,39 @@ namespace rqo240H
             {
                 lookupName = "Customer";
             }
-            else if (Ro.uN("InventoryAdjustments", tableName))
+            else if (TextHelper.EqualsIgnoreCase("InventoryAdjustments", tableName))
             {
                 lookupName = "Account";
             }
-            else if (Ro.uN("PurchaseOrders", tableName))
+            else if (TextHelper.EqualsIgnoreCase("PurchaseOrders", tableName))
             {
                 lookupName = "Vendor";
             }
-            while (rows.YZ())
+            while (rows.Next())
             {
-                if (!Ro.bo(lookupName))
+                if (!TextHelper.IsEmpty(lookupName))
                 {
-                    if (Ro.uN(lookupName, "Account"))
+                    if (TextHelper.EqualsIgnoreCase(lookupName, "Account"))
                     {
-                        this.lookupColumns.y(rows.Yq(Ro.uF(rows.mf(), "account")), lookupName + ";name");
+                        this.lookupColumns.y(rows.ValueAt(TextHelper.uF(rows.ColumnNames(), "account")), lookupName + ";name");
                     }
                     else
                     {
-                        int idIndex = Ro.uF(rows.mf(), lookupName + "id");
-                        int nameIndex = Ro.uF(rows.mf(), lookupName + "name");
+                        int idIndex = TextHelper.uF(rows.ColumnNames(), lookupName + "id");
+                        int nameIndex = TextHelper.uF(rows.ColumnNames(), lookupName + "name");
                         if (idIndex > -1)
                         {
-                            this.lookupColumns.y(rows.Yq(idIndex), lookupName + ";id");
+                            this.lookupColumns.y(rows.ValueAt(idIndex), lookupName + ";id");
                         }
                         else if (nameIndex > -1)
                         {
-                            this.lookupColumns.y(rows.Yq(nameIndex), lookupName + ";name");
+                            this.lookupColumns.y(rows.ValueAt(nameIndex), lookupName + ";name");
                         }
                     }
                 }
             }
-            qB.x(qB.xn(base.o), "lookupcolumns", this.lookupColumns);
-            base.o.oU(new lqa(), this.dib);
+            qB.x(qB.xn(base.operationContext), "lookupcolumns", this.lookupColumns);
+            base.operationContext.RunNested(new BatchListLookup(), this.operationInput);
         }
     }
     // Fields
@@ -480,7 +480,7 @@ namespace rqo240H
 
 	    private bool collectingRawResponse = false;
 
-	    private lTq<lua> batchResults = new lTq<lua>();
+	    private lTq<AttributeBag> batchResults = new lTq<AttributeBag>();
 
 	    private lVn rawResponse = new lVn();
 

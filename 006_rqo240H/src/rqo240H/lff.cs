@@ -6,10 +6,10 @@ namespace rqo240H
 	 /// <summary>
 	 ///  Helper class for table RQO240H.QBItemReceiptAdd. 
 	 /// </summary>
-	internal class lFF : lFS, MM
+	internal class lFF : ItemReceiptExecutorBase, Operation
 	{
 		#region QBObjectSchemaHelpers impl
-		public void mU(llT c) 
+		public void Run(OperationContext c) 
 		{
 			lZF requestObject = new lZF(c);
 			try
@@ -32,21 +32,21 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBItemReceiptAddObject	class contains request data.
-		private void request(llT paramExecuteInfo,lZF paramObject)
+		private void request(OperationContext paramExecuteInfo,lZF paramObject)
 		{
             base.M(paramExecuteInfo, paramObject);
 			bool isLogMode;
 
-			isLogMode = (!Ro.uN (paramExecuteInfo.Wo("isBatchRequest"),"true"));
+			isLogMode = (!TextHelper.EqualsIgnoreCase (paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 			if (!isLogMode)
 			{
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "ItemReceiptAdd", (string)null);
+			r(paramExecuteInfo, "ItemReceiptAdd", null);
 			
 			// check writeToFile before routing the request.
-			isLogMode = Ro.bo(paramExecuteInfo.Wo("writetofile"));
+			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
 			if (isLogMode)
 			{
 				// file only mode
@@ -61,7 +61,7 @@ namespace rqo240H
 				}
 				finally
 				{
-					r(paramExecuteInfo,(string)null,paramObject.Hq());
+					r(paramExecuteInfo,null,paramObject.Hq());
 				}			
 				b(paramExecuteInfo,"ItemReceiptAdd",null);
 				
@@ -69,13 +69,13 @@ namespace rqo240H
 				s(paramExecuteInfo,paramObject);
 				
 				//add aggregate for QBXML in case of batch request
-				isLogMode = (!Ro.uN(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+				isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();
 				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<ItemReceiptAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
-					paramExecuteInfo.aZ("QBBatchRequestAggregate",strQBXML);
-                    paramExecuteInfo.SY();
+					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
+                    paramExecuteInfo.EndRow();
 				}				
 				else 
 				{ 

@@ -6,10 +6,10 @@ namespace rqo240H
 	 /// <summary>
 	 ///  Helper class for JournalEntryAdd. 
 	 /// </summary>
-	internal class lFM : lFq, MM
+	internal class lFM : JournalEntryExecutorBase, Operation
 	{
 		#region QBObjectSchemaHelpers impl
-		public void mU(llT c) 
+		public void Run(OperationContext c) 
 		{
 			lZK requestObject = new lZK(c);
 			try
@@ -32,23 +32,23 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBJournalEntryAddObject	class contains request data.
-		private void request(llT paramExecuteInfo,lZK paramObject)
+		private void request(OperationContext paramExecuteInfo,lZK paramObject)
 		{
 			// the order of following call is very important.
 			F(paramExecuteInfo, paramObject);
 			A(paramExecuteInfo, paramObject);
 			bool isLogMode;
 
-			isLogMode = (!Ro.uN(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+			isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 			if (!isLogMode)
 			{
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "JournalEntryAdd", (string)null);
+			r(paramExecuteInfo, "JournalEntryAdd", null);
 	
 			// check writeToFile before routing the request.
-			isLogMode = Ro.bo(paramExecuteInfo.Wo("writetofile"));
+			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
 			if (isLogMode)
 			{
 				// file only mode
@@ -63,7 +63,7 @@ namespace rqo240H
 				}
 				finally
 				{
-					r(paramExecuteInfo,(string)null,paramObject.Hq());
+					r(paramExecuteInfo,null,paramObject.Hq());
 				}			
 				b(paramExecuteInfo,"JournalEntryAdd",null);
 				
@@ -71,13 +71,13 @@ namespace rqo240H
 				p(paramExecuteInfo,paramObject);
 				
 				//add aggregate for QBXML in case of batch request
-				isLogMode = (!Ro.uN(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+				isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();
 				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<JournalEntryAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
-					paramExecuteInfo.aZ("QBBatchRequestAggregate",strQBXML);
-                    paramExecuteInfo.SY();
+					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
+                    paramExecuteInfo.EndRow();
 				}				
 				else 
 				{ 

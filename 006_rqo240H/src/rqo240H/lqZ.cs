@@ -2,20 +2,20 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The bill payment wrapper (entity Gqe, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
-	/// operation context, in the form of lMS: GKa from the entity becomes Bqa. Header fields (AP, bank and credit card
-	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (Gqc), and the
+	/// The bill payment wrapper (entity BillPayment, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
+	/// operation context, in the form of lMS: ComponentException from the entity becomes ComponentWrapperException. Header fields (AP, bank and credit card
+	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (AppliedToTxn), and the
 	/// add (gj), delete (gx), update (go) and get by ID (pv).
 	/// </summary>
-	internal class lqZ : lqK, lSc, IDisposable {
+	internal class lqZ : lqK, ComponentWrapper, IDisposable {
 
-		private Gqe client = null;
+		private BillPayment client = null;
 
 		public lqZ() {
-			client = new Gqe(this, this);
+			client = new BillPayment(this, this);
 		}
 
-		public lqZ(llT settings) : this() {
+		public lqZ(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -26,8 +26,8 @@ namespace rqo240H {
 			}
 		}
 
-		private Gqc Line(int index) {
-			return (Gqc) client.WT()[index];
+		private AppliedToTxn Line(int index) {
+			return (AppliedToTxn) client.WT()[index];
 		}
 
 		public void T(String value) { client.i(value); }
@@ -54,9 +54,9 @@ namespace rqo240H {
 
 		public String T() { return client.y(); }
 
-		public void pq(String value) { client.N(value); }
+		public void pq(String value) { client.SetMemo(value); }
 
-		public String w() { return client.e(); }
+		public String w() { return client.GetMemo(); }
 
 		public void ph(String value) { client.y(value); }
 
@@ -69,8 +69,8 @@ namespace rqo240H {
 		public void pn(int method) {
 			try {
 				client.gi(method);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -82,15 +82,15 @@ namespace rqo240H {
 
 		public void pD(bool value) { client.r(value); }
 
-		public bool D() { return client.x(); }
+		public bool D() { return client.IsToBePrinted(); }
 
-		public void pE(String value) { client.z(value); }
+		public void pE(String value) { client.SetTxnDate(value); }
 
-		public String gN() { return client.K(); }
+		public String gN() { return client.GetTxnDate(); }
 
-		public String x() { return client.Wl(); }
+		public String x() { return client.GetAmount(); }
 
-		public String gL() { return client.G(); }
+		public String gL() { return client.GetTxnId(); }
 
 		public String N() { return client.WG(); }
 
@@ -98,21 +98,21 @@ namespace rqo240H {
 
 		public void i() { client.WT().Clear(); }
 
-		public void u() { client.WT().Add(new Gqc()); }
+		public void u() { client.WT().Add(new AppliedToTxn()); }
 
 		public void C(int index) { client.WT().RemoveAt(index); }
 
-		public String J(int index) { return Line(index).p(); }
+		public String J(int index) { return Line(index).GetTxnId(); }
 
-		public void J(int index, String value) { Line(index).i(value); }
+		public void J(int index, String value) { Line(index).SetTxnId(value); }
 
-		public String h(int index) { return Line(index).V(); }
+		public String h(int index) { return Line(index).GetCreditMemoAppliedAmount(); }
 
-		public void p(int index, String value) { Line(index).V(value); }
+		public void p(int index, String value) { Line(index).SetCreditMemoAppliedAmount(value); }
 
-		public String O(int index) { return Line(index).F(); }
+		public String O(int index) { return Line(index).GetCreditMemoId(); }
 
-		public void y(int index, String value) { Line(index).b(value); }
+		public void y(int index, String value) { Line(index).SetCreditMemoId(value); }
 
 		public String r(int index) { return Line(index).s(); }
 
@@ -122,124 +122,124 @@ namespace rqo240H {
 
 		public void l(int index, String value) { Line(index).s(value); }
 
-		public String F(int index) { return Line(index).T(); }
+		public String F(int index) { return Line(index).GetDiscountAmount(); }
 
-		public void r(int index, String value) { Line(index).l(value); }
+		public void r(int index, String value) { Line(index).SetDiscountAmount(value); }
 
-		public void Q(int index, String value) { Line(index).M(value); }
+		public void Q(int index, String value) { Line(index).SetPaymentAmount(value); }
 
-		public String A(int index) { return Line(index).D(); }
+		public String A(int index) { return Line(index).GetPaymentAmount(); }
 
-		public String D(int index) { return Line(index).r(); }
+		public String D(int index) { return Line(index).GetBalanceRemaining(); }
 
-		public String y(int index) { return Line(index).rQ(); }
+		public String y(int index) { return Line(index).GetRefNumber(); }
 
-		public String l(int index) { return Line(index).rW(); }
+		public String l(int index) { return Line(index).GetTxnDate(); }
 
-		public String pT(int index) { return Line(index).rr(); }
+		public String pT(int index) { return Line(index).GetTxnType(); }
 
 		public void G(String name, String value) {
 			try {
-				((GFq) client).J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetCustomField(name, value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void gj() {
 			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void gx() {
 			try {
-				((GFq) client).WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				((QbxmlComponent) client).WG();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void go() {
 			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void pv(String id) {
 			try {
-				client.XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
-				return client.Hj(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				return client.Config(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Hq() {
-			return ((GFq) client).M();
+			return ((QbxmlComponent) client).GetLastRequest();
 		}
 
 		public String HX() {
-			return ((GFq) client).K();
+			return ((QbxmlComponent) client).GetLastResponse();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.LoadResponse(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetRequestMode(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetQbxmlVersion(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+				client.SetConnectionString(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		// No listener: the component's events end here.
-		public virtual void a(Int32 level, String message) {
+		public virtual void OnLog(Int32 level, String message) {
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 		}
 
-		public virtual void St(String text) {
+		public virtual void OnRequestText(String text) {
 		}
 
-		public virtual void m(String text) {
+		public virtual void OnStatus(String text) {
 		}
 
-		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		public virtual void OnServerCertificate(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
 		}
 	}
 }

@@ -4,15 +4,15 @@ namespace rqo240H
 {
         /// <summary>
         /// This type wraps the request object and exposes its fields and its line-item rows. Each
-        /// setter rethrows GKa as Bqa.
+        /// setter rethrows ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class lqe : lqn, lSV, WM, IDisposable
+        internal class lqe : lqn, QbxmlSessionEvents, TransportEvents, IDisposable
         {
             public lqe() : this(null) {}
 
             public lqe(BqP pluginif) : this(pluginif, null) {}
 
-            private Gqi bodvobj = null;
+            private InventoryAdjustment bodvobj = null;
             private BqP plugin = null; 
 
             public lqe(BqP pluginif, Object parent)
@@ -20,22 +20,22 @@ namespace rqo240H
 				plugin = pluginif;
 				try {
                	 	// When no parent is given, the wrapper itself is used as the parent.
-               	 	bodvobj = new Gqi(this, parent == null ? this : parent);
+               	 	bodvobj = new InventoryAdjustment(this, parent == null ? this : parent);
                 	// These calls reset every field to an empty string, and y(0) resets the
-                	// numeric setting. A GKa raised during setup is swallowed, so construction
+                	// numeric setting. A ComponentException raised during setup is swallowed, so construction
                 	// never fails on it.
                 	bodvobj.y("");
                 	bodvobj.D("");
-                	bodvobj.A("");
+                	bodvobj.SetClassId("");
                 	bodvobj.s("");
                 	bodvobj.l("");
                 	bodvobj.Q("");
                 	bodvobj.w("");
-                	bodvobj.hl("");
-                	bodvobj.y(0);
+                	bodvobj.SetConnectionString("");
+                	bodvobj.SetRequestMode(0);
                 	bodvobj.F("");
                 	bodvobj.V("");
-                } catch (GKa) {}
+                } catch (ComponentException) {}
             }
 
 			public void Dispose()
@@ -59,8 +59,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.y(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -74,8 +74,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.D(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -95,7 +95,7 @@ namespace rqo240H
             { 
                 // i() appends a blank row, so callers add a row before setting fields on it at
                 // index O() - 1.
-                bodvobj.T().Add(new GqR());
+                bodvobj.T().Add(new InventoryAdjustmentLine());
             }             
 
             public Int32 O() {
@@ -105,127 +105,127 @@ namespace rqo240H
 
             public String T(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).A();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).A();
                 return retobj;
             }
 
             public void M(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gL(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gL(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String V(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).x();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).x();
                 return retobj;
             }
 
             public void w(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gj(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gj(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String i(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).D();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetLineId();
                 return retobj;
             }
 
             public void i(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).SetLineId(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String h(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).r();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetNewQuantity();
                 return retobj;
             }
 
             public void s(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gP(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gP(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String y(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).s();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetNewValue();
                 return retobj;
             }
 
             public void p(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gB(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gB(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String x(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).b();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetQuantityDifference();
                 return retobj;
             }
 
             public void K(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gd(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gd(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String e(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).M();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetValueDifference();
                 return retobj;
             }
 
             public void G(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gv(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gv(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
             public String T()
 			{
-			    String retobj = bodvobj.h();
+			    String retobj = bodvobj.GetClassId();
 			    return retobj;            	
 			}
 
              public void D(String param) 
             {
                 try {
-                    bodvobj.A(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    bodvobj.SetClassId(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public String G()
 			{
-			    String retobj = bodvobj.y();
+			    String retobj = bodvobj.GetClassName();
 			    return retobj;            	
 			}
 
@@ -233,8 +233,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.s(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -248,8 +248,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.l(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -263,14 +263,14 @@ namespace rqo240H
             {
                 try {
                     bodvobj.Q(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public String K()
 			{
-			    String retobj = bodvobj.F();
+			    String retobj = bodvobj.GetMemo();
 			    return retobj;            	
 			}
 
@@ -278,51 +278,51 @@ namespace rqo240H
             {
                 try {
                     bodvobj.w(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
             public void Sv(String param) 
             {
                 try {
-                    bodvobj.hl(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                    bodvobj.SetConnectionString(param);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }            
 
 			public String Hq() {
-				String retobj = ((GFq) bodvobj).M();
+				String retobj = ((QbxmlComponent) bodvobj).GetLastRequest();
 				return retobj;
 			}
 
 			public void Sd(Int32 param) {
 				try {
-					bodvobj.y(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					bodvobj.SetRequestMode(param);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String HX() {
-				String retobj = ((GFq) bodvobj).K();
+				String retobj = ((QbxmlComponent) bodvobj).GetLastResponse();
 				return retobj;
 			}
 
 			public void SB(String xmlfragment) {
 				try {
-					bodvobj.Xd(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					bodvobj.LoadResponse(xmlfragment);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public void SP(String xmlfragment) {
 				try {
-					bodvobj.XI(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+					bodvobj.SetQbxmlVersion(xmlfragment);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -332,28 +332,28 @@ namespace rqo240H
 			}
 
 			public String aD() {
-				String retobj = bodvobj.G();
+				String retobj = bodvobj.GetRefNumber();
 				return retobj;
 			}
 
 			public void WG(String param) {
 				try {
 					bodvobj.F(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String aM() {
-				String retobj = bodvobj.N();
+				String retobj = bodvobj.GetTxnDate();
 				return retobj;
 			}
 
 			public void Wu(String param) {
 				try {
 					bodvobj.V(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -361,11 +361,11 @@ namespace rqo240H
 			{
 				try
 				{ 
-					bodvobj.Zn();
+					bodvobj.Add();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			}
 	
@@ -373,11 +373,11 @@ namespace rqo240H
 			{
 				try
 				{
-					return bodvobj.Hj(inParam);
+					return bodvobj.Config(inParam);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 	
@@ -387,9 +387,9 @@ namespace rqo240H
 				{
 					bodvobj.WG();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 
@@ -397,15 +397,15 @@ namespace rqo240H
 			{
 				try
 				{
-					bodvobj.XB(field);
+					bodvobj.Get(field);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 
-			public virtual void a(Int32 handle, String omnivalidationxmlfaultdetail)
+			public virtual void OnLog(Int32 handle, String omnivalidationxmlfaultdetail)
 			{
 				// The callbacks in this block do nothing when no plugin was supplied.
 				if (plugin!=null)
@@ -414,7 +414,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void f(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
+			public virtual void OnServerCertificate(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
 			{
 				if (plugin!=null)
 				{
@@ -422,7 +422,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void m(String url)
+			public virtual void OnStatus(String url)
 			{
 				if (plugin!=null)
 				{
@@ -430,7 +430,7 @@ namespace rqo240H
 				}
 			} 
 			
-			public virtual void St(String url)
+			public virtual void OnRequestText(String url)
 			{
 				if (plugin!=null)
 				{
@@ -438,7 +438,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void tt(Int32 handle, String securitytoken)
+			public virtual void OnWarning(Int32 handle, String securitytoken)
 			{
 				if (plugin!=null)
 				{
@@ -448,14 +448,14 @@ namespace rqo240H
 			
         }      
 
-        internal class lqD : lqe, lSc
+        internal class lqD : lqe, ComponentWrapper
         {
             public lqD() : base() {}
 
             /// <summary>
             /// This constructor passes the new instance to lSy.cU together with the handle map.
             /// </summary>
-            public lqD(llT handlemap) : base()
+            public lqD(OperationContext handlemap) : base()
             {
                 lSy.cU(handlemap,this);
             }

@@ -6,11 +6,11 @@ namespace rqo240H {
 	/// Handler for adding a received payment. It builds the payment, sends it, then applies custom
 	/// fields and returns the results.
 	/// </summary>
-	internal class lqj : lqW, MM {
+	internal class lqj : ReceivePaymentExecutorBase, Operation {
 		// Add
-        public void mU(llT c) {
+        public void Run(OperationContext c) {
             // Create a new ReceivePayment request.
-            Goe jobj = new Goe(c);
+            ReceivePaymentWrapper jobj = new ReceivePaymentWrapper(c);
             try {
                 this.F(c, jobj);
             } catch (System.Exception e) {
@@ -21,16 +21,16 @@ namespace rqo240H {
             string s = "";
             return s;
         }
-        private void F(llT c, Goe jobj) {
+        private void F(OperationContext c, ReceivePaymentWrapper jobj) {
             this.K(c, jobj);
             if (((
-            Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+            TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // The batch flag must be set before the request text is produced.
                 jobj.Sd(1);
             }
-            r(c, "ReceivePaymentAdd", (string)null);
+            r(c, "ReceivePaymentAdd", null);
             if (((
-            Ro.bo(c.Wo("writetofile"))))) {
+            TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
                     this.O(c, jobj);
                 } catch (System.Exception e) {
@@ -44,13 +44,13 @@ namespace rqo240H {
                 // returned transaction id.
                 this.C(c, jobj);
 
-                if (((Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                if (((TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                     System.String s_ = jobj.Hq();
                     // Keeps only the ReceivePaymentAddRq section up to the closing QBXMLMsgsRq
                     // tag, for merging into the batch.
                     s_ = lVc.i(s_, s_.IndexOf("<ReceivePaymentAddRq>"), s_.IndexOf("</QBXMLMsgsRq>"));
-                    c.aZ("QBBatchRequestAggregate", s_);
-                    c.SY();
+                    c.SetValue("QBBatchRequestAggregate", s_);
+                    c.EndRow();
                 } else {
                     this.F(c, jobj, "Add ReceivePayment Success.");
                 }

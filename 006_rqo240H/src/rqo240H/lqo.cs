@@ -6,11 +6,11 @@ namespace rqo240H {
 	/// Handler for adding a purchase order. The vendor is looked up first so the order can carry
 	/// the vendor reference returned by that query.
 	/// </summary>
-	internal class lqo : lFZ, MM {
+	internal class lqo : PurchaseOrderExecutorBase, Operation {
 		// Add
-        public void mU(llT c) {
+        public void Run(OperationContext c) {
             // Create a new PurchaseOrder request
-            GoT t = new GoT(c);
+            PurchaseOrderWrapper t = new PurchaseOrderWrapper(c);
             try {
                 Q(c, t);
             } catch (System.Exception e) {
@@ -23,25 +23,25 @@ namespace rqo240H {
             return s;
         }
 
-        private void Q(llT c, GoT t) {
+        private void Q(OperationContext c, PurchaseOrderWrapper t) {
             // Setup the base message.
             Gui p = new Gui(c);
-            string name = c.Wo("vendorname");
-            System.String id = c.Wo("vendorid");
+            string name = c.GetInput("vendorname");
+            System.String id = c.GetInput("vendorid");
             // At least one of vendor name or vendor id must be supplied. When both are given, the
             // name wins below.
             if (((
-            Ro.bo(name) && Ro.bo(id)))) {
-                throw Goy.F("500", "Vendor name or id is missing.", new object[0]);
+            TextHelper.IsEmpty(name) && TextHelper.IsEmpty(id)))) {
+                throw CodedErrors.F("500", "Vendor name or id is missing.", new object[0]);
             }
             if (((
-            Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+            TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // Runs only for batch requests, before the vendor query is sent.
-                this.oM(p, c, Ro.uo(id, name));
+                this.oM(p, c, TextHelper.OrFallback(id, name));
             }
-            r(c, "VendorQuery", (string)null);
+            r(c, "VendorQuery", null);
             try {
-                if (((!Ro.bo(name)))) {
+                if (((!TextHelper.IsEmpty(name)))) {
                     this.oS(c, p, name);
                     t.bA(name);
                 } else {
@@ -54,7 +54,7 @@ namespace rqo240H {
             } finally {
                 // Runs in the finally block so the raw vendor request text is recorded even when
                 // the query throws.
-                r(c, (string)null, p.Hq());
+                r(c, null, p.Hq());
             }
             //Check the response
             b(c, "VendorQuery", p.HX());
@@ -64,32 +64,32 @@ namespace rqo240H {
             this.x(c, t, "add");
             b(c, t);
             h(c, t);
-            if (((Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+            if (((TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // Marks the order as one item in a batch. It has to be set before the request text
                 // is produced below.
                 t.Sd(1);
             }
-            r(c, "PurchaseOrderAdd", (string)null);
+            r(c, "PurchaseOrderAdd", null);
             if (((
-            Ro.bo(c.Wo("writetofile"))))) {
+            TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
                     this.D(c, t);
                 } catch (System.Exception ex) {
                     throw new iG(ex);
                 } finally {
-                    r(c, (string)null, t.Hq());
+                    r(c, null, t.Hq());
                 }
                 b(c, "PurchaseOrderAdd", null);
                 this.x(c, t);
                 if (((
-                Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                     System.String e_ = t.Hq();
                     // In batch mode only the section from the opening PurchaseOrderAddRq tag up to
                     // the closing QBXMLMsgsRq tag is kept, so it can be merged with the other
                     // batched requests.
                     e_ = lVc.i(e_, e_.IndexOf("<PurchaseOrderAddRq>"), e_.IndexOf("</QBXMLMsgsRq>"));
-                    c.aZ("QBBatchRequestAggregate", e_);
-                    c.SY();
+                    c.SetValue("QBBatchRequestAggregate", e_);
+                    c.EndRow();
                 } else {
                     this.e(c, t);
                 }

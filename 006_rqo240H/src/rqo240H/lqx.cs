@@ -6,11 +6,11 @@ namespace rqo240H
         /// This type turns input rows into a vendor-credit add request. It can write the request
         /// out, add it to a batch aggregate, or send it.
         /// </summary>
-        internal class lqx : lqy, MM
+        internal class lqx : VendorCreditExecutorBase, Operation
         {
-			public void mU(llT c)
+			public void Run(OperationContext c)
 			{
-				Guh workrequest = new Guh(c);
+				VendorCreditWrapper workrequest = new VendorCreditWrapper(c);
 				try {
 					addRowsToWorkRequest(c, workrequest);
 				} catch (Exception e) {
@@ -25,13 +25,13 @@ namespace rqo240H
 				return s;
 			}
 				
-			private void addRowsToWorkRequest(llT handlemap, Guh workrequest)
+			private void addRowsToWorkRequest(OperationContext handlemap, VendorCreditWrapper workrequest)
 			{
 				G(handlemap, workrequest);
 				
 				// The batch flag is compared against the literal "true", so any other value,
 				// including a different case or an empty string, leaves the request unbatched.
-				if (Ro.uN(handlemap.Wo("isBatchRequest"), "true")) {
+				if (TextHelper.EqualsIgnoreCase(handlemap.GetInput("isBatchRequest"), "true")) {
 					// Sd(1) has to run before any request text is produced, because the aggregate
 					// extracted below is read from the text that Hq() returns.
 					workrequest.Sd(1);
@@ -40,12 +40,12 @@ namespace rqo240H
 				// This first call passes the request name with a null body, and the call in the
 				// finally block below passes a null name with the built text. The order of these
 				// two calls should be kept.
-				r(handlemap, "VendorCreditAdd", (String) null);
+				r(handlemap, "VendorCreditAdd", null);
 				
 				// The writetofile setting decides between two paths. The first builds the request
 				// here and either stores or sends it. The other path asks the work request for the
 				// full request text and passes that text on.
-				if (Ro.bo(handlemap.Wo("writetofile"))) {
+				if (TextHelper.IsEmpty(handlemap.GetInput("writetofile"))) {
 					try {
 						J(handlemap, workrequest);
 					} catch (Exception e) {
@@ -53,7 +53,7 @@ namespace rqo240H
 					} finally {
 						// This runs in the finally block, so the request text is passed on even
 						// when J throws. The exception is still rethrown wrapped in iG afterwards.
-						r(handlemap, (String) null, workrequest.Hq());
+						r(handlemap, null, workrequest.Hq());
 					}
 					
 					//FINAL ADD
@@ -62,7 +62,7 @@ namespace rqo240H
 					// complete request.
 					A(handlemap, workrequest);
 					
-					if (Ro.uN(handlemap.Wo("isBatchRequest"), "true")) {
+					if (TextHelper.EqualsIgnoreCase(handlemap.GetInput("isBatchRequest"), "true")) {
 						String aggregateRequest = workrequest.Hq();
 						// This keeps only the text from "<VendorCreditAddRq>" up to just before
 						// "</QBXMLMsgsRq>", so many requests can be joined inside one envelope. If
@@ -71,8 +71,8 @@ namespace rqo240H
 						aggregateRequest = lVc.i(aggregateRequest, aggregateRequest.IndexOf("<VendorCreditAddRq>"), aggregateRequest.IndexOf("</QBXMLMsgsRq>"));
 						// The extracted fragment is stored under QBBatchRequestAggregate and the
 						// row is committed with SY. In batch mode nothing is sent from here.
-						handlemap.aZ("QBBatchRequestAggregate", aggregateRequest);
-						handlemap.SY();
+						handlemap.SetValue("QBBatchRequestAggregate", aggregateRequest);
+						handlemap.EndRow();
 					} else {
 						C(handlemap, workrequest);
 					} 

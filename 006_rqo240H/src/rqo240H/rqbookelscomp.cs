@@ -2,18 +2,18 @@ using System;
 
 namespace rqo240H
 {
-  internal abstract class GqV: GFq
+  internal abstract class TransactionBase: QbxmlComponent
   {
-    protected internal GZq fba=null;
-    public GPF q;
-    public GPF w;
-    public GZu fbb;
-    public GZy V;
+    protected internal LinkedTxnList linkedTxns=null;
+    public AmountField tax1Total;
+    public AmountField tax2Total;
+    public StringField fbb;
+    public DecimalField V;
     public bool f=false;
     public bool U=true;
-    internal abstract int Ufd();
-    internal abstract int UfB();
-    public GqV(object owner): base(owner)
+    internal abstract int GetAccountLinesIndex();
+    internal abstract int GetItemLinesIndex();
+    public TransactionBase(object owner): base(owner)
     {
     }
     public void i(bool value)
@@ -34,42 +34,42 @@ namespace rqo240H
       bool result=U;
       return result;
     }
-    protected internal override void Xo(GPj target)
+    protected internal override void ParseOtherElements(ExpandedXmlStreamParser target)
     {
       // A slot index of -1 means the subclass has no such collection, so that slot is skipped.
-      if(Ufd()!=-1)
+      if(GetAccountLinesIndex()!=-1)
       {
-        ((GqB)o[Ufd()]).G(target);
+        ((LineList)fields[GetAccountLinesIndex()]).G(target);
       }
-      if(UfB()!=-1)
+      if(GetItemLinesIndex()!=-1)
       {
-        ((GqB)o[UfB()]).G(target);
+        ((LineList)fields[GetItemLinesIndex()]).G(target);
       }
-      if(fba!=null)
+      if(linkedTxns!=null)
       {
-        fba.G(target);
+        linkedTxns.G(target);
       }
     }
-    internal override string Zd()
+    internal override string GetDeleteStart()
     {
-      string result="<TxnDelRq><TxnDelType>"+Zo()+"</TxnDelType>";
+      string result="<TxnDelRq><TxnDelType>"+GetObjectName()+"</TxnDelType>";
       return result;
     }
-    internal override string ZB()
+    internal override string GetDeleteEnd()
     {
       string result="</TxnDelRq>";
       return result;
     }
-    internal override string Zt()
+    internal override string GetQueryStart()
     {
-      string result="<"+Zo()+"QueryRq><TxnID>";
+      string result="<"+GetObjectName()+"QueryRq><TxnID>";
       return result;
     }
-    internal override string Zv()
+    internal override string GetQueryEnd()
     {
       string request="</TxnID>";
       // Line items are requested only when the include flag is set and y() is false.
-      if(!y()&&G())
+      if(!IsOnline()&&G())
       {
         request+="<IncludeLineItems>true</IncludeLineItems>";
       }
@@ -77,49 +77,49 @@ namespace rqo240H
       {
         request+="<IncludeLinkedTxns>true</IncludeLinkedTxns>";
       }
-      request+=D();
+      request+=GetIncludeRetElements();
       // OwnerID 0 is added from qbXML 2.0 on, and only when y() is false.
-      if(((GFF)this).D("2.0")&&!y())
+      if(((QbxmlSession)this).IsVersionAtLeast("2.0")&&!IsOnline())
       {
         request+="<OwnerID>0</OwnerID>";
       }
-      request=request+"</"+Zo()+"QueryRq>";
+      request=request+"</"+GetObjectName()+"QueryRq>";
       string result=(request);
       return result;
     }
-    protected internal override string Hj(BFR field)
+    protected internal override string Config(ConfigLine field)
     {
       // TransactionId and ro-TransactionId are aliases that are rewritten to Id and ro-Id before
       // the base handler resolves them.
-      if(field.K("TransactionId"))
+      if(field.IsNamed("TransactionId"))
       {
-        if(field.A())
+        if(field.IsRead())
         {
-          BFR idField=new BFR("Id");
-          string result=(base.Hj(idField));
+          ConfigLine idField=new ConfigLine("Id");
+          string result=(base.Config(idField));
           return result;
         }
         else
         {
-          BFR idAssignment=new BFR("Id="+field.V());
-          string result=(base.Hj(idAssignment));
+          ConfigLine idAssignment=new ConfigLine("Id="+field.GetValue());
+          string result=(base.Config(idAssignment));
           return result;
         }
       }
       else
       {
-        if(field.K("ro-TransactionId"))
+        if(field.IsNamed("ro-TransactionId"))
         {
-          if(field.A())
+          if(field.IsRead())
           {
-            BFR readOnlyIdField=new BFR("ro-Id");
-            string result=(base.Hj(readOnlyIdField));
+            ConfigLine readOnlyIdField=new ConfigLine("ro-Id");
+            string result=(base.Config(readOnlyIdField));
             return result;
           }
           else
           {
-            BFR readOnlyIdAssignment=new BFR("ro-Id="+field.V());
-            string result=(base.Hj(readOnlyIdAssignment));
+            ConfigLine readOnlyIdAssignment=new ConfigLine("ro-Id="+field.GetValue());
+            string result=(base.Config(readOnlyIdAssignment));
             return result;
           }
         }
@@ -127,19 +127,19 @@ namespace rqo240H
         {
           // Setting ExchangeRate also copies the value into fbb when present, keeping both fields
           // in step; reading comes only from V.
-          if(field.K("ExchangeRate"))
+          if(field.IsNamed("ExchangeRate"))
           {
-            if(field.A())
+            if(field.IsRead())
             {
-              string result=(V.C());
+              string result=(V.GetValue());
               return result;
             }
             else
             {
-              V.b(field.V());
+              V.ChangeValue(field.GetValue());
               if(fbb!=null)
               {
-                fbb.V(field.V());
+                fbb.V(field.GetValue());
               }
               string result=("");
               return result;
@@ -147,171 +147,171 @@ namespace rqo240H
           }
         }
       }
-      string baseResult=(base.Hj(field));
+      string baseResult=(base.Config(field));
       return baseResult;
     }
   }
-  internal sealed class Gqi: GqV
+  internal sealed class InventoryAdjustment: TransactionBase
   {
-    private GZu txnId;
-    private GZu timeCreated;
-    private GZu timeModified;
-    private GZu editSequence;
-    private GZi txnNumber;
-    private GZn account;
-    private GZn inventorySite;
-    private GZV txnDate;
-    private GZu refNumber;
-    private GZn customer;
-    private GZn classRef;
-    private GZu memo;
-    private GqT adjustmentLines;
+    private StringField txnId;
+    private StringField timeCreated;
+    private StringField timeModified;
+    private StringField editSequence;
+    private NumberField txnNumber;
+    private ReferenceField account;
+    private ReferenceField inventorySite;
+    private DateField txnDate;
+    private StringField refNumber;
+    private ReferenceField customer;
+    private ReferenceField classRef;
+    private StringField memo;
+    private InventoryAdjustmentLineList adjustmentLines;
     private int adjustmentLinesIndex;
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result="InventoryAdjustment";
       return result;
     }
-    public Gqi(object context, object owner): base(owner)
+    public InventoryAdjustment(object context, object owner): base(owner)
     {
       if(context is lqn)
       {
-        exq=(lqn)context;
+        events=(lqn)context;
       }
-      ZP();
+      BuildFields();
     }
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
       // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
-      // array and keeping UfB pointing at the adjustment line collection.
-      o=new GFZ[13];
-      txnId = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
-      timeCreated = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      timeModified = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      editSequence = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-      txnNumber = new GZi((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      account = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      inventorySite = new GZn(this, "", "InventorySite", "InventorySiteRef", 1, 1, 2);
-      txnDate = new GZV((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      refNumber = new GZu((object)this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-      customer = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
-      classRef = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
-      memo = new GZu((object)this, "", "Memo", "Memo", 1, 1, 2, 4095);
-      adjustmentLines = new GqT(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
-      eyx=0;
-      o[eyx++]=txnId;
-      o[eyx++]=timeCreated;
-      o[eyx++]=timeModified;
-      o[eyx++]=editSequence;
-      o[eyx++]=txnNumber;
-      o[eyx++]=account;
-      o[eyx++]=txnDate;
-      o[eyx++]=refNumber;
+      // array and keeping GetItemLinesIndex pointing at the adjustment line collection.
+      fields=new QbField[13];
+      txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+      timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      account = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      inventorySite = new ReferenceField(this, "", "InventorySite", "InventorySiteRef", 1, 1, 2);
+      txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      customer = new ReferenceField(this, "", "Customer", "CustomerRef", 1, 1, 2);
+      classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+      memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      adjustmentLines = new InventoryAdjustmentLineList(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
+      fieldCount=0;
+      fields[fieldCount++]=txnId;
+      fields[fieldCount++]=timeCreated;
+      fields[fieldCount++]=timeModified;
+      fields[fieldCount++]=editSequence;
+      fields[fieldCount++]=txnNumber;
+      fields[fieldCount++]=account;
+      fields[fieldCount++]=txnDate;
+      fields[fieldCount++]=refNumber;
       // inventorySite sits after refNumber here for add requests; ZW temporarily moves it ahead of
       // txnDate, so changing this order also means changing the indices used there.
-      o[eyx++]=inventorySite;
-      o[eyx++]=customer;
-      o[eyx++]=classRef;
-      o[eyx++]=memo;
-      o[eyx++]=adjustmentLines;
-      // Recorded after the last assignment, so with thirteen fields this is 12; UfB returns it so
+      fields[fieldCount++]=inventorySite;
+      fields[fieldCount++]=customer;
+      fields[fieldCount++]=classRef;
+      fields[fieldCount++]=memo;
+      fields[fieldCount++]=adjustmentLines;
+      // Recorded after the last assignment, so with thirteen fields this is 12; GetItemLinesIndex returns it so
       // Xo and the line-collection lookups can find the adjustment lines.
-      adjustmentLinesIndex=eyx-1;
+      adjustmentLinesIndex=fieldCount-1;
     }
     /// <summary>
     /// Adjustment requests cannot be built below qbXML 2.0, so the version is checked before the
     /// base class accepts it.
     /// </summary>
-    public override void XI(string version)
+    public override void SetQbxmlVersion(string version)
     {
-      if(!GFF.l(version, "2.0"))
+      if(!QbxmlSession.IsVersionAtLeast(version, "2.0"))
       {
-        throw new GKS(752, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
+        throw new QbxmlException(752, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
       }
-      base.XI(version);
+      base.SetQbxmlVersion(version);
     }
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
       // Modification requests need qbXML 9.0 or higher; the message text names Checks even though
       // this class builds InventoryAdjustment requests.
-      if(!((GFF)this).D("9.0"))
+      if(!((QbxmlSession)this).IsVersionAtLeast("9.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 9.0 or higher to modify Checks.");
+        throw new QbxmlException(752, "QBXMLVersion must be 9.0 or higher to modify Checks.");
       }
     }
     public string i()
     {
-      string result=txnId.r();
+      string result=txnId.GetValue();
       return result;
     }
     public string b()
     {
-      string result=account.A();
+      string result=account.GetFullName();
       return result;
     }
     public string M()
     {
-      string result=account.F();
+      string result=account.GetListId();
       return result;
     }
-    public string h()
+    public string GetClassId()
     {
-      string result=classRef.F();
+      string result=classRef.GetListId();
       return result;
     }
-    public string y()
+    public string GetClassName()
     {
-      string result=classRef.A();
+      string result=classRef.GetFullName();
       return result;
     }
     public string K()
     {
-      string result=customer.A();
+      string result=customer.GetFullName();
       return result;
     }
     public string J()
     {
-      string result=customer.F();
+      string result=customer.GetListId();
       return result;
     }
-    public string F()
+    public string GetMemo()
     {
-      string result=memo.r();
+      string result=memo.GetValue();
       return result;
     }
-    public string G()
+    public string GetRefNumber()
     {
-      string result=refNumber.r();
+      string result=refNumber.GetValue();
       return result;
     }
-    public string N()
+    public string GetTxnDate()
     {
-      string result=txnDate.r();
+      string result=txnDate.GetValue();
       return result;
     }
     public void D(string value)
     {
-      account.M(value);
+      account.SetFullName(value);
     }
     public void y(string value)
     {
-      account.i(value);
+      account.SetListId(value);
     }
-    public void A(string value)
+    public void SetClassId(string value)
     {
-      classRef.i(value);
+      classRef.SetListId(value);
     }
     public void s(string value)
     {
-      classRef.M(value);
+      classRef.SetFullName(value);
     }
     public void Q(string value)
     {
-      customer.M(value);
+      customer.SetFullName(value);
     }
     public void l(string value)
     {
-      customer.i(value);
+      customer.SetListId(value);
     }
     public void F(string value)
     {
@@ -325,70 +325,70 @@ namespace rqo240H
     {
       memo.V(value);
     }
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result=(-1);
       return result;
     }
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result=(adjustmentLinesIndex);
       return result;
     }
-    public uGy T()
+    public ItemList T()
     {
-      uGy result=(adjustmentLines.A());
+      ItemList result=(adjustmentLines.GetItems());
       return result;
     }
-    protected internal override string Hj(BFR field)
+    protected internal override string Config(ConfigLine field)
     {
       // Line-level properties are addressed as "Adjustments.<name>" with an index; field.N()
       // selects the line and an out-of-range index fails in the collection lookup.
-      if(field.K("Adjustments.LotNumber"))
+      if(field.IsNamed("Adjustments.LotNumber"))
       {
-        int index=field.N();
-        if(field.A())
+        int index=field.GetIndex();
+        if(field.IsRead())
         {
-          string result=(((GqR)adjustmentLines.A()[index]).i());
+          string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).GetLotNumber());
           return result;
         }
         else
         {
-          ((GqR)adjustmentLines.A()[index]).gm(field.V());
+          ((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).SetLotNumber(field.GetValue());
           string result=("");
           return result;
         }
       }
       else
       {
-        if(field.K("Adjustments.InventorySiteLocationId"))
+        if(field.IsNamed("Adjustments.InventorySiteLocationId"))
         {
-          int index=field.N();
-          if(field.A())
+          int index=field.GetIndex();
+          if(field.IsRead())
           {
-            string result=(((GqR)adjustmentLines.A()[index]).y());
+            string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).y());
             return result;
           }
           else
           {
-            ((GqR)adjustmentLines.A()[index]).gI(field.V());
+            ((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).gI(field.GetValue());
             string result=("");
             return result;
           }
         }
         else
         {
-          if(field.K("Adjustments.InventorySiteLocationName"))
+          if(field.IsNamed("Adjustments.InventorySiteLocationName"))
           {
-            int index=field.N();
-            if(field.A())
+            int index=field.GetIndex();
+            if(field.IsRead())
             {
-              string result=(((GqR)adjustmentLines.A()[index]).G());
+              string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).G());
               return result;
             }
             else
             {
-              ((GqR)adjustmentLines.A()[index]).gY(field.V());
+              ((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).gY(field.GetValue());
               string result=("");
               return result;
             }
@@ -397,32 +397,32 @@ namespace rqo240H
           {
             // AddSerialNumber and RemoveSerialNumber are write-only here; a read falls through to
             // the later branches and finally to the base class.
-            if(field.K("Adjustments.AddSerialNumber")&&!field.A())
+            if(field.IsNamed("Adjustments.AddSerialNumber")&&!field.IsRead())
             {
-              ((GqR)adjustmentLines.A()[field.N()]).ga(field.V());
+              ((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).SetAddSerialNumber(field.GetValue());
               string result=("");
               return result;
             }
             else
             {
-              if(field.K("Adjustments.RemoveSerialNumber")&&!field.A())
+              if(field.IsNamed("Adjustments.RemoveSerialNumber")&&!field.IsRead())
               {
-                ((GqR)adjustmentLines.A()[field.N()]).go(field.V());
+                ((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).SetRemoveSerialNumber(field.GetValue());
                 string result=("");
                 return result;
               }
               else
               {
-                if(field.K("Adjustments.SerialNumber"))
+                if(field.IsNamed("Adjustments.SerialNumber"))
                 {
-                  if(field.A())
+                  if(field.IsRead())
                   {
-                    string result=(((GqR)adjustmentLines.A()[field.N()]).LA());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).GetSerialNumber());
                     return result;
                   }
                   else
                   {
-                    ((GqR)adjustmentLines.A()[field.N()]).gt(field.V());
+                    ((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).SetSerialNumber(field.GetValue());
                     string result=("");
                     return result;
                   }
@@ -431,39 +431,39 @@ namespace rqo240H
                 {
                   // SerialNumberAddedOrRemoved is read-only; a write falls through to the base
                   // handler.
-                  if(field.K("Adjustments.SerialNumberAddedOrRemoved")&&field.A())
+                  if(field.IsNamed("Adjustments.SerialNumberAddedOrRemoved")&&field.IsRead())
                   {
-                    string result=(((GqR)adjustmentLines.A()[field.N()]).Lx());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).GetSerialNumberAddedOrRemoved());
                     return result;
                   }
                   else
                   {
-                    if(field.K("InventorySiteName"))
+                    if(field.IsNamed("InventorySiteName"))
                     {
-                      if(field.A())
+                      if(field.IsRead())
                       {
-                        string result=(inventorySite.A());
+                        string result=(inventorySite.GetFullName());
                         return result;
                       }
                       else
                       {
-                        inventorySite.M(field.V());
+                        inventorySite.SetFullName(field.GetValue());
                         string result=("");
                         return result;
                       }
                     }
                     else
                     {
-                      if(field.K("InventorySiteId"))
+                      if(field.IsNamed("InventorySiteId"))
                       {
-                        if(field.A())
+                        if(field.IsRead())
                         {
-                          string result=(inventorySite.F());
+                          string result=(inventorySite.GetListId());
                           return result;
                         }
                         else
                         {
-                          inventorySite.i(field.V());
+                          inventorySite.SetListId(field.GetValue());
                           string result=("");
                           return result;
                         }
@@ -472,15 +472,15 @@ namespace rqo240H
                       {
                         // Reading the UpdateAdjustInventory pseudo-field triggers the update
                         // request rather than returning a value.
-                        if(field.K("UpdateAdjustInventory")&&field.A())
+                        if(field.IsNamed("UpdateAdjustInventory")&&field.IsRead())
                         {
-                          ZW();
+                          Update();
                           string result=("");
                           return result;
                         }
                         else
                         {
-                          string result=(base.Hj(field));
+                          string result=(base.Config(field));
                           return result;
                         }
                       }
@@ -493,82 +493,82 @@ namespace rqo240H
         }
       }
     }
-    public override void ZW()
+    public override void Update()
     {
         try
         {
             // The slot array is built in write order (txnDate at 6, refNumber 7, inventorySite 8);
             // an update request needs inventorySite first, so the three slots are rotated here and
             // restored in the finally block even if base.ZW throws.
-            o[7] = this.txnDate;
-            o[8] = this.refNumber;
-            o[6] = this.inventorySite;
-            base.ZW();
+            fields[7] = this.txnDate;
+            fields[8] = this.refNumber;
+            fields[6] = this.inventorySite;
+            base.Update();
         }
         finally
         {
             // Restores the write-order layout so later add requests and index-based lookups see
             // the original positions.
-            o[6] = this.txnDate;
-            o[7] = this.refNumber;
-            o[8] = this.inventorySite;
+            fields[6] = this.txnDate;
+            fields[7] = this.refNumber;
+            fields[8] = this.inventorySite;
         }
     }
   }
-internal sealed class GqR :Gqj, System.ICloneable
+internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.ICloneable
 {
-    private GZu lotNumber;
-    private GZu serialNumber;
-    private GZu addSerialNumber;
-    private GZu removeSerialNumber;
-    private GZu serialNumberAddedOrRemoved;
-    private GZn item;
-    private GZn inventorySiteLocation;
-    private GZy newQuantity;
-    private GZy quantityDifference;
-    private GPF newValue;
-    private GPF valueDifference;
-    public GqR() { V("AdjustmentLine",1,1,2); }
-    public GqR(string xml){ V("AdjustmentLine",1,1,2); XW(xml);}
+    private StringField lotNumber;
+    private StringField serialNumber;
+    private StringField addSerialNumber;
+    private StringField removeSerialNumber;
+    private StringField serialNumberAddedOrRemoved;
+    private ReferenceField item;
+    private ReferenceField inventorySiteLocation;
+    private DecimalField newQuantity;
+    private DecimalField quantityDifference;
+    private AmountField newValue;
+    private AmountField valueDifference;
+    public InventoryAdjustmentLine() { V("AdjustmentLine",1,1,2); }
+    public InventoryAdjustmentLine(string xml){ V("AdjustmentLine",1,1,2); SetText(xml);}
     public object Clone()
     {
         object copy=MemberwiseClone();
         return copy;
     }
-    public override string Ufm()
+    public override string GetElementName()
     {
         string result="AdjustmentLineRet";
         return result;
     }
-    protected internal override void UfI()
+    protected internal override void InitializeFields()
     {
-      fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 0);
-      item = new GZn(null, "", "Item", "ItemRef", 0, 1, 2);
-      inventorySiteLocation = new GZn(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
-      newQuantity = new GZy((object)null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
-      newValue = new GPF((object)null, "", "NewValue", "NewValue", 1, 2, 1);
-      lotNumber = new GZu((object)null, "", "LotNumber", "LotNumber", 1, 1, 2);
-      quantityDifference = new GZy((object)null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
-      valueDifference = new GPF((object)null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
-      serialNumber = new GZu((object)null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
-      addSerialNumber = new GZu((object)null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
-      removeSerialNumber = new GZu((object)null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
-      serialNumberAddedOrRemoved = new GZu((object)null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
-      ((Gqo)this).o=new GFZ[12];
-      fad=0;
-      ((Gqo)this).o[fad++]=fae;
-      ((Gqo)this).o[fad++]=item;
-      ((Gqo)this).o[fad++]=inventorySiteLocation;
-      ((Gqo)this).o[fad++]=newQuantity;
-      ((Gqo)this).o[fad++]=newValue;
-      ((Gqo)this).o[fad++]=lotNumber;
-      ((Gqo)this).o[fad++]=quantityDifference;
-      ((Gqo)this).o[fad++]=valueDifference;
-      ((Gqo)this).o[fad++]=serialNumber;
-      ((Gqo)this).o[fad++]=addSerialNumber;
-      ((Gqo)this).o[fad++]=removeSerialNumber;
-      ((Gqo)this).o[fad++]=serialNumberAddedOrRemoved;
-      ((GFZ)quantityDifference).h("10.0");
+      lineId = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 0);
+      item = new ReferenceField(null, "", "Item", "ItemRef", 0, 1, 2);
+      inventorySiteLocation = new ReferenceField(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
+      newQuantity = new DecimalField(null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
+      newValue = new AmountField(null, "", "NewValue", "NewValue", 1, 2, 1);
+      lotNumber = new StringField(null, "", "LotNumber", "LotNumber", 1, 1, 2);
+      quantityDifference = new DecimalField(null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
+      valueDifference = new AmountField(null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
+      serialNumber = new StringField(null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
+      addSerialNumber = new StringField(null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
+      removeSerialNumber = new StringField(null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
+      serialNumberAddedOrRemoved = new StringField(null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
+      ((QbFieldGroup)this).o=new QbField[12];
+      fieldCount=0;
+      ((QbFieldGroup)this).o[fieldCount++]=lineId;
+      ((QbFieldGroup)this).o[fieldCount++]=item;
+      ((QbFieldGroup)this).o[fieldCount++]=inventorySiteLocation;
+      ((QbFieldGroup)this).o[fieldCount++]=newQuantity;
+      ((QbFieldGroup)this).o[fieldCount++]=newValue;
+      ((QbFieldGroup)this).o[fieldCount++]=lotNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=quantityDifference;
+      ((QbFieldGroup)this).o[fieldCount++]=valueDifference;
+      ((QbFieldGroup)this).o[fieldCount++]=serialNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=addSerialNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=removeSerialNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=serialNumberAddedOrRemoved;
+      ((QbField)quantityDifference).h("10.0");
       valueDifference.h("10.0");
       inventorySiteLocation.h("12.0");
       lotNumber.h("11.0");
@@ -579,90 +579,90 @@ internal sealed class GqR :Gqj, System.ICloneable
     }
     public string A()
     {
-        string result=item.F();
+        string result=item.GetListId();
         return result;
     }
     public string x()
     {
-        string result=item.A();
+        string result=item.GetFullName();
         return result;
     }
     public string y()
     {
-        string result=inventorySiteLocation.F();
+        string result=inventorySiteLocation.GetListId();
         return result;
     }
     public string G()
     {
-        string result=inventorySiteLocation.A();
+        string result=inventorySiteLocation.GetFullName();
         return result;
     }
-    public string b()
+    public string GetQuantityDifference()
     {
-        string result=quantityDifference.C();
+        string result=quantityDifference.GetValue();
         return result;
     }
-    public string M()
+    public string GetValueDifference()
     {
-        string result=valueDifference.T();
+        string result=valueDifference.GetValue();
         return result;
     }
-    public string s()
+    public string GetNewValue()
     {
-        string result=newValue.T();
+        string result=newValue.GetValue();
         return result;
     }
-    public string r()
+    public string GetNewQuantity()
     {
-        string result=newQuantity.C();
+        string result=newQuantity.GetValue();
         return result;
     }
-    public string i()
+    public string GetLotNumber()
     {
-        string result=lotNumber.r();
+        string result=lotNumber.GetValue();
         return result;
     }
-    public string LA()
+    public string GetSerialNumber()
     {
-        string result=serialNumber.r();
+        string result=serialNumber.GetValue();
         return result;
     }
-    public string Lx()
+    public string GetSerialNumberAddedOrRemoved()
     {
-        string result=serialNumberAddedOrRemoved.r();
+        string result=serialNumberAddedOrRemoved.GetValue();
         return result;
     }
     public void gL(string value)
     {
-        item.i(value);
+        item.SetListId(value);
     }
     public void gj(string value)
     {
-        item.M(value);
+        item.SetFullName(value);
     }
     public void gI(string value)
     {
-        inventorySiteLocation.i(value);
+        inventorySiteLocation.SetListId(value);
     }
     public void gY(string value)
     {
-        inventorySiteLocation.M(value);
+        inventorySiteLocation.SetFullName(value);
     }
-    public void gm(string value)
+    public void SetLotNumber(string value)
     {
-        lotNumber.gW(value);
+        lotNumber.ChangeValue(value);
     }
-    public void ga(string value)
+    public void SetAddSerialNumber(string value)
     {
-        addSerialNumber.gW(value);
+        addSerialNumber.ChangeValue(value);
     }
-    public void go(string value)
+    public void SetRemoveSerialNumber(string value)
     {
-        removeSerialNumber.gW(value);
+        removeSerialNumber.ChangeValue(value);
     }
-    public void gt(string value)
+    public void SetSerialNumber(string value)
     {
-        serialNumber.gW(value);
+        serialNumber.ChangeValue(value);
     }
     public void gv(string value)
     {
@@ -690,418 +690,418 @@ internal sealed class GqR :Gqj, System.ICloneable
       quantityDifference.h("");
       newQuantity.h(value);
     }
-    internal override string Zg()
+    internal override string ToXml()
     {
-      Bqh builder=new Bqh();
-      // ezw 1 builds the modify form: only the line id, serial or lot, site location and
+      TextBuffer builder=new TextBuffer();
+      // renderMode 1 builds the modify form: only the line id, serial or lot, site location and
       // differences are sent, and the line id is required.
-      if(ezw==1)
+      if(renderMode==1)
       {
-        builder.UtI(UfL());
-        if(!fae.ZX())
+        builder.Append(GetModOpenTag());
+        if(!lineId.HasValue())
         {
-          throw new GKS(201, "Required field Adjustment LineId not specified.");
+          throw new QbxmlException(201, "Required field Adjustment LineId not specified.");
         }
-        builder.UtI(fae.Zg());
+        builder.Append(lineId.ToXml());
         // A serial number takes precedence; the lot number is sent only when no serial number
         // applies.
-        if(serialNumber.Xc(ezw))
+        if(serialNumber.IsIncluded(renderMode))
         {
-          builder.UtI(serialNumber.Zg());
+          builder.Append(serialNumber.ToXml());
         }
-        else if(lotNumber.ZX())
+        else if(lotNumber.HasValue())
         {
-          builder.UtI(lotNumber.Zg());
+          builder.Append(lotNumber.ToXml());
         }
-        if(inventorySiteLocation.Xc(ezw))
+        if(inventorySiteLocation.IsIncluded(renderMode))
         {
-          builder.UtI(inventorySiteLocation.Zg());
+          builder.Append(inventorySiteLocation.ToXml());
         }
-        if(quantityDifference.ZX())
+        if(quantityDifference.HasValue())
         {
-          builder.UtI(quantityDifference.Zg());
+          builder.Append(quantityDifference.ToXml());
         }
-        if(valueDifference.ZX())
+        if(valueDifference.HasValue())
         {
-          builder.UtI(valueDifference.Zg());
+          builder.Append(valueDifference.ToXml());
         }
-        builder.UtI(Ufj());
+        builder.Append(GetModCloseTag());
       }
       else
       {
-        builder.UtI(UfU());
-        if(!item.ZX())
+        builder.Append(GetAddOpenTag());
+        if(!item.HasValue())
         {
-          throw new GKS(201, "Required field Adjustment ItemRef not specified.");
+          throw new QbxmlException(201, "Required field Adjustment ItemRef not specified.");
         }
-        builder.UtI(item.Zg());
+        builder.Append(item.ToXml());
         // On add, the first matching kind wins: value adjustment, then serial number adjustment,
         // then quantity adjustment, then lot number adjustment. A line with none of these emits
         // only the item reference.
-        if(valueDifference.Xc(ezw) || newValue.ZX())
+        if(valueDifference.IsIncluded(renderMode) || newValue.HasValue())
         {
-          builder.UtI("<ValueAdjustment>");
+          builder.Append("<ValueAdjustment>");
           // A value adjustment may carry a quantity too; the new quantity is preferred over the
           // difference.
-          if(newQuantity.ZX())
+          if(newQuantity.HasValue())
           {
-            builder.UtI(newQuantity.Zg());
+            builder.Append(newQuantity.ToXml());
           }
-          else if(quantityDifference.Xc(ezw))
+          else if(quantityDifference.IsIncluded(renderMode))
           {
-            builder.UtI(quantityDifference.Zg());
+            builder.Append(quantityDifference.ToXml());
           }
-          if(valueDifference.Xc(ezw))
+          if(valueDifference.IsIncluded(renderMode))
           {
-            builder.UtI(valueDifference.Zg());
+            builder.Append(valueDifference.ToXml());
           }
           else
           {
             // Reached only when newValue is set, because the enclosing condition required either
             // it or an applicable valueDifference.
-            builder.UtI(newValue.Zg());
+            builder.Append(newValue.ToXml());
           }
-          builder.UtI("</ValueAdjustment>");
+          builder.Append("</ValueAdjustment>");
         }
-        else if(addSerialNumber.Xc(ezw) || removeSerialNumber.Xc(ezw))
+        else if(addSerialNumber.IsIncluded(renderMode) || removeSerialNumber.IsIncluded(renderMode))
         {
-          builder.UtI("<SerialNumberAdjustment>");
+          builder.Append("<SerialNumberAdjustment>");
           // Only one serial number is sent; an add takes precedence over a remove.
-          if(addSerialNumber.ZX())
+          if(addSerialNumber.HasValue())
           {
-            builder.UtI(addSerialNumber.Zg());
+            builder.Append(addSerialNumber.ToXml());
           }
           else
           {
-            builder.UtI(removeSerialNumber.Zg());
+            builder.Append(removeSerialNumber.ToXml());
           }
-          if(inventorySiteLocation.Xc(ezw))
+          if(inventorySiteLocation.IsIncluded(renderMode))
           {
-            builder.UtI(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.ToXml());
           }
-          builder.UtI("</SerialNumberAdjustment>");
+          builder.Append("</SerialNumberAdjustment>");
         }
-        else if(newQuantity.ZX() || quantityDifference.ZX())
+        else if(newQuantity.HasValue() || quantityDifference.HasValue())
         {
-          builder.UtI("<QuantityAdjustment>");
+          builder.Append("<QuantityAdjustment>");
           // Never true here, since the branch is entered only when one of the quantities is set.
-          if(!newQuantity.ZX() && !quantityDifference.ZX())
+          if(!newQuantity.HasValue() && !quantityDifference.HasValue())
           {
-            throw new GKS(201, "You must set a NewValue, ValueDifference, NewQuantity, or QuantityDifference for each adjustment line.");
+            throw new QbxmlException(201, "You must set a NewValue, ValueDifference, NewQuantity, or QuantityDifference for each adjustment line.");
           }
-          if(newQuantity.ZX())
+          if(newQuantity.HasValue())
           {
-            builder.UtI(newQuantity.Zg());
+            builder.Append(newQuantity.ToXml());
           }
-          else if(quantityDifference.ZX())
+          else if(quantityDifference.HasValue())
           {
-            builder.UtI(quantityDifference.Zg());
+            builder.Append(quantityDifference.ToXml());
           }
-          if(serialNumber.Xc(ezw))
+          if(serialNumber.IsIncluded(renderMode))
           {
-            builder.UtI(serialNumber.Zg());
+            builder.Append(serialNumber.ToXml());
           }
-          else if(lotNumber.Xc(ezw))
+          else if(lotNumber.IsIncluded(renderMode))
           {
-            builder.UtI(lotNumber.Zg());
+            builder.Append(lotNumber.ToXml());
           }
-          if(inventorySiteLocation.Xc(ezw))
+          if(inventorySiteLocation.IsIncluded(renderMode))
           {
-            builder.UtI(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.ToXml());
           }
-          builder.UtI("</QuantityAdjustment>");
+          builder.Append("</QuantityAdjustment>");
         }
-        else if(lotNumber.ZX())
+        else if(lotNumber.HasValue())
         {
-          builder.UtI("<LotNumberAdjustment>");
-          builder.UtI(lotNumber.Zg());
-          if(inventorySiteLocation.Xc(ezw))
+          builder.Append("<LotNumberAdjustment>");
+          builder.Append(lotNumber.ToXml());
+          if(inventorySiteLocation.IsIncluded(renderMode))
           {
-            builder.UtI(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.ToXml());
           }
-          builder.UtI("</LotNumberAdjustment>");
+          builder.Append("</LotNumberAdjustment>");
         }
-        builder.UtI(UfR());
+        builder.Append(GetAddCloseTag());
       }
-      string result=(builder.u());
+      string result=(builder.GetText());
       return result;
     }
 }
-internal sealed class Gqc: Gqj, System.ICloneable
+internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
 {
-    private GZu txnId;
-    private GZu txnType;
-    private GZu refNumber;
-    private GZu creditMemoId;
-    private GPF paymentAmount;
-    private GPF creditMemoAppliedAmount;
-    private GPF discountAmount;
-    private GZn discountAccount;
-    private GZV txnDate;
-    private GPF balanceRemaining;
-    private GPF amount;
+    private StringField txnId;
+    private StringField txnType;
+    private StringField refNumber;
+    private StringField creditMemoId;
+    private AmountField paymentAmount;
+    private AmountField creditMemoAppliedAmount;
+    private AmountField discountAmount;
+    private ReferenceField discountAccount;
+    private DateField txnDate;
+    private AmountField balanceRemaining;
+    private AmountField amount;
     private string rawXml;
-    public Gqc() { V("AppliedToTxn",0,1,2);}
-    public Gqc(string xml){ V("AppliedToTxn",0,1,2); XW(xml);}
+    public AppliedToTxn() { V("AppliedToTxn",0,1,2);}
+    public AppliedToTxn(string xml){ V("AppliedToTxn",0,1,2); SetText(xml);}
     public object Clone()
     {
         object copy=MemberwiseClone();
         return copy;
     }
-    public override string Ufm()
+    public override string GetElementName()
     {
         string result="AppliedToTxnRet";
         return result;
     }
-    protected internal override void UfI()
+    protected internal override void InitializeFields()
     {
-      txnId = new GZu((object)null, "", "Id", "TxnID", 0, 0, 2);
-      paymentAmount = new GPF((object)null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
-      creditMemoId = new GZu((object)null, "", "CreditMemoId", "CreditTxnID", 1, 1, 2);
-      creditMemoAppliedAmount = new GPF((object)null, "", "CreditMemoAppliedAmount", "AppliedAmount", 1, 1, 2);
-      discountAmount = new GPF((object)null, "", "DiscountAmount", "DiscountAmount", 1, 1, 0);
-      discountAccount = new GZn(null, "", "DiscountAccount", "DiscountAccountRef", 1, 1, 0);
-      txnType = new GZu((object)null, "", "TransactionType", "TxnType", 2, 2, 0);
-      txnDate = new GZV((object)null, "", "TransactionDate", "TxnDate", 2, 2, 0);
-      refNumber = new GZu((object)null, "", "RefNumber", "RefNumber", 2, 2, 0);
-      balanceRemaining = new GPF((object)null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
-      amount = new GPF((object)null, "", "Amount", "Amount", 2, 2, 0);
-      fad=0;
-      ((Gqo)this).o=new GFZ[11];
-      ((Gqo)this).o[fad++]=txnId;
-      ((Gqo)this).o[fad++]=paymentAmount;
-      ((Gqo)this).o[fad++]=creditMemoId;
-      ((Gqo)this).o[fad++]=creditMemoAppliedAmount;
-      ((Gqo)this).o[fad++]=discountAmount;
-      ((Gqo)this).o[fad++]=discountAccount;
-      ((Gqo)this).o[fad++]=txnType;
-      ((Gqo)this).o[fad++]=txnDate;
-      ((Gqo)this).o[fad++]=refNumber;
-      ((Gqo)this).o[fad++]=balanceRemaining;
-      ((Gqo)this).o[fad++]=amount;
+      txnId = new StringField(null, "", "Id", "TxnID", 0, 0, 2);
+      paymentAmount = new AmountField(null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
+      creditMemoId = new StringField(null, "", "CreditMemoId", "CreditTxnID", 1, 1, 2);
+      creditMemoAppliedAmount = new AmountField(null, "", "CreditMemoAppliedAmount", "AppliedAmount", 1, 1, 2);
+      discountAmount = new AmountField(null, "", "DiscountAmount", "DiscountAmount", 1, 1, 0);
+      discountAccount = new ReferenceField(null, "", "DiscountAccount", "DiscountAccountRef", 1, 1, 0);
+      txnType = new StringField(null, "", "TransactionType", "TxnType", 2, 2, 0);
+      txnDate = new DateField(null, "", "TransactionDate", "TxnDate", 2, 2, 0);
+      refNumber = new StringField(null, "", "RefNumber", "RefNumber", 2, 2, 0);
+      balanceRemaining = new AmountField(null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+      amount = new AmountField(null, "", "Amount", "Amount", 2, 2, 0);
+      fieldCount=0;
+      ((QbFieldGroup)this).o=new QbField[11];
+      ((QbFieldGroup)this).o[fieldCount++]=txnId;
+      ((QbFieldGroup)this).o[fieldCount++]=paymentAmount;
+      ((QbFieldGroup)this).o[fieldCount++]=creditMemoId;
+      ((QbFieldGroup)this).o[fieldCount++]=creditMemoAppliedAmount;
+      ((QbFieldGroup)this).o[fieldCount++]=discountAmount;
+      ((QbFieldGroup)this).o[fieldCount++]=discountAccount;
+      ((QbFieldGroup)this).o[fieldCount++]=txnType;
+      ((QbFieldGroup)this).o[fieldCount++]=txnDate;
+      ((QbFieldGroup)this).o[fieldCount++]=refNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=balanceRemaining;
+      ((QbFieldGroup)this).o[fieldCount++]=amount;
       rawXml="";
     }
     /// <summary>
     /// A line given raw XML counts as present even if none of its fields are set.
     /// </summary>
-    internal override bool ZX()
+    internal override bool HasValue()
     {
       if(rawXml.Length>0){return true;}
-      return base.ZX();
+      return base.HasValue();
     }
-    internal override string Zg()
+    internal override string ToXml()
     {
-      Bqh builder=new Bqh();
+      TextBuffer builder=new TextBuffer();
       // Raw XML is emitted verbatim and bypasses all validation and field ordering below.
       if(rawXml.Length>0)
       {
-        builder.UtI(rawXml);
+        builder.Append(rawXml);
       }
       else
       {
-        if(ezw==1)
+        if(renderMode==1)
         {
-          builder.UtI(UfL());
+          builder.Append(GetModOpenTag());
         }
         else
         {
-          builder.UtI(UfU());
+          builder.Append(GetAddOpenTag());
         }
-        if(!txnId.ZX())
+        if(!txnId.HasValue())
         {
-          throw new GKS(201, "You must set a RefId for each AppliedTo line.");
+          throw new QbxmlException(201, "You must set a RefId for each AppliedTo line.");
         }
-        builder.UtI(txnId.Zg());
+        builder.Append(txnId.ToXml());
         // On modify, when no payment amount was set, the returned Amount is sent in its place so
         // the applied amount is kept.
-        if(ezw==1 && !paymentAmount.ZX())
+        if(renderMode==1 && !paymentAmount.HasValue())
         {
-          if(amount.ZX())
+          if(amount.HasValue())
           {
-            builder.UtI("<PaymentAmount>"+amount.Zq()+"</PaymentAmount>");
+            builder.Append("<PaymentAmount>"+amount.GetText()+"</PaymentAmount>");
           }
         }
         else
         {
-          builder.UtI(paymentAmount.D(ezw));
+          builder.Append(paymentAmount.RenderIfIncluded(renderMode));
         }
         // A credit is applied only as a pair; one of the two set without the other is rejected.
-        if(creditMemoId.ZX() || creditMemoAppliedAmount.ZX())
+        if(creditMemoId.HasValue() || creditMemoAppliedAmount.HasValue())
         {
-          if(!creditMemoId.ZX() || !creditMemoAppliedAmount.ZX())
+          if(!creditMemoId.HasValue() || !creditMemoAppliedAmount.HasValue())
           {
-            throw new GKS(201, "CreditMemoId and CreditMemoAppliedAmount must either both be present, or neither be present in an AppliedTo line.");
+            throw new QbxmlException(201, "CreditMemoId and CreditMemoAppliedAmount must either both be present, or neither be present in an AppliedTo line.");
           }
-          builder.UtI("<SetCredit>");
-          builder.UtI(creditMemoId.Zg());
-          builder.UtI(creditMemoAppliedAmount.Zg());
-          builder.UtI("</SetCredit>");
+          builder.Append("<SetCredit>");
+          builder.Append(creditMemoId.ToXml());
+          builder.Append(creditMemoAppliedAmount.ToXml());
+          builder.Append("</SetCredit>");
         }
-        builder.UtI(discountAmount.D(ezw));
-        builder.UtI(discountAccount.D(ezw));
-        if(ezw==1)
+        builder.Append(discountAmount.RenderIfIncluded(renderMode));
+        builder.Append(discountAccount.RenderIfIncluded(renderMode));
+        if(renderMode==1)
         {
-          builder.UtI(Ufj());
+          builder.Append(GetModCloseTag());
         }
         else
         {
-          builder.UtI(UfR());
+          builder.Append(GetAddCloseTag());
         }
       }
-      string result=(builder.u());
+      string result=(builder.GetText());
       return result;
     }
-    public string Q()
+    public string GetAmount()
     {
-        string result=amount.T();
+        string result=amount.GetValue();
         return result;
     }
-    public string r()
+    public string GetBalanceRemaining()
     {
-        string result=balanceRemaining.T();
+        string result=balanceRemaining.GetValue();
         return result;
     }
-    public string V()
+    public string GetCreditMemoAppliedAmount()
     {
-        string result=creditMemoAppliedAmount.T();
+        string result=creditMemoAppliedAmount.GetValue();
         return result;
     }
-    public string F()
+    public string GetCreditMemoId()
     {
-        string result=creditMemoId.r();
+        string result=creditMemoId.GetValue();
         return result;
     }
     public string s()
     {
-        string result=discountAccount.F();
+        string result=discountAccount.GetListId();
         return result;
     }
     public string l()
     {
-        string result=discountAccount.A();
+        string result=discountAccount.GetFullName();
         return result;
     }
-    public string T()
+    public string GetDiscountAmount()
     {
-        string result=discountAmount.T();
+        string result=discountAmount.GetValue();
         return result;
     }
-    public string D()
+    public string GetPaymentAmount()
     {
-        string result=paymentAmount.T();
+        string result=paymentAmount.GetValue();
         return result;
     }
-    public string p()
+    public string GetTxnId()
     {
-        string result=txnId.r();
+        string result=txnId.GetValue();
         return result;
     }
-    public string rQ()
+    public string GetRefNumber()
     {
-        string result=refNumber.r();
+        string result=refNumber.GetValue();
         return result;
     }
-    public string rr()
+    public string GetTxnType()
     {
-        string result=txnType.r();
+        string result=txnType.GetValue();
         return result;
     }
-    public string rW()
+    public string GetTxnDate()
     {
-        string result=txnDate.r();
+        string result=txnDate.GetValue();
         return result;
     }
-    public void V(string value)
+    public void SetCreditMemoAppliedAmount(string value)
     {
-        creditMemoAppliedAmount.x(value);
+        creditMemoAppliedAmount.ChangeValue(value);
     }
-    public void b(string value)
+    public void SetCreditMemoId(string value)
     {
-        creditMemoId.gW(value);
+        creditMemoId.ChangeValue(value);
     }
     public void p(string value)
     {
-        discountAccount.i(value);
+        discountAccount.SetListId(value);
     }
     public void s(string value)
     {
-        discountAccount.M(value);
+        discountAccount.SetFullName(value);
     }
-    public void l(string value)
+    public void SetDiscountAmount(string value)
     {
-        discountAmount.x(value);
+        discountAmount.ChangeValue(value);
     }
-    public void M(string value)
+    public void SetPaymentAmount(string value)
     {
-        paymentAmount.x(value);
+        paymentAmount.ChangeValue(value);
     }
-    public void i(string value)
+    public void SetTxnId(string value)
     {
-        txnId.gW(value);
+        txnId.ChangeValue(value);
     }
     public void N(string value)
     {
         rawXml=value;
     }
 }
-  internal abstract class Gqh: GqV
+  internal abstract class LineTransactionBase: TransactionBase
   {
-    protected internal GKF V;
-    public GZn t;
-    public uGy l()
+    protected internal ExpenseLineList expenseLines;
+    public ReferenceField t;
+    public ItemList l()
     {
-        uGy result=(V.A());
+        ItemList result=(expenseLines.GetItems());
         return result;
     }
-    public virtual uGy UfP()
+    public virtual ItemList UfP()
     {
-      uGy result=(null);
+      ItemList result=(null);
       return result;
     }
-    public Gqh(object owner): base(owner)
+    public LineTransactionBase(object owner): base(owner)
     {
     }
-    protected internal override void Xo(GPj target)
+    protected internal override void ParseOtherElements(ExpandedXmlStreamParser target)
     {
-      base.Xo(target);
+      base.ParseOtherElements(target);
     }
-    internal override string Ic(string collection, string field, int index)
+    internal override string GetIndexedSpecialField(string collection, string field, int index)
     {
       // The line collection may be addressed by the generic names or by its own element name; with
       // no collection the name is empty.
-      string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
-      if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
+      string lineCollectionName=((GetItemLinesIndex()==-1)?"":fields[GetItemLinesIndex()].oM());
+      if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
-        throw new GKS(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
+        throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }
       // UfP returns null unless a subclass overrides it, so callers get error 303 instead of a
       // null dereference.
       if(UfP()==null)
       {
-        throw new GKS(303, "No LineItems collection present.");
+        throw new QbxmlException(303, "No LineItems collection present.");
       }
-      string result=(((Gqo)UfP()[index]).x(field));
+      string result=(((QbFieldGroup)UfP()[index]).GetFieldText(field));
       return result;
     }
-    internal override void Ld(string collection, string field, string value, int index)
+    internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
     {
-      string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
-      if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
+      string lineCollectionName=((GetItemLinesIndex()==-1)?"":fields[GetItemLinesIndex()].oM());
+      if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
-        throw new GKS(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
+        throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }
       if(UfP()==null)
       {
-        throw new GKS(303, "No LineItems collection present.");
+        throw new QbxmlException(303, "No LineItems collection present.");
       }
-      ((Gqo)UfP()[index]).T(field, value);
+      ((QbFieldGroup)UfP()[index]).SetFieldText(field, value);
     }
-    protected internal override string Hj(BFR field)
+    protected internal override string Config(ConfigLine field)
     {
-      if(field.K("ExpenseLineAggregate"))
+      if(field.IsNamed("ExpenseLineAggregate"))
       {
-        int index=field.N();
-        GMM aggregate=V.F(index);
+        int index=field.GetIndex();
+        ExpenseLine aggregate=expenseLines.F(index);
         // An index with no expense line aggregate yields an empty string for both read and write,
         // so writes to it are silently dropped.
         if(aggregate==null)
@@ -1111,14 +1111,14 @@ internal sealed class Gqc: Gqj, System.ICloneable
         }
         else
         {
-          if(field.A())
+          if(field.IsRead())
           {
-            string result=(((GqW)aggregate).M(this));
+            string result=(aggregate.M(this));
             return result;
           }
           else
           {
-            aggregate.O(field.V());
+            aggregate.SetXml(field.GetValue());
             string result=("");
             return result;
           }
@@ -1126,7 +1126,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       }
       else
       {
-        string result=(base.Hj(field));
+        string result=(base.Config(field));
         return result;
       }
     }

@@ -35,10 +35,10 @@ namespace rqo240H {
 		}
 	}
 
-	internal class GKa : Exception
+	internal class ComponentException : Exception
 	{
 		
-		public static string go(Exception exception)
+		public static string MessageOf(Exception exception)
 		{
 			string result;
 			if (exception is System.TypeInitializationException)
@@ -60,7 +60,7 @@ namespace rqo240H {
 		/// </summary>
 		public static string i(Exception exception, bool trim)
 		{
-			string text = GKa.go(exception);
+			string text = ComponentException.MessageOf(exception);
 			if (text != null && trim)
 			{
 				int num;
@@ -89,29 +89,29 @@ namespace rqo240H {
 				{
 					// The end index passed here is exclusive. For example, "  ab " gives num 2 and
 					// num2 3, so characters 2 up to 4 are kept, which is "ab".
-					text = BFc.oQ(text, num, num2 + 1);
+					text = StringHelpers.Slice(text, num, num2 + 1);
 				}
 			}
 			string result = text;
 			return result;
 		}
 		
-		public static int gt(Exception exception)
+		public static int CodeOf(Exception exception)
 		{
-			int result = GKa.gv(exception);
+			int result = ComponentException.PickCode(exception);
 			return result;
 		}
 		
 		/// <summary>
-		/// Picks a code for an exception: the stored code for GKa, the socket error code for
+		/// Picks a code for an exception: the stored code for ComponentException, the socket error code for
 		/// SocketException, and 700 for anything else.
 		/// </summary>
-		private static int gv(Exception exception)
+		private static int PickCode(Exception exception)
 		{
 			int result;
-			if (exception is GKa)
+			if (exception is ComponentException)
 			{
-				result = ((GKa)exception).i();
+				result = ((ComponentException)exception).GetCode();
 			}
 			else if (exception is System.Net.Sockets.SocketException)
 			{
@@ -126,69 +126,69 @@ namespace rqo240H {
 		
 		/// <summary>
 		/// Picks the message used when wrapping an exception. Messages from exceptions that are not
-		/// GKa get a "System error: " prefix.
+		/// ComponentException get a "System error: " prefix.
 		/// </summary>
-		private static string gd(Exception exception)
+		private static string PickMessage(Exception exception)
 		{
 			string result;
-			if (exception is GKa)
+			if (exception is ComponentException)
 			{
-				result = ((GKa)exception).J();
+				result = ((ComponentException)exception).GetErrorMessage();
 			}
 			else
 			{
-				result = "System error: " + GKa.go(exception);
+				result = "System error: " + ComponentException.MessageOf(exception);
 			}
 			return result;
 		}
 		
 		private int errorCode = 0;
 		
-		public GKa(Exception inner, int code, string message) : 
+		public ComponentException(Exception inner, int code, string message) : 
 				base(message, inner) {
 			errorCode = code;
 		}
 		
-		public GKa(int code, string message) : 
+		public ComponentException(int code, string message) : 
 				this(null, code, message) {
 		}
 		
 		/// <summary>
 		/// A message without a code gets code 0, which J treats as "No error."
 		/// </summary>
-		public GKa(string message) : 
+		public ComponentException(string message) : 
 				this(0, message) {
 		}
 		
 		/// <summary>
-		/// Copies the code from the wrapped exception, so a non-GKa inner exception gets code 700.
+		/// Copies the code from the wrapped exception, so a non-ComponentException inner exception gets code 700.
 		/// This calls gv on inner directly, so inner must be non-null.
 		/// </summary>
-		public GKa(Exception inner, string message) : 
-				this(inner, GKa.gv(inner), message) {
+		public ComponentException(Exception inner, string message) : 
+				this(inner, ComponentException.PickCode(inner), message) {
 		}
 		
-		public GKa(Exception inner) : 
-				this(inner, GKa.gd(inner)) {
+		public ComponentException(Exception inner) : 
+				this(inner, ComponentException.PickMessage(inner)) {
 		}
 		
-		public virtual int i()
+		public virtual int GetCode()
 		{
 			int result = errorCode;
 			return result;
 		}
 		
-		public virtual string J()
+		public virtual string GetErrorMessage()
 		{
 			string result = Message;
 			return result;
 		}
 	}
 
-	internal sealed class GKS : GKa
+	internal sealed class QbxmlException : ComponentException
 	{
 		
-		internal static int i(int code)
+		internal static int MapQuickBooksCode(int code)
 		{
 			int result;
 			// Codes above 3130 are matched in the outer else branch, so adding a case means
@@ -309,7 +309,7 @@ namespace rqo240H {
 		/// Maps a numeric error code to readable text. Codes 651 to 655 are the targets of i for
 		/// 2000 to 2040, so those two tables must change together.
 		/// </summary>
-		internal static string J(int code)
+		internal static string DefaultMessage(int code)
 		{
 			string result;
 			int num = code;
@@ -500,15 +500,15 @@ namespace rqo240H {
 		/// <summary>
 		/// The default constructor uses code 999 with a generic message, not code 0.
 		/// </summary>
-		public GKS() : 
+		public QbxmlException() : 
 				base(999, "Unknown.") {
 		}
 		
-		public GKS(int code, string message) : 
+		public QbxmlException(int code, string message) : 
 				base(code, message) {
 		}
 		
-		public GKS(int code, string message, string detail) : 
+		public QbxmlException(int code, string message, string detail) : 
 				base(code, message) {
 			V = detail;
 		}
@@ -516,15 +516,15 @@ namespace rqo240H {
 		/// <summary>
 		/// Looks up the message from the code, so an unlisted code produces "Unknown."
 		/// </summary>
-		public GKS(int code) : 
-				base(code, GKS.J(code)) {
+		public QbxmlException(int code) : 
+				base(code, QbxmlException.DefaultMessage(code)) {
 		}
 	}
 
-	internal sealed class GKF : GqB
+	internal sealed class ExpenseLineList : LineList
 	{
 		
-		internal GKF(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+		internal ExpenseLineList(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
 				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
 		{
 		}
@@ -533,22 +533,22 @@ namespace rqo240H {
 		/// Creates the list on first use, so the first value parsed needs no list set up
 		/// beforehand.
 		/// </summary>
-		public override void gR(string data)
+		public override void AddItem(string data)
 		{
 			if (this.T == null)
 			{
-				this.T = new uGy();
+				this.T = new ItemList();
 			}
-			this.T.Add(new GMM(data));
+			this.T.Add(new ExpenseLine(data));
 		}
 		
 		/// <summary>
 		/// Returns null rather than throwing when there is no list yet or the index is out of
 		/// range.
 		/// </summary>
-		public GMM F(int index)
+		public ExpenseLine F(int index)
 		{
-			GMM result;
+			ExpenseLine result;
 			if (this.T == null)
 			{
 				result = null;
@@ -559,65 +559,65 @@ namespace rqo240H {
 			}
 			else
 			{
-				result = (GMM) this.T[index];
+				result = (ExpenseLine) this.T[index];
 			}
 			return result;
 		}
 	}
 
-	internal sealed class GKq : GqB
+	internal sealed class PriceLevelPerItemList : LineList
 	{
 		
-		internal GKq(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+		internal PriceLevelPerItemList(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
 				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
 		{
 		}
 		
-		public override void gR(string data)
+		public override void AddItem(string data)
 		{
-			// Unlike GKF, this assumes T already exists and does not create it.
-			T.Add(new GKK(data));
+			// Unlike ExpenseLineList, this assumes T already exists and does not create it.
+			T.Add(new PriceLevelPerItem(data));
 		}
 	}
 	
-	internal sealed class GKM : GFM
+	internal sealed class PriceLevel : QbListEntity
 	{
 		
-		private GZu idField;
+		private StringField idField;
 
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 
-		private GZu nameField;
+		private StringField nameField;
 
-		private GZx isActiveField;
+		private BoolField isActiveField;
 
-		private GZR priceLevelTypeField;
+		private EnumField priceLevelTypeField;
 
-		private GZu fixedPercentageField;
+		private StringField fixedPercentageField;
 
-		private GKq perItemList;
+		private PriceLevelPerItemList perItemList;
 
-		private GZn currencyField;
+		private ReferenceField currencyField;
 
 		private int lastIndex;
 		
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			string result = "PriceLevel";
 			return result;
 		}
 		
-		public GKM(object owner, object parent) : base(parent)
+		public PriceLevel(object owner, object parent) : base(parent)
 		{
-			if (owner is Goj)
+			if (owner is PriceLevelEvents)
 			{
-				exq = (Goj) owner;
+				events = (PriceLevelEvents) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 		
 		/// <summary>
@@ -625,108 +625,108 @@ namespace rqo240H {
 		/// records the last filled slot, which is 9. Inserting a field means growing the array of
 		/// 10 and keeping that order.
 		/// </summary>
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
-			base.o = new GFZ[10];
-			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2);
-			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			priceLevelTypeField = new GZR(this, 0, "PriceLevelType", "PriceLevelType", 2, 2, 0, 2);
-			fixedPercentageField = new GZu(this, "", "FixedPercentage", "PriceLevelFixedPercentage", 1, 1, 2);
-			perItemList = new GKq(this, "PriceLevelPerItem", "", "PriceLevelPerItemRet", "", 1, 1, 2);
-			currencyField = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+			base.fields = new QbField[10];
+			idField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new StringField(this, "", "Name", "Name", 0, 1, 2);
+			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
+			priceLevelTypeField = new EnumField(this, 0, "PriceLevelType", "PriceLevelType", 2, 2, 0, 2);
+			fixedPercentageField = new StringField(this, "", "FixedPercentage", "PriceLevelFixedPercentage", 1, 1, 2);
+			perItemList = new PriceLevelPerItemList(this, "PriceLevelPerItem", "", "PriceLevelPerItemRet", "", 1, 1, 2);
+			currencyField = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
 			// Entry 0 is the empty name, so a value of 0 here means no price level type is set.
 			priceLevelTypeField.F("", 0);
 			priceLevelTypeField.F("FixedPercentage", 1);
 			priceLevelTypeField.F("PerItem", 2);
 			// Currency is limited to QBXMLVersion 8.0 and above.
 			currencyField.h("8.0");
-			currencyField.T();
-			eyx = 0;
-			GFZ[] array = base.o;
+			currencyField.Mark();
+			fieldCount = 0;
+			QbField[] array = base.fields;
 			int num;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array[num] = idField;
-			GFZ[] array2 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array2 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array2[num] = timeCreatedField;
-			GFZ[] array3 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array3 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array3[num] = timeModifiedField;
-			GFZ[] array4 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array4 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array4[num] = editSequenceField;
-			GFZ[] array5 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array5 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array5[num] = nameField;
-			GFZ[] array6 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array6 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array6[num] = isActiveField;
-			GFZ[] array7 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array7 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array7[num] = priceLevelTypeField;
-			GFZ[] array8 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array8 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array8[num] = fixedPercentageField;
-			GFZ[] array9 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array9 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array9[num] = perItemList;
-			GFZ[] array10 = base.o;
-			eyx = (num = eyx) + 1;
+			QbField[] array10 = base.fields;
+			fieldCount = (num = fieldCount) + 1;
 			array10[num] = currencyField;
-			lastIndex = eyx - 1;
+			lastIndex = fieldCount - 1;
 			// Starts at 4.0, the lowest version allowed. Going through XI means lower versions are
 			// rejected before the base class sees them.
-			XI("4.0");
+			SetQbxmlVersion("4.0");
 		}
 		
-		public override void XI(string version)
+		public override void SetQbxmlVersion(string version)
 		{
-			// Throws GKS 752 for any version below 4.0. The component's version can therefore
+			// Throws QbxmlException 752 for any version below 4.0. The component's version can therefore
 			// never drop under 4.0.
-			if (!GFF.l(version, "4.0"))
+			if (!QbxmlSession.IsVersionAtLeast(version, "4.0"))
 			{
-				throw new GKS(752, "The PriceLevel component requires that QBXMLVersion be 4.0 or higher.");
+				throw new QbxmlException(752, "The PriceLevel component requires that QBXMLVersion be 4.0 or higher.");
 			}
-			base.XI(version);
+			base.SetQbxmlVersion(version);
 		}
 		
-		public string Ufk()
+		public string GetId()
 		{
-			string result = idField.r();
+			string result = idField.GetValue();
 			return result;
 		}
 		
-		public bool Ufn()
+		public bool IsActive()
 		{
-			bool result = isActiveField.F();
+			bool result = isActiveField.GetValue();
 			return result;
 		}
 		
-		public int UfW()
+		public int GetPriceLevelType()
 		{
-			int result = priceLevelTypeField.Q();
+			int result = priceLevelTypeField.GetValue();
 			return result;
 		}
 		
-		public string Ufc()
+		public string GetFixedPercentage()
 		{
-			string result = fixedPercentageField.r();
+			string result = fixedPercentageField.GetValue();
 			return result;
 		}
 		
-		public string UfS()
+		public string GetName()
 		{
-			string result = nameField.r();
+			string result = nameField.GetValue();
 			return result;
 		}
 		
-		public void F(bool isActive)
+		public void SetActive(bool isActive)
 		{
-			isActiveField.F(isActive);
+			isActiveField.ChangeValue(isActive);
 		}
 		
 		public void M(int priceLevelType)
@@ -740,63 +740,63 @@ namespace rqo240H {
 		/// </summary>
 		public void A(string percentage)
 		{
-			perItemList.A().Clear();
-			fixedPercentageField.gW(percentage);
+			perItemList.GetItems().Clear();
+			fixedPercentageField.ChangeValue(percentage);
 		}
 		
-		public void p(string name)
+		public void SetName(string name)
 		{
-			nameField.gW(name);
+			nameField.ChangeValue(name);
 		}
 		
-		public uGy UfH()
+		public ItemList UfH()
 		{
-			uGy result = perItemList.A();
+			ItemList result = perItemList.GetItems();
 			return result;
 		}
 		
-		internal override string Zv()
+		internal override string GetQueryEnd()
 		{
 			// These closing tags match a query request keyed by ListID and by FullName, each built
 			// from the name Zo returns.
-			string result = "</ListID></" + Zo() + "QueryRq>";
+			string result = "</ListID></" + GetObjectName() + "QueryRq>";
 			return result;
 		}
 		
-		internal override string ZH()
+		internal override string GetQueryByNameEnd()
 		{
-			string result = "</FullName></" + Zo() + "QueryRq>";
+			string result = "</FullName></" + GetObjectName() + "QueryRq>";
 			return result;
 		}
 		
-		protected internal override void Xo(GPj item)
+		protected internal override void ParseOtherElements(ExpandedXmlStreamParser item)
 		{
 			perItemList.G(item);
 		}
 	}
 
-	internal sealed class GKK : Gqj, ICloneable
+	internal sealed class PriceLevelPerItem : QbRefAggregateField, ICloneable
 	{
 		
-		internal GZn f;
+		internal ReferenceField itemRef;
 
-		internal GPF F;
+		internal AmountField customPrice;
 
-		internal GZy D;
+		internal DecimalField customPricePercent;
 
-		internal GZy k;
+		internal DecimalField adjustPercentage;
 
-		internal GZR j;
+		internal EnumField adjustRelativeTo;
 		
-		public GKK()
+		public PriceLevelPerItem()
 		{
 			V("PriceLevelPerItem", 1, 1, 2);
 		}
 		
-		public GKK(string data)
+		public PriceLevelPerItem(string data)
 		{
 			V("PriceLevelPerItem", 1, 1, 2);
-			XW(data);
+			SetText(data);
 		}
 		
 		public object Clone()
@@ -805,105 +805,105 @@ namespace rqo240H {
 			return clone;
 		}
 		
-		public override string UfU()
+		public override string GetAddOpenTag()
 		{
-			string result = "<" + T() + ">";
+			string result = "<" + GetBaseName() + ">";
 			return result;
 		}
 		
-		public override string UfR()
+		public override string GetAddCloseTag()
 		{
-			string result = "</" + T() + ">";
+			string result = "</" + GetBaseName() + ">";
 			return result;
 		}
 		
-		public override string UfL()
+		public override string GetModOpenTag()
 		{
-			string result = UfU();
+			string result = GetAddOpenTag();
 			return result;
 		}
 		
-		public override string Ufj()
+		public override string GetModCloseTag()
 		{
-			string result = UfR();
+			string result = GetAddCloseTag();
 			return result;
 		}
 		
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			f = new GZn(null, "", "Item", "ItemRef", 1, 0, 2);
-			F = new GPF(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
-			D = new GZy(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
-			k = new GZy(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
-			j = new GZR(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
-			j.F("", 0);
-			j.F("StandardPrice", 1);
-			j.F("Cost", 2);
-			j.F("CurrentCustomPrice", 3);
-			fad = 0;
-			((Gqo)this).o = new GFZ[5];
-			GFZ[] array = ((Gqo)this).o;
+			itemRef = new ReferenceField(null, "", "Item", "ItemRef", 1, 0, 2);
+			customPrice = new AmountField(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
+			customPricePercent = new DecimalField(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
+			adjustPercentage = new DecimalField(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
+			adjustRelativeTo = new EnumField(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
+			adjustRelativeTo.F("", 0);
+			adjustRelativeTo.F("StandardPrice", 1);
+			adjustRelativeTo.F("Cost", 2);
+			adjustRelativeTo.F("CurrentCustomPrice", 3);
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[5];
+			QbField[] array = ((QbFieldGroup)this).o;
 			int num;
-			fad = (num = fad) + 1;
-			array[num] = f;
-			GFZ[] array2 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array2[num] = F;
-			GFZ[] array3 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array3[num] = D;
-			GFZ[] array4 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array4[num] = k;
-			GFZ[] array5 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array5[num] = j;
+			fieldCount = (num = fieldCount) + 1;
+			array[num] = itemRef;
+			QbField[] array2 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array2[num] = customPrice;
+			QbField[] array3 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array3[num] = customPricePercent;
+			QbField[] array4 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array4[num] = adjustPercentage;
+			QbField[] array5 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array5[num] = adjustRelativeTo;
 		}
 		
-		public override string XS(object context)
+		public override string RenderWithOwner(object context)
 		{
 			// Each per-item line must have either CustomPrice or CustomPricePercent set before it
-			// is written out. Otherwise it throws GKS 201.
-			if (!F.ZX() && !D.ZX())
+			// is written out. Otherwise it throws QbxmlException 201.
+			if (!customPrice.HasValue() && !customPricePercent.HasValue())
 			{
-				throw new GKS(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
+				throw new QbxmlException(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
 			}
-			string result = base.XS(context);
+			string result = base.RenderWithOwner(context);
 			return result;
 		}
 		
 		public string i()
 		{
-			string result = f.A();
+			string result = itemRef.GetFullName();
 			return result;
 		}
 		
-		public string x()
+		public string GetItemId()
 		{
-			string result = f.F();
+			string result = itemRef.GetListId();
 			return result;
 		}
 		
-		public string w()
+		public string GetCustomPrice()
 		{
-			string result = F.T();
+			string result = customPrice.GetValue();
 			return result;
 		}
 		
-		public string Q()
+		public string GetCustomPricePercent()
 		{
-			string result = D.C();
+			string result = customPricePercent.GetValue();
 			return result;
 		}
 		
-		public void V(string value)
+		public void SetItemId(string value)
 		{
-			f.i(value);
+			itemRef.SetListId(value);
 		}
 		
-		public void b(string value)
+		public void SetItemName(string value)
 		{
-			f.M(value);
+			itemRef.SetFullName(value);
 		}
 		
 		/// <summary>
@@ -912,12 +912,12 @@ namespace rqo240H {
 		/// </summary>
 		public void p(string price)
 		{
-			F.A(price);
+			customPrice.A(price);
 			if (price.Length != 0)
 			{
-				k.h("");
-				j.p(0);
-				D.h("");
+				adjustPercentage.h("");
+				adjustRelativeTo.p(0);
+				customPricePercent.h("");
 			}
 		}
 		
@@ -927,476 +927,476 @@ namespace rqo240H {
 		/// </summary>
 		public void s(string percent)
 		{
-			D.h(percent);
-			k.h("");
-			j.p(0);
-			F.A("");
+			customPricePercent.h(percent);
+			adjustPercentage.h("");
+			adjustRelativeTo.p(0);
+			customPrice.A("");
 		}
 	}
 	
-	internal sealed class GKP : GqZ
+	internal sealed class PurchaseOrderLineList : GqZ
 	{
 		
-		internal GKP(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+		internal PurchaseOrderLineList(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
 				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
 		{
 		}
 		
-		public override void gR(string data)
+		public override void AddItem(string data)
 		{
-			T.Add(new GPo(data));
+			T.Add(new PurchaseOrderLine(data));
 		}
 	}
 
-	internal sealed class GKZ : Gqh
+	internal sealed class PurchaseOrder : LineTransactionBase
 	{
 		
-		internal GZu n;
+		internal StringField txnId;
 
-		internal GZi o;
+		internal NumberField txnNumber;
 
-		internal GZu fjs;
+		internal StringField timeCreated;
 
-		internal GZu fjt;
+		internal StringField timeModified;
 
-		internal GZu fju;
+		internal StringField editSequence;
 
-		internal GZn fjv;
+		internal ReferenceField vendorRef;
 
-		internal GZn W;
+		internal ReferenceField shipToEntityRef;
 
-		internal GZu L;
+		internal StringField refNumber;
 
-		internal GZV fjw;
+		internal DateField txnDate;
 
-		internal GZV fjx;
+		internal DateField expectedDate;
 
-		internal GZV j;
+		internal DateField dueDate;
 
-		internal Gqu fjy;
+		internal AddressField shipAddress;
 
-		internal Gqu fjz;
+		internal AddressField vendorAddress;
 
-		internal GZn fka;
+		internal ReferenceField shipMethodRef;
 
-		internal GPF fkb;
+		internal AmountField totalAmount;
 
-		internal GZu fkc;
+		internal StringField memo;
 
-		internal GZu S;
+		internal StringField vendorMsg;
 
-		internal GZx q;
+		internal BoolField isToBePrinted;
 
-		internal GZn fkd;
+		internal ReferenceField termsRef;
 
-		internal GZu fke;
+		internal StringField fob;
 
-		internal GZn fkf;
+		internal ReferenceField classRef;
 
-		internal GKP T;
+		internal PurchaseOrderLineList purchaseOrderLines;
 
-		internal GZh fkg;
+		internal BoolFlagField isManuallyClosed;
 
-		internal GZx i;
+		internal BoolField isFullyReceived;
 
-		internal GZx fkh;
+		internal BoolField isToBeEmailed;
 
-		internal GZx fki;
+		internal BoolField isTaxIncluded;
 
-		internal GZu fkj;
+		internal StringField other1;
 
-		internal GZu fkk;
+		internal StringField other2;
 
-		internal GZn fkl;
+		internal ReferenceField salesTaxCodeRef;
 
-		internal GZn B;
+		internal ReferenceField currencyRef;
 		
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			string result = "PurchaseOrder";
 			return result;
 		}
 		
-		internal override int Ufd()
+		internal override int GetAccountLinesIndex()
 		{
 			int result = -1;
 			return result;
 		}
 		
-		internal override int UfB()
+		internal override int GetItemLinesIndex()
 		{
 			int result = 30;
 			return result;
 		}
 		
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
-			base.o = new GFZ[36];
-			// The array is filled by explicit index below rather than in sequence, so eyx is set
+			base.fields = new QbField[36];
+			// The array is filled by explicit index below rather than in sequence, so fieldCount is set
 			// to 36 up front. Every slot from 0 to 35 is assigned exactly once.
-			eyx = 36;
-			n = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
-			o = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-			fjv = new GZn(this, "", "Vendor", "VendorRef", 1, 1, 2);
-			W = new GZn(this, "", "ShipTo", "ShipToEntityRef", 1, 1, 2);
-			L = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-			fjw = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-			fjx = new GZV(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
-			j = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
-			T = new GKP(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
-			fjy = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
-			fjz = new Gqu(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
-			fka = new GZn(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
-			fkb = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
-			fkc = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-			S = new GZu(this, "", "VendorMessage", "VendorMsg", 1, 1, 2, 99);
-			q = new GZx(this, true, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
-			fkd = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
-			fjs = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			fjt = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			fju = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-			fke = new GZu(this, "", "FOB", "FOB", 1, 1, 2, 13);
-			fkf = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
-			fba = new GZq(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
-			base.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-			base.w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
-			fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-			t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
-			fkg = new GZh(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
-			i = new GZx(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
-			fkh = new GZx(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
-			fki = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-			fkl = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-			((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-			fkj = new GZu(this, "", "Other1", "Other1", 1, 1, 2);
-			fkk = new GZu(this, "", "Other2", "Other2", 1, 1, 2);
-			B = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+			fieldCount = 36;
+			txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+			txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+			vendorRef = new ReferenceField(this, "", "Vendor", "VendorRef", 1, 1, 2);
+			shipToEntityRef = new ReferenceField(this, "", "ShipTo", "ShipToEntityRef", 1, 1, 2);
+			refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+			txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+			expectedDate = new DateField(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
+			dueDate = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
+			purchaseOrderLines = new PurchaseOrderLineList(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
+			shipAddress = new AddressField(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+			vendorAddress = new AddressField(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
+			shipMethodRef = new ReferenceField(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
+			totalAmount = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+			memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+			vendorMsg = new StringField(this, "", "VendorMessage", "VendorMsg", 1, 1, 2, 99);
+			isToBePrinted = new BoolField(this, true, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+			termsRef = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+			timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+			fob = new StringField(this, "", "FOB", "FOB", 1, 1, 2, 13);
+			classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+			linkedTxns = new LinkedTxnList(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
+			base.tax1Total = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+			base.tax2Total = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
+			isManuallyClosed = new BoolFlagField(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+			isFullyReceived = new BoolField(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
+			isToBeEmailed = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+			isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+			salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			other1 = new StringField(this, "", "Other1", "Other1", 1, 1, 2);
+			other2 = new StringField(this, "", "Other2", "Other2", 1, 1, 2);
+			currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
 			// Tax totals and the first exchange rate start at CA2.0. The x calls further down
 			// attach CA3.0 to the same three fields.
-			base.q.h("CA2.0");
-			base.w.h("CA2.0");
+			base.tax1Total.h("CA2.0");
+			base.tax2Total.h("CA2.0");
 			fbb.h("CA2.0");
 			t.h("3.0");
-			((GFZ)((GqV)this).V).h("8.0");
-			fkj.h("6.0");
-			fkk.h("6.0");
-			fkh.h("6.0");
-			fki.h("6.0");
-			fkl.h("6.0");
-			((GFZ)base.q).x("CA3.0");
-			((GFZ)base.w).x("CA3.0");
-			fbb.x("CA3.0");
-			B.h("8.0");
+			((QbField)((TransactionBase)this).V).h("8.0");
+			other1.h("6.0");
+			other2.h("6.0");
+			isToBeEmailed.h("6.0");
+			isTaxIncluded.h("6.0");
+			salesTaxCodeRef.h("6.0");
+			((QbField)base.tax1Total).SetMaxVersion("CA3.0");
+			((QbField)base.tax2Total).SetMaxVersion("CA3.0");
+			fbb.SetMaxVersion("CA3.0");
+			currencyRef.h("8.0");
 			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the
 			// writable currency on PriceLevel.
-			B.T();
-			base.o[0] = n;
-			base.o[4] = o;
-			base.o[5] = fjv;
-			base.o[7] = W;
-			base.o[10] = L;
-			base.o[9] = fjw;
-			base.o[15] = fjx;
-			base.o[14] = j;
-			// Slot 30 holds the line list, matching the value 30 returned by UfB.
-			base.o[30] = T;
-			base.o[12] = fjy;
-			base.o[11] = fjz;
-			base.o[16] = fka;
-			base.o[19] = fkb;
-			base.o[20] = B;
-			base.o[21] = fkc;
-			base.o[22] = S;
-			base.o[23] = q;
-			base.o[13] = fkd;
-			base.o[1] = fjs;
-			base.o[2] = fjt;
-			base.o[3] = fju;
-			base.o[17] = fke;
-			base.o[6] = fkf;
-			base.o[31] = fba;
-			base.o[32] = base.q;
-			base.o[33] = base.w;
-			base.o[34] = fbb;
-			base.o[8] = t;
-			base.o[18] = fkg;
-			base.o[24] = fkh;
-			base.o[25] = fki;
-			base.o[26] = fkl;
-			base.o[27] = fkj;
-			base.o[28] = fkk;
-			base.o[29] = ((GqV)this).V;
-			base.o[35] = i;
+			currencyRef.Mark();
+			base.fields[0] = txnId;
+			base.fields[4] = txnNumber;
+			base.fields[5] = vendorRef;
+			base.fields[7] = shipToEntityRef;
+			base.fields[10] = refNumber;
+			base.fields[9] = txnDate;
+			base.fields[15] = expectedDate;
+			base.fields[14] = dueDate;
+			// Slot 30 holds the line list, matching the value 30 returned by GetItemLinesIndex.
+			base.fields[30] = purchaseOrderLines;
+			base.fields[12] = shipAddress;
+			base.fields[11] = vendorAddress;
+			base.fields[16] = shipMethodRef;
+			base.fields[19] = totalAmount;
+			base.fields[20] = currencyRef;
+			base.fields[21] = memo;
+			base.fields[22] = vendorMsg;
+			base.fields[23] = isToBePrinted;
+			base.fields[13] = termsRef;
+			base.fields[1] = timeCreated;
+			base.fields[2] = timeModified;
+			base.fields[3] = editSequence;
+			base.fields[17] = fob;
+			base.fields[6] = classRef;
+			base.fields[31] = linkedTxns;
+			base.fields[32] = base.tax1Total;
+			base.fields[33] = base.tax2Total;
+			base.fields[34] = fbb;
+			base.fields[8] = t;
+			base.fields[18] = isManuallyClosed;
+			base.fields[24] = isToBeEmailed;
+			base.fields[25] = isTaxIncluded;
+			base.fields[26] = salesTaxCodeRef;
+			base.fields[27] = other1;
+			base.fields[28] = other2;
+			base.fields[29] = ((TransactionBase)this).V;
+			base.fields[35] = isFullyReceived;
 		}
 		
-		public GKZ(object owner, object parent) : base(parent)
+		public PurchaseOrder(object owner, object parent) : base(parent)
 		{
-			if (owner is Gou)
+			if (owner is PurchaseOrderEvents)
 			{
-				exq = (Gou) owner;
+				events = (PurchaseOrderEvents) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 		
-		public string u()
+		public string GetTxnId()
 		{
-			string result = n.r();
+			string result = txnId.GetValue();
 			return result;
 		}
 		
-		public string s()
+		public string GetVendorName()
 		{
-			string result = fjv.A();
+			string result = vendorRef.GetFullName();
 			return result;
 		}
 		
-		public string w()
+		public string GetVendorId()
 		{
-			string result = fjv.F();
+			string result = vendorRef.GetListId();
 			return result;
 		}
 		
-		public string G()
+		public string GetShipToEntityName()
 		{
-			string result = W.A();
+			string result = shipToEntityRef.GetFullName();
 			return result;
 		}
 		
-		public string V()
+		public string GetShipToEntityId()
 		{
-			string result = W.F();
+			string result = shipToEntityRef.GetListId();
 			return result;
 		}
 		
-		public string l()
+		public string GetRefNumber()
 		{
-			string result = L.r();
+			string result = refNumber.GetValue();
 			return result;
 		}
 		
 		public string F()
 		{
-			string result = fjw.r();
+			string result = txnDate.GetValue();
 			return result;
 		}
 		
-		public string N()
+		public string GetExpectedDate()
 		{
-			string result = fjx.r();
+			string result = expectedDate.GetValue();
 			return result;
 		}
 		
-		public string M()
+		public string GetDueDate()
 		{
-			string result = j.r();
+			string result = dueDate.GetValue();
 			return result;
 		}
 		
 		public string b()
 		{
-			string result = fjy.z();
+			string result = shipAddress.z();
 			return result;
 		}
 		
 		public string Q()
 		{
-			string result = fjz.z();
+			string result = vendorAddress.z();
 			return result;
 		}
 		
-		public string C()
+		public string GetShipMethodName()
 		{
-			string result = fka.A();
+			string result = shipMethodRef.GetFullName();
 			return result;
 		}
 		
-		public string e()
+		public string GetShipMethodId()
 		{
-			string result = fka.F();
+			string result = shipMethodRef.GetListId();
 			return result;
 		}
 		
-		public string y()
+		public string GetTotalAmount()
 		{
-			string result = fkb.T();
+			string result = totalAmount.GetValue();
 			return result;
 		}
 		
-		public string uk()
+		public string GetMemo()
 		{
-			string result = fkc.r();
+			string result = memo.GetValue();
 			return result;
 		}
 		
-		public string uu()
+		public string GetVendorMsg()
 		{
-			string result = S.r();
+			string result = vendorMsg.GetValue();
 			return result;
 		}
 		
-		public bool us()
+		public bool IsToBePrinted()
 		{
-			bool result = q.F();
+			bool result = isToBePrinted.GetValue();
 			return result;
 		}
 		
-		public string uw()
+		public string GetTermsName()
 		{
-			string result = fkd.A();
+			string result = termsRef.GetFullName();
 			return result;
 		}
 		
-		public string ua()
+		public string GetTermsId()
 		{
-			string result = fkd.F();
+			string result = termsRef.GetListId();
 			return result;
 		}
 		
-		public int ut()
+		public int GetIsManuallyClosed()
 		{
-			int result = fkg.h();
+			int result = isManuallyClosed.GetState();
 			return result;
 		}
 		
-		public override uGy UfP()
+		public override ItemList UfP()
 		{
-			uGy result = T.A();
+			ItemList result = purchaseOrderLines.GetItems();
 			return result;
 		}
 		
-		public uGy uP()
+		public ItemList uP()
 		{
-			uGy result = fba.A();
+			ItemList result = linkedTxns.GetItems();
 			return result;
 		}
 		
-		public bool uH()
+		public bool IsFullyReceived()
 		{
-			bool result = i.F();
+			bool result = isFullyReceived.GetValue();
 			return result;
 		}
 		
-		public string uG()
+		public string GetOther1()
 		{
-			string result = fkj.r();
+			string result = other1.GetValue();
 			return result;
 		}
 		
-		public string uV()
+		public string GetOther2()
 		{
-			string result = fkk.r();
+			string result = other2.GetValue();
 			return result;
 		}
 		
-		public void M(string value)
+		public void SetVendorName(string value)
 		{
-			fjv.M(value);
+			vendorRef.SetFullName(value);
 		}
 		
-		public void V(string value)
+		public void SetVendorId(string value)
 		{
-			fjv.i(value);
+			vendorRef.SetListId(value);
 		}
 		
-		public void N(string value)
+		public void SetShipToEntityName(string value)
 		{
-			W.M(value);
+			shipToEntityRef.SetFullName(value);
 		}
 		
-		public void y(string value)
+		public void SetShipToEntityId(string value)
 		{
-			W.i(value);
+			shipToEntityRef.SetListId(value);
 		}
 		
-		public void e(string value)
+		public void SetRefNumber(string value)
 		{
-			L.gW(value);
+			refNumber.ChangeValue(value);
 		}
 		
-		public void C(string value)
+		public void SetTxnDate(string value)
 		{
-			fjw.gW(value);
+			txnDate.ChangeValue(value);
 		}
 		
-		public void A(string value)
+		public void SetExpectedDate(string value)
 		{
-			fjx.gW(value);
+			expectedDate.ChangeValue(value);
 		}
 		
-		public void b(string value)
+		public void SetDueDate(string value)
 		{
-			j.gW(value);
+			dueDate.ChangeValue(value);
 		}
 		
 		public void qM(string value)
 		{
-			fjy.ii(value);
+			shipAddress.ii(value);
 		}
 		
 		public void qV(string value)
 		{
-			fjz.ii(value);
+			vendorAddress.ii(value);
 		}
 		
-		public void qN(string value)
+		public void SetShipMethodName(string value)
 		{
-			fka.M(value);
+			shipMethodRef.SetFullName(value);
 		}
 		
-		public void qy(string value)
+		public void SetShipMethodId(string value)
 		{
-			fka.i(value);
+			shipMethodRef.SetListId(value);
 		}
 		
-		public void qe(string value)
+		public void SetMemo(string value)
 		{
-			fkc.gW(value);
+			memo.ChangeValue(value);
 		}
 		
-		public void qC(string value)
+		public void SetVendorMsg(string value)
 		{
-			S.gW(value);
+			vendorMsg.ChangeValue(value);
 		}
 		
-		public void qA(bool value)
+		public void SetToBePrinted(bool value)
 		{
-			q.F(value);
+			isToBePrinted.ChangeValue(value);
 		}
 		
-		public void qb(string value)
+		public void SetTermsName(string value)
 		{
-			fkd.M(value);
+			termsRef.SetFullName(value);
 		}
 		
-		public void SM(string value)
+		public void SetTermsId(string value)
 		{
-			fkd.i(value);
+			termsRef.SetListId(value);
 		}
 		
-		public void SV(int value)
+		public void SetManuallyClosed(int value)
 		{
-			fkg.i(value);
+			isManuallyClosed.SetState(value);
 		}
 		
 		public void SN(string value)
 		{
-			fkj.V(value);
+			other1.V(value);
 		}
 		
 		public void Sy(string value)
 		{
-			fkk.V(value);
+			other2.V(value);
 		}
 		
 		/// <summary>
-		/// Modifying a purchase order requires QBXMLVersion 2.1 or higher and throws GKS 752
+		/// Modifying a purchase order requires QBXMLVersion 2.1 or higher and throws QbxmlException 752
 		/// otherwise.
 		/// </summary>
-		protected internal override void Zk()
+		protected internal override void CheckUpdateSupported()
 		{
-			if (!((GFF)this).D("2.1"))
+			if (!((QbxmlSession)this).IsVersionAtLeast("2.1"))
 			{
-				throw new GKS(752, "QBXMLVersion must be 2.1 or higher to modify Purchase Orders.");
+				throw new QbxmlException(752, "QBXMLVersion must be 2.1 or higher to modify Purchase Orders.");
 			}
 		}
 		
@@ -1405,67 +1405,67 @@ namespace rqo240H {
 		/// other field to the base class. The index is not range-checked, so a bad index raises the
 		/// list's own exception.
 		/// </summary>
-		protected internal override string Hj(BFR request)
+		protected internal override string Config(ConfigLine request)
 		{
 			string result;
-			if (request.K("LineItems.InventorySiteLocationId"))
+			if (request.IsNamed("LineItems.InventorySiteLocationId"))
 			{
-				int index = request.N();
-				if (request.A())
+				int index = request.GetIndex();
+				if (request.IsRead())
 				{
-					result = ((GPo) T.A()[index]).u();
+					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index]).GetInventorySiteLocationId();
 				}
 				else
 				{
-					((Gql) T.A()[index]).D(request.V());
+					((ItemLine) purchaseOrderLines.GetItems()[index]).D(request.GetValue());
 					result = "";
 				}
 			}
-			else if (request.K("LineItems.InventorySiteLocationName"))
+			else if (request.IsNamed("LineItems.InventorySiteLocationName"))
 			{
-				int index2 = request.N();
-				if (request.A())
+				int index2 = request.GetIndex();
+				if (request.IsRead())
 				{
-					result = ((GPo) T.A()[index2]).C();
+					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index2]).GetInventorySiteLocationName();
 				}
 				else
 				{
-					((GPo) T.A()[index2]).p(request.V());
+					((PurchaseOrderLine) purchaseOrderLines.GetItems()[index2]).p(request.GetValue());
 					result = "";
 				}
 			}
-			else if (request.A() && request.K("LineItems.IsPrintItemsInGroup"))
+			else if (request.IsRead() && request.IsNamed("LineItems.IsPrintItemsInGroup"))
 			{
 				// IsPrintItemsInGroup and TotalAmount are only handled here on reads. Writes to
 				// them fall through to the base class.
-				result = string.Concat(((GPo) T.A()[request.N()]).s());
+				result = string.Concat(((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).IsPrintItemsInGroup());
 			}
-			else if (request.A() && request.K("LineItems.TotalAmount"))
+			else if (request.IsRead() && request.IsNamed("LineItems.TotalAmount"))
 			{
-				result = ((GPo) T.A()[request.N()]).l();
+				result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).GetTotalAmount();
 			}
 			else
 			{
-				result = base.Hj(request);
+				result = base.Config(request);
 			}
 			return result;
 		}
 	}
 
-	internal sealed class GPo : GqG
+	internal sealed class PurchaseOrderLine : GqG
 	{
 		
-		private GZh isManuallyClosedField;
+		private BoolFlagField isManuallyClosedField;
 
-		private GZu partNumberField;
+		private StringField partNumberField;
 
-		private GZy receivedQuantityField;
+		private DecimalField receivedQuantityField;
 
-		private GZx isPrintItemsInGroupField;
+		private BoolField isPrintItemsInGroupField;
 
-		private GPF totalAmountField;
+		private AmountField totalAmountField;
 		
-		public GPo()
+		public PurchaseOrderLine()
 		{
 			V("PurchaseOrderLine", 1, 1, 2);
 		}
@@ -1473,125 +1473,125 @@ namespace rqo240H {
 		/// <summary>
 		/// Keeps the raw data after parsing, in W.
 		/// </summary>
-		public GPo(string data)
+		public PurchaseOrderLine(string data)
 		{
 			V("PurchaseOrderLine", 1, 1, 2);
-			XW(data);
-			((GqW)this).W = data;
+			SetText(data);
+			((QbAggregateField)this).W = data;
 		}
 		
 		/// <summary>
 		/// The base fields are created first, and this list then orders all 22 fields. That order
-		/// sets their index positions, and fad ends at 22.
+		/// sets their index positions, and fieldCount ends at 22.
 		/// </summary>
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			base.UfI();
-			isManuallyClosedField = new GZh(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
-			partNumberField = new GZu(null, "", "PartNumber", "ManufacturerPartNumber", 1, 1, 2);
-			receivedQuantityField = new GZy(null, "", "ReceivedQuantity", "ReceivedQuantity", 2, 2, 0);
-			totalAmountField = new GPF(null, "", "TotalAmount", "TotalAmount", 1, 1, 0);
-			isPrintItemsInGroupField = new GZx(null, false, "IsPrintItemsInGroup", "IsPrintItemsInGroup", 1, 1, 0);
+			base.InitializeFields();
+			isManuallyClosedField = new BoolFlagField(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+			partNumberField = new StringField(null, "", "PartNumber", "ManufacturerPartNumber", 1, 1, 2);
+			receivedQuantityField = new DecimalField(null, "", "ReceivedQuantity", "ReceivedQuantity", 2, 2, 0);
+			totalAmountField = new AmountField(null, "", "TotalAmount", "TotalAmount", 1, 1, 0);
+			isPrintItemsInGroupField = new BoolField(null, false, "IsPrintItemsInGroup", "IsPrintItemsInGroup", 1, 1, 0);
 			// ManufacturerPartNumber requires QBXMLVersion 7.0.
 			partNumberField.h("7.0");
-			fad = 0;
-			((Gqo)this).o = new GFZ[22];
-			GFZ[] array = ((Gqo)this).o;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[22];
+			QbField[] array = ((QbFieldGroup)this).o;
 			int num;
-			fad = (num = fad) + 1;
-			array[num] = fae;
-			GFZ[] array2 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array2[num] = ((Gql)this).o;
-			GFZ[] array3 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array3[num] = ((Gqj)this).o;
-			GFZ[] array4 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			fieldCount = (num = fieldCount) + 1;
+			array[num] = lineId;
+			QbField[] array2 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array2[num] = ((ItemLine)this).itemRef;
+			QbField[] array3 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array3[num] = ((QbRefAggregateField)this).o;
+			QbField[] array4 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array4[num] = partNumberField;
-			GFZ[] array5 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array5[num] = fak;
-			GFZ[] array6 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array6[num] = faf;
-			GFZ[] array7 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array7[num] = ((Gqj)this).W;
-			GFZ[] array8 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array8[num] = j;
-			GFZ[] array9 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array5 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array5[num] = desc;
+			QbField[] array6 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array6[num] = quantity;
+			QbField[] array7 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array7[num] = ((QbRefAggregateField)this).W;
+			QbField[] array8 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array8[num] = overrideUOMSetRef;
+			QbField[] array9 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array9[num] = isPrintItemsInGroupField;
-			GFZ[] array10 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array10 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array10[num] = totalAmountField;
-			GFZ[] array11 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array11[num] = P;
-			GFZ[] array12 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array12[num] = fai;
-			GFZ[] array13 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array13[num] = fan;
-			GFZ[] array14 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array14[num] = ((Gql)this).j;
-			GFZ[] array15 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array15[num] = ((Gql)this).l;
-			GFZ[] array16 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array11 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array11[num] = rate;
+			QbField[] array12 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array12[num] = classRef;
+			QbField[] array13 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array13[num] = amount;
+			QbField[] array14 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array14[num] = ((ItemLine)this).inventorySiteLocationRef;
+			QbField[] array15 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array15[num] = ((ItemLine)this).customerRef;
+			QbField[] array16 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array16[num] = far;
-			GFZ[] array17 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array17[num] = faj;
-			GFZ[] array18 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array17 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array17[num] = salesTaxCodeRef;
+			QbField[] array18 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array18[num] = receivedQuantityField;
-			GFZ[] array19 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array19 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array19[num] = isManuallyClosedField;
-			GFZ[] array20 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array20[num] = B;
-			GFZ[] array21 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array21[num] = fas;
-			GFZ[] array22 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array22[num] = H;
+			QbField[] array20 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array20[num] = overrideItemAccountRef;
+			QbField[] array21 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array21[num] = other1;
+			QbField[] array22 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array22[num] = other2;
 		}
 		
-		public string V()
+		public string GetPartNumber()
 		{
-			string result = partNumberField.r();
+			string result = partNumberField.GetValue();
 			return result;
 		}
 		
-		public int b()
+		public int GetIsManuallyClosed()
 		{
-			int result = isManuallyClosedField.h();
+			int result = isManuallyClosedField.GetState();
 			return result;
 		}
 		
-		public string p()
+		public string GetReceivedQuantity()
 		{
-			string result = receivedQuantityField.C();
+			string result = receivedQuantityField.GetValue();
 			return result;
 		}
 		
-		public bool s()
+		public bool IsPrintItemsInGroup()
 		{
-			bool result = isPrintItemsInGroupField.F();
+			bool result = isPrintItemsInGroupField.GetValue();
 			return result;
 		}
 		
-		public string l()
+		public string GetTotalAmount()
 		{
-			string result = totalAmountField.T();
+			string result = totalAmountField.GetValue();
 			return result;
 		}
 		
@@ -1607,7 +1607,7 @@ namespace rqo240H {
 		public void M(int isManuallyClosed)
 		{
 			io();
-			isManuallyClosedField.i(isManuallyClosed);
+			isManuallyClosedField.SetState(isManuallyClosed);
 		}
 	}
 }

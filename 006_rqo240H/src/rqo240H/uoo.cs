@@ -3,20 +3,20 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// Line collection named by objectName; rendering copies ezw onto each line and skips lines
+	/// Line collection named by objectName; rendering copies renderMode onto each line and skips lines
 	/// without a value.
 	/// </summary>
-	internal sealed class uoo : GqB
+	internal sealed class uoo : LineList
 	{
 		public uoo(Object owner, String objectName, String prefix, String columnName, String xmlName,
 							String parentName, int type, int mode, int flags)
 			 : base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{
-			ezr = objectName;
-			base.T = new uGy();
+			fieldName = objectName;
+			base.T = new ItemList();
 		}
 
-		internal override String Zg()
+		internal override String ToXml()
 		{
 			String result;
 			if (base.T == null)
@@ -28,24 +28,24 @@ namespace rqo240H
 				String xml = "";
 				for (int index = 0; index < base.T.Count; index++)
 				{
-					GZn line = (GZn)base.T[index];
-					if (line.ZX() == false)
+					ReferenceField line = (ReferenceField)base.T[index];
+					if (line.HasValue() == false)
 					{
 						continue;
 					}
-					line.ezw = ezw;
-					xml = xml + line.Zg();
+					line.renderMode = renderMode;
+					xml = xml + line.ToXml();
 				}
 				result = xml;
 			}
 			return result;
 		}
 
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			// Parsed lines are named after S, while padding lines in T are named after i.
-			GZn line = new GZn(V(), "", this.S, this.S, y(), ((GFZ)this).A(), J());
-			line.XW(nodeXML);
+			ReferenceField line = new ReferenceField(V(), "", this.S, this.S, GetAddMode(), ((QbField)this).A(), J());
+			line.SetText(nodeXML);
 			base.T.Add(line);
 		}
 
@@ -60,7 +60,7 @@ namespace rqo240H
 			}
 			else
 			{
-				value = ((GZn)base.T[index]).F();
+				value = ((ReferenceField)base.T[index]).GetListId();
 			}
 			return value;
 		}
@@ -74,7 +74,7 @@ namespace rqo240H
 			}
 			else
 			{
-				value = ((GZn)base.T[index]).A();
+				value = ((ReferenceField)base.T[index]).GetFullName();
 			}
 			return value;
 		}
@@ -86,7 +86,7 @@ namespace rqo240H
 			{
 				this.T(index + 1);
 			}
-			((GZn)base.T[index]).i(value);
+			((ReferenceField)base.T[index]).SetListId(value);
 		}
 
 		public void vk(int index, String value)
@@ -95,23 +95,23 @@ namespace rqo240H
 			{
 				this.T(index + 1);
 			}
-			((GZn)base.T[index]).M(value);
+			((ReferenceField)base.T[index]).SetFullName(value);
 		}
 
 		/// <summary>
-		/// Same resize rule as in GZZ: truncate when smaller, pad with new lines when larger.
+		/// Same resize rule as in LinkToTxnIdList: truncate when smaller, pad with new lines when larger.
 		/// </summary>
 		public void T(int newCount)
 		{
 			if (newCount < base.T.Count)
 			{
-				base.T.y(newCount);
+				base.T.Truncate(newCount);
 			}
 			else
 			{
 				for (; base.T.Count < newCount;)
 				{
-					GZn line = new GZn(V(), "", this.i, this.i, y(), ((GFZ)this).A(), J());
+					ReferenceField line = new ReferenceField(V(), "", this.i, this.i, GetAddMode(), ((QbField)this).A(), J());
 					base.T.Add(line);
 				}
 			}

@@ -10,73 +10,73 @@ namespace ADO.NET
 { 
 internal class QBPOSConnectionStringParser
 {
-  public static void ApplyConnectionAttributes(llT context, lua output)
+  public static void ApplyConnectionAttributes(OperationContext context, AttributeBag output)
   {
-    LYB service = (LYB)context.Wk("language.service");
-    lua connection = service.Fh("_connection");
+    LanguageService service = (LanguageService)context.GetObject("language.service");
+    AttributeBag connection = service.Item("_connection");
     string pageSize;
     string conn;
     string option;
     string proxySsl;
     int verbosity;
-    bool skip = Ro.bo(connection.Wq("ConnectionObject"));
+    bool skip = TextHelper.IsEmpty(connection.Get("ConnectionObject"));
     if (!skip)
     {
-      output.oq("connectionobject", connection.Wq("ConnectionObject"));
+      output.Set("connectionobject", connection.Get("ConnectionObject"));
     }
-    skip = Ro.bo(connection.Wq("ObjectName"));
+    skip = TextHelper.IsEmpty(connection.Get("ObjectName"));
     if (!skip)
     {
-      output.oq("objectname", connection.Wq("ObjectName"));
+      output.Set("objectname", connection.Get("ObjectName"));
     }
-    skip = Ro.bo(connection.Wq("ObjectType"));
+    skip = TextHelper.IsEmpty(connection.Get("ObjectType"));
     if (!skip)
     {
-      output.oq("objecttype", connection.Wq("ObjectType"));
+      output.Set("objecttype", connection.Get("ObjectType"));
     }
-    skip = Ro.bo(connection.Wq("RefId"));
+    skip = TextHelper.IsEmpty(connection.Get("RefId"));
     if (!skip)
     {
-      output.oq("refid", connection.Wq("RefId"));
+      output.Set("refid", connection.Get("RefId"));
     }
-    skip = Ro.bo(connection.Wq("RepeatElement"));
+    skip = TextHelper.IsEmpty(connection.Get("RepeatElement"));
     if (!skip)
     {
-      output.oq("repeatelement", connection.Wq("RepeatElement"));
+      output.Set("repeatelement", connection.Get("RepeatElement"));
     }
-    skip = Ro.bo(connection.Wq("SubRepeatElement"));
+    skip = TextHelper.IsEmpty(connection.Get("SubRepeatElement"));
     if (!skip)
     {
-      output.oq("subrepeatelement", connection.Wq("SubRepeatElement"));
+      output.Set("subrepeatelement", connection.Get("SubRepeatElement"));
     }
-    skip = Ro.bo(connection.Wq("QBPOSXMLVersion"));
+    skip = TextHelper.IsEmpty(connection.Get("QBPOSXMLVersion"));
     if (!skip)
     {
-      output.oq("qbposxmlversion", connection.Wq("QBPOSXMLVersion"));
+      output.Set("qbposxmlversion", connection.Get("QBPOSXMLVersion"));
     }
-    skip = Ro.bo(connection.Wq("QBPOSVersion"));
+    skip = TextHelper.IsEmpty(connection.Get("QBPOSVersion"));
     if (!skip)
     {
-      output.oq("qbposversion", connection.Wq("QBPOSVersion"));
+      output.Set("qbposversion", connection.Get("QBPOSVersion"));
     }
-    skip = Ro.bo(connection.Wq("QBPOSPractice"));
+    skip = TextHelper.IsEmpty(connection.Get("QBPOSPractice"));
     if (!skip)
     {
-      output.oq("qbpospractice", connection.Wq("QBPOSPractice"));
+      output.Set("qbpospractice", connection.Get("QBPOSPractice"));
     }
     // With no PageSize supplied the output always gets "500".
     pageSize = "500";
-    skip = Ro.bo(connection.Wq("PageSize"));
+    skip = TextHelper.IsEmpty(connection.Get("PageSize"));
     if (!skip)
     {
       // The presence check uses "PageSize" but the value is read as "pagesize", so both spellings
       // must resolve to the same attribute for a supplied page size to be used.
-      pageSize = connection.Wq("pagesize");
+      pageSize = connection.Get("pagesize");
     }
-    output.oq("pagesize", pageSize);
+    output.Set("pagesize", pageSize);
     // This throws only when both url and companyfile are non-empty; either one alone, or neither,
     // passes.
-    skip = Ro.bo(connection.Wq("url")) || Ro.bo(connection.Wq("companyfile"));
+    skip = TextHelper.IsEmpty(connection.Get("url")) || TextHelper.IsEmpty(connection.Get("companyfile"));
     if (!skip)
     {
       throw new iG("You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.");
@@ -85,72 +85,72 @@ internal class QBPOSConnectionStringParser
     // Auto-start applies only when no URL is given and autostartremoteconnector is "true" in any
     // case; otherwise the URL, user, password, application name and company file are copied as
     // given.
-    skip = !Ro.bo(connection.Wq("url")) || Ro.bo(connection.Wq("autostartremoteconnector")) || !connection.Wq("autostartremoteconnector").ToLower().Equals("true");
+    skip = !TextHelper.IsEmpty(connection.Get("url")) || TextHelper.IsEmpty(connection.Get("autostartremoteconnector")) || !connection.Get("autostartremoteconnector").ToLower().Equals("true");
     if (!skip)
     {
       conn = conn + BuildRemoteConnectorConnection(connection);
     }
     else
     {
-      skip = Ro.bo(connection.Wq("url"));
+      skip = TextHelper.IsEmpty(connection.Get("url"));
       if (!skip)
       {
         // Values are wrapped in double quotes unescaped, so a value that holds a double quote
         // changes how the string is split.
-        conn = conn + "URL=\"" + connection.Wq("url") + "\" ";
+        conn = conn + "URL=\"" + connection.Get("url") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("user"));
+      skip = TextHelper.IsEmpty(connection.Get("user"));
       if (!skip)
       {
-        conn = conn + "User=\"" + connection.Wq("user") + "\" ";
+        conn = conn + "User=\"" + connection.Get("user") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("password"));
+      skip = TextHelper.IsEmpty(connection.Get("password"));
       if (!skip)
       {
-        conn = conn + "Password=\"" + connection.Wq("password") + "\" ";
+        conn = conn + "Password=\"" + connection.Get("password") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("applicationname"));
+      skip = TextHelper.IsEmpty(connection.Get("applicationname"));
       if (!skip)
       {
-        conn = conn + "ApplicationName=\"" + connection.Wq("applicationname") + "\" ";
+        conn = conn + "ApplicationName=\"" + connection.Get("applicationname") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("companyfile"));
+      skip = TextHelper.IsEmpty(connection.Get("companyfile"));
       if (!skip)
       {
-        conn = conn + "CompanyFile=\"" + connection.Wq("companyfile") + "\" ";
+        conn = conn + "CompanyFile=\"" + connection.Get("companyfile") + "\" ";
       }
     }
-    skip = Ro.bo(connection.Wq("timeout"));
+    skip = TextHelper.IsEmpty(connection.Get("timeout"));
     if (!skip)
     {
-      conn = conn + "Timeout=\"" + connection.Wq("timeout") + "\" ";
+      conn = conn + "Timeout=\"" + connection.Get("timeout") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("delayafterclose"));
+    skip = TextHelper.IsEmpty(connection.Get("delayafterclose"));
     if (!skip)
     {
-      conn = conn + "DelayAfterClose=\"" + connection.Wq("delayafterclose") + "\" ";
+      conn = conn + "DelayAfterClose=\"" + connection.Get("delayafterclose") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewallhost"));
+    skip = TextHelper.IsEmpty(connection.Get("firewallhost"));
     if (!skip)
     {
-      conn = conn + "FirewallHost=\"" + connection.Wq("firewallhost") + "\" ";
+      conn = conn + "FirewallHost=\"" + connection.Get("firewallhost") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewallpassword"));
+    skip = TextHelper.IsEmpty(connection.Get("firewallpassword"));
     if (!skip)
     {
-      conn = conn + "FirewallPassword=\"" + connection.Wq("firewallpassword") + "\" ";
+      conn = conn + "FirewallPassword=\"" + connection.Get("firewallpassword") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewallport"));
+    skip = TextHelper.IsEmpty(connection.Get("firewallport"));
     if (!skip)
     {
-      conn = conn + "FirewallPort=\"" + connection.Wq("firewallport") + "\" ";
+      conn = conn + "FirewallPort=\"" + connection.Get("firewallport") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewalltype"));
+    skip = TextHelper.IsEmpty(connection.Get("firewalltype"));
     if (!skip)
     {
       // Firewall types map TUNNEL to 1, SOCKS4 to 2 and SOCKS5 to 3; any other value adds nothing
       // to the connection string.
-      option = connection.Wq("firewalltype").ToUpper();
+      option = connection.Get("firewalltype").ToUpper();
       skip = !option.Equals("TUNNEL");
       if (!skip)
       {
@@ -173,17 +173,17 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Wq("firewalluser"));
+    skip = TextHelper.IsEmpty(connection.Get("firewalluser"));
     if (!skip)
     {
-      conn = conn + "FirewallUser=\"" + connection.Wq("firewalluser") + "\" ";
+      conn = conn + "FirewallUser=\"" + connection.Get("firewalluser") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyauthorization"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyauthorization"));
     if (!skip)
     {
       // Proxy authorization maps BASIC to 0, DIGEST to 1, NONE to 3 and NTLM to 4; unknown values
       // are dropped without error.
-      option = connection.Wq("proxyauthorization").ToUpper();
+      option = connection.Get("proxyauthorization").ToUpper();
       skip = !option.Equals("BASIC");
       if (!skip)
       {
@@ -214,22 +214,22 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Wq("proxypassword"));
+    skip = TextHelper.IsEmpty(connection.Get("proxypassword"));
     if (!skip)
     {
-      conn = conn + "ProxyPassword=\"" + connection.Wq("proxypassword") + "\" ";
+      conn = conn + "ProxyPassword=\"" + connection.Get("proxypassword") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyport"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyport"));
     if (!skip)
     {
-      conn = conn + "ProxyPort=\"" + connection.Wq("proxyport") + "\" ";
+      conn = conn + "ProxyPort=\"" + connection.Get("proxyport") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyssl"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyssl"));
     if (!skip)
     {
       // ProxySSL maps AUTO to 0, ALWAYS to 1, NEVER to 2 and TUNNEL to 3; unknown values are
       // dropped.
-      proxySsl = connection.Wq("proxyssl").ToUpper();
+      proxySsl = connection.Get("proxyssl").ToUpper();
       skip = !proxySsl.Equals("AUTO");
       if (!skip)
       {
@@ -260,53 +260,53 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Wq("proxyserver"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyserver"));
     if (!skip)
     {
-      conn = conn + "ProxyServer=\"" + connection.Wq("proxyserver") + "\" ";
+      conn = conn + "ProxyServer=\"" + connection.Get("proxyserver") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyuser"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyuser"));
     if (!skip)
     {
-      conn = conn + "ProxyUser=\"" + connection.Wq("proxyuser") + "\" ";
+      conn = conn + "ProxyUser=\"" + connection.Get("proxyuser") + "\" ";
     }
-    output.oq("conn", conn);
-    skip = Ro.bo(connection.Wq("sslacceptservercert"));
+    output.Set("conn", conn);
+    skip = TextHelper.IsEmpty(connection.Get("sslacceptservercert"));
     if (!skip)
     {
-      output.oq("SSLServerCert", connection.Wq("sslacceptservercert"));
+      output.Set("SSLServerCert", connection.Get("sslacceptservercert"));
     }
     // Verbosity defaults to 1, and a log file is passed on only when verbosity is above 1; with
     // "3" and a logfile both are set, with "1" the logfile is ignored.
     verbosity = 1;
-    skip = Ro.bo(connection.Wq("verbosity"));
+    skip = TextHelper.IsEmpty(connection.Get("verbosity"));
     if (!skip)
     {
-      verbosity = Ro.gf(connection.Wq("verbosity"));
+      verbosity = TextHelper.ToInt(connection.Get("verbosity"));
     }
-    output.oq("Verbosity", "" + verbosity);
-    skip = Ro.bo(connection.Wq("logfile")) || !(verbosity > 1);
+    output.Set("Verbosity", "" + verbosity);
+    skip = TextHelper.IsEmpty(connection.Get("logfile")) || !(verbosity > 1);
     if (!skip)
     {
-      output.oq("Logfile", connection.Wq("logfile"));
+      output.Set("Logfile", connection.Get("logfile"));
     }
-    skip = Ro.bo(connection.Wq("Timeout"));
+    skip = TextHelper.IsEmpty(connection.Get("Timeout"));
     if (!skip)
     {
-      output.oq("timeout", connection.Wq("Timeout"));
+      output.Set("timeout", connection.Get("Timeout"));
     }
   }
-  public static string GetConnectionObject(llT context)
+  public static string GetConnectionObject(OperationContext context)
   {
-    LYB service = (LYB)context.Wk("language.service");
-    lua connection = service.Fh("_connection");
-    string connectionObject = connection.Wq("connectionobject");
+    LanguageService service = (LanguageService)context.GetObject("language.service");
+    AttributeBag connection = service.Item("_connection");
+    string connectionObject = connection.Get("connectionobject");
     return connectionObject;
   }
-  private static string BuildRemoteConnectorConnection(lua attributes)
+  private static string BuildRemoteConnectorConnection(AttributeBag attributes)
   {
     string conn = "";
-    string location = attributes.Wq("remoteconnectorlocation");
+    string location = attributes.Get("remoteconnectorlocation");
     location = LocateRemoteConnector(location);
     string result;
     // The remote-connector path is taken only when the located executable exists; otherwise this
@@ -332,11 +332,11 @@ internal class QBPOSConnectionStringParser
       {
         ini = new IniFile();
       }
-      string port = attributes.Wq("port");
-      string user = attributes.Wq("user");
-      string password = attributes.Wq("password");
-      string companyFile = attributes.Wq("companyfile");
-      string appName = attributes.Wq("applicationname");
+      string port = attributes.Get("port");
+      string user = attributes.Get("user");
+      string password = attributes.Get("password");
+      string companyFile = attributes.Get("companyfile");
+      string appName = attributes.Get("applicationname");
       IniSection options = null;
       IniSection userSection = null;
       // One pass finds the "options" section and the user section: with no user given the first
@@ -389,7 +389,7 @@ internal class QBPOSConnectionStringParser
       }
       // An empty port is filled with 2080 without marking the file changed, so that alone does not
       // rewrite the file.
-      skip = !Ro.bo((string)options.Values.D("port"));
+      skip = !TextHelper.IsEmpty((string)options.Values.D("port"));
       if (!skip)
       {
         options.Values.y("port", "2080");
@@ -430,13 +430,13 @@ internal class QBPOSConnectionStringParser
       {
         // For an existing user, only non-blank values that differ from the stored ones overwrite
         // it and mark the file changed.
-        skip = Ro.bo(password) || password.Equals(userSection.Values.D("password"));
+        skip = TextHelper.IsEmpty(password) || password.Equals(userSection.Values.D("password"));
         if (!skip)
         {
           changed = true;
           userSection.Values.y("password", password);
         }
-        skip = Ro.bo(appName) || appName.Equals(userSection.Values.D("appname"));
+        skip = TextHelper.IsEmpty(appName) || appName.Equals(userSection.Values.D("appname"));
         if (!skip)
         {
           changed = true;
@@ -446,7 +446,7 @@ internal class QBPOSConnectionStringParser
         // The company file is written when it is non-blank and differs, or when it is given as
         // blank while one is stored, which clears the stored value; a null company file never
         // changes it.
-        skip = (!Ro.bo(companyFile) || Ro.bo(currentCompanyFile)) && (companyFile == null || companyFile.Equals(currentCompanyFile));
+        skip = (!TextHelper.IsEmpty(companyFile) || TextHelper.IsEmpty(currentCompanyFile)) && (companyFile == null || companyFile.Equals(currentCompanyFile));
         if (!skip)
         {
           changed = true;
@@ -546,7 +546,7 @@ internal class QBPOSConnectionStringParser
     skip = process.ExitCode == 0;
     if (!skip)
     {
-      throw new Tc("RemoteConnector", error.Length > 0 ? error : "Unable to start remote connector.");
+      throw new OperationException("RemoteConnector", error.Length > 0 ? error : "Unable to start remote connector.");
     }
   }
   private static void WriteSection(SharedFileWriter output, IniSection section)
@@ -555,12 +555,12 @@ internal class QBPOSConnectionStringParser
     {
       // Each section starts with a blank line, and lines end in CRLF to match how the reader
       // splits the file.
-      output.Write(BFc.AZ("\r\n[" + section.Name + "]\r\n"));
-      lTP keys = section.Values.M();
-      while (keys.Hf())
+      output.Write(StringHelpers.ToUtf8Bytes("\r\n[" + section.Name + "]\r\n"));
+      ItemWalker keys = section.Values.M();
+      while (keys.HasNext())
       {
-        string key = (string)keys.SZ();
-        output.Write(BFc.AZ(key + "=" + section.Values.D(key) + "\r\n"));
+        string key = (string)keys.Next();
+        output.Write(StringHelpers.ToUtf8Bytes(key + "=" + section.Values.D(key) + "\r\n"));
       }
     }
     catch (System.Exception ex)
@@ -739,7 +739,7 @@ internal sealed class IniFile
     }
     text = buffer.ToText();
     // The file is split only on CRLF, so a file with bare LF line endings reads as one line.
-    lines = Ro.ta(text, "\r\n");
+    lines = TextHelper.Split(text, "\r\n");
     sectionName = "";
     equalsIndex = -1;
     value = "";
@@ -755,7 +755,7 @@ internal sealed class IniFile
         line = line.Trim();
         // Section names are trimmed and lower-cased, so user lookups elsewhere compare in lower
         // case.
-        sectionName = BFc.oQ(line, 1, line.Length - 1).Trim().ToLower();
+        sectionName = StringHelpers.Slice(line, 1, line.Length - 1).Trim().ToLower();
         section = new IniSection();
         section.Name = sectionName;
         Sections.Add(section);
@@ -770,8 +770,8 @@ internal sealed class IniFile
         skip = commentIndex < 0;
         if (!skip)
         {
-          entry.Comment = BFc.uF(line, commentIndex);
-          line = BFc.oQ(line, 0, commentIndex).Trim();
+          entry.Comment = StringHelpers.SliceFrom(line, commentIndex);
+          line = StringHelpers.Slice(line, 0, commentIndex).Trim();
         }
         equalsIndex = line.IndexOf('=');
         // Lines without an equals sign are kept only as entries, with no key and no value.
@@ -781,8 +781,8 @@ internal sealed class IniFile
           continue;
         }
         // Keys are lower-cased and trimmed; a repeated key overwrites the earlier value in Values.
-        key = BFc.oQ(line, 0, equalsIndex).Trim().ToLower();
-        value = BFc.uF(line, equalsIndex + 1).Trim();
+        key = StringHelpers.Slice(line, 0, equalsIndex).Trim().ToLower();
+        value = StringHelpers.SliceFrom(line, equalsIndex + 1).Trim();
         skip = key.Length <= 0;
         if (!skip)
         {
@@ -816,8 +816,8 @@ internal sealed class IniEntry
   public static bool Loaded;
   public static string[] ParameterNames;
   public static string[] ReservedWords;
-  public static jDh<string, System.Type> Operations;
-  public static jDh<string, System.Type> CustomOperations;
+  public static ValueMap<string, System.Type> Operations;
+  public static ValueMap<string, System.Type> CustomOperations;
   public static lTq<string> Settings;
    /// <summary>
    /// Loading this type registers the provider and maps the two operation names, written in upper
@@ -829,13 +829,13 @@ internal sealed class IniEntry
     Loaded = false;
     ParameterNames = null;
     ReservedWords = null;
-    Operations = new jDh<string, System.Type>();
+    Operations = new ValueMap<string, System.Type>();
     CustomOperations = null;
     Settings = new lTq<string>();
     ProviderRegistry.Register(new QBPOSProviderItem());
     Settings.Add("ReplicationTimeCheckColumn=TimeModified");
-    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(LXB));
-    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.TESTCONNECTION", typeof(QBPOSTestConnection));
+    Operations.Set("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(QBPOSAdoProcedure));
+    Operations.Set("MELMETRO.QUICKBOOKSPOSADOOPS.TESTCONNECTION", typeof(QBPOSTestConnection));
   }
 }
 }

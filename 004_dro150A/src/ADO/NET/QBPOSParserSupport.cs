@@ -41,7 +41,7 @@ internal sealed class ByteBuffer : MemoryStream
 {
   public string ToText()
   {
-    return BFc.Ao(ToArray());
+    return StringHelpers.FromUtf8Bytes(ToArray());
   }
 }
 internal static class TextUtil
@@ -61,14 +61,14 @@ internal static class RandomUtil
   }
 }
 /// <summary>
-/// The providers registered when their settings load: the driver's operation lookup (lax.dif) finds their
+/// The providers registered when their settings load: the driver's operation lookup (ExecutorBase.registry) finds their
 /// operations, and the language service it hands on carries what their query item works out.
 /// </summary>
 internal static class ProviderRegistry
 {
   public static void Register(QBPOSProviderItem provider)
   {
-    lax.dif.Register(provider.Operations, provider.QueryItems);
+    ExecutorBase.registry.Register(provider.Operations, provider.QueryItems);
   }
 }
 /// <summary>
@@ -76,7 +76,7 @@ internal static class ProviderRegistry
 /// </summary>
 internal sealed class QBPOSProviderItem
 {
-  public jDh<string, Type> Operations = QBPOSProviderSettings.Operations;
-  public Bf QueryItems = new dro150A.QBPOSQueryItemFactory();
+  public ValueMap<string, Type> Operations = QBPOSProviderSettings.Operations;
+  public QueryItemFactory QueryItems = new dro150A.QBPOSQueryItemFactory();
 }
 }

@@ -3,7 +3,7 @@ using rqo240H;
 
 namespace EvdeFen.ODBCU {
   /// <summary>
-  /// The base of ItemAdd (written from its calls, in the form of the other operation bases such as lFu), over the
+  /// The base of ItemAdd (written from its calls, in the form of the other operation bases such as CustomerExecutorBase), over the
   /// Item wrapper lZD: Initialize copies the inputs to the item (type, name, active flag, and description, price and
   /// account as SalesOrPurchase; only inputs that are given),
   /// the other members send the add, write its custom fields and write the added item as a row. Request logging is
@@ -14,28 +14,28 @@ namespace EvdeFen.ODBCU {
     private static readonly string[] Types = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "SubTotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
     private static readonly string[] Kinds = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "Subtotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
 
-    protected internal void Initialize(llT Row, lZD qbWriter) {
-      int type = Ro.uq(Types, Row.Wo("type"));
+    protected internal void Initialize(OperationContext Row, lZD qbWriter) {
+      int type = TextHelper.IndexOf(Types, Row.GetInput("type"));
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
-      qbWriter.y(Row.Wo("name"));
-      if (!Ro.bo(Row.Wo("isactive"))) {
-        qbWriter.SetIsActive(GuD.b(Row.Wo("isactive")));
+      qbWriter.y(Row.GetInput("name"));
+      if (!TextHelper.IsEmpty(Row.GetInput("isactive"))) {
+        qbWriter.SetIsActive(GuD.b(Row.GetInput("isactive")));
       }
-      string description = Row.Wo("description"), price = Row.Wo("price"), account = Row.Wo("accountname");
+      string description = Row.GetInput("description"), price = Row.GetInput("price"), account = Row.GetInput("accountname");
       if (description != null || price != null || account != null) {
-        qbWriter.SetSalesOrPurchase("<SalesOrPurchase>" + (description != null ? "<Desc>" + GPj.b(description) + "</Desc>" : "") + (price != null ? "<Price>" + GPj.b(price) + "</Price>" : "")
-          + (account != null ? "<AccountRef><FullName>" + GPj.b(account) + "</FullName></AccountRef>" : "") + "</SalesOrPurchase>");
+        qbWriter.SetSalesOrPurchase("<SalesOrPurchase>" + (description != null ? "<Desc>" + ExpandedXmlStreamParser.b(description) + "</Desc>" : "") + (price != null ? "<Price>" + ExpandedXmlStreamParser.b(price) + "</Price>" : "")
+          + (account != null ? "<AccountRef><FullName>" + ExpandedXmlStreamParser.b(account) + "</FullName></AccountRef>" : "") + "</SalesOrPurchase>");
       }
     }
 
-    protected internal void StartupSavePassThroughHeader(llT Row, lZD qbWriter) {
+    protected internal void StartupSavePassThroughHeader(OperationContext Row, lZD qbWriter) {
       qbWriter.Add();
       lay.Ij(qbWriter, Row, null);
     }
 
     /// <summary>The customfields input (CustomField elements of Name and Value) as DataExtAdd requests on the item.</summary>
-    protected internal void EndAddWrite(llT Row, lZD qbWriter) {
-      lTq<string[]> fields = ParseNameValuePairs(Row.Wo("customfields"), "CustomFields", "CustomField");
+    protected internal void EndAddWrite(OperationContext Row, lZD qbWriter) {
+      lTq<string[]> fields = ParseNameValuePairs(Row.GetInput("customfields"), "CustomFields", "CustomField");
       for (int n = 0; n < fields.i(); n++) {
         string[] field = fields.K(n);
         string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", qbWriter.GetQBXMLVersion(), BuildDataExtRequest("Add", false, "Item", qbWriter.GetId(), "", field[0], field[1]));
@@ -44,16 +44,16 @@ namespace EvdeFen.ODBCU {
       }
     }
 
-    protected internal void SavePassthroughResults(llT Row, lZD qbWriter) {
-      Row.aZ("id", qbWriter.GetId());
-      Row.aZ("name", qbWriter.GetName());
-      Row.aZ("fullname", qbWriter.GetFullName());
-      Row.aZ("type", qbWriter.GetItemType());
-      Row.aZ("isactive", qbWriter.GetIsActive() ? "true" : "false");
-      Row.aZ("editsequence", qbWriter.GetEditSequence());
-      Row.aZ("timecreated", qbWriter.GetTimeCreated());
-      Row.aZ("timemodified", qbWriter.GetTimeModified());
-      Row.SY();
+    protected internal void SavePassthroughResults(OperationContext Row, lZD qbWriter) {
+      Row.SetValue("id", qbWriter.GetId());
+      Row.SetValue("name", qbWriter.GetName());
+      Row.SetValue("fullname", qbWriter.GetFullName());
+      Row.SetValue("type", qbWriter.GetItemType());
+      Row.SetValue("isactive", qbWriter.GetIsActive() ? "true" : "false");
+      Row.SetValue("editsequence", qbWriter.GetEditSequence());
+      Row.SetValue("timecreated", qbWriter.GetTimeCreated());
+      Row.SetValue("timemodified", qbWriter.GetTimeModified());
+      Row.EndRow();
     }
   }
 }

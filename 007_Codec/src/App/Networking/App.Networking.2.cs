@@ -78,7 +78,7 @@ namespace App.Networking
 			// A very long line length keeps the encoded credentials on one line, as a header value
 			// needs.
 			encoder.SetLineLength(65535);
-			encoder.WriteBytes(ByteUtil.JP(Issuer + ":" + Password));
+			encoder.WriteBytes(ByteUtil.EncodeLatin1(Issuer + ":" + Password));
 			// Errors from the encoder are ignored, and whatever data it produced is still stored.
 			try
 			{
@@ -87,7 +87,7 @@ namespace App.Networking
 			catch (CryptoException)
 			{
 			}
-			Subject = ByteUtil.Je(encoder.GetData());
+			Subject = ByteUtil.DecodeUtf8(encoder.GetData());
 		}
 
 		public bool IsEnabled() { return enabled; }
@@ -145,7 +145,7 @@ namespace App.Networking
 			entry.T += value;
 		}
 
-		public bool MatchesName(string name) { return ByteUtil.Js(name, SourcePath); }
+		public bool MatchesName(string name) { return ByteUtil.SameIgnoringCase(name, SourcePath); }
 	};
 
 	//***************************************************************************************
@@ -194,7 +194,7 @@ namespace App.Networking
 
 		static string DecodePercent(string text, string charset, string language)
 		{
-			byte[] bytes = ByteUtil.Jc(text);
+			byte[] bytes = ByteUtil.EncodeUtf8(text);
 			ByteBuffer2 buffer = new ByteBuffer2();
 			buffer.WithEncoding(charset);
 
@@ -255,7 +255,7 @@ namespace App.Networking
 						else if (ch == separator && !quoted)
 						{
 							value = Slice(chars, start, pos, true, true);
-							result.X(new HeaderParameter(name, value));
+							result.AddItem(new HeaderParameter(name, value));
 							start = pos + 1;
 							state = 0;
 						}
@@ -267,7 +267,7 @@ namespace App.Networking
 			if (state == 1)
 			{
 				value = Slice(chars, start, pos, true, true);
-				result.X(new HeaderParameter(name, value));
+				result.AddItem(new HeaderParameter(name, value));
 			}
 
 			string prefix = "";
@@ -275,9 +275,9 @@ namespace App.Networking
 			string language = "";
 			HeaderParameter continued = null;
 
-			for (int n = 0; n < result.Q(); ++n)
+			for (int n = 0; n < result.ItemCount(); ++n)
 			{
-				HeaderParameter parameter = (HeaderParameter)result.b(n);
+				HeaderParameter parameter = (HeaderParameter)result.ValueAt(n);
 				name = parameter.GetName();
 				value = parameter.GetValue();
 
@@ -287,14 +287,14 @@ namespace App.Networking
 				int index = name.IndexOf("*0");
 				if (index > 0)
 				{
-					prefix = ByteUtil.X(name, 0, index + 1);
+					prefix = ByteUtil.Slice(name, 0, index + 1);
 					continued = parameter;
-					parameter.SetName(ByteUtil.X(name, 0, index));
+					parameter.SetName(ByteUtil.Slice(name, 0, index));
 				}
 
 				if (name.EndsWith("*"))
 				{
-					if (index < 0) parameter.SetName(ByteUtil.X(name, 0, name.Length - 1));
+					if (index < 0) parameter.SetName(ByteUtil.Slice(name, 0, name.Length - 1));
 
 					int first = value.IndexOf('\'', 0);
 					int second = value.IndexOf('\'', first + 1);
@@ -302,9 +302,9 @@ namespace App.Networking
 					// second quote follows, as in utf-8'en'text.
 					if (first > 0 && second > first)
 					{
-						charset = ByteUtil.X(value, 0, first);
-						language = ByteUtil.X(value, first + 1, second);
-						value = ByteUtil.JW(value, second + 1);
+						charset = ByteUtil.Slice(value, 0, first);
+						language = ByteUtil.Slice(value, first + 1, second);
+						value = ByteUtil.SubstringFrom(value, second + 1);
 						parameter.options.Token = charset;
 						parameter.options.Path = language;
 					}
@@ -322,7 +322,7 @@ namespace App.Networking
 					if (name.StartsWith(prefix))
 					{
 						continued.SetValue(continued.GetValue() + value);
-						result.k(n);
+						result.DeleteAt(n);
 					}
 					else
 					{
@@ -333,9 +333,9 @@ namespace App.Networking
 				}
 			}
 
-			for (int n = 0; n < result.Q(); n++)
+			for (int n = 0; n < result.ItemCount(); n++)
 			{
-				HeaderParameter parameter = (HeaderParameter)result.b(n);
+				HeaderParameter parameter = (HeaderParameter)result.ValueAt(n);
 				if (parameter.options.IsActive) parameter.DecodeValue();
 			}
 
@@ -344,9 +344,9 @@ namespace App.Networking
 
 		public static bool ContainsName(DataBuffer list, string name)
 		{
-			for (int n = 0; n < list.Q(); ++n)
+			for (int n = 0; n < list.ItemCount(); ++n)
 			{
-				HeaderParameter parameter = (HeaderParameter)list.b(n);
+				HeaderParameter parameter = (HeaderParameter)list.ValueAt(n);
 				if (parameter.MatchesName(name)) return true;
 			}
 			return false;
@@ -354,9 +354,9 @@ namespace App.Networking
 
 		public static string FindValue(DataBuffer list, string name)
 		{
-			for (int n = 0; n < list.Q(); ++n)
+			for (int n = 0; n < list.ItemCount(); ++n)
 			{
-				HeaderParameter parameter = (HeaderParameter)list.b(n);
+				HeaderParameter parameter = (HeaderParameter)list.ValueAt(n);
 				if (parameter.MatchesName(name)) return parameter.GetValue();
 			}
 			return "";
@@ -368,7 +368,7 @@ namespace App.Networking
 		public void SetValue(string value) { this.value = value; }
 		public string GetValue() { return value; }
 
-		public bool MatchesName(string name) { return ByteUtil.Js(name, options.Label); }
+		public bool MatchesName(string name) { return ByteUtil.SameIgnoringCase(name, options.Label); }
 
 		public override string ToString() { return options.Label + "=\"" + value + "\""; }
 
@@ -440,7 +440,7 @@ namespace App.Networking
 			// stays empty and the response uses the form without qop.
 			if (fields.h.Length > 0)
 			{
-				string[] qopOptions = ByteUtil.a(fields.h, ",", true);
+				string[] qopOptions = ByteUtil.SplitText(fields.h, ",", true);
 				fields.h = "";
 
 				for (int i = 0; i < qopOptions.Length; ++i)
@@ -455,7 +455,7 @@ namespace App.Networking
 			{
 				//Generate new Client-Nonce
 
-				fields.o = fields.h + fields.k + fields.t + nonce + fields.B + ArrayUtil.U();
+				fields.o = fields.h + fields.k + fields.t + nonce + fields.B + ArrayUtil.TickMilliseconds();
 				// The client nonce is a hash of the challenge fields plus a fresh value. The nonce
 				// count restarts with each new client nonce.
 				fields.o = Hash(6, fields.o);
@@ -475,7 +475,7 @@ namespace App.Networking
 			// other algorithm.
 			int hashType = -1;
 			string clientNonce = fields.o;
-			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.JW(clientNonce, 1);
+			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.SubstringFrom(clientNonce, 1);
 
 			string ha1 = "";
 			if (fields.k.StartsWith("MD5"))
@@ -488,12 +488,12 @@ namespace App.Networking
 			}
 
 			string ha2 = fields.j + ":" + fields.c;
-			if (ByteUtil.Js(fields.h, "auth-int"))
-				ha2 += ":" + Hash(hashType, ByteUtil.Jr(fields.e));
+			if (ByteUtil.SameIgnoringCase(fields.h, "auth-int"))
+				ha2 += ":" + Hash(hashType, ByteUtil.DecodeLatin1(fields.e));
 
 			string response = nonce + ":";
 			if (fields.h.Length > 0)
-				response += ByteUtil.Jr(ByteUtil.n(8, ByteUtil.r(nonceCount, 4))) + ":" + clientNonce + ":" + fields.h + ":";
+				response += ByteUtil.DecodeLatin1(ByteUtil.EncodeByFormat(8, ByteUtil.IntToBytes(nonceCount, 4))) + ":" + clientNonce + ":" + fields.h + ":";
 			response += Hash(hashType, ha2);
 
 			return Combine(hashType, Hash(hashType, ha1), response);
@@ -506,26 +506,26 @@ namespace App.Networking
 			if (fields.y.Length == 0 || nonce.Length == 0) return "";
 
 			TextBuilder header = new TextBuilder("Digest username=\"" + fields.y + "\"");
-			header.yf(", realm=\"" + fields.t + "\"");
+			header.Add(", realm=\"" + fields.t + "\"");
 			if (fields.h.Length > 0)
-				header.yf(", qop=\"" + fields.h + "\"");
-			header.yf(", algorithm=\"" + fields.k + "\"");
-			header.yf(", uri=\"" + fields.c + "\"");
-			header.yf(", nonce=\"" + nonce + "\"");
+				header.Add(", qop=\"" + fields.h + "\"");
+			header.Add(", algorithm=\"" + fields.k + "\"");
+			header.Add(", uri=\"" + fields.c + "\"");
+			header.Add(", nonce=\"" + nonce + "\"");
 			// The count is incremented here, before the response is computed, so the nc sent and
 			// the nc hashed always match. Each call uses up one count.
-			header.yf(", nc=" + ByteUtil.Jr(ByteUtil.n(8, ByteUtil.r(++nonceCount, 4))));
+			header.Add(", nc=" + ByteUtil.DecodeLatin1(ByteUtil.EncodeByFormat(8, ByteUtil.IntToBytes(++nonceCount, 4))));
 
 			string clientNonce = fields.o;
-			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.JW(clientNonce, 1);
-			header.yf(", cnonce=\"" + clientNonce + "\"");
+			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.SubstringFrom(clientNonce, 1);
+			header.Add(", cnonce=\"" + clientNonce + "\"");
 
-			header.yf(", response=\"" + ComputeResponse() + "\"");
+			header.Add(", response=\"" + ComputeResponse() + "\"");
 
 			if (fields.B.Length > 0)
-				header.yf(", opaque=\"" + fields.B + "\"");
+				header.Add(", opaque=\"" + fields.B + "\"");
 
-			return header.r();
+			return header.Text();
 		}
 
 		static string GetParameter(string text, string name)
@@ -556,15 +556,15 @@ namespace App.Networking
 			// quote is dropped.
 			if (end == -1) { end = text.Length; if (end > start && text[end - 1] == '"') end--; }
 
-			return ByteUtil.X(text, start, end);
+			return ByteUtil.Slice(text, start, end);
 		}
 
 		static string Hash(int hashType, string text)
 		{
-			byte[] bytes = ByteUtil.JP(text);
-			bytes = ByteUtil.n(hashType, bytes);
-			bytes = ByteUtil.n(8, bytes);
-			return ByteUtil.Jr(bytes);
+			byte[] bytes = ByteUtil.EncodeLatin1(text);
+			bytes = ByteUtil.EncodeByFormat(hashType, bytes);
+			bytes = ByteUtil.EncodeByFormat(8, bytes);
+			return ByteUtil.DecodeLatin1(bytes);
 		}
 
 		static string Combine(int hashType, string first, string second) { return Hash(hashType, first + ":" + second); }
@@ -581,7 +581,7 @@ namespace App.Networking
 		internal PendingCallback(PacketWriter writer)
 		{
 			state.Mode = writer;
-			state.Value = writer.xa;
+			state.Value = writer.DispatchLock;
 		}
 
 		internal void QueueFailure(CryptoException error)
@@ -637,7 +637,7 @@ namespace App.Networking
 				switch (pending)
 				{
 					case 2:
-						state.Mode.kk(state.Name);
+						state.Mode.OnMessage(state.Name);
 						break;
 					case 3:
 						state.Mode.j(data, name, state.Tag, state.Name, state.Flags);
@@ -646,16 +646,16 @@ namespace App.Networking
 						state.Mode.R(state.Error, argument1, argument2);
 						break;
 					case 8:
-						state.Mode.ko(state.Error);
+						state.Mode.OnFatalError(state.Error);
 						break;
 					case 4:
-						state.Mode.ky(state.Error);
+						state.Mode.OnFailure(state.Error);
 						break;
 					case 7:
 						state.Mode.w(state.Label, state.Error);
 						break;
 					case 5:
-						state.Mode.kc(state.Error);
+						state.Mode.OnCancellation(state.Error);
 						break;
 				}
 

@@ -133,7 +133,7 @@ namespace App.Networking
 			frame.content.data = (byte[])data;
 			if (length > 0)
 			{
-				ArrayUtil.b(source, offset, content.data, 0, length);
+				ArrayUtil.CopyElements(source, offset, content.data, 0, length);
 			}
 		}
 
@@ -196,7 +196,7 @@ namespace App.Networking
 					parts[2] = " more than dataLen ";
 					parts[3] = dataLength;
 					parts[4] = ".";
-					throw new CryptoException(code, string.Concat((object[])parts));
+					throw new CryptoException(code, string.Concat(parts));
 				}
 			}
 			DataFrame frame = this;
@@ -281,12 +281,12 @@ namespace App.Networking
 		{
 			for (int index = 0; index < connectionHeaders.Length; index++)
 			{
-				bool matches = ByteUtil.Js(name, connectionHeaders[index]);
+				bool matches = ByteUtil.SameIgnoringCase(name, connectionHeaders[index]);
 				if (matches)
 				{
 					return true;
 				}
-				bool allowed = !ByteUtil.Js(name, "te") || ByteUtil.Js(value, "trailers");
+				bool allowed = !ByteUtil.SameIgnoringCase(name, "te") || ByteUtil.SameIgnoringCase(value, "trailers");
 				if (!allowed)
 				{
 					return true;
@@ -311,7 +311,7 @@ namespace App.Networking
 				((PacketBuffer)buffer).WriteInt32(streamDependency);
 				((PacketBuffer)buffer).WriteUInt8(options.g);
 			}
-			((PacketBuffer)buffer).WriteBytes(EncodeHeaderBlock(options.t, connection.c, connection.P().T(), connection.P().U()));
+			((PacketBuffer)buffer).WriteBytes(EncodeHeaderBlock(options.t, connection.HeaderFields, connection.GetState().GetEncodingTable(), connection.GetState().GetSensitiveHeaders()));
 			check = padLength > 0;
 			if (check)
 			{
@@ -347,7 +347,7 @@ namespace App.Networking
 				frame.options.g = weight;
 			}
 			block = ((PacketBuffer)buffer).ReadRemaining();
-			Headers = DecodeHeaderBlock((byte[])block, 0, ((Array)block).Length - padLength, connection);
+			Headers = DecodeHeaderBlock((byte[])block, 0, block.Length - padLength, connection);
 		}
 
 		public static byte[] EncodeInteger(int value, int prefixBits)
@@ -399,22 +399,22 @@ namespace App.Networking
 
 		public static byte[] EncodeHeaderBlock(bool useHuffman, DataBuffer fields, HeaderTable table, string sensitiveNames)
 		{
-			string[] sensitive = sensitiveNames.Length > 0 ? ByteUtil.a(sensitiveNames, ",", true) : new string[0];
+			string[] sensitive = sensitiveNames.Length > 0 ? ByteUtil.SplitText(sensitiveNames, ",", true) : new string[0];
 			PacketBuffer output = new PacketBuffer();
-			for (int position = 0; position < fields.Q(); position++)
+			for (int position = 0; position < fields.ItemCount(); position++)
 			{
 				bool neverIndex = false;
-				string name = ((HeaderField)fields.m(position)).g().ToLower();
-				string value = ((HeaderField)fields.m(position)).L();
+				string name = ((HeaderField)fields.GetAt(position)).Name().ToLower();
+				string value = ((HeaderField)fields.GetAt(position)).Value();
 				for (int index = 0; index < sensitive.Length; index++)
 				{
-					if (ByteUtil.Js(name, sensitive[index]))
+					if (ByteUtil.SameIgnoringCase(name, sensitive[index]))
 					{
 						neverIndex = true;
 						break;
 					}
 				}
-				int tableIndex = table.T(new HeaderField(name, value));
+				int tableIndex = table.IndexOf(new HeaderField(name, value));
 				byte[] prefix;
 				if (tableIndex != -1)
 				{
@@ -423,7 +423,7 @@ namespace App.Networking
 					output.WriteBytes(prefix);
 					continue;
 				}
-				tableIndex = table.a(name);
+				tableIndex = table.IndexOfName(name);
 				if (tableIndex != -1)
 				{
 					if (neverIndex)
@@ -442,11 +442,11 @@ namespace App.Networking
 				{
 					if (neverIndex)
 					{
-						output.WriteByte((byte)0);
+						output.WriteByte(0);
 					}
 					else
 					{
-						output.WriteByte((byte)64);
+						output.WriteByte(64);
 					}
 					if (useHuffman)
 					{
@@ -461,7 +461,7 @@ namespace App.Networking
 					{
 						byte[] lengthBytes = EncodeInteger(name.Length, 7);
 						output.WriteBytes(lengthBytes);
-						output.WriteBytes(ByteUtil.Ji(name));
+						output.WriteBytes(ByteUtil.Utf8Bytes(name));
 					}
 				}
 				if (useHuffman)
@@ -477,12 +477,12 @@ namespace App.Networking
 				{
 					byte[] lengthBytes = EncodeInteger(value.Length, 7);
 					output.WriteBytes(lengthBytes);
-					output.WriteBytes(ByteUtil.Ji(value));
+					output.WriteBytes(ByteUtil.Utf8Bytes(value));
 				}
 				if (!neverIndex)
 				{
-					table.E(name, value);
-					table.c(4096);
+					table.AddField(name, value);
+					table.SetMaxSize(4096);
 				}
 			}
 			object result = output.ToArray();
@@ -505,14 +505,14 @@ namespace App.Networking
 			}
 			else
 			{
-				text = ByteUtil.Jy(buffer.ReadBytes(length));
+				text = ByteUtil.Utf8String(buffer.ReadBytes(length));
 			}
 			return (string)text;
 		}
 
 		public static DataBuffer DecodeHeaderBlock(byte[] block, int offset, int length, Connection owner)
 		{
-			HeaderTable table = (HeaderTable)owner.P().n();
+			HeaderTable table = owner.GetState().GetDecodingTable();
 			ArrayList list = new DataBuffer();
 			PacketBuffer buffer = new PacketBuffer(block);
 			while (buffer.GetPosition() + offset < length)
@@ -524,15 +524,15 @@ namespace App.Networking
 				if ((first & 0x80) == 128)
 				{
 					index = DecodeInteger(buffer, 7);
-					name = table.E(index).g();
-					value = table.E(index).L();
+					name = table.GetField(index).Name();
+					value = table.GetField(index).Value();
 				}
 				else if ((first & 0x40) == 64)
 				{
 					if (first != 64)
 					{
 						index = DecodeInteger(buffer, 6);
-						name = table.E(index).g();
+						name = table.GetField(index).Name();
 					}
 					else
 					{
@@ -540,15 +540,15 @@ namespace App.Networking
 						name = DecodeString(buffer);
 					}
 					value = DecodeString(buffer);
-					table.E(name, value);
-					table.c(owner.P().I());
+					table.AddField(name, value);
+					table.SetMaxSize(owner.GetState().GetHeaderTableSize());
 				}
 				else if ((first & 0xF0) == 16)
 				{
 					if (first != 16)
 					{
 						index = DecodeInteger(buffer, 4);
-						name = table.E(index).g();
+						name = table.GetField(index).Name();
 					}
 					else
 					{
@@ -562,7 +562,7 @@ namespace App.Networking
 					if (first != 0)
 					{
 						index = DecodeInteger(buffer, 4);
-						name = table.E(index).g();
+						name = table.GetField(index).Name();
 					}
 					else
 					{
@@ -574,9 +574,9 @@ namespace App.Networking
 				else if ((first & 0x20) == 32)
 				{
 					int size = DecodeInteger(buffer, 5);
-					owner.P().j(size);
-					table.c(size);
-					owner.P().m("HTTP/2 Headers frame received. SETTINGS_HEADER_TABLE_SIZE : " + size + ".", "Info");
+					owner.GetState().SetHeaderTableSize(size);
+					table.SetMaxSize(size);
+					owner.GetState().AddLog("HTTP/2 Headers frame received. SETTINGS_HEADER_TABLE_SIZE : " + size + ".", "Info");
 					continue;
 				}
 				((DataBuffer)list).Add(new HeaderField(name, value));

@@ -219,94 +219,94 @@ namespace App.Networking {
         /// written returns an empty string; names not listed here go to the base class.
         /// </summary>
         protected internal override string ReadProperty(ConfigProperty property) {
-            if (property.w("IgnoreBadAttributePrefixes")) {
-                if (property.F()) {
+            if (property.NameEquals("IgnoreBadAttributePrefixes")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetMultibyteFlag());
                 } else {
-                    this.SetFlag(property.D());
+                    this.SetFlag(property.ValueAsBool());
                 }
-            } else if (property.w("IgnoreBadElementPrefixes")) {
-                if (property.F()) {
+            } else if (property.NameEquals("IgnoreBadElementPrefixes")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetIgnoreBadElementPrefixes());
                 } else {
-                    this.SetIgnoreBadElementPrefixes(property.D());
+                    this.SetIgnoreBadElementPrefixes(property.ValueAsBool());
                 }
-            } else if (property.w("CacheContent")) {
-                if (property.F()) {
+            } else if (property.NameEquals("CacheContent")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetCacheContent());
                 } else {
-                    this.SetCacheContent(property.D());
+                    this.SetCacheContent(property.ValueAsBool());
                 }
-            } else if (property.w("DisableEvalEntityEvent")) {
-                if (property.F()) {
+            } else if (property.NameEquals("DisableEvalEntityEvent")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetDisableEvalEntityEvent());
                 } else {
-                    this.SetDisableEvalEntityEvent(property.D());
+                    this.SetDisableEvalEntityEvent(property.ValueAsBool());
                 }
-            } else if (property.w("HTMLComments")) {
-                if (property.F()) {
+            } else if (property.NameEquals("HTMLComments")) {
+                if (property.HasNoValue()) {
                     return ("" + this.IsEnabled);
                 } else {
-                    this.IsEnabled = property.D();
+                    this.IsEnabled = property.ValueAsBool();
                 }
-            } else if (property.w("ResolveXPathOnSet")) {
-                if (property.F()) {
+            } else if (property.NameEquals("ResolveXPathOnSet")) {
+                if (property.HasNoValue()) {
                     return ("" + this.resolveXPathOnSet);
                 } else {
-                    this.resolveXPathOnSet = property.D();
+                    this.resolveXPathOnSet = property.ValueAsBool();
                 }
-            } else if (property.w("CustomNamespace")) {
-                if (property.F()) {
+            } else if (property.NameEquals("CustomNamespace")) {
+                if (property.HasNoValue()) {
                     return ("");
                 } else {
-                    this.AddNamespace(property.r());
+                    this.AddNamespace(property.Value());
                 }
-            } else if (property.w("PreserveWhitespace")) {
-                if (property.F()) {
+            } else if (property.NameEquals("PreserveWhitespace")) {
+                if (property.HasNoValue()) {
                     return ("" + this.state.PreserveWhitespace);
                 } else {
-                    this.state.PreserveWhitespace = property.D();
+                    this.state.PreserveWhitespace = property.ValueAsBool();
                 }
-            } else if (property.w("ErrorOnEmptyAttr")) {
-                if (property.F()) {
+            } else if (property.NameEquals("ErrorOnEmptyAttr")) {
+                if (property.HasNoValue()) {
                     return ("" + this.state.ErrorOnMissingAttribute);
                 } else {
-                    this.state.ErrorOnMissingAttribute = property.D();
+                    this.state.ErrorOnMissingAttribute = property.ValueAsBool();
                 }
-            } else if (property.w("HasXPath") && !property.F()) {
-                return ("" + this.HasXPathMatch(property.r()));
-            } else if (property.w("CheckPendingException")) {
-                if (property.F()) {
+            } else if (property.NameEquals("HasXPath") && !property.HasNoValue()) {
+                return ("" + this.HasXPathMatch(property.Value()));
+            } else if (property.NameEquals("CheckPendingException")) {
+                if (property.HasNoValue()) {
                     return ("" + this.checkPendingException);
                 } else {
-                    this.checkPendingException = property.D();
+                    this.checkPendingException = property.ValueAsBool();
                 }
-            } else if (property.w("AllowLeadingDigit")) {
-                if (property.F()) {
+            } else if (property.NameEquals("AllowLeadingDigit")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetAllowLeadingDigit());
                 } else {
-                    this.SetAllowLeadingDigit(property.D());
+                    this.SetAllowLeadingDigit(property.ValueAsBool());
                 }
-            } else if (property.w("XContents") && property.F()) {
+            } else if (property.NameEquals("XContents") && property.HasNoValue()) {
                 return (this.GetXContents());
-            } else if (property.w("RawText") && property.F()) {
+            } else if (property.NameEquals("RawText") && property.HasNoValue()) {
                 return (this.GetTokenText());
-            } else if (property.w("StringProcessingOptions")) {
-                if (property.F()) {
+            } else if (property.NameEquals("StringProcessingOptions")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetStringProcessingOptions());
                 } else {
-                    this.SetStringProcessingOptions(property.Q());
+                    this.SetStringProcessingOptions(property.ValueAsInt());
                 }
-            } else if (property.w("CurrentElementOffset") && property.F()) {
+            } else if (property.NameEquals("CurrentElementOffset") && property.HasNoValue()) {
                 // With CacheContent off, consumed text is dropped from the front of the buffer.
                 // BufferOffset holds the count dropped, so adding it turns the buffer index into
                 // an offset in the whole input.
                 return (this.state.CacheContent ? ("" + this.state.ElementStart) : ("" + (this.state.BufferOffset + this.state.ElementStart)));
-            } else if (property.w("ValidateLessThanSign")) {
-                if (property.F()) {
+            } else if (property.NameEquals("ValidateLessThanSign")) {
+                if (property.HasNoValue()) {
                     return ("" + this.validateLessThan);
                 } else {
-                    this.validateLessThan = property.D();
+                    this.validateLessThan = property.ValueAsBool();
                 }
             } else return base.ReadProperty(property);
             return "";
@@ -331,8 +331,8 @@ namespace App.Networking {
         public void AddNamespace(string declaration) {
             int colon = declaration.IndexOf(":");
             if (colon > -1) {
-                string prefix = ByteUtil.X(declaration, 0, colon);
-                string uri = ByteUtil.JW(declaration, colon + 1);
+                string prefix = ByteUtil.Slice(declaration, 0, colon);
+                string uri = ByteUtil.SubstringFrom(declaration, colon + 1);
                 XmlAttribute namespaceDecl = new XmlAttribute(uri, prefix);
 
                 if (this.collectNamespaces) this.NamespaceDecls.Add(namespaceDecl);
@@ -382,8 +382,8 @@ namespace App.Networking {
         public string UsesManagedSecurity() {
             string value;
             if (this.useValueBuilder) {
-                if (this.state.MarkStart < this.markEnd) this.valueBuilder.yf(this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart));
-                value = this.valueBuilder.r();
+                if (this.state.MarkStart < this.markEnd) this.valueBuilder.Add(this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart));
+                value = this.valueBuilder.Text();
             } else value = this.markEnd <= this.state.MarkStart ? "" : this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart);
             return value;
         }
@@ -428,14 +428,14 @@ namespace App.Networking {
             ((SecurityProvider)this).SetConfigString("utf-8");
         }
         internal int GetLastError() {
-            return this.Attributes.Q();
+            return this.Attributes.ItemCount();
         }
         internal string SetFlags(int index) {
-            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.b(index);
+            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.ValueAt(index);
             return attribute.GetName();
         }
         internal string GetAttributeValueAt(int index) {
-            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.b(index);
+            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.ValueAt(index);
             return attribute.GetValue();
         }
         /// <summary>
@@ -444,8 +444,8 @@ namespace App.Networking {
         /// code 107.
         /// </summary>
         internal string FindAttributeValue(string name) {
-            for (int index = 0; index < this.Attributes.Q(); index++) {
-                QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.b(index);
+            for (int index = 0; index < this.Attributes.ItemCount(); index++) {
+                QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.ValueAt(index);
                 if (attribute.GetName().Equals(name))
                     return attribute.GetValue();
             }
@@ -475,7 +475,7 @@ namespace App.Networking {
         }
         public DataBuffer GetCurrentChildren() {
             if (this.CurrentNode == null) return new DataBuffer();
-            return (DataBuffer)this.CurrentNode.GetChildList();
+            return this.CurrentNode.GetChildList();
         }
         public bool GetAllowLeadingDigit() {
             return this.IsFinalized;
@@ -611,7 +611,7 @@ namespace App.Networking {
             bool absolute = false;
             if (path.StartsWith("/")) {
                 absolute = true;
-                path = ByteUtil.JW(path, 1);
+                path = ByteUtil.SubstringFrom(path, 1);
             }
             XmlNode node = null;
             // A relative path starts from the current node, or from the root when no node has been
@@ -623,7 +623,7 @@ namespace App.Networking {
             }
             PathSegments segments = new PathSegments(path, "/");
             if (segments.L() && node != null) {
-                node = node.SelectNode(segments, absolute) as XmlNode;
+                node = node.SelectNode(segments, absolute) ;
             }
             this.lastSelectedNode = node;
             return node;
@@ -743,33 +743,33 @@ namespace App.Networking {
             int length = end - start;
 
             if (length == 2 && buffer[start] == 'l' && buffer[start + 1] == 't') {
-                output.yf('<');
+                output.Add('<');
             } else if (length == 2 && buffer[start] == 'g' && buffer[start + 1] == 't') {
-                output.yf('>');
+                output.Add('>');
             } else if (length == 3 && buffer[start] == 'a' && buffer[start + 1] == 'm' && buffer[start +
             2] == 'p') {
 
-                output.yf('&');
+                output.Add('&');
             } else if (length == 4 && buffer[start] == 'a' && buffer[start + 1] == 'p' && buffer[start
             + 2] == 'o' && buffer[start + 3] == 's') {
 
-                output.yf('\'');
+                output.Add('\'');
             } else if (length == 4 && buffer[start] == 'q' && buffer[start + 1] == 'u' && buffer[start
             + 2] == 'o' && buffer[start + 3] == 't') {
 
-                output.yf('"');
+                output.Add('"');
             } else if (length > 0 && buffer[start] == '#') {
                 try {
                     // A bare "&#" has length 1, so reading start+1 here throws, and the catch
                     // below leaves output empty.
                     int code;
                     if (buffer[start + 1] == 'x') {
-                        code = ByteUtil.JX(buffer.ToString(start + 2, end - (start + 2)));
+                        code = ByteUtil.ParseHex(buffer.ToString(start + 2, end - (start + 2)));
                     } else {
                         code = int.Parse(buffer.ToString(start + 1, end - (start + 1)));
                     }
                     // Values above 0xFFFF become a surrogate pair.
-                    output.yf(code > 0xFFFF ? char.ConvertFromUtf32(code) : ((char)code).ToString());
+                    output.Add(code > 0xFFFF ? char.ConvertFromUtf32(code) : ((char)code).ToString());
                 } catch (Exception) {
                 }
             }
@@ -785,16 +785,16 @@ namespace App.Networking {
 
             // Undecoded references are kept as literal text. The ';' is written back only when it
             // actually ended the reference. The listener may then replace the value.
-            if (value.w() == 0) {
+            if (value.Length() == 0) {
                 string name = this.GetBufferRange(this.entityStart, this.entityEnd);
-                // In XML mode, a reference that cannot be resolved and that ByteUtil.JQ flags is
+                // In XML mode, a reference that cannot be resolved and that ByteUtil.IsEmptyText flags is
                 // reported as an unescaped '&'. The character just before entityStart is the '&'.
-                if (this.xmlMode && ByteUtil.JQ(name)) throw new CryptoException(204, "Unescaped character "
+                if (this.xmlMode && ByteUtil.IsEmptyText(name)) throw new CryptoException(204, "Unescaped character "
                 + this.TextBuffer[this.entityStart - 1] + " in the XML");
-                value.yf('&');
-                value.yf(name);
+                value.Add('&');
+                value.Add(name);
                 if (terminator == ';') {
-                    value.yf(terminator);
+                    value.Add(terminator);
                 }
             }
 
@@ -802,7 +802,7 @@ namespace App.Networking {
                 string entityName = this.GetBufferRange(this.entityStart, this.entityEnd);
                 this.OnEntityReference(entityName, value);
             }
-            return value.r();
+            return value.Text();
         }
         /// <summary>
         /// The element name is interned and MarkStart moves past it. In XML mode a namespace scope
@@ -816,7 +816,7 @@ namespace App.Networking {
             if (this.xmlMode) {
 
                 this.namespaceScopes.EnterScope();
-                this.OpenElements.X(this.state.ElementName);
+                this.OpenElements.AddItem(this.state.ElementName);
             }
         }
         private void EndAttributeName() {
@@ -831,7 +831,7 @@ namespace App.Networking {
             if (this.xmlMode && this.ConfigValue.StartsWith("xmlns")) {
                 string prefix = "";
                 int colon = this.ConfigValue.IndexOf(":");
-                if (colon > 0) prefix = ByteUtil.JW(this.ConfigValue, colon + 1);
+                if (colon > 0) prefix = ByteUtil.SubstringFrom(this.ConfigValue, colon + 1);
                 string uri = this.GetMarkedText();
                 XmlAttribute namespaceDecl = new XmlAttribute(uri, prefix);
 
@@ -840,8 +840,8 @@ namespace App.Networking {
                 }
 
                 this.namespaceScopes.AddAttribute(namespaceDecl);
-                for (int index = 0; index < this.Attributes.Q(); index++) {
-                    QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.m(index);
+                for (int index = 0; index < this.Attributes.ItemCount(); index++) {
+                    QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.GetAt(index);
                     if (attribute != null && prefix.Equals(attribute.GetPrefix())) {
                         attribute.SetNamespace(uri);
                     }
@@ -883,7 +883,7 @@ namespace App.Networking {
         private void OpenElement(bool isEmpty) {
             // Inside a SCRIPT element (matched without regard to case) a '<' that does not start
             // the closing tag is treated as text; see the inScript branch in mode 1.
-            if (this.state.ElementName.Length == 6 && ByteUtil.Js("SCRIPT", this.state.ElementName)) {
+            if (this.state.ElementName.Length == 6 && ByteUtil.SameIgnoringCase("SCRIPT", this.state.ElementName)) {
                 this.inScript = true;
             }
             ResourceLocation location;
@@ -925,7 +925,7 @@ namespace App.Networking {
             string name = isEmpty ? (this.state.ElementName) : this.stringPool.Intern(this.TextBuffer, this.state.MarkStart,
             this.markEnd);
 
-            if (this.inScript && ByteUtil.Js(name, "SCRIPT")) {
+            if (this.inScript && ByteUtil.SameIgnoringCase(name, "SCRIPT")) {
                 this.inScript = false;
             }
             ResourceLocation location;
@@ -957,7 +957,7 @@ namespace App.Networking {
                     }
                 }
 
-                XmlNode parent = this.CurrentNode == null ? null : this.CurrentNode.GetParent() as XmlNode;
+                XmlNode parent = this.CurrentNode == null ? null : this.CurrentNode.GetParent() ;
 
                 this.OnElementClose(location.BaseUri, location.Value, name, isEmpty);
                 if (this.state.BuildDom && parent != null) this.CurrentNode = parent;
@@ -966,11 +966,11 @@ namespace App.Networking {
                     // In XML mode the closing name must match the most recently opened name
                     // exactly, or code 201 is thrown. Namespace-end events for the scope are fired
                     // before the scope is removed.
-                    if (this.OpenElements.P() || !name.Equals(this.OpenElements.L())) {
+                    if (this.OpenElements.IsEmpty() || !name.Equals(this.OpenElements.LastItem())) {
                         throw new CryptoException(201, "Unbalanced element tag: " + name);
                     }
-                    this.OpenElements.k(this.OpenElements.Q() - 1);
-                    List<XmlAttribute> scope = this.namespaceScopes.GetCurrentScope() as List<XmlAttribute>;
+                    this.OpenElements.DeleteAt(this.OpenElements.ItemCount() - 1);
+                    List<XmlAttribute> scope = this.namespaceScopes.GetCurrentScope() ;
                     if (scope != null) {
                         for (int index = 0; index < scope.Count; index++) {
                             this.OnNamespaceEnd(scope[index].GetValue());
@@ -1002,13 +1002,13 @@ namespace App.Networking {
             // stored.
             int space = declaration.IndexOf(" ");
             if (space > -1) {
-                string rest = ByteUtil.JW(declaration, space + 1);
-                RegexReplacer match = (RegexReplacer)attributePattern.P(rest);
+                string rest = ByteUtil.SubstringFrom(declaration, space + 1);
+                RegexReplacer match = attributePattern.FindAll(rest);
                 if (match.IsAtEnd()) {
                     do {
                         string name = match.GetGroupValue(1);
                         string value = match.GetGroupValue(3);
-                        if (ByteUtil.Js(name, "encoding")) {
+                        if (ByteUtil.SameIgnoringCase(name, "encoding")) {
                             this.state.DeclaredEncoding = value;
                         }
 
@@ -1082,8 +1082,8 @@ namespace App.Networking {
             string localName;
             string prefix;
             if (colon > 0) {
-                localName = ByteUtil.JW(name, colon + 1);
-                prefix = ByteUtil.X(name, 0, colon);
+                localName = ByteUtil.SubstringFrom(name, colon + 1);
+                prefix = ByteUtil.Slice(name, 0, colon);
             } else {
                 localName = name;
                 prefix = "";
@@ -1098,7 +1098,7 @@ namespace App.Networking {
         /// and the namespace is empty.
         /// </summary>
         private string LookupElementNamespace(string prefix) {
-            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) as XmlAttribute;
+            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) ;
             if (namespaceDecl == null) {
                 string message = "Unknown element prefix (can't find namespace).";
                 if (!this.GetIgnoreBadElementPrefixes()) {
@@ -1116,7 +1116,7 @@ namespace App.Networking {
             if (prefix == null || prefix.Length == 0) {
                 return "";
             }
-            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) as XmlAttribute;
+            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) ;
             if (namespaceDecl == null) {
                 string message = "Unknown attribute prefix (can't find namespace).";
                 if (!this.GetMultibyteFlag()) {
@@ -1129,7 +1129,7 @@ namespace App.Networking {
         private string StripPrefix(string name) {
             int colon = name.IndexOf(':');
             if (colon > 0) {
-                return (ByteUtil.JW(name, colon + 1));
+                return (ByteUtil.SubstringFrom(name, colon + 1));
             } else return name;
         }
         /// <summary>
@@ -1170,13 +1170,13 @@ namespace App.Networking {
             string prefix = "";
             int colon = name.IndexOf(':');
             if (colon > 0) {
-                prefix = ByteUtil.X(name, 0, colon);
+                prefix = ByteUtil.Slice(name, 0, colon);
                 // The "xml" prefix is bound by the XML namespaces rules and never needs a
                 // declaration.
                 if (prefix.Equals("xml")) {
                     namespaceUri = "http://www.w3.org/XML/1998/namespace";
                 }
-                localName = ByteUtil.JW(name, colon + 1);
+                localName = ByteUtil.SubstringFrom(name, colon + 1);
             }
             if (namespaceUri.Length == 0) namespaceUri = this.LookupAttributeNamespace(prefix);
             return new ResourceLocation(prefix, localName, namespaceUri, name);
@@ -1311,8 +1311,8 @@ namespace App.Networking {
                             string text = this.ResolveEntity(ch);
                             // An unquoted value may hold several entities. The literal part since
                             // the last mark is added before each decoded entity.
-                            if (this.markEnd > this.state.MarkStart) this.valueBuilder.yf(this.GetBufferRange(this.state.MarkStart, this.markEnd));
-                            this.valueBuilder.yf(text);
+                            if (this.markEnd > this.state.MarkStart) this.valueBuilder.Add(this.GetBufferRange(this.state.MarkStart, this.markEnd));
+                            this.valueBuilder.Add(text);
                             this.markEnd = this.state.MarkStart = this.entityEnd;
                             this.state.Mode = 7;
                             if (ch != ';') {
@@ -1332,8 +1332,8 @@ namespace App.Networking {
                             this.tokenEnd = this.state.Position;
                             this.entityEnd = this.state.Position - 1;
                             string text = this.ResolveEntity(ch);
-                            this.valueBuilder.yf(this.GetBufferRange(this.state.MarkStart, this.markEnd));
-                            this.valueBuilder.yf(text);
+                            this.valueBuilder.Add(this.GetBufferRange(this.state.MarkStart, this.markEnd));
+                            this.valueBuilder.Add(text);
                             // Both marks are set to the entity end so the literal slice before the
                             // next entity starts out empty. When the terminator is ';' the mark
                             // moves past it.
@@ -1356,8 +1356,8 @@ namespace App.Networking {
                             this.tokenEnd = this.state.Position;
                             this.entityEnd = this.state.Position - 1;
                             string text = this.ResolveEntity(ch);
-                            this.valueBuilder.yf(this.GetBufferRange(this.state.MarkStart, this.markEnd));
-                            this.valueBuilder.yf(text);
+                            this.valueBuilder.Add(this.GetBufferRange(this.state.MarkStart, this.markEnd));
+                            this.valueBuilder.Add(text);
                             this.markEnd = this.state.MarkStart = this.entityEnd;
                             this.state.Mode = 12;
                             if (ch != ';') {
@@ -1715,7 +1715,7 @@ namespace App.Networking {
                         this.entityStart = this.state.Position;
                         // An unquoted value that begins with '&' starts from an empty builder.
                         this.useValueBuilder = true;
-                        this.valueBuilder.U(0);
+                        this.valueBuilder.SetLength(0);
                         break;
                     default:
                         this.state.MarkStart = this.state.Position - 1;
@@ -1731,7 +1731,7 @@ namespace App.Networking {
                             this.entityStart = this.state.Position;
                             if (!this.useValueBuilder) {
                                 this.useValueBuilder = true;
-                                this.valueBuilder.U(0);
+                                this.valueBuilder.SetLength(0);
                             }
                             this.markEnd = this.state.Position - 1;
                             break;
@@ -1768,7 +1768,7 @@ namespace App.Networking {
                         if (ch == '&' && !this.IsVerified) {
                             if (!this.useValueBuilder) {
                                 this.useValueBuilder = true;
-                                this.valueBuilder.U(0);
+                                this.valueBuilder.SetLength(0);
                             }
                             this.markEnd = this.state.Position - 1;
                             this.entityStart = this.state.Position;
@@ -1790,7 +1790,7 @@ namespace App.Networking {
                         if (ch == '&' && !this.IsVerified) {
                             if (!this.useValueBuilder) {
                                 this.useValueBuilder = true;
-                                this.valueBuilder.U(0);
+                                this.valueBuilder.SetLength(0);
                             }
                             this.markEnd = this.state.Position - 1;
                             this.entityStart = this.state.Position;
@@ -1837,7 +1837,7 @@ namespace App.Networking {
         private void EnsurePrivateCharTable() {
             if (this.charTable == CharFlags) {
                 this.charTable = new byte[CharFlags.Length];
-                ArrayUtil.b(CharFlags, 0, this.charTable, 0, CharFlags.Length);
+                ArrayUtil.CopyElements(CharFlags, 0, this.charTable, 0, CharFlags.Length);
             }
         }
         public virtual void OnCharacters(string text) {
@@ -1867,10 +1867,10 @@ namespace App.Networking {
         public virtual void OnEntityReference(string name, TextBuilder value) {
             if (this.listener != null) {
                 string[] text = new string[1];
-                text[0] = value.r();
+                text[0] = value.Text();
                 this.listener.J(name, text);
-                value.U(0);
-                value.yf(text[0]);
+                value.SetLength(0);
+                value.Add(text[0]);
             }
         }
         public virtual void OnElementOpen(string namespaceUri, string localName, string qualifiedName, bool isEmpty) {

@@ -251,7 +251,7 @@ namespace App.Networking
 			this.Length -= this.Position;
 			byte[] oldBuffer = this.Buffer;
 			this.Buffer = new byte[this.Length];
-			ArrayUtil.b(oldBuffer, this.Position, this.Buffer, 0, this.Length);
+			ArrayUtil.CopyElements(oldBuffer, this.Position, this.Buffer, 0, this.Length);
 			this.Position = 0;
 		}
 
@@ -267,7 +267,7 @@ namespace App.Networking
 				throw new CryptoException(447, "No more data.");
 			}
 			byte[] array = new byte[this.ContentLength];
-			ArrayUtil.b(this.Buffer, this.Position, array, 0, this.ContentLength);
+			ArrayUtil.CopyElements(this.Buffer, this.Position, array, 0, this.ContentLength);
 			this.Buffer = array;
 			this.Length = this.ContentLength;
 			this.elementIndex = 0;
@@ -305,7 +305,7 @@ namespace App.Networking
 				// After SkipElements(1) from a reset skip state, BlockIndex is the end offset of
 				// the first element.
 				byte[] array2 = new byte[this.state.BlockIndex];
-				ArrayUtil.b(this.Buffer, 0, array2, 0, array2.Length);
+				ArrayUtil.CopyElements(this.Buffer, 0, array2, 0, array2.Length);
 				this.Compact();
 				this.state.BlockIndex = this.Position;
 				this.elementIndex = 0;
@@ -430,7 +430,7 @@ namespace App.Networking
 					throw new CryptoException(447, "No more data.");
 				}
 				byte[] array = new byte[this.ContentLength];
-				ArrayUtil.b(this.Buffer, this.Position, array, 0, this.ContentLength);
+				ArrayUtil.CopyElements(this.Buffer, this.Position, array, 0, this.ContentLength);
 				this.Position += this.ContentLength;
 				result = array;
 			}
@@ -485,7 +485,7 @@ namespace App.Networking
 			else
 			{
 				array = new byte[data.Length - 1];
-				ArrayUtil.b(data, 1, array, 0, array.Length);
+				ArrayUtil.CopyElements(data, 1, array, 0, array.Length);
 			}
 			return array;
 		}
@@ -544,7 +544,7 @@ namespace App.Networking
 					components[count++] = value;
 				}
 				int[] trimmed = new int[count];
-				ArrayUtil.b(components, 0, trimmed, 0, count);
+				ArrayUtil.CopyElements(components, 0, trimmed, 0, count);
 				int first = trimmed[1];
 				trimmed[0] = first < 80 ? first / 40 : 2;
 				trimmed[1] = first - 40 * trimmed[0];
@@ -685,11 +685,11 @@ namespace App.Networking
 				}
 				if (num2 != num3)
 				{
-					array[num++] = (int)long.Parse(ByteUtil.X(text, num2, num3));
+					array[num++] = (int)long.Parse(ByteUtil.Slice(text, num2, num3));
 				}
 			}
 			int[] array2 = new int[num];
-			ArrayUtil.b(array, 0, array2, 0, num);
+			ArrayUtil.CopyElements(array, 0, array2, 0, num);
 			return array2;
 		}
 
@@ -708,7 +708,7 @@ namespace App.Networking
 			bool flag = value.PendingLength > 0;
 			if (flag)
 			{
-				this.PendingContentLength = value.PendingLength + (int)this.state.Cipher.F();
+				this.PendingContentLength = value.PendingLength + (int)this.state.Cipher.GetLength();
 			}
 			try
 			{
@@ -807,7 +807,7 @@ namespace App.Networking
 		{
 			uint mask = 4286578688u;
 			int count = 4;
-			while (((value & (long)mask) == 0L || (value & (long)mask) == (long)mask) && count > 1)
+			while (((value & mask) == 0L || (value & mask) == mask) && count > 1)
 			{
 				count--;
 				value <<= 8;
@@ -824,7 +824,7 @@ namespace App.Networking
 			while (count > 0)
 			{
 				// Takes the top byte after each shift, which writes the value big-endian.
-				this.state.Cipher.Write4((int)(byte)((uint)(value & (int)mask) >> 24));
+				this.state.Cipher.Write4((byte)((uint)(value & (int)mask) >> 24));
 				value <<= 8;
 				count--;
 			}
@@ -888,13 +888,13 @@ namespace App.Networking
 			}
 			byte[] array = new byte[data.Length + 1];
 			array[0] = 0;
-			ArrayUtil.b(data, 0, array, 1, data.Length);
+			ArrayUtil.CopyElements(data, 0, array, 1, data.Length);
 			this.WriteTaggedBytes(array, tag);
 		}
 
 		internal void WriteBitStringChecked(byte[] data, int tag)
 		{
-			bool flag = data == null || data.Length == 0 || (int)data[0] > 7;
+			bool flag = data == null || data.Length == 0 || data[0] > 7;
 			if (flag)
 			{
 				throw new CryptoException(445, "Error encoding.");
@@ -942,7 +942,7 @@ namespace App.Networking
 				flag = (0u <= value && value < 127u);
 				if (flag)
 				{
-					(stream as BufferStream).Write3((long)value);
+					(stream as BufferStream).Write3(value);
 				}
 				else
 				{
@@ -972,14 +972,14 @@ namespace App.Networking
 						{
 							groupMask = 266338304u;
 						}
-						(stream as BufferStream).Write3((long)((value & groupMask) >> groupShift | 128u));
+						(stream as BufferStream).Write3((value & groupMask) >> groupShift | 128u);
 						groupMask >>= 7;
 						groupShift -= 7;
 					}
-					(stream as BufferStream).Write3((long)(value & groupMask));
+					(stream as BufferStream).Write3(value & groupMask);
 				}
 			}
-			byte[] array = (stream as BufferStream).O();
+			byte[] array = (stream as BufferStream).ToArray();
 			try
 			{
 				BerCodec.WriteHeader(this.state.Cipher, tag, array.Length);
@@ -1002,9 +1002,9 @@ namespace App.Networking
 				bool flag = element.state.ByteCount != 0;
 				if (flag)
 				{
-					BerCodec.WriteHeader(this.state.Cipher, element.state.ByteCount, (int)element.state.Cipher.F());
+					BerCodec.WriteHeader(this.state.Cipher, element.state.ByteCount, (int)element.state.Cipher.GetLength());
 				}
-				this.state.Cipher.Write6(element.state.Cipher.O());
+				this.state.Cipher.Write6(element.state.Cipher.ToArray());
 			}
 			catch (IOException ex)
 			{
@@ -1049,7 +1049,7 @@ namespace App.Networking
 				stream.Write4(byteCount | 128);
 				for (int j = byteCount; j > 0; j--)
 				{
-					stream.Write3((long)(((uint)length >> (8 * j - 8)) & 255u));
+					stream.Write3(((uint)length >> (8 * j - 8)) & 255u);
 				}
 			}
 		}
@@ -1085,15 +1085,15 @@ namespace App.Networking
 					}
 					else
 					{
-						BerCodec.WriteHeader(stream, this.state.ByteCount, (int)this.state.Cipher.F());
+						BerCodec.WriteHeader(stream, this.state.ByteCount, (int)this.state.Cipher.GetLength());
 					}
-					stream.Write6(this.state.Cipher.O());
+					stream.Write6(this.state.Cipher.ToArray());
 					flag = (result.PendingLength != 0);
 					if (flag)
 					{
 						stream.Write6(new byte[2]);
 					}
-					result.Content = stream.O();
+					result.Content = stream.ToArray();
 				}
 				catch (IOException ex)
 				{
@@ -1102,7 +1102,7 @@ namespace App.Networking
 			}
 			else
 			{
-				result.Content = this.state.Cipher.O();
+				result.Content = this.state.Cipher.ToArray();
 				result.PendingLength = this.PendingContentLength;
 			}
 			return result;
@@ -1305,7 +1305,7 @@ namespace App.Networking
 					{
 						throw new CryptoException(446, "No more data.");
 					}
-					BerCodec child = new BerCodec(ByteUtil.O(this.Buffer, elementStart[0], elementEnd[0] - elementStart[0]));
+					BerCodec child = new BerCodec(ByteUtil.CopyRange(this.Buffer, elementStart[0], elementEnd[0] - elementStart[0]));
 					child.Tag = tag[0];
 					this.children.Add(child);
 					current = elementEnd[0];
@@ -1331,14 +1331,14 @@ namespace App.Networking
 			}
 			else
 			{
-				result = this.children.Q();
+				result = this.children.ItemCount();
 			}
 			return result;
 		}
 
 		public BerCodec GetChild(int index)
 		{
-			return (BerCodec)this.children.m(index);
+			return (BerCodec)this.children.GetAt(index);
 		}
 
 		public BerCodec FindChildByTag(int tag)
@@ -1478,7 +1478,7 @@ namespace App.Networking
 		/// </summary>
 		public void WriteConstructedTag(int tag)
 		{
-			this.PushPosition((int)this.state.Cipher.F());
+			this.PushPosition((int)this.state.Cipher.GetLength());
 			try
 			{
 				byte[] header = new byte[2];
@@ -1519,9 +1519,9 @@ namespace App.Networking
 			else
 			{
 				int num2 = num + 2;
-				int num3 = (int)this.state.Cipher.F();
+				int num3 = (int)this.state.Cipher.GetLength();
 				int num4 = num3 - num2;
-				byte[] array = this.state.Cipher.O();
+				byte[] array = this.state.Cipher.ToArray();
 				flag = (num4 < 128);
 				if (flag)
 				{
@@ -1542,14 +1542,14 @@ namespace App.Networking
 					}
 					array[num + 1] = (byte)(num5 | 128);
 					byte[] array3 = new byte[array.Length + num5];
-					ArrayUtil.b(array, 0, array3, 0, num + 2);
-					ArrayUtil.b(array2, 4 - num5, array3, num + 2, num5);
-					ArrayUtil.b(array, num + 2, array3, num + 2 + num5, array.Length - num - 2);
+					ArrayUtil.CopyElements(array, 0, array3, 0, num + 2);
+					ArrayUtil.CopyElements(array2, 4 - num5, array3, num + 2, num5);
+					ArrayUtil.CopyElements(array, num + 2, array3, num + 2 + num5, array.Length - num - 2);
 					array = array3;
 				}
 				// The stream is cleared and the patched bytes are rewritten, since the length can
 				// grow the header.
-				this.state.Cipher.H();
+				this.state.Cipher.Clear();
 				try
 				{
 					this.state.Cipher.Write6(array);
@@ -1587,13 +1587,13 @@ namespace App.Networking
 		/// </summary>
 		private int PopPosition()
 		{
-			bool flag = this.openPositions.Q() <= 0;
+			bool flag = this.openPositions.ItemCount() <= 0;
 			if (flag)
 			{
 				throw new CryptoException(445, "Asn encoding error.");
 			}
-			int result = (int)this.openPositions.L();
-			this.openPositions.k(this.openPositions.Q() - 1);
+			int result = (int)this.openPositions.LastItem();
+			this.openPositions.DeleteAt(this.openPositions.ItemCount() - 1);
 			return result;
 		}
 	}

@@ -79,7 +79,7 @@ namespace App.Networking {
 			state.suffix = "";
 			state.separator = "Microsoft Base Cryptographic Provider v1.0";
 			replaceKey = false;
-			base.WriteBuffer = ByteUtil.JP("MY");
+			base.WriteBuffer = ByteUtil.EncodeLatin1("MY");
 			base.TempBuffer = SecurityProvider.EmptyBytes;
 			encodeExportedCert = false;
 			caCertFilePaths = "/etc/ssl/ca-bundle.pem;/etc/pki/tls/certs/ca-bundle.crt;/etc/ssl/certs/ca-certificates.crt;/etc/pki/tls/cacert.pem";
@@ -161,12 +161,12 @@ namespace App.Networking {
 
 		internal void SetRawBytes(byte[] value, int offset, int count)
 		{
-			base.WriteBuffer = ByteUtil.O(value, offset, count);
+			base.WriteBuffer = ByteUtil.CopyRange(value, offset, count);
 		}
 
 		internal byte[] GetRawBytes()
 		{
-			return (byte[])base.WriteBuffer;
+			return WriteBuffer;
 		}
 
 		internal void SetPassword(string value)
@@ -233,7 +233,7 @@ namespace App.Networking {
 			{
 				value = "";
 			}
-			state.text = ByteUtil.A(8, value);
+			state.text = ByteUtil.EncodeTextByFormat(8, value);
 		}
 
 		internal void SetCertSignatureAlgorithm(string value)
@@ -263,134 +263,134 @@ namespace App.Networking {
 
 		protected internal override string ReadProperty(ConfigProperty property)
 		{
-			if (property.w("CertValidityTime"))
+			if (property.NameEquals("CertValidityTime"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + GetValidityDays();
 				}
-				SetValidityDays(property.Q());
+				SetValidityDays(property.ValueAsInt());
 			}
-			else if (property.w("CertValidityOffset"))
+			else if (property.NameEquals("CertValidityOffset"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + state.count;
 				}
-				state.count = property.Q();
+				state.count = property.ValueAsInt();
 			}
-			else if (property.w("CertKeyLength"))
+			else if (property.NameEquals("CertKeyLength"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + GetKeyLength();
 				}
-				SetKeyLength(property.Q());
+				SetKeyLength(property.ValueAsInt());
 			}
-			else if (property.w("CSP"))
+			else if (property.NameEquals("CSP"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return HasFlags();
 				}
-				SetCsp(property.r());
+				SetCsp(property.Value());
 			}
-			else if (property.w("CertKeyType"))
+			else if (property.NameEquals("CertKeyType"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + UsesManagedSecurity();
 				}
-				SetKeyType(property.Q());
+				SetKeyType(property.ValueAsInt());
 			}
-			else if (property.w("CertFriendlyName"))
+			else if (property.NameEquals("CertFriendlyName"))
 			{
-				if (property.F() && certificate != null)
+				if (property.HasNoValue() && certificate != null)
 				{
 					return certificate.GetSubjectName();
 				}
 			}
-			else if (property.w("CertificateOutputFormat"))
+			else if (property.NameEquals("CertificateOutputFormat"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return certificateOutputFormat;
 				}
-				certificateOutputFormat = property.S();
+				certificateOutputFormat = property.ValueText();
 			}
-			else if (property.w("ExportFormat"))
+			else if (property.NameEquals("ExportFormat"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return ProviderName;
 				}
-				ProviderName = property.S();
+				ProviderName = property.ValueText();
 				exportFormatSet = true;
 			}
-			else if (property.w("CertComment"))
+			else if (property.NameEquals("CertComment"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return certComment;
 				}
-				certComment = property.r();
+				certComment = property.Value();
 			}
-			else if (property.w("ImportCertAction"))
+			else if (property.NameEquals("ImportCertAction"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + importCertAction;
 				}
-				importCertAction = property.Q();
+				importCertAction = property.ValueAsInt();
 			}
-			else if (property.w("CertSignatureAlgorithm"))
+			else if (property.NameEquals("CertSignatureAlgorithm"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return GetCertSignatureAlgorithm();
 				}
-				SetCertSignatureAlgorithm(property.r());
+				SetCertSignatureAlgorithm(property.Value());
 			}
-			else if (property.w("CertPublicKeyAlgorithm"))
+			else if (property.NameEquals("CertPublicKeyAlgorithm"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return GetLastError();
 				}
-				SetPublicKeyAlgorithm(property.r());
+				SetPublicKeyAlgorithm(property.Value());
 			}
-			else if (property.w("ReplaceKey"))
+			else if (property.NameEquals("ReplaceKey"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + replaceKey;
 				}
-				replaceKey = property.D();
+				replaceKey = property.ValueAsBool();
 			}
-			else if (property.w("KeyFormat"))
+			else if (property.NameEquals("KeyFormat"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
-					return "" + KeyUtils.abd;
+					return "" + KeyUtils.KeyFormat;
 				}
-				KeyUtils.abd = property.Q();
+				KeyUtils.KeyFormat = property.ValueAsInt();
 			}
-			else if (property.w("RequestSubjectAltNames"))
+			else if (property.NameEquals("RequestSubjectAltNames"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return ContentType;
 				}
-				ContentType = property.S();
+				ContentType = property.ValueText();
 			}
-			else if (property.w("CertUsageFlags"))
+			else if (property.NameEquals("CertUsageFlags"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					// With a certificate set, the usage is read from it; otherwise it comes from
 					// the pending custom extension list.
-					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15")) as byte[];
-					return "" + KeyUtils.wT(usage);
+					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15");
+					return "" + KeyUtils.ReadKeyUsage(usage);
 				}
 				if (certificate != null)
 				{
@@ -400,7 +400,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetKeyUsage(property.Q());
+						certificate.SetKeyUsage(property.ValueAsInt());
 					}
 					finally
 					{
@@ -410,21 +410,21 @@ namespace App.Networking {
 				else
 				{
 					object usageValue = null;
-					if (property.Q() != 0)
+					if (property.ValueAsInt() != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.r(property.Q(), 2);
+						bitString.content = ByteUtil.IntToBytes(property.ValueAsInt(), 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);
 				}
 			}
-			else if (property.w("CertUsage"))
+			else if (property.NameEquals("CertUsage"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
-					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15")) as byte[];
-					return KeyUtils.ww(KeyUtils.wT(usage));
+					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15");
+					return KeyUtils.ww(KeyUtils.ReadKeyUsage(usage));
 				}
 				if (certificate != null)
 				{
@@ -432,7 +432,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetKeyUsageText(property.r());
+						certificate.SetKeyUsageText(property.Value());
 					}
 					finally
 					{
@@ -442,18 +442,18 @@ namespace App.Networking {
 				else
 				{
 					object usageValue = null;
-					if (property.Q() != 0)
+					if (property.ValueAsInt() != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.r(property.Q(), 2);
+						bitString.content = ByteUtil.IntToBytes(property.ValueAsInt(), 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);
 				}
 			}
-			else if (property.w("SubjectAltNames") || property.w("CertSubjectAltNames"))
+			else if (property.NameEquals("SubjectAltNames") || property.NameEquals("CertSubjectAltNames"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					object altNames = (certificate != null) ? certificate.GetExtension("2.5.29.17") : FindExtension("2.5.29.17");
 					return (!(altNames is byte[])) ? "" : KeyUtils.FormatSubjectAltNames((byte[])altNames);
@@ -464,7 +464,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetSubjectAlternativeNames(property.r());
+						certificate.SetSubjectAlternativeNames(property.Value());
 					}
 					finally
 					{
@@ -473,16 +473,16 @@ namespace App.Networking {
 				}
 				else
 				{
-					object altNameValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.ParseSubjectAltNames(property.r()).GetValueBytes() : null;
+					object altNameValue = (!ByteUtil.IsEmptyText(property.Value())) ? KeyUtils.ParseSubjectAltNames(property.Value()).GetValueBytes() : null;
 					SetExtension("2.5.29.17", (byte[])altNameValue);
 				}
 			}
-			else if (property.w("CertExtendedKeyUsage"))
+			else if (property.NameEquals("CertExtendedKeyUsage"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
-					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.37") : FindExtension("2.5.29.37")) as byte[];
-					return KeyUtils.Hl(usage);
+					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.37") : FindExtension("2.5.29.37");
+					return KeyUtils.FormatExtendedKeyUsage(usage);
 				}
 				if (certificate != null)
 				{
@@ -490,7 +490,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetExtendedKeyUsage(property.r());
+						certificate.SetExtendedKeyUsage(property.Value());
 					}
 					finally
 					{
@@ -499,25 +499,25 @@ namespace App.Networking {
 				}
 				else
 				{
-					object usageValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.EncodeExtendedKeyUsage(property.r()) : null;
+					object usageValue = (!ByteUtil.IsEmptyText(property.Value())) ? KeyUtils.EncodeExtendedKeyUsage(property.Value()) : null;
 					SetExtension("2.5.29.37", (byte[])usageValue);
 				}
 			}
-			else if (property.w("CertIsGenerated") && property.F())
+			else if (property.NameEquals("CertIsGenerated") && property.HasNoValue())
 			{
 				return "" + (certificate != null && certificate.HasCertificate());
 			}
-			else if (property.w("ExportedCert"))
+			else if (property.NameEquals("ExportedCert"))
 			{
-				return ByteUtil.Je((!ByteUtil.JW(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.EncodeByFormat(8, base.TempBuffer));
 			}
-			else if (property.w("SavedCert") && property.F())
+			else if (property.NameEquals("SavedCert") && property.HasNoValue())
 			{
-				return ByteUtil.Je((!ByteUtil.JW(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.EncodeByFormat(8, base.TempBuffer));
 			}
-			else if (property.w("JWKAlgorithm"))
+			else if (property.NameEquals("JWKAlgorithm"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_alg")) : "";
 				}
@@ -525,11 +525,11 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_alg", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_alg", property.ValueText());
 			}
-			else if (property.w("JWKKeyId"))
+			else if (property.NameEquals("JWKKeyId"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_kid")) : "";
 				}
@@ -537,11 +537,11 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_kid", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_kid", property.ValueText());
 			}
-			else if (property.w("JWKKeyOps"))
+			else if (property.NameEquals("JWKKeyOps"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops")) : "";
 				}
@@ -549,11 +549,11 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops", property.ValueText());
 			}
-			else if (property.w("JWKUse"))
+			else if (property.NameEquals("JWKUse"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_use")) : "";
 				}
@@ -561,23 +561,23 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_use", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_use", property.ValueText());
 			}
-			else if (property.w("CACertFilePaths"))
+			else if (property.NameEquals("CACertFilePaths"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return caCertFilePaths;
 				}
-				caCertFilePaths = property.S();
+				caCertFilePaths = property.ValueText();
 			}
-			else if (property.w("ImportCertFormat") && property.F())
+			else if (property.NameEquals("ImportCertFormat") && property.HasNoValue())
 			{
 				return "";
 			}
-			else if (property.w("CSRKey"))
+			else if (property.NameEquals("CSRKey"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					object csrKey = state.sink.v("CSRKey");
 					return (!(csrKey is KeyStore)) ? "" : KeyUtils.we((KeyStore)csrKey);
@@ -585,7 +585,7 @@ namespace App.Networking {
 				KeyStore key = new KeyStore();
 				try
 				{
-					KeyUtils.HN(key, property.S());
+					KeyUtils.LoadPemKey(key, property.ValueText());
 				}
 				catch (Exception ex)
 				{
@@ -603,92 +603,92 @@ namespace App.Networking {
 				key.SetKeyName("CSRKey");
 				state.sink.U(key);
 			}
-			else if (property.w("CreatedKey") && property.F())
+			else if (property.NameEquals("CreatedKey") && property.HasNoValue())
 			{
 				if (!state.sink.b())
 				{
 					return "";
 				}
-				return KeyUtils.HT(state.sink.S(), "") + "\r\n" + KeyUtils.wS(state.sink.S());
+				return KeyUtils.PrivateKeyToPem(state.sink.S(), "") + "\r\n" + KeyUtils.PublicKeyToPem(state.sink.S());
 			}
-			else if (property.w("LogLevel"))
+			else if (property.NameEquals("LogLevel"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + KeyLength;
 				}
-				KeyLength = property.Q();
+				KeyLength = property.ValueAsInt();
 			}
-			else if (property.w("EncodeExportedCert"))
+			else if (property.NameEquals("EncodeExportedCert"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + encodeExportedCert;
 				}
-				encodeExportedCert = property.D();
+				encodeExportedCert = property.ValueAsBool();
 			}
-			else if (property.w("ImportCertStoreType"))
+			else if (property.NameEquals("ImportCertStoreType"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + state.length;
 				}
-				state.length = property.Q();
+				state.length = property.ValueAsInt();
 			}
-			else if (property.w("CertCustomExtensionCount"))
+			else if (property.NameEquals("CertCustomExtensionCount"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
-					return "" + base.OutputBuffer.Q();
+					return "" + base.OutputBuffer.ItemCount();
 				}
 				// Setting the count discards every existing custom extension and adds that many
 				// empty entries.
 				base.OutputBuffer.Clear();
-				for (int i = 0; i < property.Q(); i++)
+				for (int i = 0; i < property.ValueAsInt(); i++)
 				{
 					base.OutputBuffer.Add(new CertificateEntry());
 				}
 			}
-			else if (property.w("CertCustomExtensionCritical"))
+			else if (property.NameEquals("CertCustomExtensionCritical"))
 			{
 				// The index is rejected only when it is greater than the count; an index equal to
 				// the count is passed through to the list.
-				if (property.w() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.ItemCount())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
-				if (property.F())
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(property.IndexNumber());
+				if (property.HasNoValue())
 				{
 					return "" + extension.IsProtected();
 				}
-				extension.SetProtected(property.D());
+				extension.SetProtected(property.ValueAsBool());
 			}
-			else if (property.w("CertCustomExtensionOID"))
+			else if (property.NameEquals("CertCustomExtensionOID"))
 			{
-				if (property.w() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.ItemCount())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
-				if (property.F())
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(property.IndexNumber());
+				if (property.HasNoValue())
 				{
 					return extension.GetDotNetName();
 				}
-				extension.SetAlias(property.S());
+				extension.SetAlias(property.ValueText());
 			}
-			else if (property.w("CertCustomExtensionValue"))
+			else if (property.NameEquals("CertCustomExtensionValue"))
 			{
-				if (property.w() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.ItemCount())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
-				if (property.F())
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(property.IndexNumber());
+				if (property.HasNoValue())
 				{
-					return ByteUtil.JA(extension.GetData());
+					return ByteUtil.Latin1String(extension.GetData());
 				}
-				extension.SetData(ByteUtil.JT(property.S()));
+				extension.SetData(ByteUtil.GetUtf8Bytes(property.ValueText()));
 			}
 			else
 			{
@@ -708,7 +708,7 @@ namespace App.Networking {
 			keyType = 1;
 			SetCertificate(null);
 			state.depth = 0;
-			base.WriteBuffer = ByteUtil.JP("MY");
+			base.WriteBuffer = ByteUtil.EncodeLatin1("MY");
 			state.suffix = "";
 			base.EncodingName = "";
 			DateTime now = DateTime.Now;
@@ -777,7 +777,7 @@ namespace App.Networking {
 			string[] subKeyNames = registryKey.GetSubKeyNames();
 			for (int i = 0; i < subKeyNames.Length; i++)
 			{
-				string storeName = ByteUtil.Js(subKeyNames[i]);
+				string storeName = ByteUtil.UpperCase(subKeyNames[i]);
 				WriteOutputLine(storeName);
 			}
 		}
@@ -792,11 +792,11 @@ namespace App.Networking {
 				SignatureContext signatureContext = new SignatureContext(null, new object());
 				try
 				{
-					signatureContext.x(ByteUtil.Jy(base.WriteBuffer), state.suffix);
-					DataBuffer entries = (DataBuffer)signatureContext.U();
-					for (int i = 0; i < entries.Q(); i++)
+					signatureContext.x(ByteUtil.Utf8String(base.WriteBuffer), state.suffix);
+					DataBuffer entries = signatureContext.U();
+					for (int i = 0; i < entries.ItemCount(); i++)
 					{
-						Certificate entry = (Certificate)entries.m(i);
+						Certificate entry = (Certificate)entries.GetAt(i);
 						LogCertFlags(entry.GetPayload(), entry.GetFriendlyName(), entry.GetIdentifier(), entry.GetPublicKeyAlgorithm(), entry.IsPrivateKeyAvailable());
 					}
 				}
@@ -824,7 +824,7 @@ namespace App.Networking {
 		private ICertificateReader OpenStore()
 		{
 			// The password is masked in the log; only whether it is set can be seen.
-			LogInfo("Opening certificate store: \nStore Type: " + KeyUtils.wO(state.depth) + "\nPassword: " + (string.IsNullOrEmpty(state.suffix) ? "" : "********"));
+			LogInfo("Opening certificate store: \nStore Type: " + KeyUtils.StoreTypeText(state.depth) + "\nPassword: " + (string.IsNullOrEmpty(state.suffix) ? "" : "********"));
 			LogStoreOpen(base.WriteBuffer, "Store content");
 			ICertificateReader reader;
 			// Branch order matters: types 11 and 12 always use the PKCS#7 loader, even when the
@@ -912,7 +912,7 @@ namespace App.Networking {
 			state.writer = new StringWriter();
 			int errorStatus = 0;
 			int infoStatus = 0;
-			Certificate[] chain = (Certificate[])certificate.GetChainFromStore();
+			Certificate[] chain = certificate.GetChainFromStore();
 			if (CanEnumerateStores())
 			{
 				GetChainTrustStatus(ref errorStatus, ref infoStatus);
@@ -944,7 +944,7 @@ namespace App.Networking {
 							foreach (string path in paths)
 							{
 								FileTarget file = new FileTarget(path);
-								if (!file.P())
+								if (!file.Exists())
 								{
 									continue;
 								}
@@ -956,7 +956,7 @@ namespace App.Networking {
 									if (storeCache.ContainsKey(path))
 									{
 										StoreCacheEntry cached = (StoreCacheEntry)storeCache[path];
-										if (cached.Fingerprint == file.I())
+										if (cached.Fingerprint == file.LastWriteTicks())
 										{
 											store = cached.Store;
 										}
@@ -964,10 +964,10 @@ namespace App.Networking {
 									if (store == null)
 									{
 										store = new CertificateStore2();
-										store.Load(6, ByteUtil.Ji(path), null);
+										store.Load(6, ByteUtil.Utf8Bytes(path), null);
 										StoreCacheEntry entry = new StoreCacheEntry();
 										entry.Store = store;
-										entry.Fingerprint = file.I();
+										entry.Fingerprint = file.LastWriteTicks();
 										if (storeCache.ContainsKey(path))
 										{
 											storeCache[path] = entry;
@@ -1008,7 +1008,7 @@ namespace App.Networking {
 									catch
 									{
 									}
-									if (identifierMatch is CertificateInfo2 && !string.IsNullOrEmpty(((CertificateInfo2)identifierMatch).Y()) && KeyUtils.Q(cert.GetCertificateBytes(), ((CertificateInfo2)identifierMatch).F()))
+									if (identifierMatch is CertificateInfo2 && !string.IsNullOrEmpty(((CertificateInfo2)identifierMatch).Y()) && KeyUtils.SameContent(cert.GetCertificateBytes(), ((CertificateInfo2)identifierMatch).F()))
 									{
 										errorStatus = 0;
 										break;
@@ -1044,10 +1044,10 @@ namespace App.Networking {
 					}
 					foreach (string name in storeNames)
 					{
-						store.OpenStore(0, ByteUtil.Ji(name), string.Empty);
+						store.OpenStore(0, ByteUtil.Utf8Bytes(name), string.Empty);
 						try
 						{
-							CertificateInfo2 match = (CertificateInfo2)store.FindBySubject(root.GetFriendlyName(), SecurityProvider.EmptyBytes);
+							CertificateInfo2 match = store.FindBySubject(root.GetFriendlyName(), SecurityProvider.EmptyBytes);
 							if (match != null && !string.IsNullOrEmpty(match.Y()) && ByteBuffer2.ContentEquals(root.GetCertificateBytes(), match.F()))
 							{
 								// Only the 0x20 bit is cleared, so a validity error set above
@@ -1055,8 +1055,8 @@ namespace App.Networking {
 								errorStatus &= ~0x20;
 								break;
 							}
-							CertificateInfo2 identifierMatch = (CertificateInfo2)store.FindBySubject(root.GetIdentifier(), SecurityProvider.EmptyBytes);
-							if (identifierMatch != null && !string.IsNullOrEmpty(identifierMatch.Y()) && KeyUtils.Q(root.GetCertificateBytes(), identifierMatch.F()))
+							CertificateInfo2 identifierMatch = store.FindBySubject(root.GetIdentifier(), SecurityProvider.EmptyBytes);
+							if (identifierMatch != null && !string.IsNullOrEmpty(identifierMatch.Y()) && KeyUtils.SameContent(root.GetCertificateBytes(), identifierMatch.F()))
 							{
 								errorStatus &= ~0x20;
 								break;
@@ -1145,15 +1145,15 @@ namespace App.Networking {
 			// an existing file, the file's contents are logged instead of the path.
 			if (KeyLength >= 3)
 			{
-				if (File.Exists(ByteUtil.Jy(store)))
+				if (File.Exists(ByteUtil.Utf8String(store)))
 				{
-					store = KeyUtils.ReadFile(ByteUtil.Jy(store));
+					store = KeyUtils.ReadFile(ByteUtil.Utf8String(store));
 				}
-				if (ByteUtil.JW(store))
+				if (ByteUtil.HasBinaryBytes(store))
 				{
-					store = ByteUtil.n(1, store);
+					store = ByteUtil.EncodeByFormat(1, store);
 				}
-				Log(3, caption + ": \n" + ByteUtil.Je(store), "Certificate Store");
+				Log(3, caption + ": \n" + ByteUtil.DecodeUtf8(store), "Certificate Store");
 			}
 		}
 
@@ -1178,20 +1178,20 @@ namespace App.Networking {
 
 		private void SetExtension(string oid, byte[] value)
 		{
-			for (int i = 0; i < base.OutputBuffer.Q(); i++)
+			for (int i = 0; i < base.OutputBuffer.ItemCount(); i++)
 			{
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.b(i);
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.ValueAt(i);
 				if (oid.Equals(extension.GetDotNetName()))
 				{
 					// An empty or null value removes the extension, so setting a usage of 0 or an
 					// empty name list deletes it instead of storing an empty entry.
 					if (value != null && value.Length != 0)
 					{
-						((CertificateEntry)base.OutputBuffer.m(i)).SetData(value);
+						((CertificateEntry)base.OutputBuffer.GetAt(i)).SetData(value);
 					}
 					else
 					{
-						base.OutputBuffer.k(i);
+						base.OutputBuffer.DeleteAt(i);
 					}
 					return;
 				}
@@ -1202,9 +1202,9 @@ namespace App.Networking {
 
 		private byte[] FindExtension(string oid)
 		{
-			for (int i = 0; i < base.OutputBuffer.Q(); i++)
+			for (int i = 0; i < base.OutputBuffer.ItemCount(); i++)
 			{
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(i);
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(i);
 				if (oid.Equals(extension.GetDotNetName()))
 				{
 					return extension.GetData();

@@ -76,7 +76,7 @@ namespace App.Networking
 			Passphrase = password;
 			FormatId = format;
 			// A separate copy of the input is kept, while parsing works on the caller's array.
-			Data = ByteUtil.r(data);
+			Data = ByteUtil.CopyOf(data);
 			ParseStoreData(format, data);
 		}
 
@@ -98,7 +98,7 @@ namespace App.Networking
 		///     The store data.
 		/// </param>
 		private void ParseStoreData(int format, byte[] data) {
-			String text = ByteUtil.Jy(data);
+			String text = ByteUtil.Utf8String(data);
 
 			// For these formats the raw bytes are transformed first and then re-read as text, so
 			// that the regular-expression and XML parsing below sees the converted form.
@@ -110,10 +110,10 @@ namespace App.Networking
 				format == 18)
 			{
 				data = KeyUtils.ReadFile(text);
-				text = ByteUtil.Jr(data);
+				text = ByteUtil.DecodeLatin1(data);
 			}
 
-			if (ByteUtil.JQ(text))
+			if (ByteUtil.IsEmptyText(text))
 				return;
 
 			// These formats carry no PEM blocks. An empty matcher makes the block loop skip, and
@@ -123,11 +123,11 @@ namespace App.Networking
 
 			// The certificate count is recorded so that, after parsing, it is possible to tell
 			// whether this load added any certificate.
-			int previousCount = Certificates.Q();
+			int previousCount = Certificates.ItemCount();
 
 			RegexReplacer blocks = noPemBlocks ? 
 							new RegexReplacer("", null) :
-							KeyUtils.aba.P(text);
+							KeyUtils.PemBlockPattern.FindAll(text);
 
 			if (blocks.IsAtEnd()) {
 				do {
@@ -155,20 +155,20 @@ namespace App.Networking
 					}
 
 					if (label != null &&
-						ByteUtil.Js(label, "CERTIFICATE"))
+						ByteUtil.SameIgnoringCase(label, "CERTIFICATE"))
 					{
 						CertificateEntry2 entry = new CertificateEntry2();
 
-						entry.Certificate = ParseCertificate(KeyUtils.g(ByteUtil.JP(body)));
+						entry.Certificate = ParseCertificate(KeyUtils.ToDer(ByteUtil.EncodeLatin1(body)));
 						entry.Subject = GetSubjectName(entry.Certificate);
 
 						Certificates.Add(entry);
 					}
 					else
 					{
-						if (ByteUtil.Js(keyKind, "PUBLIC"))
+						if (ByteUtil.SameIgnoringCase(keyKind, "PUBLIC"))
 						{
-							PublicKeyData = ByteUtil.JP(block);
+							PublicKeyData = ByteUtil.EncodeLatin1(block);
 						}
 
 						// Every non-certificate block overwrites PrivateKey, so when a file holds
@@ -181,7 +181,7 @@ namespace App.Networking
 			{
 				try {
 					CertificateEntry2 entry = new CertificateEntry2();
-					entry.Certificate = ParseCertificate(KeyUtils.g(data));
+					entry.Certificate = ParseCertificate(KeyUtils.ToDer(data));
 					entry.Subject = GetSubjectName(entry.Certificate);
 
 					Certificates.Add(entry);
@@ -191,12 +191,12 @@ namespace App.Networking
 			}
 			else if (format == 13 || format == 10)
 			{
-				blocks = KeyUtils.abb.P(text);
+				blocks = KeyUtils.SshPublicKeyPattern.FindAll(text);
 
 				if (blocks.IsAtEnd())
 				{
 					text = blocks.GetGroupValue(6);
-					data = ByteUtil.Ji(text);
+					data = ByteUtil.Utf8Bytes(text);
 				}
 
 				PublicKeyData = data;
@@ -205,9 +205,9 @@ namespace App.Networking
 			else if (format == 14 || format == 15)
 			{
 				KeyStore keyStore = new KeyStore();
-				KeyUtils.R(keyStore, text, Passphrase);
+				KeyUtils.LoadPuttyKey(keyStore, text, Passphrase);
 
-				PrivateKey = KeyUtils.z(keyStore, KeyName2);
+				PrivateKey = KeyUtils.GetKeyObject(keyStore, KeyName2);
 			}
 			else if (format == 16 || format == 17)
 			{
@@ -225,12 +225,12 @@ namespace App.Networking
 
 					// The call fails only when the XML produced neither a certificate nor a key.
 					// When there are several keys, the first one found is used.
-					if (Certificates.Q() <= 0 && privateKeys.Q() <= 0)
+					if (Certificates.ItemCount() <= 0 && privateKeys.ItemCount() <= 0)
 					{
 						throw new CryptoException(271, "Cannot open certificate store: XML encoding method is unknown.");
 					}
-					else if (privateKeys.Q() > 0)
-						PrivateKey = (KeyBase) privateKeys.m(0);
+					else if (privateKeys.ItemCount() > 0)
+						PrivateKey = (KeyBase) privateKeys.GetAt(0);
 				}
 				else
 					throw new CryptoException(271, "Cannot open certificate store: XML encoding method is unknown.");
@@ -239,20 +239,20 @@ namespace App.Networking
 			{
 				KeyStore dp = new KeyStore();
 				
-				KeyUtils.Hw(dp, text);
+				KeyUtils.LoadJsonWebKey(dp, text);
 				Attributes = dp.Attributes;
 				// Public key data is stored only when the parsed key is not complete.
 				if (!dp.IsComplete())
-					PublicKeyData = ByteUtil.c(ByteUtil.Jc(KeyUtils.we(dp)), "PUBLIC KEY");
+					PublicKeyData = ByteUtil.UnwrapPem(ByteUtil.EncodeUtf8(KeyUtils.we(dp)), "PUBLIC KEY");
 
-				PrivateKey = KeyUtils.z(dp, KeyName2);
+				PrivateKey = KeyUtils.GetKeyObject(dp, KeyName2);
 			}
 			else if (format == 7 || format == 6)
 			{
 				try {
 					CertificateEntry2 entry = new CertificateEntry2();
 
-					entry.Certificate = ParseCertificate(KeyUtils.g(data));
+					entry.Certificate = ParseCertificate(KeyUtils.ToDer(data));
 					entry.Subject = GetSubjectName(entry.Certificate);
 
 					Certificates.Add(entry);
@@ -281,7 +281,7 @@ namespace App.Networking
 
 					if (session.S() != null)
 					{
-						PrivateKey = KeyUtils.z(session.S(), KeyName2);
+						PrivateKey = KeyUtils.GetKeyObject(session.S(), KeyName2);
 						Attributes = session.S().Attributes;
 					}
 				} catch (CryptoException) {
@@ -293,7 +293,7 @@ namespace App.Networking
 
 			// A key pair was loaded but no certificate came with it. A certificate is built from
 			// the key so that lookups by subject or chain still have an entry to return.
-			if (Certificates.Q() == previousCount && PrivateKey != null && PrivateKey.GetSecondaryKey() != null)
+			if (Certificates.ItemCount() == previousCount && PrivateKey != null && PrivateKey.GetSecondaryKey() != null)
 			{
 				CertificateEntry2 entry = new CertificateEntry2();
 				entry.Certificate = CreateCertificateForKey(PrivateKey);
@@ -313,8 +313,8 @@ namespace App.Networking
 			try {
 				// The certificate is built from the key pair and valid for 365 days. A generated
 				// suffix keeps the subject name distinct from one load to the next.
-				cert.h = KeyUtils.n(keyPair,
-								   "CN=pem_key_" + ByteUtil.m(),
+				cert.Structure = KeyUtils.BuildSelfSigned(keyPair,
+								   "CN=pem_key_" + ByteUtil.TicksText(),
 								   1,
 								   0,
 								   365,
@@ -329,7 +329,7 @@ namespace App.Networking
 
 		private static CertificateData ParseCertificate(byte[] data){
 			CertificateData cert = new CertificateData();
-			cert.r(data);
+			cert.Decode(data);
 			return cert;
 		}
 
@@ -342,7 +342,7 @@ namespace App.Networking
 
 				if (certNode != null){
 					CertificateEntry2 cert = new CertificateEntry2();
-					cert.Certificate = ParseCertificate(ByteUtil.H(certNode.GetText()));
+					cert.Certificate = ParseCertificate(ByteUtil.DecodeBase64Text(certNode.GetText()));
 					cert.Subject = GetSubjectName(cert.Certificate);
 
 					certificates.Add(cert);
@@ -354,20 +354,20 @@ namespace App.Networking
 				for (int i = 0; i < node.GetNewLine(); i++) {
 					XmlNode child = node.GetNodeAt(i);
 					if (child.MatchesName("Modulus"))
-						keyStore.RsaParams.Modulus = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.Modulus = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Exponent"))
-						keyStore.RsaParams.Exponent = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.Exponent = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("D"))
-						keyStore.RsaParams.D = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.D = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("P"))
-						keyStore.RsaParams.P = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.P = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Q"))
-						keyStore.RsaParams.Q = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.Q = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("InverseQ"))
-						keyStore.RsaParams.InverseQ = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.InverseQ = ByteUtil.DecodeBase64Text(child.GetText());
 				}
 
-				privateKeys.Add(KeyUtils.z(keyStore, keyName));
+				privateKeys.Add(KeyUtils.GetKeyObject(keyStore, keyName));
 			}
 			else if (node.MatchesName("DSAKeyValue")){
 				KeyStore keyStore = new KeyStore();
@@ -376,17 +376,17 @@ namespace App.Networking
 				for (int i = 0; i < node.GetNewLine(); i++) {
 					XmlNode child = node.GetNodeAt(i);
 					if (child.MatchesName("P"))
-						keyStore.DsaParams.P = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.P = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Q"))
-						keyStore.DsaParams.Q = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.Q = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("G"))
-						keyStore.DsaParams.G = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.G = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Y"))
-						keyStore.DsaParams.Y = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.Y = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("X"))
-						keyStore.DsaParams.X = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.X = ByteUtil.DecodeBase64Text(child.GetText());
 				}
-				privateKeys.Add(KeyUtils.z(keyStore, keyName));
+				privateKeys.Add(KeyUtils.GetKeyObject(keyStore, keyName));
 			}
 			else for (int i = 0; i < node.GetNewLine(); i++) {
 				ReadXmlKeys(node.GetNodeAt(i), keyName, certificates, privateKeys);
@@ -394,7 +394,7 @@ namespace App.Networking
 		}
 
 		private static KeyBase DecodeBase64Key(String encoded, String password, String headers, String keyKind, String keyType, String keyName){
-			KeyBase res = DecodeKey(ByteUtil.JP(encoded), password, headers, keyKind, keyType, keyName);
+			KeyBase res = DecodeKey(ByteUtil.EncodeLatin1(encoded), password, headers, keyKind, keyType, keyName);
 			return res;
 		}
 
@@ -402,7 +402,7 @@ namespace App.Networking
 
 			byte[] iv = null;
 			String cipherList = null;
-			bool privatePEMKey = keyKind != null && ByteUtil.Js(keyKind, "PRIVATE");
+			bool privatePEMKey = keyKind != null && ByteUtil.SameIgnoringCase(keyKind, "PRIVATE");
 			KeyBase tmpKeyPair = null;
 			KeyStore keyStore = new KeyStore();
 			
@@ -452,73 +452,73 @@ namespace App.Networking
 					// DEK-Info has the form "cipher,hexIV". Only the first two parts are used, and
 					// the IV is read as at least 8 bytes. When this header is missing, cipherList
 					// and iv stay null, and the key takes the unencrypted PKCS#8 branch below.
-					if (ByteUtil.Js(tag, "DEK-Info")) {
-						String[] parts = ByteUtil.a(value, ",", true);
+					if (ByteUtil.SameIgnoringCase(tag, "DEK-Info")) {
+						String[] parts = ByteUtil.SplitText(value, ",", true);
 						cipherList = parts[0];
-						iv = ByteUtil.W(8, ByteUtil.JP(parts[1]));
+						iv = ByteUtil.DecodeByFormat(8, ByteUtil.EncodeLatin1(parts[1]));
 					}
 				}
 			}
 
-			if (ByteUtil.Js(keyType, "SSH2 ENCRYPTED PRIVATE")){
-				KeyUtils.O(keyStore, data, password);
-				tmpKeyPair = KeyUtils.z(keyStore, keyName);
-			}else if (ByteUtil.Js(keyType, "SSH2 PUBLIC")){
+			if (ByteUtil.SameIgnoringCase(keyType, "SSH2 ENCRYPTED PRIVATE")){
+				KeyUtils.LoadSsh2Key(keyStore, data, password);
+				tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
+			}else if (ByteUtil.SameIgnoringCase(keyType, "SSH2 PUBLIC")){
 				KeyUtils.Hj(keyStore, data);
-				tmpKeyPair = KeyUtils.z(keyStore, keyName);
+				tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 			}else if (privatePEMKey){
-				data = KeyUtils.g(data);
+				data = KeyUtils.ToDer(data);
 				// A PKCS#8 key, encrypted or plain, has no DEK-Info header and is decoded in one
 				// step. Legacy RSA, DSA and EC blocks go through the header-driven decryption in
 				// the else branch instead.
 				if (cipherList == null && iv == null &&
-					(ByteUtil.Js(keyType, "ENCRYPTED PRIVATE") ||
-					 ByteUtil.Js(keyType, "PRIVATE"))){
-					KeyUtils.R(keyStore, data, false, ByteUtil.Js(keyType, "ENCRYPTED PRIVATE"), password);
-					tmpKeyPair = KeyUtils.z(keyStore, keyName);
-				}else if (ByteUtil.Js(keyType, "OPENSSH PRIVATE")){
+					(ByteUtil.SameIgnoringCase(keyType, "ENCRYPTED PRIVATE") ||
+					 ByteUtil.SameIgnoringCase(keyType, "PRIVATE"))){
+					KeyUtils.LoadPkcs8(keyStore, data, false, ByteUtil.SameIgnoringCase(keyType, "ENCRYPTED PRIVATE"), password);
+					tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
+				}else if (ByteUtil.SameIgnoringCase(keyType, "OPENSSH PRIVATE")){
 					tmpKeyPair = LoadOpenSshKey(data, password, keyName);
 				}else{
 					// decrypt if necessary
-					data = KeyUtils.F(data, password, cipherList, iv, false);
+					data = KeyUtils.DecryptPem(data, password, cipherList, iv, false);
 				
 					//load key
 					int type = 0;
 
 					// Type 0 stays in place when the label matches none of the listed key types,
 					// and it is passed to the decoder unchanged.
-					if (ByteUtil.Js(keyType, "RSA PRIVATE"))
+					if (ByteUtil.SameIgnoringCase(keyType, "RSA PRIVATE"))
 						type = 1;
-					else if (ByteUtil.Js(keyType, "DSA PRIVATE"))
+					else if (ByteUtil.SameIgnoringCase(keyType, "DSA PRIVATE"))
 						type = 2;
-					else if (ByteUtil.Js(keyType, "EC PRIVATE"))
+					else if (ByteUtil.SameIgnoringCase(keyType, "EC PRIVATE"))
 						type = 3;
 					
 					// If the wrong password is used, decryption still succeeds but produces
 					// garbage, and that garbage fails here while the key structure is being
 					// decoded. This is why a decode error is reported as an incorrect password.
 					try {
-						KeyUtils.x(keyStore, type, data);
+						KeyUtils.LoadOpenSslKey(keyStore, type, data);
 					} catch (CryptoException) {
 						throw new CryptoException(280, "Error decoding key: Password was incorrect.");
 					}
 
-					tmpKeyPair = KeyUtils.z(keyStore, keyName);
+					tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 				}
 			}else{
 				String derstr = "";
-				if (ByteUtil.Js(keyType, "RSA PUBLIC"))
+				if (ByteUtil.SameIgnoringCase(keyType, "RSA PUBLIC"))
 					// PKCS#1 RSAPublicKey, given the SubjectPublicKeyInfo around it that the other labels carry
-					derstr = ByteUtil.Jr(new Org.BouncyCastle.Asn1.X509.SubjectPublicKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), KeyUtils.g(data)).GetDerEncoded());
-				else if (ByteUtil.Js(keyType, "DSA PUBLIC"))
-					derstr = ByteUtil.Jr(KeyUtils.g(data));
-				else if (ByteUtil.Js(keyType, "EC PUBLIC"))
-					derstr = ByteUtil.Jr(KeyUtils.g(data));
-				else if (ByteUtil.Js(keyType, "PUBLIC"))
-					derstr = ByteUtil.Jr(KeyUtils.g(data));
+					derstr = ByteUtil.DecodeLatin1(new Org.BouncyCastle.Asn1.X509.SubjectPublicKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), KeyUtils.ToDer(data)).GetDerEncoded());
+				else if (ByteUtil.SameIgnoringCase(keyType, "DSA PUBLIC"))
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.ToDer(data));
+				else if (ByteUtil.SameIgnoringCase(keyType, "EC PUBLIC"))
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.ToDer(data));
+				else if (ByteUtil.SameIgnoringCase(keyType, "PUBLIC"))
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.ToDer(data));
 				
 				KeyUtils.HU(keyStore, derstr);
-				tmpKeyPair = KeyUtils.z(keyStore, keyName);
+				tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 			}
 				
 			if (tmpKeyPair == null)
@@ -558,7 +558,7 @@ namespace App.Networking
 
 			// Any other kdf name leaves key and iv unchanged. For an unencrypted key the caller's
 			// buffers keep whatever they already held.
-			if (ByteUtil.Js(kdfName, "bcrypt")){
+			if (ByteUtil.SameIgnoringCase(kdfName, "bcrypt")){
 				// The 48 bytes derived here are split into a 32-byte key and a 16-byte IV. The
 				// caller's key must be no longer than 32 bytes and its iv no longer than 16 bytes,
 				// or the copies at the end will throw.
@@ -578,7 +578,7 @@ namespace App.Networking
 				md.Initialize();
 				// The password is hashed once with SHA-512, and that hash is reused for every
 				// block and round. Only the salt side changes from one iteration to the next.
-				byte[] pb = ByteUtil.JP(password);
+				byte[] pb = ByteUtil.EncodeLatin1(password);
 				md.TransformFinalBlock(pb, 0, pb.Length);
 				byte[] hashedPassword = CryptoHelpers.GetHashValue(md);
 								
@@ -643,8 +643,8 @@ namespace App.Networking
 
 		private static KeyBase LoadOpenSshKey(byte[] data, string password, string keyName){
 			KeyStore keyStore = new KeyStore();
-			KeyUtils.H(keyStore, data, password);
-			KeyBase keyPair = KeyUtils.z(keyStore, keyName);
+			KeyUtils.LoadOpenSshKey(keyStore, data, password);
+			KeyBase keyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 			return keyPair;
 		}
 
@@ -682,8 +682,8 @@ namespace App.Networking
 			if (thumbprint != null)
 				thumbprint = thumbprint.ToLower();
 
-			for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-				CertificateEntry2 entry = (CertificateEntry2) Certificates.m(i);
+			for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+				CertificateEntry2 entry = (CertificateEntry2) Certificates.GetAt(i);
 				if (thumbprint != null && thumbprint.Length > 0) {
 					string thumbprintCalc = "";
 					if (thumbprint.Length == 32)
@@ -726,8 +726,8 @@ namespace App.Networking
 						cert = entry;
 						break;
 					}
-					else if (ByteUtil.Js(friendly, name) ||
-						ByteUtil.Js(KeyUtils.Normalize(friendly), KeyUtils.Normalize(name))) 
+					else if (ByteUtil.SameIgnoringCase(friendly, name) ||
+						ByteUtil.SameIgnoringCase(KeyUtils.Normalize(friendly), KeyUtils.Normalize(name))) 
 					{
 						cert = entry;
 						break;
@@ -737,7 +737,7 @@ namespace App.Networking
 						cert = entry;
 					}
 
-					if (ByteUtil.X(serialNumber, GetRawData(entry.Certificate))) {
+					if (ByteUtil.SameBytes(serialNumber, GetRawData(entry.Certificate))) {
 						cert = entry;
 					}
 				}
@@ -763,15 +763,15 @@ namespace App.Networking
 				byte[] keyBytes;
 				// The data may be PEM text or raw bytes, and it is decoded according to which one
 				// it is before the fingerprints are taken.
-				RegexReplacer pub = KeyUtils.aba.P(ByteUtil.Je(PublicKeyData));
+				RegexReplacer pub = KeyUtils.PemBlockPattern.FindAll(ByteUtil.DecodeUtf8(PublicKeyData));
 
 				if (pub.IsAtEnd())
 				{
-					keyBytes = KeyUtils.g(PublicKeyData);
+					keyBytes = KeyUtils.ToDer(PublicKeyData);
 				}
 				else
 				{
-					keyBytes = KeyUtils.b(PublicKeyData);
+					keyBytes = KeyUtils.PublicKeyBytes(PublicKeyData);
 				}
 
 				tp.IB(KeyUtils.Hash("MD5", keyBytes));
@@ -823,17 +823,17 @@ namespace App.Networking
 		}
 
 		protected internal byte[] GetRawData(CertificateData r){
-			return ByteUtil.r(r.F());
+			return ByteUtil.CopyOf(r.EncodedBytes());
 		}
 
 		protected internal String GetValidFrom(CertificateData r){
-			DateTime date = KeyUtils.T(r.h.v.h.a.T, r.h.v.h.a.B);
+			DateTime date = KeyUtils.ParseAsn1Time(r.Structure.Tbs.ValidityPeriod.a.T, r.Structure.Tbs.ValidityPeriod.a.B);
 			String result = DateTimeUtil.FormatDate(date, "dd-MMM-yyyy HH:mm:ss");
 			return result;
 		}
 
 		protected internal String GetValidTo(CertificateData r){
-			DateTime date = KeyUtils.T(r.h.v.h.F.T, r.h.v.h.F.B);
+			DateTime date = KeyUtils.ParseAsn1Time(r.Structure.Tbs.ValidityPeriod.F.T, r.Structure.Tbs.ValidityPeriod.F.B);
 			String result = DateTimeUtil.FormatDate(date, "dd-MMM-yyyy HH:mm:ss");
 			return result;
 		}
@@ -841,10 +841,10 @@ namespace App.Networking
 		protected internal DataBuffer GetAttributes(CertificateData r){
 			DataBuffer al;
 			
-			if (r.h.v.x.isEnabled) {
+			if (r.Structure.Tbs.ExtensionsValue.isEnabled) {
 				ExtensionList s = new ExtensionList();
-				s.r(r.h.v.x.content);
-				al = KeyUtils.Hi(s);
+				s.r(r.Structure.Tbs.ExtensionsValue.content);
+				al = KeyUtils.ExtensionEntries(s);
 			} else {
 				al = new DataBuffer();
 			}
@@ -853,59 +853,59 @@ namespace App.Networking
 		}
 
 		protected internal String GetIssuerName(CertificateData r) {
-			String result = KeyUtils.w(r.h.v.T.J);
+			String result = KeyUtils.ToDistinguishedName(r.Structure.Tbs.IssuerName.RdnSequence);
 			return result;
 		}
 
 		protected internal string GetSerialNumber(CertificateData r){
-			String se = KeyUtils.N(r.h.v.T.J, true);
+			String se = KeyUtils.ToEncodingOrderName(r.Structure.Tbs.IssuerName.RdnSequence, true);
 			return se;
 		}
 
 		protected internal static String GetPublicKeyOid(CertificateData r) {
-			String oid = KeyUtils.Hd(r.h.v.aht);
+			String oid = KeyUtils.KeyAlgorithmOid(r.Structure.Tbs.PublicKeyInfo);
 			return oid;
 		}
 
 		protected internal String GetKeyAlgorithmName(CertificateData r) {
-			return KeyUtils.Hg(r.h.v.aht);
+			return KeyUtils.Hg(r.Structure.Tbs.PublicKeyInfo);
 		}
 
 		protected internal int GetKeySize(CertificateData r) {
-			return KeyUtils.Hb(r.h.v.aht);
+			return KeyUtils.KeySizeInBits(r.Structure.Tbs.PublicKeyInfo);
 		}
 
 		protected internal String GetThumbprint(CertificateData r) {
-			byte[] raw = r.h.v.ahq.content;
+			byte[] raw = r.Structure.Tbs.Serial.content;
 			// The hex string is padded with zeros to twice the byte length, because the number
 			// conversion drops leading zero bytes. For example, the bytes 00 0A come out as "A"
 			// and are padded back to "000A".
-			String hex = (new BigNumber(1, raw)).wo(16).ToUpper();
+			String hex = (new BigNumber(1, raw)).ToRadixString(16).ToUpper();
 			for (int i = hex.Length; i < raw.Length * 2; i++)
 				hex = "0" + hex;
 			return hex;
 		}
 
 		protected internal String GetFriendlyName(CertificateData r) {
-			String nickname = r.h.n.t.s;
-			String result = KeyUtils.HA(nickname);
+			String nickname = r.Structure.SignatureAlgorithmId.t.s;
+			String result = KeyUtils.SignatureAlgorithmName(nickname);
 			return result;
 		}
 
 		protected internal static String GetSubjectName(CertificateData r) {
-			String result = KeyUtils.w(r.h.v.ahs.J);
+			String result = KeyUtils.ToDistinguishedName(r.Structure.Tbs.SubjectName.RdnSequence);
 			return result;
 		}
 
 		protected internal static String GetSubjectDisplayName(CertificateData r) {
-			String se = KeyUtils.N(r.h.v.ahs.J, true);
+			String se = KeyUtils.ToEncodingOrderName(r.Structure.Tbs.SubjectName.RdnSequence, true);
 			return se;
 		}
 
 		protected internal String GetVersion(CertificateData r) {
 			String version;
 
-			switch (((CertVersionInfo) r.h.v.n.t).t) {
+			switch (((CertVersionInfo) r.Structure.Tbs.VersionField.t).t) {
 				case 0:
 					version = "V1";
 					break;
@@ -933,12 +933,12 @@ namespace App.Networking
 		public virtual IPublicKey FindPrivateKey(string subject, byte[] serial)
 		{
 			if (PrivateKey != null)
-				return (IPublicKey) PrivateKey.GetPrimaryKey();
+				return PrivateKey.GetPrimaryKey();
 			else
 			{
 				CertificateEntry2 cert = null;
-				for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-					CertificateEntry2 entry = (CertificateEntry2) Certificates.m(i);
+				for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+					CertificateEntry2 entry = (CertificateEntry2) Certificates.GetAt(i);
 					if (subject.Equals("*"))
 					{
 						cert = entry;
@@ -952,7 +952,7 @@ namespace App.Networking
 						cert = entry;
 					}
 
-					if (ByteUtil.X(serial, GetRawData(entry.Certificate)))
+					if (ByteUtil.SameBytes(serial, GetRawData(entry.Certificate)))
 					{
 						cert = entry;
 					}
@@ -966,7 +966,7 @@ namespace App.Networking
 			if (r == null)  
 				return null;
 
-			return KeyUtils.Hf(r.h.v.aht);
+			return KeyUtils.Hf(r.Structure.Tbs.PublicKeyInfo);
 		}
 
 		/// <summary>
@@ -976,8 +976,8 @@ namespace App.Networking
 		public virtual string GetPublicKeyPem(string subject, byte[] serial)
 		{
 			CertificateEntry2 cert = null;
-			for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-				CertificateEntry2 entry = (CertificateEntry2) Certificates.m(i);
+			for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+				CertificateEntry2 entry = (CertificateEntry2) Certificates.GetAt(i);
 				if (subject.Equals("*"))
 				{
 					cert = entry;
@@ -991,7 +991,7 @@ namespace App.Networking
 					cert = entry;
 				}
 
-				if (ByteUtil.X(serial, GetRawData(entry.Certificate)))
+				if (ByteUtil.SameBytes(serial, GetRawData(entry.Certificate)))
 				{
 					cert = entry;
 				}
@@ -1007,7 +1007,7 @@ namespace App.Networking
 			}
 			else if (PrivateKey != null)
 			{
-				publicKey = (IPublicKey) PrivateKey.GetPrimaryKey();
+				publicKey = PrivateKey.GetPrimaryKey();
 			}
 			
 			if (publicKey != null)
@@ -1016,7 +1016,7 @@ namespace App.Networking
 			}
 
 			// If no key is found, an empty body is wrapped in PEM markers.
-			String ss = ByteUtil.Jr(ByteUtil.P(encoded, "PUBLIC KEY"));
+			String ss = ByteUtil.DecodeLatin1(ByteUtil.WrapPem(encoded, "PUBLIC KEY"));
 
 			return ss;
 		}
@@ -1044,7 +1044,7 @@ namespace App.Networking
 					b2 = key.GetEncoded();
 				}
 
-				toReturn = ByteUtil.Jr(ByteUtil.P(b2, "PRIVATE KEY"));
+				toReturn = ByteUtil.DecodeLatin1(ByteUtil.WrapPem(b2, "PRIVATE KEY"));
 				
 			} catch (Exception) {
 				toReturn = null;
@@ -1085,7 +1085,7 @@ namespace App.Networking
 			// store is empty.
 			if (PrivateKey == null)
 			{
-				if (Certificates.Q() > 0)
+				if (Certificates.ItemCount() > 0)
 					return -1;
 				
 				return 0;
@@ -1102,8 +1102,8 @@ namespace App.Networking
 			DataBuffer chain = new DataBuffer();
 			CertificateData selected = null;
 			
-			for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-				CertificateEntry2 cert = (CertificateEntry2) Certificates.m(i);
+			for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+				CertificateEntry2 cert = (CertificateEntry2) Certificates.GetAt(i);
 				
 				// When several entries share the subject, the last one is used. If none match, the
 				// first entry is used.
@@ -1112,12 +1112,12 @@ namespace App.Networking
 				} 
 			}
 
-			if (selected == null && Certificates.Q() > 0) {
-				selected = ((CertificateEntry2) Certificates.m(0)).Certificate;
+			if (selected == null && Certificates.ItemCount() > 0) {
+				selected = ((CertificateEntry2) Certificates.GetAt(0)).Certificate;
 			}
 
 			if (selected != null) {
-				chain.Add(new Certificate(ByteUtil.P(GetRawData(selected), "CERTIFICATE")));
+				chain.Add(new Certificate(ByteUtil.WrapPem(GetRawData(selected), "CERTIFICATE")));
 				AppendIssuers(selected, chain);
 			}
 
@@ -1132,19 +1132,19 @@ namespace App.Networking
 			if (subject.Equals(issuer)) 
 				return;
 			
-			for (int i = 0; i < Certificates.Q(); i++) {
-				CertificateData candidate = ((CertificateEntry2) Certificates.m(i)).Certificate;
+			for (int i = 0; i < Certificates.ItemCount(); i++) {
+				CertificateData candidate = ((CertificateEntry2) Certificates.GetAt(i)).Certificate;
 				String candidateSubject = GetSubjectName(candidate);
 				
 				if (issuer.Equals(candidateSubject)) {
-					Certificate cp = new Certificate(ByteUtil.P(GetRawData(candidate), "CERTIFICATE"));
+					Certificate cp = new Certificate(ByteUtil.WrapPem(GetRawData(candidate), "CERTIFICATE"));
 					
 					try {
 						// Matching on the issuer name alone is not enough. Only a candidate whose
 						// signature verifies is added, which guards against several certificates
 						// sharing the same name. The search stops at the first candidate that
 						// verifies.
-						if (KeyUtils.O(cert.h, cp)) {
+						if (KeyUtils.IsSignedBy(cert.Structure, cp)) {
 							chain.Add(cp);
 							AppendIssuers(candidate, chain);
 							break;
@@ -1157,10 +1157,10 @@ namespace App.Networking
 		}
 
 		public virtual void EnumerateCertificates(CertificateManager manager){
-			for (int i = 0; i < Certificates.Q(); i++) {
-				CertificateData cert = ((CertificateEntry2) Certificates.m(i)).Certificate;
+			for (int i = 0; i < Certificates.ItemCount(); i++) {
+				CertificateData cert = ((CertificateEntry2) Certificates.GetAt(i)).Certificate;
 				
-				manager.LogCertFlags(ByteUtil.P(GetRawData(cert), "CERTIFICATE"), 
+				manager.LogCertFlags(ByteUtil.WrapPem(GetRawData(cert), "CERTIFICATE"), 
 					GetSubjectName(cert), GetIssuerName(cert), this.GetThumbprint(cert), false);
 			}
 		}

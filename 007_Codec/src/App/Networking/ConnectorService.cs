@@ -16,8 +16,8 @@ namespace App.Networking
     static CharsetCoder()
     {
       CharsetCoder.defaultCharsets = new StringList();
-      CharsetCoder.defaultCharsets.X((object) "");
-      CharsetCoder.defaultCharsets.X((object) "US-ASCII");
+      CharsetCoder.defaultCharsets.AddItem("");
+      CharsetCoder.defaultCharsets.AddItem("US-ASCII");
     }
 
     public CharsetCoder(bool detectMode)
@@ -25,7 +25,7 @@ namespace App.Networking
       if (!detectMode)
         return;
       // Code page 932 is the Japanese Windows ANSI code page, which selects the Japanese mode.
-      if (StringUtil.Y().CodePage == 932)
+      if (StringUtil.SystemDefaultEncoding().CodePage == 932)
         this.SetMode(1);
       else
         this.SetMode(0);
@@ -39,36 +39,36 @@ namespace App.Networking
     internal void SetMode(int mode)
     {
       // Only modes 0 and 1 exist; any other value falls back to 0.
-      this.b = mode < 0 || mode >= 2 ? 0 : mode;
+      this.mode = mode < 0 || mode >= 2 ? 0 : mode;
       this.charsets = new StringList();
-      switch (this.b)
+      switch (this.mode)
       {
         case 0:
           // Mode 0 leaves both names null, so Decode and Encode use the default codec helpers.
-          this.secondaryName = this.J = (string) null;
-          this.charsets.X((object) "");
-          this.charsets.X((object) "US-ASCII");
+          this.secondaryName = this.primaryName = null;
+          this.charsets.AddItem("");
+          this.charsets.AddItem("US-ASCII");
           break;
         case 1:
           // Mode 1 encodes outgoing text as ISO-2022-JP while J is set to an empty string, so
           // decoding still uses the default helper.
           this.secondaryName = "ISO-2022-JP";
-          this.J = "";
-          this.charsets.X((object) "");
-          this.charsets.X((object) "US-ASCII");
-          this.charsets.X((object) "ISO-2022-JP");
+          this.primaryName = "";
+          this.charsets.AddItem("");
+          this.charsets.AddItem("US-ASCII");
+          this.charsets.AddItem("ISO-2022-JP");
           break;
       }
     }
 
     internal int GetMode()
     {
-      return this.b;
+      return this.mode;
     }
 
     internal string BuildLabel()
     {
-      string primary = this.J == null ? "" : this.J;
+      string primary = this.primaryName == null ? "" : this.primaryName;
       // Produces "primary/secondary" only when the secondary name is set and differs from the
       // primary; with an empty primary it is just the secondary, for example "ISO-2022-JP".
       string result = this.secondaryName == null || this.secondaryName.Length <= 0 || primary.Equals(this.secondaryName) ? primary : (primary.Length > 0 ? primary + "/" : primary) + this.secondaryName;
@@ -80,15 +80,15 @@ namespace App.Networking
       if (label == null)
         label = "";
       int index = label.IndexOf("/");
-      this.J = index == -1 ? label : StringUtil.X(label, 0, index);
+      this.primaryName = index == -1 ? label : StringUtil.Slice(label, 0, index);
       // Without a slash the whole label is used for both names, so "X" sets both primary and
       // secondary to "X"; "A/B" splits into "A" and "B".
-      this.secondaryName = index == -1 ? label : StringUtil.JW(label, index + 1);
+      this.secondaryName = index == -1 ? label : StringUtil.SubstringFrom(label, index + 1);
     }
 
     internal string GetPrimaryName()
     {
-      string name = this.J == null ? "" : this.J;
+      string name = this.primaryName == null ? "" : this.primaryName;
       return name;
     }
 
@@ -101,13 +101,13 @@ namespace App.Networking
     internal string Decode(byte[] data)
     {
       // A null or empty primary name means the default decoder is used instead of a named charset.
-      string result = this.J == null || this.J.Length <= 0 ? StringUtil.Jr(data) : StringUtil.JA(data, this.J);
+      string result = this.primaryName == null || this.primaryName.Length <= 0 ? StringUtil.DecodeLatin1(data) : StringUtil.DecodeCharset(data, this.primaryName);
       return result;
     }
 
     internal byte[] Encode(string text)
     {
-      byte[] result = this.secondaryName == null || this.secondaryName.Length <= 0 ? StringUtil.JP(text) : StringUtil.Jn(text, this.secondaryName);
+      byte[] result = this.secondaryName == null || this.secondaryName.Length <= 0 ? StringUtil.EncodeLatin1(text) : StringUtil.EncodeCharset(text, this.secondaryName);
       return result;
     }
   }
@@ -116,7 +116,7 @@ namespace App.Networking
   {
     public static void CopyBytes(byte[] a, int d, byte[] e, int f, int g)
     {
-      Array.Copy((Array) a, d, (Array) e, f, g);
+      Array.Copy(a, d, e, f, g);
     }
 
     public static Thread GetCurrentThread()
@@ -166,7 +166,7 @@ namespace App.Networking
       }
       // No address of the requested family was found, so the message names 6 or 4 to match d.
       int num = d ? 6 : 4;
-      throw new CryptoException(0, "Could not detect an IPv" + (object) num + " address for hostname \"" + a + "\".");
+      throw new CryptoException(0, "Could not detect an IPv" + num + " address for hostname \"" + a + "\".");
     }
 
     public static string ResolveAddressText(string a, bool d)
@@ -289,42 +289,42 @@ namespace App.Networking
     public RegexReplacer(string a, MatchCollection d)
     {
       this.state = new MatchState();
-      this.state.b = (MatchCollection) null;
+      this.state.Matches = null;
       this.matchIndex = 0;
-      this.currentMatch = (Match) null;
-      this.state.E = 0;
-      this.state.r = 0;
-      this.state.i = 0;
-      this.state.L = false;
-      this.state.y = "";
-      this.state.y = a;
-      this.state.b = d;
+      this.currentMatch = null;
+      this.state.MatchStart = 0;
+      this.state.MatchEnd = 0;
+      this.state.PreviousEnd = 0;
+      this.state.AtEnd = false;
+      this.state.Input = "";
+      this.state.Input = a;
+      this.state.Matches = d;
       this.Reset();
     }
 
     public bool IsAtEnd()
     {
-      return this.state.L;
+      return this.state.AtEnd;
     }
 
     public bool MoveNext()
     {
       bool flag = false;
-      if (this.state.b != null)
+      if (this.state.Matches != null)
       {
-        flag = this.matchIndex < this.state.b.Count;
+        flag = this.matchIndex < this.state.Matches.Count;
         if (flag)
         {
           // Each step saves the previous match end in i before moving r, so i..E is the unmatched
           // text between the last match and this one.
-          this.currentMatch = this.state.b[this.matchIndex++];
-          this.state.i = this.state.r;
-          this.state.E = this.currentMatch.Index;
-          this.state.r = this.state.E + this.currentMatch.Length;
+          this.currentMatch = this.state.Matches[this.matchIndex++];
+          this.state.PreviousEnd = this.state.MatchEnd;
+          this.state.MatchStart = this.currentMatch.Index;
+          this.state.MatchEnd = this.state.MatchStart + this.currentMatch.Length;
         }
         else
         {
-          this.currentMatch = (Match) null;
+          this.currentMatch = null;
         }
       }
       return flag;
@@ -344,32 +344,32 @@ namespace App.Networking
     public void Reset()
     {
       this.matchIndex = 0;
-      this.currentMatch = (Match) null;
-      this.state.E = 0;
-      this.state.r = 0;
-      this.state.i = 0;
+      this.currentMatch = null;
+      this.state.MatchStart = 0;
+      this.state.MatchEnd = 0;
+      this.state.PreviousEnd = 0;
       // Reset advances onto the first match, so after construction or a reset currentMatch is
       // already the first match when one exists.
-      this.state.L = this.MoveNext();
+      this.state.AtEnd = this.MoveNext();
     }
 
     public string GetTextBeforeMatch()
     {
       // Takes text from the end of the previous match (i) up to the start of the current match
       // (E); both are 0 before any match.
-      return StringUtil.X(this.state.y, this.state.i, this.state.E);
+      return StringUtil.Slice(this.state.Input, this.state.PreviousEnd, this.state.MatchStart);
     }
 
     public void AppendReplacement(TextBuilder a, string d)
     {
       // Match.Result expands substitution references such as $1 in the pattern against the current
       // match, which must not be null here.
-      a.yf(this.currentMatch.Result(d));
+      a.Add(this.currentMatch.Result(d));
     }
 
     public string GetRemainingText()
     {
-      return StringUtil.JW(this.state.y, this.state.r);
+      return StringUtil.SubstringFrom(this.state.Input, this.state.MatchEnd);
     }
 
     /// <summary>
@@ -382,16 +382,16 @@ namespace App.Networking
       this.Reset();
       // L holds whether Reset found a first match; with no matches only the remaining text (the
       // whole input, since r is 0) is appended.
-      if (this.state.L)
+      if (this.state.AtEnd)
       {
         do
         {
-          a.yf(this.GetTextBeforeMatch());
+          a.Add(this.GetTextBeforeMatch());
           this.AppendReplacement(a, d);
         }
         while (this.MoveNext());
       }
-      a.yf(this.GetRemainingText());
+      a.Add(this.GetRemainingText());
       this.Reset();
     }
 
@@ -399,7 +399,7 @@ namespace App.Networking
     {
       TextBuilder builder = new TextBuilder();
       this.ReplaceAll(builder, a);
-      string result = (string) builder.r();
+      string result = builder.Text();
       return result;
     }
   }

@@ -14,22 +14,22 @@ namespace App.Networking
 		public DataBuffer() { }
 		public DataBuffer(int capacity) : base(capacity) { }
 
-		internal void X(object value) { Add(value); }
-		internal int Q() { return base.Count; }
+		internal void AddItem(object value) { Add(value); }
+		internal int ItemCount() { return base.Count; }
 		internal new int Count() { return base.Count; }
 		internal int GetCount() { return base.Count; }
-		internal object m(int index) { return this[index]; }
-		internal object b(int index) { return this[index]; }
+		internal object GetAt(int index) { return this[index]; }
+		internal object ValueAt(int index) { return this[index]; }
 		internal object GetItem(int index) { return this[index]; }
 		internal object Item(int index) { return this[index]; }
 		internal object ItemAt(int index) { return this[index]; }
-		internal void n(object value, int index) { base.Insert(index, value); }
+		internal void InsertAt(object value, int index) { base.Insert(index, value); }
 		internal void Insert(object value, int index) { base.Insert(index, value); }
-		internal void k(int index) { RemoveAt(index); }
+		internal void DeleteAt(int index) { RemoveAt(index); }
 		internal void Remove(int index) { RemoveAt(index); }
 		internal void RemoveItem(int index) { RemoveAt(index); }
-		internal object L() { return this[base.Count - 1]; }
-		internal bool P() { return base.Count == 0; }
+		internal object LastItem() { return this[base.Count - 1]; }
+		internal bool IsEmpty() { return base.Count == 0; }
 	}
 
 	/// <summary>The list of strings (the same list as DataBuffer).</summary>
@@ -42,7 +42,7 @@ namespace App.Networking
 	{
 	}
 
-	/// <summary>A StringBuilder under the names its callers use: yf append, U set the length (U(0) clears), r text, w length.</summary>
+	/// <summary>A StringBuilder under the names its callers use: yf append, U set the length (SetLength(0) clears), r text, w length.</summary>
 	internal sealed class TextBuilder
 	{
 		private readonly StringBuilder text;
@@ -51,15 +51,15 @@ namespace App.Networking
 		public TextBuilder(int capacity) { text = new StringBuilder(capacity); }
 		public TextBuilder(string value) { text = new StringBuilder(value); }
 
-		internal void yf(string value) { text.Append(value); }
-		internal void yf(char value) { text.Append(value); }
-		internal void yf(object value) { text.Append(value is byte[] ? ByteUtil.Jr((byte[])value) : value); }
+		internal void Add(string value) { text.Append(value); }
+		internal void Add(char value) { text.Append(value); }
+		internal void Add(object value) { text.Append(value is byte[] ? ByteUtil.DecodeLatin1((byte[])value) : value); }
 		internal void Append(char value) { text.Append(value); }
-		internal void U(int length) { text.Length = length; }
-		internal string r() { return text.ToString(); }
+		internal void SetLength(int length) { text.Length = length; }
+		internal string Text() { return text.ToString(); }
 		internal string GetText() { return text.ToString(); }
-		internal byte[] c() { return ByteUtil.JP(text.ToString()); }
-		internal int w() { return text.Length; }
+		internal byte[] ToBytes() { return ByteUtil.EncodeLatin1(text.ToString()); }
+		internal int Length() { return text.Length; }
 		public override string ToString() { return text.ToString(); }
 	}
 
@@ -88,35 +88,35 @@ namespace App.Networking
 			}
 		}
 
-		internal bool w(string other) { return string.Equals(name, other, StringComparison.OrdinalIgnoreCase); }
-		internal bool Matches(string other) { return w(other); }
-		internal bool NameIs(string other) { return w(other); }
-		internal bool Is(string other) { return w(other); }
-		internal string n() { return name; }
+		internal bool NameEquals(string other) { return string.Equals(name, other, StringComparison.OrdinalIgnoreCase); }
+		internal bool Matches(string other) { return NameEquals(other); }
+		internal bool NameIs(string other) { return NameEquals(other); }
+		internal bool Is(string other) { return NameEquals(other); }
+		internal string Name() { return name; }
 		internal string GetName() { return name; }
-		internal int w() { return index.Length == 0 ? -1 : int.Parse(index); }
-		internal string X() { return index; }
+		internal int IndexNumber() { return index.Length == 0 ? -1 : int.Parse(index); }
+		internal string IndexText() { return index; }
 
-		internal bool F() { return value == null; }
-		internal bool IsQuery() { return F(); }
-		internal bool IsGet() { return F(); }
+		internal bool HasNoValue() { return value == null; }
+		internal bool IsQuery() { return HasNoValue(); }
+		internal bool IsGet() { return HasNoValue(); }
 
-		internal string r() { return value; }
-		internal string S() { return value; }
+		internal string Value() { return value; }
+		internal string ValueText() { return value; }
 		internal string GetString() { return value; }
 		internal string GetRaw() { return value; }
 		internal string GetValue() { return value; }
 		internal string StringValue() { return value; }
-		internal bool D() { string v = value.Trim(); return v.Equals("true", StringComparison.OrdinalIgnoreCase) || v == "1"; }
-		internal bool GetBool() { return D(); }
-		internal bool GetBoolean() { return D(); }
-		internal bool GetBoolValue() { return D(); }
-		internal bool BoolValue() { return D(); }
-		internal int Q() { return int.Parse(value.Trim()); }
-		internal int GetInt() { return Q(); }
-		internal int GetInt32() { return Q(); }
-		internal int GetIntValue() { return Q(); }
-		internal int IntValue() { return Q(); }
-		internal long k() { return long.Parse(value.Trim()); }
+		internal bool ValueAsBool() { string v = value.Trim(); return v.Equals("true", StringComparison.OrdinalIgnoreCase) || v == "1"; }
+		internal bool GetBool() { return ValueAsBool(); }
+		internal bool GetBoolean() { return ValueAsBool(); }
+		internal bool GetBoolValue() { return ValueAsBool(); }
+		internal bool BoolValue() { return ValueAsBool(); }
+		internal int ValueAsInt() { return int.Parse(value.Trim()); }
+		internal int GetInt() { return ValueAsInt(); }
+		internal int GetInt32() { return ValueAsInt(); }
+		internal int GetIntValue() { return ValueAsInt(); }
+		internal int IntValue() { return ValueAsInt(); }
+		internal long ValueAsLong() { return long.Parse(value.Trim()); }
 	}
 }

@@ -62,7 +62,7 @@ namespace App.Networking
             if (!(e != 0 ? true : !(f == d.Length)))
                 SetBuffer(d);
             else
-                SetBuffer(ByteUtil.O(d, e, f));
+                SetBuffer(ByteUtil.CopyRange(d, e, f));
         }
 
         /// <summary>************************* 
@@ -107,7 +107,7 @@ namespace App.Networking
 
         public byte[] SliceBytes(int d, int e)
         {
-            System.Array f = ByteUtil.O(Bytes, d, e);
+            System.Array f = ByteUtil.CopyRange(Bytes, d, e);
             return (object)f as byte[];
         }
 
@@ -122,7 +122,7 @@ namespace App.Networking
             // A short source or destination therefore gives a shorter copy, not an exception.
             e = System.Math.Min(DataLength - d, e);
             e = System.Math.Min(f.Length - i, e);
-            ArrayUtil.b(Bytes, d, f, i, e);
+            ArrayUtil.CopyElements(Bytes, d, f, i, e);
         }
 
         /// <summary>************************* 
@@ -173,7 +173,7 @@ namespace App.Networking
             // share it with the buffer.
             if (DataLength != Bytes.Length)
             {
-                d = ByteUtil.O(Bytes, 0, DataLength);
+                d = ByteUtil.CopyRange(Bytes, 0, DataLength);
             }
             else
             {
@@ -193,7 +193,7 @@ namespace App.Networking
         /// <summary> Get a byte array of data at specific position in the buffer</summary>
         public byte[] CopyFrom(int d)
         {
-            object e = ByteUtil.O(Bytes, d, DataLength - d);
+            object e = ByteUtil.CopyRange(Bytes, d, DataLength - d);
             return (byte[])e;
         }
 
@@ -207,7 +207,7 @@ namespace App.Networking
             if (e > 0)
             {
                 System.Array f = new byte[Bytes.Length + e];
-                ArrayUtil.b(Bytes, 0, (object)f as byte[], 0, Position);
+                ArrayUtil.CopyElements(Bytes, 0, (object)f as byte[], 0, Position);
                 Bytes = (object)f as byte[];
             }
         }
@@ -223,7 +223,7 @@ namespace App.Networking
         public void WriteRange(byte[] d, int e, int f)
         {
             EnsureCapacity(f);
-            ArrayUtil.b(d, e, Bytes, Position, f);
+            ArrayUtil.CopyElements(d, e, Bytes, Position, f);
             Position += f;
             DataLength += f;
         }
@@ -233,7 +233,7 @@ namespace App.Networking
         /// </summary>
         public void WriteCString(string d)
         {
-            object e = ByteUtil.JP(d);
+            object e = ByteUtil.EncodeLatin1(d);
             int f = 0;
             // Stops at the first zero byte in the encoded string, so an embedded null cuts the
             // string short. The terminator is added only when no zero byte was found, because if
@@ -312,12 +312,12 @@ namespace App.Networking
 
         public void WriteEncodedString(string d, string e)
         {
-            WriteLengthPrefixed(ByteUtil.Jn(d, e));
+            WriteLengthPrefixed(ByteUtil.EncodeCharset(d, e));
         }
 
         public void WriteAsciiString(string d)
         {
-            WriteLengthPrefixed(ByteUtil.JP(d));
+            WriteLengthPrefixed(ByteUtil.EncodeLatin1(d));
         }
 
         public virtual void WriteLengthPrefixed(byte[] d)
@@ -366,7 +366,7 @@ namespace App.Networking
             // Copies at most what remains and returns the count copied. It does not throw on a
             // short buffer, unlike ReadBytes.
             var i = System.Math.Min(g, f);
-            ArrayUtil.b(Bytes, Position, d, e, i);
+            ArrayUtil.CopyElements(Bytes, Position, d, e, i);
             Position += i;
             h = i;
             return h;
@@ -412,7 +412,7 @@ namespace App.Networking
                 System.IComparable f = "Could not find null terminator for string.";
                 throw new CryptoException(0, (string)(object)f);
             }
-            object g = ByteUtil.K(Bytes, Position, d - Position);
+            object g = ByteUtil.Utf8Range(Bytes, Position, d - Position);
             // Moves past the terminator. If the scan reached DataLength with no zero byte,
             // Position ends one past the data, and Remaining() then goes negative.
             Position = d + 1;
@@ -471,15 +471,15 @@ namespace App.Networking
         public string ReadEncodedString(string d)
         {
             var v = ReadLengthPrefixedBytes();
-            var str = ByteUtil.JA(v, d);
+            var str = ByteUtil.DecodeCharset(v, d);
             return (string)(object)str;
         }
 
         public string ReadString()
         {
             var v = ReadLengthPrefixedBytes();
-            var str = ByteUtil.Jr(v);
-            return str as string;
+            var str = ByteUtil.DecodeLatin1(v);
+            return str ;
         }
 
         public virtual byte[] ReadLengthPrefixedBytes()
@@ -558,12 +558,12 @@ namespace App.Networking
 
         public override void WriteValue(long a, byte[] b, int c, int d)
         {
-            ByteUtil.c(a, b, c, d);
+            ByteUtil.WriteBigEndian(a, b, c, d);
         }
 
         public override long ReadValue(byte[] a, int b, int c)
         {
-            return ByteUtil.L(a, b, c);
+            return ByteUtil.ReadBigEndian(a, b, c);
         }
     }
 
@@ -571,12 +571,12 @@ namespace App.Networking
     {
         public override void WriteValue(long a, byte[] b, int c, int d)
         {
-            ByteUtil.g(a, b, c, d);
+            ByteUtil.WriteLittleEndian(a, b, c, d);
         }
 
         public override long ReadValue(byte[] a, int b, int c)
         {
-            return ByteUtil.q(a, b, c);
+            return ByteUtil.ReadLittleEndian(a, b, c);
         }
 
         internal sealed class CodecContext

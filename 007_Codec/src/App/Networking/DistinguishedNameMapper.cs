@@ -53,11 +53,11 @@ namespace App.Networking
 				CertificateManager manager = new CertificateManager(this, this);
 				this.encodedNames = new Hashtable();
 				manager.IsDetached = true;
-				manager.SetCertData(ByteUtil.Jc("Root"));
+				manager.SetCertData(ByteUtil.EncodeUtf8("Root"));
 				manager.SetStoreType(1);
 				manager.GetStoreContents();
 				manager.IsMono();
-				manager.SetCertData(ByteUtil.Jc("Root"));
+				manager.SetCertData(ByteUtil.EncodeUtf8("Root"));
 				manager.SetStoreType(0);
 			}
 			DataBuffer result = new DataBuffer();
@@ -90,9 +90,9 @@ namespace App.Networking
 			}
 			if (this.candidates != null && !this.matched)
 			{
-				for (int i = 0; i < this.candidates.Q(); i++)
+				for (int i = 0; i < this.candidates.ItemCount(); i++)
 				{
-					Certificate candidate = (Certificate)this.candidates.m(i);
+					Certificate candidate = (Certificate)this.candidates.GetAt(i);
 					try
 					{
 						if (this.MatchesCertificate(certData, subject, issuer, algorithm, candidate))
@@ -102,9 +102,9 @@ namespace App.Networking
 							break;
 						}
 						// As a fallback, a candidate whose friendly name equals the issuer and
-						// whose certificate bytes compare as KeyUtils.Q requires also counts as a
+						// whose certificate bytes compare as KeyUtils.SameContent requires also counts as a
 						// match.
-						if (candidate.GetFriendlyName().Equals(issuer) && KeyUtils.Q(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
+						if (candidate.GetFriendlyName().Equals(issuer) && KeyUtils.SameContent(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
 						{
 							this.matched = true;
 							this.error.Code &= -33;
@@ -165,7 +165,7 @@ namespace App.Networking
 					}
 					else if (c != ' ')
 					{
-						key.yf(c);
+						key.Add(c);
 					}
 				}
 				else
@@ -178,7 +178,7 @@ namespace App.Networking
 						}
 						else
 						{
-							value.yf(c);
+							value.Add(c);
 						}
 					}
 					else if (c == '"')
@@ -192,7 +192,7 @@ namespace App.Networking
 					}
 					else
 					{
-						value.yf(c);
+						value.Add(c);
 					}
 					// The last character closes the final pair even with no trailing comma. A name
 					// that ends while its key is still being read, or an empty name, adds no
@@ -203,11 +203,11 @@ namespace App.Networking
 					}
 					if (complete)
 					{
-						BerCodec attribute = this.EncodeAttribute(key.r(), value.r());
+						BerCodec attribute = this.EncodeAttribute(key.Text(), value.Text());
 						BerCodec set = this.WrapInSet(attribute);
 						sequence.WriteElement(set);
-						value.U(0);
-						key.U(0);
+						value.SetLength(0);
+						key.SetLength(0);
 						complete = false;
 					}
 				}
@@ -232,7 +232,7 @@ namespace App.Networking
 			BerCodec attribute = new BerCodec();
 			string oid = this.ResolveOid(key);
 			attribute.WriteObjectIdentifierWithTag(oid, 6);
-			attribute.WriteTaggedBytes(ByteUtil.Ji(value), this.GetStringTag(oid));
+			attribute.WriteTaggedBytes(ByteUtil.Utf8Bytes(value), this.GetStringTag(oid));
 			attribute.SetSequenceTag();
 			return attribute;
 		}
@@ -284,12 +284,12 @@ namespace App.Networking
 
 		private bool MatchesCertificate(byte[] certData, string subject, string issuer, string algorithm, Certificate candidate)
 		{
-			string friendlyName = candidate.GetFriendlyName() as string;
-			string identifier = candidate.GetIdentifier() as string;
-			string publicKeyAlgorithm = candidate.GetPublicKeyAlgorithm() as string;
+			string friendlyName = candidate.GetFriendlyName() ;
+			string identifier = candidate.GetIdentifier() ;
+			string publicKeyAlgorithm = candidate.GetPublicKeyAlgorithm() ;
 			if (subject.Equals(friendlyName) && issuer.Equals(identifier) && algorithm.Equals(publicKeyAlgorithm))
 			{
-				if (KeyUtils.Q(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
+				if (KeyUtils.SameContent(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
 				{
 					return true;
 				}

@@ -15,7 +15,7 @@ namespace App.Networking
 		/// <summary>
 		/// Only a DsaPublicKeySpec is accepted. Any other spec type, or null, throws.
 		/// </summary>
-		public override IPublicKey GeneratePublic(Mb keySpec)
+		public override IPublicKey GeneratePublic(KeySpec keySpec)
 		{
 			if (!(keySpec is DsaPublicKeySpec))
 			{
@@ -25,7 +25,7 @@ namespace App.Networking
 			return new DsaKeyFactory.DsaPublicKeyImpl((DsaPublicKeySpec)keySpec);
 		}
 
-		public override IPrivateKey GeneratePrivate(Mb keySpec)
+		public override IPrivateKey GeneratePrivate(KeySpec keySpec)
 		{
 			if (!(keySpec is DsaPrivateKeySpec))
 			{
@@ -43,7 +43,7 @@ namespace App.Networking
 		{
 			private BigNumber q;
 
-			private UM.c values;
+			private DsaPublicKeySpecFields.c values;
 
 			/// <summary>
 			/// The constructor parameters are named q, g and value, but callers pass q, g and the
@@ -51,7 +51,7 @@ namespace App.Networking
 			/// </summary>
 			internal DsaParameters(BigNumber q, BigNumber g, BigNumber value)
 			{
-				this.values = new UM.c();
+				this.values = new DsaPublicKeySpecFields.c();
 				this.q = null;
 				this.values.W = null;
 				this.values.h = null;
@@ -110,16 +110,16 @@ namespace App.Networking
 			public byte[] GetEncoded()
 			{
 				BerCodec vd = new BerCodec();
-				vd.WriteTaggedBytes(this.parameters.GetP().W(), 2);
-				vd.WriteTaggedBytes(this.parameters.GetQ().W(), 2);
-				vd.WriteTaggedBytes(this.parameters.GetG().W(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetP().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetQ().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetG().ToBigEndianBytes(), 2);
 				byte[] array = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteObjectIdentifier("1.2.840.10040.4.1");
 				vd.WriteTaggedBytes(array, 48);
 				byte[] array2 = vd.GetEncodedBytes();
 				vd = new BerCodec();
-				vd.WriteTaggedBytes(this.keyHolder.B.W(), 2);
+				vd.WriteTaggedBytes(this.keyHolder.B.ToBigEndianBytes(), 2);
 				byte[] array3 = vd.GetEncodedBytes();
 				// The copy is shifted one place to leave room for the BIT STRING's leading
 				// unused-bits byte.
@@ -150,7 +150,7 @@ namespace App.Networking
 				}
 
 				DsaPublicKeyStructure other = (DsaPublicKeyStructure)obj;
-				DsaParameterStructure otherParameters = (DsaParameterStructure)other.GetParameters();
+				DsaParameterStructure otherParameters = other.GetParameters();
 				return otherParameters.GetP().Equals(this.parameters.GetP()) && otherParameters.GetQ().Equals(this.parameters.GetQ()) && otherParameters.GetG().Equals(this.parameters.GetG()) && other.GetY().Equals(this.keyHolder.B);
 			}
 		}
@@ -187,16 +187,16 @@ namespace App.Networking
 			public byte[] GetEncoded()
 			{
 				BerCodec vd = new BerCodec();
-				vd.WriteTaggedBytes(this.parametersHolder.B.GetP().W(), 2);
-				vd.WriteTaggedBytes(this.parametersHolder.B.GetQ().W(), 2);
-				vd.WriteTaggedBytes(this.parametersHolder.B.GetG().W(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetP().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetQ().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetG().ToBigEndianBytes(), 2);
 				byte[] array = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteObjectIdentifier("1.2.840.10040.4.1");
 				vd.WriteTaggedBytes(array, 48);
 				byte[] array2 = vd.GetEncodedBytes();
 				vd = new BerCodec();
-				vd.WriteTaggedBytes(this.key.W(), 2);
+				vd.WriteTaggedBytes(this.key.ToBigEndianBytes(), 2);
 				byte[] array3 = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteInteger(0);
@@ -222,7 +222,7 @@ namespace App.Networking
 				}
 
 				DsaPublicKeyInfo other = (DsaPublicKeyInfo)obj;
-				DsaParameterStructure otherParameters = (DsaParameterStructure)other.GetParameters();
+				DsaParameterStructure otherParameters = other.GetParameters();
 				return otherParameters.GetP().Equals(this.parametersHolder.B.GetP()) && otherParameters.GetQ().Equals(this.parametersHolder.B.GetQ()) && otherParameters.GetG().Equals(this.parametersHolder.B.GetG()) && other.GetX().Equals(this.key);
 			}
 		}

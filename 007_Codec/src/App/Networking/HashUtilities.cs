@@ -5,7 +5,7 @@ namespace App.Networking
         public static void WriteBytes(byte[] data, int length, ByteBuffer target)
         {
             // Encodes the given length of raw bytes in hex and stores the result in the target.
-            target.w(ByteUtil.Jr(ByteUtil.H(8, data, 0, length, true)));
+            target.w(ByteUtil.DecodeLatin1(ByteUtil.EncodeRangeByFormat(8, data, 0, length, true)));
         }
 
         public static void WriteHex(string hex, ByteBuffer target)
@@ -16,13 +16,13 @@ namespace App.Networking
             {
                 return;
             }
-            target.c(ByteUtil.W(8, ByteUtil.JP(hex)));
+            target.c(ByteUtil.DecodeByFormat(8, ByteUtil.EncodeLatin1(hex)));
         }
 
         public static long ParseLength(string path)
         {
             FileTarget file = new FileTarget(path);
-            return file.r();
+            return file.GetLength();
         }
 
         internal sealed class PendingBlock

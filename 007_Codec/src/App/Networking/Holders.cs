@@ -159,7 +159,7 @@ namespace App.Networking
 		}
 	}
 
-	internal partial class UM
+	internal partial class DsaPublicKeySpecFields
 	{
 		internal struct c
 		{
@@ -168,13 +168,13 @@ namespace App.Networking
 		}
 	}
 
-	internal partial class qX
+	internal partial class DsaPrivateKeySpecFields
 	{
 		internal struct B
 		{
 			internal BigNumber I;
 			internal BigNumber Q;
-			internal BigNumber afj;
+			internal BigNumber P;
 		}
 	}
 
@@ -298,15 +298,15 @@ namespace App.Networking
 		}
 	}
 
-	/// <summary>RegexReplacer's match cursor: the matches (b), the unmatched span before the current match (i..E), its end (r), the at-end flag (L) and the input text (y).</summary>
+	/// <summary>RegexReplacer's match cursor: the matches (Matches), the unmatched span before the current match (i..E), its end (MatchEnd), the at-end flag (AtEnd) and the input text (Input).</summary>
 	internal sealed class MatchState
 	{
-		internal System.Text.RegularExpressions.MatchCollection b;
-		internal int E;
-		internal int r;
-		internal int i;
-		internal bool L;
-		internal string y;
+		internal System.Text.RegularExpressions.MatchCollection Matches;
+		internal int MatchStart;
+		internal int MatchEnd;
+		internal int PreviousEnd;
+		internal bool AtEnd;
+		internal string Input;
 	}
 	internal partial class CipherTransformBase
 	{

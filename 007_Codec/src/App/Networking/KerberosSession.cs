@@ -79,7 +79,7 @@ namespace App.Networking
 
         public string GetUserName()
         {
-            return this.holder.J.GetUserName() as string;
+            return this.holder.J.GetUserName() ;
         }
 
         /// <summary>
@@ -93,12 +93,12 @@ namespace App.Networking
 
         public byte[] Sign(byte[] data)
         {
-            return this.holder.J.Sign(data) as byte[];
+            return this.holder.J.Sign(data) ;
         }
 
         public string GetDefaultRealm(string host)
         {
-            return this.holder.J.GetDefaultRealm(host) as string;
+            return this.holder.J.GetDefaultRealm(host) ;
         }
     }
 
@@ -261,16 +261,16 @@ namespace App.Networking
         /// </summary>
         public static bool IsGroupExchange(string name)
         {
-            return ByteUtil.Js(name, KexGroupExchangeSha1) || ByteUtil.Js(name, KexGroupExchangeSha256);
+            return ByteUtil.SameIgnoringCase(name, KexGroupExchangeSha1) || ByteUtil.SameIgnoringCase(name, KexGroupExchangeSha256);
         }
 
         public static bool IsEcdhOrCurve25519(string name)
         {
-            return ByteUtil.Js(name, "ecdh-sha2-nistp256")
-                || ByteUtil.Js(name, "ecdh-sha2-nistp384")
-                || ByteUtil.Js(name, "ecdh-sha2-nistp521")
-                || ByteUtil.Js(name, "curve25519-sha256")
-                || ByteUtil.Js(name, "curve25519-sha256@libssh.org");
+            return ByteUtil.SameIgnoringCase(name, "ecdh-sha2-nistp256")
+                || ByteUtil.SameIgnoringCase(name, "ecdh-sha2-nistp384")
+                || ByteUtil.SameIgnoringCase(name, "ecdh-sha2-nistp521")
+                || ByteUtil.SameIgnoringCase(name, "curve25519-sha256")
+                || ByteUtil.SameIgnoringCase(name, "curve25519-sha256@libssh.org");
         }
 
         /// <summary>
@@ -461,8 +461,8 @@ namespace App.Networking
         {
             BerCodec codec = new BerCodec();
             codec.WriteObjectIdentifier(mechanismOid);
-            byte[] digest = ByteUtil.n(1, codec.GetEncodedBytes());
-            return "gss-" + group + "-" + hash + "-" + ByteUtil.Jr(digest);
+            byte[] digest = ByteUtil.EncodeByFormat(1, codec.GetEncodedBytes());
+            return "gss-" + group + "-" + hash + "-" + ByteUtil.DecodeLatin1(digest);
         }
 
         public static string[] FilterCompressionAlgorithms(string[] requested)
@@ -512,25 +512,25 @@ namespace App.Networking
                     // fails only if none of the requested names survive.
                     for (int index = 0; index < supported.Length; index++)
                     {
-                        if (ByteUtil.Js(name, supported[index]))
+                        if (ByteUtil.SameIgnoringCase(name, supported[index]))
                         {
-                            selected.X(supported[index]);
+                            selected.AddItem(supported[index]);
                             break;
                         }
                     }
                 }
             }
-            else if (ByteUtil.Js("none", supported[0]))
+            else if (ByteUtil.SameIgnoringCase("none", supported[0]))
             {
-                selected.X("none");
+                selected.AddItem("none");
             }
             // The message lists both the requested and the supported names, so the user can
             // correct the configured list.
-            if (selected.Q() == 0)
+            if (selected.ItemCount() == 0)
             {
                 string message = "There were no known " + kind
-                    + " algorithms in algorithm list \"" + ByteUtil.JP(requested, ",")
-                    + "\". Please use one of the following algorithms: \"" + ByteUtil.JP(supported, ",")
+                    + " algorithms in algorithm list \"" + ByteUtil.JoinWith(requested, ",")
+                    + "\". Please use one of the following algorithms: \"" + ByteUtil.JoinWith(supported, ",")
                     + "\".";
                 throw new CryptoException(1005, message);
             }
@@ -599,12 +599,12 @@ namespace App.Networking
         /// </summary>
         public static string BytesToText(byte[] data)
         {
-            return ByteUtil.Je(ByteUtil.n(8, data));
+            return ByteUtil.DecodeUtf8(ByteUtil.EncodeByFormat(8, data));
         }
 
         public static byte[] TextToBytes(string text)
         {
-            return ByteUtil.W(8, ByteUtil.Jc(text));
+            return ByteUtil.DecodeByFormat(8, ByteUtil.EncodeUtf8(text));
         }
 
         /// <summary>

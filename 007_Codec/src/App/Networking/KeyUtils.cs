@@ -26,7 +26,7 @@ namespace App.Networking
 	internal sealed partial class KeyUtils
 	{
 		/// <summary>Checks the chain of an X.509 host key with the platform's chain engine: 0 when it is valid, else the chain status flags, the first status text in errors[0].</summary>
-		internal static uint u(Certificate certificate, DataBuffer extraCertificates, string a, string b, int flags, string c, string d, string[] chainInfo, string[] errors)
+		internal static uint VerifyHostKeyChain(Certificate certificate, DataBuffer extraCertificates, string a, string b, int flags, string c, string d, string[] chainInfo, string[] errors)
 		{
 			var chain = new System.Security.Cryptography.X509Certificates.X509Chain();
 			if (chain.Build(new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate.GetCertificateBytes()))) return 0;
@@ -36,24 +36,24 @@ namespace App.Networking
 			return status == 0 ? 1 : status;
 		}
 
-		/// <summary>The EC (P) and EdDSA (X) key of a PKCS#11 token: tokens are not implemented.</summary>
-		internal static object P(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
-		internal static object X(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
+		/// <summary>The EC (GetEcTokenKey) and EdDSA (GetEdTokenKey) key of a PKCS#11 token: tokens are not implemented.</summary>
+		internal static object GetEcTokenKey(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
+		internal static object GetEdTokenKey(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
 
 		/// <summary>The certificate export form (1: the alternative form Certificate checks for).</summary>
 		internal static int ExportFormat;
 
 		/// <summary>The key format setting of CertificateManager ("KeyFormat").</summary>
-		internal static int abd;
+		internal static int KeyFormat;
 
 		/// <summary>
 		/// A PEM block. Groups: 3 the label, 5 the key type ("RSA PRIVATE", "PUBLIC"…), 7 the key kind (PRIVATE/PUBLIC), 8 the headers, 9 the body.
 		/// An SSH2 block ("---- BEGIN SSH2 ENCRYPTED PRIVATE KEY ----", RFC 4716) has no label and its kind in group 7.
 		/// </summary>
-		internal static AlgorithmNamePattern aba = new AlgorithmNamePattern(@"(?:-----BEGIN (()((?:(?=()((?:[A-Z0-9]+ )?()(PRIVATE|PUBLIC)) KEY-----))?[A-Z0-9 ]+?))-----|---- BEGIN SSH2 (?<7>ENCRYPTED PRIVATE|PUBLIC) KEY ----)[ \t]*\r?\n((?:[A-Za-z-]+:[^\r\n]*\r?\n)*)\s*([A-Za-z0-9+/=\s]*?)(?:-----END [A-Z0-9 ]+-----|---- END SSH2 [A-Z ]+ ----)");
+		internal static AlgorithmNamePattern PemBlockPattern = new AlgorithmNamePattern(@"(?:-----BEGIN (()((?:(?=()((?:[A-Z0-9]+ )?()(PRIVATE|PUBLIC)) KEY-----))?[A-Z0-9 ]+?))-----|---- BEGIN SSH2 (?<7>ENCRYPTED PRIVATE|PUBLIC) KEY ----)[ \t]*\r?\n((?:[A-Za-z-]+:[^\r\n]*\r?\n)*)\s*([A-Za-z0-9+/=\s]*?)(?:-----END [A-Z0-9 ]+-----|---- END SSH2 [A-Z ]+ ----)");
 
 		/// <summary>An SSH public key line ("ssh-rsa AAAA… comment"); group 6 the base64 key.</summary>
-		internal static AlgorithmNamePattern abb = new AlgorithmNamePattern(@"((((ssh|ecdsa)-[A-Za-z0-9@.-]+)|(sk-[A-Za-z0-9@.-]+))\s+)([A-Za-z0-9+/=]+)");
+		internal static AlgorithmNamePattern SshPublicKeyPattern = new AlgorithmNamePattern(@"((((ssh|ecdsa)-[A-Za-z0-9@.-]+)|(sk-[A-Za-z0-9@.-]+))\s+)([A-Za-z0-9+/=]+)");
 
 		private static readonly string[][] SignatureNames =
 		{
@@ -93,24 +93,24 @@ namespace App.Networking
 
 		internal static byte[] CopyBytes(byte[] data) { return data == null ? null : (byte[])data.Clone(); }
 
-		internal static bool Q(byte[] a, byte[] b) { return ByteBuffer2.ContentEquals(a, b); }
+		internal static bool SameContent(byte[] a, byte[] b) { return ByteBuffer2.ContentEquals(a, b); }
 
-		internal static bool AreDifferent(byte[] a, byte[] b) { return !Q(a, b); }
+		internal static bool AreDifferent(byte[] a, byte[] b) { return !SameContent(a, b); }
 
 		/// <summary>The DER of a PEM block's body (base64), or the data itself when it is DER already.</summary>
-		internal static byte[] g(byte[] data)
+		internal static byte[] ToDer(byte[] data)
 		{
-			string text = ByteUtil.Jr(data).Trim();
+			string text = ByteUtil.DecodeLatin1(data).Trim();
 			if (data.Length > 0 && data[0] == 0x30) return data;
-			RegexReplacer block = aba.P(text);
+			RegexReplacer block = PemBlockPattern.FindAll(text);
 			if (block.IsAtEnd()) text = block.GetGroupValue(9);
 			return Convert.FromBase64String(text.Replace("\r", "").Replace("\n", "").Replace(" ", ""));
 		}
 
 		/// <summary>The bytes of a public key given as base64 text, or the raw bytes themselves (DER, an SSH blob).</summary>
-		internal static byte[] b(byte[] data)
+		internal static byte[] PublicKeyBytes(byte[] data)
 		{
-			try { return g(data); }
+			try { return ToDer(data); }
 			catch (FormatException) { return data; }
 		}
 
@@ -127,7 +127,7 @@ namespace App.Networking
 			for (int n = 0; n < oids.Count; n++)
 			{
 				int i = reverse ? oids.Count - 1 - n : n;
-				DerObjectIdentifier oid = (DerObjectIdentifier)oids[i];
+				DerObjectIdentifier oid = oids[i];
 				string key = symbols != null && symbols.ContainsKey(oid) ? symbols[oid] : oid.Id;
 				if (text.Length > 0) text.Append(", ");
 				text.Append(key).Append('=').Append(values[i]);
@@ -136,10 +136,10 @@ namespace App.Networking
 		}
 
 		/// <summary>A name as a distinguished-name string, most specific part first ("CN=…, O=…").</summary>
-		internal static string w(Asn1Value names) { return FormatName(ToName(names), true, X509Name.DefaultSymbols); }
+		internal static string ToDistinguishedName(Asn1Value names) { return FormatName(ToName(names), true, X509Name.DefaultSymbols); }
 
 		/// <summary>A name in encoding order (the LDAP-style display form).</summary>
-		internal static string N(Asn1Value names, bool symbols) { return FormatName(ToName(names), false, symbols ? X509Name.DefaultSymbols : null); }
+		internal static string ToEncodingOrderName(Asn1Value names, bool symbols) { return FormatName(ToName(names), false, symbols ? X509Name.DefaultSymbols : null); }
 
 		/// <summary>A DER name with its attribute types as OIDs.</summary>
 		internal static string FormatNameOids(byte[] rawName, bool reverse) { return FormatName(X509Name.GetInstance(Asn1Object.FromByteArray(rawName)), reverse, null); }
@@ -176,7 +176,7 @@ namespace App.Networking
 		}
 
 		/// <summary>An ASN.1 time (UTCTime, tag 23, or GeneralizedTime, tag 24) as a UTC date.</summary>
-		internal static DateTime T(string time, int tag)
+		internal static DateTime ParseAsn1Time(string time, int tag)
 		{
 			string format = tag == 24 ? "yyyyMMddHHmmss" : "yyMMddHHmmss";
 			return DateTime.ParseExact(time.TrimEnd('Z'), format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal);
@@ -208,7 +208,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The name of a signature algorithm OID (as CertificateStore2 shows it).</summary>
-		internal static string HA(string oid) { return SignatureOidToName(oid); }
+		internal static string SignatureAlgorithmName(string oid) { return SignatureOidToName(oid); }
 
 		private static SubjectPublicKeyInfo ToKeyInfo(SubjectPublicKeyInfoAsn1 info)
 		{
@@ -216,7 +216,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The key algorithm OID of a SubjectPublicKeyInfo.</summary>
-		internal static string Hd(SubjectPublicKeyInfoAsn1 info) { return info.Algorithm.Oid.Value; }
+		internal static string KeyAlgorithmOid(SubjectPublicKeyInfoAsn1 info) { return info.Algorithm.Oid.Value; }
 
 		/// <summary>The key algorithm name of a SubjectPublicKeyInfo.</summary>
 		internal static string Hg(SubjectPublicKeyInfoAsn1 info)
@@ -229,7 +229,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The key size in bits of a SubjectPublicKeyInfo.</summary>
-		internal static int Hb(SubjectPublicKeyInfoAsn1 info)
+		internal static int KeySizeInBits(SubjectPublicKeyInfoAsn1 info)
 		{
 			AsymmetricKeyParameter key = PublicKeyFactory.CreateKey(ToKeyInfo(info));
 			if (key is RsaKeyParameters) return ((RsaKeyParameters)key).Modulus.BitLength;
@@ -239,7 +239,7 @@ namespace App.Networking
 		}
 
 		/// <summary>Loads the public key of a SubjectPublicKeyInfo into a KeyStore (RSA, DSA, EC, EdDSA).</summary>
-		internal static void l(KeyStore store, SubjectPublicKeyInfoAsn1 info)
+		internal static void LoadPublicKeyInfo(KeyStore store, SubjectPublicKeyInfoAsn1 info)
 		{
 			Load(store, PublicKeyFactory.CreateKey(ToKeyInfo(info)));
 		}
@@ -248,12 +248,12 @@ namespace App.Networking
 		internal static IPublicKey Hf(SubjectPublicKeyInfoAsn1 info)
 		{
 			KeyStore store = new KeyStore();
-			l(store, info);
-			return z(store, "").GetPrimaryKey();
+			LoadPublicKeyInfo(store, info);
+			return GetKeyObject(store, "").GetPrimaryKey();
 		}
 
 		/// <summary>The key object of a KeyStore (RSA, DSA, EC, EdDSA).</summary>
-		internal static KeyBase z(KeyStore store, string name)
+		internal static KeyBase GetKeyObject(KeyStore store, string name)
 		{
 			Func<byte[], BigNumber> big = v => v == null ? null : new BigNumber(1, v);
 			if (store.KeyType == 2)
@@ -299,7 +299,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The extensions of a certificate as CertificateEntry (OID, value, critical).</summary>
-		internal static DataBuffer Hi(ExtensionList list)
+		internal static DataBuffer ExtensionEntries(ExtensionList list)
 		{
 			DataBuffer entries = new DataBuffer();
 			X509Extensions extensions = X509Extensions.GetInstance(Asn1Object.FromByteArray(list.GetValueBytes()));
@@ -327,7 +327,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The key usage bits of a key usage extension value.</summary>
-		internal static int wT(byte[] extension)
+		internal static int ReadKeyUsage(byte[] extension)
 		{
 			if (extension == null || extension.Length == 0) return 0;
 			return KeyUsage.GetInstance(Asn1Object.FromByteArray(extension)).IntValue;
@@ -372,7 +372,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The OIDs of an extended key usage value, comma separated.</summary>
-		internal static string Hl(byte[] extension)
+		internal static string FormatExtendedKeyUsage(byte[] extension)
 		{
 			if (extension == null || extension.Length == 0) return "";
 			StringBuilder text = new StringBuilder();
@@ -439,19 +439,19 @@ namespace App.Networking
 		/// <summary>Every PEM certificate of the text, as Certificate objects, into result.</summary>
 		internal static void ParseCertificates(Certificate owner, string pem, DataBuffer result)
 		{
-			RegexReplacer blocks = aba.P(pem);
+			RegexReplacer blocks = PemBlockPattern.FindAll(pem);
 			if (!blocks.IsAtEnd()) return;
 			do
 			{
-				if (ByteUtil.Js(blocks.GetGroupValue(3), "CERTIFICATE"))
+				if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE"))
 				{
-					result.Add(new Certificate(g(ByteUtil.JP(blocks.GetGroupValue(0)))));
+					result.Add(new Certificate(ToDer(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
 				}
 			} while (blocks.MoveNext());
 		}
 
 		/// <summary>The store type as text (for the log).</summary>
-		internal static string wO(int storeType) { return storeType.ToString(); }
+		internal static string StoreTypeText(int storeType) { return storeType.ToString(); }
 
 		/// <summary>
 		/// Builds a certificate for subject with a new RSA key of keySize bits, signed by the issuer's
@@ -471,7 +471,7 @@ namespace App.Networking
 			{
 				Org.BouncyCastle.X509.X509Certificate issuerCertificate = new X509CertificateParser().ReadCertificate(issuer.GetCertificateBytes());
 				issuerName = issuerCertificate.SubjectDN;
-				signingKey = PrivateKeyFactory.CreateKey(g(ByteUtil.JP(issuer.GetKeyText())));
+				signingKey = PrivateKeyFactory.CreateKey(ToDer(ByteUtil.EncodeLatin1(issuer.GetKeyText())));
 			}
 			X509V3CertificateGenerator certificate = new X509V3CertificateGenerator();
 			certificate.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(serial > 0 ? serial : 1));
@@ -482,9 +482,9 @@ namespace App.Networking
 			certificate.SetPublicKey(pair.Public);
 			if (extensions != null)
 			{
-				for (int i = 0; i < extensions.Q(); i++)
+				for (int i = 0; i < extensions.ItemCount(); i++)
 				{
-					CertificateEntry extension = (CertificateEntry)extensions.m(i);
+					CertificateEntry extension = (CertificateEntry)extensions.GetAt(i);
 					certificate.AddExtension(extension.GetDotNetName(), extension.IsProtected(), extension.GetData());
 				}
 			}
@@ -498,7 +498,7 @@ namespace App.Networking
 		}
 
 		/// <summary>A self-signed certificate (subject, serial, valid from now for days) for the key pair of a KeyStore.</summary>
-		internal static CertificateAsn1 n(KeyStore store, string subject, int serial, int validFromDays, int days, object issuer, object issuerKey, string hash)
+		internal static CertificateAsn1 BuildSelfSigned(KeyStore store, string subject, int serial, int validFromDays, int days, object issuer, object issuerKey, string hash)
 		{
 			AsymmetricKeyParameter publicKey;
 			AsymmetricKeyParameter privateKey = ToPrivateKey(store, out publicKey);
@@ -561,7 +561,7 @@ namespace App.Networking
 		}
 
 		/// <summary>Whether the certificate's signature verifies with the issuer certificate's public key.</summary>
-		internal static bool O(CertificateAsn1 certificate, Certificate issuer)
+		internal static bool IsSignedBy(CertificateAsn1 certificate, Certificate issuer)
 		{
 			try
 			{
@@ -654,7 +654,7 @@ namespace App.Networking
 		}
 
 		/// <summary>A PKCS#8 private key (encrypted with password when encrypted) into a KeyStore (RSA).</summary>
-		internal static void R(KeyStore store, byte[] der, bool unused, bool encrypted, string password)
+		internal static void LoadPkcs8(KeyStore store, byte[] der, bool unused, bool encrypted, string password)
 		{
 			AsymmetricKeyParameter key;
 			// A wrong password leaves garbage that fails the padding or the key structure, as in the DEK-Info path.
@@ -664,7 +664,7 @@ namespace App.Networking
 		}
 
 		/// <summary>An OpenSSL private key into a KeyStore: 1 PKCS#1 RSAPrivateKey, 2 DSA (0, p, q, g, y, x), 3 SEC 1 ECPrivateKey.</summary>
-		internal static void x(KeyStore store, int type, byte[] der)
+		internal static void LoadOpenSslKey(KeyStore store, int type, byte[] der)
 		{
 			try
 			{
@@ -704,8 +704,8 @@ namespace App.Networking
 		internal static void HU(KeyStore store, string der)
 		{
 			SubjectPublicKeyInfoAsn1 info = new SubjectPublicKeyInfoAsn1();
-			info.DecodeComplete(ByteUtil.JP(der));
-			l(store, info);
+			info.DecodeComplete(ByteUtil.EncodeLatin1(der));
+			LoadPublicKeyInfo(store, info);
 		}
 
 		/// <summary>The OpenSSL PEM cipher names (less the mode) as BouncyCastle's cipher and key length in bytes; AES, Camellia and ARIA carry their key bits in the name.</summary>
@@ -721,7 +721,7 @@ namespace App.Networking
 		/// CAMELLIA-128-CBC, BF-CBC, SEED-CBC): the key is derived from the password and the first 8 IV
 		/// bytes (MD5, OpenSSL's EVP_BytesToKey); with no cipher the data is returned as it is.
 		/// </summary>
-		internal static byte[] F(byte[] data, string password, string cipherList, byte[] iv, bool unused)
+		internal static byte[] DecryptPem(byte[] data, string password, string cipherList, byte[] iv, bool unused)
 		{
 			if (cipherList == null) return data;
 			string name = cipherList.ToUpperInvariant();
@@ -750,7 +750,7 @@ namespace App.Networking
 			try
 			{
 				IBufferedCipher cipher = CipherUtilities.GetCipher(cipherName[1] + "/" + mode + (mode == "CBC" || mode == "ECB" ? "/PKCS7PADDING" : "/NOPADDING"));
-				cipher.Init(false, mode == "ECB" ? (ICipherParameters)new KeyParameter(key) : new ParametersWithIV(new KeyParameter(key), iv));
+				cipher.Init(false, mode == "ECB" ? new KeyParameter(key) : new ParametersWithIV(new KeyParameter(key), iv));
 				return cipher.DoFinal(data);
 			}
 			catch (SecurityUtilityException)
@@ -767,7 +767,7 @@ namespace App.Networking
 		{
 			if (value == null) return null;
 			byte[] bytes = value.ToByteArray();
-			return bytes.Length > 1 && bytes[0] == 0 ? ByteUtil.O(bytes, 1, bytes.Length - 1) : bytes;
+			return bytes.Length > 1 && bytes[0] == 0 ? ByteUtil.CopyRange(bytes, 1, bytes.Length - 1) : bytes;
 		}
 
 		/// <summary>The key of a key object into a KeyStore.</summary>
@@ -818,16 +818,16 @@ namespace App.Networking
 		}
 
 		/// <summary>A PEM key (PKCS#8, PKCS#1 RSA, SEC 1 EC, or a public key) into a KeyStore.</summary>
-		internal static void HN(KeyStore store, string pem)
+		internal static void LoadPemKey(KeyStore store, string pem)
 		{
-			RegexReplacer block = aba.P(pem);
+			RegexReplacer block = PemBlockPattern.FindAll(pem);
 			if (!block.IsAtEnd()) throw new CryptoException(280, "Error decoding key.");
-			byte[] der = g(ByteUtil.JP(block.GetGroupValue(0)));
+			byte[] der = ToDer(ByteUtil.EncodeLatin1(block.GetGroupValue(0)));
 			string type = block.GetGroupValue(5);
-			if (ByteUtil.Js(type, "PRIVATE") || ByteUtil.Js(type, "ENCRYPTED PRIVATE")) R(store, der, false, ByteUtil.Js(type, "ENCRYPTED PRIVATE"), "");
-			else if (ByteUtil.Js(type, "RSA PRIVATE")) x(store, 1, der);
-			else if (ByteUtil.Js(type, "EC PRIVATE")) x(store, 3, der);
-			else HU(store, ByteUtil.Jr(der));
+			if (ByteUtil.SameIgnoringCase(type, "PRIVATE") || ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE")) LoadPkcs8(store, der, false, ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE"), "");
+			else if (ByteUtil.SameIgnoringCase(type, "RSA PRIVATE")) LoadOpenSslKey(store, 1, der);
+			else if (ByteUtil.SameIgnoringCase(type, "EC PRIVATE")) LoadOpenSslKey(store, 3, der);
+			else HU(store, ByteUtil.DecodeLatin1(der));
 		}
 
 		/// <summary>The public key of a KeyStore (RSA, DSA, EC, EdDSA) as PEM ("PUBLIC KEY").</summary>
@@ -837,14 +837,14 @@ namespace App.Networking
 		}
 
 		/// <summary>The private key of a KeyStore (RSA, DSA, EC, EdDSA) as PKCS#8 PEM ("PRIVATE KEY").</summary>
-		internal static string HT(object key, string password)
+		internal static string PrivateKeyToPem(object key, string password)
 		{
 			AsymmetricKeyParameter publicKey;
 			return ByteUtil.ToAsciiString(ByteUtil.ToPem(PrivateKeyInfoFactory.CreatePrivateKeyInfo(ToPrivateKey((KeyStore)key, out publicKey)).GetDerEncoded(), "PRIVATE KEY"));
 		}
 
 		/// <summary>The public key of a KeyStore as PEM.</summary>
-		internal static string wS(object key)
+		internal static string PublicKeyToPem(object key)
 		{
 			return we((KeyStore)key);
 		}
@@ -873,7 +873,7 @@ namespace App.Networking
 					return new ECPublicKeyParameters(domain.Curve.CreatePoint(big(ec.PointX), big(ec.PointY)), domain);
 				case 4:
 					CurveKeyPair ed = store.ExportEdDsaPublicParameters();
-					return ed.CurveId == 3 ? (AsymmetricKeyParameter)new Ed25519PublicKeyParameters(ed.PublicKey, 0) : new Ed448PublicKeyParameters(ed.PublicKey, 0);
+					return ed.CurveId == 3 ? new Ed25519PublicKeyParameters(ed.PublicKey, 0) : new Ed448PublicKeyParameters(ed.PublicKey, 0);
 				default:
 					throw new CryptoException(280, "Error decoding key.");
 			}
@@ -890,7 +890,7 @@ namespace App.Networking
 		/// aes256-cbc, the key and IV from the password by bcrypt_pbkdf) is decrypted first and read
 		/// as the plain form.
 		/// </summary>
-		internal static void H(KeyStore store, byte[] data, string password)
+		internal static void LoadOpenSshKey(KeyStore store, byte[] data, string password)
 		{
 			try
 			{
@@ -916,7 +916,7 @@ namespace App.Networking
 					if (check.ReadInt32() != check.ReadInt32()) throw new CryptoException(280, "Error decoding key: Password was incorrect.");
 					// The section is padded (1, 2, 3…) to the cipher's 16-byte blocks; the plain form pads to 8.
 					int padding = section[section.Length - 1];
-					if (padding >= 8 && padding < 16) section = ByteUtil.O(section, 0, section.Length - 8);
+					if (padding >= 8 && padding < 16) section = ByteUtil.CopyRange(section, 0, section.Length - 8);
 					PacketBuffer plain = new PacketBuffer();
 					plain.WriteRange(data, 0, 15);
 					plain.WriteAsciiString("none");
@@ -942,7 +942,7 @@ namespace App.Networking
 		/// <summary>An SSH public key blob (the wire form: "ssh-rsa", "ecdsa-sha2-…", "ssh-ed25519", "ssh-dss"), or its base64 text, into a KeyStore.</summary>
 		internal static void Hj(KeyStore store, byte[] data)
 		{
-			Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(b(data)));
+			Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(PublicKeyBytes(data)));
 		}
 
 		/// <summary>
@@ -951,11 +951,11 @@ namespace App.Networking
 		/// cipher ("none" or "3des-cbc", keyed with MD5(password) || MD5(password || MD5(password)),
 		/// zero IV) and the key data, whose numbers carry their length in bits.
 		/// </summary>
-		internal static void O(KeyStore store, byte[] data, string password)
+		internal static void LoadSsh2Key(KeyStore store, byte[] data, string password)
 		{
 			try
 			{
-				PacketBuffer reader = new PacketBuffer(b(data));
+				PacketBuffer reader = new PacketBuffer(PublicKeyBytes(data));
 				if (reader.ReadInt32() != 0x3f6ff9eb) throw new CryptoException(280, "Error decoding key.");
 				reader.ReadInt32();
 				string type = reader.ReadString();
@@ -966,7 +966,7 @@ namespace App.Networking
 					MD5 md5 = MD5.Create();
 					byte[] secret = Encoding.UTF8.GetBytes(password ?? "");
 					byte[] first = md5.ComputeHash(secret);
-					byte[] key = ByteUtil.O(Org.BouncyCastle.Utilities.Arrays.Concatenate(first, md5.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(secret, first))), 0, 24);
+					byte[] key = ByteUtil.CopyRange(Org.BouncyCastle.Utilities.Arrays.Concatenate(first, md5.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(secret, first))), 0, 24);
 					IBufferedCipher cipher = CipherUtilities.GetCipher("DESEDE/CBC/NOPADDING");
 					cipher.Init(false, new ParametersWithIV(new KeyParameter(key), new byte[8]));
 					blob = cipher.DoFinal(blob);
@@ -1018,7 +1018,7 @@ namespace App.Networking
 		/// version 3 by Argon2 (cipher key, IV and MAC key). The Private-MAC (HMAC-SHA-1 or -SHA-256
 		/// over the key type, encryption, comment, public and private blobs) is checked.
 		/// </summary>
-		internal static void R(KeyStore store, string text, string password)
+		internal static void LoadPuttyKey(KeyStore store, string text, string password)
 		{
 			try
 			{
@@ -1051,7 +1051,7 @@ namespace App.Networking
 				if (version == "2")
 				{
 					SHA1 sha1 = SHA1.Create();
-					key = ByteUtil.O(Org.BouncyCastle.Utilities.Arrays.Concatenate(sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[4], secret)), sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[] { 0, 0, 0, 1 }, secret))), 0, 32);
+					key = ByteUtil.CopyRange(Org.BouncyCastle.Utilities.Arrays.Concatenate(sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[4], secret)), sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[] { 0, 0, 0, 1 }, secret))), 0, 32);
 					macKey = sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(Encoding.ASCII.GetBytes("putty-private-key-file-mac-key"), secret));
 					mac = new HMac(new Org.BouncyCastle.Crypto.Digests.Sha1Digest());
 				}
@@ -1068,9 +1068,9 @@ namespace App.Networking
 							.WithParallelism(int.Parse((string)fields["Argon2-Parallelism"])).WithSalt(Org.BouncyCastle.Utilities.Encoders.Hex.Decode((string)fields["Argon2-Salt"])).Build());
 						argon2.GenerateBytes(secret, derived);
 					}
-					key = ByteUtil.O(derived, 0, 32);
-					iv = ByteUtil.O(derived, 32, 16);
-					macKey = ByteUtil.O(derived, 48, 32);
+					key = ByteUtil.CopyRange(derived, 0, 32);
+					iv = ByteUtil.CopyRange(derived, 32, 16);
+					macKey = ByteUtil.CopyRange(derived, 48, 32);
 					mac = new HMac(new Org.BouncyCastle.Crypto.Digests.Sha256Digest());
 				}
 				if (encrypted)
@@ -1122,7 +1122,7 @@ namespace App.Networking
 		/// Its other string and array members go to the attributes as "JWK_2_name" and "JWK_1_name"
 		/// (an array as its values joined by commas), the names the certificate manager reads.
 		/// </summary>
-		internal static void Hw(KeyStore store, string text)
+		internal static void LoadJsonWebKey(KeyStore store, string text)
 		{
 			try
 			{
@@ -1152,8 +1152,8 @@ namespace App.Networking
 				else if (kty == "OKP" && (crv == "Ed25519" || crv == "Ed448"))
 				{
 					string name = privateKey ? "d" : "x";
-					if (crv == "Ed25519") Load(store, privateKey ? (AsymmetricKeyParameter)new Ed25519PrivateKeyParameters(bytes(name), 0) : new Ed25519PublicKeyParameters(bytes(name), 0));
-					else Load(store, privateKey ? (AsymmetricKeyParameter)new Ed448PrivateKeyParameters(bytes(name), 0) : new Ed448PublicKeyParameters(bytes(name), 0));
+					if (crv == "Ed25519") Load(store, privateKey ? new Ed25519PrivateKeyParameters(bytes(name), 0) : new Ed25519PublicKeyParameters(bytes(name), 0));
+					else Load(store, privateKey ? new Ed448PrivateKeyParameters(bytes(name), 0) : new Ed448PublicKeyParameters(bytes(name), 0));
 				}
 				else
 				{
@@ -1183,9 +1183,9 @@ namespace App.Networking
 			return text + new string('=', (4 - text.Length % 4) % 4);
 		}
 
-		/// <summary>The CurveKeyPair of an EC key (S) or EdDSA key (A), from its PKCS#8 or SubjectPublicKeyInfo form.</summary>
-		internal static object S(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { return ToCurveKey((IKeyEncoder)privateKey, (IKeyEncoder)publicKey).EcParams; }
-		internal static object A(EdPrivateKey privateKey, EdPublicKey publicKey) { return ToCurveKey(privateKey, publicKey).EdParams; }
+		/// <summary>The CurveKeyPair of an EC key (EcCurveKey) or EdDSA key (EdCurveKey), from its PKCS#8 or SubjectPublicKeyInfo form.</summary>
+		internal static object EcCurveKey(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { return ToCurveKey((IKeyEncoder)privateKey, (IKeyEncoder)publicKey).EcParams; }
+		internal static object EdCurveKey(EdPrivateKey privateKey, EdPublicKey publicKey) { return ToCurveKey(privateKey, publicKey).EdParams; }
 
 		private static KeyStore ToCurveKey(IKeyEncoder privateKey, IKeyEncoder publicKey)
 		{

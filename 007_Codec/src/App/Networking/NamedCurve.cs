@@ -546,13 +546,13 @@ namespace App.Networking
             FormType = 24576;
             PointMode = 24576;
             bitSettings.x = -1;
-            EncodedPoint = ByteUtil.r(encodedPoint);
-            CoefficientA = ByteUtil.r(coefficientA);
-            CoefficientB = ByteUtil.r(coefficientB);
-            GeneratorX = ByteUtil.r(generatorX);
-            GeneratorY = ByteUtil.r(generatorY);
-            Order = ByteUtil.r(order);
-            Cofactor = ByteUtil.r(cofactor);
+            EncodedPoint = ByteUtil.CopyOf(encodedPoint);
+            CoefficientA = ByteUtil.CopyOf(coefficientA);
+            CoefficientB = ByteUtil.CopyOf(coefficientB);
+            GeneratorX = ByteUtil.CopyOf(generatorX);
+            GeneratorY = ByteUtil.CopyOf(generatorY);
+            Order = ByteUtil.CopyOf(order);
+            Cofactor = ByteUtil.CopyOf(cofactor);
             // bitSettings.x is still -1 at this point, so the registry search always runs here.
             bitSettings.x = this.ResolveCurveIndex();
         }
@@ -591,7 +591,7 @@ namespace App.Networking
             {
                 // Hashtable enumeration order is not defined. If several registered entries
                 // matched, whichever is reached first would win.
-                System.Collections.IEnumerator keys = (System.Collections.IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(registeredCurves);
+                System.Collections.IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(registeredCurves);
                 while (keys.MoveNext())
                 {
                     // The cast requires every registry key to be a boxed int. The static
@@ -737,7 +737,7 @@ namespace App.Networking
         /// </summary>
         public void SetEncodedPoint(byte[] value)
         {
-            EncodedPoint = ByteUtil.r(value);
+            EncodedPoint = ByteUtil.CopyOf(value);
             if (EncodedPoint.Length == 0)
             {
                 bitLength = 0;
@@ -1725,12 +1725,12 @@ namespace App.Networking
             {
                 result = new byte[byteCount];
             }
-            // Each two-character pair goes through ByteUtil.JX and is cast to a byte, filling the
+            // Each two-character pair goes through ByteUtil.ParseHex and is cast to a byte, filling the
             // array from index to its end. For example, "07" with minLength 20 gives 19 zero bytes
             // followed by the pair's byte in the last slot.
             for (int position = 0; position < hex.Length; position += 2)
             {
-                result[index++] = (byte)ByteUtil.JX(hex.Substring(position, 2));
+                result[index++] = (byte)ByteUtil.ParseHex(hex.Substring(position, 2));
             }
             return result;
         }

@@ -10,15 +10,15 @@ namespace App.Networking
 	/// <summary>
 	/// The TCP client the stream components build on (SshTransport, TransferChannel, the stream
 	/// side of SyslogRouter). A reader thread takes what the socket receives; in single-line mode
-	/// (he) it is cut into lines at the EOL bytes (Bj) for hV to read, otherwise, while AcceptData
-	/// (Bc) is on, it goes to OnDataReceived under SyncRoot. Connecting and disconnecting (u, de,
+	/// (SetSingleLineMode) it is cut into lines at the EOL bytes (SetEol) for hV to read, otherwise, while AcceptData
+	/// (SetAcceptData) is on, it goes to OnDataReceived under SyncRoot. Connecting and disconnecting (u, de,
 	/// SetConnected) report through HandleDisconnect / FireDisconnected and the owner's IDataEvents.
 	/// </summary>
 	internal class PacketWriter : ExpectSession
 	{
-		protected internal int adi;
-		protected internal int tg;
-		internal object xa;
+		protected internal int InMacLength;
+		protected internal int DefaultChannelIdleTimeout;
+		internal object DispatchLock;
 
 		private string remoteHost = "";
 		private int remotePort;
@@ -40,7 +40,7 @@ namespace App.Networking
 
 		internal PacketWriter(object owner) : base(owner)
 		{
-			xa = SyncRoot;
+			DispatchLock = SyncRoot;
 			if (owner is IDataEvents) events = (IDataEvents)owner;
 		}
 
@@ -66,26 +66,26 @@ namespace App.Networking
 		}
 
 		// connection settings
-		internal void Bk(string host) { remoteHost = host ?? ""; }
-		internal string LT() { return remoteHost; }
-		internal void Bo(int port) { remotePort = port; }
-		internal int Li() { return remotePort; }
-		internal string Ls()
+		internal void SetRemoteHostName(string host) { remoteHost = host ?? ""; }
+		internal string GetRemoteHostName() { return remoteHost; }
+		internal void SetRemotePort(int port) { remotePort = port; }
+		internal int GetRemotePort() { return remotePort; }
+		internal string GetRemoteAddress()
 		{
 			Socket s = socket;
 			try { return s != null && s.RemoteEndPoint != null ? ((IPEndPoint)s.RemoteEndPoint).Address.ToString() : remoteHost; }
 			catch (ObjectDisposedException) { return remoteHost; }
 		}
-		internal void dA(string host) { localHost = host ?? ""; }
-		internal void dN(int port) { localPort = port; }
-		internal void BM(int size) { inBufferSize = size; }
-		internal void BR(bool value) { linger = value; }
-		internal bool LY() { return maskSensitive; }
+		internal void SetLocalHost(string host) { localHost = host ?? ""; }
+		internal void SetLocalPort(int port) { localPort = port; }
+		internal void SetInBufferSize(int size) { inBufferSize = size; }
+		internal void SetLinger(bool value) { linger = value; }
+		internal bool IsMaskSensitive() { return maskSensitive; }
 
-		internal bool EL() { return connected; }
+		internal bool IsConnected() { return connected; }
 
 		/// <summary>Turns delivery of received data on or off; turning it on delivers what was held back.</summary>
-		internal void Bc(bool value)
+		internal void SetAcceptData(bool value)
 		{
 			lock (SyncRoot)
 			{
@@ -94,9 +94,9 @@ namespace App.Networking
 			}
 		}
 
-		internal void Bj(byte[] delimiter) { eol = delimiter ?? SecurityProvider.EmptyBytes; }
+		internal void SetEol(byte[] delimiter) { eol = delimiter ?? SecurityProvider.EmptyBytes; }
 
-		internal void he(bool value)
+		internal void SetSingleLineMode(bool value)
 		{
 			lock (SyncRoot)
 			{
@@ -105,7 +105,7 @@ namespace App.Networking
 				{
 					// Lines not read yet go back in front of what is held.
 					ByteBuffer2 rest = new ByteBuffer2();
-					while (lines.Count > 0) { rest.Append(ByteUtil.JP((string)lines.Dequeue())); rest.Append(eol); }
+					while (lines.Count > 0) { rest.Append(ByteUtil.EncodeLatin1((string)lines.Dequeue())); rest.Append(eol); }
 					rest.Append(pending.ToArray());
 					pending.Assign(rest.ToArray(), 0, rest.GetLength());
 				}
@@ -113,10 +113,10 @@ namespace App.Networking
 			}
 		}
 
-		internal bool LU() { return singleLineMode; }
+		internal bool IsSingleLineMode() { return singleLineMode; }
 
 		/// <summary>Waits for the next line in single-line mode (at most maxLength characters are kept).</summary>
-		internal object hV(int maxLength)
+		internal object ReadLine(int maxLength)
 		{
 			lock (SyncRoot)
 			{
@@ -132,25 +132,25 @@ namespace App.Networking
 		}
 
 		// connecting
-		internal void de(bool active) { SetConnected(active); }
+		internal void SetConnectionActive(bool active) { SetConnected(active); }
 		/// <summary>Closes the connection (a SecureChannel aborting its session).</summary>
-		internal void LV() { SetConnected(false); }
+		internal void CloseConnection() { SetConnected(false); }
 
 		public virtual void SetConnected(bool active)
 		{
-			if (active) u(true, true);
-			else u(false, false);
+			if (active) ChangeConnection(true, true);
+			else ChangeConnection(false, false);
 		}
 
 		/// <summary>Connects (connect true) or closes the connection; wait is kept for the callers that pass it.</summary>
-		internal void u(bool connect, bool wait)
+		internal void ChangeConnection(bool connect, bool wait)
 		{
 			if (connect)
 			{
 				lock (SyncRoot)
 				{
 					if (connected) throw new CryptoException(104, "Already connected.");
-					if (ByteUtil.JQ(remoteHost)) throw new CryptoException(101, "No remote host is specified.");
+					if (ByteUtil.IsEmptyText(remoteHost)) throw new CryptoException(101, "No remote host is specified.");
 					ResetState();
 				}
 				Socket s = null;
@@ -159,8 +159,8 @@ namespace App.Networking
 					IPAddress[] addresses = Dns.GetHostAddresses(remoteHost);
 					if (addresses.Length == 0) throw new CryptoException(102, "Could not resolve host \"" + remoteHost + "\".");
 					s = new Socket(addresses[0].AddressFamily, SocketType.Stream, ProtocolType.Tcp);
-					if (localPort != 0 || !ByteUtil.JQ(localHost))
-						s.Bind(new IPEndPoint(ByteUtil.JQ(localHost) ? (addresses[0].AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any) : IPAddress.Parse(localHost), localPort));
+					if (localPort != 0 || !ByteUtil.IsEmptyText(localHost))
+						s.Bind(new IPEndPoint(ByteUtil.IsEmptyText(localHost) ? (addresses[0].AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any) : IPAddress.Parse(localHost), localPort));
 					s.ReceiveBufferSize = inBufferSize > 0 ? inBufferSize : s.ReceiveBufferSize;
 					s.NoDelay = true;
 					s.LingerState = new LingerOption(linger, 0);
@@ -214,14 +214,14 @@ namespace App.Networking
 		{
 			Socket s = (Socket)state;
 			byte[] buffer = new byte[Math.Max(inBufferSize, 4096)];
-			long lastTick = ArrayUtil.U();
+			long lastTick = ArrayUtil.TickMilliseconds();
 			try
 			{
 				while (true)
 				{
 					if (!s.Poll(1000000, SelectMode.SelectRead))
 					{
-						long now = ArrayUtil.U();
+						long now = ArrayUtil.TickMilliseconds();
 						CheckChannelTimeouts((int)(now - lastTick));
 						lastTick = now;
 						continue;
@@ -257,7 +257,7 @@ namespace App.Networking
 					if (at < 0) break;
 					lines.Enqueue(ByteUtil.GetString(held, 0, at));
 					pending.RemoveRange(0, at + eol.Length);
-					if (events != null) events.ReceiveData(ByteUtil.O(held, 0, at), true);
+					if (events != null) events.ReceiveData(ByteUtil.CopyRange(held, 0, at), true);
 				}
 				return;
 			}
@@ -275,9 +275,9 @@ namespace App.Networking
 		}
 
 		// sending
-		internal void Y(byte[] data, int offset, int count) { B(data, offset, count, 0); }
+		internal void Send(byte[] data, int offset, int count) { SendBytes(data, offset, count, 0); }
 
-		internal void B(byte[] data, int offset, int count, int mode)
+		internal void SendBytes(byte[] data, int offset, int count, int mode)
 		{
 			Socket s = socket;
 			if (s == null || !connected) throw new CryptoException(1001, "Not connected.");
@@ -292,18 +292,18 @@ namespace App.Networking
 			}
 		}
 
-		internal void V(byte[] data, int mode) { B(data, 0, data.Length, mode); }
+		internal void SendAll(byte[] data, int mode) { SendBytes(data, 0, data.Length, mode); }
 
 		/// <summary>Bytes of the last interrupted send that went out; sends here complete or throw, so none.</summary>
-		internal int Ew() { return 0; }
+		internal int InterruptedSendCount() { return 0; }
 
-		internal void Bt(string line)
+		internal void SendLine(string line)
 		{
-			byte[] data = ByteUtil.JP(line + "\r\n");
-			B(data, 0, data.Length, 1);
+			byte[] data = ByteUtil.EncodeLatin1(line + "\r\n");
+			SendBytes(data, 0, data.Length, 1);
 		}
 
-		internal void G(int level, string message, string category)
+		internal void WriteLog(int level, string message, string category)
 		{
 			if (events != null) events.ReportStatus(category, level, message);
 			OnAuthFailure(level, message, category);
@@ -350,12 +350,12 @@ namespace App.Networking
 		}
 
 		// notifications PendingCallback dispatches
-		internal virtual void kk(string message) { if (events != null) events.ReportDebug(message); }
+		internal virtual void OnMessage(string message) { if (events != null) events.ReportDebug(message); }
 		internal virtual void j(byte[] certificate, string subject, string issuer, string status, bool[] accept) { if (events != null) events.ReceiveSslData(certificate, subject, issuer, status, accept); }
 		internal virtual void R(CryptoException error, object first, object second) { ReportError(error); }
-		internal virtual void ko(CryptoException error) { ReportError(error); }
-		internal virtual void ky(CryptoException error) { ReportError(error); }
-		internal virtual void kc(CryptoException error) { ReportError(error); }
+		internal virtual void OnFatalError(CryptoException error) { ReportError(error); }
+		internal virtual void OnFailure(CryptoException error) { ReportError(error); }
+		internal virtual void OnCancellation(CryptoException error) { ReportError(error); }
 		internal virtual void w(string status, CryptoException error) { if (error != null) ReportError(error); }
 	}
 
@@ -383,15 +383,15 @@ namespace App.Networking
 	/// <summary>The status and server-certificate notices of a secure channel.</summary>
 	internal interface IChannelListener
 	{
-		void df(string message);
-		void l(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+		void ReportSslStatus(string message);
+		void ReportSslCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 	}
 
 	/// <summary>Base of the components that listen to channels; the notices are ignored unless overridden.</summary>
 	internal abstract class ChannelBase
 	{
-		public virtual void df(string message) { }
-		public virtual void l(byte[] certificate, string subject, string issuer, string status, bool[] accept) { }
+		public virtual void ReportSslStatus(string message) { }
+		public virtual void ReportSslCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept) { }
 	}
 
 	/// <summary>
@@ -414,18 +414,18 @@ namespace App.Networking
 			this.syncRoot = syncRoot;
 		}
 
-		internal void dA(string host) { localHost = host ?? ""; }
-		internal void dN(int port) { localPort = port; }
-		internal int yG() { return listener == null ? localPort : ((IPEndPoint)listener.LocalEndpoint).Port; }
-		internal string yM() { return listener == null ? localHost : ((IPEndPoint)listener.LocalEndpoint).Address.ToString(); }
-		internal object Q() { return connections; }
-		internal object Y(string id) { return connections[id]; }
+		internal void SetLocalHost(string host) { localHost = host ?? ""; }
+		internal void SetLocalPort(int port) { localPort = port; }
+		internal int GetLocalPort() { return listener == null ? localPort : ((IPEndPoint)listener.LocalEndpoint).Port; }
+		internal string GetLocalHost() { return listener == null ? localHost : ((IPEndPoint)listener.LocalEndpoint).Address.ToString(); }
+		internal object GetConnections() { return connections; }
+		internal object GetConnection(string id) { return connections[id]; }
 
-		internal void dK(bool listening)
+		internal void SetListening(bool listening)
 		{
 			if (listening)
 			{
-				listener = new TcpListener(ByteUtil.JQ(localHost) ? IPAddress.Any : IPAddress.Parse(localHost), localPort);
+				listener = new TcpListener(ByteUtil.IsEmptyText(localHost) ? IPAddress.Any : IPAddress.Parse(localHost), localPort);
 				listener.Start();
 				listener.BeginAcceptSocket(OnAccept, listener);
 			}
@@ -454,7 +454,7 @@ namespace App.Networking
 
 		internal void DisposeCore(bool disposing)
 		{
-			dK(false);
+			SetListening(false);
 			lock (syncRoot)
 			{
 				foreach (Accepted connection in new ArrayList(connections.Values)) connection.Stop();
@@ -475,8 +475,8 @@ namespace App.Networking
 				this.id = id;
 				this.socket = socket;
 				IPEndPoint remote = (IPEndPoint)socket.RemoteEndPoint;
-				Bk(remote.Address.ToString());
-				Bo(remote.Port);
+				SetRemoteHostName(remote.Address.ToString());
+				SetRemotePort(remote.Port);
 			}
 
 			internal void Start()
@@ -488,7 +488,7 @@ namespace App.Networking
 					{
 						int count;
 						while ((count = socket.Receive(buffer)) > 0)
-							host.owner.ReceiveConnectionData(id, ByteUtil.O(buffer, 0, count), false);
+							host.owner.ReceiveConnectionData(id, ByteUtil.CopyRange(buffer, 0, count), false);
 						host.owner.ReportConnectionError(id, 0, "Remote host closed the connection.");
 					}
 					catch (Exception ex)
@@ -521,7 +521,7 @@ namespace App.Networking
 		internal string x;
 	}
 
-	/// <summary>The parts of a SyslogRouter: the outgoing stream (H), the datagram side (J), the listener (k), the send buffer (d), the active flag (Q) and the per-peer buffers (u).</summary>
+	/// <summary>The parts of a SyslogRouter: the outgoing stream (H), the datagram side (J), the listener (k), the send buffer (d), the active flag (GetConnections) and the per-peer buffers (ChangeConnection).</summary>
 	internal struct ControlContext
 	{
 		internal PacketWriter H;

@@ -23,29 +23,29 @@ namespace App.Networking
 
 		internal void S(string name)
 		{
-			for (int i = keys.Q() - 1; i >= 0; i--)
+			for (int i = keys.ItemCount() - 1; i >= 0; i--)
 			{
-				if (((KeyStore)keys.m(i)).GetKeyName() == name) keys.k(i);
+				if (((KeyStore)keys.GetAt(i)).GetKeyName() == name) keys.DeleteAt(i);
 			}
 		}
 
 		internal object v(string name)
 		{
-			for (int i = 0; i < keys.Q(); i++)
+			for (int i = 0; i < keys.ItemCount(); i++)
 			{
-				if (((KeyStore)keys.m(i)).GetKeyName() == name) return keys.m(i);
+				if (((KeyStore)keys.GetAt(i)).GetKeyName() == name) return keys.GetAt(i);
 			}
 			return null;
 		}
 
-		internal KeyStore S() { return keys.Q() == 0 ? null : (KeyStore)keys.m(keys.Q() - 1); }
+		internal KeyStore S() { return keys.ItemCount() == 0 ? null : (KeyStore)keys.GetAt(keys.ItemCount() - 1); }
 
-		internal bool b() { return keys.Q() > 0; }
+		internal bool b() { return keys.ItemCount() > 0; }
 
 		internal void Open(byte[] store, string password)
 		{
 			byte[] data = store;
-			string path = ByteUtil.Jy(store);
+			string path = ByteUtil.Utf8String(store);
 			bool file = path.IndexOfAny(System.IO.Path.GetInvalidPathChars()) < 0 && System.IO.File.Exists(path);
 			if (file) data = KeyUtils.ReadFile(path);
 			certificates.Clear();
@@ -65,12 +65,12 @@ namespace App.Networking
 			catch (Exception)
 			{
 			}
-			RegexReplacer blocks = KeyUtils.aba.P(ByteUtil.Jr(data));
+			RegexReplacer blocks = KeyUtils.PemBlockPattern.FindAll(ByteUtil.DecodeLatin1(data));
 			if (blocks.IsAtEnd())
 			{
 				do
 				{
-					if (ByteUtil.Js(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.g(ByteUtil.JP(blocks.GetGroupValue(0)))));
+					if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.ToDer(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
 				} while (blocks.MoveNext());
 				storeType = file ? 6 : 7;
 				open = true;
@@ -83,7 +83,7 @@ namespace App.Networking
 			}
 		}
 
-		internal void LoadFile(string path) { Open(ByteUtil.JP(path), ""); }
+		internal void LoadFile(string path) { Open(ByteUtil.EncodeLatin1(path), ""); }
 		internal void h(byte[] data, string pin) { throw new CryptoException(702, "Not implemented."); }
 		internal bool IsOpen() { return open; }
 		internal int GetStoreType() { return storeType; }
@@ -93,10 +93,10 @@ namespace App.Networking
 		internal void SelectCertificate(string subject)
 		{
 			selected = null;
-			for (int i = 0; i < certificates.Q() && selected == null; i++)
+			for (int i = 0; i < certificates.ItemCount() && selected == null; i++)
 			{
-				CertificateHolder holder = (CertificateHolder)certificates.m(i);
-				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.w(holder.Data.h.v.ahs.J))) selected = holder;
+				CertificateHolder holder = (CertificateHolder)certificates.GetAt(i);
+				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.ToDistinguishedName(holder.Data.Structure.Tbs.SubjectName.RdnSequence))) selected = holder;
 			}
 		}
 

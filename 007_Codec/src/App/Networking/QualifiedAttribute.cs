@@ -41,7 +41,7 @@ namespace App.Networking {
         }
 
         public bool MatchesQualified (string key) {
-            if (((key as string).IndexOf (":", 0) <= 0)) {
+            if ((key .IndexOf (":", 0) <= 0)) {
                 return key.Equals (this.Name);
             }
             return key.Equals (this.Prefix + ":" + this.Name);
@@ -66,11 +66,11 @@ namespace App.Networking {
         public override string ToString () {
             object buf = new TextBuilder ();
             if (this.Prefix.Length > 0) {
-                (buf as TextBuilder).yf ((this.Prefix + ":"));
+                (buf as TextBuilder).Add ((this.Prefix + ":"));
             }
-            char quote = ((this.Value as string).IndexOf ("\"", 0) > 0) ? '\'' : '\"';
-            (buf as TextBuilder).yf ((this.Name + "=" + quote.ToString () + this.Value + quote));
-            return (buf as TextBuilder).r ();
+            char quote = (Value .IndexOf ("\"", 0) > 0) ? '\'' : '\"';
+            (buf as TextBuilder).Add ((this.Name + "=" + quote.ToString () + this.Value + quote));
+            return (buf as TextBuilder).Text ();
         }
 
         public override object Clone () {

@@ -7,7 +7,7 @@ namespace App.Networking
 
   public static string FormatNow(string format) {
     object instance = new DateTimeUtil();
-    return (string)((DateTimeUtil)instance).Format(format);
+    return ((DateTimeUtil)instance).Format(format);
   }
 
   internal static System.DateTime ParseDate(string text) {
@@ -26,7 +26,7 @@ namespace App.Networking
       {
         // Parsing uses the fixed en-US format info and tries every pattern in the list, so month
         // and day names parse the same whatever the user's culture is.
-        result = System.DateTime.ParseExact(text, formats, (System.IFormatProvider)formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
+        result = System.DateTime.ParseExact(text, formats, formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
       }
       catch (System.Exception parseError)
       {
@@ -139,7 +139,7 @@ namespace App.Networking
           // Only the matched suffix is replaced. For example, "Tue, 1 Jan 2019 10:00:00 JST"
           // becomes "... 10:00:00 +09:00", which one of the zzz formats can read.
           text = text.Substring(0, text.Length-zones[index].Length)+zones[index+1];
-          result = System.DateTime.ParseExact(text, formats, (System.IFormatProvider)formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
+          result = System.DateTime.ParseExact(text, formats, formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
         }
         else
         {
@@ -202,9 +202,9 @@ namespace App.Networking
     try
     {
       string text = null;
-      text = date.ToString(format, (System.IFormatProvider)formatInfo);
+      text = date.ToString(format, formatInfo);
       // The colon is removed from numeric offsets, so "+05:30" is written as "+0530".
-      return AlgorithmNamePattern.w(text, "([+-]\\d\\d):(\\d\\d)", "$1$2");
+      return AlgorithmNamePattern.ReplaceAll(text, "([+-]\\d\\d):(\\d\\d)", "$1$2");
     }
     catch (System.Exception)
     {
@@ -247,7 +247,7 @@ namespace App.Networking
 
   public string Format(string format) {
     object formatted = FormatDate(CurrentDate(), format);
-    return (string)(object)formatted;
+    return (string)formatted;
   }
 
   public System.DateTime CurrentDate() {
@@ -256,7 +256,7 @@ namespace App.Networking
 
   public string FormatUtc(string format) {
     object formatted = FormatDate(timestamp.a.ToUniversalTime(), format);
-    return (string)(object)formatted;
+    return (string)formatted;
   }
 
   private static System.Globalization.DateTimeFormatInfo formatInfo;
@@ -387,7 +387,7 @@ namespace App.Networking
   internal void SetMasterThread(System.Threading.Thread thread) {
     if (!(MasterThread == thread))
     {
-      ChainBuffer.X(MasterThread);
+      ChainBuffer.AddItem(MasterThread);
       MasterThread = thread;
     }
   }
@@ -396,10 +396,10 @@ namespace App.Networking
   /// This pops the most recently saved master thread, or clears it when nothing was saved.
   /// </summary>
   internal virtual void RestoreMasterThread() {
-    if (ChainBuffer.Q() > 0)
+    if (ChainBuffer.ItemCount() > 0)
     {
-      MasterThread = (System.Threading.Thread)ChainBuffer.b(ChainBuffer.Q()-1);
-      ChainBuffer.k(ChainBuffer.Q()-1);
+      MasterThread = (System.Threading.Thread)ChainBuffer.ValueAt(ChainBuffer.ItemCount()-1);
+      ChainBuffer.DeleteAt(ChainBuffer.ItemCount()-1);
     }
     else
     {
@@ -409,7 +409,7 @@ namespace App.Networking
 
   public string UsesManagedSecurity() {
     object culture = settings.t;
-    return (string)(object)culture;
+    return (string)culture;
   }
 
   public void SetCulture(string culture) {
@@ -420,7 +420,7 @@ namespace App.Networking
 
   public string HasFlags() {
     object culture = settings.x;
-    return (string)(object)culture;
+    return (string)culture;
   }
 
   public void SetConfigString(string culture) {
@@ -435,88 +435,88 @@ namespace App.Networking
   /// class.
   /// </summary>
   protected internal override string ReadProperty(ConfigProperty property) {
-    if (property.w("AbsoluteTimeout"))
+    if (property.NameEquals("AbsoluteTimeout"))
     {
-      if (property.F())
+      if (property.HasNoValue())
       {
         var value = GetAbsoluteTimeout();
         return "" + value;
       }
 
-      SetAbsoluteTimeout(property.D());
+      SetAbsoluteTimeout(property.ValueAsBool());
     }
     else
     {
-      if (property.w("UseMasterThread"))
+      if (property.NameEquals("UseMasterThread"))
       {
-        if (property.F())
+        if (property.HasNoValue())
         {
           var value = this.IsMono();
           return "" + value;
         }
 
-        this.SetPlatformSecurityApi(property.D());
+        this.SetPlatformSecurityApi(property.ValueAsBool());
       }
       else
       {
-        if (property.w("SynchronizeEvents"))
+        if (property.NameEquals("SynchronizeEvents"))
         {
-          if (property.F())
+          if (property.HasNoValue())
           {
             var value = GetSynchronizeEvents();
             return "" + value;
           }
 
-          this.SetFlag(property.D());
+          this.SetFlag(property.ValueAsBool());
         }
         else
         {
-          if (property.w("TimeoutInMilliseconds"))
+          if (property.NameEquals("TimeoutInMilliseconds"))
           {
-            if (property.F())
+            if (property.HasNoValue())
             {
               // The value true means the timeout unit is 1 ms, and false means it is 1000 ms.
               return "" + (TimeoutInMilliseconds == 1);
             }
 
-            TimeoutInMilliseconds = property.D()?1:1000;
+            TimeoutInMilliseconds = property.ValueAsBool()?1:1000;
           }
           else
           {
-            if (property.w("GuiAvailable"))
+            if (property.NameEquals("GuiAvailable"))
             {
-              if (property.F())
+              if (property.HasNoValue())
               {
                 var value = CanRetry();
                 return "" + value;
               }
 
-              this.ApplyOptions(property.D());
+              this.ApplyOptions(property.ValueAsBool());
             }
             else
             {
-              if (property.w("RecordToFile"))
+              if (property.NameEquals("RecordToFile"))
               {
-                if (property.F())
+                if (property.HasNoValue())
                 {
                   var value = this.GetRecordToFile();
                   return value;
                 }
 
-                this.GetProperty2(property.S());
+                this.GetProperty2(property.ValueText());
               }
               else
               {
-                if (property.w("RecordToString"))
+                if (property.NameEquals("RecordToString"))
                 {
-                  if (property.F())
+                  if (property.HasNoValue())
                   {
-                    return RecordBuffer == null?"":ByteUtil.Jr(RecordBuffer.ToArray());
+                    return RecordBuffer == null?"":ByteUtil.DecodeLatin1(RecordBuffer.ToArray());
                   }
 
                   // Turning recording on replaces any earlier buffer, so anything captured before
                   // is dropped.
-                  if (ByteUtil.Js(property.r(), "on"))
+                  if (ByteUtil.SameIgnoringCase(property.Value(), "on"))
                   {
                     RecordBuffer = new ByteBuffer2();
                   }
@@ -527,61 +527,61 @@ namespace App.Networking
                 }
                 else
                 {
-                  if (property.w("UseCustomAWTEventQueue"))
+                  if (property.NameEquals("UseCustomAWTEventQueue"))
                   {
-                    if (property.F())
+                    if (property.HasNoValue())
                     {
                       var value = this.GetCustomEventQueue();
                       return "" + value;
                     }
 
-                    SetCustomEventQueue(property.D());
+                    SetCustomEventQueue(property.ValueAsBool());
                   }
                   else
                   {
-                    if (property.w("ThreadCulture"))
+                    if (property.NameEquals("ThreadCulture"))
                     {
-                      if (property.F())
+                      if (property.HasNoValue())
                       {
                         var value = this.UsesManagedSecurity();
                         return value;
                       }
 
-                      SetCulture(property.S());
+                      SetCulture(property.ValueText());
                     }
                     else
                     {
-                      if (property.w("ThreadUICulture"))
+                      if (property.NameEquals("ThreadUICulture"))
                       {
-                        if (property.F())
+                        if (property.HasNoValue())
                         {
                           var value = this.HasFlags();
                           return value;
                         }
 
-                        SetConfigString(property.S());
+                        SetConfigString(property.ValueText());
                       }
                       else
                       {
-                        if (property.w("UseDaemonThreads"))
+                        if (property.NameEquals("UseDaemonThreads"))
                         {
-                          if (property.F())
+                          if (property.HasNoValue())
                           {
                             return "" + UseDaemonThreads;
                           }
 
-                          UseDaemonThreads = property.D();
+                          UseDaemonThreads = property.ValueAsBool();
                         }
                         else
                         {
-                          if (property.w("LogLevel"))
+                          if (property.NameEquals("LogLevel"))
                           {
-                            if (property.F())
+                            if (property.HasNoValue())
                             {
                               return "" + GetLogLevel();
                             }
 
-                            SetLogLevel(property.Q());
+                            SetLogLevel(property.ValueAsInt());
                           }
                           else
                           {
@@ -616,7 +616,7 @@ namespace App.Networking
 
   public string GetRecordToFile() {
     object path = recordFile;
-    return (string)(object)path;
+    return (string)path;
   }
 
   /// <summary>
@@ -691,11 +691,11 @@ namespace App.Networking
   /// </summary>
   internal virtual void UpdateTimeoutTicks() {
     this.UpdateIntervalTicks();
-    LastTimeoutTicks = TimeoutMs == 0?0L:ArrayUtil.U();
+    LastTimeoutTicks = TimeoutMs == 0?0L:ArrayUtil.TickMilliseconds();
   }
 
   internal virtual void UpdateIntervalTicks() {
-    LastIntervalTicks = Interval == 0?0L:ArrayUtil.U();
+    LastIntervalTicks = Interval == 0?0L:ArrayUtil.TickMilliseconds();
   }
 
   public virtual void Interrupt() {
@@ -726,10 +726,10 @@ namespace App.Networking
     System.Type contextType = System.Type.GetType(typeName);
     if (contextType != null)
     {
-      System.Reflection.PropertyInfo currentProperty = ((System.Type)contextType).GetProperty("Current");
+      System.Reflection.PropertyInfo currentProperty = contextType.GetProperty("Current");
       if (currentProperty != null)
       {
-        return ((System.Reflection.PropertyInfo)currentProperty).GetValue(null, null);
+        return currentProperty.GetValue(null, null);
       }
     }
 
@@ -799,7 +799,7 @@ namespace App.Networking
   internal void WaitRemaining() {
     // The remaining time is the deadline minus now. For example, with TimeoutMs 30 and a unit of
     // 1000, the deadline is 30000 after the start. When no deadline is running, the wait is 100.
-    int remaining = (LastTimeoutTicks == 0L)?100:(int)(LastTimeoutTicks+TimeoutMs*TimeoutInMilliseconds-ArrayUtil.U());
+    int remaining = (LastTimeoutTicks == 0L)?100:(int)(LastTimeoutTicks+TimeoutMs*TimeoutInMilliseconds-ArrayUtil.TickMilliseconds());
     WaitForMilliseconds(remaining);
   }
 
@@ -922,16 +922,16 @@ namespace App.Networking
         // Mode 0 is received data, written as an expect-style "expect -exact" line. Mode 1 is sent
         // data, written as "send -nonewline".
         case 0:
-          WriteRecordBytes(ByteUtil.JP("\r\nexpect -exact \""));
-          this.RecordEscapedBytes(ByteUtil.O(data, offset, length));
-          this.RecordEscapedBytes(ByteUtil.Jc(suffix));
-          WriteRecordBytes(ByteUtil.JP("\"\r\n"));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\r\nexpect -exact \""));
+          this.RecordEscapedBytes(ByteUtil.CopyRange(data, offset, length));
+          this.RecordEscapedBytes(ByteUtil.EncodeUtf8(suffix));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\"\r\n"));
           break;
         case 1:
-          WriteRecordBytes(ByteUtil.JP("\r\nsend -nonewline \""));
-          this.RecordEscapedBytes(ByteUtil.O(data, offset, length));
-          this.RecordEscapedBytes(ByteUtil.Jc(suffix));
-          WriteRecordBytes(ByteUtil.JP("\"\r\n"));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\r\nsend -nonewline \""));
+          this.RecordEscapedBytes(ByteUtil.CopyRange(data, offset, length));
+          this.RecordEscapedBytes(ByteUtil.EncodeUtf8(suffix));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\"\r\n"));
           break;
       }
     }
@@ -947,7 +947,7 @@ namespace App.Networking
       if (current != '\n' && current != '\r' && ((current < ' ') || (current > 'z')))
       {
         int value = data[index];
-        WriteRecordBytes(ByteUtil.JP("\\" + ((value >> 6)&7)+((value >> 3)&7)+(value&7)));
+        WriteRecordBytes(ByteUtil.EncodeLatin1("\\" + ((value >> 6)&7)+((value >> 3)&7)+(value&7)));
         continue;
       }
 
@@ -962,7 +962,7 @@ namespace App.Networking
         case '}':
         case '[':
         case ']':
-          WriteRecordBytes(ByteUtil.JP("\\"));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\\"));
           break;
       }
 
@@ -1004,11 +1004,11 @@ namespace App.Networking
   /// </summary>
   public static string  NewLine = GetNewLine();
 
-  public static byte[]  NewLineBytes = ByteUtil.JP(NewLine);
+  public static byte[]  NewLineBytes = ByteUtil.EncodeLatin1(NewLine);
 
   public static string GetNewLine() {
     object newLine = System.Environment.NewLine;
-    return (string)(object)newLine;
+    return (string)newLine;
   }
 
   public static string  DotNetVersion = GetDotNetName();

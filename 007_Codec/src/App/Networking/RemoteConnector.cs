@@ -68,7 +68,7 @@ namespace App.Networking
             errorInfo.Code = code;
         }
 
-        public CryptoException(int code, string message) : this((Exception)null, code, message)
+        public CryptoException(int code, string message) : this(null, code, message)
         {
         }
 
@@ -177,7 +177,7 @@ namespace App.Networking
         public static System.UInt32 ParseProviderType(ref string provider)
         {
             // An empty provider yields type 1 and the name is left as it is.
-            if (ByteUtil.JQ(provider))
+            if (ByteUtil.IsEmptyText(provider))
             {
                 return 1u;
             }
@@ -422,7 +422,7 @@ namespace App.Networking
             // offset is returned unchanged so the caller can retry with more data.
             if (lengthDecoded && offset + contentLength <= data.Length)
             {
-                content = ByteUtil.O(data, offset, contentLength);
+                content = ByteUtil.CopyRange(data, offset, contentLength);
                 offset += contentLength;
                 isComplete = true;
             }
@@ -527,7 +527,7 @@ namespace App.Networking
         public byte[] GetValueBytes()
         {
             EncodedValue encoded = BuildValue();
-            return encoded.Content as byte[];
+            return encoded.Content ;
         }
 
         public EncodedValue BuildValue()
@@ -748,7 +748,7 @@ namespace App.Networking
                 ids[count++] = value;
             }
             int[] result = new int[count];
-            ArrayUtil.b(ids, 0, result, 0, count);
+            ArrayUtil.CopyElements(ids, 0, result, 0, count);
             // The first encoded subidentifier holds two arcs as 40*X+Y; for example 42 becomes
             // 1.2. Values of 80 and above give a first arc of 2, e.g. 180 becomes 2.100.
             value = result[1];
@@ -824,7 +824,7 @@ namespace App.Networking
             // for example "491231235959Z" gives "20491231235959".
             if (this.Tag == 23 && timeString.Length == 13)
             {
-                string year = ByteUtil.X(timeString, 0, 2);
+                string year = ByteUtil.Slice(timeString, 0, 2);
                 if (int.Parse(year) < 50)
                     result = "20" + timeString; else
                     result = "19" + timeString;
@@ -844,19 +844,19 @@ namespace App.Networking
             }
             if (result.EndsWith("Z"))
             {
-                result = ByteUtil.U(result, new char[] { 'Z' });
+                result = ByteUtil.TrimEndChars(result, new char[] { 'Z' });
             }
             return result;
         }
 
         public override void Encode(BerCodec codec)
         {
-            codec.WriteTaggedBytes(ByteUtil.JP(timeString), this.Tag);
+            codec.WriteTaggedBytes(ByteUtil.EncodeLatin1(timeString), this.Tag);
         }
 
         protected internal override void OnDecoded()
         {
-            timeString = ByteUtil.Jr(content);
+            timeString = ByteUtil.DecodeLatin1(content);
             // The tag check is off for this type, so the decoded tag decides whether the value is
             // read as UTCTime (23) or GeneralizedTime (24).
             this.Tag = rawTag;
@@ -986,12 +986,12 @@ namespace App.Networking
 
         public int ChildCount()
         {
-            return children.Q();
+            return children.ItemCount();
         }
 
         public Asn1Value GetChild(int index)
         {
-            return (Asn1Value)children.m(index);
+            return (Asn1Value)children.GetAt(index);
         }
 
         protected internal override int DecodeContent(byte[] data, int offset)
@@ -1001,7 +1001,7 @@ namespace App.Networking
             while (!isComplete)
             {
                 Asn1Value child;
-                int count = children.Q();
+                int count = children.ItemCount();
                 if (count > 0 && !GetChild(count - 1).isComplete)
                 {
                     child = GetChild(count - 1);

@@ -69,12 +69,12 @@ namespace App.Networking
 				{
 					number = "0" + number;
 				}
-				path = ByteUtil.X(path, 0, start) + number + ByteUtil.JW(path, start + marks);
+				path = ByteUtil.Slice(path, 0, start) + number + ByteUtil.SubstringFrom(path, start + marks);
 				FileIndex++;
 			}
 			// The existence check runs for every rolled file, so a leftover part from an earlier
 			// run stops writing partway through.
-			bool exists = new FileTarget(path).P();
+			bool exists = new FileTarget(path).Exists();
 			if (!overwrite && exists)
 			{
 				throw new CryptoException(8, "File \"" + path + "\" exists and Overwrite is set to false.");
@@ -90,7 +90,7 @@ namespace App.Networking
 		}
 		public override void Write2(string text)
 		{
-			Write6(ByteUtil.Y().GetBytes(text));
+			Write6(ByteUtil.SystemDefaultEncoding().GetBytes(text));
 		}
 		public override void Write3(long value)
 		{
@@ -99,7 +99,7 @@ namespace App.Networking
 		}
 		public override void Write5(char value)
 		{
-			Write4((int)value);
+			Write4(value);
 		}
 		public override void Write6(byte[] buffer)
 		{

@@ -54,7 +54,7 @@ namespace App.Networking
 
 		public void SetTargetHost(string value)
 		{
-			base.t = value;
+			base.TargetHost = value;
 		}
 
 		public void SetTargetName(string value)
@@ -78,7 +78,7 @@ namespace App.Networking
 		/// </summary>
 		public object GetSecurityContext()
 		{
-			return base.zm;
+			return base.Credentials;
 		}
 
 		/// <summary>
@@ -86,7 +86,7 @@ namespace App.Networking
 		/// </summary>
 		public void SetSecurityContext(object value)
 		{
-			base.zm = (SecurityContext)value;
+			base.Credentials = (SecurityContext)value;
 		}
 
 		public void SetProtocols(int value)
@@ -169,42 +169,42 @@ namespace App.Networking
 			this.state.isPending = false;
 			// Clears both the decrypt phase and the encrypt-on-send flag, so until the handshake
 			// completes, EncryptAndSend either rejects data or passes it through unencrypted.
-			base.r = (this.state.isFirst = false);
+			base.IsEncrypting = (this.state.isFirst = false);
 			this.alpnProtocol = "";
 			// Marks the handshake as running. EncryptAndSend refuses data while this is set.
-			base.S = true;
+			base.IsHandshaking = true;
 			try
 			{
 				IntPtr rootStore = (this.clientCertificate == null) ? IntPtr.Zero : this.clientCertificate.GetNativeHandle();
 				// Session resumption reuses the stored credentials only if they still match the
 				// current settings. When they do not match, they are disposed so that the next
 				// block acquires fresh ones.
-				if (this.state.isGrouped && base.zm != null)
+				if (this.state.isGrouped && base.Credentials != null)
 				{
-					if (!base.zm.S(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore))
+					if (!base.Credentials.MatchesSettings(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore))
 					{
-						base.zm.Dispose();
-						base.zm = null;
+						base.Credentials.Dispose();
+						base.Credentials = null;
 					}
 				}
-				if (!this.state.isGrouped || base.zm == null)
+				if (!this.state.isGrouped || base.Credentials == null)
 				{
 					try
 					{
 						SecHandle secHandle = null;
 						// Defensive disposal: reaching this point with resumption off can still
 						// leave an old context stored.
-						if (base.zm != null)
+						if (base.Credentials != null)
 						{
-							base.zm.Dispose();
-							base.zm = null;
+							base.Credentials.Dispose();
+							base.Credentials = null;
 						}
-						secHandle = CertLib.AcquireCredentials(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore, null);
-						base.zm = new SecurityContext(secHandle);
-						base.zm.d(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore);
+						secHandle = CertLib.AcquireCredentials(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore, null);
+						base.Credentials = new SecurityContext(secHandle);
+						base.Credentials.RecordSettings(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore);
 						// The listener is dereferenced here without a null check, so SetLogger
 						// must have supplied a listener before this call.
-						this.listener.df(this.DescribeEnabledProtocols(this.state.rank));
+						this.listener.ReportSslStatus(this.DescribeEnabledProtocols(this.state.rank));
 					}
 					catch (NSSystemException ex)
 					{
@@ -213,18 +213,18 @@ namespace App.Networking
 				}
 				else
 				{
-					this.listener.df("Resuming previous SSL session.");
+					this.listener.ReportSslStatus("Resuming previous SSL session.");
 				}
 				// Only the client sends the first handshake message. A server waits for the
 				// ClientHello to arrive through AppendIncoming.
 				if (this.state.isMarked)
 				{
-					this.listener.df("Starting secure channel handshake.");
+					this.listener.ReportSslStatus("Starting secure channel handshake.");
 					this.StartHandshake();
 				}
 				// Sets the decrypted-byte count to the bytes already buffered. This is normally
 				// zero after a fresh start.
-				base.zk = this.bufferedLength;
+				base.DecryptedLength = this.bufferedLength;
 			}
 			catch (Exception ex2)
 			{
@@ -242,9 +242,9 @@ namespace App.Networking
 			bool result;
 			if (this.state.isFirst)
 			{
-				result = (base.zk > 0);
+				result = (base.DecryptedLength > 0);
 			}
-			else if (!base.S)
+			else if (!base.IsHandshaking)
 			{
 				result = (this.bufferedLength > 0);
 			}
@@ -265,7 +265,7 @@ namespace App.Networking
 			count = Math.Min(buffer.Length - offset, count);
 			if (this.state.isFirst)
 			{
-				count = Math.Min(base.zk, count);
+				count = Math.Min(base.DecryptedLength, count);
 			}
 			else
 			{
@@ -276,14 +276,14 @@ namespace App.Networking
 			this.bufferedLength -= count;
 			if (this.state.isFirst)
 			{
-				base.zk -= count;
+				base.DecryptedLength -= count;
 			}
 			// After the peer's close_notify, the first read that drains the buffer answers with
 			// our own close_notify and signals end of stream.
 			if (this.state.isPending && this.bufferedLength == 0)
 			{
 				this.SendCloseNotify();
-				this.encoder.MK(true);
+				this.encoder.StreamEnded(true);
 			}
 			return count;
 		}
@@ -294,7 +294,7 @@ namespace App.Networking
 		/// </summary>
 		public void AppendIncoming(byte[] data, int offset, int count)
 		{
-			lock (base.zl)
+			lock (base.ReceiveLock)
 			{
 				// Grows the buffer to exactly the needed size plus one byte. For example, with a
 				// 65536-byte buffer, 65000 bytes buffered and count 1000, the new size is 66001.
@@ -320,33 +320,33 @@ namespace App.Networking
 			// rejected as pending. End of stream outside a handshake changes nothing here.
 			if (count == 0)
 			{
-				if (base.S)
+				if (base.IsHandshaking)
 				{
 					string message = "Remote end disconnected during SSL handshake.";
-					this.listener.df(message);
-					base.S = false;
+					this.listener.ReportSslStatus(message);
+					base.IsHandshaking = false;
 				}
 			}
 			else
 			{
 				this.bufferedLength += count;
-				if (base.S)
+				if (base.IsHandshaking)
 				{
-					this.listener.df("Receiving " + count + " bytes of handshake data.");
+					this.listener.ReportSslStatus("Receiving " + count + " bytes of handshake data.");
 				}
 				// Loops until the handshake or decryption step reports that it needs more bytes.
 				// Each step consumes from the front of the buffer.
-				bool more = this.state.isFirst || base.S;
+				bool more = this.state.isFirst || base.IsHandshaking;
 				while (more)
 				{
 					// this.V marks a renegotiation request. A server switches back into handshake
 					// mode and lets the next ContinueHandshake answer it.
-					if (this.V && !this.state.isMarked)
+					if (this.RenegotiationRequested && !this.state.isMarked)
 					{
-						base.S = true;
-						this.V = false;
+						base.IsHandshaking = true;
+						this.RenegotiationRequested = false;
 					}
-					if (base.S)
+					if (base.IsHandshaking)
 					{
 						more = this.ContinueHandshake();
 					}
@@ -358,32 +358,32 @@ namespace App.Networking
 			}
 			// A client answers a renegotiation by starting a new handshake itself. Both roles then
 			// return to handshake mode.
-			if (this.V)
+			if (this.RenegotiationRequested)
 			{
 				if (this.state.isMarked)
 				{
 					this.StartHandshake();
 				}
-				base.S = true;
-				this.V = false;
+				base.IsHandshaking = true;
+				this.RenegotiationRequested = false;
 			}
 			// Outside a handshake, hands the plaintext (the decrypted prefix, or everything after
 			// decryption stopped) to the encoder. Only the bytes it accepts are removed, and the
 			// rest stay at the front for the next call.
-			if (!base.S)
+			if (!base.IsHandshaking)
 			{
-				int consumed = this.state.isFirst ? base.zk : this.bufferedLength;
-				consumed = this.encoder.u(this.state.buffer, 0, consumed);
+				int consumed = this.state.isFirst ? base.DecryptedLength : this.bufferedLength;
+				consumed = this.encoder.TakePlaintext(this.state.buffer, 0, consumed);
 				if (this.state.isFirst)
 				{
-					base.zk -= consumed;
+					base.DecryptedLength -= consumed;
 				}
 				this.bufferedLength -= consumed;
 				Array.Copy(this.state.buffer, consumed, this.state.buffer, 0, this.bufferedLength);
 			}
 			if (this.state.isPending && this.bufferedLength == 0)
 			{
-				this.encoder.MK(true);
+				this.encoder.StreamEnded(true);
 			}
 		}
 
@@ -398,13 +398,13 @@ namespace App.Networking
 				// Surfaces any error stored by an earlier handshake or receive before sending more
 				// data.
 				base.RethrowPendingError();
-				if (base.S)
+				if (base.IsHandshaking)
 				{
 					// Data sent mid-handshake fails with the Winsock would-block error (10035), so
 					// callers can retry once the handshake is done.
 					throw new SocketException(10035);
 				}
-				if (base.r)
+				if (base.IsEncrypting)
 				{
 					int sent = 0;
 					while (count > 0)
@@ -417,24 +417,24 @@ namespace App.Networking
 						int encryptedLength = 0;
 						try
 						{
-							encryptedLength = SSLSockFilter.Encrypt(this.state.bytes, this.headerSize, base.v, chunk, this.contextHandle);
+							encryptedLength = SSLSockFilter.Encrypt(this.state.bytes, this.headerSize, base.TrailerSize, chunk, this.contextHandle);
 						}
 						catch (NSSystemException ex)
 						{
 							throw new CryptoException(ex, 283, ex.Message);
 						}
-						this.encoder.q(this.state.bytes, 0, encryptedLength, 1, chunk);
+						this.encoder.SendEncoded(this.state.bytes, 0, encryptedLength, 1, chunk);
 						if (mode == 2)
 						{
 							// The array is sized to the full remaining count, but only the first
 							// chunk bytes are filled.
 							byte[] plain = new byte[count];
 							Array.Copy(data, offset, plain, 0, chunk);
-							this.encoder.Mh(plain);
+							this.encoder.RegisterSentPlaintext(plain);
 						}
 						else if (mode == 3)
 						{
-							this.encoder.Mh(null);
+							this.encoder.RegisterSentPlaintext(null);
 						}
 						count -= chunk;
 						offset += chunk;
@@ -445,7 +445,7 @@ namespace App.Networking
 				{
 					// Before encryption is on (and after close_notify has been sent), data goes
 					// out as plain bytes.
-					this.encoder.q(data, offset, count, mode, count);
+					this.encoder.SendEncoded(data, offset, count, mode, count);
 				}
 			}
 		}
@@ -469,16 +469,16 @@ namespace App.Networking
 				alpn = null;
 				if (this.listener != null)
 				{
-					this.listener.df("WARNING: The ALPN extension is not supported on this system. The ALPN extension is only supported on Windows 8.1/Windows Server 2012 or later.");
+					this.listener.ReportSslStatus("WARNING: The ALPN extension is not supported on this system. The ALPN extension is only supported on Windows 8.1/Windows Server 2012 or later.");
 				}
 			}
 			if (alpn == null)
 			{
-				status = SSLSockFilter.InitalizeSecurityContext(base.zm.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
+				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.GetHandle(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
 			}
 			else
 			{
-				status = SSLSockFilter.InitalizeSecurityContext(base.zm.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, alpn, 18u, ref token);
+				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.GetHandle(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, alpn, 18u, ref token);
 			}
 			// A token is sent only for this continue status with a non-empty output. Any other
 			// status leaves base.S unchanged and sends nothing.
@@ -490,11 +490,11 @@ namespace App.Networking
 					{
 						if (this.listener != null)
 						{
-							this.listener.df(this.DescribeOfferedCipherSuites(SSLSockFilter.GetBuffer(token)));
-							this.listener.df("Sending " + token.cbBuffer + " bytes of handshake data.");
+							this.listener.ReportSslStatus(this.DescribeOfferedCipherSuites(SSLSockFilter.GetBuffer(token)));
+							this.listener.ReportSslStatus("Sending " + token.cbBuffer + " bytes of handshake data.");
 						}
 						this.SendToken(token);
-						base.S = true;
+						base.IsHandshaking = true;
 					}
 					finally
 					{
@@ -526,7 +526,7 @@ namespace App.Networking
 			{
 				requestFlags |= 2u;
 			}
-			status = SSLSockFilter.GetSecurityContext(this.state.buffer, buffers, requestFlags, base.zm.c(), isServer, this.bufferedLength, base.zk, ref outToken, ref this.contextHandle, ref contextAttributes, ref expiry);
+			status = SSLSockFilter.GetSecurityContext(this.state.buffer, buffers, requestFlags, base.Credentials.GetHandle(), isServer, this.bufferedLength, base.DecryptedLength, ref outToken, ref this.contextHandle, ref contextAttributes, ref expiry);
 			// Reply tokens are also processed on failure when the provider sets the extended-error
 			// attribute bit, so that an alert still reaches the peer.
 			if (status == 0L || status == 590610L || (status < 0 && (contextAttributes & 16384u) != 0u))
@@ -542,9 +542,9 @@ namespace App.Networking
 						int recordLength = 0;
 						if (outToken.cbBuffer != 0 && this.ParseClientHello(this.state.buffer, ref recordLength))
 						{
-							this.listener.df(this.DescribeOfferedCipherSuites(this.state.buffer));
-							this.listener.df(this.DescribeProtocolVersion(SSLSockFilter.GetBuffer(outToken)));
-							this.listener.df(this.DescribeSelectedCipherSuite(SSLSockFilter.GetBuffer(outToken)));
+							this.listener.ReportSslStatus(this.DescribeOfferedCipherSuites(this.state.buffer));
+							this.listener.ReportSslStatus(this.DescribeProtocolVersion(SSLSockFilter.GetBuffer(outToken)));
+							this.listener.ReportSslStatus(this.DescribeSelectedCipherSuite(SSLSockFilter.GetBuffer(outToken)));
 						}
 					}
 				}
@@ -556,11 +556,11 @@ namespace App.Networking
 						int recordLength = 0;
 						if (this.ParseServerHello(this.state.buffer, ref recordLength))
 						{
-							this.listener.df(this.DescribeProtocolVersion(this.state.buffer));
-							this.listener.df(this.DescribeSelectedCipherSuite(this.state.buffer));
+							this.listener.ReportSslStatus(this.DescribeProtocolVersion(this.state.buffer));
+							this.listener.ReportSslStatus(this.DescribeSelectedCipherSuite(this.state.buffer));
 							if (recordLength >= 16384)
 							{
-								this.listener.df("Error in response record: The server returned a record larger than the maximum supported size (16K).");
+								this.listener.ReportSslStatus("Error in response record: The server returned a record larger than the maximum supported size (16K).");
 							}
 						}
 					}
@@ -569,7 +569,7 @@ namespace App.Networking
 				{
 					try
 					{
-						this.listener.df("Sending " + outToken.cbBuffer + " bytes of handshake data.");
+						this.listener.ReportSslStatus("Sending " + outToken.cbBuffer + " bytes of handshake data.");
 						this.SendToken(outToken);
 					}
 					finally
@@ -589,13 +589,13 @@ namespace App.Networking
 			if (status < 0)
 			{
 				string message = "Error during handshake: " + NSSystem.FormatMessage(status);
-				base.S = false;
+				base.IsHandshaking = false;
 				this.CompleteHandshake(new CryptoException(276, message));
 				this.Abort();
 			}
 			// Restores bufferedLength to the offset where unconsumed bytes start, then lets
 			// SaveExtra move any extra bytes the provider left over to that position.
-			this.bufferedLength = base.zk;
+			this.bufferedLength = base.DecryptedLength;
 			SSLSockFilter.SaveExtra(this.state.buffer, buffers, ref this.bufferedLength);
 			if (status == 0L)
 			{
@@ -616,7 +616,7 @@ namespace App.Networking
 						if (result != 0L)
 						{
 							string message = "Can't find " + peer + " certificate. Error " + result.ToString("X8");
-							this.listener.df(message);
+							this.listener.ReportSslStatus(message);
 							this.ReportError(new CryptoException(280, message));
 						}
 						else
@@ -626,11 +626,11 @@ namespace App.Networking
 							// policy flag bit set, but only when the certificate's common name or
 							// subject alternative names match the target. The bit is cleared
 							// afterwards so it never persists into later checks.
-							if (result == -2146762481 && (this.policyFlags & 2147483648L) == 0L && !ByteUtil.JQ(this.targetName))
+							if (result == -2146762481 && (this.policyFlags & 2147483648L) == 0L && !ByteUtil.IsEmptyText(this.targetName))
 							{
 								try
 								{
-									Certificate peerCertificate = new Certificate(ByteUtil.Jc(encodedCertificate));
+									Certificate peerCertificate = new Certificate(ByteUtil.EncodeUtf8(encodedCertificate));
 									if (TlsUtilities.MatchesCommonName(peerCertificate.GetFriendlyName(), this.targetName) || TlsUtilities.MatchesSubjectAltName(peerCertificate.GetSubjectAlternativeNames(), this.targetName))
 									{
 										this.policyFlags = (int)(this.policyFlags | 2147483648L);
@@ -646,14 +646,14 @@ namespace App.Networking
 							// first PEM block of the chain is treated as the leaf.
 							if (result == 0L && this.state.isDone)
 							{
-								string[] chainCertificates = KeyUtils.wb(chain);
+								string[] chainCertificates = KeyUtils.CertificatePemBlocks(chain);
 								Certificate leafCertificate = new Certificate(7, chainCertificates[0], "", subject);
 								string[] errors = new string[1];
 								string[] details = new string[1];
 								uint checkResult = KeyUtils.t(leafCertificate, new DataBuffer(), chain, "", 0, "", "", errors, details, true);
 								if (checkResult == 0u)
 								{
-									this.listener.df("CRL check OK.");
+									this.listener.ReportSslStatus("CRL check OK.");
 									result = 0;
 									statusText = "OK";
 								}
@@ -661,7 +661,7 @@ namespace App.Networking
 								{
 									result = 1359;
 									statusText = "The certificate was revoked.";
-									this.listener.df("CRL check failed.");
+									this.listener.ReportSslStatus("CRL check failed.");
 									this.ReportError(new CryptoException(280, "CRL check failed"));
 								}
 							}
@@ -669,9 +669,9 @@ namespace App.Networking
 							// caller-supplied trusted CA list, with the remaining chain entries
 							// used as intermediates, the revocation check when it is on, and the
 							// host name. Success overrides the earlier failure.
-							if (result != 0 && !ByteUtil.JQ(this.state.text))
+							if (result != 0 && !ByteUtil.IsEmptyText(this.state.text))
 							{
-								string[] chainCertificates = KeyUtils.wb(chain);
+								string[] chainCertificates = KeyUtils.CertificatePemBlocks(chain);
 								Certificate leafCertificate = new Certificate(7, chainCertificates[0], "", "*");
 								DataBuffer intermediates = new DataBuffer();
 								for (int i = 1; i < chainCertificates.Length; i++)
@@ -681,9 +681,9 @@ namespace App.Networking
 								string[] errors = new string[1];
 								string[] details = new string[1];
 								uint checkResult = KeyUtils.t(leafCertificate, intermediates, this.state.text, "", 0, "", "", errors, details, this.state.isDone);
-								if (checkResult == 0u && !isServer && !ByteUtil.JQ(this.targetName))
+								if (checkResult == 0u && !isServer && !ByteUtil.IsEmptyText(this.targetName))
 								{
-									Certificate peerCertificate = new Certificate(ByteUtil.Jc(chainCertificates[0]));
+									Certificate peerCertificate = new Certificate(ByteUtil.EncodeUtf8(chainCertificates[0]));
 									if (!TlsUtilities.MatchesCommonName(peerCertificate.GetFriendlyName(), this.targetName) && !TlsUtilities.MatchesSubjectAltName(peerCertificate.GetSubjectAlternativeNames(), this.targetName))
 									{
 										checkResult = 1u;
@@ -691,19 +691,19 @@ namespace App.Networking
 								}
 								if (checkResult == 0u)
 								{
-									this.listener.df("Verified certificate chain with trusted CA certificates successfully");
+									this.listener.ReportSslStatus("Verified certificate chain with trusted CA certificates successfully");
 									result = 0;
 									statusText = "OK";
 								}
 								else
 								{
-									this.listener.df("Verification of certificate chain with trusted CA certificates failed");
+									this.listener.ReportSslStatus("Verification of certificate chain with trusted CA certificates failed");
 								}
 							}
 							if (result != 0)
 							{
 								string message = "Error verifying " + peer + " certificate: " + result.ToString("X8");
-								this.listener.df(message);
+								this.listener.ReportSslStatus(message);
 								this.ReportError(new CryptoException(280, message));
 							}
 						}
@@ -714,10 +714,10 @@ namespace App.Networking
 						{
 							result == 0
 						};
-						this.listener.l(ByteUtil.Jc(encodedCertificate), subject, issuer, statusText, accept);
+						this.listener.ReportSslCertificate(ByteUtil.EncodeUtf8(encodedCertificate), subject, issuer, statusText, accept);
 						if (!accept[0])
 						{
-							this.listener.df(peer + " certificate verification failed. Aborting connection...");
+							this.listener.ReportSslStatus(peer + " certificate verification failed. Aborting connection...");
 							SystemException failure = new SystemException(peer + " certificate verification failed. Connection aborted.");
 							this.CompleteHandshake(failure);
 							return false;
@@ -733,9 +733,9 @@ namespace App.Networking
 				}
 				// Handshake finished. From here on, incoming records are decrypted and outgoing
 				// data is encrypted. Stream sizes must be known before the first EncryptAndSend.
-				base.S = false;
-				base.r = (this.state.isFirst = true);
-				this.listener.df(this.GetConnectionInfo());
+				base.IsHandshaking = false;
+				base.IsEncrypting = (this.state.isFirst = true);
+				this.listener.ReportSslStatus(this.GetConnectionInfo());
 				this.QueryStreamSizes();
 				this.CompleteHandshake(null);
 			}
@@ -743,15 +743,15 @@ namespace App.Networking
 			// provider again, even when no certificate is set.
 			if (status == 590624L)
 			{
-				this.listener.df("Client certificate requested from server.");
+				this.listener.ReportSslStatus("Client certificate requested from server.");
 				if (this.state.isMarked && this.clientCertificate == null)
 				{
-					this.listener.df("Client certificate is not specified.");
+					this.listener.ReportSslStatus("Client certificate is not specified.");
 				}
 				return true;
 			}
 			// Loops while undecrypted bytes remain beyond the decrypted prefix.
-			return this.bufferedLength > base.zk;
+			return this.bufferedLength > base.DecryptedLength;
 		}
 
 		/// <summary>
@@ -764,8 +764,8 @@ namespace App.Networking
 			{
 				throw new Exception();
 			}
-			byte[] pem = ByteUtil.P(ByteUtil.r(encoded as byte[]), "CERTIFICATE");
-			return ByteUtil.Je(pem);
+			byte[] pem = ByteUtil.WrapPem(ByteUtil.CopyOf(encoded as byte[]), "CERTIFICATE");
+			return ByteUtil.DecodeUtf8(pem);
 		}
 
 		/// <summary>
@@ -775,7 +775,7 @@ namespace App.Networking
 		private bool DecryptBuffered()
 		{
 			SecBuffer[] buffers = new SecBuffer[4];
-			int status = SSLSockFilter.DecryptData(buffers, this.contextHandle, this.state.buffer, base.zk, this.bufferedLength);
+			int status = SSLSockFilter.DecryptData(buffers, this.contextHandle, this.state.buffer, base.DecryptedLength, this.bufferedLength);
 			if (status == -2146893032)
 			{
 				return false;
@@ -789,7 +789,7 @@ namespace App.Networking
 				{
 					if (buffers[i].BufferType == 1u && buffers[i].cbBuffer == 0)
 					{
-						if (this.state.buffer[base.zk] == 21)
+						if (this.state.buffer[base.DecryptedLength] == 21)
 						{
 							status = 590615;
 						}
@@ -803,8 +803,8 @@ namespace App.Networking
 			{
 				this.state.isPending = true;
 				this.state.isFirst = false;
-				this.listener.df("Remote end signaled end of session.");
-				if (base.r)
+				this.listener.ReportSslStatus("Remote end signaled end of session.");
+				if (base.IsEncrypting)
 				{
 					this.SendCloseNotify();
 				}
@@ -815,11 +815,11 @@ namespace App.Networking
 				// no_renegotiation alert (description 100) is sent and the connection continues.
 				if (this.state.isLast)
 				{
-					this.V = true;
+					this.RenegotiationRequested = true;
 				}
 				else
 				{
-					this.listener.df("Renegotiate is disabled. Send NO_RENEGOTIATION alert message.");
+					this.listener.ReportSslStatus("Renegotiate is disabled. Send NO_RENEGOTIATION alert message.");
 					this.SendAlert(false, 100);
 				}
 			}
@@ -834,10 +834,10 @@ namespace App.Networking
 				string message = "Error decrypting data: " + NSSystem.FormatMessage(status);
 				throw new CryptoException(284, message);
 			}
-			SSLSockFilter.LocateData(this.state.buffer, buffers, ref base.zk, ref this.bufferedLength);
+			SSLSockFilter.LocateData(this.state.buffer, buffers, ref base.DecryptedLength, ref this.bufferedLength);
 			// Continues only while decrypting and while unprocessed bytes are left after the
 			// decrypted prefix.
-			return this.state.isFirst && this.bufferedLength > base.zk;
+			return this.state.isFirst && this.bufferedLength > base.DecryptedLength;
 		}
 
 		/// <summary>
@@ -997,10 +997,10 @@ namespace App.Networking
 			}
 			this.headerSize = streamSizes.cbHeader;
 			this.state.index = streamSizes.cbMaximumMessage;
-			base.v = streamSizes.cbTrailer;
+			base.TrailerSize = streamSizes.cbTrailer;
 			try
 			{
-				this.state.bytes = new byte[this.headerSize + this.state.index + base.v];
+				this.state.bytes = new byte[this.headerSize + this.state.index + base.TrailerSize];
 			}
 			catch (SystemException ex)
 			{
@@ -1013,7 +1013,7 @@ namespace App.Networking
 			CryptoException cryptoError = (error as CryptoException) ?? new CryptoException(error);
 			if (this.encoder != null)
 			{
-				this.encoder.MW(cryptoError);
+				this.encoder.ErrorOccurred(cryptoError);
 			}
 			if (this.listener != null)
 			{
@@ -1033,7 +1033,7 @@ namespace App.Networking
 			byte[] token = SSLSockFilter.GetBuffer(buffer);
 			if (this.encoder != null)
 			{
-				this.encoder.q(token, 0, token.Length, 1, token.Length);
+				this.encoder.SendEncoded(token, 0, token.Length, 1, token.Length);
 			}
 		}
 
@@ -1053,7 +1053,7 @@ namespace App.Networking
 		/// </summary>
 		private void SendCloseNotify()
 		{
-			if (base.r)
+			if (base.IsEncrypting)
 			{
 				SecBuffer token = default(SecBuffer);
 				uint contextAttributes = 0u;
@@ -1061,7 +1061,7 @@ namespace App.Networking
 				if (SSLSockFilter.ApplyControlToken(ref token, ref this.contextHandle) >= 0)
 				{
 					uint requestFlags = 49436u;
-					int status = SSLSockFilter.InitalizeSecurityContext(base.zm.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
+					int status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.GetHandle(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
 					if (status >= 0)
 					{
 						if (SSLSockFilter.GetPVBuffer(token) != IntPtr.Zero && token.cbBuffer != 0)
@@ -1076,7 +1076,7 @@ namespace App.Networking
 							}
 						}
 					}
-					base.r = false;
+					base.IsEncrypting = false;
 				}
 			}
 		}
@@ -1105,7 +1105,7 @@ namespace App.Networking
 				PacketWriter writer = this.listener as PacketWriter;
 				if (writer != null)
 				{
-					writer.LV();
+					writer.CloseConnection();
 				}
 			}
 		}
@@ -1114,7 +1114,7 @@ namespace App.Networking
 		{
 			SecBuffer token = default(SecBuffer);
 			uint requestFlags = 49436u;
-			int status = SSLSockFilter.BuildAlertMessage(ref token, base.zm.c(), this.contextHandle, requestFlags, !this.state.isMarked, isFatal, (uint)description);
+			int status = SSLSockFilter.BuildAlertMessage(ref token, base.Credentials.GetHandle(), this.contextHandle, requestFlags, !this.state.isMarked, isFatal, (uint)description);
 			if (status < 0)
 			{
 				throw new CryptoException(string.Format("Error during build alert message: {0}", NSSystem.FormatMessage(status)));
@@ -1278,12 +1278,12 @@ namespace App.Networking
 				PacketWriter writer = this.listener as PacketWriter;
 				if (writer != null)
 				{
-					writer.ko(failure as CryptoException);
+					writer.OnFatalError(failure as CryptoException);
 				}
 			}
 			if (this.encoder != null)
 			{
-				this.encoder.Gq();
+				this.encoder.HandshakeFinished();
 			}
 		}
 
@@ -1295,10 +1295,10 @@ namespace App.Networking
 		private byte[] BuildAlpnExtension()
 		{
 			byte[] result = null;
-			if (!ByteUtil.JQ(this.state.label))
+			if (!ByteUtil.IsEmptyText(this.state.label))
 			{
 				PacketBuffer extension = new FastPacketBuffer();
-				string[] protocols = ByteUtil.v(this.state.label, ",");
+				string[] protocols = ByteUtil.SplitOn(this.state.label, ",");
 				if (protocols.Length == 0)
 				{
 					return null;
@@ -1309,7 +1309,7 @@ namespace App.Networking
 					if (protocols[i].Length <= 255)
 					{
 						protocolList.WriteByte((byte)(protocols[i].Length & 255));
-						protocolList.WriteBytes(ByteUtil.Jc(protocols[i]));
+						protocolList.WriteBytes(ByteUtil.EncodeUtf8(protocols[i]));
 					}
 				}
 				byte[] listBytes = protocolList.ToArray();
@@ -1343,7 +1343,7 @@ namespace App.Networking
 				}
 				if (length >= 16384)
 				{
-					this.listener.df("Error in response record: The server returned a record larger than the maximum supported size (16K).");
+					this.listener.ReportSslStatus("Error in response record: The server returned a record larger than the maximum supported size (16K).");
 				}
 				packet.ReadByte();
 				length = packet.ReadInt24();
@@ -1375,7 +1375,7 @@ namespace App.Networking
 							{
 								this.alpnProtocol += ",";
 							}
-							this.alpnProtocol += ByteUtil.Je(packet.ReadBytes(nameLength));
+							this.alpnProtocol += ByteUtil.DecodeUtf8(packet.ReadBytes(nameLength));
 							remaining -= nameLength + 1;
 						}
 					}
@@ -1408,7 +1408,7 @@ namespace App.Networking
 				}
 				if (length >= 16384)
 				{
-					this.listener.df("Error in response record: The client returned a record larger than the maximum supported size (16K).");
+					this.listener.ReportSslStatus("Error in response record: The client returned a record larger than the maximum supported size (16K).");
 				}
 				packet.ReadByte();
 				length = packet.ReadInt24();
@@ -1481,22 +1481,22 @@ namespace App.Networking
 				packet.ReadBytes(32);
 				packet.ReadBytes(packet.ReadByte());
 				int suiteCount = packet.ReadInt16() / 2;
-				builder.yf("Cipher Suites:\r\n    ");
+				builder.Add("Cipher Suites:\r\n    ");
 				for (int i = 0; i < suiteCount; i++)
 				{
 					int suite = packet.ReadInt16() & 65535;
 					if (i > 0)
 					{
-						builder.yf(";\r\n    ");
+						builder.Add(";\r\n    ");
 					}
-					builder.yf(CipherEngine.n(suite));
+					builder.Add(CipherEngine.n(suite));
 				}
 			}
 			catch
 			{
-				builder.U(0);
+				builder.SetLength(0);
 			}
-			return builder.r();
+			return builder.Text();
 		}
 
 		private string DescribeSelectedCipherSuite(byte[] record)
@@ -1515,14 +1515,14 @@ namespace App.Networking
 				packet.ReadBytes(32);
 				packet.ReadBytes(packet.ReadByte());
 				int suite = packet.ReadInt16() & 65535;
-				builder.yf("Selected Cipher Suite: ");
-				builder.yf(CipherEngine.n(suite));
+				builder.Add("Selected Cipher Suite: ");
+				builder.Add(CipherEngine.n(suite));
 			}
 			catch
 			{
-				builder.U(0);
+				builder.SetLength(0);
 			}
-			return builder.r();
+			return builder.Text();
 		}
 
 		/// <summary>
@@ -1537,31 +1537,31 @@ namespace App.Networking
 				packet.SetBuffer(record);
 				packet.ReadByte();
 				int version = packet.ReadInt16();
-				builder.yf("Selected TLS Version: ");
+				builder.Add("Selected TLS Version: ");
 				switch (version)
 				{
 				case 768:
-					builder.yf("SSL3.0");
+					builder.Add("SSL3.0");
 					break;
 				case 769:
-					builder.yf("TLS1.0");
+					builder.Add("TLS1.0");
 					break;
 				case 770:
-					builder.yf("TLS1.1");
+					builder.Add("TLS1.1");
 					break;
 				case 771:
-					builder.yf("TLS1.2");
+					builder.Add("TLS1.2");
 					break;
 				default:
-					builder.yf("Unknown (" + version + ")");
+					builder.Add("Unknown (" + version + ")");
 					break;
 				}
 			}
 			catch
 			{
-				builder.U(0);
+				builder.SetLength(0);
 			}
-			return builder.r();
+			return builder.Text();
 		}
 
 		/// <summary>

@@ -56,10 +56,10 @@ namespace App.Networking
 				{
 					number = "0" + number;
 				}
-				path = ByteUtil.X(path, 0, start) + number + ByteUtil.JW(path, start + marks);
+				path = ByteUtil.Slice(path, 0, start) + number + ByteUtil.SubstringFrom(path, start + marks);
 				Counter++;
 			}
-			bool exists = new FileTarget(path).P();
+			bool exists = new FileTarget(path).Exists();
 			// Only the first file must exist; a later missing number ends the sequence.
 			if (first && (!exists))
 			{

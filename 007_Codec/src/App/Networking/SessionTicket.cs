@@ -14,7 +14,7 @@ namespace App.Networking
 		{
             this.payload.Bytes = ticket;
             this.masterSecret = secret;
-			this.payload.Handle = ArrayUtil.U();
+			this.payload.Handle = ArrayUtil.TickMilliseconds();
 		}
 
 		public byte[] GetTicketBytes()
@@ -52,7 +52,7 @@ namespace App.Networking
 			{
 				return false;
 			}
-			return ArrayUtil.U() < this.payload.Handle + 36000000L;
+			return ArrayUtil.TickMilliseconds() < this.payload.Handle + 36000000L;
 		}
 
 		public bool IsNewerThan(SessionTicket other)
@@ -66,7 +66,7 @@ namespace App.Networking
 
 		public static string EncodeToString(byte[] data)
 		{
-			IComparable text = ByteUtil.Je(Transcoder.ToHexBytes(data, true));
+			IComparable text = ByteUtil.DecodeUtf8(Transcoder.ToHexBytes(data, true));
 			return (string)text;
 		}
 

@@ -139,7 +139,7 @@ namespace App.Networking
 
 		public void SetPayload(byte[] data, int offset, int length)
 		{
-			payload=ByteUtil.O(data, offset, length);
+			payload=ByteUtil.CopyRange(data, offset, length);
 		}
 
 		public string GetChannelType()
@@ -245,7 +245,7 @@ namespace App.Networking
 			{
 				// When the session's flag is positive, data goes through the windowed send path.
 				// Otherwise it is sent immediately.
-				if(((ExpectSession)transport).GetMultibyteFlag() > 0)
+				if(transport.GetMultibyteFlag() > 0)
 				{
 					transport.SendChannelDataWindowed(this, data, offset, length);
 				}
@@ -300,7 +300,7 @@ namespace App.Networking
 			PacketBuffer packet=ChannelRequestFormats.CreateByteWriter(97);
 			packet.WriteInt32(state.L);
 
-            if (owner.EL())
+            if (owner.IsConnected())
             {
                 owner.SendPacket(packet);
             }
@@ -317,7 +317,7 @@ namespace App.Networking
 				PacketBuffer packet=ChannelRequestFormats.CreateByteWriter(96);
 				packet.WriteInt32(state.L);
 
-	            if (transport.EL())
+	            if (transport.IsConnected())
 	            {
 	                transport.SendPacket(packet);
 	            }

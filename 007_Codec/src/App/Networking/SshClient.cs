@@ -22,11 +22,11 @@ namespace App.Networking {
     private SessionEvents sessionEvents = null;
     internal int pendingBytes;
     private Rc2Cipher.ParseState settings;
-    private string ayt;
-    private string ayu;
-    private bool ayv;
-    private string ayw;
-    private int e;
+    private string userPassword;
+    private string kerberosRealm;
+    private bool kerberosDelegation;
+    private string publicKeySignatureAlgorithms;
+    private int retryInterval;
 
     [DllImport("Kernel32", EntryPoint = "CreateFileMapping")]
     private static extern IntPtr CreateFileMapping(IntPtr file, uint securityAttributes, uint protection, uint maximumSizeHigh, uint maximumSizeLow, string name);
@@ -65,24 +65,24 @@ namespace App.Networking {
       settings.textN = "";
       settings.textV = "";
       userName = "";
-      ayt = "";
+      userPassword = "";
       serverHostKey = null;
       settings.textK = "";
       authMode = 2;
       settings.flagJ = true;
       doNotRepeatAuthMethods = true;
-      ayu = null;
-      ayv = true;
+      kerberosRealm = null;
+      kerberosDelegation = true;
       settings.flagU = false;
-      base.S = 0;
+      base.GssMechanismMask = 0;
       settings.count = 0;
       maxRetryCount = 0;
-      e = 5;
+      retryInterval = 5;
       settings.position = 0;
       settings.height = 0;
       settings.flagM = false;
       reconnecting = false;
-      ayw = "ssh-rsa,ssh-dss,ecdsa-sha2-nistp256,ecdsa-sha2-nistp384,ecdsa-sha2-nistp521,ssh-ed25519";
+      publicKeySignatureAlgorithms = "ssh-rsa,ssh-dss,ecdsa-sha2-nistp256,ecdsa-sha2-nistp384,ecdsa-sha2-nistp521,ssh-ed25519";
       this.SetRemoteVersion("SSH-2.0-IPWorks SSH Client 2020");
       GexPreferredBits = 1024;
     }
@@ -115,8 +115,8 @@ namespace App.Networking {
       return maxRetryCount;
     }
 
-    public int GetDescription() {
-      return e;
+    public int GetRetryInterval() {
+      return retryInterval;
     }
 
     public bool GetAcceptAnyServerCert() {
@@ -128,15 +128,15 @@ namespace App.Networking {
     }
 
     public string GetCipherAlgorithms() {
-      return ayt;
+      return userPassword;
     }
 
     public int GetPublicKeyAlgorithms() {
       return authMode;
     }
 
-    public int GetKeepAliveCountMax() {
-      return base.S;
+    public int GetGssMechanismMask() {
+      return base.GssMechanismMask;
     }
 
     public string GetMacAlgorithms() {
@@ -152,7 +152,7 @@ namespace App.Networking {
     }
 
     public void SetRetryInterval(int value) {
-      e = value;
+      retryInterval = value;
     }
 
     public void SetAcceptAnyServerCert(bool value) {
@@ -164,25 +164,25 @@ namespace App.Networking {
     }
 
     public void SetPassword(string value) {
-      ayt = value;
+      userPassword = value;
     }
 
-    public void SetPort(int value) {
-      base.S = value;
+    public void SetGssMechanismMask(int value) {
+      base.GssMechanismMask = value;
     }
 
     public void SetServerCAKeys(string caKeys) {
       settings.textN = caKeys;
-      string[] algorithms = (string[])GetPublicKeyList();
+      string[] algorithms = GetPublicKeyList();
       DataBuffer list = new DataBuffer();
-      if (!ByteUtil.JQ(caKeys)) list.Add("ssh-rsa-cert-v01@openssh.com");
+      if (!ByteUtil.IsEmptyText(caKeys)) list.Add("ssh-rsa-cert-v01@openssh.com");
       for (int i = 0; i < algorithms.Length; i += 1) {
         string algorithm = algorithms[i];
-        if (!ByteUtil.Js(algorithm, "ssh-rsa-cert-v01@openssh.com")) list.Add(algorithms[i]);
+        if (!ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa-cert-v01@openssh.com")) list.Add(algorithms[i]);
       }
-      algorithms = new string[list.Q()];
-      for (int i = 0; i < list.Q(); i += 1) {
-        algorithms[i] = (string)list.m(i);
+      algorithms = new string[list.ItemCount()];
+      for (int i = 0; i < list.ItemCount(); i += 1) {
+        algorithms[i] = (string)list.GetAt(i);
       }
       SetPublicKeyList(algorithms);
     }
@@ -207,23 +207,23 @@ namespace App.Networking {
     }
 
     protected internal virtual void AttemptConnect() {
-      if (EL()) return;
+      if (IsConnected()) return;
       bool[] cancel = new bool[1];
       int remaining;
       remaining = this.GetMaxRetryCount() <= 0 ? -1 : this.GetMaxRetryCount() - settings.height - 1;
-      this.ProbeConnection(base.GetDescription(), this.GetPendingCount(), settings.height + 1, remaining, this.GetMaxRetryCount(), GetDescription(), 0, 0, cancel);
+      this.ProbeConnection(base.GetDescription(), this.GetPendingCount(), settings.height + 1, remaining, this.GetMaxRetryCount(), GetRetryInterval(), 0, 0, cancel);
       if (cancel[0]) {
         settings.flagM = false;
       } else {
         lock (SyncRoot) {
           try {
             this.SetConnected(true);
-            if (EL()) {
+            if (IsConnected()) {
               settings.height = 0;
               this.OnConnected();
             }
           } catch (Exception error) {
-            if (!EL())
+            if (!IsConnected())
             {
               this.FireError(CryptoException.ErrorCodeOf(error), CryptoException.DescribeException(error));
               this.OnAutoReconnectError(CryptoException.ErrorCodeOf(error), CryptoException.DescribeException(error), settings.height + 1, remaining);
@@ -237,7 +237,7 @@ namespace App.Networking {
     protected internal virtual void ScheduleReconnect() {
       if (reconnecting) return;
       if (this.GetMaxRetryCount() <= 0 || settings.height < this.GetMaxRetryCount()) {
-        if (ArrayUtil.U() >= settings.position) {
+        if (ArrayUtil.TickMilliseconds() >= settings.position) {
           try {
             reconnecting = true;
             this.AttemptConnect();
@@ -254,11 +254,11 @@ namespace App.Networking {
             if ((settings.flagM && this.GetMaxRetryCount() > 0) && settings.height >= this.GetMaxRetryCount())
             {
               settings.flagM = false;
-              if (!EL()) {
+              if (!IsConnected()) {
                 FireError(1037, "Reconnection attempts stopped. MaxRetryCount reached.");
               }
             }
-            settings.position = ArrayUtil.U() + (e * 1000);
+            settings.position = ArrayUtil.TickMilliseconds() + (retryInterval * 1000);
             reconnecting = false;
           }
         }
@@ -289,90 +289,90 @@ namespace App.Networking {
 
     protected internal override string ApplyConfigOption(ConfigProperty property) {
       string[] parts;
-      if (property.w("UseNone")) {
-        if (!property.F()) return "" + settings.flagJ;
-        settings.flagJ = property.D();
-      } else if (property.w("AcceptAnyServerCert") || property.w("SSHAcceptAnyServerHostKey")) {
-        if (!property.F()) return "" + GetAcceptAnyServerCert();
-        SetAcceptAnyServerCert(property.D());
-      } else if (property.w("SSHAcceptServerHostKeyFingerPrint")) {
-        if (!property.F()) return settings.textQ;
-        settings.textQ = (string)property.r();
-      } else if (property.w("SSHAcceptServerCAKey")) {
-        if (!property.F()) return GetMacAlgorithms();
-        SetServerCAKeys((string)property.r());
-      } else if (property.w("DoNotRepeatAuthMethods")) {
-        if (!property.F()) return "" + doNotRepeatAuthMethods;
-        doNotRepeatAuthMethods = property.D();
-      } else if (property.w("ClientSSHVersion") || property.w("ClientSSHVersionString")) {
-        if (!property.F()) return GetLocalVersion();
-        SetRemoteVersion((string)property.r());
-      } else if ((property.w("ServerSSHVersion") || property.w("ServerSSHVersionString")) && !property.F()) {
+      if (property.NameEquals("UseNone")) {
+        if (!property.HasNoValue()) return "" + settings.flagJ;
+        settings.flagJ = property.ValueAsBool();
+      } else if (property.NameEquals("AcceptAnyServerCert") || property.NameEquals("SSHAcceptAnyServerHostKey")) {
+        if (!property.HasNoValue()) return "" + GetAcceptAnyServerCert();
+        SetAcceptAnyServerCert(property.ValueAsBool());
+      } else if (property.NameEquals("SSHAcceptServerHostKeyFingerPrint")) {
+        if (!property.HasNoValue()) return settings.textQ;
+        settings.textQ = property.Value();
+      } else if (property.NameEquals("SSHAcceptServerCAKey")) {
+        if (!property.HasNoValue()) return GetMacAlgorithms();
+        SetServerCAKeys(property.Value());
+      } else if (property.NameEquals("DoNotRepeatAuthMethods")) {
+        if (!property.HasNoValue()) return "" + doNotRepeatAuthMethods;
+        doNotRepeatAuthMethods = property.ValueAsBool();
+      } else if (property.NameEquals("ClientSSHVersion") || property.NameEquals("ClientSSHVersionString")) {
+        if (!property.HasNoValue()) return GetLocalVersion();
+        SetRemoteVersion(property.Value());
+      } else if ((property.NameEquals("ServerSSHVersion") || property.NameEquals("ServerSSHVersionString")) && !property.HasNoValue()) {
         return this.ReadKexString();
-      } else if (property.w("KerberosRealm")) {
-        if (!property.F()) return ayu;
-        ayu = property.S();
-      } else if (property.w("KerberosDelegation")) {
-        if (!property.F()) return "" + ayv;
-        ayv = property.D();
-      } else if (property.w("GSSAPIMechanisms")) {
-        if (!property.F()) return "" + this.GetKeepAliveCountMax();
-        SetPort(property.Q());
-      } else if (property.w("KerberosCacheCredentials")) {
-        if (!property.F()) return "" + KerberosSession.IsCacheCredentialsEnabled();
-        KerberosSession.SetCacheCredentialsEnabled(property.D());
-      } else if (property.w("KerberosCacheExpiration")) {
-        if (!property.F()) return "" + KerberosSession.GetCredentialExpiration();
-        KerberosSession.SetCredentialExpiration(property.Q());
-      } else if (property.w("KerberosReleaseCachedCredentials")) {
+      } else if (property.NameEquals("KerberosRealm")) {
+        if (!property.HasNoValue()) return kerberosRealm;
+        kerberosRealm = property.ValueText();
+      } else if (property.NameEquals("KerberosDelegation")) {
+        if (!property.HasNoValue()) return "" + kerberosDelegation;
+        kerberosDelegation = property.ValueAsBool();
+      } else if (property.NameEquals("GSSAPIMechanisms")) {
+        if (!property.HasNoValue()) return "" + this.GetGssMechanismMask();
+        SetGssMechanismMask(property.ValueAsInt());
+      } else if (property.NameEquals("KerberosCacheCredentials")) {
+        if (!property.HasNoValue()) return "" + KerberosSession.IsCacheCredentialsEnabled();
+        KerberosSession.SetCacheCredentialsEnabled(property.ValueAsBool());
+      } else if (property.NameEquals("KerberosCacheExpiration")) {
+        if (!property.HasNoValue()) return "" + KerberosSession.GetCredentialExpiration();
+        KerberosSession.SetCredentialExpiration(property.ValueAsInt());
+      } else if (property.NameEquals("KerberosReleaseCachedCredentials")) {
         KerberosSession.ReleaseCachedCredentials();
-      } else if (property.w("PreferredDHGroupBits")) {
-        if (!property.F()) return "" + GexPreferredBits;
-        GexPreferredBits = SshAlgorithmLists.NormalizeDhGroupSize(property.Q());
-      } else if (property.w("AllowRejectedSignature")) {
-        if (!property.F()) return "" + settings.flagU;
-        settings.flagU = property.D();
-      } else if (property.w("UpdateTerminalSize") && !property.F()) {
-        parts = (string[])ByteUtil.v((string)property.r(), ",");
+      } else if (property.NameEquals("PreferredDHGroupBits")) {
+        if (!property.HasNoValue()) return "" + GexPreferredBits;
+        GexPreferredBits = SshAlgorithmLists.NormalizeDhGroupSize(property.ValueAsInt());
+      } else if (property.NameEquals("AllowRejectedSignature")) {
+        if (!property.HasNoValue()) return "" + settings.flagU;
+        settings.flagU = property.ValueAsBool();
+      } else if (property.NameEquals("UpdateTerminalSize") && !property.HasNoValue()) {
+        parts = ByteUtil.SplitOn(property.Value(), ",");
         if (parts.Length == 4) {
-          SendWindowChange(GetChannel(parts[0]), (int)ByteUtil.JB(parts[1]), (int)ByteUtil.JB(parts[2]), this.CompareIgnoreCase(parts[3], "true") == 0);
+          SendWindowChange(GetChannel(parts[0]), (int)ByteUtil.ParseLong(parts[1]), (int)ByteUtil.ParseLong(parts[2]), this.CompareIgnoreCase(parts[3], "true") == 0);
         }
-      } else if (property.w("SignedSSHCert")) {
-        if (!property.F()) return "" + settings.textV;
-        settings.textV = (string)property.r();
-      } else if (property.w("SSHPubKeyAuthSigAlgorithms")) {
-        if (!property.F()) return "" + ayw;
-        ayw = property.S();
-      } else if (property.w("PasswordPrompt")) {
-        if (!property.F()) return settings.textK;
-        settings.textK = (string)property.r();
-      } else if (property.w("AutoReconnect")) {
-        if (!property.F()) return "" + settings.count;
-        settings.count = property.Q();
-      } else if (property.w("MaxRetryCount")) {
-        if (!property.F()) return "" + maxRetryCount;
-        maxRetryCount = property.Q();
-      } else if (property.w("RetryInterval")) {
-        if (!property.F()) return "" + e;
-        e = property.Q();
-      } else if (property.w("SSHFingerprintHashAlgorithm")) {
-        if (!property.F()) return this.GetCompressionAlgorithms();
-        SetFingerprintHashAlgorithm((string)property.r());
-      } else if (property.w("EnablePageantAuth")) {
-        if (!property.F()) return "" + pageantAuthMode;
-        pageantAuthMode = property.Q();
-      } else if (property.w("FallbackKeyboardAuth")) {
-        if (!property.F()) return "" + fallbackKeyboardAuth;
-        fallbackKeyboardAuth = property.D();
-      } else if (property.w("WaitForServerDisconnect")) {
-        if (!property.F()) return "" + waitForServerDisconnect;
-        waitForServerDisconnect = property.D();
-      } else if (property.w("WaitForChannelClose")) {
-        if (!property.F()) return "" + settings.flagG;
-        settings.flagG = property.D();
-      } else if (property.w("TryAllAvailableAuthMethods")) {
-        if (!property.F()) return "" + settings.flagW;
-        settings.flagW = property.D();
+      } else if (property.NameEquals("SignedSSHCert")) {
+        if (!property.HasNoValue()) return "" + settings.textV;
+        settings.textV = property.Value();
+      } else if (property.NameEquals("SSHPubKeyAuthSigAlgorithms")) {
+        if (!property.HasNoValue()) return "" + publicKeySignatureAlgorithms;
+        publicKeySignatureAlgorithms = property.ValueText();
+      } else if (property.NameEquals("PasswordPrompt")) {
+        if (!property.HasNoValue()) return settings.textK;
+        settings.textK = property.Value();
+      } else if (property.NameEquals("AutoReconnect")) {
+        if (!property.HasNoValue()) return "" + settings.count;
+        settings.count = property.ValueAsInt();
+      } else if (property.NameEquals("MaxRetryCount")) {
+        if (!property.HasNoValue()) return "" + maxRetryCount;
+        maxRetryCount = property.ValueAsInt();
+      } else if (property.NameEquals("RetryInterval")) {
+        if (!property.HasNoValue()) return "" + retryInterval;
+        retryInterval = property.ValueAsInt();
+      } else if (property.NameEquals("SSHFingerprintHashAlgorithm")) {
+        if (!property.HasNoValue()) return this.GetCompressionAlgorithms();
+        SetFingerprintHashAlgorithm(property.Value());
+      } else if (property.NameEquals("EnablePageantAuth")) {
+        if (!property.HasNoValue()) return "" + pageantAuthMode;
+        pageantAuthMode = property.ValueAsInt();
+      } else if (property.NameEquals("FallbackKeyboardAuth")) {
+        if (!property.HasNoValue()) return "" + fallbackKeyboardAuth;
+        fallbackKeyboardAuth = property.ValueAsBool();
+      } else if (property.NameEquals("WaitForServerDisconnect")) {
+        if (!property.HasNoValue()) return "" + waitForServerDisconnect;
+        waitForServerDisconnect = property.ValueAsBool();
+      } else if (property.NameEquals("WaitForChannelClose")) {
+        if (!property.HasNoValue()) return "" + settings.flagG;
+        settings.flagG = property.ValueAsBool();
+      } else if (property.NameEquals("TryAllAvailableAuthMethods")) {
+        if (!property.HasNoValue()) return "" + settings.flagW;
+        settings.flagW = property.ValueAsBool();
       } else {
         return base.ApplyConfigOption(property);
       }
@@ -395,7 +395,7 @@ namespace App.Networking {
     public override void SetConnected(bool connected) {
       lock (SyncRoot) {
         if (connected) {
-          if (EL()) throw new CryptoException(104, "Already connected. If you want to reconnect, close the current connection first.");
+          if (IsConnected()) throw new CryptoException(104, "Already connected. If you want to reconnect, close the current connection first.");
           try {
             this.ResetSessionState();
             settings.flagM = true;
@@ -405,12 +405,12 @@ namespace App.Networking {
             throw new CryptoException(error, 1036, "SSH connection failed: " + CryptoException.DescribeException(error));
           }
         } else {
-          if (EL()) {
+          if (IsConnected()) {
             settings.flagM = false;
             loggingOff = true;
             try {
-              Hashtable channels = (Hashtable)GetChannels();
-              for (IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(channels); keys.MoveNext();) {
+              Hashtable channels = GetChannels();
+              for (IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(channels); keys.MoveNext();) {
                 string key = (string)keys.Current;
                 try {
                   ((SshChannel)NetworkHelpers.GetDictionaryValue(channels, key)).SendChannelClose();
@@ -420,14 +420,14 @@ namespace App.Networking {
               this.SendDisconnect(11, "logoff");
               try {
                 if (settings.flagG) {
-                  while (EL() && NetworkHelpers.GetDictionaryCount(channels) > 0) {
+                  while (IsConnected() && NetworkHelpers.GetDictionaryCount(channels) > 0) {
                     this.WaitRemaining();
                   }
                 }
               } finally {
                 channels.Clear();
                 if (waitForServerDisconnect) {
-                  while (EL()) {
+                  while (IsConnected()) {
                     this.WaitRemaining();
                   }
                 } else {
@@ -445,9 +445,9 @@ namespace App.Networking {
     protected internal override void ResetSessionState() {
       ResetState();
       serverHostKey = null;
-      this.Bj(SecurityProvider.CrLfBytes);
-      this.he(true);
-      base.u(true, true);
+      this.SetEol(SecurityProvider.CrLfBytes);
+      this.SetSingleLineMode(true);
+      base.ChangeConnection(true, true);
       base.ResetSessionState();
       RequestAuthentication("ssh-connection");
       RestoreMasterThread();
@@ -458,7 +458,7 @@ namespace App.Networking {
     }
 
     protected internal override void InitializeSession() {
-      Bo(22);
+      SetRemotePort(22);
     }
 
     protected internal override string MergeNameLists(string[] local, string[] remote) {
@@ -489,21 +489,21 @@ namespace App.Networking {
         if (this.NegotiatedKex.Equals("curve25519-sha256") || this.NegotiatedKex.Equals("curve25519-sha256@libssh.org")) {
           remoteKey.PublicKey = ExtraKexValueA;
           try {
-            secret = (byte[])CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
+            secret = CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
           } catch (Exception error) {
             FireError(1038, CryptoException.DescribeException(error));
           }
         } else {
           remoteKey.Sign(ExtraKexValueA);
           try {
-            secret = (byte[])CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
+            secret = CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
           } catch (Exception error) {
             FireError(1038, CryptoException.DescribeException(error));
           }
         }
         SharedSecret = new BigNumber(1, secret);
       } else {
-        SharedSecret = RemoteKexValue.v(DhPrivateExponent, DhModulus);
+        SharedSecret = RemoteKexValue.ModPow(DhPrivateExponent, DhModulus);
       }
     }
 
@@ -537,7 +537,7 @@ namespace App.Networking {
         this.GenerateDhKey();
         this.LogInfo("Sending Diffie-Hellman key exchange initialization request.");
         packet = SshTransport.CreatePacket(30);
-        packet.WriteLengthPrefixed(GetLocalKexValue().W());
+        packet.WriteLengthPrefixed(GetLocalKexValue().ToBigEndianBytes());
         this.SendPacketEx(packet, true);
       }
     }
@@ -555,7 +555,7 @@ namespace App.Networking {
       this.LogInfo("Sending ECDH key exchange initialization request.");
       try {
         PacketBuffer packet = SshTransport.CreatePacket(30);
-        AsymmetricAlgorithm ecdh = (AsymmetricAlgorithm)CryptoHelpers.CreateAsymmetricAlgorithm("ecdh");
+        AsymmetricAlgorithm ecdh = CryptoHelpers.CreateAsymmetricAlgorithm("ecdh");
         if (this.NegotiatedKex.Equals("ecdh-sha2-nistp256")) {
           CryptoHelpers.SetCurveSize(ecdh, 0);
           KexHash = CryptoHelpers.CreateHashAlgorithm("SHA256");
@@ -574,7 +574,7 @@ namespace App.Networking {
         if (this.NegotiatedKex.Equals("curve25519-sha256") || this.NegotiatedKex.Equals("curve25519-sha256@libssh.org")) {
           localPublic = LocalEcKey.PublicKey;
         } else {
-          localPublic = (byte[])LocalEcKey.GetSignatureBytes(false);
+          localPublic = LocalEcKey.GetSignatureBytes(false);
         }
         this.SetSharedSecretBytes(localPublic);
         packet.WriteLengthPrefixed(localPublic);
@@ -587,7 +587,7 @@ namespace App.Networking {
     protected internal void HandleGroupParameters(PacketBuffer packet) {
       DhModulus = new BigNumber(1, packet.ReadLengthPrefixedBytes());
       DhGenerator = new BigNumber(1, packet.ReadLengthPrefixedBytes());
-      int bits = DhModulus.b();
+      int bits = DhModulus.BitSize();
       try {
         if (this.NegotiatedKex.Equals(SshAlgorithmLists.KexGroupExchangeSha256)) {
           KexHash = CryptoHelpers.CreateHashAlgorithm("SHA256");
@@ -600,7 +600,7 @@ namespace App.Networking {
       this.SendDhPublic(new BigNumber(CryptoHelpers.GenerateRandomBytes(bits / 8)));
       this.LogInfo("Sending Diffie-Hellman group exchange init message. Server selected safe prime with order of " + bits + " bits.");
       packet = SshTransport.CreatePacket(32);
-      packet.WriteLengthPrefixed(LocalKexValue.W());
+      packet.WriteLengthPrefixed(LocalKexValue.ToBigEndianBytes());
       this.SendPacketEx(packet, true);
     }
 
@@ -613,15 +613,15 @@ namespace App.Networking {
       string friendlyName = "";
       string identifier = "";
       Certificate hostKey = null;
-      if (ByteUtil.Js(this.NegotiatedHostKeyAlgorithm, "ssh-rsa-cert-v01@openssh.com")) {
+      if (ByteUtil.SameIgnoringCase(this.NegotiatedHostKeyAlgorithm, "ssh-rsa-cert-v01@openssh.com")) {
         Hashtable parsed = ParseSignedHostKey(hostKeyBlob);
         hostKey = new Certificate(10, (byte[])NetworkHelpers.GetDictionaryValue(parsed, "HostKey"), "", "");
         caKey = (byte[])NetworkHelpers.GetDictionaryValue(parsed, "CAKey");
-        caSigned = ByteUtil.Js("true", (string)NetworkHelpers.GetDictionaryValue(parsed, "Result"));
+        caSigned = ByteUtil.SameIgnoringCase("true", (string)NetworkHelpers.GetDictionaryValue(parsed, "Result"));
       } else if (SshTransport.IsX509Algorithm(this.NegotiatedHostKeyAlgorithm)) {
         hostKey = new Certificate(hostKeyBlob);
-        friendlyName = (string)hostKey.GetFriendlyName();
-        identifier = (string)hostKey.GetIdentifier();
+        friendlyName = hostKey.GetFriendlyName();
+        identifier = hostKey.GetIdentifier();
       } else {
         hostKey = new Certificate(10, hostKeyBlob, "", "");
       }
@@ -635,28 +635,28 @@ namespace App.Networking {
             accept[0] = ((IPublicKey)trustedKey).Equals((IPublicKey)offeredKey);
           }
         }
-        string fingerprint = (string)serverHostKey.GetFingerprint(this.GetCompressionAlgorithms());
+        string fingerprint = serverHostKey.GetFingerprint(this.GetCompressionAlgorithms());
         if (settings.textQ != null && settings.textQ.Length > 0) {
-          string[] trusted = (string[])ByteUtil.s(settings.textQ, ",", true, false);
+          string[] trusted = (string[])ByteUtil.SplitParts(settings.textQ, ",", true, false);
           if (trusted != null && trusted.Length > 0) {
             for (int i = 0; !accept[0] && i < trusted.Length; i++) {
-              accept[0] = accept[0] || ByteUtil.Js(fingerprint, trusted[i]);
+              accept[0] = accept[0] || ByteUtil.SameIgnoringCase(fingerprint, trusted[i]);
             }
             if (!accept[0]) {
               string[] hashAlgorithms = {"SHA256", "SHA1", "MD5"};
               for (int i = 0; i < hashAlgorithms.Length; i++) {
-                if (ByteUtil.Js(hashAlgorithms[i], this.GetCompressionAlgorithms())) continue;
-                string alternate = (string)serverHostKey.GetFingerprint(hashAlgorithms[i]);
+                if (ByteUtil.SameIgnoringCase(hashAlgorithms[i], this.GetCompressionAlgorithms())) continue;
+                string alternate = serverHostKey.GetFingerprint(hashAlgorithms[i]);
                 for (int j = 0; !accept[0] && j < trusted.Length; j++) {
-                  accept[0] = accept[0] || ByteUtil.Js(alternate, trusted[j]);
+                  accept[0] = accept[0] || ByteUtil.SameIgnoringCase(alternate, trusted[j]);
                 }
                 if (accept[0]) break;
               }
             }
           }
         }
-        if (!accept[0] && caSigned && caKey.Length > 0 && !ByteUtil.JQ(settings.textN)) {
-          if (ByteUtil.X(caKey, ParseCertificateBlob(settings.textN, (string[])null))) accept[0] = true;
+        if (!accept[0] && caSigned && caKey.Length > 0 && !ByteUtil.IsEmptyText(settings.textN)) {
+          if (ByteUtil.SameBytes(caKey, ParseCertificateBlob(settings.textN, null))) accept[0] = true;
         }
         string validationError = "";
         if (SshTransport.IsX509Algorithm(this.NegotiatedHostKeyAlgorithm)) {
@@ -664,12 +664,12 @@ namespace App.Networking {
           string[] errors = new string[1];
           uint status = 0;
           try {
-            status = KeyUtils.u(serverHostKey, new DataBuffer(), "", "", 0, "", "", chainInfo, errors);
+            status = KeyUtils.VerifyHostKeyChain(serverHostKey, new DataBuffer(), "", "", 0, "", "", chainInfo, errors);
           } catch (Exception) {
             status = uint.MaxValue;
           }
           accept[0] = status == 0;
-          if (!ByteUtil.JQ(errors[0])) validationError = errors[0];
+          if (!ByteUtil.IsEmptyText(errors[0])) validationError = errors[0];
         }
         FireSSHServerAuthentication(hostKeyBlob, fingerprint, this.NegotiatedHostKeyAlgorithm, friendlyName, identifier, validationError, accept);
         if (!accept[0]) {
@@ -719,34 +719,34 @@ namespace App.Networking {
 
     string GetClientSigningAlgorithm() {
       string list = ",";
-      if (ayw != null) {
-        list = ayw + list;
+      if (publicKeySignatureAlgorithms != null) {
+        list = publicKeySignatureAlgorithms + list;
       }
-      string[] algorithms = (string[])ByteUtil.s(list, ",", true, true);
+      string[] algorithms = (string[])ByteUtil.SplitParts(list, ",", true, true);
       for (int i = 0; i < algorithms.Length; i += 1) {
         string algorithm = algorithms[i].Trim();
-        if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-rsa")) && this.GetHostKeyKind() == 1) {
+        if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa")) && this.GetHostKeyKind() == 1) {
           return "ssh-rsa";
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-dss")) && this.GetHostKeyKind() == 2) {
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-dss")) && this.GetHostKeyKind() == 2) {
           return "ssh-dss";
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp256") || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp384") || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp521")) && this.GetHostKeyKind() == 3) {
-          byte[] encodedKey = (byte[])this.EncodeHostKey(base.GetPrivateKey());
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp256") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp384") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp521")) && this.GetHostKeyKind() == 3) {
+          byte[] encodedKey = this.EncodeHostKey(base.GetPrivateKey());
           PacketBuffer reader = new PacketBuffer(encodedKey);
-          return (string)reader.ReadString();
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-ed448")) && this.GetHostKeyKind() == 4) {
+          return reader.ReadString();
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed448")) && this.GetHostKeyKind() == 4) {
           return "ssh-ed448";
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-ed25519")) && this.GetHostKeyKind() == 4) {
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed25519")) && this.GetHostKeyKind() == 4) {
           return "ssh-ed25519";
-        } else if (ByteUtil.Js(algorithm, "x509v3-sign-rsa") && this.GetHostKeyKind() == 1 && !base.GetPrivateKey().HasCertificate()) {
+        } else if (ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-rsa") && this.GetHostKeyKind() == 1 && !base.GetPrivateKey().HasCertificate()) {
           return "x509v3-sign-rsa";
-        } else if (ByteUtil.Js(algorithm, "x509v3-sign-dss") && this.GetHostKeyKind() == 2 && !base.GetPrivateKey().HasCertificate()) {
+        } else if (ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-dss") && this.GetHostKeyKind() == 2 && !base.GetPrivateKey().HasCertificate()) {
           return "x509v3-sign-dss";
         }
       }
-      if (ByteUtil.JQ(ayw)) {
+      if (ByteUtil.IsEmptyText(publicKeySignatureAlgorithms)) {
         throw new CryptoException(1032, "Cannot find a valid client signing algorithm.");
       } else {
-        throw new CryptoException(1032, "The client signing algorithm is not available: " + ayw);
+        throw new CryptoException(1032, "The client signing algorithm is not available: " + publicKeySignatureAlgorithms);
       }
     }
 
@@ -773,7 +773,7 @@ namespace App.Networking {
       IntPtr pageantWindow = pageantAuthMode != 0 ? FindWindow("Pageant", "Pageant") : IntPtr.Zero;
       bool promptForPassword = false;
       while (SshTransport.GetPacketType(response) != 52) {
-        string[] methods = (string[])ByteUtil.v(availableMethods, ",");
+        string[] methods = ByteUtil.SplitOn(availableMethods, ",");
         string methodName = "Anonymous";
         request = SshTransport.CreatePacket(50);
         request.WriteEncodedString(userName, "UTF-8");
@@ -793,7 +793,7 @@ namespace App.Networking {
               break;
             }
           }
-        } else if (ByteUtil.z(methods, "publickey") && (GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero) && !attempted[3]) {
+        } else if (ByteUtil.ContainsItem(methods, "publickey") && (GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero) && !attempted[3]) {
           methodName = "Public key";
           this.LogInfo("Attempting public key authentication.");
           if ((pageantAuthMode == 2) || (GetHostKeyKind() == 0 && pageantWindow != IntPtr.Zero)) {
@@ -827,7 +827,7 @@ namespace App.Networking {
                 } else if (keyType == 2) {
                   algorithm = "ssh-dss";
                 } else if (keyType == 3) {
-                  int curve = ((CurveKeyPair)KeyUtils.P(base.GetPrivateKey())).CurveId;
+                  int curve = ((CurveKeyPair)KeyUtils.GetEcTokenKey(base.GetPrivateKey())).CurveId;
                   if (curve == 0) {
                     hashAlgorithm = "SHA256";
                     algorithm = "ecdsa-sha2-nistp256";
@@ -839,14 +839,14 @@ namespace App.Networking {
                     algorithm = "ecdsa-sha2-nistp521";
                   }
                 } else if (keyType == 4) {
-                  int curve = ((CurveKeyPair)KeyUtils.X(base.GetPrivateKey())).CurveId;
+                  int curve = ((CurveKeyPair)KeyUtils.GetEdTokenKey(base.GetPrivateKey())).CurveId;
                   if (curve == 3) {
                     algorithm = "ssh-ed25519";
                   } else if (curve == 4) {
                     algorithm = "ssh-ed448";
                   }
                 }
-                publicKeyBlob = (byte[])this.EncodeHostKey(base.GetPrivateKey());
+                publicKeyBlob = this.EncodeHostKey(base.GetPrivateKey());
               } catch (Exception) {
                 if (signer.X()) signer.b();
                 signer.P();
@@ -854,14 +854,14 @@ namespace App.Networking {
               }
             }
             if (signer == null) {
-              if (!ByteUtil.JQ(settings.textV)) {
+              if (!ByteUtil.IsEmptyText(settings.textV)) {
                 string[] certificateAlgorithm = new string[1];
                 publicKeyBlob = this.ParseCertificateBlob(settings.textV, certificateAlgorithm);
                 algorithm = certificateAlgorithm[0];
                 if (publicKeyBlob.Length == 0) this.LogInfo("Failed to parse 'SignedSSHCert': \"" + settings.textV + "\".");
               } else {
                 algorithm = GetClientSigningAlgorithm();
-                publicKeyBlob = (byte[])this.GetHostKeyBlob(algorithm);
+                publicKeyBlob = this.GetHostKeyBlob(algorithm);
               }
             }
             request.WriteEncodedString("publickey", "US-ASCII");
@@ -886,7 +886,7 @@ namespace App.Networking {
                     signer.S(6);
                     signer.r(signedData.ToArray());
                   } else if (keyType == 3) {
-                    HashAlgorithm hash = (HashAlgorithm)CryptoHelpers.CreateHashAlgorithm(hashAlgorithm);
+                    HashAlgorithm hash = CryptoHelpers.CreateHashAlgorithm(hashAlgorithm);
                     byte[] digest = hash.ComputeHash(signedData.ToArray());
                     signer.S(4161);
                     signer.r(digest);
@@ -896,8 +896,8 @@ namespace App.Networking {
                   if (keyType == 3) {
                     PacketBuffer encoded = new PacketBuffer();
                     int half = signature.Length / 2;
-                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, 0, half)));
-                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, half, half)));
+                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, 0, half)));
+                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, half, half)));
                     signature = encoded.ToArray();
                   }
                   request.WriteInt32(algorithm.Length + signature.Length + 8);
@@ -918,13 +918,13 @@ namespace App.Networking {
           if (doNotRepeatAuthMethods) {
             attempted[3] = true;
           }
-        } else if (SecurityProvider.UsePlatformSecurityApi && ByteUtil.z(methods, "gssapi-with-mic") && GetPublicKeyAlgorithms() == 5 && !attempted[5]) {
+        } else if (SecurityProvider.UsePlatformSecurityApi && ByteUtil.ContainsItem(methods, "gssapi-with-mic") && GetPublicKeyAlgorithms() == 5 && !attempted[5]) {
           methodName = "GSS-API with MIC";
           this.LogInfo("Attempting GSS-API with MIC authentication.");
           request.WriteEncodedString("gssapi-with-mic", "US-ASCII");
           KerberosSession kerberos = new KerberosSession();
           try {
-            string[] mechanisms = (string[])SshAlgorithmLists.GetGssMechanisms(this.GetKeepAliveCountMax());
+            string[] mechanisms = SshAlgorithmLists.GetGssMechanisms(this.GetGssMechanismMask());
             request.WriteInt32(mechanisms.Length);
             for (int i = 0; i < mechanisms.Length; i += 1) {
               BerCodec oid = new BerCodec();
@@ -933,11 +933,11 @@ namespace App.Networking {
             }
             response = this.SendAndExpect(request, new byte[] {60, 51});
             if (SshTransport.GetPacketType(response) == 60) {
-              string realm = ayu;
+              string realm = kerberosRealm;
               kerberos.SetProtocol(SshAlgorithmLists.GssMechanismToName(response.ReadLengthPrefixedBytes()));
               bool isKerberos = kerberos.IsKerberos();
               bool hasPassword = this.GetCipherAlgorithms() != null && this.GetCipherAlgorithms().Length > 0;
-              if (isKerberos && (realm == null || realm.Length == 0) && !(this.LD() != null && this.LD().Length != 0 && !hasPassword)) {
+              if (isKerberos && (realm == null || realm.Length == 0) && !(this.GetServicePrincipal() != null && this.GetServicePrincipal().Length != 0 && !hasPassword)) {
                 this.LogInfo("Looking up default Kerberos Realm.");
                 realm = kerberos.GetDefaultRealm(null);
               }
@@ -947,7 +947,7 @@ namespace App.Networking {
               if (hasPassword) {
                 kerberos.SetCredentials(this.GetUserName() + (isKerberos ? "@" + realm : ""), null, this.GetCipherAlgorithms());
               }
-              string servicePrincipal = this.LD();
+              string servicePrincipal = this.GetServicePrincipal();
               if (isKerberos && (servicePrincipal == null || servicePrincipal.Length == 0)) {
                 servicePrincipal = "host/" + base.GetDescription() + "@" + realm;
               }
@@ -956,7 +956,7 @@ namespace App.Networking {
               }
               PacketBuffer micData = new PacketBuffer();
               micData.WriteLengthPrefixed(GetSessionId());
-              micData.WriteByte((byte) 50);
+              micData.WriteByte(50);
               micData.WriteEncodedString(userName, "UTF-8");
               micData.WriteEncodedString(service, "US-ASCII");
               micData.WriteAsciiString("gssapi-with-mic");
@@ -966,7 +966,7 @@ namespace App.Networking {
               bool continueNeeded = true;
               while (continueNeeded) {
                 this.LogInfo("Calling InitializeSecurityContext." + (serverToken != null ? " Server Token has " + serverToken.Length + " bytes." : ""));
-                continueNeeded = kerberos.Authenticate(servicePrincipal, ayv, false, serverToken, out clientToken);
+                continueNeeded = kerberos.Authenticate(servicePrincipal, kerberosDelegation, false, serverToken, out clientToken);
                 if (continueNeeded) {
                   request = SshTransport.CreatePacket(61);
                   request.WriteLengthPrefixed(clientToken);
@@ -985,7 +985,7 @@ namespace App.Networking {
               }
               this.LogInfo("Authenticating with username '" + kerberos.GetUserName() + "'.");
               this.LogInfo("Signing GSSAPI MIC packet.");
-              byte[] mic = (byte[])kerberos.Sign(micData.ToArray());
+              byte[] mic = kerberos.Sign(micData.ToArray());
               request = SshTransport.CreatePacket(66);
               request.WriteLengthPrefixed(mic);
               response = this.SendAndExpect(request, new byte[] {52, 51, 64});
@@ -996,18 +996,18 @@ namespace App.Networking {
           if (doNotRepeatAuthMethods) {
             attempted[5] = true;
           }
-        } else if (ByteUtil.z(methods, "password") && ayt != null && ayt.Length > 0 && !attempted[2]) {
+        } else if (ByteUtil.ContainsItem(methods, "password") && userPassword != null && userPassword.Length > 0 && !attempted[2]) {
           methodName = "Password";
           this.LogInfo("Attempting password authentication.");
           if (promptForPassword) {
             string[] password = new string[1];
             password[0] = "";
             PromptUser("", "Please enter the password.", "Password: ", password, true);
-            ayt = password[0] == null ? "" : password[0];
+            userPassword = password[0] == null ? "" : password[0];
           }
           request.WriteEncodedString("password", "US-ASCII");
           request.WriteBool(false);
-          request.WriteEncodedString(ayt, "UTF-8");
+          request.WriteEncodedString(userPassword, "UTF-8");
           response = this.SendAndExpect(request, new byte[] {52, 51, 60});
           if (SshTransport.GetPacketType(response) == 60) {
             this.LogInfo("SSHHost has requested that the user change their password.");
@@ -1023,17 +1023,17 @@ namespace App.Networking {
             request.WriteEncodedString(service, "US-ASCII");
             request.WriteEncodedString("password", "US-ASCII");
             request.WriteBool(true);
-            request.WriteEncodedString(ayt, "UTF-8");
+            request.WriteEncodedString(userPassword, "UTF-8");
             request.WriteEncodedString(newPassword[0], "UTF-8");
             response = this.SendAndExpect(request, new byte[] {52, 51});
             if (SshTransport.GetPacketType(response) != 51) {
-              ayt = newPassword[0];
+              userPassword = newPassword[0];
             }
           }
           if (doNotRepeatAuthMethods) {
             attempted[2] = true;
           }
-        } else if (ByteUtil.z(methods, "keyboard-interactive") && !attempted[4]) {
+        } else if (ByteUtil.ContainsItem(methods, "keyboard-interactive") && !attempted[4]) {
           methodName = "Keyboard-Interactive";
           this.LogInfo("Attempting keyboard-interactive authentication.");
           request.WriteEncodedString("keyboard-interactive", "US-ASCII");
@@ -1056,7 +1056,7 @@ namespace App.Networking {
                 string prompt = response.ReadString();
                 bool echo = response.ReadBool();
                 if (WildcardMatcher.IsMatch(prompt.ToLower().Trim(), settings.textK.ToLower())) {
-                  answer[0] = ayt;
+                  answer[0] = userPassword;
                 }
                 this.PromptUser(name, instruction, prompt, answer, echo);
                 if (answer[0] == null) {
@@ -1078,19 +1078,19 @@ namespace App.Networking {
           availableMethods = response.ReadString();
           bool partialSuccess = response.ReadBool();
           if (!partialSuccess) {
-            if ((fallbackKeyboardAuth || settings.flagW) && ByteUtil.z(methods, "password") && attempted[2] && !promptForPassword) {
+            if ((fallbackKeyboardAuth || settings.flagW) && ByteUtil.ContainsItem(methods, "password") && attempted[2] && !promptForPassword) {
               attempted[2] = false;
               promptForPassword = true;
               continue;
             }
-            if (fallbackKeyboardAuth && ByteUtil.z(methods, "keyboard-interactive") && !attempted[4]) {
+            if (fallbackKeyboardAuth && ByteUtil.ContainsItem(methods, "keyboard-interactive") && !attempted[4]) {
               this.LogInfo(methodName + " authentication failed. Attemping keyboard-interactive authentication.");
               continue;
             }
-            if (settings.flagW && ((ByteUtil.z(methods, "password") && !attempted[2] && ayt != null && ayt.Length > 0)
-              || (ByteUtil.z(methods, "publickey") && !attempted[3] && (this.GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero))
-              || (ByteUtil.z(methods, "gssapi-with-mic") && !attempted[5] && SecurityProvider.UsePlatformSecurityApi && GetPublicKeyAlgorithms() == 5)
-              || (ByteUtil.z(methods, "keyboard-interactive") && !attempted[4]))) {
+            if (settings.flagW && ((ByteUtil.ContainsItem(methods, "password") && !attempted[2] && userPassword != null && userPassword.Length > 0)
+              || (ByteUtil.ContainsItem(methods, "publickey") && !attempted[3] && (this.GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero))
+              || (ByteUtil.ContainsItem(methods, "gssapi-with-mic") && !attempted[5] && SecurityProvider.UsePlatformSecurityApi && GetPublicKeyAlgorithms() == 5)
+              || (ByteUtil.ContainsItem(methods, "keyboard-interactive") && !attempted[4]))) {
               this.LogInfo(methodName + " authentication failed.");
               continue;
             }
@@ -1140,15 +1140,15 @@ namespace App.Networking {
 
     protected internal byte[] ParseCertificateBlob(string text, string[] algorithm) {
       try {
-        if (ByteUtil.JQ(text)) {
+        if (ByteUtil.IsEmptyText(text)) {
           return SecurityProvider.EmptyBytes;
         }
-        string[] parts = (string[])ByteUtil.s(text, " ", true, false);
+        string[] parts = (string[])ByteUtil.SplitParts(text, " ", true, false);
         if (parts.Length != 3) {
           return SecurityProvider.EmptyBytes;
         }
         if (algorithm != null && algorithm.Length > 0) algorithm[0] = parts[0];
-        return (byte[])ByteUtil.H(parts[1]);
+        return ByteUtil.DecodeBase64Text(parts[1]);
       } catch (Exception) {
         return SecurityProvider.EmptyBytes;
       }
@@ -1230,7 +1230,7 @@ namespace App.Networking {
           PacketBuffer query = new PacketBuffer(keyBlob);
           keyAlgorithm = query.ReadString();
           Certificate agentKey = new Certificate(99, keyBlob, "", "");
-          encodedKey = (byte[])EncodeHostKey(agentKey);
+          encodedKey = EncodeHostKey(agentKey);
           query = SshTransport.CreatePacket(50);
           query.WriteEncodedString(userName, "UTF-8");
           query.WriteEncodedString(service, "US-ASCII");
@@ -1340,8 +1340,8 @@ namespace App.Networking {
     }
 
     private string FormatUnixTime(long seconds) {
-      DateTimeUtil time = (DateTimeUtil)new DateTimeUtil("19700101000000+00:00").AddSeconds((int)seconds);
-      return (string)time.Format("yyyy-MM-dd HH:mm:ss");
+      DateTimeUtil time = new DateTimeUtil("19700101000000+00:00").AddSeconds((int)seconds);
+      return time.Format("yyyy-MM-dd HH:mm:ss");
     }
 
     protected internal Hashtable ParseSignedHostKey(byte[] blob) {
@@ -1369,7 +1369,7 @@ namespace App.Networking {
         caReader.ReadString();
         byte[] caExponent = caReader.ReadLengthPrefixedBytes();
         byte[] caModulus = caReader.ReadLengthPrefixedBytes();
-        long now = ByteUtil.H();
+        long now = ByteUtil.UnixSeconds();
         if ((ulong)now < (ulong)validAfter || (ulong)now > (ulong)validBefore) {
           string[] message = {"The server host key is expired.(valid after: ", FormatUnixTime(validAfter), "  valid before: ", FormatUnixTime(validBefore), ")."};
           LogInfo(string.Concat(message));
@@ -1377,7 +1377,7 @@ namespace App.Networking {
         } else {
           int signedLength = reader.GetPosition();
           reader.Rewind();
-          byte[] signedData = (byte[])reader.ReadBytes(signedLength);
+          byte[] signedData = reader.ReadBytes(signedLength);
           byte[] signatureBlob = reader.ReadLengthPrefixedBytes();
           caReader = new PacketBuffer(signatureBlob);
           string signatureType = caReader.ReadString();
@@ -1439,7 +1439,7 @@ namespace App.Networking {
     }
 
     /// <summary>The Kerberos service principal; none is set, so "host/&lt;server&gt;@realm" is used.</summary>
-    protected internal virtual string LD() {
+    protected internal virtual string GetServicePrincipal() {
       return "";
     }
 
@@ -1465,8 +1465,8 @@ namespace App.Networking {
         sessionEvents.M(code, description);
       }
       ChannelsEnabled = false;
-      Hashtable channels = (Hashtable)GetChannels();
-      IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(channels);
+      Hashtable channels = GetChannels();
+      IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(channels);
       while (keys.MoveNext()) {
         string key = (string)keys.Current;
         channels.Remove(key);

@@ -40,7 +40,7 @@ namespace App.Networking
 		protected internal BigNumber RemoteKexValue;
 		protected internal BigNumber DhSharedValue;
 		protected internal int GexPreferredBits;
-		protected internal int S;
+		protected internal int GssMechanismMask;
 		protected internal int GexMinBits;
 		protected internal int GexMaxBits;
 		protected internal bool GexSkipRange;
@@ -131,7 +131,7 @@ namespace App.Networking
 		#endregion
 
 		public static bool MatchesVersionPattern(string version, string patterns) {
-			string[] patternList = ByteUtil.a(patterns, ",", true);
+			string[] patternList = ByteUtil.SplitText(patterns, ",", true);
 			for (int i = 0; i < patternList.Length; i++) {
 				if (WildcardMatcher.IsMatch(version, patternList[i])) {
 					return true;
@@ -161,10 +161,10 @@ namespace App.Networking
 			Context.IsClosed = true;
 			Context.IsFinal = true;
 			KexAlgorithmList = SshAlgorithmLists.KexAlgorithms;
-			Context.Names = (string[])SshAlgorithmLists.PublicKeyAlgorithms;
-			Context.Values = (string[])SshAlgorithmLists.CipherAlgorithms;
-			Context.Keys = (string[])SshAlgorithmLists.MacAlgorithms;
-			Context.Labels = (string[])SshAlgorithmLists.CompressionAlgorithms;
+			Context.Names = SshAlgorithmLists.PublicKeyAlgorithms;
+			Context.Values = SshAlgorithmLists.CipherAlgorithms;
+			Context.Keys = SshAlgorithmLists.MacAlgorithms;
+			Context.Labels = SshAlgorithmLists.CompressionAlgorithms;
 			Context.Handler = null;
 			DhModulus = null;
 			DhGenerator = null;
@@ -219,7 +219,7 @@ namespace App.Networking
 			OutboundEtm = false;
 			InboundEtm = false;
 			OutMacLength = 0;
-			adi = 0;
+			InMacLength = 0;
 			InMacBuffer = SecurityProvider.EmptyBytes;
 			Context.Offset = 0;
 			Context.Total = 0;
@@ -242,7 +242,7 @@ namespace App.Networking
 			KeepAliveMissed = 0;
 			Context.IsLocked = false;
 			MaxChannelCount = 1024;
-			tg = 0;
+			DefaultChannelIdleTimeout = 0;
 			Context.IsValid = true;
 			Context.IsSealed = false;
 			LogLevel = 1;
@@ -272,10 +272,10 @@ namespace App.Networking
 			Context.IsClosed = true;
 			Context.IsFinal = true;
 			KexAlgorithmList = SshAlgorithmLists.KexAlgorithms;
-			Context.Names = (string[])SshAlgorithmLists.PublicKeyAlgorithms;
-			Context.Values = (string[])SshAlgorithmLists.CipherAlgorithms;
-			Context.Keys = (string[])SshAlgorithmLists.MacAlgorithms;
-			Context.Labels = (string[])SshAlgorithmLists.CompressionAlgorithms;
+			Context.Names = SshAlgorithmLists.PublicKeyAlgorithms;
+			Context.Values = SshAlgorithmLists.CipherAlgorithms;
+			Context.Keys = SshAlgorithmLists.MacAlgorithms;
+			Context.Labels = SshAlgorithmLists.CompressionAlgorithms;
 			Context.Handler = null;
 			DhModulus = null;
 			DhGenerator = null;
@@ -329,7 +329,7 @@ namespace App.Networking
 			OutboundEtm = false;
 			InboundEtm = false;
 			OutMacLength = 0;
-			adi = 0;
+			InMacLength = 0;
 			InMacBuffer = SecurityProvider.EmptyBytes;
 			Context.Offset = 0;
 			Context.Total = 0;
@@ -346,9 +346,9 @@ namespace App.Networking
 			SendEofBeforeClose = true;
 			IgnoreInvalidPackets = false;
 			SetFlag(false);
-			BM(65536);
-			Bc(false);
-			BR(true);
+			SetInBufferSize(65536);
+			SetAcceptData(false);
+			SetLinger(true);
 			SetTimeoutMs(60);
 			NextKeepAliveTime = 0;
 			Context.Limit = 0;
@@ -356,7 +356,7 @@ namespace App.Networking
 			KeepAliveMissed = 0;
 			Context.IsLocked = false;
 			MaxChannelCount = 1024;
-			tg = 0;
+			DefaultChannelIdleTimeout = 0;
 			LogLevel = 1;
 			ChannelsEnabled = false;
 		}
@@ -370,11 +370,11 @@ namespace App.Networking
 		}
 
 		public string GetDescription() {
-			return (string)LT();
+			return GetRemoteHostName();
 		}
 
 		public int GetPendingCount() {
-			return Li();
+			return GetRemotePort();
 		}
 
 		public override int GetLogLevel() {
@@ -382,23 +382,23 @@ namespace App.Networking
 		}
 
 		public string GetCompressionAlgorithms() {
-			return ByteUtil.Q(",", Context.Labels);
+			return ByteUtil.JoinParts(",", Context.Labels);
 		}
 
 		public string GetCipherAlgorithms() {
-			return ByteUtil.Q(",", Context.Values);
+			return ByteUtil.JoinParts(",", Context.Values);
 		}
 
 		public string GetKexAlgorithms() {
-			return ByteUtil.Q(",", KexAlgorithmList);
+			return ByteUtil.JoinParts(",", KexAlgorithmList);
 		}
 
 		public string GetMacAlgorithms() {
-			return ByteUtil.Q(",", Context.Keys);
+			return ByteUtil.JoinParts(",", Context.Keys);
 		}
 
 		public string GetPublicKeyAlgorithms() {
-			return ByteUtil.Q(",", Context.Names);
+			return ByteUtil.JoinParts(",", Context.Names);
 		}
 
 		public string[] GetPublicKeyList() {
@@ -426,7 +426,7 @@ namespace App.Networking
 		}
 
 		public int GetChannelIdleTimeout() {
-			return tg;
+			return DefaultChannelIdleTimeout;
 		}
 
 		public void SetKeepAliveInterval(int interval) {
@@ -434,11 +434,11 @@ namespace App.Networking
 		}
 
 		public void SetRemoteHost(string value) {
-			Bk(value);
+			SetRemoteHostName(value);
 		}
 
 		public void SetBufferSize(int size) {
-			Bo(size);
+			SetRemotePort(size);
 		}
 
 		public override void SetLogLevel(int level) {
@@ -446,31 +446,31 @@ namespace App.Networking
 		}
 
 		public void SetCompressionAlgorithms(string value) {
-			SetCompressionList(ByteUtil.a(value, ",", true));
+			SetCompressionList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetCipherAlgorithms(string value) {
-			SetCipherList(ByteUtil.a(value, ",", true));
+			SetCipherList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetKexAlgorithms(string value) {
-			SetKexList(ByteUtil.a(value, ",", true));
+			SetKexList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetMacAlgorithms(string value) {
-			SetMacList(ByteUtil.a(value, ",", true));
+			SetMacList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetPublicKeyAlgorithms(string value) {
-			SetPublicKeyList(ByteUtil.a(value, ",", true));
+			SetPublicKeyList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetCompressionList(string[] values) {
-			Context.Labels = (string[])SshAlgorithmLists.FilterCompressionAlgorithms(values);
+			Context.Labels = SshAlgorithmLists.FilterCompressionAlgorithms(values);
 		}
 
 		public void SetCipherList(string[] values) {
-			Context.Values = (string[])SshAlgorithmLists.FilterCipherAlgorithms(values);
+			Context.Values = SshAlgorithmLists.FilterCipherAlgorithms(values);
 		}
 
 		public void SetKexList(string[] values) {
@@ -478,11 +478,11 @@ namespace App.Networking
 		}
 
 		public void SetMacList(string[] values) {
-			Context.Keys = (string[])SshAlgorithmLists.FilterMacAlgorithms(values);
+			Context.Keys = SshAlgorithmLists.FilterMacAlgorithms(values);
 		}
 
 		public void SetPublicKeyList(string[] values) {
-			Context.Names = (string[])SshAlgorithmLists.FilterPublicKeyAlgorithms(values);
+			Context.Names = SshAlgorithmLists.FilterPublicKeyAlgorithms(values);
 		}
 
 		public void SetPrivateKey(Certificate key) {
@@ -510,7 +510,7 @@ namespace App.Networking
 
 		internal override void CheckChannelTimeouts(int elapsed) {
 			base.CheckChannelTimeouts(elapsed);
-			if (IsKeyExchangeComplete() && EL()) {
+			if (IsKeyExchangeComplete() && IsConnected()) {
 				if (GetKeepAliveInterval() > 0) {
 					lock (SyncRoot) {
 						CheckKeepAlive();
@@ -518,9 +518,9 @@ namespace App.Networking
 				}
 
 				lock (SyncRoot) {
-					IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
+					IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
 					DataBuffer expired = new DataBuffer();
-					long now = ArrayUtil.U();
+					long now = ArrayUtil.TickMilliseconds();
 					while (keys.MoveNext()) {
 						object value = NetworkHelpers.GetDictionaryValue(Channels, keys.Current);
 						SshChannel channel = value as SshChannel;
@@ -529,9 +529,9 @@ namespace App.Networking
 						}
 					}
 
-					for (int i = 0; i < expired.Q(); i++) {
+					for (int i = 0; i < expired.ItemCount(); i++) {
 						try {
-							ReleaseChannel((SshChannel)expired.m(i));
+							ReleaseChannel((SshChannel)expired.GetAt(i));
 						}
 						catch (CryptoException ex) {
 							ReportError(ex);
@@ -549,15 +549,15 @@ namespace App.Networking
 		}
 
 		private void CheckKeepAlive() {
-			if (!Context.IsLocked && ArrayUtil.U() > NextKeepAliveTime) {
-				NextKeepAliveTime = ArrayUtil.U() + GetKeepAliveInterval() * 1000;
+			if (!Context.IsLocked && ArrayUtil.TickMilliseconds() > NextKeepAliveTime) {
+				NextKeepAliveTime = ArrayUtil.TickMilliseconds() + GetKeepAliveInterval() * 1000;
 				Context.IsLocked = true;
 				KeepAliveMissed++;
 
 				try {
 					if (GetKeepAliveCountMax() > 0 && KeepAliveMissed > GetKeepAliveCountMax()) {
 						FireError(1039, "SSH keep alive limit reached.");
-						u(false, false);
+						ChangeConnection(false, false);
 					} else {
 						SendKeepAlive(true);
 					}
@@ -571,218 +571,218 @@ namespace App.Networking
 		}
 
 		protected internal override string ApplyConfigOption(ConfigProperty option) {
-			if (option.w("X")) {
-				if (option.F()) {
+			if (option.NameEquals("X")) {
+				if (option.HasNoValue()) {
 					return GetPrivateExponentHex();
 				} else {
-					SetPrivateExponentFromHex(option.r());
+					SetPrivateExponentFromHex(option.Value());
 				}
-			} else if (option.w("SendLocalKeysAfterRemoteKeys")) {
+			} else if (option.NameEquals("SendLocalKeysAfterRemoteKeys")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + GetSendLocalKeys();
 				} else {
-					SetSendLocalKeys(option.D());
+					SetSendLocalKeys(option.ValueAsBool());
 				}
-			} else if (option.w("FailOnBadSSHVersion")) {
+			} else if (option.NameEquals("FailOnBadSSHVersion")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + FailOnBadSshVersion;
 				} else {
-					FailOnBadSshVersion = option.D();
+					FailOnBadSshVersion = option.ValueAsBool();
 				}
-			} else if (option.w("SSHVersion")) {
+			} else if (option.NameEquals("SSHVersion")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetLocalVersion();
 				} else {
-					SetRemoteVersion(option.r());
+					SetRemoteVersion(option.Value());
 				}
-			} else if (option.w("KeyRenegotiationThreshold")) {
+			} else if (option.NameEquals("KeyRenegotiationThreshold")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + GetRekeyThreshold();
 				} else {
-					SetRekeyThreshold(option.k());
+					SetRekeyThreshold(option.ValueAsLong());
 				}
-			} else if (option.w("MaxWindowSize")) {
+			} else if (option.NameEquals("MaxWindowSize")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.ActiveCount;
 				} else {
-					Context.ActiveCount = option.Q();
+					Context.ActiveCount = option.ValueAsInt();
 				}
-			} else if (option.w("MaxPacketSize")) {
+			} else if (option.NameEquals("MaxPacketSize")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + MaxPacketSize;
 				} else {
-					MaxPacketSize = option.Q();
+					MaxPacketSize = option.ValueAsInt();
 				}
-			} else if (option.w("SSHKeyRenegotiate") && option.F()) {
+			} else if (option.NameEquals("SSHKeyRenegotiate") && option.HasNoValue()) {
 				StartKeyExchange();
-			} else if (option.w("SSHEncryptionAlgorithms")) {
+			} else if (option.NameEquals("SSHEncryptionAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetCipherAlgorithms();
 				} else {
-					SetCipherAlgorithms(option.r());
+					SetCipherAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHMacAlgorithms")) {
+			} else if (option.NameEquals("SSHMacAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetMacAlgorithms();
 				} else {
-					SetMacAlgorithms(option.r());
+					SetMacAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHCompressionAlgorithms")) {
+			} else if (option.NameEquals("SSHCompressionAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetCompressionAlgorithms();
 				} else {
-					SetCompressionAlgorithms(option.r());
+					SetCompressionAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHKeyExchangeAlgorithms")) {
+			} else if (option.NameEquals("SSHKeyExchangeAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetKexAlgorithms();
 				} else {
-					SetKexAlgorithms(option.r());
+					SetKexAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHPublicKeyAlgorithms")) {
+			} else if (option.NameEquals("SSHPublicKeyAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetPublicKeyAlgorithms();
 				} else {
-					SetPublicKeyAlgorithms(option.r());
+					SetPublicKeyAlgorithms(option.Value());
 				}
-			} else if (option.w("PuttyCompatible")) {
+			} else if (option.NameEquals("PuttyCompatible")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsClosed;
 				} else {
-					Context.IsClosed = option.D();
+					Context.IsClosed = option.ValueAsBool();
 				}
-			} else if (option.w("OpenSSHCompatible")) {
+			} else if (option.NameEquals("OpenSSHCompatible")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsFinal;
 				} else {
-					Context.IsFinal = option.D();
+					Context.IsFinal = option.ValueAsBool();
 				}
-			} else if (option.w("LogSSHPackets")) {
+			} else if (option.NameEquals("LogSSHPackets")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + (LogLevel > 1);
 				} else {
-					if (option.D()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
+					if (option.ValueAsBool()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
 				}
-			} else if (option.w("LogSSHPacketsBytes")) {
+			} else if (option.NameEquals("LogSSHPacketsBytes")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + (LogLevel > 2);
 				} else {
-					if (option.D()) LogLevel = 3; else LogLevel = LogLevel < 2 ? LogLevel : 2;
+					if (option.ValueAsBool()) LogLevel = 3; else LogLevel = LogLevel < 2 ? LogLevel : 2;
 				}
-			} else if (option.w("LogSFTPPackets")) {
+			} else if (option.NameEquals("LogSFTPPackets")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + (LogLevel > 1);
 				} else {
-					if (option.D()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
+					if (option.ValueAsBool()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
 				}
-			} else if (option.w("LogSFTPFileData")) {
+			} else if (option.NameEquals("LogSFTPFileData")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsSealed;
 				} else {
-					Context.IsSealed = option.D();
+					Context.IsSealed = option.ValueAsBool();
 				}
-			} else if (option.w("LogDebug")) {
+			} else if (option.NameEquals("LogDebug")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsReady;
 				} else {
-					Context.IsReady = option.D();
+					Context.IsReady = option.ValueAsBool();
 				}
-			} else if (option.w("ExpectRawSignature")) {
+			} else if (option.NameEquals("ExpectRawSignature")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsStrict;
 				} else {
-					Context.IsStrict = option.D();
+					Context.IsStrict = option.ValueAsBool();
 				}
-			} else if (option.w("UseBugCompatibleHMAC")) {
+			} else if (option.NameEquals("UseBugCompatibleHMAC")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.UseHash;
 				} else {
-					Context.UseHash = option.D();
+					Context.UseHash = option.ValueAsBool();
 				}
-			} else if (option.w("SSHHostIP") && option.F()) {
-				return (string)Ls();
-			} else if (option.w("SendEOFBeforeCloseChannel")) {
+			} else if (option.NameEquals("SSHHostIP") && option.HasNoValue()) {
+				return GetRemoteAddress();
+			} else if (option.NameEquals("SendEOFBeforeCloseChannel")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + SendEofBeforeClose;
 				} else {
-					SendEofBeforeClose = option.D();
+					SendEofBeforeClose = option.ValueAsBool();
 				}
-			} else if (option.w("IgnoreInvalidPackets")) {
+			} else if (option.NameEquals("IgnoreInvalidPackets")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + IgnoreInvalidPackets;
 				} else {
-					IgnoreInvalidPackets = option.D();
+					IgnoreInvalidPackets = option.ValueAsBool();
 				}
-			} else if (option.w("SSHKeepAliveInterval")) {
+			} else if (option.NameEquals("SSHKeepAliveInterval")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.Limit;
 				} else {
-					Context.Limit = option.Q();
+					Context.Limit = option.ValueAsInt();
 				}
-			} else if (option.w("SSHKeepAliveCountMax")) {
+			} else if (option.NameEquals("SSHKeepAliveCountMax")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + KeepAliveCountMax;
 				} else {
-					KeepAliveCountMax = option.Q();
+					KeepAliveCountMax = option.ValueAsInt();
 				}
-			} else if (option.w("MaxChannelCount")) {
+			} else if (option.NameEquals("MaxChannelCount")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + MaxChannelCount;
 				} else {
-					MaxChannelCount = option.Q();
+					MaxChannelCount = option.ValueAsInt();
 				}
-			} else if (option.w("DefaultChannelIdleTimeout")) {
+			} else if (option.NameEquals("DefaultChannelIdleTimeout")) {
 
-				if (option.F()) {
-					return "" + tg;
+				if (option.HasNoValue()) {
+					return "" + DefaultChannelIdleTimeout;
 				} else {
-					tg = option.Q();
+					DefaultChannelIdleTimeout = option.ValueAsInt();
 				}
-			} else if (option.w("LogLevel")) {
+			} else if (option.NameEquals("LogLevel")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + LogLevel;
 				} else {
-					LogLevel = option.Q();
+					LogLevel = option.ValueAsInt();
 				}
-			} else if (option.w("AcceptData") && !ByteUtil.JQ(option.X())) {
+			} else if (option.NameEquals("AcceptData") && !ByteUtil.IsEmptyText(option.IndexText())) {
 
-				if (option.F()) {
-					return "" + GetChannel(option.X()).IsActive2();
+				if (option.HasNoValue()) {
+					return "" + GetChannel(option.IndexText()).IsActive2();
 				} else {
-					GetChannel(option.X()).SetActive(option.D());
+					GetChannel(option.IndexText()).SetActive(option.ValueAsBool());
 				}
-			} else if (option.w("SSHVersionPattern")) {
+			} else if (option.NameEquals("SSHVersionPattern")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return Context.Source;
 				} else {
-					Context.Source = option.S();
+					Context.Source = option.ValueText();
 				}
 			} else {
 				return base.ApplyConfigOption(option);
@@ -791,15 +791,15 @@ namespace App.Networking
 		}
 
 		public string BytesToString(byte[] data) {
-			return (string)ChannelRequestFormats.BytesToText(data);
+			return ChannelRequestFormats.BytesToText(data);
 		}
 
 		public byte[] StringToBytes(string text) {
-			return (byte[])ChannelRequestFormats.TextToBytes(text);
+			return ChannelRequestFormats.TextToBytes(text);
 		}
 
 		public static PacketBuffer CreatePacket(byte type) {
-			return (PacketBuffer)ChannelRequestFormats.CreateByteWriter(type);
+			return ChannelRequestFormats.CreateByteWriter(type);
 		}
 
 		protected internal virtual void InitializeSession() {
@@ -849,7 +849,7 @@ namespace App.Networking
 				if (Context.Provider != null) {
 					int compressedLength = 0;
 					if (!CompressHeaderWritten) {
-						ArrayUtil.b(ZlibHeader, 0, CompressBuffer, 0, ZlibHeader.Length);
+						ArrayUtil.CopyElements(ZlibHeader, 0, CompressBuffer, 0, ZlibHeader.Length);
 						compressedLength += ZlibHeader.Length;
 						CompressHeaderWritten = true;
 					}
@@ -858,24 +858,24 @@ namespace App.Networking
 					do {
 						if (CompressBuffer.Length == compressedLength) {
 							byte[] grown = new byte[compressedLength + 65536];
-							ArrayUtil.b(CompressBuffer, 0, grown, 0, compressedLength);
+							ArrayUtil.CopyElements(CompressBuffer, 0, grown, 0, compressedLength);
 							CompressBuffer = grown;
 						}
 						Context.Provider.X();
 						compressedLength += Context.Provider.dt(CompressBuffer, compressedLength, CompressBuffer.Length - compressedLength);
-					} while (!((Compressor)Context.Provider).n());
+					} while (!Context.Provider.n());
 					compressedLength += Context.Provider.P(CompressBuffer, compressedLength, CompressBuffer.Length - compressedLength);
 					length = 5 + compressedLength;
 				}
 
 				if (IsOutboundAead()) {
-					totalLength = 4 + ByteUtil.g(Math.Max(length + 4, 16), OutBlockSize) + 16;
+					totalLength = 4 + ByteUtil.RoundUp(Math.Max(length + 4, 16), OutBlockSize) + 16;
 					paddingLength = totalLength - length - 16;
 					output = new byte[totalLength];
-					ByteUtil.c((long)(totalLength - 4 - 16), output, 0, 4);
+					ByteUtil.WriteBigEndian(totalLength - 4 - 16, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
-						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
+						ArrayUtil.CopyElements(CompressBuffer, 0, output, 5, length - 5);
 					} else {
 						packet.CopyTo(5, length - 5, output, 5);
 					}
@@ -885,18 +885,18 @@ namespace App.Networking
 						0, output.Length, output, 0);
 				} else {
 					if (OutboundEtm) {
-						int blockLength = ByteUtil.g(Math.Max(length - 4 + 4, 12), OutBlockSize);
+						int blockLength = ByteUtil.RoundUp(Math.Max(length - 4 + 4, 12), OutBlockSize);
 						totalLength = blockLength + 4;
 					} else {
-						totalLength = ByteUtil.g(Math.Max(length + 4, 16), OutBlockSize);
+						totalLength = ByteUtil.RoundUp(Math.Max(length + 4, 16), OutBlockSize);
 					}
 
 					paddingLength = totalLength - length;
 					output = new byte[totalLength + OutMacLength];
-					ByteUtil.c((long)(totalLength - 4), output, 0, 4);
+					ByteUtil.WriteBigEndian(totalLength - 4, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
-						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
+						ArrayUtil.CopyElements(CompressBuffer, 0, output, 5, length - 5);
 					} else {
 						packet.CopyTo(5, length - 5, output, 5);
 					}
@@ -909,11 +909,11 @@ namespace App.Networking
 
 					if (Context.Hasher != null) {
 						Context.Hasher.Initialize();
-						byte[] sequence = ByteUtil.JM(Context.Total);
+						byte[] sequence = ByteUtil.Int32ToBytes(Context.Total);
 						Context.Hasher.TransformBlock(sequence, 0, sequence.Length, sequence, 0);
 						Context.Hasher.TransformBlock(output, 0, totalLength, output, 0);
 						Context.Hasher.TransformFinalBlock(new byte[0], 0, 0);
-						ArrayUtil.b(CryptoHelpers.GetHashValue(Context.Hasher), 0, output, totalLength, OutMacLength);
+						ArrayUtil.CopyElements(CryptoHelpers.GetHashValue(Context.Hasher), 0, output, totalLength, OutMacLength);
 					}
 
 					if (Context.Transform != null && !OutboundEtm) {
@@ -923,7 +923,7 @@ namespace App.Networking
 			} catch (Exception ex) {
 				string message = "Error encrypting packet: " + CryptoException.DescribeException(ex);
 				try {
-					u(false, false);
+					ChangeConnection(false, false);
 				} finally {
 					lock (SyncRoot) {
 						Context.IsEnabled = false;
@@ -940,14 +940,14 @@ namespace App.Networking
 					if (nonBlocking) {
 						SendRawData(output, totalLength + OutMacLength);
 					} else {
-						B(output, 0, totalLength + OutMacLength, 1);
+						SendBytes(output, 0, totalLength + OutMacLength, 1);
 					}
 				} catch (Exception ex) {
 					if (ex is CryptoException && ((CryptoException)ex).GetErrorCode() == 135) {
 						pending = (CryptoException)ex;
 					} else {
 						try {
-							u(false, false);
+							ChangeConnection(false, false);
 						} finally {
 							Context.IsEnabled = false;
 						}
@@ -970,7 +970,7 @@ namespace App.Networking
 		}
 
 		internal override void FlushOutput() {
-			if (!EL()) return;
+			if (!IsConnected()) return;
 			lock (SyncRoot) {
 				if (!DisconnectPending) {
 					DisconnectPending = true;
@@ -988,17 +988,17 @@ namespace App.Networking
 		protected internal PacketBuffer ReceivePacket() {
 			PacketBuffer packet;
 			lock (SyncRoot) {
-				while (PacketQueue.Q() == 0) {
+				while (PacketQueue.ItemCount() == 0) {
 					WaitRemaining();
-					if (!EL()) {
+					if (!IsConnected()) {
 						throw new CryptoException(1001, "Encountered error while waiting for packet: remote end disconnected.");
 					}
 				}
 
 				try {
-					packet = (PacketBuffer)PacketQueue.b(0);
+					packet = (PacketBuffer)PacketQueue.ValueAt(0);
 				} finally {
-					PacketQueue.k(0);
+					PacketQueue.DeleteAt(0);
 				}
 			}
 
@@ -1061,10 +1061,10 @@ namespace App.Networking
 			if (value == null) {
 				return null;
 			}
-			byte[] bytes = value.W();
+			byte[] bytes = value.ToBigEndianBytes();
 
 			if (bytes[0] == 0x00) {
-				bytes = ByteUtil.O(bytes, 1, bytes.Length - 1);
+				bytes = ByteUtil.CopyRange(bytes, 1, bytes.Length - 1);
 			}
 
 			return bytes;
@@ -1106,7 +1106,7 @@ namespace App.Networking
 				EcdsaKeyBase publicKey = (EcdsaKeyBase)certificate.GetPublicKey();
 
 				if (privateKey != null || publicKey != null) {
-					return KeyUtils.S(privateKey, publicKey);
+					return KeyUtils.EcCurveKey(privateKey, publicKey);
 				}
 			} else if (certificate.GetKeyType() == 4) {
 				EdPrivateKey privateKey = null;
@@ -1114,7 +1114,7 @@ namespace App.Networking
 				EdPublicKey publicKey = (EdPublicKey)certificate.GetPublicKey();
 
 				if (privateKey != null || publicKey != null) {
-					return KeyUtils.A(privateKey, publicKey);
+					return KeyUtils.EdCurveKey(privateKey, publicKey);
 				}
 			} else {
 				DsaPublicKeyInfo privateKey = null;
@@ -1179,13 +1179,13 @@ namespace App.Networking
 						hashName = "SHA512";
 						algorithm = "rsa-sha2-512";
 					}
-					signature = (byte[])CryptoHelpers.SignMessage(keyParameters, data, hashName);
+					signature = CryptoHelpers.SignMessage(keyParameters, data, hashName);
 					if (keyParameters is CurveKeyPair && !((CurveKeyPair)keyParameters).IsEdwards()) {
 						PacketBuffer encoded = new PacketBuffer();
 						//Split r || s so we can encode the mpint properly
 						int half = signature.Length / 2;
-						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, 0, half)));
-						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, half, half)));
+						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, 0, half)));
+						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, half, half)));
 						signature = encoded.ToArray();
 					}
 				} catch (LabeledValue ex) {
@@ -1193,7 +1193,7 @@ namespace App.Networking
 						try {
 							keyParameters = GetKeyParameters(Context.Handler, true);
 							if (Context.Handler.GetNativeHandle() != IntPtr.Zero) {
-								signature = (byte[])nsoftware.Sys.Internal.Public.SystemCrypto.SignHash(data, Context.Handler.GetNativeHandle(), 32772);
+								signature = nsoftware.Sys.Internal.Public.SystemCrypto.SignHash(data, Context.Handler.GetNativeHandle(), 32772);
 							}
 						} catch {
 							throw ex;
@@ -1205,7 +1205,7 @@ namespace App.Networking
 
 				string keyAlgorithm = "";
 				if (keyParameters is RSAParameters) {
-					if (!ByteUtil.JQ(algorithm)) {
+					if (!ByteUtil.IsEmptyText(algorithm)) {
 						keyAlgorithm = algorithm;
 					} else {
 						keyAlgorithm = "ssh-rsa";
@@ -1224,7 +1224,7 @@ namespace App.Networking
 						keyAlgorithm = "ssh-ed448";
 					}
 				} else {
-					if (!ByteUtil.JQ(algorithm)) {
+					if (!ByteUtil.IsEmptyText(algorithm)) {
 						keyAlgorithm = algorithm;
 					} else {
 						keyAlgorithm = "ssh-dss";
@@ -1248,7 +1248,7 @@ namespace App.Networking
 			channel.ReduceOffset(count);
 
 			if (channel.GetNewLine() > 0) {
-				channel.SetWindowSize(ArrayUtil.U() + channel.GetNewLine() * TimeoutInMilliseconds);
+				channel.SetWindowSize(ArrayUtil.TickMilliseconds() + channel.GetNewLine() * TimeoutInMilliseconds);
 			}
 		}
 
@@ -1259,7 +1259,7 @@ namespace App.Networking
 			while (sent < length) {
 				while (channel.GetOffset() == 0) {
 					WaitRemaining();
-					if (!EL() || channel.IsClosed()) {
+					if (!IsConnected() || channel.IsClosed()) {
 						throw new CryptoException(1001,
 							"Cannot send channel data: remote end disconnected before adjusting window.");
 					}
@@ -1323,17 +1323,17 @@ namespace App.Networking
 
 		protected internal void SendRawData(byte[] data, int length) {
 			try {
-				Y(data, 0, length);
+				Send(data, 0, length);
 			} catch (CryptoException ex) {
 				if (ex.GetErrorCode() == 135) {
-					IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
+					IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
 
 					while (keys.MoveNext()) {
 						SshChannel channel = (SshChannel)NetworkHelpers.GetDictionaryValue(Channels, keys.Current);
 						channel.SetEofState(channel.GetEofState() | 1 << 2);
 					}
 
-					PendingOutput.Assign(data, Ew(), length - Ew());
+					PendingOutput.Assign(data, InterruptedSendCount(), length - InterruptedSendCount());
 				}
 
 				throw;
@@ -1391,10 +1391,10 @@ namespace App.Networking
 				KexAlgorithmList = SshAlgorithmLists.FilterKeyExchangeAlgorithms(KexAlgorithmList);
 			}
 
-			Context.Names = (string[])SshAlgorithmLists.FilterPublicKeyAlgorithms(Context.Names);
-			Context.Values = (string[])SshAlgorithmLists.FilterCipherAlgorithms(Context.Values);
-			Context.Keys = (string[])SshAlgorithmLists.FilterMacAlgorithms(Context.Keys);
-			Context.Labels = (string[])SshAlgorithmLists.FilterCompressionAlgorithms(Context.Labels);
+			Context.Names = SshAlgorithmLists.FilterPublicKeyAlgorithms(Context.Names);
+			Context.Values = SshAlgorithmLists.FilterCipherAlgorithms(Context.Values);
+			Context.Keys = SshAlgorithmLists.FilterMacAlgorithms(Context.Keys);
+			Context.Labels = SshAlgorithmLists.FilterCompressionAlgorithms(Context.Labels);
 
 			Context.Total = 0;
 			InSequence = 0;
@@ -1403,7 +1403,7 @@ namespace App.Networking
 			Context.Hasher = null;
 			InboundMac = null;
 			OutMacLength = 0;
-			adi = 0;
+			InMacLength = 0;
 			Context.Offset = 0;
 			CompressBuffer = SecurityProvider.EmptyBytes;
 			InflateBuffer = SecurityProvider.EmptyBytes;
@@ -1444,14 +1444,14 @@ namespace App.Networking
 		protected internal void ExchangeVersions() {
 			SendLocalVersion(LocalVersion);
 			LogInfo("Sending local version: \"" + LocalVersion + "\".");
-			Bt(LocalVersion);
-			Bj(SecurityProvider.CrLfBytes);
-			he(true);
+			SendLine(LocalVersion);
+			SetEol(SecurityProvider.CrLfBytes);
+			SetSingleLineMode(true);
 
 			string line = null;
 			string received = "";
 			while (true) {
-				line = (string)hV(1024);
+				line = (string)ReadLine(1024);
 				received = received + line;
 				if (!line.StartsWith("SSH-") && received.Length < 1024 * 64) {
 					received = received + "\r\n";
@@ -1471,22 +1471,22 @@ namespace App.Networking
 
 			LogInfo("Read remote version string: \"" + line + "\".");
 			ReceiveRemoteVersion(received);
-			he(false);
-			Bj(SecurityProvider.EmptyBytes);
+			SetSingleLineMode(false);
+			SetEol(SecurityProvider.EmptyBytes);
 		}
 
 		protected internal void SendKexInit() {
 			LogInfo("Preparing algorithm negotiation.");
 			PacketBuffer packet = CreatePacket(20);
 			packet.WriteZeros(16);
-			packet.WriteAsciiString(ByteUtil.JP(KexAlgorithmList, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Names, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Values, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Values, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Keys, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Keys, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Labels, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Labels, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(KexAlgorithmList, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Names, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Values, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Values, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Keys, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Keys, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Labels, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Labels, ","));
 			packet.WriteAsciiString("");
 			packet.WriteAsciiString("");
 			packet.WriteBool(false);
@@ -1511,7 +1511,7 @@ namespace App.Networking
 		}
 
 		public string GetPrivateExponentHex() {
-			return DhPrivateExponent != null ? DhPrivateExponent.wo(16) : "";
+			return DhPrivateExponent != null ? DhPrivateExponent.ToRadixString(16) : "";
 		}
 
 		public void GenerateDhKey() {
@@ -1564,21 +1564,21 @@ namespace App.Networking
 
 		public void SendDhPublic(BigNumber value) {
 			DhPrivateExponent = value;
-			SetSharedSecret(DhGenerator.v(DhPrivateExponent, DhModulus));
+			SetSharedSecret(DhGenerator.ModPow(DhPrivateExponent, DhModulus));
 		}
 
 		protected internal virtual void ReadKexInit(PacketBuffer packet) {
 			LogInfo("Reading remote enabled algorithm list.");
 			ReceiveKexInit(packet.ToArray());
 			packet.ReadBytes(16);
-			string[] kexAlgorithms = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] hostKeyAlgorithms = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] clientCiphers = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] serverCiphers = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] clientMacs = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] serverMacs = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] clientCompression = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] serverCompression = (string[])ByteUtil.v(packet.ReadString(), ",");
+			string[] kexAlgorithms = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] hostKeyAlgorithms = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] clientCiphers = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] serverCiphers = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] clientMacs = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] serverMacs = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] clientCompression = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] serverCompression = ByteUtil.SplitOn(packet.ReadString(), ",");
 			LogAlgorithms(false, kexAlgorithms, hostKeyAlgorithms, clientCiphers, clientMacs, clientCompression);
 			NegotiatedKex = NegotiateAlgorithm(KexAlgorithmList, kexAlgorithms, "key exchange");
 			NegotiatedHostKeyAlgorithm = NegotiateAlgorithm(Context.Names, hostKeyAlgorithms, "server host key");
@@ -1605,8 +1605,8 @@ namespace App.Networking
 			bool firstKexFollows = packet.ReadBool();
 
 			if (firstKexFollows) {
-				if (!ByteUtil.Js(NegotiatedKex, kexAlgorithms[0]) ||
-					!ByteUtil.Js(NegotiatedHostKeyAlgorithm, hostKeyAlgorithms[0])) {
+				if (!ByteUtil.SameIgnoringCase(NegotiatedKex, kexAlgorithms[0]) ||
+					!ByteUtil.SameIgnoringCase(NegotiatedHostKeyAlgorithm, hostKeyAlgorithms[0])) {
 					KexGuessWrong = true;
 				}
 			}
@@ -1631,14 +1631,14 @@ namespace App.Networking
 		}
 
 		protected internal void StartKeyExchange() {
-			if (!EL()) throw new CryptoException(1001, "Action impossible while not connected.");
+			if (!IsConnected()) throw new CryptoException(1001, "Action impossible while not connected.");
 			lock (SyncRoot) {
 				LogInfo("Beginning key exchange.");
 				SendKexInit();
-				Bc(true);
+				SetAcceptData(true);
 
 				while (ConnectionState != 4) {
-					if (!EL()) {
+					if (!IsConnected()) {
 						throw new CryptoException(1001, "Other end disconnected during key negotiation.");
 					}
 
@@ -1651,7 +1651,7 @@ namespace App.Networking
 			int start = identification.ToUpper().IndexOf("SSH-");
 
 			if (start > 0) {
-				return ByteUtil.JW(identification, start);
+				return ByteUtil.SubstringFrom(identification, start);
 			}
 
 			return identification;
@@ -1673,20 +1673,20 @@ namespace App.Networking
 				if (!GexSkipRange) {
 					buffer.WriteInt32(GexMaxBits);
 				}
-				buffer.WriteLengthPrefixed(DhModulus.W());
-				buffer.WriteLengthPrefixed(DhGenerator.W());
-				buffer.WriteLengthPrefixed(LocalKexValue.W());
-				buffer.WriteLengthPrefixed(RemoteKexValue.W());
+				buffer.WriteLengthPrefixed(DhModulus.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(DhGenerator.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(LocalKexValue.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(RemoteKexValue.ToBigEndianBytes());
 
-				buffer.WriteLengthPrefixed(SharedSecret.W());
+				buffer.WriteLengthPrefixed(SharedSecret.ToBigEndianBytes());
 			} else if (SshAlgorithmLists.IsEcdhOrCurve25519(NegotiatedKex)) {
 				buffer.WriteLengthPrefixed(ExtraKexValueB);
 				buffer.WriteLengthPrefixed(ExtraKexValueA);
-				buffer.WriteLengthPrefixed(SharedSecret.W());
+				buffer.WriteLengthPrefixed(SharedSecret.ToBigEndianBytes());
 			} else {
-				buffer.WriteLengthPrefixed(LocalKexValue.W());
-				buffer.WriteLengthPrefixed(RemoteKexValue.W());
-				buffer.WriteLengthPrefixed(SharedSecret.W());
+				buffer.WriteLengthPrefixed(LocalKexValue.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(RemoteKexValue.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(SharedSecret.ToBigEndianBytes());
 			}
 
 			try {
@@ -1731,7 +1731,7 @@ namespace App.Networking
 			try {
 				byte[] key = new byte[size];
 				byte[] exchangeHash = GetExchangeHash();
-				byte[] secret = SharedSecret.W();
+				byte[] secret = SharedSecret.ToBigEndianBytes();
 				PacketBuffer buffer = new PacketBuffer();
 				buffer.WriteLengthPrefixed(secret);
 				buffer.WriteBytes(exchangeHash);
@@ -1739,7 +1739,7 @@ namespace App.Networking
 				buffer.WriteBytes(SessionId);
 				byte[] digest = KexHash.ComputeHash(buffer.ToArray());
 				int filled = Math.Min(digest.Length, size);
-				ArrayUtil.b(digest, 0, key, 0, filled);
+				ArrayUtil.CopyElements(digest, 0, key, 0, filled);
 
 				while (filled < key.Length) {
 					buffer = new PacketBuffer();
@@ -1747,7 +1747,7 @@ namespace App.Networking
 					buffer.WriteBytes(exchangeHash);
 					buffer.WriteRange(key, 0, filled);
 					digest = KexHash.ComputeHash(buffer.ToArray());
-					ArrayUtil.b(digest, 0, key, filled, Math.Min(size - filled, digest.Length));
+					ArrayUtil.CopyElements(digest, 0, key, filled, Math.Min(size - filled, digest.Length));
 					filled += digest.Length;
 				}
 
@@ -1776,9 +1776,9 @@ namespace App.Networking
 					Context.Hasher = null;
 					OutMacLength = 0;
 				} else {
-					string[] parts = (string[])ByteUtil.v(mac, "-");
+					string[] parts = ByteUtil.SplitOn(mac, "-");
 
-					string hmacName = (string)ByteUtil.U("", parts, 0, 2);
+					string hmacName = ByteUtil.JoinRange("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
 						if (parts.Length >= 3 &&
 							!parts[2].Equals("256")) {
@@ -1792,7 +1792,7 @@ namespace App.Networking
 					Context.Hasher = null;
 					if (CryptoProviderBase.GetProvider() is DefaultCryptoProvider) {
 						try {
-							Context.Hasher = CryptoHelpers.CreateKeyedHashAlgorithmWithOption(hmacName, true) as KeyedHashAlgorithm;
+							Context.Hasher = CryptoHelpers.CreateKeyedHashAlgorithmWithOption(hmacName, true) ;
 						} catch (Exception) {
 							// HMAC with SHA-2 not implemented!
 						}
@@ -1843,20 +1843,20 @@ namespace App.Networking
 				if (SecurityProvider.UseFipsCompliantApi) throw new CryptoException(702,
 						"Could not create symmetric algorithm: " + cipher + ". Not supported in FIPS mode.");
 
-				if (direction == 0) InboundIv = ByteUtil.Jg(InSequence & 0xFFFFFFFFL); else OutboundIv = ByteUtil.Jg(Context.Total & 0xFFFFFFFFL);
+				if (direction == 0) InboundIv = ByteUtil.Int64ToBytes(InSequence & 0xFFFFFFFFL); else OutboundIv = ByteUtil.Int64ToBytes(Context.Total & 0xFFFFFFFFL);
 				return new GcmPacketTransform(key, effectiveIv, 128, direction != 0, true);
 			} else {
 				if (cipher.EndsWith("-ctr")) {
-					cipher = ByteUtil.X(cipher, 0, cipher.Length - 4);
+					cipher = ByteUtil.Slice(cipher, 0, cipher.Length - 4);
 					if (CryptoProviderBase.GetProvider() is DefaultCryptoProvider) {
 						try {
-							algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
+							algorithm = CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
 						} catch (Exception) {
 							// CTR mode is not supported!
 						}
 					}
 
-					if (algorithm == null) algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithm(cipher);
+					if (algorithm == null) algorithm = CryptoHelpers.CreateSymmetricAlgorithm(cipher);
 
 					CryptoHelpers.SetCipherMode(algorithm, CipherMode.ECB);
 					effectiveIv = null;
@@ -1864,12 +1864,12 @@ namespace App.Networking
 				} else {
 					if (CryptoProviderBase.GetProvider() is DefaultCryptoProvider) {
 						try {
-							algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
+							algorithm = CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
 						} catch (Exception) {
 						}
 					}
 
-					if (algorithm == null) algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithm(cipher);
+					if (algorithm == null) algorithm = CryptoHelpers.CreateSymmetricAlgorithm(cipher);
 
 					CryptoHelpers.SetCipherMode(algorithm, CipherMode.CBC);
 				}
@@ -1912,11 +1912,11 @@ namespace App.Networking
 
 				if (mac.Equals("none")) {
 					InboundMac = null;
-					adi = 0;
+					InMacLength = 0;
 				} else {
-					string[] parts = (string[])ByteUtil.v(mac, "-");
+					string[] parts = ByteUtil.SplitOn(mac, "-");
 
-					string hmacName = (string)ByteUtil.U("", parts, 0, 2);
+					string hmacName = ByteUtil.JoinRange("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
 						if (parts.Length >= 3 &&
 							!parts[2].Equals("256")) {
@@ -1939,17 +1939,17 @@ namespace App.Networking
 					if (InboundMac == null) InboundMac = CryptoHelpers.CreateKeyedHashAlgorithm(hmacName);
 
 					CryptoHelpers.SetHmacKey(InboundMac, macKey);
-					adi = CryptoHelpers.GetHashSize(InboundMac);
+					InMacLength = CryptoHelpers.GetHashSize(InboundMac);
 
 					int truncated = mac.IndexOf("-96");
 					if (truncated > -1) {
-						adi = 96;
+						InMacLength = 96;
 					}
 
-					adi /= 8;
+					InMacLength /= 8;
 				}
 
-				InMacBuffer = new byte[adi];
+				InMacBuffer = new byte[InMacLength];
 
 				if (compression.Equals("zlib")) {
 					InboundInflater = new Inflater();
@@ -1972,7 +1972,7 @@ namespace App.Networking
 					(count + counter.Length - 1) / counter.Length;
 				byte[] keyStream = new byte[blocks * counter.Length];
 				for (int i = 0; i < blocks; i++) {
-					ArrayUtil.b(counter, 0, keyStream, counter.Length * i, counter.Length);
+					ArrayUtil.CopyElements(counter, 0, keyStream, counter.Length * i, counter.Length);
 					IncrementCounter(counter);
 				}
 				transform.TransformBlock(keyStream, 0, keyStream.Length, keyStream, 0);
@@ -2013,8 +2013,8 @@ namespace App.Networking
 				RSAParameters rsaParameters = (RSAParameters)keyParameters;
 
 				buffer.WriteAsciiString("ssh-rsa");
-				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Exponent).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Modulus).W());
+				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Exponent).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Modulus).ToBigEndianBytes());
 			} else if (keyParameters is CurveKeyPair) {
 				CurveKeyPair curveKey = (CurveKeyPair)keyParameters;
 
@@ -2022,7 +2022,7 @@ namespace App.Networking
 					buffer.WriteAsciiString(curveKey.CurveId == 3 ? "ssh-ed25519" : "ssh-ed448");
 					buffer.WriteLengthPrefixed(curveKey.PublicKey);
 				} else {
-					string curveName = (string)EcKey.GetCurveName(curveKey.CurveId);
+					string curveName = EcKey.GetCurveName(curveKey.CurveId);
 					buffer.WriteAsciiString("ecdsa-sha2-" + curveName);
 					buffer.WriteAsciiString(curveName);
 					buffer.WriteLengthPrefixed(curveKey.GetSignatureBytes(false));
@@ -2031,21 +2031,21 @@ namespace App.Networking
 				DSAParameters dsaParameters = (DSAParameters)keyParameters;
 
 				buffer.WriteAsciiString("");
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.P).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Q).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.G).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Y).W());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.P).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Q).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.G).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Y).ToBigEndianBytes());
 			}
 			return buffer.ToArray();
 		}
 
 		protected internal byte[] GetHostKeyBlob(string algorithm) {
-			if (ByteUtil.Js("ssh-rsa", algorithm) ||
-				ByteUtil.Js("ssh-dss", algorithm) || GetHostKeyKind() == 3 || GetHostKeyKind() == 4) {
+			if (ByteUtil.SameIgnoringCase("ssh-rsa", algorithm) ||
+				ByteUtil.SameIgnoringCase("ssh-dss", algorithm) || GetHostKeyKind() == 3 || GetHostKeyKind() == 4) {
 				return EncodeHostKey(Context.Handler);
 			}
 
-			return (byte[])GetPrivateKey().GetCertificateBytes();
+			return GetPrivateKey().GetCertificateBytes();
 		}
 
 		public virtual SshChannel OpenChannel(string channelType) {
@@ -2179,7 +2179,7 @@ namespace App.Networking
 					"Could not negotiate ",
 					description,
 					" algorithm. Remote host supports the following algorithms: \"",
-					ByteUtil.JP(remote, ","),
+					ByteUtil.JoinWith(remote, ","),
 					"\"."
 				});
 
@@ -2195,7 +2195,7 @@ namespace App.Networking
 
 			for (int i = 0; i < local.Length; i++) {
 				for (int j = 0; j < remote.Length; j++) {
-					if (ByteUtil.Js(local[i], remote[j])) {
+					if (ByteUtil.SameIgnoringCase(local[i], remote[j])) {
 						return local[i];
 					}
 				}
@@ -2212,7 +2212,7 @@ namespace App.Networking
 			channel.AdvanceOffset(increment);
 			FlushChannelPayload(channel);
 
-			if (channel.GetOffset() > 0 && ((ExpectSession)this).GetMultibyteFlag() == 0) {
+			if (channel.GetOffset() > 0 && this.GetMultibyteFlag() == 0) {
 				channel.SetEofState(channel.GetEofState() & ~(1 << 0));
 				if (channel.IsInitialState())
 					OnChannelCloseRequested(channel);
@@ -2254,7 +2254,7 @@ namespace App.Networking
 						throw;
 					}
 				} else {
-					V(PendingOutput.ToArray(), 1);
+					SendAll(PendingOutput.ToArray(), 1);
 					PendingOutput.Reset();
 				}
 			}
@@ -2268,7 +2268,7 @@ namespace App.Networking
 				throw;
 			}
 
-			IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
+			IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
 
 			while (keys.MoveNext()) {
 				SshChannel channel = (SshChannel)NetworkHelpers.GetDictionaryValue(Channels, keys.Current);
@@ -2288,7 +2288,7 @@ namespace App.Networking
 		protected internal virtual bool HandlePacket(PacketBuffer packet) {
 
 			SshChannel channel = null;
-			NextKeepAliveTime = ArrayUtil.U() + GetKeepAliveInterval() * 1000;
+			NextKeepAliveTime = ArrayUtil.TickMilliseconds() + GetKeepAliveInterval() * 1000;
 			KeepAliveMissed = 0;
 
 			if (RekeyInProgress && GetPacketType(packet) == 20) {
@@ -2307,7 +2307,7 @@ namespace App.Networking
 
 						LogInfo(string.Concat(new object[] {"Disconnected: [", code, "] ", reason}));
 
-						u(false, false);
+						ChangeConnection(false, false);
 
 						break;
 					}
@@ -2349,7 +2349,7 @@ namespace App.Networking
 
 						BytesSinceRekey = 0;
 						ApplyChannelFlags(2);
-						IEnumerator values = (IEnumerator)NetworkHelpers.GetCollectionEnumerator(Channels.Values);
+						IEnumerator values = NetworkHelpers.GetCollectionEnumerator(Channels.Values);
 
 						while (values.MoveNext()) {
 							SshChannel openChannel = (SshChannel)values.Current;
@@ -2367,7 +2367,7 @@ namespace App.Networking
 						string requestName = packet.ReadString();
 						bool wantReply = packet.ReadBool();
 
-						if (ByteUtil.Js(requestName,
+						if (ByteUtil.SameIgnoringCase(requestName,
 							"keepalive@openssh.com")) {
 							if (wantReply) {
 								SendPacket(CreatePacket(82));
@@ -2385,7 +2385,7 @@ namespace App.Networking
 							channel = GetChannel(LastChannelId + "");
 							if (GetChannelIdleTimeout() > 0) {
 								channel.SetChannelId(GetChannelIdleTimeout());
-								channel.SetWindowSize(ArrayUtil.U() + channel.GetNewLine() *
+								channel.SetWindowSize(ArrayUtil.TickMilliseconds() + channel.GetNewLine() *
 									TimeoutInMilliseconds);
 							}
 						} catch (CryptoException ex) {
@@ -2409,7 +2409,7 @@ namespace App.Networking
 
 						if (channel != null) {
 							if (channel.GetNewLine() > 0) {
-								channel.SetWindowSize(ArrayUtil.U() + channel.GetNewLine() * TimeoutInMilliseconds);
+								channel.SetWindowSize(ArrayUtil.TickMilliseconds() + channel.GetNewLine() * TimeoutInMilliseconds);
 							}
 
 							if (channel.GetBufferedCount() > 0) channel.ProcessIncomingData(packet.ReadLengthPrefixedBytes()); else if (
@@ -2462,8 +2462,8 @@ namespace App.Networking
 						bool wantReply = packet.ReadBool();
 						bool[] accepted = new bool[1];
 						bool isKeepAlive =
-							ByteUtil.Js(requestType, "keepalive@openssh.com");
-						if (Context.IsClosed && ByteUtil.Js(requestType,
+							ByteUtil.SameIgnoringCase(requestType, "keepalive@openssh.com");
+						if (Context.IsClosed && ByteUtil.SameIgnoringCase(requestType,
 							"winadj@putty.projects.tartarus.org")) {
 							RekeyThreshold = 0;
 						} else if (isKeepAlive) {
@@ -2498,15 +2498,15 @@ namespace App.Networking
 
 		private void ProcessQueuedPackets() {
 			lock (SyncRoot) {
-				while (PacketQueue.Q() > 0) {
+				while (PacketQueue.ItemCount() > 0) {
 					try {
-						PacketBuffer packet = (PacketBuffer)PacketQueue.b(0);
+						PacketBuffer packet = (PacketBuffer)PacketQueue.ValueAt(0);
 						if (!HandlePacket(packet) &&
 							GetPacketType(packet) != 82)
 							return;
 					}
 					finally {
-						PacketQueue.k(0);
+						PacketQueue.DeleteAt(0);
 					}
 				}
 			}
@@ -2524,12 +2524,12 @@ namespace App.Networking
 				OnDataReceived(Context.Descriptor.ToArray(), false);
 				Context.Descriptor.Reset();
 			}
-			Bc(true);
+			SetAcceptData(true);
 		}
 
 		private void AppendInboundData(byte[] data, int offset, int count) {
 			try {
-				ArrayUtil.b(data, offset, Context.Buffer, InRead, count);
+				ArrayUtil.CopyElements(data, offset, Context.Buffer, InRead, count);
 			} catch (Exception ex) {
 				string message = "Packet processing failed: " + CryptoException.DescribeException(ex);
 				throw new CryptoException(ex, 1015, message);
@@ -2562,14 +2562,14 @@ namespace App.Networking
 			try {
 				if (Context.IsReady) {
 					LogDebug("Received " + data.Length + " bytes:\r\n" + HexDump(data));
-					LogDebug("Parameters:\r\n  SingleLineMode:  " + LU() +
+					LogDebug("Parameters:\r\n  SingleLineMode:  " + IsSingleLineMode() +
 						"\r\n  ProcessState:    " + ReadState + "\r\n  InRead:          " + InRead +
 						"\r\n  InDecrypted:     " + InDecrypted + "\r\n  InPacketLength:  " +
 						Context.Length + "\r\n  BlockSize:       " + Context.Position + "\r\n  InMacLength:     " +
-						adi + "\r\n  InMacIndex:      " + Context.Offset + "\r\n");
+						InMacLength + "\r\n  InMacIndex:      " + Context.Offset + "\r\n");
 				}
 
-				if (LU()) {
+				if (IsSingleLineMode()) {
 					return;
 				}
 
@@ -2585,7 +2585,7 @@ namespace App.Networking
 						Context.Length = 0;
 						if (InboundEtm) {
 							InboundMac.Initialize();
-							byte[] sequence = ByteUtil.JM(InSequence);
+							byte[] sequence = ByteUtil.Int32ToBytes(InSequence);
 							InboundMac.TransformBlock(sequence, 0, sequence.Length, sequence, 0);
 							ReadState = 4;
 						} else {
@@ -2601,7 +2601,7 @@ namespace App.Networking
 						remaining -= headerCount;
 						offset += headerCount;
 						if (InRead < 4) continue;
-						Context.Length = ByteUtil.Jr(Context.Buffer, 0) + 4;
+						Context.Length = ByteUtil.ReadInt32(Context.Buffer, 0) + 4;
 						CheckInboundPacketLength(Context.Length);
 
 						if (Context.IsReady) {
@@ -2609,7 +2609,7 @@ namespace App.Networking
 						}
 
 						byte[] packetBuffer = new byte[Context.Length];
-						ArrayUtil.b(Context.Buffer, 0, packetBuffer, 0, 4);
+						ArrayUtil.CopyElements(Context.Buffer, 0, packetBuffer, 0, 4);
 						Context.Buffer = packetBuffer;
 
 						ReadState = 2;
@@ -2626,7 +2626,7 @@ namespace App.Networking
 						if (IsInboundAead()) {
 							Context.Length = ((GcmPacketTransform)InboundTransform).PacketLength();
 						} else {
-							Context.Length = ByteUtil.Jr(Context.Buffer, 0) + 4;
+							Context.Length = ByteUtil.ReadInt32(Context.Buffer, 0) + 4;
 						}
 						CheckInboundPacketLength(Context.Length);
 
@@ -2636,7 +2636,7 @@ namespace App.Networking
 
 						if (Context.Length > Context.Buffer.Length) {
 							byte[] packetBuffer = new byte[Context.Length];
-							ArrayUtil.b(Context.Buffer, 0, packetBuffer, 0, InRead);
+							ArrayUtil.CopyElements(Context.Buffer, 0, packetBuffer, 0, InRead);
 							Context.Buffer = packetBuffer;
 						}
 
@@ -2667,22 +2667,22 @@ namespace App.Networking
 
 					if (ReadState == 3) {
 
-						if (adi > 0) {
-							count = Math.Min(remaining, adi - Context.Offset);
-							ArrayUtil.b(data, offset, InMacBuffer, Context.Offset, count);
+						if (InMacLength > 0) {
+							count = Math.Min(remaining, InMacLength - Context.Offset);
+							ArrayUtil.CopyElements(data, offset, InMacBuffer, Context.Offset, count);
 							Context.Offset += count;
 							offset += count;
 							remaining -= count;
 						}
 
-						if (Context.Offset < adi) {
+						if (Context.Offset < InMacLength) {
 							continue;
 						}
 
 						if (InboundMac != null) {
 							if (!InboundEtm) {
 								InboundMac.Initialize();
-								byte[] sequence = ByteUtil.JM(InSequence);
+								byte[] sequence = ByteUtil.Int32ToBytes(InSequence);
 								InboundMac.TransformBlock(sequence, 0, sequence.Length, sequence, 0);
 								InboundMac.TransformBlock(Context.Buffer, 0, Context.Length, Context.Buffer, 0);
 							}
@@ -2690,7 +2690,7 @@ namespace App.Networking
 							InboundMac.TransformFinalBlock(SecurityProvider.EmptyBytes, 0, 0);
 							byte[] computed = CryptoHelpers.GetHashValue(InboundMac);
 
-							for (int i = 0; i < adi; i++) {
+							for (int i = 0; i < InMacLength; i++) {
 								if (computed[i] != InMacBuffer[i]) {
 									throw new CryptoException(1015, "SSH packet verification failed: HMAC mismatch (sequence number " + InSequence + ").");
 								}
@@ -2699,7 +2699,7 @@ namespace App.Networking
 
 						InSequence++;
 
-						byte[] payload = ByteUtil.O(Context.Buffer, 5, Context.Length - 5 - (Context.Buffer[4] & 0xFF) - (IsInboundAead() ? 16 : 0));
+						byte[] payload = ByteUtil.CopyRange(Context.Buffer, 5, Context.Length - 5 - (Context.Buffer[4] & 0xFF) - (IsInboundAead() ? 16 : 0));
 
 						int index = 0;
 
@@ -2732,7 +2732,7 @@ namespace App.Networking
 							do {
 								if (InflateBuffer.Length == inflated) {
 									byte[] grown = new byte[inflated + 65536];
-									ArrayUtil.b(InflateBuffer, 0, grown, 0, inflated);
+									ArrayUtil.CopyElements(InflateBuffer, 0, grown, 0, inflated);
 									InflateBuffer = grown;
 								}
 
@@ -2740,7 +2740,7 @@ namespace App.Networking
 									InflateBuffer.Length - inflated);
 							} while (InboundInflater.U() > 0);
 
-							payload = ByteUtil.O(InflateBuffer, 0, inflated);
+							payload = ByteUtil.CopyRange(InflateBuffer, 0, inflated);
 						}
 
 						ReadState = 0;
@@ -2751,14 +2751,14 @@ namespace App.Networking
 						LogPacket(packet, false);
 
 						if (!HandlePacket(packet)) {
-							PacketQueue.X(packet);
+							PacketQueue.AddItem(packet);
 						}
 
 						NetworkHelpers.PulseAllWaiters(SyncRoot);
 
-						if (PacketQueue.Q() > 0 && ServerCompressionAlgorithm.Equals("zlib@openssh.com") && GetPacketType(packet) == 52) {
+						if (PacketQueue.ItemCount() > 0 && ServerCompressionAlgorithm.Equals("zlib@openssh.com") && GetPacketType(packet) == 52) {
 							if (remaining > 0) Context.Descriptor.Append(data, offset, data.Length);
-							Bc(false);
+							SetAcceptData(false);
 							return;
 						}
 
@@ -2802,7 +2802,7 @@ namespace App.Networking
 
 		private byte[] MaskPassword(byte[] data, int offset) {
 			byte[] copy = new byte[data.Length];
-			ArrayUtil.b(data, 0, copy, 0, copy.Length);
+			ArrayUtil.CopyElements(data, 0, copy, 0, copy.Length);
 
 			PacketBuffer reader = new PacketBuffer(copy);
 			reader.ReadBytes(offset);
@@ -2824,23 +2824,23 @@ namespace App.Networking
 		}
 
 		private void LogPacket(PacketBuffer packet, bool outgoing) {
-			if (LogLevel > 1) G(LogLevel, DescribePacket(packet, outgoing, LogLevel == 3), "Info");
+			if (LogLevel > 1) WriteLog(LogLevel, DescribePacket(packet, outgoing, LogLevel == 3), "Info");
 		}
 
 		private void LogAlgorithms(bool local, string[] kex, string[] hostKey, string[] ciphers, string[] macs, string[] compression) {
 			if (LogLevel >= 2) {
 				string text =
 					local ? "Local Key Exchange Algorithms: " : "Remote Key Exchange Algorithms: ";
-				text = text + "\r\n    Key exchange algorithms: \r\n        " + ByteUtil.JP(kex, ",\r\n        ");
+				text = text + "\r\n    Key exchange algorithms: \r\n        " + ByteUtil.JoinWith(kex, ",\r\n        ");
 				text = text +
 					"\r\n    Server host key algorithms: \r\n        " +
-					ByteUtil.JP(hostKey, ",\r\n        ");
+					ByteUtil.JoinWith(hostKey, ",\r\n        ");
 				text = text +
 					"\r\n    Encryption algorithms: \r\n        " +
-					ByteUtil.JP(ciphers, ",\r\n        ");
-				text = text + "\r\n    MAC algorithms: \r\n        " + ByteUtil.JP(macs, ",\r\n        ");
+					ByteUtil.JoinWith(ciphers, ",\r\n        ");
+				text = text + "\r\n    MAC algorithms: \r\n        " + ByteUtil.JoinWith(macs, ",\r\n        ");
 				text = text +
-					"\r\n    Compression algorithms: \r\n        " + ByteUtil.JP(compression, ",\r\n        ");
+					"\r\n    Compression algorithms: \r\n        " + ByteUtil.JoinWith(compression, ",\r\n        ");
 				LogMessage(2, text);
 			}
 		}
@@ -2850,7 +2850,7 @@ namespace App.Networking
 
 			int typeIndex = outgoing ? 5 : 0;
 			byte[] raw = packet.GetRawBuffer();
-			if (LY() && raw[typeIndex] == 50) raw = MaskPassword(raw, typeIndex);
+			if (IsMaskSensitive() && raw[typeIndex] == 50) raw = MaskPassword(raw, typeIndex);
 
 			string typeName = "Unknown";
 			switch (raw[typeIndex]) {
@@ -2903,7 +2903,7 @@ namespace App.Networking
 				builder.b(raw, typeIndex, raw.Length - typeIndex);
 			}
 
-			return (string)builder.b();
+			return builder.b();
 		}
 
 		private void LogDebug(string message) {
@@ -2924,14 +2924,14 @@ namespace App.Networking
 			int end = Math.Min(data.Length, offset + count);
 			while (position < end) {
 				for (int i = 0; i < 16 && position < data.Length; i++) {
-					builder.yf(ByteUtil.H((long)data[position], 1, true));
-					builder.yf(" ");
+					builder.Add(ByteUtil.FormatHex(data[position], 1, true));
+					builder.Add(" ");
 					position++;
 				}
-				builder.yf("\r\n");
+				builder.Add("\r\n");
 			}
 
-			return (string)builder.r();
+			return builder.Text();
 		}
 
 		public void LogInfo(string message) {
@@ -2945,11 +2945,11 @@ namespace App.Networking
 
 		public void LogWithLevel(int level, string message, string category) {
 			if (level > LogLevel) return;
-			G(level, message, category);
+			WriteLog(level, message, category);
 		}
 
 		protected internal static bool IsX509Algorithm(string algorithm) {
-			if (ByteUtil.JQ(algorithm)) return false; else return ByteUtil.Js(algorithm, "x509v3-sign-rsa") || ByteUtil.Js(algorithm, "x509v3-sign-dss");
+			if (ByteUtil.IsEmptyText(algorithm)) return false; else return ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-rsa") || ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-dss");
 		}
 
 		public override void FireDisconnected(int code, string description) {

@@ -37,7 +37,7 @@ namespace App.Networking
 		}
 		internal void AppendInt(int value) { Ensure(1); data[length++] = (byte)value; }
 		internal void AppendByte(int value) { AppendInt(value); }
-		internal void AppendString(string text) { Append(ByteUtil.JP(text)); }
+		internal void AppendString(string text) { Append(ByteUtil.EncodeLatin1(text)); }
 		internal void Assign(byte[] bytes, int offset, int count) { length = 0; Append(bytes, offset, count); }
 		internal void AssignOrAppend(byte[] bytes) { Append(bytes); }
 		internal void Reset() { length = 0; }
@@ -46,10 +46,10 @@ namespace App.Networking
 
 		internal byte[] GetBuffer() { return data; }
 		internal int GetLength() { return length; }
-		internal byte[] ToArray() { return ByteUtil.O(data, 0, length); }
-		internal byte[] GetRange(int offset, int count) { return ByteUtil.O(data, offset, count); }
+		internal byte[] ToArray() { return ByteUtil.CopyRange(data, 0, length); }
+		internal byte[] GetRange(int offset, int count) { return ByteUtil.CopyRange(data, offset, count); }
 		internal string GetString() { return ByteUtil.GetString(data, 0, length); }
-		internal string GetEncodedString() { return ByteUtil.JA(ToArray(), charset); }
+		internal string GetEncodedString() { return ByteUtil.DecodeCharset(ToArray(), charset); }
 
 		internal ByteBuffer2 RemoveRange(int offset, int count)
 		{
@@ -91,12 +91,12 @@ namespace App.Networking
 		internal FileTarget(string path) { this.path = path; }
 
 		internal string GetPath() { return path; }
-		internal bool P() { return File.Exists(path); }
-		internal bool FileExists() { return P(); }
-		internal long r() { return new FileInfo(path).Length; }
-		internal long I() { return File.GetLastWriteTimeUtc(path).Ticks; }
-		internal void L() { File.Delete(path); }
-		internal void w() { File.Create(path).Close(); }
+		internal bool Exists() { return File.Exists(path); }
+		internal bool FileExists() { return Exists(); }
+		internal long GetLength() { return new FileInfo(path).Length; }
+		internal long LastWriteTicks() { return File.GetLastWriteTimeUtc(path).Ticks; }
+		internal void Delete() { File.Delete(path); }
+		internal void Create() { File.Create(path).Close(); }
 	}
 
 	/// <summary>Opens a file stream.</summary>
@@ -108,10 +108,10 @@ namespace App.Networking
 	/// <summary>UTF-8 text: v encodes, n decodes, L and r name the charset.</summary>
 	internal static class TextConverter
 	{
-		internal static string L() { return "UTF-8"; }
-		internal static string r() { return "UTF-8"; }
-		internal static byte[] v(string text) { return Encoding.UTF8.GetBytes(text); }
-		internal static string n(byte[] data) { return Encoding.UTF8.GetString(data); }
+		internal static string CharsetName() { return "UTF-8"; }
+		internal static string EncodingName() { return "UTF-8"; }
+		internal static byte[] Encode(string text) { return Encoding.UTF8.GetBytes(text); }
+		internal static string Decode(byte[] data) { return Encoding.UTF8.GetString(data); }
 	}
 
 	/// <summary>A CryptoAPI call that failed: the Win32 error code and what was being done.</summary>

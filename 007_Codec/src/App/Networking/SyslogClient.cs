@@ -89,24 +89,24 @@ namespace App.Networking {
 		/// a terminator, and any other value selects a length prefix.
 		/// </summary>
 		protected internal override string ReadProperty(ConfigProperty property) {
-			if (property.w("UseHostname")) {
-				if (property.F()) {
+			if (property.NameEquals("UseHostname")) {
+				if (property.HasNoValue()) {
 					return "" + useHostname;
 				}
 
-				useHostname = property.D();
-			} else if (property.w("UseLocalTime")) {
-				if (property.F()) {
+				useHostname = property.ValueAsBool();
+			} else if (property.NameEquals("UseLocalTime")) {
+				if (property.HasNoValue()) {
 					return "" + IsActive4;
 				}
 
-				IsActive4 = property.D();
-			} else if (property.w("TCPMessageDelimiter")) {
-				if (property.F()) {
+				IsActive4 = property.ValueAsBool();
+			} else if (property.NameEquals("TCPMessageDelimiter")) {
+				if (property.HasNoValue()) {
 					return "" + state.index;
 				}
 
-				state.index = property.Q();
+				state.index = property.ValueAsInt();
 			} else {
 				return state.isReady ? router.GetConfigValue(property) : base.ReadProperty(property);
 			}
@@ -157,9 +157,9 @@ namespace App.Networking {
 				}
 
 				if (state.isReady)
-					router.SendLogMessage(ByteUtil.Jn(packet, TextConverter.L()), state.index);
+					router.SendLogMessage(ByteUtil.EncodeCharset(packet, TextConverter.CharsetName()), state.index);
 				else
-					SendIfNotEmpty(ByteUtil.Jn(packet, TextConverter.L()));
+					SendIfNotEmpty(ByteUtil.EncodeCharset(packet, TextConverter.CharsetName()));
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace App.Networking {
 		/// still reported, with zero codes and empty fields.
 		/// </summary>
 		public override void OnDataReceived(byte[] data, string host, int port) {
-			RegexReplacer match = (RegexReplacer)MessagePattern.P(ByteUtil.JA(data, TextConverter.r()));
+			RegexReplacer match = MessagePattern.FindAll(ByteUtil.DecodeCharset(data, TextConverter.EncodingName()));
 			if (match.IsAtEnd()) {
 				int priority = int.Parse(match.GetGroupValue(1));
 				// Facility is priority / 8 and severity priority % 8. For example, <34> gives

@@ -27,20 +27,20 @@ namespace App.Networking {
 			}
 
 			if (active) {
-				context.k.dA(context.J.GetLocalAddressText());
-				context.k.dN(context.J.GetLocalPort());
-				context.k.dK(true);
+				context.k.SetLocalHost(context.J.GetLocalAddressText());
+				context.k.SetLocalPort(context.J.GetLocalPort());
+				context.k.SetListening(true);
 				// Port 0 and an empty local address are replaced by the values actually bound on
 				// the connection set.
 				if (context.J.GetLocalPort() == 0) {
-					context.J.SetLocalPort(context.k.yG());
+					context.J.SetLocalPort(context.k.GetLocalPort());
 				}
 
-				if (ByteUtil.JQ(context.J.GetLocalAddressText())) {
-					context.J.SetLocalHost(context.k.yM());
+				if (ByteUtil.IsEmptyText(context.J.GetLocalAddressText())) {
+					context.J.SetLocalHost(context.k.GetLocalHost());
 				}
 			} else {
-				context.k.dK(false);
+				context.k.SetListening(false);
 				SetConnectionActive(false);
 			}
 
@@ -68,7 +68,7 @@ namespace App.Networking {
 					context.d.Append(new byte[1]);
 			} else {
 				context.d.Clear();
-				context.d.Append(ByteUtil.Jc(message.Length + " "));
+				context.d.Append(ByteUtil.EncodeUtf8(message.Length + " "));
 				context.d.Append(message);
 			}
 
@@ -84,32 +84,32 @@ namespace App.Networking {
 				return;
 			string remoteHost = context.J.GetRemoteHost();
 			int remotePort = context.J.GetRemotePort();
-			System.Collections.IDictionary connections = (System.Collections.IDictionary)context.k.Q();
-			System.Collections.IEnumerator keys = (System.Collections.IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(connections);
+			System.Collections.IDictionary connections = (System.Collections.IDictionary)context.k.GetConnections();
+			System.Collections.IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(connections);
 			while (keys.MoveNext()) {
 				PacketWriter connection = (PacketWriter)NetworkHelpers.GetDictionaryValue(connections, keys.Current);
-				if (connection != null && connection.Li() == remotePort && connection.LT().Equals(remoteHost)) {
-					connection.Y(buffer, 0, length);
+				if (connection != null && connection.GetRemotePort() == remotePort && connection.GetRemoteHostName().Equals(remoteHost)) {
+					connection.Send(buffer, 0, length);
 					return;
 				}
 			}
 
-			if (context.H.EL()) {
-				if (!(context.H.LT().Equals(remoteHost) && context.H.Li() == remotePort)) {
+			if (context.H.IsConnected()) {
+				if (!(context.H.GetRemoteHostName().Equals(remoteHost) && context.H.GetRemotePort() == remotePort)) {
 					SetConnectionActive(false);
-					context.H.Bk(remoteHost);
-					context.H.Bo(remotePort);
+					context.H.SetRemoteHostName(remoteHost);
+					context.H.SetRemotePort(remotePort);
 					SetConnectionActive(true);
 				}
 			} else {
-				context.H.dA(context.J.GetLocalAddressText());
-				context.H.dN(context.J.GetLocalPort());
-				context.H.Bk(remoteHost);
-				context.H.Bo(remotePort);
+				context.H.SetLocalHost(context.J.GetLocalAddressText());
+				context.H.SetLocalPort(context.J.GetLocalPort());
+				context.H.SetRemoteHostName(remoteHost);
+				context.H.SetRemotePort(remotePort);
 				SetConnectionActive(true);
 			}
 
-			context.H.Y(buffer, 0, length);
+			context.H.Send(buffer, 0, length);
 		}
 
 		public string GetConfigValue(ConfigProperty property) {
@@ -125,7 +125,7 @@ namespace App.Networking {
 		/// </summary>
 		private void SetConnectionActive(bool active) {
 			context.H.SetTimeoutMs(60);
-			context.H.de(active);
+			context.H.SetConnectionActive(active);
 			context.H.SetTimeoutMs(context.J.GetMultibyteFlag());
 		}
 
@@ -164,7 +164,7 @@ namespace App.Networking {
 							break;
 						} else {
 							FireErrorEvent(-1,
-							            "Received invalid log message '" + ByteUtil.N(buffer, 0, length) + "', ignore it.");
+							            "Received invalid log message '" + ByteUtil.Latin1Range(buffer, 0, length) + "', ignore it.");
 							pending.Reset();
 							return;
 						}
@@ -180,7 +180,7 @@ namespace App.Networking {
 						return;
 					}
 
-					context.J.OnDataReceived(ByteUtil.O(buffer, pos, count), host, port);
+					context.J.OnDataReceived(ByteUtil.CopyRange(buffer, pos, count), host, port);
 					start = pos + count;
 				} else {
 					pos = start;
@@ -202,7 +202,7 @@ namespace App.Networking {
 						continue;
 					}
 
-					context.J.OnDataReceived(ByteUtil.O(buffer, start, pos - start), host, port);
+					context.J.OnDataReceived(ByteUtil.CopyRange(buffer, start, pos - start), host, port);
 					// CRLF counts as one terminator, so it does not yield an extra empty frame.
 					if (buffer[pos] == 13 && pos + 1 < length && buffer[pos + 1] == 10)
 						pos++;
@@ -215,9 +215,9 @@ namespace App.Networking {
 		}
 
 		public void ReportEvent(string connectionId, int code, string description) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
-				FireConnected(connection.Ls(), connection.Li(), code, description);
+				FireConnected(connection.GetRemoteAddress(), connection.GetRemotePort(), code, description);
 			}
 		}
 
@@ -225,14 +225,14 @@ namespace App.Networking {
 		}
 
 		public void ReceiveConnectionData(string connectionId, byte[] data, bool endOfLine) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
-			ProcessIncoming(data, connection.LT(), connection.Li());
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
+			ProcessIncoming(data, connection.GetRemoteHostName(), connection.GetRemotePort());
 		}
 
 		public void ReportConnectionError(string connectionId, int code, string description) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
-				FireDisconnected(connection.Ls(), connection.Li(), code, description);
+				FireDisconnected(connection.GetRemoteAddress(), connection.GetRemotePort(), code, description);
 			}
 		}
 
@@ -244,7 +244,7 @@ namespace App.Networking {
 		}
 
 		public void ReportError(int code, string description) {
-			FireConnected(context.H.Ls(), context.H.Li(), code, description);
+			FireConnected(context.H.GetRemoteAddress(), context.H.GetRemotePort(), code, description);
 		}
 
 		public void ReportStatus(string host, int port, string message) {
@@ -252,11 +252,11 @@ namespace App.Networking {
 		}
 
 		public void ReceiveData(byte[] data, bool endOfLine) {
-			ProcessIncoming(data, context.H.LT(), context.H.Li());
+			ProcessIncoming(data, context.H.GetRemoteHostName(), context.H.GetRemotePort());
 		}
 
 		public void ReportLogError(int code, string description) {
-			FireDisconnected(context.H.Ls(), context.H.Li(), code, description);
+			FireDisconnected(context.H.GetRemoteAddress(), context.H.GetRemotePort(), code, description);
 		}
 
 		public void ReportMessage(int code, string description) {
@@ -267,27 +267,27 @@ namespace App.Networking {
 		}
 
 		public void ReportDebug(string message) {
-			FireSSLStatus(context.H.Ls(), context.H.Li(), message);
+			FireSSLStatus(context.H.GetRemoteAddress(), context.H.GetRemotePort(), message);
 		}
 
 		public void OnSslRequest(string host, string issuer, string subject, int[] codes, string[] names, string[] values, string[] extra) {
 		}
 
 		public void ReceiveSslData(byte[] certificate, string issuer, string subject, string status, bool[] accept) {
-			FireSSLServerAuthentication(context.H.LT(), context.H.Li(), certificate, issuer, subject, status, accept);
+			FireSSLServerAuthentication(context.H.GetRemoteHostName(), context.H.GetRemotePort(), certificate, issuer, subject, status, accept);
 		}
 
 		public void ReceiveSslClientData(string connectionId, byte[] certificate, string issuer, string subject, string status, bool[] accept) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
-				FireSSLClientAuthentication(connection.Ls(), connection.Li(), certificate, issuer, subject, status, accept);
+				FireSSLClientAuthentication(connection.GetRemoteAddress(), connection.GetRemotePort(), certificate, issuer, subject, status, accept);
 			}
 		}
 
 		public void ReportStatusText(string connectionId, string message) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
-				FireSSLStatus(connection.Ls(), connection.Li(), message);
+				FireSSLStatus(connection.GetRemoteAddress(), connection.GetRemotePort(), message);
 			}
 		}
 

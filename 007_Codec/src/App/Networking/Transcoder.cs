@@ -121,60 +121,60 @@ namespace App.Networking
 		/// Reads or writes a named property.
 		/// </summary>
 		protected internal override string ReadProperty(ConfigProperty property) {
-			if(property.w("MaxFileSize"))
+			if(property.NameEquals("MaxFileSize"))
 			{
-				if(property.F()) return ""+GetMaxFileSize();
-				else SetMaxFileSize(property.k());
+				if(property.HasNoValue()) return ""+GetMaxFileSize();
+				else SetMaxFileSize(property.ValueAsLong());
 			}
-			else if(property.w("HMACKey"))
+			else if(property.NameEquals("HMACKey"))
 			{
-				if(property.F()) return GetHmacKey();
-				else SetHmacKey(property.r());
+				if(property.HasNoValue()) return GetHmacKey();
+				else SetHmacKey(property.Value());
 			}
-			else if(property.w("HMACAlgorithm"))
+			else if(property.NameEquals("HMACAlgorithm"))
 			{
-				if(property.F()) return GetHmacAlgorithm();
-				else SetConfigString(property.r());
+				if(property.HasNoValue()) return GetHmacAlgorithm();
+				else SetConfigString(property.Value());
 			}
-			else if(property.w("Base64LineLength"))
+			else if(property.NameEquals("Base64LineLength"))
 			{
-				if(property.F()) return ""+GetSynchronizeEvents();
-				else SetLineLength(property.Q());
+				if(property.HasNoValue()) return ""+GetSynchronizeEvents();
+				else SetLineLength(property.ValueAsInt());
 			}
-			else if(property.w("Base64LineBreak"))
+			else if(property.NameEquals("Base64LineBreak"))
 			{
-				if(property.F()) return ""+GetBase64LineBreak();
-				else SetBase64LineBreak(property.D());
+				if(property.HasNoValue()) return ""+GetBase64LineBreak();
+				else SetBase64LineBreak(property.ValueAsBool());
 			}
-			else if(property.w("UseModifiedUTF7"))
+			else if(property.NameEquals("UseModifiedUTF7"))
 			{
-				if(property.F()) return ""+GetUseModifiedUtf7();
-				else SetUseModifiedUtf7(property.D());
+				if(property.HasNoValue()) return ""+GetUseModifiedUtf7();
+				else SetUseModifiedUtf7(property.ValueAsBool());
 			}
-			else if(property.w("UseExtendedHexBase32"))
+			else if(property.NameEquals("UseExtendedHexBase32"))
 			{
-				if(property.F()) return ""+GetUseExtendedHexBase32();
-				else SetAbsoluteTimeout(property.D());
+				if(property.HasNoValue()) return ""+GetUseExtendedHexBase32();
+				else SetAbsoluteTimeout(property.ValueAsBool());
 			}
-			else if(property.w("RequireBase64Chars"))
+			else if(property.NameEquals("RequireBase64Chars"))
 			{
-				if(property.F()) return ""+GetRequireBase64Chars();
-				else SetRequireBase64Chars(property.D());
+				if(property.HasNoValue()) return ""+GetRequireBase64Chars();
+				else SetRequireBase64Chars(property.ValueAsBool());
 			}
-			else if(property.w("HandleProgress"))
+			else if(property.NameEquals("HandleProgress"))
 			{
-				if(property.F()) return ""+settings.p;
-				else settings.p=property.D();
+				if(property.HasNoValue()) return ""+settings.p;
+				else settings.p=property.ValueAsBool();
 			}
-			else if(property.w("URLUnreservedChars"))
+			else if(property.NameEquals("URLUnreservedChars"))
 			{
-				if(property.F()) return GetUrlUnreservedChars();
-				else SetUrlUnreservedChars(property.r());
+				if(property.HasNoValue()) return GetUrlUnreservedChars();
+				else SetUrlUnreservedChars(property.Value());
 			}
-			else if(property.w("EncodeHash"))
+			else if(property.NameEquals("EncodeHash"))
 			{
-				if(property.F()) return ""+encodeHash;
-				else encodeHash=property.D();
+				if(property.HasNoValue()) return ""+encodeHash;
+				else encodeHash=property.ValueAsBool();
 			}
 			else return base.ReadProperty(property);
 			return "";
@@ -217,7 +217,7 @@ namespace App.Networking
 			int count
 			)
 		{
-			aaa=ByteUtil.O(data,start,count);
+			aaa=ByteUtil.CopyRange(data,start,count);
 		}
 		public byte[] GetResult() {
 			return aaa;
@@ -228,7 +228,7 @@ namespace App.Networking
 			int count
 			)
 		{
-			settings.O=ByteUtil.O(data,start,count);
+			settings.O=ByteUtil.CopyRange(data,start,count);
 		}
 		/// <summary>
 		/// Returns the data to decode, or the result of the latest encode.
@@ -266,7 +266,7 @@ namespace App.Networking
 		/// Returns the value of the HMAC Key.
 		/// </summary>
 		public string GetHmacKey() {
-			return ByteUtil.Jr(hmacKey);
+			return ByteUtil.DecodeLatin1(hmacKey);
 		}
 		/// <summary>
 		/// Specifies the value of the HMAC Key.
@@ -278,7 +278,7 @@ namespace App.Networking
 			}
 			else
 			{
-				hmacKey=ByteUtil.JP(key);
+				hmacKey=ByteUtil.EncodeLatin1(key);
 				if(hmacKey.Length>2 && hmacKey[0]=='0' && (hmacKey[1]=='x' || hmacKey[1]== 'X'))
 				{
 					hmacKey=DecodeHexBytes(hmacKey,2,hmacKey.Length-2);
@@ -313,10 +313,10 @@ namespace App.Networking
 		public void SetEncodeHash(bool value) {encodeHash=value;}
 		
 		private string FillHeaderBuffer(int start,int length) {
-			ArrayUtil.b(InputBuffer2,start,InputBuffer2,0,length);
+			ArrayUtil.CopyElements(InputBuffer2,start,InputBuffer2,0,length);
 			int count=InputStream.ReadChunk(InputBuffer2,length,63-length);
 			if(count==-1) count=0;
-			return ByteUtil.U(InputBuffer2,0,count+length);
+			return ByteUtil.DecodeLatin1Range(InputBuffer2,0,count+length);
 		}
 		internal string ReadUuHeader() {
 			TextBuilder name=null;
@@ -351,7 +351,7 @@ namespace App.Networking
 				case 2:
 				if((index=line.IndexOf(" "))!=-1)
 				{
-					IsLocked=ByteUtil.X(line,0,index);
+					IsLocked=ByteUtil.Slice(line,0,index);
 					state=3;
 					remaining=line.Length-(index+1);
 					name=new TextBuilder();
@@ -372,7 +372,7 @@ namespace App.Networking
 					{
 						index--;
 					}
-					line=name.r()+ByteUtil.X(line,0,index);
+					line=name.Text()+ByteUtil.Slice(line,0,index);
 					if(settings.R.EndsWith(SecurityProvider.PathSeparator)) settings.R+=line;
 					else settings.R=line;
 					return settings.R;
@@ -381,7 +381,7 @@ namespace App.Networking
 				{
 					int length=line.Length;
 					if(length==0) throw new CryptoException(1,"Protocol error.");
-					name.yf(ByteUtil.X(line,0,length-1));
+					name.Add(ByteUtil.Slice(line,0,length-1));
 					line=FillHeaderBuffer(length-1,1);
 					if(line.Length==1)
 					{
@@ -394,18 +394,18 @@ namespace App.Networking
 		} // ReadUuHeader()
 		private void OpenOutputFile(string fileName) {
 			FileTarget target=new FileTarget(fileName);
-			if(!overwrite && target.P())
+			if(!overwrite && target.Exists())
 			{
 				throw new CryptoException(8,"File \""+fileName+"\" exists and Overwrite is set to false.");
 			}
-			if(!target.P()) target.w();
+			if(!target.Exists()) target.Create();
 			try
 			{
-				OutputStream=(StreamWrapper)(Stream)new BufferedReadStream(new FileReadStream(fileName));
+				OutputStream=(StreamWrapper)new BufferedReadStream(new FileReadStream(fileName));
 			}
 			catch(IOException)
 			{
-				if(target.P())
+				if(target.Exists())
 				{
 					throw new CryptoException(4,"Cannot open file \""+fileName+"\".");
 				}
@@ -597,18 +597,18 @@ namespace App.Networking
 					}
 					if(OutputStream is BufferStream)
 					{
-						aaa=((BufferStream)OutputStream).O();
+						aaa=((BufferStream)OutputStream).ToArray();
 					}
 					break;
 				case 2:
 					// encode a file.
 					if(InputStream==null)
 					{
-						if(new FileTarget(decodedFileName).P())
+						if(new FileTarget(decodedFileName).Exists())
 						{
 							try
 							{
-								InputStream=(StreamWrapper)(Stream)new Envelope(new ByteArraySource(decodedFileName));
+								InputStream=(StreamWrapper)new Envelope(new ByteArraySource(decodedFileName));
 							}
 							catch(FileNotFoundException)
 							{
@@ -718,7 +718,7 @@ namespace App.Networking
 					}
 					if(OutputStream is BufferStream)
 					{
-						settings.O=((BufferStream)OutputStream).O();
+						settings.O=((BufferStream)OutputStream).ToArray();
 					}
 					break;
 				} // switch(operation)
@@ -1082,7 +1082,7 @@ namespace App.Networking
 		
 		internal void EncodeQuotedPrintable() {
 			bool[] unescaped=new bool[UnescapedChars.Length];
-			ArrayUtil.b(UnescapedChars,0,unescaped,0,(unescaped).Length);
+			ArrayUtil.CopyElements(UnescapedChars,0,unescaped,0,(unescaped).Length);
 			// add the configured unreserved characters
 			for(int index=0;index<settings.q.Length;index++)
 			{
@@ -1126,7 +1126,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=ByteUtil.Je(collected.ToArray());
+			string text=ByteUtil.DecodeUtf8(collected.ToArray());
 			for(int index=0;index<text.Length;index++)
 			{
 				int value=text[index];
@@ -1157,7 +1157,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			OutputStream.Write6(ByteUtil.Jn(ByteUtil.Jr(collected.ToArray()),"ISO-2022-JP"));
+			OutputStream.Write6(ByteUtil.EncodeCharset(ByteUtil.DecodeLatin1(collected.ToArray()),"ISO-2022-JP"));
 		} // DecodeIso2022Jp()
 		
 		internal void EncodeIso2022Jp() {
@@ -1169,13 +1169,13 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			OutputStream.Write6(ByteUtil.JP(ByteUtil.JA(collected.ToArray(),"ISO-2022-JP")));
+			OutputStream.Write6(ByteUtil.EncodeLatin1(ByteUtil.DecodeCharset(collected.ToArray(),"ISO-2022-JP")));
 		} // EncodeIso2022Jp()
 		
 		internal void EncodeUuencode() {
 			int count;
 			int value;
-			OutputStream.Write6(ByteUtil.JP("begin "+IsLocked+" "+settings.R+"\r\n"));
+			OutputStream.Write6(ByteUtil.EncodeLatin1("begin "+IsLocked+" "+settings.R+"\r\n"));
 			while((count=InputStream.ReadChunk(InputBuffer2,0,45))!=-1)
 			{
 				UpdateProgress();
@@ -1200,7 +1200,7 @@ namespace App.Networking
 				OutputBuffer2[OutputCount++] = 10;
 				OutputStream.WriteRange(OutputBuffer2,0,OutputCount);
 			} // while
-			OutputStream.Write6(ByteUtil.JP("`\r\nend\r\n"));
+			OutputStream.Write6(ByteUtil.EncodeLatin1("`\r\nend\r\n"));
 		} // EncodeUuencode()
 		
 		internal void DecodeUuencode() {
@@ -1248,7 +1248,7 @@ namespace App.Networking
 					// Now move back the rest of the buffer
 					if(BufferPosition<63)
 					{
-						ArrayUtil.b(InputBuffer2,BufferPosition,InputBuffer2,0,63-BufferPosition);
+						ArrayUtil.CopyElements(InputBuffer2,BufferPosition,InputBuffer2,0,63-BufferPosition);
 					}
 					read=InputStream.ReadChunk(InputBuffer2,63-BufferPosition,BufferPosition);
 					UpdateProgress();
@@ -1290,7 +1290,7 @@ namespace App.Networking
 					}
 				}
 				OutputCount-=length;
-				ArrayUtil.b(OutputBuffer2,length,nextLine,0,OutputCount);
+				ArrayUtil.CopyElements(OutputBuffer2,length,nextLine,0,OutputCount);
 				OutputBuffer2[length++]=(byte)'='; // soft line break
 			}
 			else if(OutputCount>0)
@@ -1428,7 +1428,7 @@ namespace App.Networking
 						// we were at the end of data, so there is no escape sequence.
 						if(lenient)
 						{
-							OutputStream.Write6(ByteUtil.Jc("="));
+							OutputStream.Write6(ByteUtil.EncodeUtf8("="));
 							OutputStream.WriteRange(pair,0,1);
 							return;
 						}
@@ -1466,7 +1466,7 @@ namespace App.Networking
 					else if(lenient)
 					{
 						// keep the sequence as it is.
-						OutputStream.Write6(ByteUtil.Jc("="));
+						OutputStream.Write6(ByteUtil.EncodeUtf8("="));
 						OutputStream.Write6(pair);
 					}
 					else
@@ -1484,7 +1484,7 @@ namespace App.Networking
 		internal void ComputeHash2(string algorithm) {
 			try
 			{
-				HashAlgorithm hash=(HashAlgorithm)CryptoHelpers.CreateHashAlgorithm(algorithm);
+				HashAlgorithm hash=CryptoHelpers.CreateHashAlgorithm(algorithm);
 				byte[] digest=hash.ComputeHash(InputStream.BaseStream);
 				if(encodeHash)
 				{
@@ -1564,7 +1564,7 @@ namespace App.Networking
 			try
 			{
 				DecodeHexStream(input,output,null);
-				return ((BufferStream)output).O();
+				return ((BufferStream)output).ToArray();
 			}
 			finally
 			{
@@ -1633,7 +1633,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=ByteUtil.Je(collected.ToArray());
+			string text=ByteUtil.DecodeUtf8(collected.ToArray());
 			TextBuilder result=new TextBuilder();
 			TextBuilder entity=new TextBuilder();
 			bool inEntity=false;
@@ -1644,41 +1644,41 @@ namespace App.Networking
 				{
 					if(character==';')
 					{
-						string name=entity.r();
+						string name=entity.Text();
 						if(name.StartsWith("#"))
 						{
 							int code;
-							string digits=ByteUtil.JW(name,1);
+							string digits=ByteUtil.SubstringFrom(name,1);
 							if(digits.StartsWith("x") || digits.StartsWith("X")) code=int.Parse(digits.Substring(1),System.Globalization.NumberStyles.HexNumber);
 							else code=int.Parse(digits);
-							result.yf(FromCodePoint(code));
+							result.Add(FromCodePoint(code));
 						}
-						else if(ByteUtil.Js(name,"lt"))
+						else if(ByteUtil.SameIgnoringCase(name,"lt"))
 						{
-							result.yf('<');
+							result.Add('<');
 						}
-						else if(ByteUtil.Js(name,"gt"))
+						else if(ByteUtil.SameIgnoringCase(name,"gt"))
 						{
-							result.yf('>');
+							result.Add('>');
 						}
-						else if(ByteUtil.Js(name,"apos"))
+						else if(ByteUtil.SameIgnoringCase(name,"apos"))
 						{
-							result.yf('\'');
+							result.Add('\'');
 						}
-						else if(ByteUtil.Js(name,"quot"))
+						else if(ByteUtil.SameIgnoringCase(name,"quot"))
 						{
-							result.yf('"');
+							result.Add('"');
 						}
-						else if(ByteUtil.Js(name,"amp"))
+						else if(ByteUtil.SameIgnoringCase(name,"amp"))
 						{
-							result.yf('&');
+							result.Add('&');
 						}
 						inEntity=false;
-						entity.U(0);
+						entity.SetLength(0);
 					} // entity completed
 					else
 					{
-						entity.yf(character);
+						entity.Add(character);
 					}
 				}
 				else 
@@ -1688,11 +1688,11 @@ namespace App.Networking
 				} // entity started
 				else
 				{
-					result.yf(character);
+					result.Add(character);
 				}
 			} // for
-			if(inEntity) result.yf("&"+entity.r());
-			OutputStream.Write6(TextConverter.v(result.r()));
+			if(inEntity) result.Add("&"+entity.Text());
+			OutputStream.Write6(TextConverter.Encode(result.Text()));
 		} // DecodeXml()
 		
 		private void EncodeXml() {
@@ -1704,7 +1704,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=TextConverter.n(collected.ToArray());
+			string text=TextConverter.Decode(collected.ToArray());
 			if(text==null) return;
 			TextBuilder result=new TextBuilder(text.Length);
 			for(int index=0;index<text.Length;index++)
@@ -1714,41 +1714,41 @@ namespace App.Networking
 				{
 					if(character<256 || index>=text.Length-1)
 					{
-						result.yf("&#" + (int) character + ";");
+						result.Add("&#" + (int) character + ";");
 						continue;
 					}
 					char low=text[index+1];
 					if(char.IsSurrogatePair(character, low)) 
 					{
-						result.yf("&#" + ToCodePoint(character,low) + ";");
+						result.Add("&#" + ToCodePoint(character,low) + ";");
 						index++;
 						continue;
 					}
-					result.yf("&#" + (int)character + ";");
+					result.Add("&#" + (int)character + ";");
 					continue;
 				}
 				switch(character)
 				{
 					// minimum escape
 					case '<':
-						result.yf("&lt;");
+						result.Add("&lt;");
 						continue;
 					case '>':
-						result.yf("&gt;");
+						result.Add("&gt;");
 						continue;
 					case '\'':
-						result.yf("&apos;");
+						result.Add("&apos;");
 						continue;
 					case '\"':
-						result.yf("&quot;");
+						result.Add("&quot;");
 						continue;
 					case '&':
-						result.yf("&amp;");
+						result.Add("&amp;");
 						continue;
 				}
-				result.yf(character);
+				result.Add(character);
 			}
-			OutputStream.Write6(ByteUtil.JP(result.r()));
+			OutputStream.Write6(ByteUtil.EncodeLatin1(result.Text()));
 		} // EncodeXml()
 		
 		private static int ToCodePoint(char high,char low) {
@@ -1768,7 +1768,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.Y(),collected.ToArray());
+			byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.SystemDefaultEncoding(),collected.ToArray());
 			OutputStream.WriteRange(converted,0,converted.Length);
 		} // EncodeUtf8()
 		
@@ -1781,7 +1781,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			byte[] converted = Encoding.Convert(ByteUtil.Y(), Encoding.UTF8, collected.ToArray());
+			byte[] converted = Encoding.Convert(ByteUtil.SystemDefaultEncoding(), Encoding.UTF8, collected.ToArray());
 			OutputStream.WriteRange(converted,0,converted.Length);
 		} // DecodeUtf8()
 		
@@ -1794,10 +1794,10 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=TextConverter.n(collected.ToArray());
+			string text=TextConverter.Decode(collected.ToArray());
 			if(text==null) return;
 			string encoded=PunycodeEncode(text);
-			OutputStream.Write6(TextConverter.v(encoded));
+			OutputStream.Write6(TextConverter.Encode(encoded));
 		} // EncodeIdn()
 		
 		private void DecodeIdn() {
@@ -1809,15 +1809,15 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=TextConverter.n(collected.ToArray());
+			string text=TextConverter.Decode(collected.ToArray());
 			if(text==null) return;
 			string decoded=PunycodeDecode(text);
-			OutputStream.Write6(TextConverter.v(decoded));
+			OutputStream.Write6(TextConverter.Encode(decoded));
 		} // DecodeIdn()
 		
 		public static string PunycodeEncode(string input) {
 			StringBuilder output;
-			if(ByteUtil.JQ(input)) return "";
+			if(ByteUtil.IsEmptyText(input)) return "";
 			output=new StringBuilder(input.Length*4+10);
 			int n=128;
 			int bias=72;
@@ -1878,7 +1878,7 @@ namespace App.Networking
 		} // PunycodeEncode(string input)
 		public static string PunycodeDecode(string input) {
 			StringBuilder output;
-			if(ByteUtil.JQ(input)) return "";
+			if(ByteUtil.IsEmptyText(input)) return "";
 			output=new StringBuilder();
 			int n=128;
 			int bias=72;
@@ -1954,7 +1954,7 @@ namespace App.Networking
 		
 		internal string EncodeModifiedUtf7(string input) {
 			byte[] markers={43,45};
-			if(useModifiedUtf7) markers[0]=(byte)38;
+			if(useModifiedUtf7) markers[0]=38;
 			StringBuilder result=new StringBuilder();
 			ByteBuffer2 pending=new ByteBuffer2();
 			bool inShift=false;
@@ -1964,7 +1964,7 @@ namespace App.Networking
 			if(input!=null)
 			{
 				toStream=false;
-				source=new ByteContent(ByteUtil.JP(input));
+				source=new ByteContent(ByteUtil.EncodeLatin1(input));
 			}
 			while(true)
 			{
@@ -1974,7 +1974,7 @@ namespace App.Networking
 				{
 					return result.ToString();
 				}
-				byte character=(byte)(value & (int)sbyte.MaxValue);
+				byte character=(byte)(value & sbyte.MaxValue);
 				if(!inShift && character==markers[0])
 				{
 					inShift=true;
@@ -1996,23 +1996,23 @@ namespace App.Networking
 						pending.AppendInt('=');
 					}
 					StreamWrapper encoded=new ByteContent(pending.ToArray());
-					((BufferStream)decoded).H();
+					((BufferStream)decoded).Clear();
 					Base64DecodeStream(encoded,decoded,false);
-					byte[] bytes=((BufferStream)decoded).O();
+					byte[] bytes=((BufferStream)decoded).ToArray();
 					StringBuilder chars=new StringBuilder();
 					for(int index=0;index+1<bytes.Length;)
 					{
 						chars.Append((char)((bytes[index]&0xFF)<<8 & 0xFF00 | bytes[index+1]&0xFF));
 						index+=2;
 					}
-					if(toStream) OutputStream.Write6(ByteUtil.JP(chars.ToString())); else result.Append(chars.ToString());
+					if(toStream) OutputStream.Write6(ByteUtil.EncodeLatin1(chars.ToString())); else result.Append(chars.ToString());
 					continue;
 				}
 				else if(!inShift)
 				{
 					if(toStream) 
 					{
-						OutputStream.Write4((int)character);
+						OutputStream.Write4(character);
 					}
 					else
 					{
@@ -2047,7 +2047,7 @@ namespace App.Networking
 					UpdateProgress();
 					collected.Append(buffer,0,count);
 				}
-				text=TextConverter.n(collected.ToArray());
+				text=TextConverter.Decode(collected.ToArray());
 				toStream=true;
 			}
 			if(text==null)
@@ -2055,7 +2055,7 @@ namespace App.Networking
 				return result.GetString();
 			}
 			byte[] markers={43,45};
-			if(useModifiedUtf7) markers[0]=(byte)38;
+			if(useModifiedUtf7) markers[0]=38;
 			byte[] pair=new byte[2];
 			ByteBuffer2 pending=new ByteBuffer2();
 			for(int index=0;index<text.Length;index++)
@@ -2151,7 +2151,7 @@ namespace App.Networking
 			target.Write4(markers[0]);
 			Base64EncodeStream(source,target,false,false,false);
 			target.Write4(markers[1]);
-			byte[] encoded=((BufferStream)target).O();
+			byte[] encoded=((BufferStream)target).ToArray();
 			if(useModifiedUtf7)
 			{
 				for(int index=0;index<encoded.Length;index++)
@@ -2169,36 +2169,36 @@ namespace App.Networking
 			string algorithm=null;
 			try
 			{
-				parts=ByteUtil.a(settings.s,"-",true);
+				parts=ByteUtil.SplitText(settings.s,"-",true);
 				lengthIndex=1;
-				if(ByteUtil.Js("SHA1",parts[0]))
+				if(ByteUtil.SameIgnoringCase("SHA1",parts[0]))
 				{
 					algorithm="HMACSHA1";
 				}
-				else if(ByteUtil.Js("MD5",parts[0]))
+				else if(ByteUtil.SameIgnoringCase("MD5",parts[0]))
 				{
 					algorithm="HMACMD5";
 				}
-				else if(ByteUtil.Js("RIPEMD160",parts[0]))
+				else if(ByteUtil.SameIgnoringCase("RIPEMD160",parts[0]))
 				{
 					algorithm="HMACRIPEMD160";
 				}
-				else if(ByteUtil.Js("SHA",parts[0]) && parts.Length==2) // support for SHA2+
+				else if(ByteUtil.SameIgnoringCase("SHA",parts[0]) && parts.Length==2) // support for SHA2+
 				{
 					lengthIndex=2;
-					if(ByteUtil.Js("224",parts[1]))
+					if(ByteUtil.SameIgnoringCase("224",parts[1]))
 					{
 						algorithm="HMACSHA224";
 					}
-					else if(ByteUtil.Js("256",parts[1]))
+					else if(ByteUtil.SameIgnoringCase("256",parts[1]))
 					{
 						algorithm="HMACSHA256";
 					}
-					else if(ByteUtil.Js("384",parts[1]))
+					else if(ByteUtil.SameIgnoringCase("384",parts[1]))
 					{
 						algorithm="HMACSHA384";
 					}
-					else if(ByteUtil.Js("512",parts[1]))
+					else if(ByteUtil.SameIgnoringCase("512",parts[1]))
 					{
 						algorithm="HMACSHA512";
 					}
@@ -2207,7 +2207,7 @@ namespace App.Networking
 				{
 					throw new CryptoException(19,"HMAC algorithm \""+parts[0]+"\" is not supported.");
 				}
-				KeyedHashAlgorithm hmac=CryptoHelpers.CreateKeyedHashAlgorithm(algorithm) as KeyedHashAlgorithm;
+				KeyedHashAlgorithm hmac=CryptoHelpers.CreateKeyedHashAlgorithm(algorithm) ;
 				CryptoHelpers.SetHmacKey(hmac,hmacKey);
 				byte[] digest=hmac.ComputeHash((Stream)InputStream);
 				int length=digest.Length;
@@ -2227,22 +2227,22 @@ namespace App.Networking
 			TextBuilder header=new TextBuilder("=ybegin");
 			if(part>0)
 			{
-				header.yf(" part="+part);
+				header.Add(" part="+part);
 			}
-			header.yf(" line="+lineLength);
-			header.yf(" size="+size);
+			header.Add(" line="+lineLength);
+			header.Add(" size="+size);
 			if(name.Length>0)
 			{
-				header.yf(" name="+name);
+				header.Add(" name="+name);
 			}
-			return header.r();
+			return header.Text();
 		} // YencHeader(int part,int lineLength,long size,string name)
 		
 		private string YencFooter(long size,Crc32Hash crc) {
 			string footer="=yend size="+size;
 			if(crc!=null)
 			{
-				footer+=" crc32="+ByteUtil.H(crc.GetChecksum(),4,settings.V);
+				footer+=" crc32="+ByteUtil.FormatHex(crc.GetChecksum(),4,settings.V);
 			}
 			return footer;
 		} // YencFooter(long size,Crc32Hash crc)
@@ -2252,10 +2252,10 @@ namespace App.Networking
 		} // YencPart(long begin,long length)
 		
 		private string YencPartFooter(long part,long size,Crc32Hash partCrc,Crc32Hash totalCrc) {
-			string footer="=yend size="+size+" part="+part+" pcrc32="+ByteUtil.H(partCrc.GetChecksum(),4,settings.V);
+			string footer="=yend size="+size+" part="+part+" pcrc32="+ByteUtil.FormatHex(partCrc.GetChecksum(),4,settings.V);
 			if(totalCrc!=null)
 			{
-				footer+=" crc32="+ByteUtil.H(totalCrc.GetChecksum(),4,settings.V);
+				footer+=" crc32="+ByteUtil.FormatHex(totalCrc.GetChecksum(),4,settings.V);
 			}
 			return footer;
 		} // YencPartFooter(long part,long size,Crc32Hash partCrc,Crc32Hash totalCrc)
@@ -2316,20 +2316,20 @@ namespace App.Networking
 					while (offset<size)
 					{
 						Crc32Hash partCrc=new Crc32Hash();
-						OutputStream.Write6(TextConverter.v(YencHeader(part,settings.d,size,settings.R)+"\r\n"));
+						OutputStream.Write6(TextConverter.Encode(YencHeader(part,settings.d,size,settings.R)+"\r\n"));
 						long length=offset+partSize>size ? size-offset : partSize;
-						OutputStream.Write6(TextConverter.v(YencPart(offset,length)+"\r\n"));
+						OutputStream.Write6(TextConverter.Encode(YencPart(offset,length)+"\r\n"));
 						WriteYencData(length,partCrc,totalCrc);
-						OutputStream.Write6(TextConverter.v(YencPartFooter(part,length,partCrc,offset+length==size ? totalCrc : null)+"\r\n"));
+						OutputStream.Write6(TextConverter.Encode(YencPartFooter(part,length,partCrc,offset+length==size ? totalCrc : null)+"\r\n"));
 						offset+=length;
 						part++;
 					}
 				}
 				else
 				{
-					OutputStream.Write6(TextConverter.v(YencHeader(0,settings.d,size,settings.R)+"\r\n"));
+					OutputStream.Write6(TextConverter.Encode(YencHeader(0,settings.d,size,settings.R)+"\r\n"));
 					WriteYencData(size,null,totalCrc);
-					OutputStream.Write6(TextConverter.v(YencFooter(size,totalCrc)));
+					OutputStream.Write6(TextConverter.Encode(YencFooter(size,totalCrc)));
 				}
 			}
 			catch(Exception ex)
@@ -2360,7 +2360,7 @@ namespace App.Networking
 					{
 						end=line.Length;
 					}
-					return (int) ByteUtil.JU(ByteUtil.X(line,index+key.Length,end));
+					return (int) ByteUtil.ParseTrimmedLong(ByteUtil.Slice(line,index+key.Length,end));
 				}
 				catch(Exception)
 				{
@@ -2424,7 +2424,7 @@ namespace App.Networking
 				}
 				if(value==-1)
 				{
-					if(length>0) trailer=ByteUtil.U(line,0,length);
+					if(length>0) trailer=ByteUtil.DecodeLatin1Range(line,0,length);
 					break;
 				} // if(value==-1)
 				if(value!=13 && value!=10)
@@ -2436,13 +2436,13 @@ namespace App.Networking
 				{
 					continue;
 				}
-				string text=ByteUtil.U(line,0,length);
+				string text=ByteUtil.DecodeLatin1Range(line,0,length);
 				switch(state)
 				{
 					case 1:
 					ExpectPrefix(text,"=ybegin ");
 					int nameIndex=text.IndexOf(" name=");
-					settings.R=(nameIndex==-1) ? "" : ByteUtil.JW(text,nameIndex+6);
+					settings.R=(nameIndex==-1) ? "" : ByteUtil.SubstringFrom(text,nameIndex+6);
 					state=(text.IndexOf(" part=")!=-1) ? 2 : 3;
 					break;
 					case 2:

@@ -28,10 +28,10 @@ namespace App.Networking {
                 return base.Equals (obj);
             }
             string str = (string) obj;
-            if (((str as string).IndexOf (":", 0) > 0)) {
-                return (this.prefix + ":" + (str as string)).Equals (this.prefix + ":" + this.value);
+            if ((str .IndexOf (":", 0) > 0)) {
+                return (this.prefix + ":" + str ).Equals (this.prefix + ":" + this.value);
             }
-            return (str as string).Equals (this.value);
+            return str .Equals (this.value);
         }
 
         public override int GetHashCode () {
@@ -40,12 +40,12 @@ namespace App.Networking {
 
         public override string ToString () {
             object buf = new TextBuilder ();
-            (buf as TextBuilder).yf ("");
+            (buf as TextBuilder).Add ("");
             if (!prefix.Equals ("xmlns")) {
-                (buf as TextBuilder).yf (":" + prefix);
+                (buf as TextBuilder).Add (":" + prefix);
             }
-            (buf as TextBuilder).yf ("=\"" + this.value + "\"");
-            return (buf as TextBuilder).r ();
+            (buf as TextBuilder).Add ("=\"" + this.value + "\"");
+            return (buf as TextBuilder).Text ();
         }
 
         public override object Clone () {

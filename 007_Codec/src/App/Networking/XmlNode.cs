@@ -61,7 +61,7 @@ namespace App.Networking {
                 this.childCache = new DataBuffer ((base.Position));
                 CertificateBase ta = this.firstChild;
                 while ((ta as XmlNode) != null) {
-                    this.childCache.Add ((object) (ta as XmlNode));
+                    this.childCache.Add (ta as XmlNode);
                     ta = ((XmlNode) ta).links.J;
                 }
             }
@@ -70,8 +70,8 @@ namespace App.Networking {
         }
 
         public string GetAttributeValue (string prefix) {
-            for (int i = 0; i < (this.attributes.Q ()); i++) {
-                CertificateBase value = (this.attributes.m (i) as XmlAttribute);
+            for (int i = 0; i < (this.attributes.ItemCount ()); i++) {
+                CertificateBase value = (this.attributes.GetAt (i) as XmlAttribute);
                 if (((value as XmlAttribute).GetPrefix ().Equals (prefix)) || ((value as XmlAttribute).GetValue ().Equals (prefix))) {
                     return (value as XmlAttribute).GetValue ();
                 }
@@ -94,18 +94,18 @@ namespace App.Networking {
                 object str = "";
                 if ((Y = ((string) st).IndexOf ("[")) > -1) {
                     hel = ((string) st).IndexOf ("]", Y);
-                    str = ByteUtil.X ((string) st, (Y + 1), hel).Trim ();
-                    st = ByteUtil.X ((string) st, 0, Y).Trim ();
+                    str = ByteUtil.Slice ((string) st, (Y + 1), hel).Trim ();
+                    st = ByteUtil.Slice ((string) st, 0, Y).Trim ();
                 }
                 if ((Y = ((string) st).IndexOf (":")) != -1) {
-                    object value = this.GetAttributeValue (ByteUtil.X ((string) st, 0, Y).Trim ());
+                    object value = this.GetAttributeValue (ByteUtil.Slice ((string) st, 0, Y).Trim ());
                     if (((string) value).Length == 0) {
                         return null;
                     }
                     if (((string) value).EndsWith ("/") == false) {
                         value = (((string) value) + "/");
                     }
-                    st = (((string) value) + ByteUtil.JW ((string) st, (Y + 1)).Trim ());
+                    st = (((string) value) + ByteUtil.SubstringFrom ((string) st, (Y + 1)).Trim ());
                 }
 
                 if (_new && ((st as string).Length > 0) && (this.MatchesName ((string) st) == false)) {
@@ -127,15 +127,15 @@ namespace App.Networking {
 
                             if (_new == false) {
                                 if ((st as string).Length == 0) {
-                                    tn = (((XmlNode) this.GetChildList ().m ((Y - 1))));
+                                    tn = (((XmlNode) this.GetChildList ().GetAt ((Y - 1))));
                                 }
                                 else {
                                     tn = this.firstChild;
-                                    while ((tn as XmlNode) != null) {
-                                        if ((((XmlNode) tn).MatchesName ((string) st) == true) && ((--Y) == 0)) {
+                                    while (tn != null) {
+                                        if ((tn.MatchesName ((string) st) == true) && ((--Y) == 0)) {
                                             break;
                                         }
-                                        tn = ((XmlNode) tn).links.J;
+                                        tn = tn.links.J;
                                     }
                                 }
                             }
@@ -148,7 +148,7 @@ namespace App.Networking {
                         object key = "";
                         object val = "";
                         if ((Y = ((string) str).IndexOf ("=", 1)) > 1) {
-                            key = ByteUtil.X ((string) str, 1, Y).Trim ();
+                            key = ByteUtil.Slice ((string) str, 1, Y).Trim ();
                             Y += 1;
                             hel = (((string) str).Length - 1);
                             char kk = ((string) str) [hel];
@@ -163,19 +163,19 @@ namespace App.Networking {
                                     hel--;
                                 }
                             }
-                            val = ByteUtil.X ((string) str, Y, (hel + 1)).Trim ();
+                            val = ByteUtil.Slice ((string) str, Y, (hel + 1)).Trim ();
                         }
                         else {
-                            key = ByteUtil.JW ((string) str, 1).Trim ();
+                            key = ByteUtil.SubstringFrom ((string) str, 1).Trim ();
                         }
 
                         if ((_new == false)) {
                             tn = this.firstChild;
-                            while ((tn as XmlNode) != null) {
-                                if ((((XmlNode) tn).MatchesName ((string) st) == true) && (((XmlNode) tn).HasAttribute ((key as string), ((string) val)) == true)) {
+                            while (tn != null) {
+                                if ((tn.MatchesName ((string) st) == true) && (tn.HasAttribute ((key as string), ((string) val)) == true)) {
                                     break;
                                 }
-                                tn = ((XmlNode) tn).links.J;
+                                tn = tn.links.J;
                             }
                         }
                         else {
@@ -187,7 +187,7 @@ namespace App.Networking {
                     else if ((str as string).StartsWith ("last()") == true) {
                         hel = 0;
                         if ((Y = ((string) str).IndexOf ("-")) > -1) {
-                            object lastIndex = (ByteUtil.JW ((string) str, (Y + 1))).Trim ();
+                            object lastIndex = (ByteUtil.SubstringFrom ((string) str, (Y + 1))).Trim ();
                             if (XmlNode.IsNumber ((lastIndex as string)) == true) {
                                 hel = XmlNode.ParseNumber ((string) lastIndex);
                             }
@@ -197,14 +197,14 @@ namespace App.Networking {
                         }
 
                         tn = (lastChild);
-                        while ((tn as XmlNode) != null) {
-                            if ((((XmlNode) tn).MatchesName ((st as string)) == true)) {
+                        while (tn != null) {
+                            if ((tn.MatchesName ((st as string)) == true)) {
                                 if (hel == 0) {
                                     break;
                                 }
                                 hel--;
                             }
-                            tn = ((XmlNode) tn).previousSibling;
+                            tn = tn.previousSibling;
                         }
                     }
                     else {
@@ -213,21 +213,21 @@ namespace App.Networking {
                 }
                 else if (_new == false) {
                     tn = this.firstChild;
-                    while ((tn as XmlNode) != null) {
-                        if ((((XmlNode) tn).MatchesName (((string) st)) == true)) {
+                    while (tn != null) {
+                        if ((tn.MatchesName (((string) st)) == true)) {
                             break;
                         }
-                        tn = ((XmlNode) tn).links.J;
+                        tn = tn.links.J;
                     }
                 }
             }
             if (_new == true) {
                 tn = this;
             }
-            if ((P.L () == true) && ((tn as XmlNode) != null)) {
-                return ((XmlNode) tn).SelectNode (P, false);
+            if ((P.L () == true) && (tn != null)) {
+                return tn.SelectNode (P, false);
             }
-            return ((tn as XmlNode));
+            return tn ;
         }
 
         public bool MatchesName (string tag) {
@@ -258,13 +258,13 @@ namespace App.Networking {
             object prefix = "";
             int num = ns.IndexOf (":");
             if (num >= 0) {
-                prefix = ByteUtil.X (ns, 0, num);
-                ns = ByteUtil.JW (ns, (num + 1));
+                prefix = ByteUtil.Slice (ns, 0, num);
+                ns = ByteUtil.SubstringFrom (ns, (num + 1));
             }
-            for (int i = 0; i < childNodes.Q (); i++) {
-                CertificateBase value = (childNodes.b (i) as QualifiedAttribute);
+            for (int i = 0; i < childNodes.ItemCount (); i++) {
+                CertificateBase value = (childNodes.ValueAt (i) as QualifiedAttribute);
                 if ((((string) prefix).Length <= 0) || ((value as QualifiedAttribute).GetPrefix ().Equals ((string) prefix))) {
-                    if ((value as QualifiedAttribute).GetName ().Equals ((string) ns) && (value as QualifiedAttribute).GetValue ().Equals ((string) val)) {
+                    if ((value as QualifiedAttribute).GetName ().Equals (ns) && (value as QualifiedAttribute).GetValue ().Equals (val)) {
                         return true;
                     }
                 }

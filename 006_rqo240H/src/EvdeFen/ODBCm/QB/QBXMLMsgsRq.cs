@@ -4,22 +4,22 @@ using rqo240H;
 namespace EvdeFen.ODBCm.QB
 {
 	/// <summary>
-	/// The readable Vendor wrapper (entity GPK, as GuV's) bound to an operation context, in the form of the other wrappers (lMS):
-	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); GKa becomes Bqa.
+	/// The readable Vendor wrapper (entity Vendor, as GuV's) bound to an operation context, in the form of the other wrappers (lMS):
+	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); ComponentException becomes ComponentWrapperException.
 	/// CreateVendorAddRq/ModRq/QueryRq send; SetDataExtValue keeps custom field values until VendorDefs334.UpdateDataExt.
 	/// </summary>
-	internal class QBXMLMsgsRq : GuT, lSc, IDisposable
+	internal class QBXMLMsgsRq : VendorEvents, ComponentWrapper, IDisposable
 	{
-		private GPK client = null;
+		private Vendor client = null;
 
 		internal lTq<string[]> dataExt = new lTq<string[]>();
 
 		public QBXMLMsgsRq()
 		{
-			client = new GPK(this, this);
+			client = new Vendor(this, this);
 		}
 
-		public QBXMLMsgsRq(llT settings) : this()
+		public QBXMLMsgsRq(OperationContext settings) : this()
 		{
 			lSy.cU(settings, this);
 		}
@@ -35,7 +35,7 @@ namespace EvdeFen.ODBCm.QB
 
 		private void Set(string name, string value) { Sk(name + "=" + value); }
 
-		public void ClearValues() { client.Zc(); }
+		public void ClearValues() { client.Reset(); }
 		public string GetId() { return Sk("Id"); }
 		public string GetElementName() { return Sk("Name"); }
 		public void SetElementName(string value) { Set("Name", value); }
@@ -75,21 +75,21 @@ namespace EvdeFen.ODBCm.QB
 		public void SetVendorAddress(string value) { Set("Address", value); }
 		public string GetBalance() { return Sk("Balance"); }
 		public bool GetIsActive() { return client.T(); }
-		public void SetIsActive(bool value) { client.D(value); }
-		public bool GetEligibleFor1099() { return client.gp(); }
-		public void SetEligibleFor1099(bool value) { client.vy(value); }
+		public void SetIsActive(bool value) { client.SetActive(value); }
+		public bool GetEligibleFor1099() { return client.GetEligibleFor1099(); }
+		public void SetEligibleFor1099(bool value) { client.SetEligibleFor1099(value); }
 		public void SetDataExtValue(string name, string value) { dataExt.Add(new string[] { name, value }); }
 
-		/// <summary>Writes one custom field of the vendor whose Id is set (GFq.J).</summary>
+		/// <summary>Writes one custom field of the vendor whose Id is set (QbxmlComponent.SetCustomField).</summary>
 		internal void WriteDataExt(string name, string value)
 		{
 			try
 			{
-				client.J(name, value);
+				client.SetCustomField(name, value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -97,11 +97,11 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.Zn();
+				client.Add();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -109,11 +109,11 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.ZW();
+				client.Update();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -121,11 +121,11 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.XB(GetId());
+				client.Get(GetId());
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -133,26 +133,26 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				return client.Hj(value);
+				return client.Config(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public String Hq() { return client.M(); }
-		public String HX() { return client.K(); }
+		public String Hq() { return client.GetLastRequest(); }
+		public String HX() { return client.GetLastResponse(); }
 
 		public void SB(String value)
 		{
 			try
 			{
-				client.Xd(value);
+				client.LoadResponse(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -160,11 +160,11 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.y(value);
+				client.SetRequestMode(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -172,11 +172,11 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.XI(value);
+				client.SetQbxmlVersion(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -184,19 +184,19 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.hl(value);
+				client.SetConnectionString(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		// No listener: the component's events end here.
-		public virtual void a(Int32 level, String message) { }
-		public virtual void tt(Int32 code, String message) { }
-		public virtual void St(String text) { }
-		public virtual void m(String text) { }
-		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) { }
+		public virtual void OnLog(Int32 level, String message) { }
+		public virtual void OnWarning(Int32 code, String message) { }
+		public virtual void OnRequestText(String text) { }
+		public virtual void OnStatus(String text) { }
+		public virtual void OnServerCertificate(Byte[] certificate, String subject, String issuer, String status, bool[] accept) { }
 	}
 }

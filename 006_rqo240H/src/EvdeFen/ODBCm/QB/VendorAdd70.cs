@@ -5,14 +5,14 @@ namespace EvdeFen.ODBCm.QB
     using EvdeFen.ODBCm.QB;
     using rqo240H;
 
-    internal class VendorAdd70 : VendorDefs, MM
+    internal class VendorAdd70 : VendorDefs, Operation
     {
-        public void mU( llT w )
+        public void Run( OperationContext w )
         {
             QBXMLMsgsRq qbxmlMsgHandler = new QBXMLMsgsRq(w);
             // The credit limit is cleared on this new handler before the vendor columns are
             // applied.
-            qbxmlMsgHandler.SetCreditLimit((string)null);
+            qbxmlMsgHandler.SetCreditLimit(null);
 
             try
             {
@@ -30,26 +30,26 @@ namespace EvdeFen.ODBCm.QB
 			return aliases;
 		}
 
-		private void AddVendor(llT w, QBXMLMsgsRq qbxmlMsgHandler)
+		private void AddVendor(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			// A vendor name is required for an add, so the request fails before anything is built
 			// when it is missing.
-			if (Ro.bo(w.Wo("name")))
+			if (TextHelper.IsEmpty(w.GetInput("name")))
 			{
-				throw Goy.F("500", "Vendor name is missing.", new object[0]);
+				throw CodedErrors.F("500", "Vendor name is missing.", new object[0]);
 			}
 
 			BuildVendorLead(w, qbxmlMsgHandler);
 
 			// Batch mode is only turned on when isBatchRequest equals "true", ignoring case.
-			if (Ro.uN(w.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(w.GetInput("isBatchRequest"), "true"))
 			{
 				qbxmlMsgHandler.Sd(1);
 			}
 
 			r(w, "VendorAdd", null);
 
-			if (Ro.bo(w.Wo("writetofile")))
+			if (TextHelper.IsEmpty(w.GetInput("writetofile")))
 			{
 				try
 				{
@@ -68,14 +68,14 @@ namespace EvdeFen.ODBCm.QB
 				b(w, "VendorAdd", null);
 				BuildCustomFields(w, qbxmlMsgHandler);
 
-				if (Ro.uN(w.Wo("isBatchRequest"), "true"))
+				if (TextHelper.EqualsIgnoreCase(w.GetInput("isBatchRequest"), "true"))
 				{
 					string sRq = qbxmlMsgHandler.Hq();
 					// In batch mode the result row holds the text from <VendorAddRq> up to, but
 					// not including, </QBXMLMsgsRq>, so that requests can be combined later.
 					sRq = lVc.i(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
-					w.aZ("QBBatchRequestAggregate", sRq);
-					w.SY();
+					w.SetValue("QBBatchRequestAggregate", sRq);
+					w.EndRow();
 				}
 				else
 				{

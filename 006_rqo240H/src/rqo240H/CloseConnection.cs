@@ -1,0 +1,29 @@
+using System.Data.Common;
+using System.Resources;
+using System.Dynamic;
+using System.Runtime;
+
+namespace rqo240H
+{
+  internal class CloseConnection:lSy,Operation
+  {
+		public void Run(OperationContext request)
+		{
+			string guid = request.GetInput("connectionguid");
+			// The lookup runs only after ContainsKey succeeds; a guid rejected by TextHelper.IsEmpty is skipped
+			// silently.
+			bool skip = TextHelper.IsEmpty(guid) || !lSy.q.ContainsKey(guid);
+			if (!skip)
+			{
+				Goo connection = (Goo)lSy.q.D(guid);
+				on(request, connection, guid);
+			}
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+	}
+}

@@ -1,0 +1,98 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the CreditMemo operations (written from its callers lFG, lPn, GGx, Glj and DeleteCreditMemo,
+	/// and the CreditMemos table): l sets the header fields or writes a row, G sets the lines, u gets by id or sets
+	/// custom fields, V adds, h updates, i deletes, T writes the row.
+	/// </summary>
+	internal class CreditMemoExecutorBase : lSy {
+
+		/// <summary>The inputs referencenumber, date and memo.</summary>
+		protected internal void l(OperationContext context, lMe memo) {
+			if (w(context.GetInput("referencenumber"))) {
+				memo.Sk("RefNumber=" + context.GetInput("referencenumber"));
+			}
+			if (w(context.GetInput("date"))) {
+				memo.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+			}
+			if (w(context.GetInput("memo"))) {
+				memo.Sk("Memo=" + context.GetInput("memo"));
+			}
+		}
+
+		/// <summary>
+		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
+		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
+		/// </summary>
+		protected internal void G(OperationContext context, lMe memo) {
+			ItemLines(context, memo.ItemLines(), () => new CreditMemoLine());
+		}
+
+		protected internal void V(OperationContext context, lMe memo) {
+			memo.Add();
+			lay.Ij(memo, context, null);
+		}
+
+		protected internal void u(OperationContext context, lMe memo, string id) {
+			memo.Get(id);
+			lay.Ij(memo, context, null);
+		}
+
+		protected internal void h(OperationContext context, lMe memo) {
+			memo.Update();
+			lay.Ij(memo, context, null);
+		}
+
+		protected internal void i(OperationContext context, lMe memo) {
+			memo.Delete();
+			lay.Ij(memo, context, null);
+		}
+
+		/// <summary>Sets the customfield_name/customfield_value pairs on the credit memo QuickBooks returned.</summary>
+		protected internal void u(OperationContext context, lMe memo) {
+			int count = context.InputCount("customfield_name");
+			bool changed = false;
+			memo.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string id = memo.Sk("Id");
+			if (count > 0) {
+				u(context, memo, id);
+			}
+			for (int i = 0; i < count; i++) {
+				string name = context.GetInputAt("customfield_name", i);
+				if (!TextHelper.IsEmpty(name)) {
+					string value = context.GetInputAt("customfield_value", i);
+					memo.SetCustomField(name, value == null ? "" : value);
+					changed = true;
+				}
+			}
+			if (changed) {
+				u(context, memo, id);
+			}
+		}
+
+		protected internal void T(OperationContext context, lMe memo) {
+			l(context, memo, "", new lTq<string>());
+		}
+
+		/// <summary>Writes the memo as one row (the CreditMemos columns and its custom fields).</summary>
+		protected internal void l(OperationContext context, lMe memo, string rowsNext, lTq<string> elements) {
+			b(context, null, memo.HX());
+			context.SetValue("id", memo.Sk("Id"));
+			context.SetValue("editsequence", memo.Sk("EditSequence"));
+			context.SetValue("timecreated", memo.Sk("TimeCreated"));
+			context.SetValue("timemodified", memo.Sk("TimeModified"));
+			context.SetValue("referencenumber", memo.Sk("RefNumber"));
+			context.SetValue("date", memo.Sk("TransactionDate"));
+			context.SetValue("memo", memo.Sk("Memo"));
+			context.SetValue("customername", memo.Sk("CustomerName"));
+			context.SetValue("customerid", memo.Sk("CustomerId"));
+			context.SetValue("totalamount", memo.Sk("TotalAmount"));
+			context.SetValue("creditremaining", memo.Sk("CreditRemaining"));
+			context.SetValue("itemcount", string.Concat(memo.ww()));
+			F(context, memo.HX());
+			WriteRecord(context, memo.HX());
+			Lines(context, memo.HX());
+			context.SetValue("rows@next", rowsNext);
+			context.EndRow();
+		}
+	}
+}

@@ -1,0 +1,538 @@
+namespace rqo240H {
+    using System;
+    using System.Data.Odbc;
+    using System.Resources;
+    using System.Web;
+
+    internal class InventoryAdjustmentExecutorBase : lSy {
+    public static string t = "<input name=referencenumber          desc='The transaction reference number.'/>" +
+        "<input name=account                  desc='The name of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +
+        "<input name=accountid                desc='The id of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +
+        "<input name=class                    desc='A reference to the class of transaction.'/>" +
+        "<input name=classid                  desc='A reference to the class of transaction.'/>" +
+        "<input name=customername             desc='The name of the customer on the inventory adjustment.'/>" +
+        "<input name=customerid               desc='The id of the customer on the inventory adjustment.'/>" +
+        "<input name=memo                     desc='A memo regarding this transaction.'/>" +
+        "<input name=inventorysite            desc='The name of the inventory site on the inventory adjustment.'/>" +
+        "<input name=inventorysiteid          desc='The id of the inventory site on the inventory adjustment.'/>" +
+        "<input name=date                     desc='The date of the transaction.'/>" +
+        "<input name=itemid#                  desc='The item identifier.'/>" +
+        "<input name=itemname#                desc='The item name.'/>" +
+        "<input name=itemnewquantity#         desc='The new quantity for this adjustment.'/>" +
+        "<input name=itemnewvalue#            desc='New value of this adjustment.'/>" +
+        "<input name=itemquantitydiff#        desc='The change in quantity for this adjustment.'/>" +
+        "<input name=itemvaluediff#           desc='The change in value for this adjustment.'/>" +
+        "<input name=itemlotnumber#           desc='The lot number for this adjustment.'/>" +
+        "<input name=itemserialnumber#        desc='The serial number for this adjustment.'/>" +
+        "<input name=itemserialnumberaddedorremoved# desc='Whether the serial number was added or removed for this adjustment.' values='Added,Removed'/>" +
+         "<input name=iteminventorysitelocationid# desc='The id of the inventory site Location for this adjustment.' />" +
+    "<input name=iteminventorysitelocationname# desc='The name of the inventory site Location for this adjustment.' />";
+        public static string x = "<output name=referencenumber          desc='The transaction reference number.'/>" +
+          "<output name=id                       desc='The unique identifier for the inventory adjustment.'/>" +
+          "<output name=account                  desc='The name of the Expense or Income account from which the Inventory Adjustment affects.'/>" +
+          "<output name=accountid                desc='The id of the Expense or Income account from which the Inventory Adjustment affects.'/>" +
+          "<output name=class                    desc='A reference to the class of transaction.'/>" +
+          "<output name=classid                  desc='A reference to the class of transaction.'/>" +
+          "<output name=customername             desc='The name of the customer on the inventory adjustment.'/>" +
+          "<output name=customerid               desc='The id of the customer on the inventory adjustment.'/>" +
+          "<output name=memo                     desc='A memo regarding this transaction.'/>" +
+          "<output name=inventorysite            desc='The name of the inventory site on the inventory adjustment.'/>" +
+          "<output name=inventorysiteid          desc='The id of the inventory site on the inventory adjustment.'/>" +
+          "<output name=date                     desc='The date of the transaction.'/>" +
+          "<output name=itemcount                desc='The count of line items.'/>" +
+          "<output name=itemid#                  desc='The item identifier.'/>" +
+          "<output name=itemname#                desc='The item name.'/>" +
+          "<output name=itemlineid#              desc='The line id of the item.'/>" +
+          "<output name=itemnewquantity#         desc='The new quantity for this adjustment.'/>" +
+          "<output name=itemnewvalue#            desc='New value of this adjustment.'/>" +
+          "<output name=itemquantitydiff#        desc='The change in quantity for this adjustment.'/>" +
+          "<output name=itemvaluediff#           desc='The change in total value for this adjustment.'/>" +
+          "<output name=itemlotnumber#           desc='The lot number for this adjustment.'/>" +
+          "<output name=itemserialnumber#        desc='The serial number for this adjustment.'/>" +
+          "<output name=itemserialnumberaddedorremoved# desc='Whether the serial number was added or removed for this adjustment.'/>" +
+      "<output name=iteminventorysitelocationid# desc='The id of the inventory site Location for this adjustment.'/>" +
+        "<output name=iteminventorysitelocationname# desc='The name of the inventory site Location for this adjustment.'/>" +
+          "<output name=timecreated              desc='The time the invoice was created.'/>" +
+            "<output name=timemodified             desc='The time the invoice was modified.'/>" +
+            "<output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>";
+
+
+        /// <summary>
+        /// Copies header fields into the request. Only fields that are null are skipped, so an
+        /// empty string is still set and sent.
+        /// </summary>
+        protected internal void F(OperationContext pi, lqD oRows) {
+            bool e = pi.GetInput("referencenumber") == null;
+            if (!e)
+            {
+              oRows.WG(pi.GetInput("referencenumber"));
+            }
+
+            e = pi.GetInput("class") == null;
+            if (!e)
+            {
+              oRows.F(pi.GetInput("class"));
+            }
+
+
+            e = pi.GetInput("classid") == null;
+            if (!e)
+            {
+              oRows.D(pi.GetInput("classid"));
+            }
+
+            e = pi.GetInput("customername") == null;
+            if (!e)
+            {
+              oRows.K(pi.GetInput("customername"));
+            }
+
+            e = pi.GetInput("customerid") == null;
+            if (!e)
+            {
+              oRows.M(pi.GetInput("customerid"));
+            }
+
+            e = pi.GetInput("memo") == null;
+            if (!e)
+            {
+              oRows.Wl(pi.GetInput("memo"));
+            }
+
+            e = pi.GetInput("inventorysite") == null;
+            if (!e)
+            {
+              oRows.Sk("InventorySiteName=" + pi.GetInput("inventorysite"));
+            }
+
+            e = pi.GetInput("inventorysiteid") == null;
+            if (!e)
+            {
+              oRows.Sk("InventorySiteId=" + pi.GetInput("inventorysiteid"));
+            }
+
+            e = pi.GetInput("date") == null;
+            if (!e)
+            {
+              // The date passes through lSy.y before it is set on the request.
+              oRows.Wu(lSy.y(pi.GetInput("date")));
+            }
+        }
+
+
+        /// <summary>
+        /// Fills adjustment lines from the item# inputs. Hg() selects the mode: 0 builds new lines
+        /// from scratch, 1 edits the lines already on oRows according to item_behavior.
+        /// </summary>
+        protected internal void A(OperationContext pi, lqD oRows)
+        {
+
+            String[] itemlineids = null;
+            int numItems = 0;
+            // The starting line count is kept so that mode 1 can reject a result that removes
+            // every line of a transaction that had lines.
+            int orgCount = oRows.O();
+            if(Hg() == 1)
+            {
+              // Snapshot of the existing line ids, taken before any add; each delete below removes
+              // its id here too, so the indexes keep matching the lines.
+              itemlineids = new String[oRows.O()];
+              for(int j = 0 ; j < oRows.O() ; j++){ 
+                    itemlineids[j] = oRows.i(j);
+              }
+            }
+            
+            if (Hg() == 1)
+            {
+              // In update mode the number of rows comes from the item_behavior input.
+              numItems = pi.InputCount("item_behavior");
+            }
+            else if (Hg() == 0)
+            {
+                    AttributeBag macros = pi.Inputs();
+                    string[] items = macros.FindNames("item*");
+                    numItems = 0;
+                    // In add mode the row count is the highest count found among all item* inputs,
+                    // so a row is processed when any one of its fields is present, e.g. itemname
+                    // given 3 times and itemid 2 times gives 3 rows.
+                    for (int iter = 0; iter < items.Length; iter++)
+                    {
+                        if (macros.ValueCount(items[iter]) > numItems)
+                        {
+                          numItems = macros.ValueCount(items[iter]);
+                        }
+                    }
+                    // Clears any existing lines so that add mode starts with an empty list.
+                    oRows.x();
+            }
+            lTq<string> oIterKeys = new lTq<string>();
+            String updalineids = "";
+            for (int i = 0; i < numItems; i++)
+            {
+                string itmlnid = pi.GetInputAt("itemlineid", i);
+                string itmnme = pi.GetInputAt("itemname", i);
+                string itmid = pi.GetInputAt("itemid", i);
+                string itmnquty = pi.GetInputAt("itemnewquantity", i);
+                string itmnvlue = pi.GetInputAt("itemnewvalue", i);
+                string itmquty = pi.GetInputAt("itemquantitydiff", i);
+                string itmvlue = pi.GetInputAt("itemvaluediff", i);
+                string itmserno = pi.GetInputAt("itemserialnumber", i);
+                string itmsnaor = pi.GetInputAt("itemserialnumberaddedorremoved", i);
+                string itmlcid  = pi.GetInputAt("iteminventorysitelocationid", i);
+                string itmlname  = pi.GetInputAt("iteminventorysitelocationname", i);
+                string itmln = pi.GetInputAt("itemlotnumber", i);
+                string itmbhvr = pi.GetInputAt("item_behavior", i);
+                if (!oIterKeys.Contains(itmlnid))
+                {
+                  oIterKeys.Add(itmlnid);
+                }
+                // In add mode the line index equals the input row; update mode may point it at an
+                // appended or existing line instead.
+                int lineIndex = i; 
+                if (Hg() == 1)
+                {
+                    if (TextHelper.IsEmpty(itmbhvr))
+                    {
+                        throw CodedErrors.F("500", "The {0} must be specified for " +
+              "Update items.", new object[1] { "item_behavior" });
+                    }
+                    // A new line gets line id -1 and is appended at the current end of the list.
+                    if (itmbhvr.ToUpper().Equals("ADD"))
+                    {
+                        itmlnid = "-1";
+                        lineIndex = oRows.O();
+                        oRows.i();
+                    }
+                    else
+                    {
+                        // Update and delete need a line id that matches one from the snapshot;
+                        // otherwise the command fails.
+                        if (!TextHelper.IsEmpty(itmlnid))
+                        {
+                          updalineids = updalineids + itmlnid + ",";
+                          int j = 0;
+                          for (; j < itemlineids.Length; j++)
+                          {
+                            if (itemlineids[j].Equals(itmlnid))
+                            {
+                              lineIndex = j;
+                              break;
+                            }
+                          }
+                          if (j == itemlineids.Length)
+                          {
+                            throw CodedErrors.F("500", "The line item of lineid {0} can not be found.", new object[1] { itmlnid });
+                          }
+                        }
+                        else
+                        {
+                            throw CodedErrors.F("500", "The {0} must be specified for " +
+                          "update or delete line items.", new object[1] { "itemlineid" });
+                        }
+                    }
+                    if (itmbhvr.ToUpper().Equals("DELETE"))
+                    {
+                        // Deleting shifts later lines down, so the snapshot is shifted the same
+                        // way to keep its indexes matching the current lines.
+                        oRows.u(lineIndex);
+                        Array.Copy(itemlineids, lineIndex + 1, itemlineids, lineIndex, itemlineids.Length - lineIndex - 1);
+                        Array.Resize(ref itemlineids, itemlineids.Length - 1);
+                        continue;
+                    }
+                    else if (itmbhvr.ToUpper().Equals("UPDATE"))
+                    {
+                        // On update a missing name or id keeps the value already on the line, so
+                        // that line is not cleared by an omitted input.
+                        if (itmnme == null)
+                        {
+                            itmnme = oRows.V(lineIndex);
+                        }
+                        if (itmid == null)
+                        {
+                            itmid = oRows.T(lineIndex);
+                        }
+                    }
+
+                    oRows.i(lineIndex, itmlnid);
+
+                }
+                else if (Hg() == 0)
+                {
+                    oRows.i();
+                }
+
+                if (!TextHelper.IsEmpty(itmnquty))
+                {
+                    // Quantities are formatted with 5 decimal places and money values with 2.
+                    oRows.s(lineIndex, lSy.cT(itmnquty, 5));
+                }
+                if (this.w(itmnvlue))
+                {
+                    oRows.p(lineIndex, lSy.cT(itmnvlue, 2));
+                }
+                if (this.w(itmid))
+                {
+                    oRows.M(lineIndex, itmid);
+                }
+                if (this.w(itmnme))
+                {
+                    oRows.w(lineIndex, itmnme);
+                }
+
+                if (this.w(itmquty))
+                {
+                    oRows.K(lineIndex, lSy.cT(itmquty, 5));
+                }
+                if (this.w(itmvlue))
+                {
+                    oRows.G(lineIndex, lSy.cT(itmvlue, 2));
+                }
+                // A lot number takes priority; the serial number is used only when no lot number
+                // is given.
+                if (this.w(itmln))
+                {
+                    oRows.Sk("Adjustments[" + lineIndex + "].LotNumber=" + itmln);
+                }
+                else if (this.w(itmserno))
+                {
+                    oRows.Sk("Adjustments[" + lineIndex + "].SerialNumber=" + itmserno);
+                    // Added or removed is applied only in add mode; any other value is ignored.
+                    if (this.w(itmsnaor) && Hg() == 0)
+                    {
+                        if (itmsnaor.Equals("Added"))
+                        {
+                            oRows.Sk("Adjustments[" + lineIndex + "].AddSerialNumber=" + itmserno);
+                        }
+                        else if (itmsnaor.Equals("Removed"))
+                        {
+                            oRows.Sk("Adjustments[" + lineIndex + "].RemoveSerialNumber=" + itmserno);
+                        }
+                    }
+                }
+                if (this.w(itmlcid))
+                {
+                    oRows.Sk("Adjustments[" + lineIndex + "].InventorySiteLocationId=" + itmlcid);
+                }
+                if (this.w(itmlname))
+                {
+                    oRows.Sk("Adjustments[" + lineIndex + "].InventorySiteLocationName =" + itmlname);
+                }
+            }
+            if (Hg() == 1)
+            {
+                // deleteabsentlines containing "invoicelineitems" removes every original line
+                // whose id was not named in the input. The check is a substring match on a comma
+                // list, so an id contained in a longer named id counts as present.
+                if(!TextHelper.IsEmpty(pi.GetInput("deleteabsentlines"))){
+                  string deleteAbsentVal = pi.GetInput("deleteabsentlines").ToLower();
+                  if(deleteAbsentVal.Contains("invoicelineitems")){
+                      for(int i = 0 ; i< itemlineids.Length ; i++ ){
+                        string itm = itemlineids[i];
+                        if(updalineids.IndexOf(itm) == -1){
+                          for(int j =0 ; j< oRows.O() ; j++){
+                            if(itm.Equals(oRows.i(j))){
+                              oRows.u(j);
+                              break;
+                            }
+                          }
+                        }
+                      }
+                  }
+                }
+    
+                // A transaction that had lines must keep at least one; use a transaction delete to
+                // remove the whole record.
+                if((Hg() == 1) && oRows.O() == 0 && orgCount != 0)
+                {
+                  throw CodedErrors.F("500",
+                                          "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id."
+                                          );
+                }
+            }
+        }
+
+        /// <summary>
+        /// Copies the saved record's header fields to the output. An empty oSet means all fields;
+        /// otherwise only the qbXML element names it contains are written.
+        /// </summary>
+        private void M(OperationContext pi, lqD oRows, lTq<string> oSet)
+        {
+          int setSize = oSet.i();
+          if (setSize == 0  || oSet.Contains("TxnID")){
+            pi.SetValue("id", oRows.z());}
+          
+          if (setSize == 0  || oSet.Contains("RefNumber"))
+          {
+            pi.SetValue("referencenumber", oRows.aD());
+          }
+          if (setSize == 0  || oSet.Contains("AccountRef"))
+          {
+            pi.SetValue("accountid", oRows.D());
+            pi.SetValue("account", oRows.M());
+          }
+          if (setSize == 0  || oSet.Contains("ClassRef"))
+          {
+            pi.SetValue("classid", oRows.T());
+            pi.SetValue("class", oRows.G());
+          }
+          if (setSize == 0  || oSet.Contains("CustomerRef"))
+          {
+            pi.SetValue("customerid", oRows.Q());
+            pi.SetValue("customername", oRows.F());
+          }
+          if(setSize == 0 || oSet.Contains("Memo")){
+            pi.SetValue("memo", oRows.K());
+          }
+          // Date, time created and time modified are written only when they have a value, so empty
+          // values are not output.
+          if ((setSize == 0  || oSet.Contains("TxnDate")) && !TextHelper.IsEmpty( oRows.aM()))
+          {
+            pi.SetValue("date", oRows.aM());
+          }
+          if (setSize == 0  || oSet.Contains("InventorySiteRef"))
+          {
+            pi.SetValue("inventorysiteid", oRows.Sk("InventorySiteId"));
+            pi.SetValue("inventorysite", oRows.Sk("InventorySiteName"));
+          }
+          if ((setSize == 0  || oSet.Contains("TimeCreated")) && ! TextHelper.IsEmpty( oRows.Sk("TimeCreated")))
+          {
+            pi.SetValue("timecreated", oRows.Sk("TimeCreated"));
+          }
+          if ((setSize == 0  || oSet.Contains("TimeModified")) && !TextHelper.IsEmpty( oRows.Sk("TimeModified")))
+          {
+            pi.SetValue("timemodified", oRows.Sk("TimeModified"));
+          }
+          if(setSize == 0  || oSet.Contains("EditSequence"))
+          {
+            pi.SetValue("editsequence", oRows.Sk("EditSequence"));
+          }
+          if (setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet"))
+          {
+            int temp = oRows.O();
+            pi.SetValue("itemcount", "" + temp);
+          }
+          // Line details are added as one aggregate only when IncludeLineItems is true and at
+          // least one line exists.
+          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.ToBoolean(pi.GetInput("IncludeLineItems"), false) && oRows.O() > 0)
+          {
+              pi.SetValue("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
+          }
+        }
+        /// <summary>
+        /// Writes line fields. With perLine each line becomes its own output row at index 0 along
+        /// with the header; otherwise all lines go into one row at indexes 0, 1, 2 and so on.
+        /// </summary>
+        private void y(OperationContext pi, lqD oRows, bool perLine, string nextRow, lTq<string> fieldSet) {
+
+          int index = -1;
+          for (int iter = 0; iter < oRows.O(); iter++)
+          {
+          if (perLine)
+          {
+              index = 0;
+          }
+          else
+          {
+            index ++;
+          }
+            pi.SetValueAt("itemid", oRows.T(iter), index);
+            pi.SetValueAt("itemname", oRows.V(iter), index);
+            pi.SetValueAt("itemlineid", oRows.i(iter), index);
+            if (!TextHelper.IsEmpty(oRows.h(iter)))
+            {
+              pi.SetValueAt("itemnewquantity", oRows.h(iter), index);
+            }
+            if (!TextHelper.IsEmpty(oRows.y(iter)))
+            {
+              pi.SetValueAt("itemnewvalue", oRows.y(iter), index);
+            }
+            if (!TextHelper.IsEmpty(oRows.x(iter)))
+            {
+              pi.SetValueAt("itemquantitydiff", oRows.x(iter), index);
+            }
+            if (!TextHelper.IsEmpty(oRows.e(iter)))
+            {
+              pi.SetValueAt("itemvaluediff", oRows.e(iter), index);
+            }
+            pi.SetValueAt("itemlotnumber", oRows.Sk("Adjustments[" + iter + "].LotNumber"), index);
+            pi.SetValueAt("itemserialnumber", oRows.Sk("Adjustments[" + iter + "].SerialNumber"), index);
+            pi.SetValueAt("itemserialnumberaddedorremoved", oRows.Sk("Adjustments[" + iter + "].SerialNumberAddedOrRemoved"), index);
+            pi.SetValueAt("iteminventorysitelocationid", oRows.Sk("Adjustments[" + iter + "].InventorySiteLocationId"), index);
+            pi.SetValueAt("iteminventorysitelocationname", oRows.Sk("Adjustments[" + iter + "].InventorySiteLocationName"), index);
+            // Line numbers in the output start at 1, while iter starts at 0.
+            pi.SetValueAt("itemlinenumber", "" + (iter + 1), index);
+
+            if (perLine)
+            {
+              this.M(pi, oRows, fieldSet);
+              pi.SetValue("rows@next", nextRow);
+              pi.EndRow();
+            }
+          }
+        }
+
+        protected internal void r(OperationContext pi, lqD oRows) {
+            this.V(pi, oRows,new lTq<string>());
+        }
+
+        protected internal void V(OperationContext pi, lqD oRows, lTq<string> fieldSet) {
+            this.h(pi, oRows, "", fieldSet);
+        }
+
+      /// <summary>
+      /// outputitem=lineitem gives one row per line; any other value gives one row that holds the
+      /// header and every line.
+      /// </summary>
+      protected internal void h(OperationContext pi, lqD oRows, string nextRow, lTq<string> fieldSet)
+      {
+            try
+            {
+              this.b(pi, null, oRows.HX());
+
+              string v = pi.GetInput("outputitem");
+              if (!TextHelper.IsEmpty(v) && v.Equals("lineitem")) {
+                this.y(pi, oRows, true, nextRow, fieldSet);
+              }
+              else
+              {
+                this.M(pi, oRows, fieldSet);
+                this.y(pi, oRows, false, nextRow, fieldSet);
+                pi.SetValue("rows@next", nextRow);
+                pi.EndRow();
+              }
+
+            }
+            catch(Exception e)
+            {
+              throw new iG(e);
+            }
+
+        }
+
+        /// <summary>
+        /// Each of these sets the operation on the request and then sends it through lay.Ij.
+        /// </summary>
+        protected internal void C(OperationContext pi, lqD oRows) {
+            oRows.ax();
+            lay.Ij(oRows, pi, null);
+        }
+
+        protected internal void N(OperationContext pi, lqD oRows, string value) {
+            oRows.WT(value);
+            lay.Ij(oRows, pi, null);
+        }
+
+        protected internal void b(OperationContext pi, lqD oRows) {
+            oRows.ai();
+            lay.Ij(oRows, pi, null);
+        }
+
+        protected internal void e(OperationContext pi, lqD oRows) {
+            oRows.Sk("UpdateAdjustInventory");
+            lay.Ij(oRows, pi, null);
+        }
+
+
+
+    }
+}

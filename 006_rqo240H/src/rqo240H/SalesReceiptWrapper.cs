@@ -1,0 +1,167 @@
+using System;
+using System.Collections;
+
+namespace rqo240H {
+	/// <summary>
+	/// The SalesReceipt wrapper (entity SalesReceipt) bound to an operation context, in the form of the other wrappers
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
+	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
+	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
+	/// </summary>
+	internal class SalesReceiptWrapper : ComponentWrapper, IDisposable {
+
+		private SalesReceipt client = null;
+
+		public SalesReceiptWrapper() {
+			client = new SalesReceipt(this, this);
+		}
+
+		public SalesReceiptWrapper(OperationContext settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		public void h(string value) {
+			try {
+				client.s(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void s(string value) {
+			try {
+				((SalesTxnBase)client).p(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public string F() {
+			return client.D();
+		}
+
+		public void C(string value) {
+			try {
+				client.G(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public string AW() {
+			return client.e();
+		}
+
+		public void Cd(string value) {
+			try {
+				client.K(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public int LineCount() {
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
+		}
+
+		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		public IList ItemLines() {
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
+		}
+
+		public void SetCustomField(string name, string value) {
+			try {
+				client.SetCustomField(name, value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Add() {
+			try {
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Get(string id) {
+			try {
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Update() {
+			try {
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Delete() {
+			try {
+				((QbxmlComponent)client).WG();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public string Sk(string config) {
+			try {
+				return client.Config(config);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public string Hq() {
+			return ((QbxmlComponent)client).GetLastRequest();
+		}
+
+		public string HX() {
+			return ((QbxmlComponent)client).GetLastResponse();
+		}
+
+		public void SB(string response) {
+			try {
+				client.LoadResponse(response);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Sd(int mode) {
+			try {
+				client.SetRequestMode(mode);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void SP(string version) {
+			try {
+				client.SetQbxmlVersion(version);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Sv(string connection) {
+			try {
+				client.SetConnectionString(connection);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+	}
+}

@@ -1,8 +1,0 @@
-namespace rqo240H {
-  /// <summary>Makes the attribute bags (operation inputs and rows).</summary>
-  internal static class WVM {
-    public static lua T() {
-      return new luS();
-    }
-  }
-}

@@ -71,7 +71,7 @@ namespace rqo240H
         {
             timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
             timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            // j is assigned here and again lower down; the second assignment, which has no length
+            // editSequence is assigned here and again lower down; the second assignment, which has no length
             // argument, is the one that stays.
             editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
             customerRef = new ReferenceField(this, "", "Customer", "CustomerRef", 0, 1, 2);
@@ -416,7 +416,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// T sets the item ListID through A.i, and z sets its full name through A.M.
+        /// SetItemId sets the item ListID through itemRef.SetListId, and SetItemName sets its full name through itemRef.SetFullName.
         /// </summary>
         public void SetItemId(string value)
         {

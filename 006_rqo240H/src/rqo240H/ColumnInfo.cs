@@ -102,7 +102,7 @@ namespace rqo240H {
 	internal class jjP { }
 	internal class jlj { }
 
-	/// <summary>A set of procedures: T adds, mI sorts by name, ma lists.</summary>
+	/// <summary>A set of procedures: Add adds, SortByName sorts by name, ToList lists.</summary>
 	internal class ProcedureSet {
 		private List<ProcedureInfo> items = new List<ProcedureInfo> ();
 		public void Add (ProcedureInfo item) { items.Add (item); }
@@ -110,7 +110,7 @@ namespace rqo240H {
 		public Wii<ProcedureInfo> ToList () { Wii<ProcedureInfo> list = new Wii<ProcedureInfo> (); list.AddRange (items); return list; }
 	}
 
-	/// <summary>A set of tables: T adds, mI sorts by name, ma lists, h gives an array.</summary>
+	/// <summary>A set of tables: Add adds, SortByName sorts by name, ToList lists, ToArray gives an array.</summary>
 	internal class TableSet {
 		private List<TableInfo> items = new List<TableInfo> ();
 		public void Add (TableInfo item) { items.Add (item); }

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// Base of the session and transport components: the timeout, config lines (Hj), the wait of a
+	/// Base of the session and transport components: the timeout, config lines (Config), the wait of a
 	/// caller on the worker, and the RecordToFile setting.
 	/// </summary>
 	internal class ConfigurableComponent : ComponentBase

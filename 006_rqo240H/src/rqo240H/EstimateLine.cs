@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// An EstimateLine (the Estimate wrapper lPj reads and writes its lines as EstimateLine): the sales line fields of GqG
-	/// and the estimate's own MarkupRate (F/M) and MarkupRatePercent (e/N), which the wrapper reads and sets on
+	/// and the estimate's own MarkupRate (F/M) and MarkupRatePercent (GetMarkupRatePercent/N), which the wrapper reads and sets on
 	/// EstimateLine itself (its GqG/QbRefAggregateField members it reaches through casts).
 	/// </summary>
 	internal sealed class EstimateLine : GqG

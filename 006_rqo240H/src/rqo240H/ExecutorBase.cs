@@ -14,7 +14,7 @@ namespace rqo240H {
 
 	/// <summary>
 	/// The base of the SQL statement executors (INSERT lan, SELECT, UPDATE, DELETE) and of the schema procedures:
-	/// reads the operation's input (operationInput), the connection (driverConnection), the statement (parsedStatement) and the object it works on (W the
+	/// reads the operation's input (operationInput), the connection (driverConnection), the statement (parsedStatement) and the object it works on (objectType the
 	/// object type, did the object name, lineItemObjectName the line item), builds the request with SqlRequestBuilder, runs the qb… operation the
 	/// registry (registry) names and writes back the records it returns.
 	/// </summary>
@@ -137,7 +137,7 @@ namespace rqo240H {
 		/// column of the line (its property under the line's element, as InvoiceLineRet_ItemRef_FullName) takes the
 		/// value the record holds at the line's index, another column the record's one value. A record holds line n+1 of
 		/// an element under Element[n+1]_ and each line's XML under ElementAgg when its operation wrote them so (SearchExecutorBase.tv:
-		/// p; lSy.Lines, which b also applies to the XML SearchExecutorBase hands on, xmlentry); the credit lines of a journal entry
+		/// p; lSy.Lines, which WriteLineItemRecords also applies to the XML SearchExecutorBase hands on, xmlentry); the credit lines of a journal entry
 		/// (JournalCreditLine) follow its debit lines, LineType telling them apart. The key column gets record|line and
 		/// the object's id column (InvoiceId) the record's id. Unless all, a line asked for (idLinePart) is written alone. Gives
 		/// the next page mark (rows@next) of the last record.
@@ -190,7 +190,7 @@ namespace rqo240H {
 			return property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
 		}
 
-		/// <summary>The name under which a record holds a column's values, as K reads them, or null.</summary>
+		/// <summary>The name under which a record holds a column's values, as WriteRecords reads them, or null.</summary>
 		private static string Held (ResultRecord record, TableColumns table, ColumnInfo column) {
 			string key = Key (table, column);
 			foreach (string name in new string[] { table.PropertyOf (column.Name), key, key + "#", column.Name })

@@ -143,7 +143,7 @@ namespace rqo240H {
 		// Replaces Special characters with their entity in a string and
 		// returns the result
 		public static string b(string text) {
-			// This is the inverse of V: code points above 127 become decimal references, and
+			// This is the inverse of Decode: code points above 127 become decimal references, and
 			// hexadecimal references that are already present pass through unchanged so that they
 			// are not double-encoded.
 			string result = "";
@@ -270,7 +270,7 @@ namespace rqo240H {
 		
 		// Fixes a string with double-encoded characters
 		public string GetRepairedText(ParsedElement element) {
-			// The repair only runs when o is set. Any character in the range 127–159 is taken as a
+			// The repair only runs when repairEncoding is set. Any character in the range 127–159 is taken as a
 			// sign that bytes were read as Latin-1. The text is re-encoded to Latin-1 bytes and
 			// then decoded as Windows-1252, which maps that range to printable characters.
 			if (repairEncoding) {

@@ -151,28 +151,28 @@ namespace rqo240H
 			string result;
 			result = appliedAmount.GetValue();
 			return result;
-		} //F
+		} //GetAppliedAmount
 	
 		public string GetBalanceRemaining()
 		{
 			string result;
 			result = balanceRemaining.GetValue();
 			return result;
-		} //h
+		} //GetBalanceRemaining
 	
 		public int GetFinanceCharge()
 		{
 			int result;
 			result = financeCharge.GetState();
 			return result;
-		} //l
+		} //GetFinanceCharge
 	
 		public bool IsPaid()
 		{
 			bool result;
 			result = isPaid.GetValue();
 			return result;
-		} //M
+		} //IsPaid
 	
 		public string Q()
 		{
@@ -212,7 +212,7 @@ namespace rqo240H
 		public void SetFinanceCharge ( int value )
 		{
 			financeCharge.SetState ( value );
-		} //gL
+		} //SetFinanceCharge
 	
 		public void gj ( string value )
 		{

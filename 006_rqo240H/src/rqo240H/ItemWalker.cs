@@ -1,7 +1,7 @@
 using System.Collections;
 
 namespace rqo240H {
-  /// <summary>Walks a collection: Hf tells whether an item is left, SZ gives it.</summary>
+  /// <summary>Walks a collection: HasNext tells whether an item is left, Next gives it.</summary>
   internal class ItemWalker {
     private readonly IEnumerator e;
     private bool ready;

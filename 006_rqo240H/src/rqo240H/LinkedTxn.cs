@@ -90,12 +90,12 @@ namespace rqo240H
 		{
 			string value = txnId.GetValue();
 			return value;
-		}	//T
+		}	//GetTxnId
 		public string GetTxnType()
 		{
 			string value = txnType.GetValue();
 			return value;
-		}	//x
+		}	//GetTxnType
 		public string F()
 		{
 			string value = txnDate.GetValue();
@@ -105,12 +105,12 @@ namespace rqo240H
 		{
 			string value = refNumber.GetValue();
 			return value;
-		}	//r
+		}	//GetRefNumber
 		public string GetLinkType()
 		{
 			string value = linkType.GetValue();
 			return value;
-		}	//p
+		}	//GetLinkType
 		/// <summary>
 		/// The amount is read through AmountField's GetTxnId() rather than GetRefNumber(), which the other accessors use.
 		/// </summary>
@@ -118,6 +118,6 @@ namespace rqo240H
 		{
 			string value = amount.GetValue();
 			return value;
-		}	//e
+		}	//GetAmount
 	}//LinkedTxn
 }

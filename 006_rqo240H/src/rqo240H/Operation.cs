@@ -1,6 +1,6 @@
 namespace rqo240H {
   /// <summary>
-  /// One operation (stored procedure): mU runs it against the context, reading its inputs and
+  /// One operation (stored procedure): Run runs it against the context, reading its inputs and
   /// writing its rows there; mj gives its display text.
   /// </summary>
   internal interface Operation {

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace rqo240H {
   /// <summary>
   /// The context an operation (Operation.Run) runs in. It holds the inputs (an AttributeBag), the objects the
-  /// caller hands on by name (such as "connection"), and the row sink: aZ/jW set values of the
-  /// current row, SY ends it. Ended rows go to the RowReceiver given, else to the list Rows().
+  /// caller hands on by name (such as "connection"), and the row sink: SetValue/SetValueAt set values of the
+  /// current row, EndRow ends it. Ended rows go to the RowReceiver given, else to the list Rows().
   /// </summary>
   internal class OperationContext {
     private readonly AttributeBag input;
@@ -82,8 +82,8 @@ namespace rqo240H {
       AttributeBag done = row;
       row = RowFactory.NewRow();
       if (sink != null && parent != null) {
-        // While target.aU handles the row, it is the current row of the context that ran jc, so
-        // the target can change it and end it there with SY.
+        // While target.aU handles the row, it is the current row of the context that ran RunNestedInto, so
+        // the target can change it and end it there with EndRow.
         AttributeBag previous = parent.row;
         parent.row = done;
         sink.ReceiveRow(done);
@@ -97,12 +97,12 @@ namespace rqo240H {
       }
     }
 
-    /// <summary>Starts the current row afresh (values not ended by SY are dropped).</summary>
+    /// <summary>Starts the current row afresh (values not ended by EndRow are dropped).</summary>
     public void RestartRow(object item) {
       row = RowFactory.NewRow();
     }
 
-    /// <summary>Ends the current row (as SY) with an information message of the operation.</summary>
+    /// <summary>Ends the current row (as EndRow) with an information message of the operation.</summary>
     public void EndRowWithMessage(string name, string message) {
       messages.Add(new string[] { name, message });
       EndRow();

@@ -19,7 +19,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// The owner accessors below return false without an owner, except M, which
+		/// The owner accessors below return false without an owner, except IsMaxLengthEnforced, which
 		/// returns true.
 		/// </summary>
 		public bool IsSecondaryNaming()
@@ -348,8 +348,8 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// renderMode is set only for the duration of Zg and is then reset to -1. It is not
-		/// restored if Zg throws.
+		/// renderMode is set only for the duration of ToXml and is then reset to -1. It is not
+		/// restored if ToXml throws.
 		/// </summary>
 		internal string e(int mode)
 		{

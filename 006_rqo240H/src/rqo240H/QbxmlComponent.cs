@@ -18,7 +18,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public bool IsRegionalVersion()
     {
-        // This holds for every prefix that makes i() true, and also for "CA".
+        // This holds for every prefix that makes IsUkOrAustraliaVersion() true, and also for "CA".
         bool result = qbxmlVersion.StartsWith("CA", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("OZ", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("AU", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("UK", System.StringComparison.Ordinal);
         return  result?true:false;
     }
@@ -108,7 +108,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
     
     
     /// <summary>
-    /// Gives the element name that GetAddStart(), G(), u(), T(), IsObjectElement() and x() wrap around the request body
+    /// Gives the element name that GetAddStart(), GetAddEnd(), GetModStart(), GetModEnd(), IsObjectElement() and Export() wrap around the request body
     /// and the export content.
     /// </summary>
     internal abstract System.String GetObjectName();
@@ -128,7 +128,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
     /// <summary>
     /// Opening tags for an add request. If GetObjectName() returns "X", the result is
-    /// "&lt;XAddRq&gt;&lt;XAdd&gt;", and G() returns the matching "&lt;/XAdd&gt;&lt;/XAddRq&gt;".
+    /// "&lt;XAddRq&gt;&lt;XAdd&gt;", and GetAddEnd() returns the matching "&lt;/XAdd&gt;&lt;/XAddRq&gt;".
     /// </summary>
     internal System.String GetAddStart()
     {
@@ -158,7 +158,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
 	/// <summary>
 	/// Opening tags for a modify request. If GetObjectName() returns "X", the result is
-	/// "&lt;XModRq&gt;&lt;XMod&gt;", and T() gives the matching close.
+	/// "&lt;XModRq&gt;&lt;XMod&gt;", and GetModEnd() gives the matching close.
 	/// </summary>
 	internal System.String GetModStart()
     {
@@ -354,7 +354,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
 	/// <summary>
 	/// Full request layout: prolog from p(), opening tags, body, closing tags, then the trailer
-	/// from base.D(). h() later strips the message set wrapper by looking for that same trailer.
+	/// from base.D(). StripMessageSet() later strips the message set wrapper by looking for that same trailer.
 	/// </summary>
 	protected internal virtual System.String BuildRequest(int operation, System.String start, System.String end)
 	{
@@ -398,7 +398,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <returns> xml document</returns>
 	public virtual System.String Export()
 	{
-		// h() reports this flag, so fields can see during BuildRequestBody() that the body is being built for
+		// IsExporting() reports this flag, so fields can see during BuildRequestBody() that the body is being built for
 		// export.
 		isExporting = true;
 		// With an Id set, the export carries the edit fields (7). Without one it carries the add
@@ -423,7 +423,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		content = content + openTag + body + closeTag;
         
         // The MIC covers only the content, meaning the sender elements and the object element, and
-        // not the prolog or the root tag. T() recomputes it over exactly this span, so the content
+        // not the prolog or the root tag. Import() recomputes it over exactly this span, so the content
         // must not be changed after it is computed.
         int mic = MessageIntegrityCode.Compute(content);
         System.String document;
@@ -498,7 +498,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			
 			int exportStart = document.IndexOf("<AcctSync-Export", System.StringComparison.Ordinal);
 			// Searching from exportStart + 1 skips the root tag's own '<', so this finds the first
-			// child element. The span from here to the closing root tag is what x() hashed.
+			// child element. The span from here to the closing root tag is what Export() hashed.
 			int contentStart = document.IndexOf("<", exportStart + 1, System.StringComparison.Ordinal);
 			int exportEnd = document.IndexOf("</AcctSync-Export>", System.StringComparison.Ordinal);
 			
@@ -593,7 +593,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
     
 	/// <summary>
-	/// Adds one DataExtRet entry to the custom field lists O and customFieldValues. It needs both a DataExtName
+	/// Adds one DataExtRet entry to the custom field lists customFieldNames and customFieldValues. It needs both a DataExtName
 	/// and a DataExtValue element, and otherwise error 901 is raised.
 	/// </summary>
 	public void AddCustomFieldEntry(System.String dataExt)
@@ -627,7 +627,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
 	/// <summary>
 	/// Spreads the children of the first response element over the fields. Anything that matches no
-	/// field and is not a line element goes into L and N, and every DataExtRet is added to O and
+	/// field and is not a line element goes into unmatchedNames and unmatchedValues, and every DataExtRet is added to customFieldNames and
 	/// customFieldValues.
 	/// </summary>
 	protected internal void ReadFields(ExpandedXmlStreamParser parser, bool importing)
@@ -705,7 +705,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
 	
 	/// <summary>Parses through the xml response object, setting all component fields accordingly. Nested
-	/// elements are handled via the Xo override.</summary>
+	/// elements are handled via the ParseOtherElements override.</summary>
 	/// <param name="response">String of xml to be parsed.</param>
 	/// <param name="importing">True if the parsing is during an import operation.</param>
 	protected internal virtual void ParseResponse(System.String response, bool importing)
@@ -761,7 +761,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     return result;
 				}
 				// For codes that hM() accepts, the error becomes a warning through M() and "" is
-				// returned, so y() skips parsing the response.
+				// returned, so SendAndParse() skips parsing the response.
 				if (this.IsWarningCode(statusCode))
 				{
 					ReportWarning(statusCode, error.GetErrorMessage());
@@ -795,7 +795,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			base.T("\n\n*** DEBUGGING INFO --- Outgoing To QB: \n" + request);
 		}
 
-        // When the prolog option is off, B records the request with its message set wrapper
+        // When the prolog option is off, lastRequest records the request with its message set wrapper
         // stripped.
         lastRequest = request;
 
@@ -803,7 +803,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 			lastRequest = StripMessageSet(lastRequest);
 		}
-		// In async mode nothing is sent and nothing is parsed. Only B is left set.
+		// In async mode nothing is sent and nothing is parsed. Only lastRequest is left set.
 		if (requestMode == 1)
 		{
 			// Async
@@ -918,7 +918,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <summary>Sets the request mode.</summary>
 	public void SetRequestMode(int mode)
 	{
-        // Only 0 (sync) and 1 (async) are accepted. H is left unchanged on any other value.
+        // Only 0 (sync) and 1 (async) are accepted. requestMode is left unchanged on any other value.
         bool valid = mode == 1 || mode == 0;
 		if (!valid)
 		{
@@ -1232,7 +1232,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		else
 		{
-		    // An empty value removes the cached entry, so D() then returns "" for it.
+		    // An empty value removes the cached entry, so GetCustomField() then returns "" for it.
 		    if (!value.Equals(""))
 			{
 				customFieldValues.SetAt(value, position);

@@ -661,7 +661,7 @@ namespace rqo240H
 					else
 					{
 						// TimeTracking and VehicleMileage are checked before the list and
-						// transaction tests. Any type outside those groups falls through to NK for
+						// transaction tests. Any type outside those groups falls through to BuildSpecialCriteria for
 						// its special criteria.
 						skip = !IsListQuery();
 						if (!skip)
@@ -2184,7 +2184,7 @@ namespace rqo240H
 			}
 			request += BuildIncludeRetElements();
 
-			// Unlike mD, this OwnerID check does not test for version 2.0.
+			// Unlike BuildRequest, this OwnerID check does not test for version 2.0.
 			skip = base.IsOnline() || this.i();
 
 			if (!skip)

@@ -421,7 +421,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Online requests need at least 2.0, so a lower version is raised to 2.0 and kept in k.
+		/// Online requests need at least 2.0, so a lower version is raised to 2.0 and kept in qbxmlVersion.
 		/// Exact legacy versions are matched first. After that, versions at or below 3.1 keep any
 		/// regional prefix, and higher ones lose it. For example, CA3.0 stays CA3.0 and CA5.0
 		/// becomes 5.0.
@@ -485,9 +485,9 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// True when the current version k is at or below the given version. A regional prefix on
+		/// True when the current version qbxmlVersion is at or below the given version. A regional prefix on
 		/// either side is ignored. An empty argument, or any version that fails to parse, also
-		/// counts as true. For example, with k = "CA3.0", IsVersionAtMost("3.1") compares 3.0 with 3.1 and
+		/// counts as true. For example, with qbxmlVersion = "CA3.0", IsVersionAtMost("3.1") compares 3.0 with 3.1 and
 		/// returns true.
 		/// </summary>
 		public bool IsVersionAtMost(string version)
@@ -535,7 +535,7 @@ namespace rqo240H
 		/// <summary>
 		/// True when version is at or above required. When required has a regional prefix, version
 		/// must have one as well, otherwise the result is false. Only the two-letter prefix is
-		/// removed, and the prefix codes themselves are not compared. For example, l("CA2.0",
+		/// removed, and the prefix codes themselves are not compared. For example, IsVersionAtLeast("CA2.0",
 		/// "CA3.0") compares 2.0 with 3.0 and returns false. A value without a dot returns false. A
 		/// part that is not a number throws.
 		/// </summary>
@@ -2258,7 +2258,7 @@ namespace rqo240H
 			try
 			{
 				busy = true;
-				// The connection string is parsed again on every request, so edits made through hl
+				// The connection string is parsed again on every request, so edits made through SetConnectionString
 				// or SetConnectionStringValue take effect on the next call. A parse error throws
 				// here, before any transport is used.
 				RebuildFromConnectionString(false);

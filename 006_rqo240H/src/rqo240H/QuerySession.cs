@@ -20,7 +20,7 @@ namespace rqo240H {
 		public void KeepResult (string name, AttributeBag value) { info [name] = value; }
 	}
 
-	/// <summary>The rows of a query, read forward: YZ moves to the next, ValueAt(i) reads a value, mf names the columns.</summary>
+	/// <summary>The rows of a query, read forward: Next moves to the next, ValueAt(i) reads a value, ColumnNames names the columns.</summary>
 	internal class QueryRows {
 		private StatementResult result;
 		private int row = -1;

@@ -34,7 +34,7 @@ namespace rqo240H {
       return s;
     }
     /// <summary>
-    /// T and V both read Terms, in the opposite order (F then A) to the ARAccount getters.
+    /// GetTermsId and GetTermsName both read Terms, in the opposite order (F then A) to the ARAccount getters.
     /// </summary>
     public string GetTermsId() {
       string s = termsRef.GetListId();

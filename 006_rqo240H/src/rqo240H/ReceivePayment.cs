@@ -51,7 +51,7 @@ return GetCreditCardTxnInfo ();
 else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputInfo/", System.StringComparison.Ordinal)) {
 if (!property.IsRead ()) {
 // 41 is the length of the prefix "CreditCardTxnInfo/CreditCardTxnInputInfo/", so only the
-// sub-field name after it reaches k.
+// sub-field name after it reaches creditCardTxnInfo.
 creditCardTxnInfo.SetFieldText(StringHelpers.SliceFrom(property.GetName (), 41), property.GetValue());
 }
 else {

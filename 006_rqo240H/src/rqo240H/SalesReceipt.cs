@@ -52,7 +52,7 @@ namespace rqo240H
 
             //  Initialize these first....
             base.L = new ReferenceField(this, "", "Customer", "CustomerRef", 1, 1, 2);
-            // The fields are created before any property is set on them, because F and base.t are
+            // The fields are created before any property is set on them, because creditCardTxnInfo and base.t are
             // configured just below.
             totalAmount = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
             depositToAccountRef = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace rqo240H {
-	/// <summary>A data provider: catalog calls and statement execution. ScriptProvider serves them from scripts; f is an inner provider.</summary>
+	/// <summary>A data provider: catalog calls and statement execution. ScriptProvider serves them from scripts; innerProvider is an inner provider.</summary>
 	internal abstract class DataProvider {
 		public abstract bool Rt ();
 		public abstract void LL (bool flag);
@@ -64,7 +64,7 @@ namespace rqo240H {
 		public StatementTableKind TableKindOf (CommandContent fy) { return new TableKindValue (TableKindCode.Default); }
 	}
 
-	/// <summary>What a command runs: its values (Values), its kind (G: 1 a table statement, 4 a procedure call) and its statement (Statement).</summary>
+	/// <summary>What a command runs: its values (Values), its kind (Kind: 1 a table statement, 4 a procedure call) and its statement (Statement).</summary>
 	internal class CommandContent {
 		private ValueMap<string, object> values;
 		private ParsedStatement statement;

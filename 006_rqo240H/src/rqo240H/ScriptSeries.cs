@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Xml;
 
 namespace rqo240H {
-	/// <summary>A script file: its source text (Source), where it came from (h: ScriptSeries.Folder, ScriptSeries.Resources or ScriptSeries.R) and its path (FilePath).</summary>
+	/// <summary>A script file: its source text (Source), where it came from (Origin: ScriptSeries.Folder, ScriptSeries.Resources or ScriptSeries.R) and its path (FilePath).</summary>
 	internal class ScriptFile {
 		public string Source;
 		public int Origin;
@@ -27,7 +27,7 @@ namespace rqo240H {
 	/// <summary>The kind of an &lt;api:set&gt; element.</summary>
 	internal class lTW { }
 
-	/// <summary>A script element: F its kind (lBP, lTW or its tag name), Attributes its attributes, ChildCount()/Child(i) its children.</summary>
+	/// <summary>A script element: Kind its kind (lBP, lTW or its tag name), Attributes its attributes, ChildCount()/Child(i) its children.</summary>
 	internal class ScriptElement {
 		public object Kind;
 		public string Tag;

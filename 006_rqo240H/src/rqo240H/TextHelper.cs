@@ -19,12 +19,12 @@ namespace rqo240H {
       return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
     }
 
-    /// <summary>Equal, ignoring case (as uN).</summary>
+    /// <summary>Equal, ignoring case (as EqualsIgnoreCase).</summary>
     public static bool uH(string a, string b) {
       return EqualsIgnoreCase(a, b);
     }
 
-    /// <summary>s read as a boolean (as uE).</summary>
+    /// <summary>s read as a boolean (as ToBoolean).</summary>
     public static bool uj(string s, bool fallback) {
       return ToBoolean(s, fallback);
     }
@@ -39,7 +39,7 @@ namespace rqo240H {
       return list == null ? -1 : Array.FindIndex(list, x => EqualsIgnoreCase(x, s));
     }
 
-    /// <summary>The index of s in list, ignoring case, or -1 (as uV).</summary>
+    /// <summary>The index of s in list, ignoring case, or -1 (as IndexOfIgnoreCase).</summary>
     public static int uF(string[] list, string s) {
       return IndexOfIgnoreCase(list, s);
     }

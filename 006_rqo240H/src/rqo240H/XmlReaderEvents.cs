@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The events XmlPathReader fires while it reads a text with events on (Su): an element opens (StartElement), text
-	/// (gL, entities resolved), an element closes (LP; an empty element fires both).
+	/// (gL, entities resolved), an element closes (EndElement; an empty element fires both).
 	/// </summary>
 	internal interface XmlReaderEvents
 	{

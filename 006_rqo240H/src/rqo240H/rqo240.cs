@@ -154,7 +154,7 @@ namespace rqo240H {
 		}
 		
 		/// <summary>
-		/// A message without a code gets code 0, which J treats as "No error."
+		/// A message without a code gets code 0, which DefaultMessage treats as "No error."
 		/// </summary>
 		public ComponentException(string message) : 
 				this(0, message) {
@@ -162,7 +162,7 @@ namespace rqo240H {
 		
 		/// <summary>
 		/// Copies the code from the wrapped exception, so a non-ComponentException inner exception gets code 700.
-		/// This calls gv on inner directly, so inner must be non-null.
+		/// This calls PickCode on inner directly, so inner must be non-null.
 		/// </summary>
 		public ComponentException(Exception inner, string message) : 
 				this(inner, ComponentException.PickCode(inner), message) {
@@ -244,7 +244,7 @@ namespace rqo240H {
 						return result;
 					case 3101:
 						// This code maps into the 100 range rather than the 800 range used by its
-						// neighbours. For example, 3101 gives 106, whose text in J is "Invalid
+						// neighbours. For example, 3101 gives 106, whose text in DefaultMessage is "Invalid
 						// dollar amount."
 						result = 106;
 						return result;
@@ -306,7 +306,7 @@ namespace rqo240H {
 		}
 		
 		/// <summary>
-		/// Maps a numeric error code to readable text. Codes 651 to 655 are the targets of i for
+		/// Maps a numeric error code to readable text. Codes 651 to 655 are the targets of MapQuickBooksCode for
 		/// 2000 to 2040, so those two tables must change together.
 		/// </summary>
 		internal static string DefaultMessage(int code)

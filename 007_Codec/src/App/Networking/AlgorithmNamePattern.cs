@@ -3,8 +3,8 @@ using System.Text.RegularExpressions;
 namespace App.Networking
 {
 	/// <summary>
-	/// A compiled regular expression: P and Match give a RegexReplacer over every match in the
-	/// text, w replaces. The int options are 1 ignore case, 2 multi-line, 4 dot matches newline.
+	/// A compiled regular expression: FindAll and Match give a RegexReplacer over every match in the
+	/// text, ReplaceAll replaces. The int options are 1 ignore case, 2 multi-line, 4 dot matches newline.
 	/// </summary>
 	internal sealed class AlgorithmNamePattern
 	{

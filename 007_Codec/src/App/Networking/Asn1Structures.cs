@@ -182,7 +182,7 @@ namespace App.Networking
 		}
 	}
 
-	/// <summary>Certificate (RFC 5280): v the TBS part, n the signature algorithm.</summary>
+	/// <summary>Certificate (RFC 5280): Tbs the TBS part, SignatureAlgorithmId the signature algorithm.</summary>
 	internal sealed class CertificateAsn1 : SequenceValue
 	{
 		internal TbsCertificateAsn1 TbsCertificate = new TbsCertificateAsn1();
@@ -193,7 +193,7 @@ namespace App.Networking
 		protected override Asn1Value[] Fields() { return new Asn1Value[] { TbsCertificate, SignatureAlgorithm, SignatureValue }; }
 	}
 
-	/// <summary>A decoded certificate of the file stores: h the structure, F/Export its DER bytes.</summary>
+	/// <summary>A decoded certificate of the file stores: Structure the structure, EncodedBytes/Export its DER bytes.</summary>
 	internal sealed class CertificateData
 	{
 		internal CertificateAsn1 Structure = new CertificateAsn1();

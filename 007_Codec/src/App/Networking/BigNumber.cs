@@ -6,9 +6,9 @@ namespace App.Networking
 {
 	/// <summary>
 	/// The library's immutable big integer, in the instance form its callers use
-	/// (new BigNumber(1, magnitude), v = ModPow, n = Multiply, Q = Mod, F = Add, o = Subtract,
-	/// L = ModInverse, D = Gcd, W = ToByteArray, b = BitLength, c = sign, wA = CompareTo,
-	/// wo = ToString(radix)). The arithmetic is System.Numerics.BigInteger's.
+	/// (new BigNumber(1, magnitude), ModPow = ModPow, Times = Multiply, Modulo = Mod, Plus = Add, Minus = Subtract,
+	/// ModInverse = ModInverse, CommonDivisor = Gcd, ToBigEndianBytes = ToByteArray, BitSize = BitLength, Sign = sign, CompareWith = CompareTo,
+	/// ToRadixString = ToString(radix)). The arithmetic is System.Numerics.BigInteger's.
 	/// </summary>
 	internal sealed class BigNumber : IComparable
 	{
@@ -194,7 +194,7 @@ namespace App.Networking
 		}
 	}
 
-	/// <summary>Array copies under the names the library calls: b copies a range (Array.Copy), U is the tick count in milliseconds.</summary>
+	/// <summary>Array copies under the names the library calls: CopyElements copies a range (Array.Copy), TickMilliseconds is the tick count in milliseconds.</summary>
 	internal sealed class ArrayUtil
 	{
 		public static void CopyElements(Array source, int sourceIndex, Array target, int targetIndex, int count) { Array.Copy(source, sourceIndex, target, targetIndex, count); }

@@ -5,8 +5,8 @@ using System.Security.Cryptography;
 namespace App.Networking
 {
 	/// <summary>
-	/// The byte and text helpers the library calls: text to bytes and back (JP/Jr one byte a
-	/// character, Jc/Je and Ji/Jy UTF-8, Jn/JA a named charset), sub-strings and sub-arrays,
+	/// The byte and text helpers the library calls: text to bytes and back (EncodeLatin1/DecodeLatin1 one byte a
+	/// character, EncodeUtf8/DecodeUtf8 and Utf8Bytes/Utf8String UTF-8, EncodeCharset/DecodeCharset a named charset), sub-strings and sub-arrays,
 	/// big- and little-endian integers, splitting and joining, PEM armour, and the encodings
 	/// by the Transcoder format codes (1 Base64, 6 MD5, 7 SHA-1, 8 hex, 15 SHA-256).
 	/// </summary>

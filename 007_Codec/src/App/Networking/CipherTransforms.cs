@@ -268,7 +268,7 @@ namespace App.Networking
 
 namespace App.Networking
 {
-	/// <summary>A StreamWrapper over a memory stream: F its length, O its bytes, H clears it.</summary>
+	/// <summary>A StreamWrapper over a memory stream: GetLength its length, ToArray its bytes, Clear clears it.</summary>
 	internal sealed class BufferStream : StreamWrapper
 	{
 		internal BufferStream() : base(new System.IO.MemoryStream()) { }

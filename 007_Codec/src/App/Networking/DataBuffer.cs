@@ -5,8 +5,8 @@ using System.Text;
 namespace App.Networking
 {
 	/// <summary>
-	/// The library's list: an ArrayList under the member names its callers use (X add, Q count,
-	/// m/b get, n insert, k remove at, L last item, P empty). The same list stands in
+	/// The library's list: an ArrayList under the member names its callers use (AddItem add, ItemCount count,
+	/// GetAt/ValueAt get, InsertAt insert, DeleteAt remove at, LastItem last item, IsEmpty empty). The same list stands in
 	/// Codec/___.cs (TrackedArrayList) and Hashing/masterpieceC.cs (ItemList) under other names.
 	/// </summary>
 	internal class DataBuffer : ArrayList
@@ -42,7 +42,7 @@ namespace App.Networking
 	{
 	}
 
-	/// <summary>A StringBuilder under the names its callers use: yf append, U set the length (SetLength(0) clears), r text, w length.</summary>
+	/// <summary>A StringBuilder under the names its callers use: Add append, SetLength set the length (SetLength(0) clears), Text text, Length length.</summary>
 	internal sealed class TextBuilder
 	{
 		private readonly StringBuilder text;
@@ -65,7 +65,7 @@ namespace App.Networking
 
 	/// <summary>
 	/// One "Name[index]=value" config line: a get when there is no '=', a set otherwise. The
-	/// library reads it under three sets of names (w/F/D/Q/r…, Matches/IsQuery/GetBool…,
+	/// library reads it under three sets of names (NameEquals/HasNoValue/ValueAsBool/ValueAsInt/Value…, Matches/IsQuery/GetBool…,
 	/// NameIs/IsGet/GetBoolean…).
 	/// </summary>
 	internal sealed class ConfigProperty

@@ -4,8 +4,8 @@ using System.Collections;
 namespace App.Networking
 {
 	/// <summary>
-	/// An HTTP/2 connection as the frame classes use it: c the header fields of the frame being built,
-	/// P the connection's header compression state.
+	/// An HTTP/2 connection as the frame classes use it: HeaderFields the header fields of the frame being built,
+	/// GetState the connection's header compression state.
 	/// </summary>
 	internal sealed class Connection
 	{
@@ -16,8 +16,8 @@ namespace App.Networking
 	}
 
 	/// <summary>
-	/// The header compression state of an HTTP/2 connection: n the decoding table, T the encoding
-	/// table, U the header names never indexed (comma separated), I/j the header table size, m the
+	/// The header compression state of an HTTP/2 connection: GetDecodingTable the decoding table, GetEncodingTable the encoding
+	/// table, GetSensitiveHeaders the header names never indexed (comma separated), GetHeaderTableSize/SetHeaderTableSize the header table size, AddLog the
 	/// connection log.
 	/// </summary>
 	internal sealed class Http2State

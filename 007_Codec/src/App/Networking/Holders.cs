@@ -298,7 +298,7 @@ namespace App.Networking
 		}
 	}
 
-	/// <summary>RegexReplacer's match cursor: the matches (Matches), the unmatched span before the current match (i..E), its end (MatchEnd), the at-end flag (AtEnd) and the input text (Input).</summary>
+	/// <summary>RegexReplacer's match cursor: the matches (Matches), the unmatched span before the current match (PreviousEnd..MatchStart), its end (MatchEnd), the at-end flag (AtEnd) and the input text (Input).</summary>
 	internal sealed class MatchState
 	{
 		internal System.Text.RegularExpressions.MatchCollection Matches;

@@ -10,8 +10,8 @@ namespace App.Networking
 	/// <summary>
 	/// The TCP client the stream components build on (SshTransport, TransferChannel, the stream
 	/// side of SyslogRouter). A reader thread takes what the socket receives; in single-line mode
-	/// (SetSingleLineMode) it is cut into lines at the EOL bytes (SetEol) for hV to read, otherwise, while AcceptData
-	/// (SetAcceptData) is on, it goes to OnDataReceived under SyncRoot. Connecting and disconnecting (u, de,
+	/// (SetSingleLineMode) it is cut into lines at the EOL bytes (SetEol) for ReadLine to read, otherwise, while AcceptData
+	/// (SetAcceptData) is on, it goes to OnDataReceived under SyncRoot. Connecting and disconnecting (ChangeConnection, SetConnectionActive,
 	/// SetConnected) report through HandleDisconnect / FireDisconnected and the owner's IDataEvents.
 	/// </summary>
 	internal class PacketWriter : ExpectSession

@@ -83,7 +83,7 @@ namespace App.Networking
 		internal static bool ContentEquals(byte[] a, byte[] b) { return ByteUtil.AreEqual(a, b); }
 	}
 
-	/// <summary>A file path: P exists, r length, I last-write time, L delete, w create.</summary>
+	/// <summary>A file path: Exists exists, GetLength length, LastWriteTicks last-write time, Delete delete, Create create.</summary>
 	internal sealed class FileTarget
 	{
 		private readonly string path;
@@ -105,7 +105,7 @@ namespace App.Networking
 		internal static Stream Open(string path, FileMode mode, FileAccess access, FileShare share) { return File.Open(path, mode, access, share); }
 	}
 
-	/// <summary>UTF-8 text: v encodes, n decodes, L and r name the charset.</summary>
+	/// <summary>UTF-8 text: Encode encodes, Decode decodes, CharsetName and EncodingName name the charset.</summary>
 	internal static class TextConverter
 	{
 		internal static string CharsetName() { return "UTF-8"; }

@@ -548,7 +548,7 @@ namespace nsoftware.Sys.Internal.Public
 
 	/// <summary>
 	/// Schannel credentials a SecureChannel keeps and hands on for resuming a session, with the settings they
-	/// were acquired for (d records them, S tells whether they still match).
+	/// were acquired for (RecordSettings records them, MatchesSettings tells whether they still match).
 	/// </summary>
 	internal sealed class SecurityContext : IDisposable
 	{
@@ -624,9 +624,9 @@ namespace App.Networking
 	}
 
 	/// <summary>
-	/// The stream under a SecureChannel: q sends bytes (mode, plaintext count), u takes plaintext and answers how
-	/// many bytes it took, Mh registers the plaintext of a sent chunk, MK tells of the end of the stream, MW of an
-	/// error, Gq of the finished handshake.
+	/// The stream under a SecureChannel: SendEncoded sends bytes (mode, plaintext count), TakePlaintext takes plaintext and answers how
+	/// many bytes it took, RegisterSentPlaintext registers the plaintext of a sent chunk, StreamEnded tells of the end of the stream, ErrorOccurred of an
+	/// error, HandshakeFinished of the finished handshake.
 	/// </summary>
 	internal abstract class EncoderState
 	{

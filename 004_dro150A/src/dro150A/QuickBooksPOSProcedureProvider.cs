@@ -100,7 +100,7 @@ namespace dro150A {
 
         SetUpChildTables(input);
         AddRequestFields(update, input);
-        // A Post that sets either key value is sent as an UPDATE, and K is changed to "Merge" so
+        // A Post that sets either key value is sent as an UPDATE, and ActionName is changed to "Merge" so
         // that later element naming and checks follow the Merge rules.
         if (!TextHelper.IsEmpty(V) || !TextHelper.IsEmpty(SecondKeyValue)) {
           input.Set("Operation", "UPDATE");
@@ -179,7 +179,7 @@ namespace dro150A {
         }
       }
 
-      // Rows are expanded into child-table aggregates only when child tables were set up by Y;
+      // Rows are expanded into child-table aggregates only when child tables were set up by SetUpChildTables;
       // otherwise the row is emitted as it is.
       if (ChildTables.h() > 0)
         WriteRowWithAggregates(row);
@@ -267,7 +267,7 @@ namespace dro150A {
           child.Xml = child.Xml + "</" + child.Table + ">";
 
         Context.SetValue(child.h, child.Xml);
-        // Q is cleared because child objects are kept in ChildTables and used again for the next row.
+        // Xml is cleared because child objects are kept in ChildTables and used again for the next row.
         child.Xml = "";
       }
       Context.EndRow();

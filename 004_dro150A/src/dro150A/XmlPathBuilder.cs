@@ -4,7 +4,7 @@ using rqo240H;
 
 namespace dro150A {
 /// <summary>
-/// Writes XML from path/value pairs: Kq("/Addr/City", v) adds &lt;Addr&gt;&lt;City&gt;v&lt;/City&gt;&lt;/Addr&gt;, and pairs
+/// Writes XML from path/value pairs: Add("/Addr/City", v) adds &lt;Addr&gt;&lt;City&gt;v&lt;/City&gt;&lt;/Addr&gt;, and pairs
 /// that follow each other share their common parent elements.
 /// </summary>
 internal class XmlPathBuilder {

@@ -8,8 +8,8 @@ namespace rqo240H
 		//user-accessible variables		
         protected internal ReferenceField      priceLevelRef;          //ref     0 PriceLevelRef
         /// <summary>
-        /// W hides ItemLine.W, and j hides ItemLine.inventorySiteLocationRef. In this class j is the OverrideUOMSet reference, while
-        /// base.j is still the site location reference used in the array.
+        /// inventorySiteRef hides ItemLine.inventorySiteRef. overrideUOMSetRef is the OverrideUOMSet reference, while
+        /// base.inventorySiteLocationRef is still the site location reference used in the array.
         /// </summary>
         protected internal ReferenceField      inventorySiteRef;          //ref     0 InventorySiteRef
         protected internal ReferenceField      overrideUOMSetRef;          //ref     0 OverrideUOMSetRef

@@ -8,9 +8,8 @@ namespace rqo240H
 	internal class ItemLine : QbRefAggregateField, ICloneable
 	{
 		/// <summary>
-		/// These fields hide the base class's o and W. Here o is the item reference and W the
-		/// inventory site, while base.o is the item group and base.W the unit of measure; pick the
-		/// qualifier with care.
+		/// These fields are not the base class's o and W: itemRef is the item reference and inventorySiteRef the
+		/// inventory site, while base.o is the item group and base.W the unit of measure.
 		/// </summary>
 		protected internal ReferenceField      itemRef;          //ref    0 ItemRef
 		protected internal StringField	    desc;        //string 0 Desc

@@ -16,7 +16,7 @@ namespace rqo240H {
       // expects.
       L = new ReferenceField(this, "", "Customer", "CustomerRef", 0, 1, 2);
       arAccountRef = new ReferenceField(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
-      // PONumber is capped at 25 characters and hides the base W (RefNumber) within this class.
+      // PONumber is capped at 25 characters.
       poNumber = new StringField(this, "", "PONumber", "PONumber", 1, 1, 2,25);
       termsRef = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
       isPending = new BoolField(this,false, "IsPending", "IsPending", 1, 1, 2);

@@ -88,7 +88,7 @@ namespace Tests
 		[Fact]
 		public void OperationRefusesAnEmptyRequiredInput()
 		{
-			iG error = Assert.Throws<iG>(() => Run(new lFP(), "URL=\"http://127.0.0.1:1\"", "name", ""));
+			OperationFailedException error = Assert.Throws<OperationFailedException>(() => Run(new lFP(), "URL=\"http://127.0.0.1:1\"", "name", ""));
 			Assert.Equal("PriceLevel name is missing.", error.Message);
 		}
 
@@ -96,7 +96,7 @@ namespace Tests
 		[Fact]
 		public void TimeTrackingRefusesAnUnknownBillableStatus()
 		{
-			iG error = Assert.Throws<iG>(() => Run(new TimeTrackingAdd(), "URL=\"http://127.0.0.1:1\"", "billablestatus", "Sometimes"));
+			OperationFailedException error = Assert.Throws<OperationFailedException>(() => Run(new TimeTrackingAdd(), "URL=\"http://127.0.0.1:1\"", "billablestatus", "Sometimes"));
 			Assert.Equal("Unknown BillableStatus. Please set one of the following: Empty, Billable, NotBillable, HasBeenBilled.", error.Message);
 		}
 
@@ -257,7 +257,7 @@ namespace Tests
 			WithStub(conn =>
 			{
 				Run(new QBAddCustomerCmd(), conn, "name", "Acme");
-				var missing = Assert.Throws<iG>(() => Run(new lFh(), conn, "customername", "Acme"));
+				var missing = Assert.Throws<OperationFailedException>(() => Run(new lFh(), conn, "customername", "Acme"));
 				Assert.Contains("Required field EstimateLine not specified.", missing.Message);
 				string id = Run(new lFh(), conn, "customername", "Acme", "memo", "spring", "itemname#", "Widget")[0].Get("id");
 				AttributeBag read = Run(new lPS(), conn, "id", id)[0];

@@ -54,9 +54,9 @@ namespace Tests
 			Assert.Equal(new object[] { "9", "4" }, now.Select(r => r["ItemQuantity"]));
 			Assert.Equal(lines[1]["ID"], now[0]["ID"]);
 			Assert.Equal(other, Lines("SalesOrderLineItems", orders[1]));
-			Assert.Throws<iG>(() => Run("UPDATE SalesOrderLineItems SET ItemQuantity = 1 WHERE ID = '" + orders[0] + "|NOLINE'"));
+			Assert.Throws<OperationFailedException>(() => Run("UPDATE SalesOrderLineItems SET ItemQuantity = 1 WHERE ID = '" + orders[0] + "|NOLINE'"));
 			Run("DELETE FROM SalesOrderLineItems WHERE ID = '" + now[1]["ID"] + "'");
-			Assert.Throws<iG>(() => Run("DELETE FROM SalesOrderLineItems WHERE ID = '" + now[0]["ID"] + "'"));
+			Assert.Throws<OperationFailedException>(() => Run("DELETE FROM SalesOrderLineItems WHERE ID = '" + now[0]["ID"] + "'"));
 			Assert.Single(Lines("SalesOrderLineItems", orders[0]));
 		}
 

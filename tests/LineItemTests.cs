@@ -53,7 +53,7 @@ namespace Tests
 			lines = Rows("SELECT ID, ItemName, ItemQuantity FROM InvoiceLineItems").Where(r => ((string)r["ID"]).StartsWith(invoice + "|")).ToList();
 			Assert.Equal(new[] { "Gadget", "Gizmo" }, lines.Select(r => r["ItemName"]));
 			Assert.Equal("9", lines[0]["ItemQuantity"]);
-			Assert.Throws<iG>(() => Run("DELETE FROM InvoiceLineItems WHERE ID = '" + invoice + "|NOLINE'"));
+			Assert.Throws<OperationFailedException>(() => Run("DELETE FROM InvoiceLineItems WHERE ID = '" + invoice + "|NOLINE'"));
 		}
 
 		// A payment applied to an invoice and a bill payment applied to a bill show as their AppliedTo rows and as the

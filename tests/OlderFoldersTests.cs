@@ -50,7 +50,7 @@ namespace Tests
 				Assert.Equal("555-0100", row.Get("phone"));
 				Assert.Equal("Springfield", row.Get("addresscity"));
 				Assert.Equal("Acme", Run("qbGetVendor", conn, "id", row.Get("id"))[0].Get("companyname"));
-				var missing = Assert.Throws<iG>(() => Run("qbAddVendor", conn, "companyname", "Acme"));
+				var missing = Assert.Throws<OperationFailedException>(() => Run("qbAddVendor", conn, "companyname", "Acme"));
 				Assert.Equal("Vendor name is missing.", missing.Message);
 			});
 		}
@@ -66,7 +66,7 @@ namespace Tests
 				Assert.Equal("Widget", row.Get("name"));
 				Assert.Equal("Inventory", row.Get("type"));
 				Assert.Equal("Inventory", Run("qbGetItem", conn, "id", row.Get("id"))[0].Get("type"));
-				var missing = Assert.Throws<iG>(() => Run("qbAddItem", conn, "type", "Inventory"));
+				var missing = Assert.Throws<OperationFailedException>(() => Run("qbAddItem", conn, "type", "Inventory"));
 				Assert.Equal("Item name is missing.", missing.Message);
 			});
 		}

@@ -42,7 +42,7 @@ namespace App.QuickBooks.CreditCardCredit {
 					// sysresults defaults to true; asking for false is rejected rather than
 					// ignored.
 					if(!systemResults) {
-						throw CodedErrors.F("getTableColumns","The sysresults input is deprecated.");
+						throw CodedErrors.Create("getTableColumns","The sysresults input is deprecated.");
 					}
 					columns=connection.GetColumns(table,ListingOptions.ListingMode.System,true,false);
 				}
@@ -50,7 +50,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			catch(System.Exception ex) {
 				// Every failure, including the validation errors above, is rethrown wrapped with
 				// the adoGetTableColumns code.
-				throw CodedErrors.F("adoGetTableColumns","Unable to get table columns. {0}",new object[] { TextHelper.ErrorMessage(ex) });
+				throw CodedErrors.Create("adoGetTableColumns","Unable to get table columns. {0}",new object[] { TextHelper.ErrorMessage(ex) });
 			}
 			finally {
 				try {
@@ -59,7 +59,7 @@ namespace App.QuickBooks.CreditCardCredit {
 					connection.Close();
 				}
 				catch(System.Exception closeError) {
-					throw CodedErrors.F("adoGetTableColumns",closeError.Message);
+					throw CodedErrors.Create("adoGetTableColumns",closeError.Message);
 				}
 			}
 			if(columns!=null) {

@@ -26,14 +26,14 @@ namespace App.QuickBooks.CreditCardCredit {
 			catch(System.Exception ex) {
 				// Failures are wrapped with the adoGetTables code; a failure on close replaces any
 				// earlier error.
-				throw CodedErrors.F("adoGetTables","Unable to get table metadata. Error: {0}",new object[] { TextHelper.ErrorMessage(ex) });
+				throw CodedErrors.Create("adoGetTables","Unable to get table metadata. Error: {0}",new object[] { TextHelper.ErrorMessage(ex) });
 			}
 			finally {
 				try {
 					connection.Close();
 				}
 				catch(System.Exception closeError) {
-					throw CodedErrors.F("adoGetTables",closeError.Message);
+					throw CodedErrors.Create("adoGetTables",closeError.Message);
 				}
 			}
 			// Rows are emitted only after the connection has been closed.

@@ -16,7 +16,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>An error the operation raised itself (iG) goes on as it is; any other is left to the caller to wrap.</summary>
     internal static bool RethrowIfOwnError(Exception e) {
-      if (e is iG) throw e;
+      if (e is OperationFailedException) throw e;
       return false;
     }
   }

@@ -11,7 +11,7 @@ using IRequestContext = rqo240H.OperationContext;
 using PagedResultSet = rqo240H.Goo;
 using QbxmlRequestMessage = rqo240H.Gui;
 using QbxmlWriter = rqo240H.RawRequestWrapper;
-using RequestException = rqo240H.iG;
+using RequestException = rqo240H.OperationFailedException;
 using DescriptionBuilder = System.Text.StringBuilder;
 
 namespace App.QuickBooks.CreditCardCredit {

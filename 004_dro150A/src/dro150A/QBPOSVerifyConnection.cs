@@ -42,19 +42,19 @@ internal class QBPOSVerifyConnection : QBPOSConnectionManager, Operation {
 			// gives the same message.
 			if (exMsg.IndexOf("Connection timed out: connect") >= 0 
                         || exMsg.IndexOf("Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time") >= 0) {
-				throw new iG("Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.");
+				throw new OperationFailedException("Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.");
 			}
 
 			if (exMsg.IndexOf("Connection refused: connect") >= 0 
                         || exMsg.IndexOf("Connection failed: No connection could be made because the target machine actively refused it") >= 0) {
-				throw new iG("Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.");
+				throw new OperationFailedException("Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.");
 			}
 
 			if (exMsg.IndexOf("401 Authorization Required") >= 0) {
-				throw new iG("Authorization failed. Please specify the correct User and Password.");
+				throw new OperationFailedException("Authorization failed. Please specify the correct User and Password.");
 			}
 
-			throw new iG(ex);
+			throw new OperationFailedException(ex);
 
 		} finally {
 

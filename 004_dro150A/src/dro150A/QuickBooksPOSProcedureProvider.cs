@@ -155,7 +155,7 @@ namespace dro150A {
         Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       }
       else
-        throw new iG("Only Get, Post, Merge, and Delete are valid actions.");
+        throw new OperationFailedException("Only Get, Post, Merge, and Delete are valid actions.");
     }
 
     public void ReceiveRow(AttributeBag row) {
@@ -655,7 +655,7 @@ namespace dro150A {
         throw error;
       }
       catch (Exception) {
-        throw new iG("The input for " + aggregate + " could not be parsed.");
+        throw new OperationFailedException("The input for " + aggregate + " could not be parsed.");
       }
     }
 

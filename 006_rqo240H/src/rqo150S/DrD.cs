@@ -34,10 +34,10 @@ namespace rqo150S
 
       // Each side of the merge needs an id or a name; both may be given.
       if (TextHelper.IsEmpty(mergeFromId) && TextHelper.IsEmpty(mergeFromName))
-        throw CodedErrors.F("500", "Either the MergeFromId or MergeFromName must be specified.");
+        throw CodedErrors.Create("500", "Either the MergeFromId or MergeFromName must be specified.");
 
       if (TextHelper.IsEmpty(mergeToId) && TextHelper.IsEmpty(mergeToName))
-        throw CodedErrors.F("500", "Either the MergeToId or MergeToName must be specified.");
+        throw CodedErrors.Create("500", "Either the MergeToId or MergeToName must be specified.");
 
       // Both entries are looked up before any XML is built, so a missing entry throws and nothing
       // is sent.
@@ -116,7 +116,7 @@ namespace rqo150S
       if (matches == null || matches.Length == 0)
       {
         // The message names the id when one is given and the name otherwise.
-        throw CodedErrors.F("500", "Could not find " + type + " with " + (TextHelper.IsEmpty(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
+        throw CodedErrors.Create("500", "Could not find " + type + " with " + (TextHelper.IsEmpty(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
       }
 
       // When several entries match, the last one wins.

@@ -61,13 +61,13 @@ namespace rqo220j
 				object[] args = new object[2];
 				args[0] = "ObjectType";
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
-				throw CodedErrors.F(errorCode, errorMessage, args);
+				throw CodedErrors.Create(errorCode, errorMessage, args);
 			}
 			query.ReadUpdate((UpdateStatement)parsedStatement.Statement(), operationInput);
 			string includeRetElements = query.SelectColumns();
 			if (parsedStatement.Statement() is UpdateStatement && ((UpdateStatement)parsedStatement.Statement()).Source() != null)
 			{
-				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
+				throw CodedErrors.Create("500", "Bulk updates are not allowed at this time.");
 			}
 			string[] columns = TextHelper.SplitAny(qB.NullColumns((UpdateStatement)parsedStatement.Statement()), true, ",");
 			foreach (string column in columns)
@@ -77,7 +77,7 @@ namespace rqo220j
 			string id = query.RecordId();
 			if (TextHelper.IsEmpty(id))
 			{
-				throw CodedErrors.F("500", "The Id must be specified to perform an update.");
+				throw CodedErrors.Create("500", "The Id must be specified to perform an update.");
 			}
 			if (this.objectType.Equals("LineItem"))
 			{

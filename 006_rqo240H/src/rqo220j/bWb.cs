@@ -107,7 +107,7 @@ namespace rqo220j
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
 						args[0] = this.objectType;
-						throw CodedErrors.F(code, message, args);
+						throw CodedErrors.Create(code, message, args);
 					}
 					operationInput.Set("querytype", context.GetInput("querytype"));
 				}
@@ -140,7 +140,7 @@ namespace rqo220j
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
 						args[0] = this.objectType;
-						throw CodedErrors.F(code, message, args);
+						throw CodedErrors.Create(code, message, args);
 					}
 					operationInput.Set("querytype", context.GetInput("querytype"));
 					operationInput.Set("objecttype", context.GetInput("listtype"));
@@ -311,7 +311,7 @@ namespace rqo220j
 				object[] errorArgs = new object[2];
 				errorArgs[0] = "ObjectType";
 				errorArgs[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction";
-				throw CodedErrors.F(errorCode, errorMessage, errorArgs);
+				throw CodedErrors.Create(errorCode, errorMessage, errorArgs);
 			}
 			string queryId = (string)context.GetObject("queryid");
 			if (!ExecutorBase.openQueries.ContainsKey(queryId))

@@ -38,7 +38,7 @@ namespace rqo220j
 			bool flag = TextHelper.IsEmpty(text2);
 			if (flag)
 			{
-				throw CodedErrors.F("500", "The Id must be specified to perform a delete.", new object[0]);
+				throw CodedErrors.Create("500", "The Id must be specified to perform a delete.", new object[0]);
 			}
 			flag = (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"));
 			if (flag)
@@ -87,7 +87,7 @@ namespace rqo220j
 					"ObjectType",
 					"KnownList, KnownTransaction, LineItem, List, or Transaction."
 				};
-				throw CodedErrors.F(paramValue, paramValue2, messageObjs);
+				throw CodedErrors.Create(paramValue, paramValue2, messageObjs);
 			}
 			this.returnedRecords.Clear();
 			b.RunNestedInto(ExecutorBase.registry.Create(text), operationInput, this);

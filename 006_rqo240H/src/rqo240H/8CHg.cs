@@ -24,7 +24,7 @@ namespace rqo240H
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
             r(request, "BillPaymentCheckQuery", null);
@@ -34,7 +34,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {
@@ -68,7 +68,7 @@ namespace rqo240H
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
             r(request, "BillPaymentCreditCardQuery", null);
@@ -78,7 +78,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {

@@ -20,7 +20,7 @@ namespace rqo240H
 			}
 			catch (Exception e)
 			{
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -41,7 +41,7 @@ namespace rqo240H
 			if (TextHelper.IsEmpty(com.GetInput("name")))
 			{
 				//#region Mandatory Fields
-				throw CodedErrors.F("500", "Account name is missing.");
+				throw CodedErrors.Create("500", "Account name is missing.");
 			}
 			l(com, account);
 
@@ -60,7 +60,7 @@ namespace rqo240H
 				}
 				catch (Exception e)
 				{
-					throw new iG(e);
+					throw new OperationFailedException(e);
 				}
 				finally
 				{

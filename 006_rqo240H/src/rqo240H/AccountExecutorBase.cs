@@ -158,7 +158,7 @@ namespace rqo240H
 			}
 			catch (Exception e)
 			{
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 

@@ -90,7 +90,7 @@ namespace rqo240H {
 					// whole request with a 500 error.
 					if (TextHelper.IsEmpty(behavior)) {
 					
-						throw CodedErrors.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
+						throw CodedErrors.Create("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
 					}
 
 
@@ -116,7 +116,7 @@ namespace rqo240H {
 						// existing payment. Updating or deleting it is refused.
 						if (existingIndex == icRequest.s()) {
 
-							throw CodedErrors.F("500", "The appliedto item of refid {0} can not be found.", refId);
+							throw CodedErrors.Create("500", "The appliedto item of refid {0} can not be found.", refId);
 						}
 					}
 					if (behavior.ToUpper().Equals("DELETE")) {
@@ -268,7 +268,7 @@ namespace rqo240H {
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
 			if (icRequest.z() == 0 && TextHelper.ToBoolean(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
-				throw CodedErrors.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
+				throw CodedErrors.Create("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
 			}
 
 			// A reference number takes precedence. The to-be-printed flag is sent only when no
@@ -623,7 +623,7 @@ namespace rqo240H {
 
 
 			} catch (Exception e) {
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -653,7 +653,7 @@ namespace rqo240H {
 						T(domQuery, icRequest);
 
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					}
 				} finally {
 					r(domQuery, null, icRequest.Hq());
@@ -711,7 +711,7 @@ namespace rqo240H {
 				AddCreditCardPayment(domQuery, icRequest);
 
 			} catch (Exception e) {
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -740,7 +740,7 @@ namespace rqo240H {
 						T(domQuery, icRequest);
 
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					}
 				} finally {
 					r(domQuery, null, icRequest.Hq());

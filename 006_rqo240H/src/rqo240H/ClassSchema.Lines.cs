@@ -81,11 +81,11 @@ namespace rqo240H {
 				at--;
 			}
 			if (at < 0) {
-				throw CodedErrors.F("500", "The line item of lineid {0} can not be found.", new object[] { line });
+				throw CodedErrors.Create("500", "The line item of lineid {0} can not be found.", new object[] { line });
 			}
 			if (action.Equals("DELETE")) {
 				if (count == 1) {
-					throw CodedErrors.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
+					throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
 				}
 				remove(at);
 				return -1;

@@ -134,7 +134,7 @@ namespace rqo240H {
         item.SetValue(prefix + "country", country);
         item.SetValue(prefix + "note", note);
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -182,7 +182,7 @@ namespace rqo240H {
         }
         return address.l();
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -339,7 +339,7 @@ namespace rqo240H {
             pairs.Add(pair);
           }
         } catch(System.Exception) {
-          throw CodedErrors.F("500", "The {0} input has an invalid format.", new object[] { inputName });
+          throw CodedErrors.Create("500", "The {0} input has an invalid format.", new object[] { inputName });
         }
       }
       return pairs;
@@ -401,7 +401,7 @@ namespace rqo240H {
           } else if(matchType.Equals("CONTAINS")) {
             query.xU(name);
           } else {
-            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
         string activeStatus = item.GetInput("activestatus");
@@ -426,11 +426,11 @@ namespace rqo240H {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
-            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -466,7 +466,7 @@ namespace rqo240H {
           } else if(matchType.Equals("EXACT")) {
             query.xg(refNumber);
           } else {
-            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
         if(!TextHelper.IsEmpty(filter1)) {
@@ -497,11 +497,11 @@ namespace rqo240H {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
-            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -523,7 +523,7 @@ namespace rqo240H {
             } else if(matchType.Equals("CONTAINS")) {
               filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "Contains"), T("RefNumber", refNumber)));
             } else {
-              throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+              throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
             }
           }
         }
@@ -577,7 +577,7 @@ namespace rqo240H {
           }
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
       return filter.ToString();
     }
@@ -646,7 +646,7 @@ namespace rqo240H {
 
     protected internal void mV(string version, double minimum) {
       if(Q(version) < minimum) {
-        throw CodedErrors.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
+        throw CodedErrors.Create("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
       }
     }
 
@@ -764,7 +764,7 @@ namespace rqo240H {
           client.Sk("SSLAcceptServerCert=" + serverCert);
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 

@@ -5,11 +5,11 @@ namespace rqo240H {
   /// Makes the coded errors the operations throw.
   /// </summary>
   internal static class CodedErrors {
-    public static Exception F(string code, string message) {
+    public static Exception Create(string code, string message) {
       return new OperationException(code, message);
     }
 
-    public static Exception F(string code, string message, params object[] args) {
+    public static Exception Create(string code, string message, params object[] args) {
       return new OperationException(code, string.Format(message, args));
     }
   }

@@ -45,21 +45,21 @@ internal class CompanyFileStatus: lSy, Operation
          // substring, so a change in the underlying wording would skip this mapping.
          if (message.IndexOf("Connection timed out: connect") >= 0 || message.IndexOf("Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time") >= 0)
          {
-            throw CodedErrors.F("500", "Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.", new object[0]);
+            throw CodedErrors.Create("500", "Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.", new object[0]);
          }
          // A refused connection points to the remote connector not running or a wrong connection
          // string.
          if (message.IndexOf("Connection refused: connect") >= 0 || message.IndexOf("Connection failed: No connection could be made because the target machine actively refused it") >= 0)
          {
-            throw CodedErrors.F("500", "Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.", new object[0]);
+            throw CodedErrors.Create("500", "Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.", new object[0]);
          }
          // An authorization failure is mapped to a credentials message.
          if (message.IndexOf("401 Authorization Required") >= 0)
          {
-            throw CodedErrors.F("500", "Authorization failed. Please specify the correct User and Password.", new object[0]);
+            throw CodedErrors.Create("500", "Authorization failed. Please specify the correct User and Password.", new object[0]);
          }
          // Any other failure is wrapped unchanged.
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {

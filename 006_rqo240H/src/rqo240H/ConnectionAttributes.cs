@@ -16,13 +16,13 @@ namespace rqo240H
 			OperationConnection connection = (OperationConnection)b.GetObject("connection");
 			if (!TextHelper.IsEmpty(connection.GetSetting("url")) && !TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.CompanyFileSetting)))
 			{
-				throw CodedErrors.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
+				throw CodedErrors.Create("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
 			}
 			bool noUrl = TextHelper.IsEmpty(connection.GetSetting("url"));
 			bool connectDirectly = connection.GetBoolSetting(ConnectionAttributes.ConnectDirectlySetting, false);
 			if (connectDirectly && TextHelper.EqualsIgnoreCase(connection.GetSetting(ConnectionAttributes.QbxmlVersionSetting), "QBDEFAULT"))
 			{
-				throw CodedErrors.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
+				throw CodedErrors.Create("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
 			if (noUrl && !TextHelper.EqualsIgnoreCase(d.Get("provideroperation"), "reckonaccountshostedadoops"))
 			{

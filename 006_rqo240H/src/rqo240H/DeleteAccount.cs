@@ -9,7 +9,7 @@ namespace rqo240H
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -28,14 +28,14 @@ namespace rqo240H
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
 			}
 			r(context, "AccountQuery", null);
 			try {
 				oF(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "AccountQuery", request.HX());
@@ -46,7 +46,7 @@ namespace rqo240H
 				T(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "ListDel", request.HX());

@@ -9,7 +9,7 @@ namespace rqo240H
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -24,14 +24,14 @@ namespace rqo240H
 			request.pn(1);
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}
 			r(context, "BillPaymentCreditCardQuery", null);
 			try {
 				Q(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "BillPaymentCreditCardQuery", request.HX());
@@ -40,7 +40,7 @@ namespace rqo240H
 				F(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "TxnDel", request.HX());

@@ -9,7 +9,7 @@ namespace rqo240H
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -21,14 +21,14 @@ namespace rqo240H
 		private void InvokeNonBatch(OperationContext context, lMu request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});
 			}
 			r(context, "CheckQuery", null);
 			try {
 				D(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "CheckQuery", request.HX());
@@ -37,7 +37,7 @@ namespace rqo240H
 				i(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, "Check Delete Request:", request.Hq()); }
 			b(context, "TxnDel", request.HX());

@@ -9,7 +9,7 @@ namespace rqo240H
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -21,14 +21,14 @@ namespace rqo240H
 		private void InvokeNonBatch(OperationContext context, lMj request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});
 			}
 			r(context, "CreditCardChargeQuery", null);
 			try {
 				M(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "CreditCardChargeQuery", request.HX());
@@ -37,7 +37,7 @@ namespace rqo240H
 				M(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "TxnDel", request.HX());

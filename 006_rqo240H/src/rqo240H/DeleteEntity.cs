@@ -17,7 +17,7 @@ namespace rqo240H
 				}
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -32,7 +32,7 @@ namespace rqo240H
 		private void InvokeNonBatch(OperationContext context, RawRequestWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "The id must be specified.", new object[0]);
+				throw CodedErrors.Create("500", "The id must be specified.", new object[0]);
 			}
 			// Step names come from the request. If M() returns "Invoice", this step is
 			// "InvoiceQuery", and the delete step joins O() with "Del" the same way.
@@ -44,7 +44,7 @@ namespace rqo240H
 				V(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			G(context, request, false, "Query");
@@ -53,7 +53,7 @@ namespace rqo240H
 				u(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 			finally{ r(context, null, request.Hq()); }
 			G(context, request, false, "Del");

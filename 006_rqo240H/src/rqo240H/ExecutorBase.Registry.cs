@@ -219,7 +219,7 @@ namespace rqo240H {
 			public Operation Create (string name) {
 				string typeName;
 				Type type = name == null ? null : classes.TryGetValue (name, out typeName) ? Type.GetType (typeName) : Provided (name);
-				if (type == null) throw CodedErrors.F ("500", "The operation {0} is not known.", name);
+				if (type == null) throw CodedErrors.Create ("500", "The operation {0} is not known.", name);
 				return (Operation) Activator.CreateInstance (type, true);
 			}
 		}

@@ -214,7 +214,7 @@ namespace rqo240H {
 
 		/// <summary>Passes an error of the statement on to the caller.</summary>
 		protected internal static void PassError (OperationException ex) {
-			throw new iG (ex);
+			throw new OperationFailedException (ex);
 		}
 
 		/// <summary>The column prefix of an object name: Customer gives customer.</summary>

@@ -25,7 +25,7 @@ protected internal void s(OperationContext input,RawRequestWrapper item) {
 string id=input.GetInput("id");
 bool flag=id!=null&&!id.Equals("");
 if(!flag) {
-throw CodedErrors.F("500","The id must be specified.",new object[0]);
+throw CodedErrors.Create("500","The id must be specified.",new object[0]);
 }
 this.r(input,item.M()+"Query",null);
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
@@ -35,7 +35,7 @@ item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 try {
 this.V(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,item.M()+"Query",item.HX());
 string editSequence=item.V("EditSequence");
 item.p();
@@ -48,7 +48,7 @@ this.r(input,item.M()+"Mod",null);
 try {
 this.T(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.G(input,item,false,"Mod");
 }
 }

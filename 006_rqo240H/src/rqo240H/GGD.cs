@@ -10,7 +10,7 @@ lPo item=new lPo(input);
 try {
 this.UpdateEmployee(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -24,7 +24,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Employee"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -34,14 +34,14 @@ this.r(input,"EmployeeQuery",null);
 try {
 this.IY(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
 this.N(input,item);
 this.r(input,"EmployeeMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeMod",null);
 this.y(input,item);
 this.O(input,item);

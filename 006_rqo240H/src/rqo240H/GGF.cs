@@ -13,7 +13,7 @@ this.UpdateInvoice(input,item);
 } catch(System.Exception ex) {
 bool unsupportedField=ex.Message.Contains("The field \"IsTaxIncluded\" is not supported by this implementation.");
 if(!unsupportedField) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 }
@@ -35,13 +35,13 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Invoice"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 this.r(input,"InvoiceQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
 string customerName=input.GetInput("customername");
 string customerId=input.GetInput("customerid");
@@ -58,7 +58,7 @@ this.oQ(input,customer,customerId);
 item.T(customerId);
 }
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
@@ -83,7 +83,7 @@ this.r(input,"InvoiceMod",null);
 try {
 this.i(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceMod",null);
 this.u(input,item);
 this.l(input,item,culture);

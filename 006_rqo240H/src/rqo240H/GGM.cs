@@ -18,7 +18,7 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "ItemReceiptQuery", null);
@@ -28,7 +28,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
@@ -45,7 +45,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
@@ -67,7 +67,7 @@ namespace rqo240H
         }
         catch (Exception e)
         {
-            throw new iG(e);
+            throw new OperationFailedException(e);
         }
     }
 

@@ -17,7 +17,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -53,7 +53,7 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "PriceLevelQuery", null);
@@ -63,7 +63,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
@@ -80,7 +80,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {

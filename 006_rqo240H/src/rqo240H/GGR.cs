@@ -17,7 +17,7 @@ this.mV(setting,6.0);
 item.pn(1);
 this.UpdateCreditCardPayment(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 protected internal override int Hg() {
@@ -31,7 +31,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -41,14 +41,14 @@ this.r(input,"BillPaymentCreditCardQuery",null);
 try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
 this.s(input,item,"credit");
 this.r(input,"BillPaymentCreditCardMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");

@@ -10,7 +10,7 @@ lqD item=new lqD(input);
 try {
 this.UpdateInventoryAdjustment(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -28,13 +28,13 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "InventoryAdjustment"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 this.r(input,"InventoryAdjustmentQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"InventoryAdjustmentQuery",item.HX());
 this.F(input,item);
 this.A(input,item);
@@ -42,7 +42,7 @@ this.r(input,"InventoryAdjustmentMod",null);
 try {
 this.e(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.r(input,"InventoryAdjustmentMod",null);
 this.r(input,item);
 }

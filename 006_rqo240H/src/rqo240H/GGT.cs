@@ -12,7 +12,7 @@ string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateAccount(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -34,20 +34,20 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Account"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 this.r(input,"AccountQuery",null);
 try {
 this.oF(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"AccountQuery",item.HX());
 this.l(input,item);
 this.r(input,"AccountMod",null);
 try {
 this.V(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"AccountMod",null);
 this.G(input,item);
 }

@@ -10,7 +10,7 @@ lqM item=new lqM(input);
 try {
 this.UpdateBill(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -28,7 +28,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Bill"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -38,14 +38,14 @@ this.r(input,"BillQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"BillQuery",item.HX());
 this.F(input,item);
 this.r(input,"BillMod",null);
 try {
 this.A(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"BillMod",null);
 this.K(input,item);
 this.y(input,item);

@@ -15,7 +15,7 @@ namespace rqo240H
                     }
                     catch (Exception e)
                     {
-                        throw new iG(e);
+                        throw new OperationFailedException(e);
                     }
                 }
 
@@ -47,7 +47,7 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "PurchaseOrderQuery", null);
@@ -57,7 +57,7 @@ namespace rqo240H
             }
             catch (Exception t)
             {
-                throw new iG(t);
+                throw new OperationFailedException(t);
             }
             finally
             {
@@ -98,7 +98,7 @@ namespace rqo240H
                 }
                 catch (Exception e)
                 {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 }
                 finally
                 {
@@ -128,7 +128,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {

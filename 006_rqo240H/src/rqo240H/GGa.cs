@@ -11,7 +11,7 @@ lPl item=new lPl(input);
 try {
 this.UpdateEstimate(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -32,13 +32,13 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Estimate"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 this.r(input,"EstimateQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
 string customerName=input.GetInput("customername");
 string customerId=input.GetInput("customerid");
@@ -55,7 +55,7 @@ this.oQ(input,customer,customerId);
 item.G(customerId);
 }
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
@@ -74,7 +74,7 @@ this.r(input,"EstimateMod",null);
 try {
 this.s(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"EstimateMod",null);
 this.y(input,item);
 this.G(input,item);

@@ -12,7 +12,7 @@ string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateCheck(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -30,7 +30,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Check"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -40,14 +40,14 @@ this.r(input,"CheckQuery",null);
 try {
 this.D(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CheckQuery",item.HX());
 this.N(input,item);
 this.r(input,"CheckMod",null);
 try {
 this.u(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CheckMod",null);
 this.x(input,item);
 this.K(input,item);

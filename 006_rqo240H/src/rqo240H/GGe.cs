@@ -12,7 +12,7 @@ string setting=input.GetInput("qbxmlversion");
 this.mV(setting,7.0);
 this.UpdateDeposit(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -26,7 +26,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Deposit"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -36,14 +36,14 @@ this.r(input,"DepositQuery",null);
 try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"DepositQuery",item.HX());
 this.h(input,item);
 this.r(input,"DepositMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"DepositMod",null);
 this.F(input,item);
 this.T(input,item);

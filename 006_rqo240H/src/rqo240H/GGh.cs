@@ -10,7 +10,7 @@ lMj item=new lMj(input);
 try {
 this.UpdateCreditCardCharge(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -28,7 +28,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditCardCharge"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -38,14 +38,14 @@ this.r(input,"CreditCardChargeQuery",null);
 try {
 this.M(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeQuery",item.HX());
 this.V(input,item);
 this.r(input,"CreditCardChargeMod",null);
 try {
 this.p(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeMod",null);
 this.G(input,item);
 this.b(input,item);

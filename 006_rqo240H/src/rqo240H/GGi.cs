@@ -17,7 +17,7 @@ this.mV(setting,6.0);
 item.pn(1);
 this.UpdateCheckPayment(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 protected internal override int Hg() {
@@ -34,7 +34,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 this.r(input,"BillPaymentCheckQuery",null);
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
@@ -44,14 +44,14 @@ item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCheckQuery",item.HX());
 this.s(input,item,"check");
 this.r(input,"BillPaymentCheckMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCheckMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");

@@ -32,18 +32,18 @@ namespace rqo240H {
       message=ex.Message ;
       skip=message.IndexOf("Connection timed out: connect") < 0 && message.IndexOf("Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time") < 0 ;
       if (!skip) {
-        throw CodedErrors.F("500","Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.") ;
+        throw CodedErrors.Create("500","Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.") ;
       }
       skip=message.IndexOf("Connection refused: connect") < 0 && message.IndexOf("Connection failed: No connection could be made because the target machine actively refused it") < 0 ;
       if (!skip) {
-        throw CodedErrors.F("500","Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.") ;
+        throw CodedErrors.Create("500","Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.") ;
       }
       skip=message.IndexOf("401 Authorization Required") < 0 ;
       if (!skip) {
-        throw CodedErrors.F("500","Authorization failed. Please specify the correct User and Password.") ;
+        throw CodedErrors.Create("500","Authorization failed. Please specify the correct User and Password.") ;
       }
 
-      throw new iG(ex) ;
+      throw new OperationFailedException(ex) ;
     }
     finally {
       /// Clean up open connection

@@ -10,7 +10,7 @@ lMS item=new lMS(input);
 try {
 this.UpdateCustomer(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -24,7 +24,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Customer"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -34,7 +34,7 @@ this.r(input,"CustomerQuery",null);
 try {
 this.oQ(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CustomerQuery",item.HX());
 this.V(input,item);
 this.s(input,item);
@@ -46,7 +46,7 @@ this.r(input,"CustomerMod",null);
 try {
 this.O(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CustomerMod",null);
 this.i(input,item);
 this.e(input,item);

@@ -14,7 +14,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -50,7 +50,7 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "ItemQuery", null);
@@ -60,7 +60,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
@@ -82,7 +82,7 @@ namespace rqo240H
             }
             catch (Exception t)
             {
-                throw new iG(t);
+                throw new OperationFailedException(t);
             }
             finally
             {

@@ -10,7 +10,7 @@ lMe item=new lMe(input);
 try {
 this.UpdateCreditMemo(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -24,7 +24,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditMemo"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -34,7 +34,7 @@ this.r(input,"CreditMemoQuery",id);
 try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",item.HX());
 this.l(input,item);
 this.G(input,item);
@@ -42,7 +42,7 @@ this.r(input,"CreditMemoMod",null);
 try {
 this.h(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",null);
 this.u(input,item);
 this.T(input,item);

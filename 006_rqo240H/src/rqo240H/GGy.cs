@@ -10,7 +10,7 @@ lMy item=new lMy(input);
 try {
 this.UpdateCreditCardCredit(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
@@ -28,7 +28,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditCardCredit"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
@@ -38,14 +38,14 @@ this.r(input,"CreditCardCreditQuery",null);
 try {
 this.w(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditQuery",item.HX());
 this.u(input,item);
 this.r(input,"CreditCardCreditMod",null);
 try {
 this.N(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditMod",null);
 this.G(input,item);
 this.V(input,item);

@@ -32,7 +32,7 @@ namespace rqo240H
 					}
 					catch(System.Exception e)
 					{
-						throw new iG("A non-integral value was specified for MaxResults, which must be an integer.");
+						throw new OperationFailedException("A non-integral value was specified for MaxResults, which must be an integer.");
 					}
 				}
 				rrMD4.F(maxResultsLimit);
@@ -59,7 +59,7 @@ namespace rqo240H
 					catch (System.Exception e)
 					{
 						
-						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(rrMD4.F());
@@ -78,7 +78,7 @@ namespace rqo240H
                 string delType = rsMetaData.GetInput("deltype");
                 if (TextHelper.IsEmpty(delType))
                 {
-                    throw new iG("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
+                    throw new OperationFailedException("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
                 }
                 if (delType.ToLower().Equals("item"))
                 {

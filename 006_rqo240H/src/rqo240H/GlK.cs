@@ -30,7 +30,7 @@ namespace rqo240H {
         try {
           pageSize=(int)GuD.r(pageSizeText) ;
         } catch (System.Exception) {
-          throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+          throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
         }
       }
 
@@ -62,11 +62,11 @@ namespace rqo240H {
       } else {
         skip=TextHelper.IsEmpty(nextRow) ;
         if (!skip) {
-          throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
+          throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.") ;
         }
         skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
         if (!skip) {
-          throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
+          throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.") ;
         }
       }
       skip=!newQuery ;
@@ -80,7 +80,7 @@ namespace rqo240H {
           string name=rows.GetInput("name") ;
           skip=!TextHelper.IsEmpty(name) ;
           if (!skip) {
-            throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
+            throw CodedErrors.Create("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
           }
           /// Call an API to get vendor by its fullname
           try {
@@ -254,7 +254,7 @@ namespace rqo240H {
         /// Fixed this to prevent error the next time the query is executed
         on(rows,query,connectionGuid) ;
         /// Rethrow
-        throw new iG(TextHelper.ErrorMessage(failure)) ;
+        throw new OperationFailedException(TextHelper.ErrorMessage(failure)) ;
       }
     }
   }

@@ -41,7 +41,7 @@ namespace rqo240H {
       /// Close QBXML element
       request+="</QBXML>" ;
     } catch (System.Exception ex) {
-      throw new iG(ex) ;
+      throw new OperationFailedException(ex) ;
     }
     /// Call API
     string response=this.T(rows,client,request) ;

@@ -31,7 +31,7 @@ namespace rqo240H {
         try {
           pageSize=(int)GuD.r(pageSizeText) ;
         } catch (System.Exception) {
-          throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+          throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
         }
       }
 
@@ -63,11 +63,11 @@ namespace rqo240H {
       } else {
         skip=TextHelper.IsEmpty(nextRow) ;
         if (!skip) {
-          throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
+          throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.") ;
         }
         skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
         if (!skip) {
-          throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
+          throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.") ;
         }
       }
       skip=!newQuery ;
@@ -280,7 +280,7 @@ namespace rqo240H {
         /// Fixed this to prevent error the next time the query is executed
         on(rows,query,connectionGuid) ;
         /// Rethrow
-        throw new iG(TextHelper.ErrorMessage(failure)) ;
+        throw new OperationFailedException(TextHelper.ErrorMessage(failure)) ;
       }
     }
   }

@@ -26,7 +26,7 @@ if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
-throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
 double version=Q(versionText);
@@ -46,10 +46,10 @@ if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.Contai
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
-throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
 if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
@@ -170,7 +170,7 @@ error=exception;
 }finally{
 if(error!=null){
 on(context,request,connectionId);
-throw new iG(TextHelper.ErrorMessage(error));
+throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }
 }

@@ -23,7 +23,7 @@ if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
-throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
 double version=Q(versionText);
@@ -43,10 +43,10 @@ if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.Contai
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
-throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
 if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
@@ -56,7 +56,7 @@ lZD getRequest = new lZD(context);
 getRequest.Sk("WarningCodes=500");
 string name=context.GetInput("name");
 if (TextHelper.IsEmpty(name)){
-throw CodedErrors.F("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
+throw CodedErrors.Create("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
 }
 try{
 IY(context,getRequest,name);
@@ -179,7 +179,7 @@ on(context,request,connectionId);
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
 on(context,request,connectionId);
-throw new iG(TextHelper.ErrorMessage(error));
+throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }
 }

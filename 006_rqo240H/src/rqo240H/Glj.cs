@@ -34,7 +34,7 @@ namespace rqo240H
 					}
 					catch (System.Exception e)
 					{	
-						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(sFromModifiedDate);
@@ -62,11 +62,11 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(rowsNext))
 					{
-						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.");
 					}
 					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
-						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				if (bExecute)
@@ -223,7 +223,7 @@ namespace rqo240H
 				if (caughtError!=null)
 				{
 					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(TextHelper.ErrorMessage(caughtError));
+					throw new OperationFailedException(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

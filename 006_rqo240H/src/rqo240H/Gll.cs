@@ -32,7 +32,7 @@ namespace rqo240H
 					}
 					catch (System.Exception ex)
 					{	
-						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(sFromModifiedDate);
@@ -60,11 +60,11 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(rowsNext))
 					{
-						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.");
 					}
 					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
-						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				bool includeJobs=GuD.b(rsMetaData.GetInput("includeJobs"));
@@ -80,7 +80,7 @@ namespace rqo240H
 						string entityFullName=rsMetaData.GetInput("name");
 						if (TextHelper.IsEmpty(entityFullName))
 						{
-							throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
+							throw CodedErrors.Create("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
 						}
 						try
 						{
@@ -261,7 +261,7 @@ namespace rqo240H
 				if (caughtError!=null)
 				{
 					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(TextHelper.ErrorMessage(caughtError));
+					throw new OperationFailedException(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

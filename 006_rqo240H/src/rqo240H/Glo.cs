@@ -27,7 +27,7 @@ namespace rqo240H {
                     try {
                         pageSize = (int)GuD.r(pageSizeText);
                     } catch (Exception) {
-                        throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+                        throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
                     }
                 }
                 double min;
@@ -54,11 +54,11 @@ namespace rqo240H {
                 } else {
                     flag = TextHelper.IsEmpty(nextRows);
                     if (!flag) {
-                        throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+                        throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
                     }
                     flag = TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
                     if (!flag) {
-                        throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+                        throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
                     }
                 }
                 flag = !newQuery;
@@ -217,7 +217,7 @@ namespace rqo240H {
                 bool succeeded = error == null;
                 if (!succeeded) {
                     on(c, query, connectionGuid);
-                    throw new iG(TextHelper.ErrorMessage(error));
+                    throw new OperationFailedException(TextHelper.ErrorMessage(error));
                 }
             }
         }

@@ -141,7 +141,7 @@ namespace rqo240H {
 
         private void CompareXml(string expected, string actual) {
             if (actual == null) {
-                throw new iG("Component failed to submit postdata when postdata was expected.");
+                throw new OperationFailedException("Component failed to submit postdata when postdata was expected.");
             }
             var actualXml = new Tul();
             var expectedXml = new Tul();
@@ -163,7 +163,7 @@ namespace rqo240H {
 
         private string[] ReadLineInfo(string[] lines) {
             if (workingLine >= lines.Length) {
-                throw new iG("The working line: " + workingLine + " is greater than file lines.");
+                throw new OperationFailedException("The working line: " + workingLine + " is greater than file lines.");
             }
 
             string[] fields = TextHelper.TrimAll(TextHelper.Split(lines[workingLine], "|"));
@@ -224,7 +224,7 @@ namespace rqo240H {
                 }
             }
             else {
-                throw new iG("There is a problem with the test. Please make sure the RequestLines are set properly.");
+                throw new OperationFailedException("There is a problem with the test. Please make sure the RequestLines are set properly.");
             }
 
             string result = builder.ToString();
@@ -245,7 +245,7 @@ namespace rqo240H {
                 }
             }
             else {
-                throw new iG("There is a problem with the test. Please make sure the ResponseLines are set properly.");
+                throw new OperationFailedException("There is a problem with the test. Please make sure the ResponseLines are set properly.");
             }
 
             string result = builder.ToString();
@@ -262,7 +262,7 @@ namespace rqo240H {
             if (new lTS(filePath).T()) {
                 data = Woi.y(config, filePath, 2, "utf-8");
             } else if (hasFile) {
-                throw new iG(filePath + " (The system cannot find the file specified)");
+                throw new OperationFailedException(filePath + " (The system cannot find the file specified)");
             }
 
             return data;
@@ -293,20 +293,20 @@ namespace rqo240H {
         private void CompareElements(Tul actual, Tul expected, bool strict, bool unordered) {
             if ((strict == false && !expected.D().ToLower().Equals(actual.D().ToLower())) ||
                 (strict && !expected.D().Equals(actual.D()))) {
-                throw new iG("Element names do not match. Expected " + expected.D() + " but found " + actual.D());
+                throw new OperationFailedException("Element names do not match. Expected " + expected.D() + " but found " + actual.D());
             }
 
             if ((strict == false && !expected.u().ToLower().Equals(actual.u().ToLower())) ||
                 (strict && !expected.u().Equals(actual.u()))) {
-               throw new iG("Prefixes do not match. For element " + expected.D() + " expected prefix " + expected.u() + " but found " + actual.u());
+               throw new OperationFailedException("Prefixes do not match. For element " + expected.D() + " expected prefix " + expected.u() + " but found " + actual.u());
             }
 
             if (expected.s() != actual.s()) {
-                throw new iG("Children count does not match for element " + expected.D() + ".");
+                throw new OperationFailedException("Children count does not match for element " + expected.D() + ".");
             }
 
             if (expected.G() != actual.G()) {
-                throw new iG("Attribute count does not match for element " + expected.D() + ".");
+                throw new OperationFailedException("Attribute count does not match for element " + expected.D() + ".");
             }
 
             for (var i = 0; i < expected.G(); i++) {
@@ -329,30 +329,30 @@ namespace rqo240H {
                 }
 
                 if (foundName == null) {
-                    throw new iG("Provider missing attribute [" + name + "] for element [" + expected.D() + "]");
+                    throw new OperationFailedException("Provider missing attribute [" + name + "] for element [" + expected.D() + "]");
                 }
 
                 if (strict && !name.Equals(foundName)) {
 
-                    throw new iG("Attributes do not match for element " + expected.D() + ". Expected attribute named " + expected.i(i) + " but instead found " + actual.i(i) + ".");
+                    throw new OperationFailedException("Attributes do not match for element " + expected.D() + ". Expected attribute named " + expected.i(i) + " but instead found " + actual.i(i) + ".");
                 }
 
                 if ((strict && !prefix.Equals(foundPrefix)) ||
                     (strict == false && !TextHelper.EqualsIgnoreCase(prefix, foundPrefix))) {
 
-                    throw new iG("Attribute prefixes do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected prefix " + expected.y(i) + " but instead found " + actual.y(i) + ".");
+                    throw new OperationFailedException("Attribute prefixes do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected prefix " + expected.y(i) + " but instead found " + actual.y(i) + ".");
                 }
 
 
                 if (!value.Equals(foundValue)) {
 
-                    throw new iG("Attribute values do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected value " + expected.x(i) + " but instead found " + actual.x(i) + ".");
+                    throw new OperationFailedException("Attribute values do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected value " + expected.x(i) + " but instead found " + actual.x(i) + ".");
                 }
             }
 
             if (!expected.x().Equals("*") && !expected.x().Equals(actual.x())) {
 
-                throw new iG("Element values do not match. Expected element " + expected.D() + " to have value " + expected.x() + ", but instead found " + actual.x() + ".");
+                throw new OperationFailedException("Element values do not match. Expected element " + expected.D() + " to have value " + expected.x() + ", but instead found " + actual.x() + ".");
             }
 
             for (var i = 0; i < expected.s(); i++) {
@@ -373,7 +373,7 @@ namespace rqo240H {
                     }
 
                     if (!found) {
-                        throw new iG("Element name not found in submitted xml. Expected " + expected.D() + " but could not find it.");
+                        throw new OperationFailedException("Element name not found in submitted xml. Expected " + expected.D() + " but could not find it.");
                     }
 
                 }

@@ -14,7 +14,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -45,7 +45,7 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "VendorCreditQuery", null);
@@ -55,7 +55,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
@@ -72,7 +72,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {

@@ -13,7 +13,7 @@ public void Run(OperationContext request)
     }
     catch (Exception e)
     {
-        throw new iG(e);
+        throw new OperationFailedException(e);
     }
 }
 
@@ -41,7 +41,7 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     isGreater = !TextHelper.IsEmpty(id);
     if (!isGreater)
     {
-        throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
+        throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
     }
     // process the query response to get the list id and edit sequence.
     r(request, "SalesOrderQuery", null);
@@ -51,7 +51,7 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     }
     catch (Exception t)
     {
-        throw new iG(t);
+        throw new OperationFailedException(t);
     }
     finally
     {
@@ -81,7 +81,7 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
         }
         catch (Exception e)
         {
-            throw new iG(e);
+            throw new OperationFailedException(e);
         }
         finally
         {
@@ -108,7 +108,7 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     }
     catch (Exception e)
     {
-        throw new iG(e);
+        throw new OperationFailedException(e);
     }
     finally
     {

@@ -15,13 +15,13 @@ namespace rqo240H
                     UpdateSalesReceipt(request, record);
                 else
                 {
-                    throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                    throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
                 }
               
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -55,7 +55,7 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "SalesReceiptQuery", null);
@@ -65,7 +65,7 @@ namespace rqo240H
             }
             catch (Exception t)
             {
-                throw new iG(t);
+                throw new OperationFailedException(t);
             }
             finally
             {
@@ -99,7 +99,7 @@ namespace rqo240H
                 }
                 catch (Exception e)
                 {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 }
                 finally
                 {
@@ -125,7 +125,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {

@@ -23,7 +23,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -49,7 +49,7 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ReceivePayment" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "ReceivePayment" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "ReceivePaymentQuery", lSy.djo);
@@ -59,7 +59,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
@@ -75,7 +75,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {

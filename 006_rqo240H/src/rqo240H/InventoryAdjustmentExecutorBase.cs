@@ -193,7 +193,7 @@ namespace rqo240H {
                 {
                     if (TextHelper.IsEmpty(itmbhvr))
                     {
-                        throw CodedErrors.F("500", "The {0} must be specified for " +
+                        throw CodedErrors.Create("500", "The {0} must be specified for " +
               "Update items.", new object[1] { "item_behavior" });
                     }
                     // A new line gets line id -1 and is appended at the current end of the list.
@@ -221,12 +221,12 @@ namespace rqo240H {
                           }
                           if (j == itemlineids.Length)
                           {
-                            throw CodedErrors.F("500", "The line item of lineid {0} can not be found.", new object[1] { itmlnid });
+                            throw CodedErrors.Create("500", "The line item of lineid {0} can not be found.", new object[1] { itmlnid });
                           }
                         }
                         else
                         {
-                            throw CodedErrors.F("500", "The {0} must be specified for " +
+                            throw CodedErrors.Create("500", "The {0} must be specified for " +
                           "update or delete line items.", new object[1] { "itemlineid" });
                         }
                     }
@@ -344,7 +344,7 @@ namespace rqo240H {
                 // remove the whole record.
                 if((Hg() == 1) && oRows.O() == 0 && orgCount != 0)
                 {
-                  throw CodedErrors.F("500",
+                  throw CodedErrors.Create("500",
                                           "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id."
                                           );
                 }
@@ -504,7 +504,7 @@ namespace rqo240H {
             }
             catch(Exception e)
             {
-              throw new iG(e);
+              throw new OperationFailedException(e);
             }
 
         }

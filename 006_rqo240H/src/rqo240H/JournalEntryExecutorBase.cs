@@ -77,7 +77,7 @@ namespace rqo240H
 			}
 			catch (Exception exception)
 			{
-				throw new iG (exception);
+				throw new OperationFailedException (exception);
 			}
 		}
 		
@@ -107,7 +107,7 @@ namespace rqo240H
 			behave = paramExecuteInfo.InputCount("linebehavior") <= 0 || noLine;
 			if (!behave) 
 			{
-						throw CodedErrors.F("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
+						throw CodedErrors.Create("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
 			}
 
 			if (Hg() == 1) 
@@ -188,7 +188,7 @@ namespace rqo240H
 							behave = TextHelper.IsEmpty(linetype);
 							if (behave)
 							{ 
-								throw CodedErrors.F("500","The linetype must be specified to add line items.");
+								throw CodedErrors.Create("500","The linetype must be specified to add line items.");
 							} 
 							rowIndexArray[itemLineCounter++] = i;
 						}
@@ -198,7 +198,7 @@ namespace rqo240H
 							behave = TextHelper.IsEmpty(lineid);
 							if (behave) 
 							{ 
-								throw CodedErrors.F("500","The {0} must be specified for update or delete line items.","lineid");
+								throw CodedErrors.Create("500","The {0} must be specified for update or delete line items.","lineid");
 							}
 							for(int searchIndex = 0; searchIndex < oringinalLineIDs.Length; searchIndex++) 
 							{ 
@@ -212,7 +212,7 @@ namespace rqo240H
 							behave = !(lineid.Equals(""));
 							if (behave) 
 							{
-							    throw CodedErrors.F("500","The line item of lineid {0} can not be found.",lineid);
+							    throw CodedErrors.Create("500","The line item of lineid {0} can not be found.",lineid);
 							}
 						}
 					}
@@ -290,12 +290,12 @@ namespace rqo240H
         			    behave = noLine;
 			            if (!behave) 
 			            { 
-							throw CodedErrors.F("500","Unable to support the insert. Please specify either the ItemAggregate column or the First* columns, but not both.");
+							throw CodedErrors.Create("500","Unable to support the insert. Please specify either the ItemAggregate column or the First* columns, but not both.");
 			            }
 						behave = !(rowSize == 0);
 						if (!behave) 
 						{ 
-							throw CodedErrors.F("500","The line items must be specified.");
+							throw CodedErrors.Create("500","The line items must be specified.");
 						}
 						rowIndexArray = new int[rowSize];
 						for (int i = 0; i < rowSize; i++) 
@@ -304,13 +304,13 @@ namespace rqo240H
 							behave = TextHelper.IsEmpty(linetype);
 							if (behave) 
 							{ 
-								throw CodedErrors.F("500","The linetype must be specified to add line items.");
+								throw CodedErrors.Create("500","The linetype must be specified to add line items.");
 							}
 							rowIndexArray[itemLineCounter++] = i;
 							behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInputAt("lineaccount",i)) || !TextHelper.IsEmpty(paramExecuteInfo.GetInputAt("lineaccountid",i));
 							if (!behave) 
 							{
-								throw CodedErrors.F("500","Either the lineaccount or the lineaccountid must be provided.");
+								throw CodedErrors.Create("500","Either the lineaccount or the lineaccountid must be provided.");
 							}
 						}
 					paramObject.D();
@@ -427,7 +427,7 @@ namespace rqo240H
 			behave = (Hg() == 1 && paramObject.e() == 0 && originalLineCount != 0);
 			if (behave)
 			{
-				throw CodedErrors.F("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
+				throw CodedErrors.Create("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
 			}
 		}
 		
@@ -497,7 +497,7 @@ namespace rqo240H
 		}
 		catch(Exception exception)
 		{
-			throw new iG (exception);
+			throw new OperationFailedException (exception);
 		}
 	}
 	

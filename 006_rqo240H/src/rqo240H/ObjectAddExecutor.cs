@@ -27,7 +27,7 @@ namespace rqo240H
 			}
 			catch (Exception e)
 			{
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace rqo240H
 				}
 				catch (Exception e)
 				{
-					throw new iG(e);
+					throw new OperationFailedException(e);
 				}
 				finally
 				{

@@ -70,7 +70,7 @@ namespace rqo240H
 			//#region Validate that property count and propertyvalue count match
 			if (propCount != propValCount)
 			{
-				throw CodedErrors.F("500", "The count of property and propertyvalue doesn't match!");
+				throw CodedErrors.Create("500", "The count of property and propertyvalue doesn't match!");
 			}
 			//#endregion
 			lVl xmlRoot = new lVl();

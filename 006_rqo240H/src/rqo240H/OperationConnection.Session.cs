@@ -42,7 +42,7 @@ namespace rqo240H
 					return;
 				}
 			}
-			throw CodedErrors.F("500", "The ProviderPermissions setting does not allow " + operation + ".");
+			throw CodedErrors.Create("500", "The ProviderPermissions setting does not allow " + operation + ".");
 		}
 	}
 

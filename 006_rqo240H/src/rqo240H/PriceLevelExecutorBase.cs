@@ -42,7 +42,7 @@ namespace rqo240H
           {
             if (!text.Equals("peritem"))
             {
-              throw CodedErrors.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[]
+              throw CodedErrors.Create("500", "Unknown {0}. Please set one of the following: {1}.", new object[]
                 {
                   "PriceLevelType", "FixedPercentage, PerItem"
                 });
@@ -71,7 +71,7 @@ namespace rqo240H
       }
       catch (Exception ex)
       {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 

@@ -10,7 +10,7 @@ namespace rqo240H {
             try {
                 this.AddCustomer(request, customer);
             } catch (System.Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
         public string mj() {
@@ -23,7 +23,7 @@ namespace rqo240H {
             // mapped.
             bool check = !TextHelper.IsEmpty(request.GetInput("name"));
             if (!check) {
-                throw CodedErrors.F("500", "Customer name is missing.", new object[0]);
+                throw CodedErrors.Create("500", "Customer name is missing.", new object[0]);
             }
             V(request, customer);
             s(request, customer);
@@ -46,7 +46,7 @@ namespace rqo240H {
                     try {
                         u(request, customer);
                     } catch (System.Exception ex) {
-                        throw new iG(ex);
+                        throw new OperationFailedException(ex);
                     }
                 } finally {
                     // In finally, so the request text is recorded even when the add throws.

@@ -8,7 +8,7 @@ namespace rqo240H {
             try {
                 this.AddDeposit(request, deposit);
             } catch (System.Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
         public string mj() {
@@ -31,7 +31,7 @@ namespace rqo240H {
                     try {
                         this.ExecuteAdd(request, deposit);
                     } catch (System.Exception ex) {
-                        throw new iG(ex);
+                        throw new OperationFailedException(ex);
                     }
                 } finally {
                     r(request, null, deposit.Hq());

@@ -154,7 +154,7 @@ namespace rqo240H {
                 int index = i;
                 if (Hg() == 1) {
                     if (TextHelper.IsEmpty(behavior)) {
-                        throw CodedErrors.F("500", "The {0} must be specified for Update items.", new object[] {
+                        throw CodedErrors.Create("500", "The {0} must be specified for Update items.", new object[] {
                             "item_behavior"
                         });
                     }
@@ -178,7 +178,7 @@ namespace rqo240H {
                             // The loop ran to the end, so the id is not one of the lines that
                             // existed before this call.
                             if (j == existingLineIds.Length) {
-                                throw CodedErrors.F("500", "The line item of lineid {0} can not be found.", new object[] {
+                                throw CodedErrors.Create("500", "The line item of lineid {0} can not be found.", new object[] {
                                     lineId
                                 });
                             }
@@ -189,7 +189,7 @@ namespace rqo240H {
                                 }
                             }
                         } else {
-                            throw CodedErrors.F("500", "The {0} must be specified for update or delete line items.", new object[] {
+                            throw CodedErrors.Create("500", "The {0} must be specified for update or delete line items.", new object[] {
                                 "itemlineid"
                             });
                         }
@@ -273,7 +273,7 @@ namespace rqo240H {
             // An update may not leave zero lines. A deposit that had no lines to begin with is
             // exempt.
             if (Hg() == 1 && deposit.y() == 0 && originalCount != 0) {
-                throw CodedErrors.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
+                throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
             }
         }
         protected internal void T(OperationContext request, lKK deposit) {

@@ -112,7 +112,7 @@ namespace rqo240H {
                 int index = z;
                 if (any == 1) {
                     if (TextHelper.IsEmpty(appliedtobehavior)) {
-                        throw CodedErrors.F("500", "The {0} must be specified for Update items.", "appliedto_behavior");
+                        throw CodedErrors.Create("500", "The {0} must be specified for Update items.", "appliedto_behavior");
                     }
                     if (appliedtobehavior.ToUpper().Equals("ADD")) {
                         // ADD appends a line at the end, so index is the count before the append.
@@ -146,7 +146,7 @@ namespace rqo240H {
                     // In add mode, an autoapply value other than Custom cannot be combined with
                     // explicit applied-to lines.
                     if (!TextHelper.IsEmpty(c.GetInput("autoapply")) && !c.GetInput("autoapply").Equals("Custom")) {
-                        throw CodedErrors.F("500", "AutoApply must be set to Custom if ApplyTo level details are specified when inserting a ReceivePayment!");
+                        throw CodedErrors.Create("500", "AutoApply must be set to Custom if ApplyTo level details are specified when inserting a ReceivePayment!");
                     }
                     jobj.p();
                 }
@@ -197,7 +197,7 @@ namespace rqo240H {
             }
             // An update may not leave a payment that had lines with none at all.
             if (Hg() == 1 && jobj.K() == 0 && i != null && i.Length > 0) {
-                throw CodedErrors.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
+                throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
             }
 
         }

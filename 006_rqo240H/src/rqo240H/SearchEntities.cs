@@ -51,7 +51,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(TextHelper.ErrorMessage(ex));
+				throw new OperationFailedException(TextHelper.ErrorMessage(ex));
 			}
 			finally
 			{

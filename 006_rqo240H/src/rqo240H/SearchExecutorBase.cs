@@ -359,7 +359,7 @@ namespace rqo240H
 										}
 										catch (Exception)
 										{
-											throw CodedErrors.F("500", "A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: {0}", new object[]
+											throw CodedErrors.Create("500", "A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: {0}", new object[]
 											{
 												value2
 											});
@@ -367,7 +367,7 @@ namespace rqo240H
 									}
 									else
 									{
-										throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[]
+										throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[]
 										{
 											text2
 										});

@@ -850,7 +850,7 @@ namespace rqo240H {
 						}
 					}
 				} catch (Exception) {
-					throw CodedErrors.F("500", "The custom fields have an invalid format.");
+					throw CodedErrors.Create("500", "The custom fields have an invalid format.");
 				}
 			}
 		}
@@ -972,7 +972,7 @@ namespace rqo240H {
 					}
 				}
 			} catch (Exception) {
-				throw CodedErrors.F("500", "The input for {0} could not be parsed.", columnName);
+				throw CodedErrors.Create("500", "The input for {0} could not be parsed.", columnName);
 			}
 		}
 
@@ -992,7 +992,7 @@ namespace rqo240H {
 					}
 				}
 			} catch (Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 
 			string result = builder.ToString();

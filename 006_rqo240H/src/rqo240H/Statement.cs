@@ -13,7 +13,7 @@ namespace rqo240H {
 					this.InternalExecute(Arguments, rq);
 				}
 				catch(Exception ex) {
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 
@@ -57,7 +57,7 @@ namespace rqo240H {
 					}
 				}
 				catch(Exception ex) {
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 				finally
 				{
@@ -92,7 +92,7 @@ namespace rqo240H {
 						p(Arguments, rq);
 					}
 					catch(Exception ex) {
-						throw new iG(ex);
+						throw new OperationFailedException(ex);
 					}
 					finally
 					{

@@ -99,7 +99,7 @@ namespace rqo240H {
 			catch(Exception ex) {
 				// Any failure while copying fields is rethrown wrapped in iG, so callers see one
 				// exception type.
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace rqo240H {
 
 			}
 			catch(Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
@@ -351,7 +351,7 @@ namespace rqo240H {
 					this.InternalExecute(Arguments, rq);
 				}
 				catch(Exception ex) {
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 
@@ -373,10 +373,10 @@ namespace rqo240H {
 				// Each charge needs either a customer name or id, and either an item name or id.
 				// The check runs before any request field is set.
 				if(!w(customerName) && !w(customerId) ) {
-					throw CodedErrors.F("500", "Customer name or id is missing.", new object[0]);
+					throw CodedErrors.Create("500", "Customer name or id is missing.", new object[0]);
 				}
 				if( !w(itemName) && !w(itemId)) {
-					throw CodedErrors.F("500", "Item name or id is missing.", new object[0]);
+					throw CodedErrors.Create("500", "Item name or id is missing.", new object[0]);
 				}
 				base.V(Arguments, requestProcessor);
 				
@@ -394,7 +394,7 @@ namespace rqo240H {
 						SendRequest(Arguments, requestProcessor);
 					}
 					catch(Exception ex) {
-						throw new iG(ex);
+						throw new OperationFailedException(ex);
 					}
 					finally
 					{

@@ -39,7 +39,7 @@ namespace rqo240H {
 				}
 				else {
 					// Any other status text stops the procedure before further fields are set.
-					throw CodedErrors.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "BillableStatus", "Empty, Billable, NotBillable, HasBeenBilled" });
+					throw CodedErrors.Create("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "BillableStatus", "Empty, Billable, NotBillable, HasBeenBilled" });
 				}
 			}
 
@@ -298,7 +298,7 @@ namespace rqo240H {
 			}
 
 			catch(Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 
 		}
@@ -332,7 +332,7 @@ namespace rqo240H {
 					SendRequest(Arguments, requestProcessor);
 				}
 				catch(Exception ex) {
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 				finally
 				{

@@ -45,7 +45,7 @@ namespace rqo240H {
 
 		public void K (string path) {
 			XmlNode node = Find (path);
-			if (node == null) throw CodedErrors.F ("500", "The path {0} does not exist.", path);
+			if (node == null) throw CodedErrors.Create ("500", "The path {0} does not exist.", path);
 			current = node;
 		}
 
@@ -105,7 +105,7 @@ namespace rqo240H {
 		private XmlNode Child (int n) {
 			int seen = 0;
 			foreach (XmlNode child in Element ().ChildNodes) if (child is XmlElement && seen++ == n) return child;
-			throw CodedErrors.F ("500", "The element {0} has no child {1}.", Element ().Name, n);
+			throw CodedErrors.Create ("500", "The element {0} has no child {1}.", Element ().Name, n);
 		}
 
 		private XmlNode Find (string path) {

@@ -10,7 +10,7 @@ namespace rqo240H {
 
 		/// <summary>Reads a date or date and time; throws iG (the operations' error) when the text is neither.</summary>
 		public static Ty Q (string text) {
-			try { return h (text, false, true); } catch (FormatException e) { throw new iG (e); }
+			try { return h (text, false, true); } catch (FormatException e) { throw new OperationFailedException (e); }
 		}
 
 		/// <summary>Reads a date or date and time; throws FormatException when the text is neither.</summary>

@@ -7,7 +7,7 @@ namespace rqo240H {
             try {
                 AddCreditMemo(context, creditMemo);
             } catch (Exception E) {
-                throw new iG(E);
+                throw new OperationFailedException(E);
             }
         }
         public string mj() {
@@ -24,7 +24,7 @@ namespace rqo240H {
             string customerId = context.GetInput("customerid");
             // At least one of name or id must be given; if both are present, the name wins below.
             if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId)) {
-                throw CodedErrors.F("500", "Customer name or id is missing.");
+                throw CodedErrors.Create("500", "Customer name or id is missing.");
             }
             if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                 oM(customerQuery, context, TextHelper.OrFallback(customerId, customerName));
@@ -41,7 +41,7 @@ namespace rqo240H {
                     creditMemo.O(customerId);
                 }
             } catch (Exception E) {
-                throw new iG(E);
+                throw new OperationFailedException(E);
             } finally {
                 r(context, null, customerQuery.Hq());
             }
@@ -60,7 +60,7 @@ namespace rqo240H {
                 try {
                     V(context, creditMemo);
                 } catch (Exception E) {
-                    throw new iG(E);
+                    throw new OperationFailedException(E);
                 } finally {
                     r(context, null, creditMemo.Hq());
                 }

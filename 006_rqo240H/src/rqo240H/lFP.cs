@@ -26,7 +26,7 @@ namespace rqo240H
       }
       catch (Exception ex)
       {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -45,7 +45,7 @@ namespace rqo240H
       string text;
       if (TextHelper.IsEmpty(row.GetInput("name")))
       {
-        throw CodedErrors.F("500", "PriceLevel name is missing.", new object[0]);
+        throw CodedErrors.Create("500", "PriceLevel name is missing.", new object[0]);
       }
       this.b(row, priceLevel);
       this.i(row, priceLevel);
@@ -64,7 +64,7 @@ namespace rqo240H
         }
         catch (Exception ex)
         {
-          throw new iG(ex);
+          throw new OperationFailedException(ex);
         }
         finally
         {

@@ -21,7 +21,7 @@ namespace rqo240H
             {
 
                 // Any failure while building is rethrown wrapped in iG.
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
 
@@ -47,7 +47,7 @@ namespace rqo240H
             hasErrors = !TextHelper.IsEmpty(request.GetInput("name"));
             if (hasErrors == false)
             {
-                throw CodedErrors.F("500", "Employee name is missing.", new object[] { });
+                throw CodedErrors.Create("500", "Employee name is missing.", new object[] { });
             }
 
             base.N(request, requestinfo);
@@ -71,7 +71,7 @@ namespace rqo240H
                 }
                 catch (Exception ex)
                 {
-                    throw new iG(ex);
+                    throw new OperationFailedException(ex);
                 }
                 finally
                 {

@@ -18,7 +18,7 @@ namespace rqo240H
 
 			} catch (Exception ex)
 			{
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace rqo240H
 
 			if (!this.w(customerName) && !this.w(customerId)) {
 				
-				throw CodedErrors.F("500", "Customer name or id is missing.");
+				throw CodedErrors.Create("500", "Customer name or id is missing.");
 			}
 
 			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
@@ -60,7 +60,7 @@ namespace rqo240H
 
 			} catch (Exception ex) {
 
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			} finally {
 				// Runs even when the lookup fails, so the customer query's XML is still recorded.
 				r(request, null, customerQuery.Hq());
@@ -99,7 +99,7 @@ namespace rqo240H
 					this.T(request, invoice);
 				} catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 					
 				} finally {
 					this.r(request, null, invoice.Hq());

@@ -19,7 +19,7 @@ namespace rqo240H {
         }
         catch (Exception e)
         {
-            throw new iG(e);
+            throw new OperationFailedException(e);
         }
     }
 
@@ -45,7 +45,7 @@ namespace rqo240H {
       // fail.
       if (TextHelper.IsEmpty(name) && TextHelper.IsEmpty(id))
       {
-        throw CodedErrors.F("500",
+        throw CodedErrors.Create("500",
                           "Customer name or id is missing."
                           );
       }
@@ -74,7 +74,7 @@ namespace rqo240H {
       }
       catch (Exception e)
       {
-        throw new iG(e);
+        throw new OperationFailedException(e);
       }
       finally
       {
@@ -113,7 +113,7 @@ namespace rqo240H {
         }
         catch (Exception e)
         {
-          throw new iG(e);
+          throw new OperationFailedException(e);
         }
         finally
         {

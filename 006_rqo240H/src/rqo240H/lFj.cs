@@ -7,7 +7,7 @@ namespace rqo240H {
 			try {
 				this.ProcessRequest(context, request);
 			} catch (Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
@@ -30,7 +30,7 @@ namespace rqo240H {
 					try {
 						base.l(context, request);
 					} catch (Exception ex) {
-						throw new iG(ex);
+						throw new OperationFailedException(ex);
 					}
 				} finally {
 					// This runs even when base.l throws, so r always receives the request text.

@@ -6,7 +6,7 @@ namespace rqo240H {
 			try {
 				ExecuteAdd(context, request);
 			} catch (Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 		
@@ -32,7 +32,7 @@ namespace rqo240H {
 			try {
 				C(context, request);
 			} catch (Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			} finally {
 				// Runs even when sending fails, so the request text is always passed on.
 				r(context, null, request.Hq());

@@ -25,7 +25,7 @@ namespace rqo240H
           }
           catch (Exception e)
           {
-              throw new iG(e);
+              throw new OperationFailedException(e);
           }
         }
 
@@ -51,7 +51,7 @@ namespace rqo240H
           // used when both are given.
           if (!this.w(name) && !this.w(id))
           {
-            throw CodedErrors.F("500",
+            throw CodedErrors.Create("500",
                               "Account name or id is missing."
                               );
           }
@@ -79,7 +79,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
@@ -107,7 +107,7 @@ namespace rqo240H
                 }
                 catch (Exception e)
                 {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 }
                 finally
                 {

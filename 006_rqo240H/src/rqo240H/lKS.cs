@@ -11,7 +11,7 @@ namespace rqo240H {
             try {
                 this.DeleteRecord(request, operation);
             } catch (Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
         public string mj() {
@@ -31,13 +31,13 @@ namespace rqo240H {
                 string message = "Please enter the ID of the {0} you want to delete.";
                 object[] args = new object[1];
                 args[0] = "Vendor";
-                throw CodedErrors.F(code, message, args);
+                throw CodedErrors.Create(code, message, args);
             }
             r(request, "VendorQuery", null);
             try {
                 this.ow(request, operation, id);
             } catch (Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             } finally {
                 r(request, null, operation.Hq());
             }
@@ -46,7 +46,7 @@ namespace rqo240H {
             try {
                 this.e(request, operation);
             } catch (Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             } finally {
                 r(request, null, operation.Hq());
             }

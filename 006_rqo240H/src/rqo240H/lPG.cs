@@ -29,7 +29,7 @@ namespace rqo240H
                 }
                 else
                 {
-                    throw new iG(ex);
+                    throw new OperationFailedException(ex);
                 }
             }
         }
@@ -46,7 +46,7 @@ namespace rqo240H
             bool hasId = id != null && !id.Equals("");
             if (!hasId)
             {
-                throw CodedErrors.F("500", "The id must be specified.");
+                throw CodedErrors.Create("500", "The id must be specified.");
             }
             bool enabled = TextHelper.ToBoolean(request.GetInput("includelineitems"), false);
             if (enabled)
@@ -66,7 +66,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {

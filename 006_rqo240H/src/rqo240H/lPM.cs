@@ -47,7 +47,7 @@ internal class lPM: ItemExecutorBase, Operation
       bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.Create("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try. The finally block below then always pairs it with
       // the request's Hq() value, even when the read throws.
@@ -69,7 +69,7 @@ internal class lPM: ItemExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {

@@ -29,7 +29,7 @@ namespace rqo240H
 				}
 				catch (Exception exc)
 				{
-					throw new iG(exc);
+					throw new OperationFailedException(exc);
 				}
 			}
 			finally

@@ -25,7 +25,7 @@ namespace rqo240H
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"Estimate"
 				});
@@ -39,7 +39,7 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally

@@ -25,7 +25,7 @@ namespace rqo240H
 			bool flag = !TextHelper.IsEmpty(value) || !TextHelper.IsEmpty(value2);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);
+				throw CodedErrors.Create("500", "Either id or name must be provided.", new object[0]);
 			}
 			r(context, "EmployeeQuery", null);
 			try
@@ -44,7 +44,7 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally

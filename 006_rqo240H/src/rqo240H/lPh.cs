@@ -41,7 +41,7 @@ namespace rqo240H
 				if (flag)
 				{
 					cw(context, component);
-					throw new iG(TextHelper.ErrorMessage(ex));
+					throw new OperationFailedException(TextHelper.ErrorMessage(ex));
 				}
 			}
 		}

@@ -23,7 +23,7 @@ namespace rqo240H
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
             }
 
             r(request, "CheckQuery", null);
@@ -33,7 +33,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {

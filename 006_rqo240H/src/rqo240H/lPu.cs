@@ -24,7 +24,7 @@ namespace rqo240H
             bool hasKey = !TextHelper.IsEmpty(id) || !TextHelper.IsEmpty(name);
             if (!hasKey)
             {
-                throw CodedErrors.F("500", "Either id or name must be provided.");
+                throw CodedErrors.Create("500", "Either id or name must be provided.");
             }
 
             r(request, "AccountQuery", null);
@@ -42,7 +42,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {

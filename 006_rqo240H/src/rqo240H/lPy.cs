@@ -24,7 +24,7 @@ namespace rqo240H
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"CreditCardCharge"
 				});
@@ -38,7 +38,7 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally

@@ -15,7 +15,7 @@ namespace rqo240H {
 				AddBill(idTable, icRequest);
 
 			} catch (Exception e) {
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -49,7 +49,7 @@ namespace rqo240H {
 						O(idTable, icRequest);
 
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					}
 				} finally {
 					// Runs in finally, so the request text is handed to r even when O throws.

@@ -50,7 +50,7 @@ internal class lZB: SalesOrderExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "SalesOrder" });   //CR# 10386
       }
@@ -65,7 +65,7 @@ internal class lZB: SalesOrderExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {

@@ -50,7 +50,7 @@ internal class lZR: VendorExecutorBase, Operation
       bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.Create("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
@@ -72,7 +72,7 @@ internal class lZR: VendorExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {

@@ -49,7 +49,7 @@ internal class lZi: TimeTrackingExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "TimeTracking" });   //CR# 10386
       }
@@ -64,7 +64,7 @@ internal class lZi: TimeTrackingExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {

@@ -50,7 +50,7 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "PurchaseOrder" });   //CR# 10386
       }
@@ -66,7 +66,7 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {

@@ -69,7 +69,7 @@ namespace rqo240H
             // the report run and the file text) depends on it.
             if (TextHelper.IsEmpty(report_type))
             {
-                throw CodedErrors.F("500", "The ReportType is missing", new Object[0]);
+                throw CodedErrors.Create("500", "The ReportType is missing", new Object[0]);
             }
 
             // Validate the report type
@@ -90,7 +90,7 @@ namespace rqo240H
             // operationName stays empty when no list entry matched, which makes an unknown type
             // fail here before any file or report work.
             if (TextHelper.IsEmpty(operationName)) {
-              throw CodedErrors.F("500", "The ReportType is not valid", new Object[0]);
+              throw CodedErrors.Create("500", "The ReportType is not valid", new Object[0]);
             }
             
             if (report_name.IndexOf("%") > 0) {
@@ -113,7 +113,7 @@ namespace rqo240H
             }
         
             if (TextHelper.IsEmpty(filePath) && fs == null) {
-              throw CodedErrors.F("500", "Please set the Location connection string property. "
+              throw CodedErrors.Create("500", "Please set the Location connection string property. "
                   + "The Location is the folder where schema files are created and it must be specified to define new schemas or set FileStream.", new Object[0]);
             }else {
               rsdFilename = report_name + ".rsd";
@@ -205,11 +205,11 @@ namespace rqo240H
                     break;
                   }
                 }
-                catch (iG) {
+                catch (OperationFailedException) {
                   // The check runs against the comma list of macros. The value is kept as entered;
                   // only the parse failure decides whether it is treated as a macro.
                   if (!(TextHelper.ListContains(macroValuesArray, value, true))) {
-                    throw new iG(
+                    throw new OperationFailedException(
                         "The operation CreateReportSchema.rsb expects one of the following as a value for the attribute ReportPeriod. "
                             + "Supported date format: yyyy-MM-dd OR Supported Macro values are " + ReportPeriodMacros);
                   }
@@ -253,23 +253,23 @@ namespace rqo240H
             //- Parameter validation based on Report Type/report_name
             if (TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYDETAIL")) {
               if (TextHelper.IsEmpty(v1.GetInput("EntityList")) && TextHelper.IsEmpty(v1.GetInput("EntityListType"))) {
-                throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
+                throw CodedErrors.Create("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
                   report_type});
               }
             } else if (TextHelper.EqualsIgnoreCase(report_type, "MISSINGCHECKS") && TextHelper.IsEmpty(v1.GetInput("AccountList"))
                 && TextHelper.IsEmpty(v1.GetInput("AccountListType"))) {
-              throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
+              throw CodedErrors.Create("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
                   report_type});
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")
                 && TextHelper.IsEmpty(fiscalYear)) {
-              throw CodedErrors.F("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
+              throw CodedErrors.Create("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
             }
 
             //- qbReportAging, qbReportGeneralDetail, qbReportBudgetSummary and
             //qbReportCustomDetail do not support the SummarizeColumnsBy input.
             if ((TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralDetail") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging")
                 || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportBudgetSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomDetail")) && !(TextHelper.IsEmpty(summarizeColumnsBy))) {
-              throw CodedErrors.F("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
+              throw CodedErrors.Create("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
             }
 
             // This group list and the branches inside it decide which filters are sent for the
@@ -812,7 +812,7 @@ namespace rqo240H
               fs.WL(TextHelper.Utf8Bytes(XMLBufferToBeSet1_2.ToString()));
             } catch (System.IO.IOException Ie) {
               // IO errors from the stream are rethrown as the operation's own error type.
-              throw new iG(Ie);
+              throw new OperationFailedException(Ie);
             }
             filePath = "";
           } else {

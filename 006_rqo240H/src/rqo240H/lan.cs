@@ -73,7 +73,7 @@ namespace rqo240H
             object[] array = new object[2];
             array[0] = "ObjectType";
             array[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
-            throw CodedErrors.F(statusCode, arg, array);
+            throw CodedErrors.Create(statusCode, arg, array);
         }
         base.returnedRecords.Clear();
         if (this.parsedStatement.AsInsert() != null && this.parsedStatement.AsInsert().Source() != null)
@@ -108,7 +108,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ErrorDetails.Message(ex));
+                throw new OperationFailedException(ErrorDetails.Message(ex));
             }
             if (rows != null && rows.RowCount() > 0)
             {
@@ -137,7 +137,7 @@ namespace rqo240H
                                         string arg2 = "Multiple values found for the {0} column. Please specify only a single value.";
                                         object[] array = new object[1];
                                         array[0] = columnName;
-                                        throw CodedErrors.F(statusCode, arg2, array);
+                                        throw CodedErrors.Create(statusCode, arg2, array);
                                     }
                                 }
                                 else

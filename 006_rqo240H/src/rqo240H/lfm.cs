@@ -18,7 +18,7 @@ namespace rqo240H
 			}
 			catch (Exception exception)
 			{
-				throw new iG (exception);
+				throw new OperationFailedException (exception);
 			}				
 		}	
 		public string mj()
@@ -59,7 +59,7 @@ namespace rqo240H
 				}
 				catch(Exception exception)
 				{
-					throw new iG(exception);
+					throw new OperationFailedException(exception);
 				}
 				finally
 				{

@@ -13,7 +13,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 		public string mj()
@@ -30,7 +30,7 @@ namespace rqo240H
 			// is used for the lookup below.
 			if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId))
 			{
-				throw CodedErrors.F("500", "Customer name or id is missing.", new object[]
+				throw CodedErrors.Create("500", "Customer name or id is missing.", new object[]
 				{
 
 				});
@@ -57,7 +57,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 			finally
 			{
@@ -89,7 +89,7 @@ namespace rqo240H
 			}
 			catch (Exception ex2)
 			{
-				throw new iG(ex2);
+				throw new OperationFailedException(ex2);
 			}
 			finally
 			{

@@ -14,7 +14,7 @@ namespace rqo240H {
             try {
                 this.F(c, jobj);
             } catch (System.Exception e) {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
         public string mj() {
@@ -34,7 +34,7 @@ namespace rqo240H {
                 try {
                     this.O(c, jobj);
                 } catch (System.Exception e) {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 } finally {
                     r(c, (string)null, jobj.Hq());
                 }

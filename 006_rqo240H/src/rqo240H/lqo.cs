@@ -15,7 +15,7 @@ namespace rqo240H {
                 Q(c, t);
             } catch (System.Exception e) {
                 // Any failure during the build or the send reaches the caller wrapped in iG.
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
         public string mj() {
@@ -32,7 +32,7 @@ namespace rqo240H {
             // name wins below.
             if (((
             TextHelper.IsEmpty(name) && TextHelper.IsEmpty(id)))) {
-                throw CodedErrors.F("500", "Vendor name or id is missing.", new object[0]);
+                throw CodedErrors.Create("500", "Vendor name or id is missing.", new object[0]);
             }
             if (((
             TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
@@ -50,7 +50,7 @@ namespace rqo240H {
                     t.bw(id);
                 }
             } catch (System.Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             } finally {
                 // Runs in the finally block so the raw vendor request text is recorded even when
                 // the query throws.
@@ -75,7 +75,7 @@ namespace rqo240H {
                 try {
                     this.D(c, t);
                 } catch (System.Exception ex) {
-                    throw new iG(ex);
+                    throw new OperationFailedException(ex);
                 } finally {
                     r(c, null, t.Hq());
                 }

@@ -16,7 +16,7 @@ namespace rqo240H
 				} catch (Exception e) {
 					// Any failure while building rows is rethrown wrapped in iG, so callers only
 					// ever see one exception type from mU.
-					throw new iG(e);
+					throw new OperationFailedException(e);
 				}				
 			}
 	
@@ -49,7 +49,7 @@ namespace rqo240H
 					try {
 						J(handlemap, workrequest);
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					} finally {
 						// This runs in the finally block, so the request text is passed on even
 						// when J throws. The exception is still rethrown wrapped in iG afterwards.

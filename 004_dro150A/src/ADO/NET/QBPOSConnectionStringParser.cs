@@ -79,7 +79,7 @@ internal class QBPOSConnectionStringParser
     skip = TextHelper.IsEmpty(connection.Get("url")) || TextHelper.IsEmpty(connection.Get("companyfile"));
     if (!skip)
     {
-      throw new iG("You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.");
+      throw new OperationFailedException("You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.");
     }
     conn = "";
     // Auto-start applies only when no URL is given and autostartremoteconnector is "true" in any
@@ -478,7 +478,7 @@ internal class QBPOSConnectionStringParser
           }
           catch (System.Exception ex)
           {
-            throw new iG(ex);
+            throw new OperationFailedException(ex);
           }
         }
         finally
@@ -492,7 +492,7 @@ internal class QBPOSConnectionStringParser
             }
             catch (System.IO.IOException ex)
             {
-              throw new iG(ex);
+              throw new OperationFailedException(ex);
             }
           }
         }
@@ -565,7 +565,7 @@ internal class QBPOSConnectionStringParser
     }
     catch (System.Exception ex)
     {
-      throw new iG(ex);
+      throw new OperationFailedException(ex);
     }
   }
   /// <summary>
@@ -706,7 +706,7 @@ internal sealed class IniFile
       }
       catch (System.IO.IOException ex)
       {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
       chunk = new byte[4096];
       count = 0;
@@ -719,7 +719,7 @@ internal sealed class IniFile
       }
       catch (System.IO.IOException ex)
       {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
     finally
@@ -733,7 +733,7 @@ internal sealed class IniFile
         }
         catch (System.IO.IOException ex)
         {
-          throw new iG(ex);
+          throw new OperationFailedException(ex);
         }
       }
     }

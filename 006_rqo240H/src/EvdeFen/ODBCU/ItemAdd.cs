@@ -9,7 +9,7 @@ namespace EvdeFen.ODBCU {
         InternalExecute(Row, qbWriter);  
       }
       catch (Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -25,7 +25,7 @@ namespace EvdeFen.ODBCU {
       // A missing name fails here with code "500", before any writer setup or request state is
       // touched.
       if (TextHelper.IsEmpty(Row.GetInput("name"))) {
-        throw CodedErrors.F("500", "Item name is missing.");
+        throw CodedErrors.Create("500", "Item name is missing.");
       }
 
       Initialize(Row, qbWriter);
@@ -44,7 +44,7 @@ namespace EvdeFen.ODBCU {
           StartupSavePassThroughHeader(Row, qbWriter);
         }
         catch (Exception ex) {
-          throw new iG(ex);
+          throw new OperationFailedException(ex);
         }
         finally {
           // Runs even when the header fails, so the request is always re-set with whatever the

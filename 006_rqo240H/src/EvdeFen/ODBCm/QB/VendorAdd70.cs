@@ -20,7 +20,7 @@ namespace EvdeFen.ODBCm.QB
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
 		}
 
@@ -36,7 +36,7 @@ namespace EvdeFen.ODBCm.QB
 			// when it is missing.
 			if (TextHelper.IsEmpty(w.GetInput("name")))
 			{
-				throw CodedErrors.F("500", "Vendor name is missing.", new object[0]);
+				throw CodedErrors.Create("500", "Vendor name is missing.", new object[0]);
 			}
 
 			BuildVendorLead(w, qbxmlMsgHandler);
@@ -57,7 +57,7 @@ namespace EvdeFen.ODBCm.QB
 				}
 				catch (Exception e)
 				{
-					throw new iG(e);
+					throw new OperationFailedException(e);
 				}
 				finally
 				{

@@ -236,7 +236,7 @@ namespace EvdeFen.ODBCm.QB
             {
 				// Any failure while building is wrapped, so callers only have to catch
 				// iG.
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
 	// UPDATE and DELETE of one line in the line item and expense item tables whose parents' operations read the line
-	// actions through lSy.LineAt (item_behavior/itemlineid, expensebehavior/expenselineid), through ScriptProvider and the
+	// actions through OperationBase.LineAt (item_behavior/itemlineid, expensebehavior/expenselineid), through ScriptProvider and the
 	// executors against stubs/QuickBooks.
 	public class LineActionTests : IClassFixture<OdbcTests.StandIn>
 	{

@@ -4,9 +4,9 @@ using rqo240H;
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
   /// Description fragments the operations put into their rsb:info text (their text is not in the tree), and the
-  /// base of the query operations: the driver's operation base (lSy).
+  /// base of the query operations: the driver's operation base (OperationBase).
   /// </summary>
-  internal class InfoSections : lSy {
+  internal class InfoSections : OperationBase {
     internal static readonly string Header = "";
     internal static readonly string Inputs = "";
     internal static readonly string Outputs = "";

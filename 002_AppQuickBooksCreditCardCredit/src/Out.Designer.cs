@@ -31,25 +31,25 @@ namespace App.QuickBooks.CreditCardCredit {
 			string qbversion = t.GetInput("qbxmlversion");
 
 			// set the qbversion in the utility
-			this.mV(qbversion, 4.0);
+			this.RequireVersion(qbversion, 4.0);
 
 			string qry = "<?xml version=\"1.0\" ?><?qbxml version=\"" + TextHelper.XmlEscape(qbversion) + "\"?>";
 			qry += "<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><TransactionQueryRq>";
 
 			try {
 				// adds the request id
-				cU(t, cr);
+				ApplyConnectionSettings(t, cr);
 				
 				// filters
 				string idFilter = t.GetInput("id");
 				if (!TextHelper.IsEmpty(idFilter)) {
-					qry += this.T("TxnID", TextHelper.XmlEscape(idFilter));
+					qry += this.ElementXml("TxnID", TextHelper.XmlEscape(idFilter));
 				} else {
 
 					//get maxresults
 					string maxResults = t.GetInput("maxresults");
 					if (!TextHelper.IsEmpty(maxResults)) {
-						qry += this.T("MaxReturned", TextHelper.XmlEscape(maxResults));
+						qry += this.ElementXml("MaxReturned", TextHelper.XmlEscape(maxResults));
 					}
 
 					// gets the reference number filter 
@@ -59,18 +59,18 @@ namespace App.QuickBooks.CreditCardCredit {
 						if (!TextHelper.IsEmpty(refNumberCaseFilter)) {
 							refNumberCaseFilter = refNumberCaseFilter.ToUpper();
 							if (refNumberCaseFilter.Equals("EXACT"))
-								qry += this.T("RefNumberCaseSensitive", TextHelper.XmlEscape(refNumberFilter));
+								qry += this.ElementXml("RefNumberCaseSensitive", TextHelper.XmlEscape(refNumberFilter));
 							else if (refNumberCaseFilter.Equals("STARTSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "StartsWith"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.ElementXml("MatchCriterion", "StartsWith"), this.ElementXml("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("ENDSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "EndsWith"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.ElementXml("MatchCriterion", "EndsWith"), this.ElementXml("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("CONTAINS"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "Contains"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.ElementXml("MatchCriterion", "Contains"), this.ElementXml("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("RANGE")) {
 								// split it by ':'
 								try {
 									string[] range = refNumberFilter.Split(':');
-									qry += this.Wrap("RefNumberRangeFilter", this.T("FromRefNumber", TextHelper.XmlEscape(range[0])), this.T("ToRefNumber", TextHelper.XmlEscape(range[1])));
+									qry += this.Wrap("RefNumberRangeFilter", this.ElementXml("FromRefNumber", TextHelper.XmlEscape(range[0])), this.ElementXml("ToRefNumber", TextHelper.XmlEscape(range[1])));
 								} catch (Exception e) {
 									throw new RequestException("A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: " + refNumberFilter);
 								}
@@ -86,32 +86,32 @@ namespace App.QuickBooks.CreditCardCredit {
 
 					if (!(TextHelper.IsEmpty(modDateStart) && TextHelper.IsEmpty(modDateEnd)) && TextHelper.EqualsIgnoreCase(modDateMacroFilter, "All")) {
 						if (!TextHelper.IsEmpty(modDateStart) && !TextHelper.IsEmpty(modDateEnd))
-							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.XmlEscape(modDateStart)), this.T("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
+							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.ElementXml("FromModifiedDate", TextHelper.XmlEscape(modDateStart)), this.ElementXml("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
 						else if ( !TextHelper.IsEmpty(modDateStart) )
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.XmlEscape(modDateStart)));
+							qry += this.ElementXml("TransactionModifiedDateRangeFilter", this.ElementXml("FromModifiedDate", TextHelper.XmlEscape(modDateStart)));
 						else
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
+							qry += this.ElementXml("TransactionModifiedDateRangeFilter", this.ElementXml("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
 					}
 					else {
-						qry += this.T("TransactionModifiedDateRangeFilter", this.T("DateMacro", TextHelper.XmlEscape(modDateMacroFilter)));
+						qry += this.ElementXml("TransactionModifiedDateRangeFilter", this.ElementXml("DateMacro", TextHelper.XmlEscape(modDateMacroFilter)));
 					}
 
 
 					//gets the txndate filter
 					string txnDateMacroFilter = t.GetInput("transactiondatemacro");
-					string txnDateStart =  y(t.GetInput("starttxndate"));
-					string txnDateEnd = y(t.GetInput("endtxndate"));
+					string txnDateStart =  FormatDate(t.GetInput("starttxndate"));
+					string txnDateEnd = FormatDate(t.GetInput("endtxndate"));
 					string daterange = (txnDateStart == null ? "" : txnDateStart) + ":" + (txnDateEnd == null ? "" : txnDateEnd);
 					if (!(TextHelper.IsEmpty(daterange) || daterange.Equals(":")) && TextHelper.EqualsIgnoreCase(txnDateMacroFilter, "All")) {
 						 //split daterange into a string[]
 						try {
 							string[] date = TextHelper.SplitAny(daterange, false, ":");
-							qry += this.Wrap("TransactionDateRangeFilter", this.T("FromTxnDate", TextHelper.XmlEscape(date[0])), this.T("ToTxnDate", TextHelper.XmlEscape(date[1])));
+							qry += this.Wrap("TransactionDateRangeFilter", this.ElementXml("FromTxnDate", TextHelper.XmlEscape(date[0])), this.ElementXml("ToTxnDate", TextHelper.XmlEscape(date[1])));
 						} catch (Exception ex) {
 							throw new RequestException("A daterange was specified, but an invalid range was specified: " + daterange);
 						}
 					} else {
-						qry += this.T("TransactionDateRangeFilter", this.T("DateMacro", TextHelper.XmlEscape(txnDateMacroFilter)));
+						qry += this.ElementXml("TransactionDateRangeFilter", this.ElementXml("DateMacro", TextHelper.XmlEscape(txnDateMacroFilter)));
 					}
 
 					//gets the remaining filters
@@ -121,22 +121,22 @@ namespace App.QuickBooks.CreditCardCredit {
 					qry += this.BuildNameFilter(t, "Class");
 					string typeFilter = t.GetInput("type");
 					if (!TextHelper.IsEmpty(typeFilter)) {
-						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", TextHelper.XmlEscape(typeFilter)));
+						qry += this.ElementXml("TransactionTypeFilter", this.ElementXml("TxnTypeFilter", TextHelper.XmlEscape(typeFilter)));
 					}
 
 					string postingFilter = t.GetInput("postingstatus");
 					if (!TextHelper.IsEmpty(postingFilter)) {
-						qry += this.T("TransactionPostingStatusFilter", TextHelper.XmlEscape(postingFilter));
+						qry += this.ElementXml("TransactionPostingStatusFilter", TextHelper.XmlEscape(postingFilter));
 					}
 
 					string paidFilter = t.GetInput("paidstatus");
 					if (!TextHelper.IsEmpty(paidFilter)) {
 						if (paidFilter.ToUpper().Equals("ALL")) {
-							qry += this.T("TransactionPaidStatusFilter", "Either");
+							qry += this.ElementXml("TransactionPaidStatusFilter", "Either");
 						} else if (paidFilter.ToUpper().Equals("PAID")) {
-							qry += this.T("TransactionPaidStatusFilter", "Closed");
+							qry += this.ElementXml("TransactionPaidStatusFilter", "Closed");
 						} else if (paidFilter.ToUpper().Equals("UNPAID")) {
-							qry += this.T("TransactionPaidStatusFilter", "Open");
+							qry += this.ElementXml("TransactionPaidStatusFilter", "Open");
 						}
 					}
 				}
@@ -205,13 +205,13 @@ namespace App.QuickBooks.CreditCardCredit {
 				if (!TextHelper.IsEmpty(nameType)) {
 					nameType = nameType.ToUpper();
 					if (nameType.Equals("ID")) {
-						toReturn = this.T("Transaction" + name + "Filter", this.T("ListID", nameFilter));
+						toReturn = this.ElementXml("Transaction" + name + "Filter", this.ElementXml("ListID", nameFilter));
 					} else if (nameType.Equals("IDWITHCHILDREN")) {
-						toReturn = this.T("Transaction" + name + "Filter", this.T("ListIDWithChildren", nameFilter));
+						toReturn = this.ElementXml("Transaction" + name + "Filter", this.ElementXml("ListIDWithChildren", nameFilter));
 					} else if (nameType.Equals("NAME")) {
-						toReturn = this.T("Transaction" + name + "Filter", this.T("FullName", nameFilter));
+						toReturn = this.ElementXml("Transaction" + name + "Filter", this.ElementXml("FullName", nameFilter));
 					} else if (nameType.Equals("NAMEWITHCHILDREN")) {
-						toReturn = this.T("Transaction" + name + "Filter", this.T("FullNameWithChildren", nameFilter));
+						toReturn = this.ElementXml("Transaction" + name + "Filter", this.ElementXml("FullNameWithChildren", nameFilter));
 					} else {
 						throw new RequestException("An unknown " + name.ToUpper() + "type was specified: " + nameType);
 					}

@@ -1043,7 +1043,7 @@ namespace rqo240H
 
         public lPl(OperationContext request)
         {
-            lSy.cU(request, this);
+            OperationBase.ApplyConnectionSettings(request, this);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
-            r(request, "BillPaymentCheckQuery", null);
+            LogRequest(request, "BillPaymentCheckQuery", null);
             try
             {
                 Q(request, client, id);
@@ -38,10 +38,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "BillPaymentCheckQuery", null);
+            LogResponse(request, "BillPaymentCheckQuery", null);
             A(request, client, "Get BillPayment Success.");
         }
     }
@@ -71,7 +71,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
-            r(request, "BillPaymentCreditCardQuery", null);
+            LogRequest(request, "BillPaymentCreditCardQuery", null);
             try
             {
                 Q(request, client, id);
@@ -82,10 +82,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "BillPaymentCreditCardQuery", null);
+            LogResponse(request, "BillPaymentCreditCardQuery", null);
             A(request, client, "Get BillPayment Success.");
         }
     }

@@ -49,7 +49,7 @@ namespace rqo240H
 			{
 				account.Sd(1);
 			}
-			r(com, "AccountAdd", null);
+			LogRequest(com, "AccountAdd", null);
 
 			//#region Submit unless WriteToFile was specified
 			if (TextHelper.IsEmpty(com.GetInput("writetofile")))
@@ -65,9 +65,9 @@ namespace rqo240H
 				finally
 				{
 					// The request is logged whether or not the submit succeeded.
-					r(com, null, account.Hq());
+					LogRequest(com, null, account.Hq());
 				}
-				b(com, "AccountAdd", null);
+				LogResponse(com, "AccountAdd", null);
 				// Batch mode returns the AccountAddRq fragment for later combining, so no account
 				// columns are written.
 				if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
@@ -87,7 +87,7 @@ namespace rqo240H
 			{
 				// With writetofile set, nothing is sent and the full request text goes to cc.
 				account.Sk("FullRequest=True");
-				cc(com, account.Hq());
+				WriteRequestToFile(com, account.Hq());
 			}
 			//#endregion
 		}

@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Shared input and output mapping for account commands; the add executor derives from it and
 	/// only the add path is shown here.
 	/// </summary>
-	internal class AccountExecutorBase : lSy
+	internal class AccountExecutorBase : OperationBase
 	{
 		/// <summary>
 		/// Copies each supplied named input onto the account request; inputs that are absent (null)
@@ -45,11 +45,11 @@ namespace rqo240H
 				{
 					// The opening balance is passed through cT with 2, the same helper the DOUBLE
 					// property type uses with 5.
-					account.A(lSy.cT(com.GetInput("openingbalance"), 2));
+					account.A(OperationBase.TrimDecimals(com.GetInput("openingbalance"), 2));
 				}
 				if (com.GetInput("openingdate") != null)
 				{
-					account.J(lSy.y(com.GetInput("openingdate")));
+					account.J(OperationBase.FormatDate(com.GetInput("openingdate")));
 				}
 				if (com.GetInput("parentid") != null)
 				{
@@ -178,7 +178,7 @@ namespace rqo240H
 		protected internal void G(OperationContext com, lSh account, lTq<string> onlyCols)
 		{
 			// The response XML is handed over before any column is read from the account.
-			b(com, null, account.HX());
+			LogResponse(com, null, account.HX());
 			int cnt = onlyCols.i();
 
 			//#region Get out columns

@@ -6,7 +6,7 @@ namespace rqo240H
         /// This type runs the lookups for list records by ID or full name in batches and gathers
         /// the returned records by key.
         /// </summary>
-        internal class BatchListLookup : lSy, Operation, GP
+        internal class BatchListLookup : OperationBase, Operation, GP
         {
 			private String lookupQueryContainer = "";
 			private String lookupPkeyName = "";
@@ -97,7 +97,7 @@ namespace rqo240H
 		        outParamMego.y(TextHelper.Format("/QBXML/QBXMLMsgsRs/{0}QueryRs/{0}Ret", lookupQueryContainer), "response");
 		        wSvcClient.x(outParamMego);
 		        
-		        wSvcClient.T(this.T(gEnv, sb_xml, gWorkRequest), "/QBXML");	
+		        wSvcClient.T(this.SendRaw(gEnv, sb_xml, gWorkRequest), "/QBXML");	
 	        }
 
 			public void Uc(OperationContext handlemap)

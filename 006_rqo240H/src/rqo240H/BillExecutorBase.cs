@@ -3,11 +3,11 @@ namespace rqo240H {
 	/// The base of the Bill operations (add, get, update, delete): F copies the inputs to the bill (vendor, AP account,
 	/// date, due date, reference number, memo, terms, the item lines itemname#/itemid#/itemdescription#/itemquantity#/
 	/// itemcost#/itemamount# and the expense lines expenseaccount#/expenseaccountid#/expenseamount#/expensememo#; only
-	/// inputs that are given; each line added, or changed or removed by item_behavior#/expensebehavior# as lSy.LineAt
+	/// inputs that are given; each line added, or changed or removed by item_behavior#/expensebehavior# as OperationBase.LineAt
 	/// reads them), O/A/w send the add/update/delete, G gets one by ID, K writes the custom fields of the response, y
-	/// writes the bill as a row (with its lines as lSy.Lines writes them).
+	/// writes the bill as a row (with its lines as OperationBase.Lines writes them).
 	/// </summary>
-	internal class BillExecutorBase : lSy {
+	internal class BillExecutorBase : OperationBase {
 
 		protected internal void F(OperationContext request, lqM bill) {
 			if (w(request.GetInput("vendorname"))) {
@@ -23,10 +23,10 @@ namespace rqo240H {
 				bill.i(request.GetInput("apaccountid"));
 			}
 			if (w(request.GetInput("date"))) {
-				bill.ab(y(request.GetInput("date")));
+				bill.ab(FormatDate(request.GetInput("date")));
 			}
 			if (w(request.GetInput("duedate"))) {
-				bill.e(y(request.GetInput("duedate")));
+				bill.e(FormatDate(request.GetInput("duedate")));
 			}
 			if (request.GetInput("referencenumber") != null) {
 				bill.ae(request.GetInput("referencenumber"));
@@ -102,7 +102,7 @@ namespace rqo240H {
 		}
 
 		protected internal void K(OperationContext request, lqM bill) {
-			F(request, bill.HX());
+			WriteCustomFields(request, bill.HX());
 		}
 
 		/// <summary>

@@ -2,7 +2,7 @@ using System;
 
 
 namespace rqo240H {
-	internal class lSF : lSy {
+	internal class lSF : OperationBase {
 		protected internal virtual string F() {
 
 			return "" +
@@ -143,7 +143,7 @@ namespace rqo240H {
 					// Amounts pass through cT with 2, keeping the two decimal places used for
 					// currency, for example 10.5 becomes 10.50. The same applies to discount and
 					// amount below.
-					icRequest.p(lineIndex, cT(creditAmount, 2));
+					icRequest.p(lineIndex, TrimDecimals(creditAmount, 2));
 				}
 
 				///*** Apply To Credit Memo ID
@@ -163,12 +163,12 @@ namespace rqo240H {
 
 				///*** Apply To Discount Amount
 				if (w(discountAmount))  {
-					icRequest.r(lineIndex, cT(discountAmount, 2));
+					icRequest.r(lineIndex, TrimDecimals(discountAmount, 2));
 				}
 
 				///*** Apply To Amount
 				if (w(amount))  {
-					icRequest.Q(lineIndex, cT(amount, 2));
+					icRequest.Q(lineIndex, TrimDecimals(amount, 2));
 				}
 			}
 
@@ -283,7 +283,7 @@ namespace rqo240H {
 			///*** Date
 			date = domQuery.GetInput("date");
 			if (w(date))  {
-				icRequest.pE(lSy.y(date));
+				icRequest.pE(OperationBase.FormatDate(date));
 			}
 			///*** Exchange Rate
 			exchangeRate = domQuery.GetInput("exchangerate");
@@ -324,7 +324,7 @@ namespace rqo240H {
 		/// <param name="outputFields"></param>
 		protected internal void F(OperationContext domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
 			// The raw response is recorded before any rows are written.
-			b(domQuery, null, icRequest.HX());
+			LogResponse(domQuery, null, icRequest.HX());
 
 			djn = true;
 
@@ -370,7 +370,7 @@ namespace rqo240H {
 
 
 			if (fieldCount == 0 || outputFields.Contains("BillAddress") ) {
-				Q(domQuery, "", icRequest.N());
+				WriteAddress(domQuery, "", icRequest.N());
 			}
 
 			// When all fields are requested, amount is written even if it is empty. When it is
@@ -440,10 +440,10 @@ namespace rqo240H {
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
 			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.ToBoolean(domQuery.GetInput("IncludeLineItems"), false) && icRequest.s() > 0) {
-				domQuery.SetValue("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
+				domQuery.SetValue("AppliedToAggregate", ExtractElements(icRequest.HX(), "AppliedToTxnRet"));
 			}
 
-			F(domQuery, icRequest.HX());
+			WriteCustomFields(domQuery, icRequest.HX());
 		}
 
 		private void WriteAppliedToLines(OperationContext domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
@@ -566,7 +566,7 @@ namespace rqo240H {
 		/// <summary>
 		/// The output schema for bill payments. Fields ending in # repeat once per applied-to line.
 		/// </summary>
-		public static string i = lSy.w("", "BillPayment") +
+		public static string i = OperationBase.AddressOutputs("", "BillPayment") +
 								"<output name='amount'                          desc='The amount of the payment received from the Customer.' />" +
 								"<output name='accountspayableid'               desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
 								"<output name='accountspayable'                 desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
@@ -595,7 +595,7 @@ namespace rqo240H {
 								"<output name='date'                            desc='The date of the transaction.'/>" +
 								"<output name='timecreated'                     desc='The time the invoice was created.'/>" +
 								"<output name='timemodified'                    desc='The time the invoice was modified.'/>" +
-								lSy.djs;
+								OperationBase.djs;
 	}
 }
 
@@ -645,7 +645,7 @@ namespace rqo240H {
 			}
 
 	
-			r(domQuery, "BillPaymentCheckAdd", null);
+			LogRequest(domQuery, "BillPaymentCheckAdd", null);
 
 			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
@@ -656,10 +656,10 @@ namespace rqo240H {
 						throw new OperationFailedException(e);
 					}
 				} finally {
-					r(domQuery, null, icRequest.Hq());
+					LogRequest(domQuery, null, icRequest.Hq());
 				}
 
-				b(domQuery, "BillPaymentCheckAdd", null);
+				LogResponse(domQuery, "BillPaymentCheckAdd", null);
 				// Custom fields are applied after the add has run, because they need the new
 				// transaction id returned by it.
 				x(domQuery, icRequest);
@@ -678,7 +678,7 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
-				cc(domQuery, icRequest.Hq());
+				WriteRequestToFile(domQuery, icRequest.Hq());
 			}
 
 		}
@@ -732,7 +732,7 @@ namespace rqo240H {
 			}
 
 	
-			r(domQuery, "BillPaymentCreditCardAdd", null);
+			LogRequest(domQuery, "BillPaymentCreditCardAdd", null);
 
 			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
@@ -743,10 +743,10 @@ namespace rqo240H {
 						throw new OperationFailedException(e);
 					}
 				} finally {
-					r(domQuery, null, icRequest.Hq());
+					LogRequest(domQuery, null, icRequest.Hq());
 				}
 
-				b(domQuery, "BillPaymentCreditCardAdd", null);
+				LogResponse(domQuery, "BillPaymentCreditCardAdd", null);
 				x(domQuery, icRequest);
 
 				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
@@ -764,7 +764,7 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
-				cc(domQuery, icRequest.Hq());
+				WriteRequestToFile(domQuery, icRequest.Hq());
 			}
 
 		}

@@ -4,11 +4,11 @@ namespace rqo240H {
 	/// account, date, reference number, memo, address, to-be-printed, the item lines itemname#/itemid#/
 	/// itemdescription#/itemquantity#/itemcost#/itemamount# and the expense lines expenseaccount#/expenseaccountid#/
 	/// expenseamount#/expensememo#; only inputs that are given; each line added, or changed or removed by
-	/// item_behavior#/expensebehavior# as lSy.LineAt reads them), V/u/i send the add/update/delete, D gets one by ID,
-	/// x writes the custom fields of the response, K/b write the check as a row (with its lines as lSy.Lines writes
+	/// item_behavior#/expensebehavior# as OperationBase.LineAt reads them), V/u/i send the add/update/delete, D gets one by ID,
+	/// x writes the custom fields of the response, K/b write the check as a row (with its lines as OperationBase.Lines writes
 	/// them).
 	/// </summary>
-	internal class CheckExecutorBase : lSy {
+	internal class CheckExecutorBase : OperationBase {
 
 		protected internal void N(OperationContext request, lMu check) {
 			if (w(request.GetInput("payeename"))) {
@@ -24,7 +24,7 @@ namespace rqo240H {
 				check.p(request.GetInput("accountid"));
 			}
 			if (w(request.GetInput("date"))) {
-				check.sX(y(request.GetInput("date")));
+				check.sX(FormatDate(request.GetInput("date")));
 			}
 			if (request.GetInput("referencenumber") != null) {
 				check.sH(request.GetInput("referencenumber"));
@@ -33,7 +33,7 @@ namespace rqo240H {
 				check.sn(request.GetInput("memo"));
 			}
 			if (request.Inputs().FindNames("address*").Length > 0) {
-				check.r(F(request, "address", check.i()));
+				check.r(BuildAddress(request, "address", check.i()));
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("istobeprinted"))) {
 				check.pX(GuD.b(request.GetInput("istobeprinted")));
@@ -103,7 +103,7 @@ namespace rqo240H {
 		}
 
 		protected internal void x(OperationContext request, lMu check) {
-			F(request, check.HX());
+			WriteCustomFields(request, check.HX());
 		}
 
 		protected internal void K(OperationContext request, lMu check) {

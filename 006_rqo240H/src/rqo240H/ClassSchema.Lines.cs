@@ -6,7 +6,7 @@ using System.Xml;
 using System.Xml.Linq;
 
 namespace rqo240H {
-	internal partial class lSy {
+	internal partial class OperationBase {
 		/// <summary>Writes the lines of a record into the row being written (Lines(AttributeBag, string)).</summary>
 		protected internal static void Lines(OperationContext context, string xml) {
 			Lines(context.CurrentRow(), xml);
@@ -162,7 +162,7 @@ namespace rqo240H {
 
 		/// <summary>An amount given as two decimals (cT); an empty one as it is.</summary>
 		private static string Amount(string value) {
-			return TextHelper.IsEmpty(value) ? value : cT(value, 2);
+			return TextHelper.IsEmpty(value) ? value : TrimDecimals(value, 2);
 		}
 	}
 }

@@ -3,16 +3,16 @@ using System.Globalization;
 
 namespace rqo240H {
 
-  internal partial class lSy {
+  internal partial class OperationBase {
 
-    protected internal string T(string name, string value) {
+    protected internal string ElementXml(string name, string value) {
       if(TextHelper.IsEmpty(value)) {
         return "";
       }
       return "<" + name + ">" + value + "</" + name + ">";
     }
 
-    protected internal string T(string name, int value) {
+    protected internal string ElementXml(string name, int value) {
       return "<" + name + ">" + value + "</" + name + ">";
     }
 
@@ -20,7 +20,7 @@ namespace rqo240H {
       return "<" + name + ">" + first + second + "</" + name + ">";
     }
 
-    protected internal double Q(string value) {
+    protected internal double ParseNumber(string value) {
       if(value == null || value.Equals("")) {
         return -1;
       }
@@ -29,7 +29,7 @@ namespace rqo240H {
       return result;
     }
 
-    protected internal void Q(OperationContext item, string prefix, string xml) {
+    protected internal void WriteAddress(OperationContext item, string prefix, string xml) {
       try {
         string full = "";
         string line1 = "";
@@ -138,7 +138,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal string F(OperationContext item, string prefix, string defaultAddress) {
+    protected internal string BuildAddress(OperationContext item, string prefix, string defaultAddress) {
       bool useDefault = TextHelper.ToBoolean(item.GetInput("useDefaultAddress"), true);
       bool hasFields = false;
       if(item.Inputs().FindNames(prefix + "*").Length > 0) {
@@ -186,11 +186,11 @@ namespace rqo240H {
       }
     }
 
-    protected internal static string w(string prefix, string entity) {
-      return w(prefix, entity, "");
+    protected internal static string AddressOutputs(string prefix, string entity) {
+      return AddressOutputs(prefix, entity, "");
     }
 
-    protected internal static string w(string prefix, string entity, string kind) {
+    protected internal static string AddressOutputs(string prefix, string entity, string kind) {
       return "<output name=" + prefix + "address       desc='The full " + kind + "address of the " + entity
         + ".'/><output name=" + prefix + "line1         desc='First line of the " + kind + "address for the " + entity
         + ".'/><output name=" + prefix + "line2         desc='Second line of the " + kind + "address for the " + entity
@@ -281,7 +281,7 @@ namespace rqo240H {
       return result.ToString();
     }
 
-    protected internal void F(OperationContext item, string xml) {
+    protected internal void WriteCustomFields(OperationContext item, string xml) {
       int index = 0;
       int from = 0;
       int lineRet = xml.LastIndexOf("LineRet>");
@@ -362,10 +362,10 @@ namespace rqo240H {
     protected internal string SendRaw(OperationContext item, string request, string connection) {
       RawRequestWrapper client = new RawRequestWrapper(item);
       client.Sv(connection);
-      return T(item, request, client);
+      return SendRaw(item, request, client);
     }
 
-    protected internal string T(OperationContext item, string request, RawRequestWrapper client) {
+    protected internal string SendRaw(OperationContext item, string request, RawRequestWrapper client) {
       string response = null;
       if(client.T() == 0) {
         response = client.p(request);
@@ -377,7 +377,7 @@ namespace rqo240H {
       return response;
     }
 
-    protected internal void V(OperationContext item, Goo query, string fromModified, string toModified, string maxResults) {
+    protected internal void ApplyListFilters(OperationContext item, Goo query, string fromModified, string toModified, string maxResults) {
       try {
         query.h(true);
         if(!TextHelper.IsEmpty(fromModified)) {
@@ -508,20 +508,20 @@ namespace rqo240H {
     protected internal string mJ(OperationContext item, int maxReturned) {
       lVn filter = new lVn();
       try {
-        filter.cP(T("MaxReturned", maxReturned));
+        filter.cP(ElementXml("MaxReturned", maxReturned));
         string refNumber = item.GetInput("referencenumber");
         if(!TextHelper.IsEmpty(refNumber)) {
           string matchType = item.GetInput("referencenumbermatchtype");
           if(!TextHelper.IsEmpty(matchType)) {
             matchType = matchType.ToUpper();
             if(matchType.Equals("EXACT")) {
-              filter.cP(T("RefNumberCaseSensitive", refNumber));
+              filter.cP(ElementXml("RefNumberCaseSensitive", refNumber));
             } else if(matchType.Equals("STARTSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "StartsWith"), T("RefNumber", refNumber)));
+              filter.cP(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "StartsWith"), ElementXml("RefNumber", refNumber)));
             } else if(matchType.Equals("ENDSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "EndsWith"), T("RefNumber", refNumber)));
+              filter.cP(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "EndsWith"), ElementXml("RefNumber", refNumber)));
             } else if(matchType.Equals("CONTAINS")) {
-              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "Contains"), T("RefNumber", refNumber)));
+              filter.cP(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "Contains"), ElementXml("RefNumber", refNumber)));
             } else {
               throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
             }
@@ -530,21 +530,21 @@ namespace rqo240H {
         string fromModified = mr(item, item.GetInput("startmodifieddate"));
         string toModified = mr(item, item.GetInput("endmodifieddate"));
         if(!TextHelper.IsEmpty(fromModified) && !TextHelper.IsEmpty(toModified)) {
-          filter.cP(Wrap("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified), T("ToModifiedDate", toModified)));
+          filter.cP(Wrap("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified), ElementXml("ToModifiedDate", toModified)));
         } else if(!TextHelper.IsEmpty(fromModified)) {
-          filter.cP(T("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified)));
+          filter.cP(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified)));
         } else if(!TextHelper.IsEmpty(toModified)) {
-          filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
+          filter.cP(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("ToModifiedDate", toModified)));
         }
-        string date = y(item.GetInput("date"));
-        string fromDate = TextHelper.IsEmpty(date) ? y(item.GetInput("starttxndate")) : date;
-        string toDate = TextHelper.IsEmpty(date) ? y(item.GetInput("endtxndate")) : date;
+        string date = FormatDate(item.GetInput("date"));
+        string fromDate = TextHelper.IsEmpty(date) ? FormatDate(item.GetInput("starttxndate")) : date;
+        string toDate = TextHelper.IsEmpty(date) ? FormatDate(item.GetInput("endtxndate")) : date;
         if(!TextHelper.IsEmpty(fromDate) && !TextHelper.IsEmpty(toDate)) {
-          filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
+          filter.cP(Wrap("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate), ElementXml("ToTxnDate", toDate)));
         } else if(!TextHelper.IsEmpty(fromDate)) {
-          filter.cP(T("TransactionDateRangeFilter", T("FromTxnDate", fromDate)));
+          filter.cP(ElementXml("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate)));
         } else if(!TextHelper.IsEmpty(toDate)) {
-          filter.cP(T("TransactionDateRangeFilter", T("ToTxnDate", toDate)));
+          filter.cP(ElementXml("TransactionDateRangeFilter", ElementXml("ToTxnDate", toDate)));
         }
         filter.cP(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
         filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
@@ -554,26 +554,26 @@ namespace rqo240H {
           string[] types = TextHelper.Split(item.GetInput("txntype"), ",");
           lVn typeFilter = new lVn();
           for(int n = 0; n < types.Length; n++) {
-            typeFilter.cP(T("TxnTypeFilter", types[n]));
+            typeFilter.cP(ElementXml("TxnTypeFilter", types[n]));
           }
-          filter.cP(T("TransactionTypeFilter", typeFilter.ToString()));
+          filter.cP(ElementXml("TransactionTypeFilter", typeFilter.ToString()));
         }
         string detailLevel = item.GetInput("detaillevel");
         if(!TextHelper.IsEmpty(detailLevel)) {
-          filter.cP(T("TransactionDetailLevelFilter", detailLevel));
+          filter.cP(ElementXml("TransactionDetailLevelFilter", detailLevel));
         }
         string postingStatus = item.GetInput("postingstatus");
         if(!TextHelper.IsEmpty(postingStatus)) {
-          filter.cP(T("TransactionPostingStatusFilter", postingStatus));
+          filter.cP(ElementXml("TransactionPostingStatusFilter", postingStatus));
         }
         string paidStatus = item.GetInput("paidstatus");
         if(!TextHelper.IsEmpty(paidStatus)) {
           if(paidStatus.ToUpper().Equals("ALL")) {
-            filter.cP(T("TransactionPaidStatusFilter", "Either"));
+            filter.cP(ElementXml("TransactionPaidStatusFilter", "Either"));
           } else if(paidStatus.ToUpper().Equals("PAID")) {
-            filter.cP(T("TransactionPaidStatusFilter", "Closed"));
+            filter.cP(ElementXml("TransactionPaidStatusFilter", "Closed"));
           } else if(paidStatus.ToUpper().Equals("UNPAID")) {
-            filter.cP(T("TransactionPaidStatusFilter", "Open"));
+            filter.cP(ElementXml("TransactionPaidStatusFilter", "Open"));
           }
         }
       } catch(System.Exception ex) {
@@ -586,15 +586,15 @@ namespace rqo240H {
       string name = item.GetInput(nameKey.ToLower());
       string id = item.GetInput(idKey.ToLower());
       if(!TextHelper.IsEmpty(id)) {
-        return T(filterName, T("ListID", id));
+        return ElementXml(filterName, ElementXml("ListID", id));
       }
       if(!TextHelper.IsEmpty(name)) {
-        return T(filterName, T("FullName", name));
+        return ElementXml(filterName, ElementXml("FullName", name));
       }
       return "";
     }
 
-    protected internal void p(OperationContext item, Tul reader, string path) {
+    protected internal void WriteElements(OperationContext item, Tul reader, string path) {
       reader.K(path);
       for(int n = 0; n < reader.s(); n++) {
         string element = reader.e(n);
@@ -606,7 +606,7 @@ namespace rqo240H {
           } else {
             item.SetValue(element + "Agg#", reader.b());
           }
-          p(item, reader, path + "/[" + (n + 1) + "]/");
+          WriteElements(item, reader, path + "/[" + (n + 1) + "]/");
           reader.K(path);
         } else if(!TextHelper.IsEmpty(reader.M(n))) {
           if(lVc.p(path, 1).IndexOf("/") > -1) {
@@ -616,7 +616,7 @@ namespace rqo240H {
             item.SetValue(reader.e(n) + "#", reader.M(n));
           }
         } else {
-          p(item, reader, path + "/" + reader.e(n));
+          WriteElements(item, reader, path + "/" + reader.e(n));
         }
       }
       if(path.IndexOf("/" + reader.D()) > 0) {
@@ -633,7 +633,7 @@ namespace rqo240H {
       reader.G(true);
       reader.WT(xml);
       reader.K("/");
-      p(item, reader, "/" + reader.D());
+      WriteElements(item, reader, "/" + reader.D());
     }
 
     protected internal virtual int Hg() {
@@ -644,13 +644,13 @@ namespace rqo240H {
       return Hg() == 1 ? value != null : value != null && !value.Equals("");
     }
 
-    protected internal void mV(string version, double minimum) {
-      if(Q(version) < minimum) {
+    protected internal void RequireVersion(string version, double minimum) {
+      if(ParseNumber(version) < minimum) {
         throw CodedErrors.Create("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
       }
     }
 
-    protected internal static string y(string value) {
+    protected internal static string FormatDate(string value) {
       return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
     }
 
@@ -662,7 +662,7 @@ namespace rqo240H {
       return A(value);
     }
 
-    protected internal static string cT(string value, int digits) {
+    protected internal static string TrimDecimals(string value, int digits) {
       if(!TextHelper.IsEmpty(value)) {
         int point = value.IndexOf('.');
         if(point > -1 && value.Length > point + digits + 1) {
@@ -678,7 +678,7 @@ namespace rqo240H {
       return string.Format("{0:0.00}", amount);
     }
 
-    protected internal void cc(OperationContext item, string xml) {
+    protected internal void WriteRequestToFile(OperationContext item, string xml) {
       string file = item.GetInput("writetofile");
       if(!TextHelper.IsEmpty(file)) {
         Woi.T(item, file, xml, 2, true);
@@ -687,11 +687,11 @@ namespace rqo240H {
       }
     }
 
-    protected internal void ca(OperationContext item, Goo query) {
-      r(item, item.GetInput("entityname") + "Query", query.Sk("SearchAggregate"));
+    protected internal void LogQueryRequest(OperationContext item, Goo query) {
+      LogRequest(item, item.GetInput("entityname") + "Query", query.Sk("SearchAggregate"));
     }
 
-    protected internal void r(OperationContext item, string name, string xml) {
+    protected internal void LogRequest(OperationContext item, string name, string xml) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
@@ -704,7 +704,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void b(OperationContext item, string name, string xml) {
+    protected internal void LogResponse(OperationContext item, string name, string xml) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
@@ -717,7 +717,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void x(OperationContext item, string message) {
+    protected internal void LogMessage(OperationContext item, string message) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
@@ -731,7 +731,7 @@ namespace rqo240H {
       }
     }
 
-    public static void cU(OperationContext item, ComponentWrapper client) {
+    public static void ApplyConnectionSettings(OperationContext item, ComponentWrapper client) {
       client.Sk("EnforceMaxLength=False");
       client.Sk("IgnoreQBOEWarnings=True");
       client.Sk("AuthFlags=15");
@@ -743,7 +743,7 @@ namespace rqo240H {
       if(!TextHelper.IsEmpty(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
-      // The version input is qbxmlversion (djp); with no version the session keeps its own (QbxmlSession.k).
+      // The version input is qbxmlversion (QbxmlVersionInput); with no version the session keeps its own (QbxmlSession.k).
       if(!TextHelper.IsEmpty(item.GetInput("qbxmlversion"))) {
         client.SP(item.GetInput("qbxmlversion"));
       }
@@ -768,24 +768,24 @@ namespace rqo240H {
       }
     }
 
-    protected internal void cw(OperationContext item, Goo query) {
-      on(item, query, "");
+    protected internal void CloseQuery(OperationContext item, Goo query) {
+      CloseQuery(item, query, "");
     }
 
-    protected internal void on(OperationContext item, Goo query, string id) {
+    protected internal void CloseQuery(OperationContext item, Goo query, string id) {
       bool writingToFile = !TextHelper.IsEmpty(item.GetInput("writetofile"));
       try {
         if(!writingToFile) {
           if(query.M() > 0) {
-            x(item, "Closed query " + id);
+            LogMessage(item, "Closed query " + id);
             query.Sk("StopIterator=True");
             cN(query, item);
           }
-          x(item, "Closed connection " + id);
-          if(q.ContainsKey(id)) {
-            q.Remove(id);
+          LogMessage(item, "Closed connection " + id);
+          if(queriesById.ContainsKey(id)) {
+            queriesById.Remove(id);
           }
-          if(q.A() == 0 && query.T() == 0) {
+          if(queriesById.A() == 0 && query.T() == 0) {
             query.C();
           }
         }
@@ -793,7 +793,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal static void cp(string list, lTq<string> values) {
+    protected internal static void AddCommaSeparated(string list, lTq<string> values) {
       if(!TextHelper.IsEmpty(list)) {
         foreach(string value in TextHelper.Split(list, ',')) {
           values.Add(value);
@@ -801,7 +801,7 @@ namespace rqo240H {
       }
     }
 
-    public static CultureInfo e(string name) {
+    public static CultureInfo GetCulture(string name) {
       CultureInfo invariant = CultureInfo.InvariantCulture;
       if(TextHelper.IsEmpty(name)) {
         return invariant;
@@ -812,7 +812,7 @@ namespace rqo240H {
       return CultureInfo.GetCultureInfo(name);
     }
 
-    protected internal string cH(string xml, string element) {
+    protected internal string ExtractElements(string xml, string element) {
       lVn result = new lVn();
       while(TextHelper.Contains(xml, "<" + element + ">", true)) {
         int start = xml.IndexOf("<" + element + ">");
@@ -901,16 +901,16 @@ namespace rqo240H {
 
     public bool djn = false;
     protected internal lVj m = new lVj();
-    public lSy() {
+    public OperationBase() {
     }
-    protected internal static lVj q = new lVj();
+    protected internal static lVj queriesById = new lVj();
 
-    public static string djo = " <input name=conn              desc='Connection String consisting of various QuickBooks connection properties for connecting to a QuickBooks instance. If QuickBooks is not running locally, a URL must be specified (i.e. URL=\"http://myserver\"). If opening a QuickBooks file locally and QuickBooks is not already open, a company file must be specified. Example:  CompanyFile=\"C:\\mycompanyfile.qbw\". Other possible values to provide are ApplicationName, User, Password, DelayAfterClose. If using QuickBooks Online Edition: QBOEConnectionTicket, QBOESessionTicket, QBOELogin. ' source='qb_conn'/>";
-    public static string djp = " <input name=qbxmlversion      desc='The version of QBXML used. It is recommended that you set the QBXMLVersion property to correspond to the version of QuickBooks you are interacting with. The default value is 6.0.'  def='6.0' />";
-    public static string H = "<input name=logfile desc='Specifies a file where the request and response XML is logged.'/><input name=verbosity    desc='An integer describing the level of logging detail to use.'/>";
-    public static string djq = "<input name=writetofile desc='Specifies a file where the send raw XML aggregate saved.' />";
-    public static string j = "<input name=uselastsession desc='Set to True to use last QuickBooks online session ticket. Once you get an \"Invalid ticket\" exception, please set this to False to update new session ticket, then you can set this back to True to use the new session. This only works for QuickBooks Online.' values='True,False' default='False' />";
-    public static string f = djo + djp + H +j;
+    public static string ConnectionInput = " <input name=conn              desc='Connection String consisting of various QuickBooks connection properties for connecting to a QuickBooks instance. If QuickBooks is not running locally, a URL must be specified (i.e. URL=\"http://myserver\"). If opening a QuickBooks file locally and QuickBooks is not already open, a company file must be specified. Example:  CompanyFile=\"C:\\mycompanyfile.qbw\". Other possible values to provide are ApplicationName, User, Password, DelayAfterClose. If using QuickBooks Online Edition: QBOEConnectionTicket, QBOESessionTicket, QBOELogin. ' source='qb_conn'/>";
+    public static string QbxmlVersionInput = " <input name=qbxmlversion      desc='The version of QBXML used. It is recommended that you set the QBXMLVersion property to correspond to the version of QuickBooks you are interacting with. The default value is 6.0.'  def='6.0' />";
+    public static string LogInputs = "<input name=logfile desc='Specifies a file where the request and response XML is logged.'/><input name=verbosity    desc='An integer describing the level of logging detail to use.'/>";
+    public static string WriteToFileInput = "<input name=writetofile desc='Specifies a file where the send raw XML aggregate saved.' />";
+    public static string UseLastSessionInput = "<input name=uselastsession desc='Set to True to use last QuickBooks online session ticket. Once you get an \"Invalid ticket\" exception, please set this to False to update new session ticket, then you can set this back to True to use the new session. This only works for QuickBooks Online.' values='True,False' default='False' />";
+    public static string ConnectionInputs = ConnectionInput + QbxmlVersionInput + LogInputs +UseLastSessionInput;
     protected internal static lVj sharedLookups = new lVj();
     public static string s = "<input name=job_status              desc='The current status of the job.'/><input name=job_startdate           desc='The start date of the job.'/><input name=job_projectedenddate    desc='The expected end date for the job.'/><input name=job_enddate             desc='The actual end date for the job.'/><input name=job_description         desc='A description of the job.'/>";
     public static string l = "<input name=creditcard_address        desc='The address associated with the "

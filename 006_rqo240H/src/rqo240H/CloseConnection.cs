@@ -5,18 +5,18 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class CloseConnection:lSy,Operation
+  internal class CloseConnection:OperationBase,Operation
   {
 		public void Run(OperationContext request)
 		{
 			string guid = request.GetInput("connectionguid");
 			// The lookup runs only after ContainsKey succeeds; a guid rejected by TextHelper.IsEmpty is skipped
 			// silently.
-			bool skip = TextHelper.IsEmpty(guid) || !lSy.q.ContainsKey(guid);
+			bool skip = TextHelper.IsEmpty(guid) || !OperationBase.queriesById.ContainsKey(guid);
 			if (!skip)
 			{
-				Goo connection = (Goo)lSy.q.D(guid);
-				on(request, connection, guid);
+				Goo connection = (Goo)OperationBase.queriesById.D(guid);
+				CloseQuery(request, connection, guid);
 			}
 		}
 

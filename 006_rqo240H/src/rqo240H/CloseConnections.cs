@@ -5,11 +5,11 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class CloseConnections:lSy,Operation
+  internal class CloseConnections:OperationBase,Operation
   {
 		/// <summary>
 		/// Every connectionguid value in the request is processed in turn; guids not registered in
-		/// lSy.q are skipped without error.
+		/// OperationBase.queriesById are skipped without error.
 		/// </summary>
 		public void Run(OperationContext request)
 		{
@@ -17,11 +17,11 @@ namespace rqo240H
 			for (int index = 0; index < count; index++)
 			{
 				string guid = request.GetInputAt("connectionguid", index);
-				bool unknown = !lSy.q.ContainsKey(guid);
+				bool unknown = !OperationBase.queriesById.ContainsKey(guid);
                 if (!unknown)
 				{
-					Goo connection = (Goo)lSy.q.D(guid);
-					on(request, connection, guid);
+					Goo connection = (Goo)OperationBase.queriesById.D(guid);
+					CloseQuery(request, connection, guid);
 				}
 			}
 		}

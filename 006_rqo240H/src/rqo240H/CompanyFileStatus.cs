@@ -7,7 +7,7 @@ namespace rqo240H
 ///
 /// A stored procedure that returns the status of the company file.
 /// </summary>
-internal class CompanyFileStatus: lSy, Operation
+internal class CompanyFileStatus: OperationBase, Operation
 {
    #region " mU() "
    /// <summary>

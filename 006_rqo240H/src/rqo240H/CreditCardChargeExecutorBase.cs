@@ -4,13 +4,13 @@ namespace rqo240H {
 	/// DeleteCreditCardCharge, and the CreditCardCharges table): V sets the fields, C adds, M gets by id or
 	/// deletes, p updates or writes a row, G sets custom fields, b writes the row.
 	/// </summary>
-	internal class CreditCardChargeExecutorBase : lSy {
+	internal class CreditCardChargeExecutorBase : OperationBase {
 
 		/// <summary>
 		/// Header inputs (accountname/accountid, payeename/payeeid, date, referencenumber, memo), the item lines
 		/// (itemname#/itemid#, itemquantity#, itemcost#, itemamount#, itemdescription#) and the expense lines
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
-		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
+		/// item_behavior#/expensebehavior# (OperationBase.ItemLines, ExpenseLines).
 		/// </summary>
 		protected internal void V(OperationContext context, lMj charge) {
 			SetField(context, charge, "accountname", "AccountName");
@@ -18,7 +18,7 @@ namespace rqo240H {
 			SetField(context, charge, "payeename", "PayeeName");
 			SetField(context, charge, "payeeid", "PayeeId");
 			if (w(context.GetInput("date"))) {
-				charge.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+				charge.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, charge, "referencenumber", "RefNumber");
 			SetField(context, charge, "memo", "Memo");
@@ -80,7 +80,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the charge as one row (the CreditCardCharges columns and its custom fields).</summary>
 		protected internal void p(OperationContext context, lMj charge, string rowsNext, lTq<string> elements) {
-			b(context, null, charge.HX());
+			LogResponse(context, null, charge.HX());
 			context.SetValue("id", charge.Sk("Id"));
 			context.SetValue("editsequence", charge.Sk("EditSequence"));
 			context.SetValue("timecreated", charge.Sk("TimeCreated"));
@@ -95,7 +95,7 @@ namespace rqo240H {
 			context.SetValue("amount", charge.Sk("Amount"));
 			context.SetValue("itemcount", string.Concat(charge.x()));
 			context.SetValue("expenseitemcount", string.Concat(charge.K()));
-			F(context, charge.HX());
+			WriteCustomFields(context, charge.HX());
 			WriteRecord(context, charge.HX());
 			Lines(context, charge.HX());
 			context.SetValue("rows@next", rowsNext);

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// and the CreditMemos table): l sets the header fields or writes a row, G sets the lines, u gets by id or sets
 	/// custom fields, V adds, h updates, i deletes, T writes the row.
 	/// </summary>
-	internal class CreditMemoExecutorBase : lSy {
+	internal class CreditMemoExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void l(OperationContext context, lMe memo) {
@@ -12,7 +12,7 @@ namespace rqo240H {
 				memo.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
 			if (w(context.GetInput("date"))) {
-				memo.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+				memo.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			if (w(context.GetInput("memo"))) {
 				memo.Sk("Memo=" + context.GetInput("memo"));
@@ -21,7 +21,7 @@ namespace rqo240H {
 
 		/// <summary>
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
-		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
+		/// added, or changed or removed by item_behavior# (OperationBase.ItemLines).
 		/// </summary>
 		protected internal void G(OperationContext context, lMe memo) {
 			ItemLines(context, memo.ItemLines(), () => new CreditMemoLine());
@@ -75,7 +75,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the memo as one row (the CreditMemos columns and its custom fields).</summary>
 		protected internal void l(OperationContext context, lMe memo, string rowsNext, lTq<string> elements) {
-			b(context, null, memo.HX());
+			LogResponse(context, null, memo.HX());
 			context.SetValue("id", memo.Sk("Id"));
 			context.SetValue("editsequence", memo.Sk("EditSequence"));
 			context.SetValue("timecreated", memo.Sk("TimeCreated"));
@@ -88,7 +88,7 @@ namespace rqo240H {
 			context.SetValue("totalamount", memo.Sk("TotalAmount"));
 			context.SetValue("creditremaining", memo.Sk("CreditRemaining"));
 			context.SetValue("itemcount", string.Concat(memo.ww()));
-			F(context, memo.HX());
+			WriteCustomFields(context, memo.HX());
 			WriteRecord(context, memo.HX());
 			Lines(context, memo.HX());
 			context.SetValue("rows@next", rowsNext);

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// customer (name and parent, person and company, phone and e-mail, notes; only inputs that are given),
 	/// u/O/r send the add/update/delete, i sends the customfields input as DataExt requests, e/w write the customer as a row.
 	/// </summary>
-	internal class CustomerExecutorBase : lSy {
+	internal class CustomerExecutorBase : OperationBase {
 
 		protected internal void V(OperationContext request, lMS customer) {
 			if (request.GetInput("name") != null) {
@@ -70,8 +70,8 @@ namespace rqo240H {
 				string[] field = fields.K(n);
 				string action = Hg() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";
 				string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", customer.GetQBXMLVersion(), BuildDataExtRequest(action, false, "Customer", customer.GetId(), "", field[0], field[1]));
-				r(request, "DataExt" + action, xml);
-				b(request, "DataExt" + action, SendRaw(request, xml, customer.GetConnectionString()));
+				LogRequest(request, "DataExt" + action, xml);
+				LogResponse(request, "DataExt" + action, SendRaw(request, xml, customer.GetConnectionString()));
 			}
 		}
 
@@ -122,10 +122,10 @@ namespace rqo240H {
 				request.SetValue("lastname", customer.GetLastName());
 			}
 			if (all || columns.Contains("BillAddress")) {
-				Q(request, "billing", customer.b());
+				WriteAddress(request, "billing", customer.b());
 			}
 			if (all || columns.Contains("ShipAddress")) {
-				Q(request, "shipping", customer.PJ());
+				WriteAddress(request, "shipping", customer.PJ());
 			}
 			if (all || columns.Contains("Phone")) {
 				request.SetValue("phone", customer.GetPhone());

@@ -30,26 +30,26 @@ namespace rqo240H
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
 			}
-			r(context, "AccountQuery", null);
+			LogRequest(context, "AccountQuery", null);
 			try {
 				oF(context, request, id);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "AccountQuery", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "AccountQuery", request.HX());
 			// Account, Customer, Employee and Item use the "ListDel" step name. The transaction
 			// commands use "TxnDel".
-			r(context, "ListDel", null);
+			LogRequest(context, "ListDel", null);
 			try {
 				T(context, request);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "ListDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "ListDel", request.HX());
 			// id and success are written only after both steps returned. A caller therefore never
 			// sees success "true" after a failed lookup or delete.
 			context.SetValue("id", id);

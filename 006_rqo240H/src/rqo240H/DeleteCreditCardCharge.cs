@@ -23,24 +23,24 @@ namespace rqo240H
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});
 			}
-			r(context, "CreditCardChargeQuery", null);
+			LogRequest(context, "CreditCardChargeQuery", null);
 			try {
 				M(context, request, id);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "CreditCardChargeQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "CreditCardChargeQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				M(context, request);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -23,16 +23,16 @@ namespace rqo240H
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});
 			}
-			r(context, "CreditCardCreditQuery", null);
+			LogRequest(context, "CreditCardCreditQuery", null);
 			try {
 				w(context, request, id);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "CreditCardCreditQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "CreditCardCreditQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				// base.F binds to the F inherited from CreditCardCreditExecutorBase, even if this class later declares its
 				// own F.
@@ -41,8 +41,8 @@ namespace rqo240H
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -23,16 +23,16 @@ namespace rqo240H
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});
 			}
-			r(context, "CustomerQuery", null);
+			LogRequest(context, "CustomerQuery", null);
 			try {
 				oQ(context, request, id);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "CustomerQuery", request.HX());
-			r(context, "ListDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "CustomerQuery", request.HX());
+			LogRequest(context, "ListDel", null);
 			try {
 				// This two-argument r is the delete call. The three-argument r around it records
 				// the exchange, and overload resolution keeps the two apart.
@@ -41,8 +41,8 @@ namespace rqo240H
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "ListDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "ListDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -23,24 +23,24 @@ namespace rqo240H
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Deposit"});
 			}
-			r(context, "DepositQuery", null);
+			LogRequest(context, "DepositQuery", null);
 			try {
 				u(context, request, id);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "DepositQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "DepositQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				K(context, request);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -36,7 +36,7 @@ namespace rqo240H
 			}
 			// Step names come from the request. If M() returns "Invoice", this step is
 			// "InvoiceQuery", and the delete step joins O() with "Del" the same way.
-			r(context, request.M() + "Query", null);
+			LogRequest(context, request.M() + "Query", null);
 			// The lookup must return before the delete call is reached, and if it throws, the
 			// delete call never runs. The finally records request.Hq() even on failure. G after
 			// the block runs only on success.
@@ -46,16 +46,16 @@ namespace rqo240H
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
+			finally{ LogRequest(context, null, request.Hq()); }
 			G(context, request, false, "Query");
-			r(context, request.O() + "Del", null);
+			LogRequest(context, request.O() + "Del", null);
 			try {
 				u(context, request);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
+			finally{ LogRequest(context, null, request.Hq()); }
 			G(context, request, false, "Del");
 		}
 		

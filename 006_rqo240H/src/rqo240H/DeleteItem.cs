@@ -23,24 +23,24 @@ namespace rqo240H
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Item"});
 			}
-			r(context, "ItemQuery", null);
+			LogRequest(context, "ItemQuery", null);
 			try {
 				II(context, request, id);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "ItemQuery", request.HX());
-			r(context, "ListDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "ItemQuery", request.HX());
+			LogRequest(context, "ListDel", null);
 			try {
 				e(context, request);
 			}
 			catch(System.Exception ex) {
 				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "ListDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "ListDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// account number, notes; only inputs that are given), b/C/Q send the add/update/delete, IY/Im get one by ID/full
 	/// name, y writes the custom fields of the response, O writes the employee as a row.
 	/// </summary>
-	internal class EmployeeExecutorBase : lSy {
+	internal class EmployeeExecutorBase : OperationBase {
 
 		protected internal void N(OperationContext request, lPo employee) {
 			string firstName = request.GetInput("firstname");
@@ -32,7 +32,7 @@ namespace rqo240H {
 				employee.y(request.GetInput("email"));
 			}
 			if (request.Inputs().FindNames("address*").Length > 0) {
-				employee.w(F(request, "address", employee.gi()));
+				employee.w(BuildAddress(request, "address", employee.gi()));
 			}
 			if (request.GetInput("accountnumber") != null) {
 				employee.z(request.GetInput("accountnumber"));
@@ -68,7 +68,7 @@ namespace rqo240H {
 		}
 
 		protected internal void y(OperationContext request, lPo employee) {
-			F(request, employee.HX());
+			WriteCustomFields(request, employee.HX());
 		}
 
 		protected internal void O(OperationContext request, lPo employee) {
@@ -80,7 +80,7 @@ namespace rqo240H {
 			request.SetValue("lastname", employee.J());
 			request.SetValue("phone", employee.T());
 			request.SetValue("email", employee.r());
-			Q(request, "address", employee.gi());
+			WriteAddress(request, "address", employee.gi());
 			request.SetValue("accountnumber", employee.gc());
 			request.SetValue("notes", employee.gJ());
 			request.EndRow();

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// Estimates table, in the form of CreditMemoExecutorBase): A sets the header fields, x the lines, b adds, N gets by id, s updates,
 	/// M deletes, y sets custom fields, G and i write the row.
 	/// </summary>
-	internal class EstimateExecutorBase : lSy {
+	internal class EstimateExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date, duedate, memo, ponumber and isactive.</summary>
 		protected internal void A(OperationContext context, lPl estimate) {
@@ -12,10 +12,10 @@ namespace rqo240H {
 				estimate.je(context.GetInput("referencenumber"));
 			}
 			if (w(context.GetInput("date"))) {
-				estimate.lj(lSy.y(context.GetInput("date")));
+				estimate.lj(OperationBase.FormatDate(context.GetInput("date")));
 			}
 			if (w(context.GetInput("duedate"))) {
-				estimate.i(lSy.y(context.GetInput("duedate")));
+				estimate.i(OperationBase.FormatDate(context.GetInput("duedate")));
 			}
 			if (w(context.GetInput("memo"))) {
 				estimate.jy(context.GetInput("memo"));
@@ -30,7 +30,7 @@ namespace rqo240H {
 
 		/// <summary>
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
-		/// added, or changed or removed by item_behavior# (lSy.LineAt).
+		/// added, or changed or removed by item_behavior# (OperationBase.LineAt).
 		/// </summary>
 		protected internal void x(OperationContext context, lPl estimate) {
 			for (int i = 0; i < LineCount(context, "itemname", "itemid", "item_behavior"); i++) {
@@ -47,8 +47,8 @@ namespace rqo240H {
 				if (!TextHelper.IsEmpty(name)) estimate.G(line, name);
 				if (!TextHelper.IsEmpty(id)) estimate.i(line, id);
 				if (!TextHelper.IsEmpty(quantity)) estimate.Ao(line, quantity);
-				if (!TextHelper.IsEmpty(rate)) estimate.AS(line, lSy.cT(rate, 2));
-				if (!TextHelper.IsEmpty(amount)) estimate.A(line, lSy.cT(amount, 2));
+				if (!TextHelper.IsEmpty(rate)) estimate.AS(line, OperationBase.TrimDecimals(rate, 2));
+				if (!TextHelper.IsEmpty(amount)) estimate.A(line, OperationBase.TrimDecimals(amount, 2));
 				if (!TextHelper.IsEmpty(description)) estimate.h(line, description);
 			}
 		}
@@ -101,7 +101,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the estimate as one row (the Estimates columns and its custom fields).</summary>
 		protected internal void i(OperationContext context, lPl estimate, string rowsNext, lTq<string> elements) {
-			b(context, null, estimate.HX());
+			LogResponse(context, null, estimate.HX());
 			context.SetValue("id", estimate.N());
 			context.SetValue("editsequence", estimate.Sk("EditSequence"));
 			context.SetValue("timecreated", estimate.Sk("TimeCreated"));
@@ -117,7 +117,7 @@ namespace rqo240H {
 			context.SetValue("totalamount", estimate.T());
 			context.SetValue("isactive", estimate.h() ? "true" : "false");
 			context.SetValue("itemcount", string.Concat(estimate.Q()));
-			F(context, estimate.HX());
+			WriteCustomFields(context, estimate.HX());
 			WriteRecord(context, estimate.HX());
 			Lines(context, estimate.HX());
 			context.SetValue("rows@next", rowsNext);

@@ -62,7 +62,7 @@ namespace rqo240H {
 			lineItemObjectName = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("lineitemname"), "");
 		}
 
-		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, lSy.djp).</summary>
+		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, OperationBase.QbxmlVersionInput).</summary>
 		protected internal void AddConnectionSettings (OperationContext c) {
 			ConnectionAttributes.Add (c, operationInput);
 			string version = driverConnection.GetSetting (ConnectionAttributes.QbxmlVersionSetting);
@@ -137,7 +137,7 @@ namespace rqo240H {
 		/// column of the line (its property under the line's element, as InvoiceLineRet_ItemRef_FullName) takes the
 		/// value the record holds at the line's index, another column the record's one value. A record holds line n+1 of
 		/// an element under Element[n+1]_ and each line's XML under ElementAgg when its operation wrote them so (SearchExecutorBase.tv:
-		/// p; lSy.Lines, which WriteLineItemRecords also applies to the XML SearchExecutorBase hands on, xmlentry); the credit lines of a journal entry
+		/// p; OperationBase.Lines, which WriteLineItemRecords also applies to the XML SearchExecutorBase hands on, xmlentry); the credit lines of a journal entry
 		/// (JournalCreditLine) follow its debit lines, LineType telling them apart. The key column gets record|line and
 		/// the object's id column (InvoiceId) the record's id. Unless all, a line asked for (idLinePart) is written alone. Gives
 		/// the next page mark (rows@next) of the last record.
@@ -156,7 +156,7 @@ namespace rqo240H {
 				ResultRecord record = (ResultRecord) item;
 				string id = null;
 				if (element != null && record.all.ValueCount (element + "Agg") == 0 && record.all.Get ("xmlentry") != null)
-					lSy.Lines (record.all, record.all.Get ("xmlentry"));
+					OperationBase.Lines (record.all, record.all.Get ("xmlentry"));
 				foreach (string lines in elements) {
 					bool numbered = element != null && record.all.ValueCount (lines + "Agg") > 0;
 					string held = Held (record, table, lineColumn);

@@ -27,7 +27,7 @@ bool flag=id!=null&&!id.Equals("");
 if(!flag) {
 throw CodedErrors.Create("500","The id must be specified.",new object[0]);
 }
-this.r(input,item.M()+"Query",null);
+this.LogRequest(input,item.M()+"Query",null);
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
@@ -36,7 +36,7 @@ try {
 this.V(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,item.M()+"Query",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,item.M()+"Query",item.HX());
 string editSequence=item.V("EditSequence");
 item.p();
 item.s(input.GetInput("objectname"));
@@ -44,12 +44,12 @@ item.A(input.GetInput("objecttype"));
 item.p(input.GetInput("objecttype")+"ID",id);
 item.p("EditSequence",editSequence);
 this.A(item);
-this.r(input,item.M()+"Mod",null);
+this.LogRequest(input,item.M()+"Mod",null);
 try {
 this.T(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.G(input,item,false,"Mod");
+} finally {this.LogRequest(input,null,item.Hq());}this.G(input,item,false,"Mod");
 }
 }
 }

@@ -30,19 +30,19 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"EmployeeQuery",null);
+this.LogRequest(input,"EmployeeQuery",null);
 try {
 this.IY(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"EmployeeQuery",item.HX());
 this.N(input,item);
-this.r(input,"EmployeeMod",null);
+this.LogRequest(input,"EmployeeMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"EmployeeMod",null);
 this.y(input,item);
 this.O(input,item);
 }

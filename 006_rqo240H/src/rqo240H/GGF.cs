@@ -37,17 +37,17 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Invoice"};
 throw CodedErrors.Create(code,message,args);
 }
-this.r(input,"InvoiceQuery",null);
+this.LogRequest(input,"InvoiceQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"InvoiceQuery",item.HX());
 string customerName=input.GetInput("customername");
 string customerId=input.GetInput("customerid");
 flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
-this.r(input,"CustomerQuery",null);
+this.LogRequest(input,"CustomerQuery",null);
 try {
 flag=TextHelper.IsEmpty(customerName);
 if(!flag) {
@@ -59,7 +59,7 @@ item.T(customerId);
 }
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
+} finally {this.LogRequest(input,null,customer.Hq());}this.LogResponse(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
 } else {
@@ -73,18 +73,18 @@ item.lc(input.GetInput("template"));
 System.Globalization.CultureInfo culture=CultureInfo.CurrentCulture;
 flag=TextHelper.IsEmpty(input.GetInput("rcculture"));
 if(!flag) {
-culture=lSy.e(input.GetInput("rcculture"));
+culture=OperationBase.GetCulture(input.GetInput("rcculture"));
 }
-item.u(this.F(input,"billing",billingAddress));
-item.lT(this.F(input,"shipping",shippingAddress));
+item.u(this.BuildAddress(input,"billing",billingAddress));
+item.lT(this.BuildAddress(input,"shipping",shippingAddress));
 this.l(input,item);
 this.G(input,item);
-this.r(input,"InvoiceMod",null);
+this.LogRequest(input,"InvoiceMod",null);
 try {
 this.i(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"InvoiceMod",null);
 this.u(input,item);
 this.l(input,item,culture);
 }

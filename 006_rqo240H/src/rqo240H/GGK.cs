@@ -52,7 +52,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "JournalEntryQuery", null);
+            LogRequest(request, "JournalEntryQuery", null);
             try
             {
                 this.T(request, record, id);
@@ -63,14 +63,14 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "JournalEntryQuery", record.HX());
+            LogResponse(request, "JournalEntryQuery", record.HX());
 
             this.F(request, record);
             A(request, record);
-            r(request, "JournalEntryMod", null);
+            LogRequest(request, "JournalEntryMod", null);
             try
             {
                 V(request, record);
@@ -81,10 +81,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "JournalEntryMod", null);
+            LogResponse(request, "JournalEntryMod", null);
 
             p(request, record);
             D(request, record);

@@ -21,7 +21,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemReceiptQuery", null);
+            LogRequest(request, "ItemReceiptQuery", null);
             try
             {
                 b(request, record, id);
@@ -32,13 +32,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemReceiptQuery", record.HX());
+            LogResponse(request, "ItemReceiptQuery", record.HX());
 
             this.M(request, record);
-            r(request, "ItemReceiptMod", null);
+            LogRequest(request, "ItemReceiptMod", null);
             try
             {
                 b(request, record);
@@ -49,10 +49,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemReceiptMod", null);
+            LogResponse(request, "ItemReceiptMod", null);
 
             s(request, record);
             p(request, record);

@@ -12,7 +12,7 @@ namespace rqo240H
             try
             {
                 string value = request.GetInput("qbxmlversion");
-                mV(value, 4d);
+                RequireVersion(value, 4d);
                 UpdatePriceLevel(request, record);
             }
             catch (Exception e)
@@ -56,7 +56,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PriceLevelQuery", null);
+            LogRequest(request, "PriceLevelQuery", null);
             try
             {
                 y(request, record, id);
@@ -67,13 +67,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PriceLevelQuery", record.HX());
+            LogResponse(request, "PriceLevelQuery", record.HX());
             b(request, record);
             this.i(request, record);
-            r(request, "PriceLevelMod", null);
+            LogRequest(request, "PriceLevelMod", null);
             try
             {
                 C(request, record);
@@ -84,10 +84,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PriceLevelMod", null);
+            LogResponse(request, "PriceLevelMod", null);
 
             this.M(request, record, "");
         }

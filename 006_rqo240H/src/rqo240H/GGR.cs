@@ -13,7 +13,7 @@ public void Run(OperationContext input) {
 lqZ item=new lqZ(input);
 try {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
+this.RequireVersion(setting,6.0);
 item.pn(1);
 this.UpdateCreditCardPayment(input,item);
 } catch(System.Exception ex) {
@@ -37,19 +37,19 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"BillPaymentCreditCardQuery",null);
+this.LogRequest(input,"BillPaymentCreditCardQuery",null);
 try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillPaymentCreditCardQuery",item.HX());
 this.s(input,item,"credit");
-this.r(input,"BillPaymentCreditCardMod",null);
+this.LogRequest(input,"BillPaymentCreditCardMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillPaymentCreditCardMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");
 }

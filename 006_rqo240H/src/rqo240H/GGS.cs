@@ -30,20 +30,20 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "InventoryAdjustment"};
 throw CodedErrors.Create(code,message,args);
 }
-this.r(input,"InventoryAdjustmentQuery",null);
+this.LogRequest(input,"InventoryAdjustmentQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"InventoryAdjustmentQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"InventoryAdjustmentQuery",item.HX());
 this.F(input,item);
 this.A(input,item);
-this.r(input,"InventoryAdjustmentMod",null);
+this.LogRequest(input,"InventoryAdjustmentMod",null);
 try {
 this.e(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.r(input,"InventoryAdjustmentMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogRequest(input,"InventoryAdjustmentMod",null);
 this.r(input,item);
 }
 protected internal override int Hg() {

@@ -9,7 +9,7 @@ public void Run(OperationContext input) {
 lSh item=new lSh(input);
 try {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
+this.RequireVersion(setting,6.0);
 this.UpdateAccount(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
@@ -36,19 +36,19 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Account"};
 throw CodedErrors.Create(code,message,args);
 }
-this.r(input,"AccountQuery",null);
+this.LogRequest(input,"AccountQuery",null);
 try {
 this.oF(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"AccountQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"AccountQuery",item.HX());
 this.l(input,item);
-this.r(input,"AccountMod",null);
+this.LogRequest(input,"AccountMod",null);
 try {
 this.V(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"AccountMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"AccountMod",null);
 this.G(input,item);
 }
 }

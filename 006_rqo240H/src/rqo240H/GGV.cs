@@ -34,19 +34,19 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"BillQuery",null);
+this.LogRequest(input,"BillQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillQuery",item.HX());
 this.F(input,item);
-this.r(input,"BillMod",null);
+this.LogRequest(input,"BillMod",null);
 try {
 this.A(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillMod",null);
 this.K(input,item);
 this.y(input,item);
 }

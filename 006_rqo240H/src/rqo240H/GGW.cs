@@ -5,7 +5,7 @@ namespace rqo240H {
 
     public GGW(OperationContext rows) {
       /// Subscribe to events
-      lSy.cU(rows,this) ;
+      OperationBase.ApplyConnectionSettings(rows,this) ;
     }
   }
 }

@@ -50,7 +50,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PurchaseOrderQuery", null);
+            LogRequest(request, "PurchaseOrderQuery", null);
             try
             {
                 b(request, record, id);
@@ -61,10 +61,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PurchaseOrderQuery", record.HX());
+            LogResponse(request, "PurchaseOrderQuery", record.HX());
 
             for (k = 0; k < record.N(); k++)
             {
@@ -81,7 +81,7 @@ namespace rqo240H
            
             if (!isGreater)
             {
-                r(request, "VendorQuery", null);
+                LogRequest(request, "VendorQuery", null);
                 try
                 {
                     isGreater = TextHelper.IsEmpty(vendorName);
@@ -102,16 +102,16 @@ namespace rqo240H
                 }
                 finally
                 {
-                    r(request, null, vendor.Hq());
+                    LogRequest(request, null, vendor.Hq());
                 }
-                b(request, "VendorQuery", vendor.HX());
+                LogResponse(request, "VendorQuery", vendor.HX());
 
             }
-            record.bO(this.F(request, "vendor", ""));
+            record.bO(this.BuildAddress(request, "vendor", ""));
             this.x(request, record, "update");
             b(request, record);
             h(request, record);
-            r(request, "PurchaseOrderMod", null);
+            LogRequest(request, "PurchaseOrderMod", null);
             try
             {
                 isGreater = record.N() > 1;
@@ -132,10 +132,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PurchaseOrderMod", null);
+            LogResponse(request, "PurchaseOrderMod", null);
 
             this.x(request, record);
             e(request, record);

@@ -34,17 +34,17 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Estimate"};
 throw CodedErrors.Create(code,message,args);
 }
-this.r(input,"EstimateQuery",null);
+this.LogRequest(input,"EstimateQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"EstimateQuery",item.HX());
 string customerName=input.GetInput("customername");
 string customerId=input.GetInput("customerid");
 flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
-this.r(input,"CustomerQuery",null);
+this.LogRequest(input,"CustomerQuery",null);
 try {
 flag=TextHelper.IsEmpty(customerName);
 if(!flag) {
@@ -56,26 +56,26 @@ item.G(customerId);
 }
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
+} finally {this.LogRequest(input,null,customer.Hq());}this.LogResponse(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
 } else {
 billingAddress=item.D();
 shippingAddress=item.Sk("ShippingAddress");
 }
-item.l(this.F(input,"billing",billingAddress));
+item.l(this.BuildAddress(input,"billing",billingAddress));
 flag=!item.r().Equals("CA2.0")&&!item.r().Equals("CA3.0")&&!item.r().Equals("UK2.0")&&!item.r().Equals("UK3.0")&&!item.r().Equals("OZ2.0")&&!item.r().Equals("AU3.0")&&!(TextHelper.ToDouble(item.r(),8.0,CultureInfo.InvariantCulture)<7.0);
 if(flag) {
-item.Sk("ShippingAddress="+this.F(input,"shipping",shippingAddress));
+item.Sk("ShippingAddress="+this.BuildAddress(input,"shipping",shippingAddress));
 }
 this.A(input,item);
 this.x(input,item);
-this.r(input,"EstimateMod",null);
+this.LogRequest(input,"EstimateMod",null);
 try {
 this.s(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"EstimateMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"EstimateMod",null);
 this.y(input,item);
 this.G(input,item);
 }

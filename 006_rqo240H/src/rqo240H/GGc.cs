@@ -9,7 +9,7 @@ public void Run(OperationContext input) {
 lMu item=new lMu(input);
 try {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
+this.RequireVersion(setting,6.0);
 this.UpdateCheck(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
@@ -36,19 +36,19 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CheckQuery",null);
+this.LogRequest(input,"CheckQuery",null);
 try {
 this.D(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CheckQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CheckQuery",item.HX());
 this.N(input,item);
-this.r(input,"CheckMod",null);
+this.LogRequest(input,"CheckMod",null);
 try {
 this.u(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CheckMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CheckMod",null);
 this.x(input,item);
 this.K(input,item);
 }

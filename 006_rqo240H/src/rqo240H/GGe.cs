@@ -9,7 +9,7 @@ public void Run(OperationContext input) {
 try {
 lKK item=new lKK(input);
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,7.0);
+this.RequireVersion(setting,7.0);
 this.UpdateDeposit(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
@@ -32,19 +32,19 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"DepositQuery",null);
+this.LogRequest(input,"DepositQuery",null);
 try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"DepositQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"DepositQuery",item.HX());
 this.h(input,item);
-this.r(input,"DepositMod",null);
+this.LogRequest(input,"DepositMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"DepositMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"DepositMod",null);
 this.F(input,item);
 this.T(input,item);
 }

@@ -34,19 +34,19 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CreditCardChargeQuery",null);
+this.LogRequest(input,"CreditCardChargeQuery",null);
 try {
 this.M(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CreditCardChargeQuery",item.HX());
 this.V(input,item);
-this.r(input,"CreditCardChargeMod",null);
+this.LogRequest(input,"CreditCardChargeMod",null);
 try {
 this.p(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CreditCardChargeMod",null);
 this.G(input,item);
 this.b(input,item);
 }

@@ -13,7 +13,7 @@ public void Run(OperationContext input) {
 lqZ item=new lqZ(input);
 try {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
+this.RequireVersion(setting,6.0);
 item.pn(1);
 this.UpdateCheckPayment(input,item);
 } catch(System.Exception ex) {
@@ -26,7 +26,7 @@ return result;
 }
 private void UpdateCheckPayment(OperationContext input,lqZ item) {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
+this.RequireVersion(setting,6.0);
 item.pn(0);
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
@@ -36,7 +36,7 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
 throw CodedErrors.Create(code,message,args);
 }
-this.r(input,"BillPaymentCheckQuery",null);
+this.LogRequest(input,"BillPaymentCheckQuery",null);
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
@@ -45,14 +45,14 @@ try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCheckQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillPaymentCheckQuery",item.HX());
 this.s(input,item,"check");
-this.r(input,"BillPaymentCheckMod",null);
+this.LogRequest(input,"BillPaymentCheckMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCheckMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillPaymentCheckMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");
 }

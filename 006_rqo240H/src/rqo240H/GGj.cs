@@ -2,7 +2,7 @@ using System;
 using System.Data.Common;
 
 namespace rqo240H {
-  internal class GGj:lSy, Operation {
+  internal class GGj:OperationBase, Operation {
   public void Run(OperationContext rows) {
     /// Create a client instance.
     RawRequestWrapper client=new RawRequestWrapper(rows) ;
@@ -22,7 +22,7 @@ namespace rqo240H {
       if (!skip) {
         client.G() ;
       } else {
-        lSy.cy(client,rows) ;
+        OperationBase.cy(client,rows) ;
       }
 
       /// Indicate that the process was a success

@@ -30,24 +30,24 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CustomerQuery",null);
+this.LogRequest(input,"CustomerQuery",null);
 try {
 this.oQ(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CustomerQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CustomerQuery",item.HX());
 this.V(input,item);
 this.s(input,item);
 this.b(input,item);
 this.p(input,item);
-item.b(this.F(input,"billing",item.b()));
-item.ll(this.F(input,"shipping",item.PJ()));
-this.r(input,"CustomerMod",null);
+item.b(this.BuildAddress(input,"billing",item.b()));
+item.ll(this.BuildAddress(input,"shipping",item.PJ()));
+this.LogRequest(input,"CustomerMod",null);
 try {
 this.O(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CustomerMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CustomerMod",null);
 this.i(input,item);
 this.e(input,item);
 }

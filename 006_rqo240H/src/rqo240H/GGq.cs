@@ -53,7 +53,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemQuery", null);
+            LogRequest(request, "ItemQuery", null);
             try
             {
                 II(request, record, id);
@@ -64,10 +64,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemQuery", record.HX());
+            LogResponse(request, "ItemQuery", record.HX());
             isGreater = request.GetInput("newname") == null;
             if (!isGreater)
             {
@@ -75,7 +75,7 @@ namespace rqo240H
             }
             this.T(request, record);
             // do the modification
-            r(request, "ItemMod", null);
+            LogRequest(request, "ItemMod", null);
             try
             {
                 u(request, record);
@@ -86,10 +86,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemMod", null);
+            LogResponse(request, "ItemMod", null);
 
             this.x(request, record);
             this.F(request, record);

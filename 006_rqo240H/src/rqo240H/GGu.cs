@@ -6,7 +6,7 @@ namespace rqo240H {
 internal class GGu : GGG,ComponentWrapper {
 public GGu() {}
 public GGu(OperationContext input) {
-lSy.cU(input,this);
+OperationBase.ApplyConnectionSettings(input,this);
 }
 }
 }

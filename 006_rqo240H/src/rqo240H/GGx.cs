@@ -30,20 +30,20 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CreditMemoQuery",id);
+this.LogRequest(input,"CreditMemoQuery",id);
 try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CreditMemoQuery",item.HX());
 this.l(input,item);
 this.G(input,item);
-this.r(input,"CreditMemoMod",null);
+this.LogRequest(input,"CreditMemoMod",null);
 try {
 this.h(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CreditMemoQuery",null);
 this.u(input,item);
 this.T(input,item);
 }

@@ -34,19 +34,19 @@ flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CreditCardCreditQuery",null);
+this.LogRequest(input,"CreditCardCreditQuery",null);
 try {
 this.w(input,item,id);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditQuery",item.HX());
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CreditCardCreditQuery",item.HX());
 this.u(input,item);
-this.r(input,"CreditCardCreditMod",null);
+this.LogRequest(input,"CreditCardCreditMod",null);
 try {
 this.N(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditMod",null);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CreditCardCreditMod",null);
 this.G(input,item);
 this.V(input,item);
 }

@@ -62,7 +62,7 @@ namespace rqo240H
 						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=Q(rrMD4.F());
+				double dfmdver=ParseNumber(rrMD4.F());
 				if (dfmdver<5)
 				{
 					iPageSize=0;
@@ -95,7 +95,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				this.cw(rsMetaData,rrMD4);
+				this.CloseQuery(rsMetaData,rrMD4);
 			}
       		
 		}
@@ -103,9 +103,9 @@ namespace rqo240H
         {
             int iEnteredRows = 0;
             rrMD4.Sk("DeletionType=" + delType);
-            this.ca(rsMetaData, rrMD4);
+            this.LogQueryRequest(rsMetaData, rrMD4);
             this.cB(rsMetaData, rrMD4);
-            b(rsMetaData, rsMetaData.GetInput("entityname") + "Query", null);
+            LogResponse(rsMetaData, rsMetaData.GetInput("entityname") + "Query", null);
             int i = 0;
             while (i < rrMD4.K())
             {

@@ -13,7 +13,7 @@ namespace rqo240H {
     query.Sk("WarningCodes=500") ;
     string retElements=rows.GetInput("includeretelements") ;
     lTq<string> retElementList=new lTq<string>() ;
-    lSy.cp(retElements,retElementList) ;
+    OperationBase.AddCommaSeparated(retElements,retElementList) ;
     int maxResults, pageSize ;
     Gui handler ;
 
@@ -34,7 +34,7 @@ namespace rqo240H {
         }
       }
 
-      double versionNumber=Q(version) ;
+      double versionNumber=ParseNumber(version) ;
       skip=!(versionNumber < 5) ;
       if (!skip) {
         /// Do not attempt paging as query will fail
@@ -55,7 +55,7 @@ namespace rqo240H {
       }
 
       bool newQuery=true ;
-      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid) ;
       if (!skip) {
         /// Next Page clicked - continue the stored query
         newQuery=false ;
@@ -64,7 +64,7 @@ namespace rqo240H {
         if (!skip) {
           throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.") ;
         }
-        skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        skip=TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid) ;
         if (!skip) {
           throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.") ;
         }
@@ -86,14 +86,14 @@ namespace rqo240H {
           try {
             oS(rows,handler,name) ;
           } finally {
-            r(rows,"Vendor Get Request:",handler.Hq()) ;
+            LogRequest(rows,"Vendor Get Request:",handler.Hq()) ;
           }
           this.i(rows,handler,retElementList) ;
           return ;
         }
 
         /// Register the query with the connection manager
-        lSy.q.y(connectionGuid,query) ;
+        OperationBase.queriesById.y(connectionGuid,query) ;
 
         /// Grab custom fields
         ce(rows,query) ;
@@ -135,7 +135,7 @@ namespace rqo240H {
         }
 
         // Set the rest of the search critera
-        V(rows,query,startDate,endDate,maxResultsText) ;
+        ApplyListFilters(rows,query,startDate,endDate,maxResultsText) ;
 
         skip=pageSize <= 0 ;
         if (!skip) {
@@ -146,13 +146,13 @@ namespace rqo240H {
           }
         }
 
-        this.ca(rows,query) ;
+        this.LogQueryRequest(rows,query) ;
 
         /// Perform the query to retrieve the first page of results...
         this.cB(rows,query) ;
 
         /// Loop for each row in the results collection and place it into the buffer.
-        b(rows,rows.GetInput("entityname") + "Query",null) ;
+        LogResponse(rows,rows.GetInput("entityname") + "Query",null) ;
         /// Start the counter at '0' to start with the first element in the list.
         for (int index=0 ; index < query.K() ; index++) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -185,18 +185,18 @@ namespace rqo240H {
         skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
         if (!skip) {
           /// No more pages - release the query
-          on(rows,query,connectionGuid) ;
+          CloseQuery(rows,query,connectionGuid) ;
         }
       } else {
         /// Recall the paging query...
         /// No new query - get the stored data handle from the list of queries...
-        query=(Goo)lSy.q.D(connectionGuid) ;
+        query=(Goo)OperationBase.queriesById.D(connectionGuid) ;
         skip=pageSize <= 0 || !(query.M() > 0) ;
         if (!skip) {
           skip=maxResults <= 0 || rowCount < maxResults ;
           if (!skip) {
             /// Max rows for the table have been met - kill data properly to release memory
-            on(rows,query,connectionGuid) ;
+            CloseQuery(rows,query,connectionGuid) ;
           } else {
             /// Move the cursor to the next row of the obect to retrieve...
             string nextRowText=rows.GetInput("rows@next") ;
@@ -236,12 +236,12 @@ namespace rqo240H {
             skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
             if (!skip) {
               /// No more pages - release the query
-              on(rows,query,connectionGuid) ;
+              CloseQuery(rows,query,connectionGuid) ;
             }
           }
         } else {
           /// No paging or recordset zero record count => kill recordset...
-          on(rows,query,connectionGuid) ;
+          CloseQuery(rows,query,connectionGuid) ;
         }
       }
     } catch (System.Exception ex) {
@@ -252,7 +252,7 @@ namespace rqo240H {
       if (failure != null) {
         /// Do bahaviour to shut down master recordset properly, sometimes there was rows left open if excptions happened
         /// Fixed this to prevent error the next time the query is executed
-        on(rows,query,connectionGuid) ;
+        CloseQuery(rows,query,connectionGuid) ;
         /// Rethrow
         throw new OperationFailedException(TextHelper.ErrorMessage(failure)) ;
       }

@@ -2,12 +2,12 @@ using System;
 using System.Data.Common;
 
 namespace rqo240H {
-  internal class GlM:lSy, Operation {
+  internal class GlM:OperationBase, Operation {
   public void Run(OperationContext rows) {
     RawRequestWrapper client=new RawRequestWrapper(rows) ;
     client.Sk("WarningCodes=500") ;
     string version=rows.GetInput("qbxmlversion") ;
-    mV(version,4.0) ;
+    RequireVersion(version,4.0) ;
 
     /// Build qbXML query
     /// QBXML-Version Prolog
@@ -24,7 +24,7 @@ namespace rqo240H {
       bool isEmpty=TextHelper.IsEmpty(id) ;
       /// If Txn ID is not null add it to filter
       if (!isEmpty) {
-        request+=this.T("TxnID",id) ;
+        request+=this.ElementXml("TxnID",id) ;
       } else {
         /// Otherwise return all transactions filtered by max results
         int maxResults=0 ;

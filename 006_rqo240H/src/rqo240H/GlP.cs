@@ -14,7 +14,7 @@ namespace rqo240H {
     query.Sk("WarningCodes=500") ;
     string retElements=rows.GetInput("includeretelements") ;
     lTq<string> retElementList=new lTq<string>() ;
-    lSy.cp(retElements,retElementList) ;
+    OperationBase.AddCommaSeparated(retElements,retElementList) ;
     int maxResults, pageSize ;
     VendorCreditWrapper bill ;
 
@@ -35,7 +35,7 @@ namespace rqo240H {
         }
       }
 
-      double versionNumber=Q(version) ;
+      double versionNumber=ParseNumber(version) ;
       skip=!(versionNumber < 5) ;
       if (!skip) {
         /// Do not attempt paging as query will fail
@@ -56,7 +56,7 @@ namespace rqo240H {
       }
 
       bool newQuery=true ;
-      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid) ;
       if (!skip) {
         /// Next Page clicked - continue the stored query
         newQuery=false ;
@@ -65,7 +65,7 @@ namespace rqo240H {
         if (!skip) {
           throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.") ;
         }
-        skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        skip=TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid) ;
         if (!skip) {
           throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.") ;
         }
@@ -73,7 +73,7 @@ namespace rqo240H {
       skip=!newQuery ;
       if (!skip) {
         /// Register the query with the connection manager
-        lSy.q.y(connectionGuid,query) ;
+        OperationBase.queriesById.y(connectionGuid,query) ;
 
         /// Grab custom fields
         ce(rows,query) ;
@@ -87,20 +87,20 @@ namespace rqo240H {
         string vendorId=rows.GetInput("vendorid") ;
         string accountsPayable=rows.GetInput("accountspayable") ;
         string accountsPayableId=rows.GetInput("accountspayableid") ;
-        string startDate=lSy.y(rows.GetInput("startdate")) ;
-        string endDate=lSy.y(rows.GetInput("enddate")) ;
+        string startDate=OperationBase.FormatDate(rows.GetInput("startdate")) ;
+        string endDate=OperationBase.FormatDate(rows.GetInput("enddate")) ;
         skip=TextHelper.IsEmpty(rows.GetInput("starttxndate")) ;
         if (!skip) {
-          startDate=lSy.y(rows.GetInput("starttxndate")) ;
+          startDate=OperationBase.FormatDate(rows.GetInput("starttxndate")) ;
         }
         skip=TextHelper.IsEmpty(rows.GetInput("endtxndate")) ;
         if (!skip) {
-          endDate=lSy.y(rows.GetInput("endtxndate")) ;
+          endDate=OperationBase.FormatDate(rows.GetInput("endtxndate")) ;
         }
         skip=TextHelper.IsEmpty(rows.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate) ;
         if (!skip) {
-          startDate=lSy.y(rows.GetInput("date")) ;
-          endDate=lSy.y(rows.GetInput("date")) ;
+          startDate=OperationBase.FormatDate(rows.GetInput("date")) ;
+          endDate=OperationBase.FormatDate(rows.GetInput("date")) ;
         }
 
         string startModifiedDate=mr(rows,rows.GetInput("startmodifieddate")) ;
@@ -140,13 +140,13 @@ namespace rqo240H {
           }
         }
 
-        this.ca(rows,query) ;
+        this.LogQueryRequest(rows,query) ;
 
         /// Perform the query to retrieve the first page of results...
         this.cB(rows,query) ;
 
         /// Loop for each row in the results collection and place it into the buffer.
-        b(rows,rows.GetInput("entityname") + "Query",null) ;
+        LogResponse(rows,rows.GetInput("entityname") + "Query",null) ;
         /// Start the counter at '0' to start with the first element in the list.
         for (int index=0 ; index < query.K() ; index++) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -195,18 +195,18 @@ namespace rqo240H {
         skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
         if (!skip) {
           /// No more pages - release the query
-          on(rows,query,connectionGuid) ;
+          CloseQuery(rows,query,connectionGuid) ;
         }
       } else {
         /// Recall the paging query...
         /// No new query - get the stored data handle from the list of queries...
-        query=(Goo)lSy.q.D(connectionGuid) ;
+        query=(Goo)OperationBase.queriesById.D(connectionGuid) ;
         skip=pageSize <= 0 || !(query.M() > 0) ;
         if (!skip) {
           skip=maxResults <= 0 || rowCount < maxResults ;
           if (!skip) {
             /// Max rows for the table have been met - kill data properly to release memory
-            on(rows,query,connectionGuid) ;
+            CloseQuery(rows,query,connectionGuid) ;
           } else {
             /// Move the cursor to the next row of the obect to retrieve...
             string nextRowText=rows.GetInput("rows@next") ;
@@ -262,12 +262,12 @@ namespace rqo240H {
             skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
             if (!skip) {
               /// No more pages - release the query
-              on(rows,query,connectionGuid) ;
+              CloseQuery(rows,query,connectionGuid) ;
             }
           }
         } else {
           /// No paging or recordset zero record count => kill recordset...
-          on(rows,query,connectionGuid) ;
+          CloseQuery(rows,query,connectionGuid) ;
         }
       }
     } catch (System.Exception ex) {
@@ -278,7 +278,7 @@ namespace rqo240H {
       if (failure != null) {
         /// Do bahaviour to shut down master recordset properly, sometimes there was rows left open if excptions happened
         /// Fixed this to prevent error the next time the query is executed
-        on(rows,query,connectionGuid) ;
+        CloseQuery(rows,query,connectionGuid) ;
         /// Rethrow
         throw new OperationFailedException(TextHelper.ErrorMessage(failure)) ;
       }

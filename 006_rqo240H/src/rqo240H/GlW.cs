@@ -17,7 +17,7 @@ namespace rqo240H
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
-			lSy.cp(includeRetElements,listIncludeRetElements);			
+			OperationBase.AddCommaSeparated(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
@@ -36,7 +36,7 @@ namespace rqo240H
 						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=Q(sFromModifiedDate);
+				double dfmdver=ParseNumber(sFromModifiedDate);
 				if (dfmdver<5)
 				{
 					iPageSize=0;
@@ -53,7 +53,7 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
@@ -63,14 +63,14 @@ namespace rqo240H
 					{
 						throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 					{
 						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				if (bExecute)
 				{	
-					lSy.q.y(connectionGuid,rrMD4);
+					OperationBase.queriesById.y(connectionGuid,rrMD4);
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(10);
@@ -79,20 +79,20 @@ namespace rqo240H
 						string payeeid=rsMetaData.GetInput("payeeid");
 						string accountname=rsMetaData.GetInput("accountname");
 						string accountid=rsMetaData.GetInput("accountid");
-						string dStartDate=lSy.y(rsMetaData.GetInput("startdate"));
-						string dEndDate=lSy.y(rsMetaData.GetInput("enddate"));
+						string dStartDate=OperationBase.FormatDate(rsMetaData.GetInput("startdate"));
+						string dEndDate=OperationBase.FormatDate(rsMetaData.GetInput("enddate"));
 						if (!TextHelper.IsEmpty(rsMetaData.GetInput("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.GetInput("starttxndate"));
+							dStartDate=OperationBase.FormatDate(rsMetaData.GetInput("starttxndate"));
 						}
 						if (!TextHelper.IsEmpty(rsMetaData.GetInput("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.GetInput("endtxndate"));
+							dEndDate=OperationBase.FormatDate(rsMetaData.GetInput("endtxndate"));
 						}
 					    if (!TextHelper.IsEmpty(rsMetaData.GetInput("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
-						    dStartDate = lSy.y(rsMetaData.GetInput("date"));
-						    dEndDate   = lSy.y(rsMetaData.GetInput("date"));
+						    dStartDate = OperationBase.FormatDate(rsMetaData.GetInput("date"));
+						    dEndDate   = OperationBase.FormatDate(rsMetaData.GetInput("date"));
 					    }
 						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
 						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
@@ -144,9 +144,9 @@ namespace rqo240H
 							   rrMD4.F(iPageSize);
 							}
 						}
-						this.ca(rsMetaData,rrMD4);
+						this.LogQueryRequest(rsMetaData,rrMD4);
 						this.cB(rsMetaData,rrMD4);
-						b(rsMetaData,"CreditCardCreditQuery",null);
+						LogResponse(rsMetaData,"CreditCardCreditQuery",null);
 						int i=0;
 						while (i< rrMD4.K())
 						{
@@ -182,18 +182,18 @@ namespace rqo240H
 						}
 						if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 						{
-							on(rsMetaData,rrMD4,connectionGuid);						
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 						}
 				}
 				else
 				{
-						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						rrMD4=(Goo)OperationBase.queriesById.D(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
 							{	
 								// If we've entered all max results, close this query
-								on(rsMetaData,rrMD4,connectionGuid);
+								CloseQuery(rsMetaData,rrMD4,connectionGuid);
 							}
 							else
 							{
@@ -236,13 +236,13 @@ namespace rqo240H
 								}
 								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 								{
-									on(rsMetaData,rrMD4,connectionGuid);						
+									CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 								}								
 							}
 						}
 						else
 						{
-							on(rsMetaData,rrMD4,connectionGuid);
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);
 						}
 				}			
 			}
@@ -254,7 +254,7 @@ namespace rqo240H
 			{
 				if (caughtError!=null)
 				{
-					on(rsMetaData,rrMD4,connectionGuid);
+					CloseQuery(rsMetaData,rrMD4,connectionGuid);
 					throw new OperationFailedException(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		

@@ -11,7 +11,7 @@ public void Run(OperationContext context){
 int rowCount=0;
 System.Globalization.CultureInfo culture=System.Globalization.CultureInfo.CurrentCulture;
 if(!TextHelper.IsEmpty(context.GetInput("rcculture"))){
-culture=lSy.e(context.GetInput("rcculture"));
+culture=OperationBase.GetCulture(context.GetInput("rcculture"));
 }
 string nextRow=context.GetInput("rows@next");
 string connectionId=context.GetInput("connectionguid");
@@ -20,7 +20,7 @@ System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 string includeRetElements=context.GetInput("includeretelements");
 lTq<string> retElements=new lTq<string>();
-lSy.cp(includeRetElements,retElements);
+OperationBase.AddCommaSeparated(includeRetElements,retElements);
 try{
 int maxResults=0;
 int pageSize = 0;
@@ -34,7 +34,7 @@ pageSize=(int)GuD.r(pageSizeText);
 throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
-double version=Q(versionText);
+double version=ParseNumber(versionText);
 if(version<5){
 pageSize=0;
 }
@@ -47,35 +47,35 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
 throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
-lSy.q.y(connectionId,request);
+OperationBase.queriesById.y(connectionId,request);
 ce(context,request);request.M(4);
 string referenceNumber=context.GetInput("referencenumber");
 string customerName=context.GetInput("customername");
 string customerId=context.GetInput("customerid");
 string account=context.GetInput("account");
 string accountId=context.GetInput("accountid");
-string startDate=lSy.y(context.GetInput("startdate"));
-string endDate=lSy.y(context.GetInput("enddate"));
+string startDate=OperationBase.FormatDate(context.GetInput("startdate"));
+string endDate=OperationBase.FormatDate(context.GetInput("enddate"));
 if(!TextHelper.IsEmpty(context.GetInput("starttxndate"))){
-startDate=lSy.y(context.GetInput("starttxndate"));
+startDate=OperationBase.FormatDate(context.GetInput("starttxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("endtxndate"))){
-endDate=lSy.y(context.GetInput("endtxndate"));
+endDate=OperationBase.FormatDate(context.GetInput("endtxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
-startDate=lSy.y(context.GetInput("date"));
-endDate=lSy.y(context.GetInput("date"));
+startDate=OperationBase.FormatDate(context.GetInput("date"));
+endDate=OperationBase.FormatDate(context.GetInput("date"));
 }
 string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
 string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
@@ -106,9 +106,9 @@ if(maxResults>0&&maxResults<=pageSize){
 request.F(pageSize);
 }
 }
-this.ca(context,request);
+this.LogQueryRequest(context,request);
 this.cB(context,request);
-b(context,context.GetInput("entityname")+"Query",null);
+LogResponse(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -131,13 +131,13 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)lSy.q.D(connectionId);
+request=(Goo)OperationBase.queriesById.D(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }else{
 string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
@@ -163,16 +163,16 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }else{
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }

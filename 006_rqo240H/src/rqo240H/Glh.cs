@@ -26,7 +26,7 @@ pageSize=(int)GuD.r(pageSizeText);
 throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
-double version=Q(versionText);
+double version=ParseNumber(versionText);
 if(version<5){
 pageSize=0;
 }
@@ -39,13 +39,13 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
 throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
@@ -61,12 +61,12 @@ throw CodedErrors.Create("500", "Please enter the {0} fullname to search for in 
 try{
 IY(context,getRequest,name);
 }finally{
-r(context,"Item Get Request:", getRequest.Hq());
+LogRequest(context,"Item Get Request:", getRequest.Hq());
 }
 this.F(context, getRequest);
 return;
 }
-lSy.q.y(connectionId,request);
+OperationBase.queriesById.y(connectionId,request);
 ce(context,request);request.M(18);
 string startModifiedDate=mr(context,context.GetInput("startdate"));
 string endModifiedDate=mr(context,context.GetInput("enddate"));
@@ -80,7 +80,7 @@ string includeRetElements=context.GetInput("includeretelements");
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
-V(context, request, startModifiedDate, endModifiedDate, maxResultsText);
+ApplyListFilters(context, request, startModifiedDate, endModifiedDate, maxResultsText);
 string itemType=TextHelper.OrFallback(context.GetInput("type"), "all").ToLower();
 if(itemType.Equals("all")){
 request.xh(0);
@@ -112,9 +112,9 @@ if(maxResults>0&&maxResults<=pageSize){
 request.F(pageSize);
 }
 }
-this.ca(context,request);
+this.LogQueryRequest(context,request);
 this.cB(context,request);
-b(context,context.GetInput("entityname")+"Query",null);
+LogResponse(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -137,13 +137,13 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)lSy.q.D(connectionId);
+request=(Goo)OperationBase.queriesById.D(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }else{
 string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
@@ -169,16 +169,16 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }else{
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }

@@ -26,7 +26,7 @@ pageSize=(int)GuD.r(pageSizeText);
 throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
-double version=Q(versionText);
+double version=ParseNumber(versionText);
 if(version<5){
 pageSize=0;
 }
@@ -39,33 +39,33 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
 throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
-lSy.q.y(connectionId,request);
+OperationBase.queriesById.y(connectionId,request);
 ce(context,request);request.M(13);
 string referenceNumber=context.GetInput("referencenumber");
 string customerName=context.GetInput("customername");
 string customerId=context.GetInput("customerid");
-string startDate=lSy.y(context.GetInput("startdate"));
-string endDate=lSy.y(context.GetInput("enddate"));
+string startDate=OperationBase.FormatDate(context.GetInput("startdate"));
+string endDate=OperationBase.FormatDate(context.GetInput("enddate"));
 if(!TextHelper.IsEmpty(context.GetInput("starttxndate"))){
-startDate=lSy.y(context.GetInput("starttxndate"));
+startDate=OperationBase.FormatDate(context.GetInput("starttxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("endtxndate"))){
-endDate=lSy.y(context.GetInput("endtxndate"));
+endDate=OperationBase.FormatDate(context.GetInput("endtxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
-startDate=lSy.y(context.GetInput("date"));
-endDate=lSy.y(context.GetInput("date"));
+startDate=OperationBase.FormatDate(context.GetInput("date"));
+endDate=OperationBase.FormatDate(context.GetInput("date"));
 }
 string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
 string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
@@ -79,9 +79,9 @@ if(maxResults>0&&maxResults<=pageSize){
 request.F(pageSize);
 }
 }
-this.ca(context,request);
+this.LogQueryRequest(context,request);
 this.cB(context,request);
-b(context,context.GetInput("entityname")+"Query",null);
+LogResponse(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -104,13 +104,13 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)lSy.q.D(connectionId);
+request=(Goo)OperationBase.queriesById.D(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }else{
 string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
@@ -136,16 +136,16 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }else{
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }

@@ -18,7 +18,7 @@ namespace rqo240H
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
-			lSy.cp(includeRetElements,listIncludeRetElements);			
+			OperationBase.AddCommaSeparated(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
@@ -37,7 +37,7 @@ namespace rqo240H
 						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=Q(sFromModifiedDate);
+				double dfmdver=ParseNumber(sFromModifiedDate);
 				if (dfmdver<5)
 				{
 					iPageSize=0;
@@ -54,7 +54,7 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
@@ -64,14 +64,14 @@ namespace rqo240H
 					{
 						throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 					{
 						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				if (bExecute)
 				{	
-					lSy.q.y(connectionGuid,rrMD4);
+					OperationBase.queriesById.y(connectionGuid,rrMD4);
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(5);
@@ -80,20 +80,20 @@ namespace rqo240H
 						string customerid=rsMetaData.GetInput("customerid");
 						string accountsreceivable=rsMetaData.GetInput("accountsreceivable");
 						string accountsreceivableid=rsMetaData.GetInput("accountsreceivableid");
-						string dStartDate=lSy.y(rsMetaData.GetInput("startdate"));
-						string dEndDate=lSy.y(rsMetaData.GetInput("enddate"));
+						string dStartDate=OperationBase.FormatDate(rsMetaData.GetInput("startdate"));
+						string dEndDate=OperationBase.FormatDate(rsMetaData.GetInput("enddate"));
 						if (!TextHelper.IsEmpty(rsMetaData.GetInput("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.GetInput("starttxndate"));
+							dStartDate=OperationBase.FormatDate(rsMetaData.GetInput("starttxndate"));
 						}
 						if (!TextHelper.IsEmpty(rsMetaData.GetInput("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.GetInput("endtxndate"));
+							dEndDate=OperationBase.FormatDate(rsMetaData.GetInput("endtxndate"));
 						}
 					    if (!TextHelper.IsEmpty(rsMetaData.GetInput("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
-						    dStartDate = lSy.y(rsMetaData.GetInput("date"));
-						    dEndDate   = lSy.y(rsMetaData.GetInput("date"));
+						    dStartDate = OperationBase.FormatDate(rsMetaData.GetInput("date"));
+						    dEndDate   = OperationBase.FormatDate(rsMetaData.GetInput("date"));
 					    }
 						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
 						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
@@ -112,9 +112,9 @@ namespace rqo240H
 							   rrMD4.F(iPageSize);
 							}
 						}
-						this.ca(rsMetaData,rrMD4);
+						this.LogQueryRequest(rsMetaData,rrMD4);
 						this.cB(rsMetaData,rrMD4);
-						b(rsMetaData,"CreditMemoQuery",null);
+						LogResponse(rsMetaData,"CreditMemoQuery",null);
 						int i=0;
 						while (i< rrMD4.K())
 						{
@@ -150,18 +150,18 @@ namespace rqo240H
 						}
 						if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 						{
-							on(rsMetaData,rrMD4,connectionGuid);						
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 						}
 				}
 				else
 				{
-						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						rrMD4=(Goo)OperationBase.queriesById.D(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
 							{	
 								// If we've entered all max results, close this query
-								on(rsMetaData,rrMD4,connectionGuid);
+								CloseQuery(rsMetaData,rrMD4,connectionGuid);
 							}
 							else
 							{
@@ -204,13 +204,13 @@ namespace rqo240H
 								}
 								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 								{
-									on(rsMetaData,rrMD4,connectionGuid);						
+									CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 								}								
 							}
 						}
 						else
 						{
-							on(rsMetaData,rrMD4,connectionGuid);
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);
 						}
 				}			
 			}
@@ -222,7 +222,7 @@ namespace rqo240H
 			{
 				if (caughtError!=null)
 				{
-					on(rsMetaData,rrMD4,connectionGuid);
+					CloseQuery(rsMetaData,rrMD4,connectionGuid);
 					throw new OperationFailedException(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		

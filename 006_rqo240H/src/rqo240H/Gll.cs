@@ -16,7 +16,7 @@ namespace rqo240H
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
-			lSy.cp(includeRetElements,listIncludeRetElements);			
+			OperationBase.AddCommaSeparated(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
@@ -35,7 +35,7 @@ namespace rqo240H
 						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=Q(sFromModifiedDate);
+				double dfmdver=ParseNumber(sFromModifiedDate);
 				if (dfmdver<5)
 				{
 					iPageSize=0;
@@ -52,7 +52,7 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
@@ -62,7 +62,7 @@ namespace rqo240H
 					{
 						throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 					{
 						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
@@ -88,12 +88,12 @@ namespace rqo240H
 						}
 						finally
 						{
-							r(rsMetaData,"Customer Get Request:",rrMD5.Hq());
+							LogRequest(rsMetaData,"Customer Get Request:",rrMD5.Hq());
 						}	
 						e(rsMetaData,rrMD5);
 						return;
 					}
-					lSy.q.y(connectionGuid,rrMD4);
+					OperationBase.queriesById.y(connectionGuid,rrMD4);
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(12);
@@ -127,7 +127,7 @@ namespace rqo240H
 					{
 						rrMD4.xB(smint);
 					}
-					V(rsMetaData,rrMD4,dStartDate,dEndDate,maxResults);
+					ApplyListFilters(rsMetaData,rrMD4,dStartDate,dEndDate,maxResults);
 					// Although we're paging, we might not have reached our MaxResults yet
 					if (iPageSize>0)
 					{
@@ -136,9 +136,9 @@ namespace rqo240H
 						   rrMD4.F(iPageSize);
 						}
 					}
-					this.ca(rsMetaData,rrMD4);
+					this.LogQueryRequest(rsMetaData,rrMD4);
 					this.cB(rsMetaData,rrMD4);
-					b(rsMetaData,"CustomerQuery",null);
+					LogResponse(rsMetaData,"CustomerQuery",null);
 					string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"entity");
 					int i=0;
 					while (i< rrMD4.K())
@@ -181,18 +181,18 @@ namespace rqo240H
 					}
 					if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 					{
-						on(rsMetaData,rrMD4,connectionGuid);						
+						CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 					}
 				}
 				else
 				{
-						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						rrMD4=(Goo)OperationBase.queriesById.D(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
 							{	
 								// If we've entered all max results, close this query
-								on(rsMetaData,rrMD4,connectionGuid);
+								CloseQuery(rsMetaData,rrMD4,connectionGuid);
 							}
 							else
 							{
@@ -242,13 +242,13 @@ namespace rqo240H
 								}
 								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 								{
-									on(rsMetaData,rrMD4,connectionGuid);						
+									CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 								}								
 							}
 						}
 						else
 						{
-							on(rsMetaData,rrMD4,connectionGuid);
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);
 						}
 				}			
 			}
@@ -260,7 +260,7 @@ namespace rqo240H
 			{
 				if (caughtError!=null)
 				{
-					on(rsMetaData,rrMD4,connectionGuid);
+					CloseQuery(rsMetaData,rrMD4,connectionGuid);
 					throw new OperationFailedException(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		

@@ -15,7 +15,7 @@ namespace rqo240H {
             query.Sk("WarningCodes=500");
             string includeRetElements = c.GetInput("includeretelements");
             lTq<string> retElements = new lTq<string>();
-            lSy.cp(includeRetElements, retElements);
+            OperationBase.AddCommaSeparated(includeRetElements, retElements);
             try {
                 int maxResults = 0;
                 int pageSize = 0;
@@ -31,7 +31,7 @@ namespace rqo240H {
                     }
                 }
                 double min;
-                min = Q(versionText);
+                min = ParseNumber(versionText);
                 flag = !(min < 5);
                 if (!flag) {
                     pageSize = 0;
@@ -48,7 +48,7 @@ namespace rqo240H {
                     }
                 }
                 bool newQuery = true;
-                flag = TextHelper.IsEmpty(nextRows) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                flag = TextHelper.IsEmpty(nextRows) || TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid);
                 if (!flag) {
                     newQuery = false;
                 } else {
@@ -56,14 +56,14 @@ namespace rqo240H {
                     if (!flag) {
                         throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
                     }
-                    flag = TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                    flag = TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid);
                     if (!flag) {
                         throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
                     }
                 }
                 flag = !newQuery;
                 if (!flag) {
-                    lSy.q.y(connectionGuid, query);
+                    OperationBase.queriesById.y(connectionGuid, query);
                     ce(c, query);
                     query.M(11);
                     string referenceNumber = c.GetInput("referencenumber");
@@ -71,20 +71,20 @@ namespace rqo240H {
                     string payeeId = c.GetInput("payeeid");
                     string accountName = c.GetInput("accountname");
                     string accountId = c.GetInput("accountid");
-                    string startDate = lSy.y(c.GetInput("startdate"));
-                    string endDate = lSy.y(c.GetInput("enddate"));
+                    string startDate = OperationBase.FormatDate(c.GetInput("startdate"));
+                    string endDate = OperationBase.FormatDate(c.GetInput("enddate"));
                     flag = TextHelper.IsEmpty(c.GetInput("starttxndate"));
                     if (!flag) {
-                        startDate = lSy.y(c.GetInput("starttxndate"));
+                        startDate = OperationBase.FormatDate(c.GetInput("starttxndate"));
                     }
                     flag = TextHelper.IsEmpty(c.GetInput("endtxndate"));
                     if (!flag) {
-                        endDate = lSy.y(c.GetInput("endtxndate"));
+                        endDate = OperationBase.FormatDate(c.GetInput("endtxndate"));
                     }
                     flag = TextHelper.IsEmpty(c.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
                     if (!flag) {
-                        startDate = lSy.y(c.GetInput("date"));
-                        endDate = lSy.y(c.GetInput("date"));
+                        startDate = OperationBase.FormatDate(c.GetInput("date"));
+                        endDate = OperationBase.FormatDate(c.GetInput("date"));
                     }
                     string startModifiedDate = mr(c, c.GetInput("startmodifieddate"));
                     string endModifiedDate = mr(c, c.GetInput("endmodifieddate"));
@@ -132,9 +132,9 @@ namespace rqo240H {
                             query.F(pageSize);
                         }
                     }
-                    this.ca(c, query);
+                    this.LogQueryRequest(c, query);
                     this.cB(c, query);
-                    b(c, "CreditCardChargeQuery", null);
+                    LogResponse(c, "CreditCardChargeQuery", null);
                     for (int i = 0; i < query.K(); i++) {
                         flag = maxResults <= 0 || rowCount < maxResults;
                         if (!flag) {
@@ -163,15 +163,15 @@ namespace rqo240H {
                     }
                     flag = (maxResults != rowCount || maxResults == 0) && query.M() != 0;
                     if (!flag) {
-                        on(c, query, connectionGuid);
+                        CloseQuery(c, query, connectionGuid);
                     }
                 } else {
-                    query = (Goo)lSy.q.D(connectionGuid);
+                    query = (Goo)OperationBase.queriesById.D(connectionGuid);
                     flag = pageSize <= 0 || !(query.M() > 0);
                     if (!flag) {
                         flag = maxResults <= 0 || rowCount < maxResults;
                         if (!flag) {
-                            on(c, query, connectionGuid);
+                            CloseQuery(c, query, connectionGuid);
                         } else {
                             string nextRowsText = c.GetInput("rows@next");
                             rowCount = int.Parse(nextRowsText);
@@ -204,11 +204,11 @@ namespace rqo240H {
                             }
                             flag = (maxResults != rowCount || maxResults == 0) && query.M() != 0;
                             if (!flag) {
-                                on(c, query, connectionGuid);
+                                CloseQuery(c, query, connectionGuid);
                             }
                         }
                     } else {
-                        on(c, query, connectionGuid);
+                        CloseQuery(c, query, connectionGuid);
                     }
                 }
             } catch (Exception e) {
@@ -216,7 +216,7 @@ namespace rqo240H {
             } finally {
                 bool succeeded = error == null;
                 if (!succeeded) {
-                    on(c, query, connectionGuid);
+                    CloseQuery(c, query, connectionGuid);
                     throw new OperationFailedException(TextHelper.ErrorMessage(error));
                 }
             }

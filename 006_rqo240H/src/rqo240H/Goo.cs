@@ -6,11 +6,11 @@ namespace rqo240H
     internal class Goo : lZZ, ComponentWrapper
     {
         /// <summary>
-        /// The base runs with no listener, then lSy.cU receives this.
+        /// The base runs with no listener, then OperationBase.ApplyConnectionSettings receives this.
         /// </summary>
         public Goo(OperationContext accessRestrictedProperties)
         {
-            lSy.cU(accessRestrictedProperties, this);
+            OperationBase.ApplyConnectionSettings(accessRestrictedProperties, this);
         }
     }
 }

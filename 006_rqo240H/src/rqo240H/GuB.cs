@@ -48,7 +48,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorCreditQuery", null);
+            LogRequest(request, "VendorCreditQuery", null);
             try
             {
                 this.x(request, record, id);
@@ -59,13 +59,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorCreditQuery", record.HX());
+            LogResponse(request, "VendorCreditQuery", record.HX());
 
             this.G(request, record);
-            r(request, "VendorCreditMod", null);
+            LogRequest(request, "VendorCreditMod", null);
             try
             {
                 h(request, record);
@@ -76,10 +76,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorCreditMod", null);
+            LogResponse(request, "VendorCreditMod", null);
 
             A(request, record);
             C(request, record);

@@ -45,7 +45,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "TimeTracking" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "TimeTrackingQuery", null);
+            LogRequest(request, "TimeTrackingQuery", null);
             try
             {
                 A(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "TimeTrackingQuery", record.HX());
+            LogResponse(request, "TimeTrackingQuery", record.HX());
 
             this.T(request, record);
-            r(request, "TimeTrackingMod", null);
+            LogRequest(request, "TimeTrackingMod", null);
             try
             {
                 h(request, record);
@@ -73,10 +73,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "TimeTrackingMod", null);
+            LogResponse(request, "TimeTrackingMod", null);
 
             p(request, record);
             C(request, record);

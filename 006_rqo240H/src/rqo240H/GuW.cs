@@ -44,7 +44,7 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
         throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
     }
     // process the query response to get the list id and edit sequence.
-    r(request, "SalesOrderQuery", null);
+    LogRequest(request, "SalesOrderQuery", null);
     try
     {
         u(request, record, id);
@@ -55,16 +55,16 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     }
     finally
     {
-        r(request, null, record.Hq());
+        LogRequest(request, null, record.Hq());
     }
 
-    b(request, "SalesOrderQuery", record.HX());
+    LogResponse(request, "SalesOrderQuery", record.HX());
     customerName = request.GetInput("customername");
     customerId = request.GetInput("customerid");
     isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
     if (!isGreater)
     {
-        r(request, "CustomerQuery", null);
+        LogRequest(request, "CustomerQuery", null);
         try
         {
             isGreater = TextHelper.IsEmpty(customerName);
@@ -85,10 +85,10 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
         }
         finally
         {
-            r(request, null, customer.Hq());
+            LogRequest(request, null, customer.Hq());
         }
 
-        b(request, "CustomerQuery", customer.HX());
+        LogResponse(request, "CustomerQuery", customer.HX());
         billing = customer.b();
         shipping = customer.PJ();
     }
@@ -97,11 +97,11 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
         billing = record.y();
         shipping = record.Dl();
     }
-    record.r(this.F(request, "billing", billing));
-    record.et(this.F(request, "shipping", shipping));
+    record.r(this.BuildAddress(request, "billing", billing));
+    record.et(this.BuildAddress(request, "shipping", shipping));
     u(request, record);
     this.T(request, record);
-    r(request, "SalesOrderMod", null);
+    LogRequest(request, "SalesOrderMod", null);
     try
     {
         h(request, record);
@@ -112,10 +112,10 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     }
     finally
     {
-        r(request, null, record.Hq());
+        LogRequest(request, null, record.Hq());
     }
 
-    b(request, "SalesOrderMod", null);
+    LogResponse(request, "SalesOrderMod", null);
 
     l(request, record);
     this.G(request, record);

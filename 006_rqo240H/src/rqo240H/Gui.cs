@@ -8,7 +8,7 @@ namespace rqo240H
         }
         public Gui(OperationContext request)
         {
-            lSy.cU(request, this);
+            OperationBase.ApplyConnectionSettings(request, this);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "SalesReceiptQuery", null);
+            LogRequest(request, "SalesReceiptQuery", null);
             try
             {
                 this.F(request, record, id);
@@ -69,16 +69,16 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "SalesReceiptQuery", record.HX());
+            LogResponse(request, "SalesReceiptQuery", record.HX());
             customerName = request.GetInput("customername");
             customerId = request.GetInput("customerid");
             isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
             if (!isGreater)
             {
-                r(request, "CustomerQuery", null);
+                LogRequest(request, "CustomerQuery", null);
                 try
                 {
                     isGreater = TextHelper.IsEmpty(customerName);
@@ -103,9 +103,9 @@ namespace rqo240H
                 }
                 finally
                 {
-                    r(request, null, customer.Hq());
+                    LogRequest(request, null, customer.Hq());
                 }
-                b(request, "CustomerQuery", customer.HX());
+                LogResponse(request, "CustomerQuery", customer.HX());
                 billing = customer.b();
                 shipping = customer.PJ();
             }
@@ -114,11 +114,11 @@ namespace rqo240H
                 billing = record.F();
                 shipping = record.AW();
             }
-            record.C(this.F(request, "billing", billing));
-            record.Cd(this.F(request, "shipping", shipping));
+            record.C(this.BuildAddress(request, "billing", billing));
+            record.Cd(this.BuildAddress(request, "shipping", shipping));
             this.F(request, record);
             r(request, record);
-            r(request, "SalesReceiptMod", null);
+            LogRequest(request, "SalesReceiptMod", null);
             try
             {
                 u(request, record);
@@ -129,10 +129,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "SalesReceiptMod", null);
+            LogResponse(request, "SalesReceiptMod", null);
 
             this.T(request, record);
             this.x(request, record);

@@ -45,7 +45,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ChargeQuery", null);
+            LogRequest(request, "ChargeQuery", null);
             try
             {
                 this.i(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ChargeQuery", record.HX());
+            LogResponse(request, "ChargeQuery", record.HX());
 
             V(request, record);
-            r(request, "ChargeMod", null);
+            LogRequest(request, "ChargeMod", null);
             try
             {
                 this.M(request, record);
@@ -73,10 +73,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ChargeMod", null);
+            LogResponse(request, "ChargeMod", null);
 
             b(request, record);
             p(request, record);

@@ -18,7 +18,7 @@ namespace rqo240H
             try
             {
                 string value = request.GetInput("qbxmlversion");
-                mV(value, 6d);
+                RequireVersion(value, 6d);
                 UpdateReceivePayment(request, record);
             }
             catch (Exception e)
@@ -52,7 +52,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "ReceivePayment" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ReceivePaymentQuery", lSy.djo);
+            LogRequest(request, "ReceivePaymentQuery", OperationBase.ConnectionInput);
             try
             {
                 r(request, record, id);
@@ -63,12 +63,12 @@ namespace rqo240H
             }
             finally
             {
-                base.r(request, (string)null, record.Hq());
+                base.LogRequest(request, (string)null, record.Hq());
             }
-            b(request, "ReceivePaymentQuery", record.HX());
+            LogResponse(request, "ReceivePaymentQuery", record.HX());
 
             this.K(request, record);
-            r(request, "ReceivePaymentMod", null);
+            LogRequest(request, "ReceivePaymentMod", null);
             try
             {
                 w(request, record);
@@ -79,10 +79,10 @@ namespace rqo240H
             }
             finally
             {
-                base.r(request, (string)null, record.Hq());
+                base.LogRequest(request, (string)null, record.Hq());
             }
 
-            b(request, "ReceivePaymentMod", null);
+            LogResponse(request, "ReceivePaymentMod", null);
 
             C(request, record);
             this.F(request, record, "");

@@ -45,7 +45,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "Vendor" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorQuery", null);
+            LogRequest(request, "VendorQuery", null);
             try
             {
                 ow(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorQuery", record.HX());
+            LogResponse(request, "VendorQuery", record.HX());
 
             Q(request, record);
-            r(request, "VendorMod", null);
+            LogRequest(request, "VendorMod", null);
             try
             {
                 O(request, record);
@@ -73,10 +73,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorMod", null);
+            LogResponse(request, "VendorMod", null);
 
             w(request, record);
             y(request, record);

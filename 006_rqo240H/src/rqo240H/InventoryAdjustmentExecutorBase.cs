@@ -4,7 +4,7 @@ namespace rqo240H {
     using System.Resources;
     using System.Web;
 
-    internal class InventoryAdjustmentExecutorBase : lSy {
+    internal class InventoryAdjustmentExecutorBase : OperationBase {
     public static string t = "<input name=referencenumber          desc='The transaction reference number.'/>" +
         "<input name=account                  desc='The name of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +
         "<input name=accountid                desc='The id of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +
@@ -114,8 +114,8 @@ namespace rqo240H {
             e = pi.GetInput("date") == null;
             if (!e)
             {
-              // The date passes through lSy.y before it is set on the request.
-              oRows.Wu(lSy.y(pi.GetInput("date")));
+              // The date passes through OperationBase.FormatDate before it is set on the request.
+              oRows.Wu(OperationBase.FormatDate(pi.GetInput("date")));
             }
         }
 
@@ -264,11 +264,11 @@ namespace rqo240H {
                 if (!TextHelper.IsEmpty(itmnquty))
                 {
                     // Quantities are formatted with 5 decimal places and money values with 2.
-                    oRows.s(lineIndex, lSy.cT(itmnquty, 5));
+                    oRows.s(lineIndex, OperationBase.TrimDecimals(itmnquty, 5));
                 }
                 if (this.w(itmnvlue))
                 {
-                    oRows.p(lineIndex, lSy.cT(itmnvlue, 2));
+                    oRows.p(lineIndex, OperationBase.TrimDecimals(itmnvlue, 2));
                 }
                 if (this.w(itmid))
                 {
@@ -281,11 +281,11 @@ namespace rqo240H {
 
                 if (this.w(itmquty))
                 {
-                    oRows.K(lineIndex, lSy.cT(itmquty, 5));
+                    oRows.K(lineIndex, OperationBase.TrimDecimals(itmquty, 5));
                 }
                 if (this.w(itmvlue))
                 {
-                    oRows.G(lineIndex, lSy.cT(itmvlue, 2));
+                    oRows.G(lineIndex, OperationBase.TrimDecimals(itmvlue, 2));
                 }
                 // A lot number takes priority; the serial number is used only when no lot number
                 // is given.
@@ -415,7 +415,7 @@ namespace rqo240H {
           // least one line exists.
           if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.ToBoolean(pi.GetInput("IncludeLineItems"), false) && oRows.O() > 0)
           {
-              pi.SetValue("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
+              pi.SetValue("ItemAggregate", this.ExtractElements(oRows.HX(), "InventoryAdjustmentLineRet"));
           }
         }
         /// <summary>
@@ -487,7 +487,7 @@ namespace rqo240H {
       {
             try
             {
-              this.b(pi, null, oRows.HX());
+              this.LogResponse(pi, null, oRows.HX());
 
               string v = pi.GetInput("outputitem");
               if (!TextHelper.IsEmpty(v) && v.Equals("lineitem")) {

@@ -5,21 +5,21 @@ namespace rqo240H {
 	/// The base of the Invoice operations (add, get, search, update, delete): l copies the header inputs to the invoice
 	/// and G its line inputs (itemname#/itemid#, itemdescription#, itemquantity#, itemrate#, itemamount#; only inputs
 	/// that are given; by item_behavior#: UPDATE changes, DELETE removes the line itemlineid# names, another adds a
-	/// line, on a change (Hg() 1) a new one, TxnLineID -1, as lSy.LineAt reads them), T/i/V send the add/update/
+	/// line, on a change (Hg() 1) a new one, TxnLineID -1, as OperationBase.LineAt reads them), T/i/V send the add/update/
 	/// delete, G(id) gets one, u writes the custom fields of the response, l(culture) writes the invoice as a row (its
-	/// lines and linked transactions also as lSy.Lines writes them).
+	/// lines and linked transactions also as OperationBase.Lines writes them).
 	/// </summary>
-	internal class InvoiceExecutorBase : lSy {
+	internal class InvoiceExecutorBase : OperationBase {
 
 		protected internal void l(OperationContext request, lZx invoice) {
 			if (request.GetInput("referencenumber") != null) {
 				invoice.SetRefNumber(request.GetInput("referencenumber"));
 			}
 			if (w(request.GetInput("date"))) {
-				invoice.SetDate(y(request.GetInput("date")));
+				invoice.SetDate(FormatDate(request.GetInput("date")));
 			}
 			if (w(request.GetInput("duedate"))) {
-				invoice.SetDueDate(y(request.GetInput("duedate")));
+				invoice.SetDueDate(FormatDate(request.GetInput("duedate")));
 			}
 			if (request.GetInput("memo") != null) {
 				invoice.SetMemo(request.GetInput("memo"));
@@ -81,7 +81,7 @@ namespace rqo240H {
 		}
 
 		protected internal void u(OperationContext request, lZx invoice) {
-			F(request, invoice.HX());
+			WriteCustomFields(request, invoice.HX());
 		}
 
 		protected internal void l(OperationContext request, lZx invoice, CultureInfo culture) {

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// inputs to the item (only inputs that are given; description, price and accountname as its SalesOrPurchaseMod),
 	/// u/e send the update/delete, x writes the custom fields of the response, F/Ij write the item as a row.
 	/// </summary>
-	internal class ItemExecutorBase : lSy {
+	internal class ItemExecutorBase : OperationBase {
 
 		protected internal void II(OperationContext request, lZD item, string id) {
 			item.GetById(id);
@@ -49,7 +49,7 @@ namespace rqo240H {
 		}
 
 		protected internal void x(OperationContext request, lZD item) {
-			F(request, item.HX());
+			WriteCustomFields(request, item.HX());
 		}
 
 		protected internal void F(OperationContext request, lZD item) {

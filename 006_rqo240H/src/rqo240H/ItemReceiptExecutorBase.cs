@@ -3,13 +3,13 @@ namespace rqo240H {
 	/// The base of the ItemReceipt operations (written from its callers lFF, lZo, GGM and lKR, and the ItemReceipts
 	/// table): M sets the fields, K adds, b gets by id or updates, G deletes, s sets custom fields, p writes the row.
 	/// </summary>
-	internal class ItemReceiptExecutorBase : lSy {
+	internal class ItemReceiptExecutorBase : OperationBase {
 
 		/// <summary>
 		/// Header inputs (vendorname/vendorid, accountspayable/accountspayableid, date, referencenumber, memo,
 		/// linktotxnid), the item lines (itemname#, itemquantity#, itemamount#, itemdescription#) and the expense
 		/// lines (expenseaccount#, expenseamount#, expensememo#), each line added, or changed or removed by
-		/// item_behavior#/expensebehavior# (lSy.LineAt).
+		/// item_behavior#/expensebehavior# (OperationBase.LineAt).
 		/// </summary>
 		protected internal void M(OperationContext context, lZF receipt) {
 			SetField(context, receipt, "vendorname", "VendorName");
@@ -17,7 +17,7 @@ namespace rqo240H {
 			SetField(context, receipt, "accountspayable", "APAccountName");
 			SetField(context, receipt, "accountspayableid", "APAccountId");
 			if (w(context.GetInput("date"))) {
-				receipt.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+				receipt.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, receipt, "referencenumber", "RefNumber");
 			SetField(context, receipt, "memo", "Memo");
@@ -29,14 +29,14 @@ namespace rqo240H {
 				if (line < 0) continue;
 				if (!TextHelper.IsEmpty(context.GetInputAt("itemname", i))) receipt.RK(line, context.GetInputAt("itemname", i));
 				if (!TextHelper.IsEmpty(context.GetInputAt("itemquantity", i))) receipt.Bo(line, context.GetInputAt("itemquantity", i));
-				if (!TextHelper.IsEmpty(context.GetInputAt("itemamount", i))) receipt.F(line, lSy.cT(context.GetInputAt("itemamount", i), 2));
+				if (!TextHelper.IsEmpty(context.GetInputAt("itemamount", i))) receipt.F(line, OperationBase.TrimDecimals(context.GetInputAt("itemamount", i), 2));
 				if (!TextHelper.IsEmpty(context.GetInputAt("itemdescription", i))) receipt.RG(line, context.GetInputAt("itemdescription", i));
 			}
 			for (int i = 0; i < LineCount(context, "expenseaccount", "expensebehavior"); i++) {
 				int line = LineAt(context, "expensebehavior", "expenselineid", i, receipt.C(), receipt.s, receipt.C, receipt.T, receipt.Q);
 				if (line < 0) continue;
 				if (!TextHelper.IsEmpty(context.GetInputAt("expenseaccount", i))) receipt.e(line, context.GetInputAt("expenseaccount", i));
-				if (!TextHelper.IsEmpty(context.GetInputAt("expenseamount", i))) receipt.x(line, lSy.cT(context.GetInputAt("expenseamount", i), 2));
+				if (!TextHelper.IsEmpty(context.GetInputAt("expenseamount", i))) receipt.x(line, OperationBase.TrimDecimals(context.GetInputAt("expenseamount", i), 2));
 				if (!TextHelper.IsEmpty(context.GetInputAt("expensememo", i))) receipt.A(line, context.GetInputAt("expensememo", i));
 			}
 		}
@@ -91,7 +91,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the receipt as one row (the ItemReceipts columns and its custom fields).</summary>
 		protected internal void p(OperationContext context, lZF receipt) {
-			b(context, (string)null, receipt.HX());
+			LogResponse(context, (string)null, receipt.HX());
 			context.SetValue("id", receipt.Sk("Id"));
 			context.SetValue("editsequence", receipt.Sk("EditSequence"));
 			context.SetValue("timecreated", receipt.Sk("TimeCreated"));
@@ -104,7 +104,7 @@ namespace rqo240H {
 			context.SetValue("totalamount", receipt.Sk("Amount"));
 			context.SetValue("itemcount", string.Concat(receipt.i()));
 			context.SetValue("expenseitemcount", string.Concat(receipt.C()));
-			F(context, receipt.HX());
+			WriteCustomFields(context, receipt.HX());
 			WriteRecord(context, receipt.HX());
 			Lines(context, receipt.HX());
 			context.EndRow();

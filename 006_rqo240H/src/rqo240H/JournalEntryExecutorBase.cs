@@ -6,10 +6,10 @@ namespace rqo240H
 	/// <summary>
 	/// JournalEntry related.
 	/// </summary>
-	internal class JournalEntryExecutorBase : lSy
+	internal class JournalEntryExecutorBase : OperationBase
 	{
 		#region GJX Schema related
-		public static String t = "<output name=id                         desc='The journal entry ID.'/><output name=referencenumber          desc='The reference number of the journal entry.'/><output name=date                     desc='The transaction date.'/><output name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.'/><output name=debitlinecount           desc='Number of debit lines.'/><output name=creditlinecount          desc='Number of credit lines.'/><output name=lineid#                  desc='Line Id of a credit line or debit line.'/><output name=linetype#                desc='Type of line. Credit or Debit.'/><output name=lineaccount#             desc='Account name of a credit line or debit line.'/><output name=lineaccountid#           desc='Account id of a credit line or debit line.'/><output name=lineamount#              desc='Amount of a credit line or debit line.'/><output name=lineentityname#          desc='Entity name of a credit line or debit line.'/><output name=lineentityid#            desc='Entity id of a credit line or debit line.'/><output name=linememo#                desc='Memo for a credit line or debit line.'/><output name=lineclass#               desc='Class name of a credit line or debit line.'/><output name=lineclassid#             desc='Class id of a credit line or debit line.'/><output name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linestatus#              desc='Billing status of a credit line or debit line.'/><output name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><output name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><output name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><output name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><output name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><output name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><output name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><output name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/><output name=timecreated              desc='The time the JournalEntry was created.'/><output name=timemodified             desc='The time the JournalEntry was modified.'/><output name=currencyname             desc='The name of the type of currency being used.'/><output name=currencyid               desc='The unique id of the type of currency being used.'/><output name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><output name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' /><output name=txnnumber                desc='The transaction number.'/><output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>" + lSy.djs;
+		public static String t = "<output name=id                         desc='The journal entry ID.'/><output name=referencenumber          desc='The reference number of the journal entry.'/><output name=date                     desc='The transaction date.'/><output name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.'/><output name=debitlinecount           desc='Number of debit lines.'/><output name=creditlinecount          desc='Number of credit lines.'/><output name=lineid#                  desc='Line Id of a credit line or debit line.'/><output name=linetype#                desc='Type of line. Credit or Debit.'/><output name=lineaccount#             desc='Account name of a credit line or debit line.'/><output name=lineaccountid#           desc='Account id of a credit line or debit line.'/><output name=lineamount#              desc='Amount of a credit line or debit line.'/><output name=lineentityname#          desc='Entity name of a credit line or debit line.'/><output name=lineentityid#            desc='Entity id of a credit line or debit line.'/><output name=linememo#                desc='Memo for a credit line or debit line.'/><output name=lineclass#               desc='Class name of a credit line or debit line.'/><output name=lineclassid#             desc='Class id of a credit line or debit line.'/><output name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linestatus#              desc='Billing status of a credit line or debit line.'/><output name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><output name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><output name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><output name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><output name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><output name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><output name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><output name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/><output name=timecreated              desc='The time the JournalEntry was created.'/><output name=timemodified             desc='The time the JournalEntry was modified.'/><output name=currencyname             desc='The name of the type of currency being used.'/><output name=currencyid               desc='The unique id of the type of currency being used.'/><output name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><output name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' /><output name=txnnumber                desc='The transaction number.'/><output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>" + OperationBase.djs;
 
 		 // Schema for journalentry.
 		 protected internal virtual String i() 
@@ -38,7 +38,7 @@ namespace rqo240H
 				}
 				if (paramExecuteInfo.GetInput("date") != null)
 				{
-					paramObject.vl(y(paramExecuteInfo.GetInput("date")));
+					paramObject.vl(FormatDate(paramExecuteInfo.GetInput("date")));
 				}
 				if (paramExecuteInfo.GetInput("adjustment") != null)
 				{
@@ -144,7 +144,7 @@ namespace rqo240H
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineamount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(addedRowIdx,cT(paramExecuteInfo.GetInput("lineamount"),2));
+						paramObject.p(addedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("lineamount"),2));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("linememo")) && (addedRowIdx > -1);
 					if (behave) 
@@ -161,7 +161,7 @@ namespace rqo240H
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(deletedRowIdx,cT(paramExecuteInfo.GetInput("firstdebitamount"),2));
+						paramObject.p(deletedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo")) && (deletedRowIdx > -1);
 					if (behave) 
@@ -256,7 +256,7 @@ namespace rqo240H
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditamount"));
 						if (!behave) 
 						{
-							paramObject.p(0,cT(paramExecuteInfo.GetInput("firstcreditamount"),2));
+							paramObject.p(0,TrimDecimals(paramExecuteInfo.GetInput("firstcreditamount"),2));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount"));
 						if (!behave) 
@@ -281,7 +281,7 @@ namespace rqo240H
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount"));
 						if (!behave) 
 						{
-							paramObject.p(1,cT(paramExecuteInfo.GetInput("firstdebitamount"),2));
+							paramObject.p(1,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
 						}
 			        } 
 			        else 
@@ -406,7 +406,7 @@ namespace rqo240H
 				behave = !w(linememo);
 				if (!behave)		{ paramObject.u(lineItemIdx,linememo); }
 				behave = TextHelper.IsEmpty(lineamount);
-				if (!behave)		{ paramObject.p(lineItemIdx,cT(lineamount,2)); }
+				if (!behave)		{ paramObject.p(lineItemIdx,TrimDecimals(lineamount,2)); }
 				behave = TextHelper.IsEmpty(linestatus);
 				if (!behave)		{ paramObject.s(lineItemIdx,GoV.Sn(linestatus)); }
 				behave = !w(lineentityname);
@@ -480,7 +480,7 @@ namespace rqo240H
 		try
 		{
             // add a pseudo row for header info.
-			b(paramExecuteInfo,null,paramResponse.HX());			
+			LogResponse(paramExecuteInfo,null,paramResponse.HX());			
 			String outputItem = paramExecuteInfo.GetInput("outputitem");
 			if (TextHelper.IsEmpty(outputItem) || (!outputItem.Equals("lineitem")))
 			{			
@@ -581,7 +581,7 @@ namespace rqo240H
 		    {
 		       paramExecuteInfo.SetValue("timemodified",paramResponse.Sk("TimeModified"));
 		    }
-		    F(paramExecuteInfo, paramResponse.HX());
+		    WriteCustomFields(paramExecuteInfo, paramResponse.HX());
 		}
 		
 	    private void fill(OperationContext paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, lTq<String> paramSelectCols)

@@ -46,7 +46,7 @@ namespace rqo240H
 			{
 				qbResult.Sd(1);
 			}
-			r(com, qbResult.M() + "Add", null);
+			LogRequest(com, qbResult.M() + "Add", null);
 
 			//#region Submit unless WriteToFile was specified
 			if (TextHelper.IsEmpty(com.GetInput("writetofile")))
@@ -62,7 +62,7 @@ namespace rqo240H
 				finally
 				{
 					// The request text is logged even when the submit throws.
-					r(com, null, qbResult.Hq());
+					LogRequest(com, null, qbResult.Hq());
 				}
 				G(com, qbResult, false, "Add");
 				if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
@@ -81,7 +81,7 @@ namespace rqo240H
 				// With writetofile set, nothing is submitted and the full request text is handed
 				// to cc instead.
 				qbResult.Sk("FullRequest=True");
-				cc(com, qbResult.Hq());
+				WriteRequestToFile(com, qbResult.Hq());
 			}
 			//#endregion
 		}

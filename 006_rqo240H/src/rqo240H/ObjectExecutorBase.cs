@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Generic executor that either sends caller-supplied qbXML or builds a request from property,
 	/// propertyvalue and propertytype lists. Hg in the subclass selects add (0) or mod (1) naming.
 	/// </summary>
-	internal class ObjectExecutorBase : lSy
+	internal class ObjectExecutorBase : OperationBase
 	{
 
 		protected internal OperationContext command = null;
@@ -36,7 +36,7 @@ namespace rqo240H
 			}
 			if (rawResponce != null && !rawResponce.Equals(""))
 			{
-				r(command, qbResult.M() + "Query", rawResponce);
+				LogRequest(command, qbResult.M() + "Query", rawResponce);
 				ExecuteRequest(command, qbResult, rawResponce);
 				G(command, qbResult, TextHelper.ToBoolean(command.GetInput("OutputRawResponse"), false), aggregateType);
 				return true;
@@ -164,7 +164,7 @@ namespace rqo240H
 			{
 				if (proptype.ToUpper().Equals("DOUBLE"))
 				{
-					val = lSy.cT(val, 5);
+					val = OperationBase.TrimDecimals(val, 5);
 				}
 				else
 				{
@@ -367,7 +367,7 @@ namespace rqo240H
 
 		protected internal void G(OperationContext com, RawRequestWrapper qbResult, bool outputRawResponse, string aggregateType)
 		{
-			b(com, qbResult.O() + aggregateType, qbResult.HX());
+			LogResponse(com, qbResult.O() + aggregateType, qbResult.HX());
 			if (outputRawResponse)
 			{
 				com.SetValue("RawXMLResponse", qbResult.HX());
@@ -396,7 +396,7 @@ namespace rqo240H
 							//#region Write aggregates
 							responseNode.WT(qbResult.u(i));
 							responseNode.K("/");
-							p(com, responseNode, "/" + responseNode.D());
+							WriteElements(com, responseNode, "/" + responseNode.D());
 							com.EndRow();
 							//#endregion
 						}

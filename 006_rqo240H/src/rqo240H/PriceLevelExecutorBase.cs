@@ -14,7 +14,7 @@ namespace rqo240H
   /// Maps price level rows to and from add requests. The indexed per-item columns carry a position
   /// suffix, and subclasses choose through Hg how the item count is found.
   /// </summary>
-  internal class PriceLevelExecutorBase : lSy
+  internal class PriceLevelExecutorBase : OperationBase
   {
 
     // Methods
@@ -58,7 +58,7 @@ namespace rqo240H
         }
         if (row.GetInput("pricelevelfixedpercentage") != null)
         {
-          priceLevel.N(lSy.cT(row.GetInput("pricelevelfixedpercentage"), 5));
+          priceLevel.N(OperationBase.TrimDecimals(row.GetInput("pricelevelfixedpercentage"), 5));
         }
         if (row.GetInput("pricelevelperitemret_currencyref_fullname") != null)
         {
@@ -165,11 +165,11 @@ namespace rqo240H
         // Empty price cells are skipped, so they never overwrite a stored price with nothing.
         if (!TextHelper.IsEmpty(text3))
         {
-          priceLevel.M(num2, lSy.cT(text3, 5));
+          priceLevel.M(num2, OperationBase.TrimDecimals(text3, 5));
         }
         if (!TextHelper.IsEmpty(text4))
         {
-          priceLevel.w(num2, lSy.cT(text4, 5));
+          priceLevel.w(num2, OperationBase.TrimDecimals(text4, 5));
         }
       }
     }
@@ -186,7 +186,7 @@ namespace rqo240H
     /// </summary>
     protected internal void s(OperationContext row, GoG priceLevel, string text, lTq<string> columns)
     {
-      this.b(row, null, priceLevel.HX());
+      this.LogResponse(row, null, priceLevel.HX());
       string text2 = row.GetInput("outputitem");
       if (!TextHelper.IsEmpty(text2) && text2.Equals("lineitem"))
       {

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// PurchaseOrders table): x sets the header fields or custom fields, b sets the lines or gets by id, h sets the
 	/// ship-to address, D adds, C updates, i deletes, e writes the row.
 	/// </summary>
-	internal class PurchaseOrderExecutorBase : lSy {
+	internal class PurchaseOrderExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date and memo (mode is "add" or "update").</summary>
 		protected internal void x(OperationContext context, PurchaseOrderWrapper order, string mode) {
@@ -12,7 +12,7 @@ namespace rqo240H {
 				order.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
 			if (w(context.GetInput("date"))) {
-				order.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+				order.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			if (w(context.GetInput("memo"))) {
 				order.Sk("Memo=" + context.GetInput("memo"));
@@ -21,7 +21,7 @@ namespace rqo240H {
 
 		/// <summary>
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
-		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
+		/// added, or changed or removed by item_behavior# (OperationBase.ItemLines).
 		/// </summary>
 		protected internal void b(OperationContext context, PurchaseOrderWrapper order) {
 			ItemLines(context, order.ItemLines(), () => new PurchaseOrderLine());
@@ -30,7 +30,7 @@ namespace rqo240H {
 		/// <summary>The ship-to address from the shipping inputs (shippingline1…, shippingcity…).</summary>
 		protected internal void h(OperationContext context, PurchaseOrderWrapper order) {
 			if (context.Inputs().FindNames("shipping*").Length > 0) {
-				order.ShipAddress(F(context, "shipping", ""));
+				order.ShipAddress(BuildAddress(context, "shipping", ""));
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the order as one row (the PurchaseOrders columns and its custom fields).</summary>
 		protected internal void e(OperationContext context, PurchaseOrderWrapper order) {
-			b(context, (string)null, order.HX());
+			LogResponse(context, (string)null, order.HX());
 			context.SetValue("id", order.Sk("Id"));
 			context.SetValue("editsequence", order.Sk("EditSequence"));
 			context.SetValue("timecreated", order.Sk("TimeCreated"));
@@ -91,7 +91,7 @@ namespace rqo240H {
 			context.SetValue("totalamount", order.Sk("TotalAmount"));
 			context.SetValue("isfullyreceived", order.Sk("IsFullyReceived"));
 			context.SetValue("itemcount", string.Concat(order.N()));
-			F(context, order.HX());
+			WriteCustomFields(context, order.HX());
 			WriteRecord(context, order.HX());
 			Lines(context, order.HX());
 			context.EndRow();

@@ -18,7 +18,7 @@ namespace rqo240H {
 		}
 
 		public PurchaseOrderWrapper(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {
@@ -85,7 +85,7 @@ namespace rqo240H {
 			}
 		}
 
-		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		/// <summary>The item lines (OperationBase.ItemLines changes them).</summary>
 		public IList ItemLines() {
 			return client.UfP();
 		}

@@ -29,15 +29,15 @@ namespace rqo240H {
             s(request, customer);
             b(request, customer);
             p(request, customer);
-            customer.b(this.F(request, "billing", ""));
-            customer.ll(this.F(request, "shipping", ""));
+            customer.b(this.BuildAddress(request, "billing", ""));
+            customer.ll(this.BuildAddress(request, "shipping", ""));
             // For a batch request the message is marked with Sd(1) before it is built, so the
             // request text can be cut out later.
             check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
             if (!check) {
                 customer.Sd(1);
             }
-            r(request, "CustomerAdd", null);
+            LogRequest(request, "CustomerAdd", null);
             // If writetofile is empty the request is sent; otherwise it is only serialized with
             // FullRequest=True and handed to cc.
             check = !TextHelper.IsEmpty(request.GetInput("writetofile"));
@@ -50,9 +50,9 @@ namespace rqo240H {
                     }
                 } finally {
                     // In finally, so the request text is recorded even when the add throws.
-                    r(request, null, customer.Hq());
+                    LogRequest(request, null, customer.Hq());
                 }
-                b(request, "CustomerAdd", null);
+                LogResponse(request, "CustomerAdd", null);
                 this.i(request, customer);
                 check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (!check) {
@@ -67,7 +67,7 @@ namespace rqo240H {
                 }
             } else {
                 customer.Sk("FullRequest=True");
-                cc(request, customer.Hq());
+                WriteRequestToFile(request, customer.Hq());
             }
         }
         protected internal override int Hg() {

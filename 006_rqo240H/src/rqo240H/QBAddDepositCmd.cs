@@ -20,12 +20,12 @@ namespace rqo240H {
             if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")) {
                 deposit.Sd(1);
             }
-            r(request, "DepositAdd", null);
+            LogRequest(request, "DepositAdd", null);
             // This branch order is the reverse of the customer command: a non-empty writetofile
             // writes the request to a file, and an empty one sends it.
             if (!TextHelper.IsEmpty(request.GetInput("writetofile"))) {
                 deposit.Sk("FullRequest=True");
-                cc(request, deposit.Hq());
+                WriteRequestToFile(request, deposit.Hq());
             } else {
                 try {
                     try {
@@ -34,9 +34,9 @@ namespace rqo240H {
                         throw new OperationFailedException(ex);
                     }
                 } finally {
-                    r(request, null, deposit.Hq());
+                    LogRequest(request, null, deposit.Hq());
                 }
-                b(request, "DepositAdd", null);
+                LogResponse(request, "DepositAdd", null);
                 // Custom fields need the new transaction id, so they are set only after the add
                 // succeeds.
                 this.F(request, deposit);

@@ -3,7 +3,7 @@ namespace rqo240H {
     /// Shared base for deposit commands. Hg() picks the mode: 0 builds all line items fresh, 1
     /// edits the existing lines by line id.
     /// </summary>
-    internal class DepositExecutorBase : lSy {
+    internal class DepositExecutorBase : OperationBase {
         protected internal virtual string GetInputDescription() {
             string inputs = "<input name=cashbackaccount           \t  desc='Account reference to the bank or credit card company.'/>";
             inputs += "<input name=cashbackaccountid           \t   desc='Account reference to the bank or credit card company.'/>";
@@ -60,7 +60,7 @@ namespace rqo240H {
             string cashBackAmount = request.GetInput("cashbackamount");
             if (this.w(cashBackAmount)) {
                 // Amounts pass through cT with 2, so they are sent with two decimal places.
-                deposit.b(lSy.cT(cashBackAmount, 2));
+                deposit.b(OperationBase.TrimDecimals(cashBackAmount, 2));
             }
             string cashBackMemo = request.GetInput("cashbackmemo");
             if (this.w(cashBackMemo)) {
@@ -80,7 +80,7 @@ namespace rqo240H {
             }
             string date = request.GetInput("date");
             if (this.w(date)) {
-                deposit.ed(lSy.y(date));
+                deposit.ed(OperationBase.FormatDate(date));
             }
             string currencyName = request.GetInput("currencyname");
             if (this.w(currencyName)) {
@@ -214,7 +214,7 @@ namespace rqo240H {
                     deposit.K(index, accountId);
                 }
                 if (!TextHelper.IsEmpty(amount)) {
-                    deposit.s(index, lSy.cT(amount, 2));
+                    deposit.s(index, OperationBase.TrimDecimals(amount, 2));
                 }
                 if (!TextHelper.IsEmpty(entityName)) {
                     deposit.u(index, entityName);
@@ -287,7 +287,7 @@ namespace rqo240H {
         /// fields. Otherwise one row holds the header and all lines numbered.
         /// </summary>
         protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, lTq<string> elements) {
-            b(request, null, deposit.HX());
+            LogResponse(request, null, deposit.HX());
             string outputItem = request.GetInput("outputitem");
             if (TextHelper.IsEmpty(outputItem) || !outputItem.Equals("lineitem")) {
                 WriteDepositFields(request, deposit, elements);
@@ -350,9 +350,9 @@ namespace rqo240H {
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
             if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
-                request.SetValue("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
+                request.SetValue("ItemAggregate", ExtractElements(deposit.HX(), "DepositLineRet"));
             }
-            this.F(request, deposit.HX());
+            this.WriteCustomFields(request, deposit.HX());
         }
         /// <summary>
         /// In single-row mode outputIndex counts 1, 2, 3 across lines. In row-per-line mode it
@@ -439,7 +439,7 @@ namespace rqo240H {
             deposit.WG();
             lay.Ij(deposit, request, null);
         }
-        public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + lSy.djs;
+        public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + OperationBase.djs;
         public static readonly string LineItemOutputDescription = "<output name=itemcount                     desc='The count of line items.'/>" + "<output name=itemaccount#                  desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemaccountid#                desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemamount#                   desc='The total amount of this deposit line item. This should be a positive number.'/>" + "<output name=itemchecknumber#              desc='The check number for this deposit line item.'/>" + "<output name=itemclass#                    desc='Specifies the class of the deposit line item.'/>" + "<output name=itemclassid#                  desc='Specifies the class of the deposit line item.'/>" + "<output name=itementityname#               desc='An entity name for this deposit line item.'/>" + "<output name=itementityid#                 desc='An entity name for this deposit line item.'/>" + "<output name=itemmemo#                     desc='A memo for this deposit line.'/>" + "<output name=itempaymentid#                desc='The PaymentTxnId for this deposit line item.'/>" + "<output name=itempaymentlineid#            desc='The PaymentTxnLineId for this deposit line item.'/>" + "<output name=itempaymentmethod#            desc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".'/>" + "<output name=itempaymentmethodid#          desc='The payment method (funding source) for this deposit line item.'/>" + "<output name=itemlineid#                   desc='The line id of the item. This lineId can be used to update this item.'/>" + "<output name=itemrefid#                    desc='Identification number of the transaction associated with this deposit line.'/>" + "<output name=itemtxntype#                  desc='Type of a linked transaction.'/>";
     }
 }

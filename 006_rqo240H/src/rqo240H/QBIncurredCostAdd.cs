@@ -1003,12 +1003,12 @@ namespace rqo240H
             public lqM() : base() {}
 
             /// <summary>
-            /// This constructor passes the new instance to lSy.cU together with the handle map, in
+            /// This constructor passes the new instance to OperationBase.ApplyConnectionSettings together with the handle map, in
             /// the same way as the vendor-credit subclass.
             /// </summary>
             public lqM(OperationContext handlemap) : base()
             {
-                lSy.cU(handlemap,this);
+                OperationBase.ApplyConnectionSettings(handlemap,this);
             }
         }
 

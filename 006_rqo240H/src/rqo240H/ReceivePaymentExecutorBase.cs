@@ -7,7 +7,7 @@ namespace rqo240H {
 	/// applied-to line handling, custom fields and how result fields are returned. Subclasses
 	/// choose add (Hg 0) or update (Hg 1).
 	/// </summary>
-	internal class ReceivePaymentExecutorBase : lSy {
+	internal class ReceivePaymentExecutorBase : OperationBase {
         /// <summary>
         /// The appliedto_behavior input is listed only when Hg() is 1, because only updates need a
         /// per-line behavior.
@@ -154,8 +154,8 @@ namespace rqo240H {
                     jobj.A(index, appliedtorefid);
                 }
                 if (this.w(appliedtocreditappliedamount)) {
-                    // Amounts go through lSy.cT with a precision of 2 before they are set.
-                    jobj.M(index, lSy.cT(appliedtocreditappliedamount, 2));
+                    // Amounts go through OperationBase.TrimDecimals with a precision of 2 before they are set.
+                    jobj.M(index, OperationBase.TrimDecimals(appliedtocreditappliedamount, 2));
                 }
                 if (this.w(appliedtocreditmemoid)) {
                     jobj.V(index, appliedtocreditmemoid);
@@ -167,10 +167,10 @@ namespace rqo240H {
                     jobj.y(index, appliedtodiscountaccountname);
                 }
                 if (this.w(appliedtodiscountamount)) {
-                    jobj.e(index, lSy.cT(appliedtodiscountamount, 2));
+                    jobj.e(index, OperationBase.TrimDecimals(appliedtodiscountamount, 2));
                 }
                 if (this.w(appliedtopaymentamount)) {
-                    jobj.C(index, lSy.cT(appliedtopaymentamount, 2));
+                    jobj.C(index, OperationBase.TrimDecimals(appliedtopaymentamount, 2));
                 }
             }
             // With deleteabsentlines containing receivepaymentlineitems, every original line whose
@@ -212,7 +212,7 @@ namespace rqo240H {
             }
             System.String formattedAmount = c.GetInput("amount");
             if (this.w(formattedAmount)) {
-                jobj.M(lSy.cT(formattedAmount, 2));
+                jobj.M(OperationBase.TrimDecimals(formattedAmount, 2));
             }
             System.String autoapply = c.GetInput("autoapply");
             if (!TextHelper.IsEmpty(autoapply)) {
@@ -273,7 +273,7 @@ namespace rqo240H {
             }
             System.String txndate = c.GetInput("date");
             if (this.w(txndate)) {
-                jobj.Pi(lSy.y(txndate));
+                jobj.Pi(OperationBase.FormatDate(txndate));
             }
 
             // Lineitem is an optional input property o add or override lineitems.
@@ -318,7 +318,7 @@ namespace rqo240H {
         /// single row holds the header fields and the lines indexed from 0.
         /// </summary>
         protected internal void h(OperationContext c, ReceivePaymentWrapper jobj, System.String value, System.String output, lTq<System.String> key) {
-            b(c, null, jobj.HX());
+            LogResponse(c, null, jobj.HX());
             this.djn = true;
 
             System.String outputaggregate = c.GetInput("outputitem");
@@ -401,7 +401,7 @@ namespace rqo240H {
                 c.SetValue("date", jobj.um());
             }
 
-            this.F(c, jobj.HX());
+            this.WriteCustomFields(c, jobj.HX());
         }
         /// <summary>
         /// Given b, each line's fields go at index 0 and each line is flushed as its own row,
@@ -536,7 +536,7 @@ namespace rqo240H {
             " desc='The time the payment was modified.'/>" +
             "<output name='date'" +
             " desc='The date of the transaction.'/>" +
-            lSy.djs;
+            OperationBase.djs;
 
 	}
 }

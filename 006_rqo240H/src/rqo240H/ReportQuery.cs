@@ -15,7 +15,7 @@ namespace rqo240H
 	/// of its ReportData is one row: rowtype (TitleData, then Text, Data, Subtotal or Total), column_value (one value a
 	/// column) and, when includedatatypes is true, datatype (the ColDesc dataType of each column).
 	/// </summary>
-	internal abstract class ReportQuery : lSy, Operation
+	internal abstract class ReportQuery : OperationBase, Operation
 	{
 		private readonly string family;
 		private readonly string[] elements;
@@ -40,9 +40,9 @@ namespace rqo240H
 				component.xr(family + "Report");
 				component.Sk("RawSearchCriteriaXML=" + Criteria(context));
 				ce(context, component);
-				r(context, family + "ReportQuery", component.Sk("SearchAggregate"));
+				LogRequest(context, family + "ReportQuery", component.Sk("SearchAggregate"));
 				cB(context, component);
-				b(context, family + "ReportQuery", component.HX());
+				LogResponse(context, family + "ReportQuery", component.HX());
 				Rows(context, component.HX());
 			}
 			catch (Exception ex)
@@ -51,7 +51,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				cw(context, component);
+				CloseQuery(context, component);
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace rqo240H
 			{
 				type = "CustomTxnDetail";
 			}
-			string xml = T(family + "ReportType", TextHelper.XmlEscape(type));
+			string xml = ElementXml(family + "ReportType", TextHelper.XmlEscape(type));
 			foreach (string element in elements)
 			{
 				xml += Element(context, element);
@@ -98,7 +98,7 @@ namespace rqo240H
 				case "IncludeColumn":
 					return List(null, element, context.GetInput("IncludeColumns"));
 				case "IncludeSubcolumns":
-					return TextHelper.IsEmpty(context.GetInput("IncludeSubColumns")) ? "" : T(element, TextHelper.ToBoolean(context.GetInput("IncludeSubColumns"), false) ? "true" : "false");
+					return TextHelper.IsEmpty(context.GetInput("IncludeSubColumns")) ? "" : ElementXml(element, TextHelper.ToBoolean(context.GetInput("IncludeSubColumns"), false) ? "true" : "false");
 				case "ReportOpenBalanceAsOf":
 				case "ReportAgingAsOf":
 					return Single(element, context.GetInput("ReportAsOf"));
@@ -115,7 +115,7 @@ namespace rqo240H
 
 		private string Single(string element, string value)
 		{
-			return T(element, TextHelper.XmlEscape(Value(value)));
+			return ElementXml(element, TextHelper.XmlEscape(Value(value)));
 		}
 
 		/// <summary>A period "from:to" (either may be empty) as its two dates, else a macro (THISYEAR gives ThisYear).</summary>
@@ -128,10 +128,10 @@ namespace rqo240H
 			int colon = value.IndexOf(':');
 			if (colon < 0)
 			{
-				return T(macro, TextHelper.XmlEscape(Value(value.Trim())));
+				return ElementXml(macro, TextHelper.XmlEscape(Value(value.Trim())));
 			}
 			string first = value.Substring(0, colon).Trim(), last = value.Substring(colon + 1).Trim();
-			return Wrap(element, T(from, TextHelper.XmlEscape(first)), T(to, TextHelper.XmlEscape(last)));
+			return Wrap(element, ElementXml(from, TextHelper.XmlEscape(first)), ElementXml(to, TextHelper.XmlEscape(last)));
 		}
 
 		/// <summary>A list of names or ids (one element each, named by the list type: ListID, FullName…), else the type.</summary>
@@ -144,7 +144,7 @@ namespace rqo240H
 			}
 			else if (typeElement != null && !TextHelper.IsEmpty(type))
 			{
-				inner = T(typeElement, TextHelper.XmlEscape(Value(type)));
+				inner = ElementXml(typeElement, TextHelper.XmlEscape(Value(type)));
 			}
 			else
 			{
@@ -163,7 +163,7 @@ namespace rqo240H
 			string inner = "";
 			foreach (string value in list.Split(','))
 			{
-				inner += T(itemElement, TextHelper.XmlEscape(Value(value.Trim())));
+				inner += ElementXml(itemElement, TextHelper.XmlEscape(Value(value.Trim())));
 			}
 			return element == null ? inner : Wrap(element, inner, "");
 		}

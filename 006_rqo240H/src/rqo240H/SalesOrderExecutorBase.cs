@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// table): u sets the header fields or gets by id, T sets the lines, V adds, h updates, i deletes, l sets
 	/// custom fields, G writes the row.
 	/// </summary>
-	internal class SalesOrderExecutorBase : lSy {
+	internal class SalesOrderExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void u(OperationContext context, SalesOrderWrapper order) {
@@ -12,7 +12,7 @@ namespace rqo240H {
 				order.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
 			if (w(context.GetInput("date"))) {
-				order.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+				order.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			if (w(context.GetInput("memo"))) {
 				order.Sk("Memo=" + context.GetInput("memo"));
@@ -21,7 +21,7 @@ namespace rqo240H {
 
 		/// <summary>
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
-		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
+		/// added, or changed or removed by item_behavior# (OperationBase.ItemLines).
 		/// </summary>
 		protected internal void T(OperationContext context, SalesOrderWrapper order) {
 			ItemLines(context, order.ItemLines(), () => new SalesOrderLine());
@@ -71,7 +71,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the order as one row (the SalesOrders columns and its custom fields).</summary>
 		protected internal void G(OperationContext context, SalesOrderWrapper order) {
-			b(context, null, order.HX());
+			LogResponse(context, null, order.HX());
 			context.SetValue("id", order.Sk("Id"));
 			context.SetValue("editsequence", order.Sk("EditSequence"));
 			context.SetValue("timecreated", order.Sk("TimeCreated"));
@@ -84,7 +84,7 @@ namespace rqo240H {
 			context.SetValue("totalamount", order.Sk("Amount"));
 			context.SetValue("isfullyinvoiced", order.Sk("IsFullyInvoiced"));
 			context.SetValue("itemcount", string.Concat(order.LineCount()));
-			F(context, order.HX());
+			WriteCustomFields(context, order.HX());
 			WriteRecord(context, order.HX());
 			Lines(context, order.HX());
 			context.EndRow();

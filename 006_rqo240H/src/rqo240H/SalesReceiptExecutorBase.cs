@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// the SalesReceipts table): F sets the header fields or gets by id, r sets the lines, p adds, u updates,
 	/// e deletes, T sets custom fields, x writes the row.
 	/// </summary>
-	internal class SalesReceiptExecutorBase : lSy {
+	internal class SalesReceiptExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void F(OperationContext context, SalesReceiptWrapper receipt) {
@@ -12,7 +12,7 @@ namespace rqo240H {
 				receipt.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
 			if (w(context.GetInput("date"))) {
-				receipt.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+				receipt.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			if (w(context.GetInput("memo"))) {
 				receipt.Sk("Memo=" + context.GetInput("memo"));
@@ -21,7 +21,7 @@ namespace rqo240H {
 
 		/// <summary>
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
-		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
+		/// added, or changed or removed by item_behavior# (OperationBase.ItemLines).
 		/// </summary>
 		protected internal void r(OperationContext context, SalesReceiptWrapper receipt) {
 			ItemLines(context, receipt.ItemLines(), () => new SalesReceiptLine());
@@ -71,7 +71,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the receipt as one row (the SalesReceipts columns and its custom fields).</summary>
 		protected internal void x(OperationContext context, SalesReceiptWrapper receipt) {
-			b(context, null, receipt.HX());
+			LogResponse(context, null, receipt.HX());
 			context.SetValue("id", receipt.Sk("Id"));
 			context.SetValue("editsequence", receipt.Sk("EditSequence"));
 			context.SetValue("timecreated", receipt.Sk("TimeCreated"));
@@ -83,7 +83,7 @@ namespace rqo240H {
 			context.SetValue("customerid", receipt.Sk("CustomerId"));
 			context.SetValue("totalamount", receipt.Sk("TotalAmount"));
 			context.SetValue("itemcount", string.Concat(receipt.LineCount()));
-			F(context, receipt.HX());
+			WriteCustomFields(context, receipt.HX());
 			WriteRecord(context, receipt.HX());
 			Lines(context, receipt.HX());
 			context.EndRow();

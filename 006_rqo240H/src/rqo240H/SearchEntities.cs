@@ -6,7 +6,7 @@ namespace rqo240H
 	/// qbSearchEntities: the SELECT of a List or Transaction table with no ID (rqo220j/bWb calls it by this name with
 	/// objecttype, objectname, querytype/specialquerytype and pagesize). Not in the tree; written from that caller and
 	/// from its siblings GlG (search of deleted entities) and lPh (count): the SearchExecutorBase query (with the linked transactions
-	/// when includelinkedtxns is true), one row a returned record (SearchExecutorBase.tv), the further pages of the iterator (lSy.cN).
+	/// when includelinkedtxns is true), one row a returned record (SearchExecutorBase.tv), the further pages of the iterator (OperationBase.cN).
 	/// </summary>
 	internal class SearchEntities : SearchExecutorBase, Operation
 	{
@@ -32,9 +32,9 @@ namespace rqo240H
 					component.F(pageSize);
 				}
 				ce(context, component);
-				ca(context, component);
+				LogQueryRequest(context, component);
 				cB(context, component);
-				b(context, context.GetInput("entityname") + "Query", null);
+				LogResponse(context, context.GetInput("entityname") + "Query", null);
 				do
 				{
 					for (int i = 0; i < component.K(); i++)
@@ -55,7 +55,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				cw(context, component);
+				CloseQuery(context, component);
 			}
 		}
 

@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	using System;
 
-	internal class SearchExecutorBase : lSy
+	internal class SearchExecutorBase : OperationBase
 	{
 		public void WriteRecord(OperationContext context, string xml)
 		{
@@ -11,7 +11,7 @@ namespace rqo240H
 
 		public void i(OperationContext context, string xml, string next, bool parse)
 		{
-			b(context, null, xml);
+			LogResponse(context, null, xml);
 			context.SetValue("xmlentry", xml);
 			Tul parser;
 			bool flag = !parse;
@@ -21,12 +21,12 @@ namespace rqo240H
 				parser.G(true);
 				parser.WT(xml);
 				parser.K("/");
-				this.p(context, parser, "/" + parser.D());
+				this.WriteElements(context, parser, "/" + parser.D());
 			}
 			flag = !TextHelper.ToBoolean(context.GetInput("IncludeLineItems"), false) || !(xml.Length > 0);
 			if (!flag)
 			{
-				context.SetValue("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
+				context.SetValue("BuildAssemblyLineAggregate", ExtractElements(xml, "ComponentItemLineRet"));
 			}
 			context.SetValue("rows@next", next);
 			context.EndRow();
@@ -392,14 +392,14 @@ namespace rqo240H
 					component.Sk("AccountFilter=TransactionAccountFilter");
 				}
 			}
-			string value4 = lSy.y(context.GetInput("endmodifieddate"));
-			string value5 = lSy.y(context.GetInput("startmodifieddate"));
-			string value6 = lSy.y(context.GetInput("starttxndate"));
-			string value7 = lSy.y(context.GetInput("endtxndate"));
+			string value4 = OperationBase.FormatDate(context.GetInput("endmodifieddate"));
+			string value5 = OperationBase.FormatDate(context.GetInput("startmodifieddate"));
+			string value6 = OperationBase.FormatDate(context.GetInput("starttxndate"));
+			string value7 = OperationBase.FormatDate(context.GetInput("endtxndate"));
 			string value8 = context.GetInput("maxtotalbalance");
 			string value9 = context.GetInput("mintotalbalance");
 			string value10 = context.GetInput("specialquerytype");
-			string value11 = lSy.y(context.GetInput("date"));
+			string value11 = OperationBase.FormatDate(context.GetInput("date"));
 			string value12 = context.GetInput("accountid");
 			string value13 = context.GetInput("accountname");
 			flag = TextHelper.EqualsIgnoreCase(value10, "ItemSites");

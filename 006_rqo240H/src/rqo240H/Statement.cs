@@ -43,7 +43,7 @@ namespace rqo240H {
 					oM(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
 				}
 
-				r(Arguments, "CustomerQuery", null);
+				LogRequest(Arguments, "CustomerQuery", null);
 				try {
 					// A customer name takes precedence: the id is used only when the name check
 					// fails. Only one of the two ends up on the receipt.
@@ -63,14 +63,14 @@ namespace rqo240H {
 				{
 					// The customer query text is recorded in the finally block, so it is kept
 					// whether the lookup succeeded or threw.
-					r(Arguments, null, customerRq.Hq());
+					LogRequest(Arguments, null, customerRq.Hq());
 				}
-				b(Arguments, "CustomerQuery", customerRq.HX());
+				LogResponse(Arguments, "CustomerQuery", customerRq.HX());
 
 				// Billing and shipping addresses come from the customer query result, so the
 				// lookup above must run first.
-				rq.C(this.F(Arguments, "billing", customerRq.b()));
-				rq.Cd(this.F(Arguments, "shipping", customerRq.PJ()));
+				rq.C(this.BuildAddress(Arguments, "billing", customerRq.b()));
+				rq.Cd(this.BuildAddress(Arguments, "shipping", customerRq.PJ()));
 				
 				this.F(Arguments, rq);
 				r(Arguments, rq);
@@ -82,7 +82,7 @@ namespace rqo240H {
 					rq.Sd(1);
 				}
 				
-				r(Arguments, "SalesReceiptAdd", null);
+				LogRequest(Arguments, "SalesReceiptAdd", null);
 
 				// When this check on writetofile holds, the request is sent and its response is
 				// read back. Otherwise the request is only marked FullRequest=True and its text is
@@ -97,9 +97,9 @@ namespace rqo240H {
 					finally
 					{
 						// The sent request text is recorded even when sending fails.
-						r(Arguments, null, rq.Hq());
+						LogRequest(Arguments, null, rq.Hq());
 					}
-					b(Arguments, "SalesReceiptAdd", null);
+					LogResponse(Arguments, "SalesReceiptAdd", null);
 					this.T(Arguments, rq);
 					if(isBatchRequest)
 					{
@@ -123,7 +123,7 @@ namespace rqo240H {
 				}
 				else {
 					rq.Sk("FullRequest=True");
-					cc(Arguments, rq.Hq());
+					WriteRequestToFile(Arguments, rq.Hq());
 				}
 			}
 

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	/// The base class for stored procedures accessing statement charge data.
-	internal class StatementChargeExecutorBase : lSy {
+	internal class StatementChargeExecutorBase : OperationBase {
 		#region Request building functions
 
 		/// <returns>A string of metadata.</returns>
@@ -34,7 +34,7 @@ namespace rqo240H {
 				}
 
 				if(Arguments.GetInput("date") != null) {
-					rq.RV(lSy.y(Arguments.GetInput("date")));
+					rq.RV(OperationBase.FormatDate(Arguments.GetInput("date")));
 				}
 
 				if(Arguments.GetInput("itemname") != null) {
@@ -48,7 +48,7 @@ namespace rqo240H {
 				if(Arguments.GetInput("quantity") != null) {
 					// Quantity and rate are converted with 5 as the second argument of cT, and
 					// amount with 2.
-					rq.RG(lSy.cT(Arguments.GetInput("quantity"), 5));
+					rq.RG(OperationBase.TrimDecimals(Arguments.GetInput("quantity"), 5));
 				}
 
 				if(Arguments.GetInput("customerid") != null) {
@@ -61,11 +61,11 @@ namespace rqo240H {
 				}
 
 				if(Arguments.GetInput("rate") != null) {
-					rq.Rs(lSy.cT(Arguments.GetInput("rate"), 5));
+					rq.Rs(OperationBase.TrimDecimals(Arguments.GetInput("rate"), 5));
 				}
 
 				if(Arguments.GetInput("amount") != null) {
-					rq.K(lSy.cT(Arguments.GetInput("amount"), 2));
+					rq.K(OperationBase.TrimDecimals(Arguments.GetInput("amount"), 2));
 				}
 
 				if(Arguments.GetInput("description") != null) {
@@ -181,7 +181,7 @@ namespace rqo240H {
 		protected internal void WriteFields(OperationContext Arguments, GGW rs, lTq<string> fieldsToRetrieve) {
 			int fieldCount = fieldsToRetrieve.i();
 
-			b(Arguments, null, rs.HX());
+			LogResponse(Arguments, null, rs.HX());
 					bool fieldOption;
 						// With an empty list every output is written. With a non-empty list only
 						// the fields the list names are written. The same rule repeats for each
@@ -295,7 +295,7 @@ namespace rqo240H {
 
 			
 			// Custom field values from the response are written after the fixed fields.
-			this.F(Arguments, rs.HX());
+			this.WriteCustomFields(Arguments, rs.HX());
 		}
 
 		#endregion
@@ -333,9 +333,9 @@ namespace rqo240H {
 
 		/// <summary>
 		/// Output names here must match the keys written in WriteFields. The list ends with the
-		/// shared outputs from lSy.djs.
+		/// shared outputs from OperationBase.djs.
 		/// </summary>
-		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + lSy.djs;
+		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + OperationBase.djs;
 	}
 
 
@@ -387,7 +387,7 @@ namespace rqo240H {
 					requestProcessor.Sd(1);
 				}					
 				
-				r(Arguments, "ChargeAdd", null);
+				LogRequest(Arguments, "ChargeAdd", null);
 				
 				if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 					try {
@@ -399,9 +399,9 @@ namespace rqo240H {
 					finally
 					{
 						// The request text is recorded whether the send succeeded or not.
-						r(Arguments, null, requestProcessor.Hq());
+						LogRequest(Arguments, null, requestProcessor.Hq());
 					}
-					b(Arguments, "ChargeAdd", null);
+					LogResponse(Arguments, "ChargeAdd", null);
 					// Custom fields are handled after the charge is added, because their requests
 					// need the new transaction id.
 					b(Arguments, requestProcessor);
@@ -426,7 +426,7 @@ namespace rqo240H {
 								// When the writetofile check fails, the charge is not sent. Its
 								// full request text is passed to cc instead.
 								requestProcessor.Sk("FullRequest=True");
-								cc(Arguments, requestProcessor.Hq());
+								WriteRequestToFile(Arguments, requestProcessor.Hq());
 							}
 							
 			}

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H {
 	/// The base class for stored procedures accessing time tracking data.
-	internal class TimeTrackingExecutorBase : lSy {
+	internal class TimeTrackingExecutorBase : OperationBase {
 		#region Request building functions
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
@@ -96,8 +96,8 @@ namespace rqo240H {
 			}
 
 			if(this.w(Arguments.GetInput("date"))) {
-				// The date is converted by lSy.y before being set.
-				rq.F(lSy.y(Arguments.GetInput("date")));
+				// The date is converted by OperationBase.FormatDate before being set.
+				rq.F(OperationBase.FormatDate(Arguments.GetInput("date")));
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace rqo240H {
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
 		protected internal void WriteFields(OperationContext Arguments, GGu rs, lTq<string> fieldsToRetrieve) {
 			int fieldCount = fieldsToRetrieve.i();
-			b(Arguments, null, rs.HX());
+			LogResponse(Arguments, null, rs.HX());
 
 						bool fieldOption;
 						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BillableStatus");
@@ -237,7 +237,7 @@ namespace rqo240H {
 					}
 					
 			// Custom field values are written last, and then the row is finished with SY.
-			this.F(Arguments, rs.HX());
+			this.WriteCustomFields(Arguments, rs.HX());
 			Arguments.EndRow();
 		}
 
@@ -279,9 +279,9 @@ namespace rqo240H {
 
 		/// <summary>
 		/// Output names must match the keys written in WriteFields. The list ends with the shared
-		/// outputs from lSy.djs.
+		/// outputs from OperationBase.djs.
 		/// </summary>
-		public static string OutputParams = "<output name='billablestatus'          desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' /><output name='customername'            desc='The name of the customer who has purchased goods or services from the company.' /><output name='customerId'              desc='The ID of the customer who has purchased goods or services from the company.' /><output name='duration'                desc='The duration of time being tracked.Time is represented in hours followed by minutes, with the character \":\" (colon) separating them. For instance, two hours and thirty minutes is represented as \"2:30\".' /><output name='employeeid'              desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='employeename'            desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='notes'                   desc='Notes about this transaction.' /><output name='class'                   desc='A reference to the class of transaction.'/><output name='classid'                 desc='A reference to the class of transaction.'/><output name='payrollwageitemid'       desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='payrollwageitemname'     desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='id'                      desc='An Id is an alphanumerical identifier assigned by the server whenever an object is added to QuickBooks. It is guaranteed to be unique across all objects of the same type.' /><output name='serviceitemid'           desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='serviceitemname'         desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='timecreated'             desc='The time the entry was created.' /><output name='timemodified'            desc='The time the entry was modified.' /><output name='date'                    desc='The date of the transaction. The standard formatting for dates is YYYY-MM-DD; i.e., September 2, 2002 is formatted as 2002-09-02. When getting the value of a date property, the date will always be in this format.' />" + lSy.djs;
+		public static string OutputParams = "<output name='billablestatus'          desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' /><output name='customername'            desc='The name of the customer who has purchased goods or services from the company.' /><output name='customerId'              desc='The ID of the customer who has purchased goods or services from the company.' /><output name='duration'                desc='The duration of time being tracked.Time is represented in hours followed by minutes, with the character \":\" (colon) separating them. For instance, two hours and thirty minutes is represented as \"2:30\".' /><output name='employeeid'              desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='employeename'            desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='notes'                   desc='Notes about this transaction.' /><output name='class'                   desc='A reference to the class of transaction.'/><output name='classid'                 desc='A reference to the class of transaction.'/><output name='payrollwageitemid'       desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='payrollwageitemname'     desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='id'                      desc='An Id is an alphanumerical identifier assigned by the server whenever an object is added to QuickBooks. It is guaranteed to be unique across all objects of the same type.' /><output name='serviceitemid'           desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='serviceitemname'         desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='timecreated'             desc='The time the entry was created.' /><output name='timemodified'            desc='The time the entry was modified.' /><output name='date'                    desc='The date of the transaction. The standard formatting for dates is YYYY-MM-DD; i.e., September 2, 2002 is formatted as 2002-09-02. When getting the value of a date property, the date will always be in this format.' />" + OperationBase.djs;
 	}
 
 	/// Stored procedure that adds time tracking entries.
@@ -325,7 +325,7 @@ namespace rqo240H {
 				requestProcessor.Sd(1);
 			}					
 			
-			r(Arguments, "TimeTrackingAdd", null);
+			LogRequest(Arguments, "TimeTrackingAdd", null);
 			
 			if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 				try {
@@ -337,9 +337,9 @@ namespace rqo240H {
 				finally
 				{
 					// The request text is recorded even if sending throws.
-					r(Arguments, null, requestProcessor.Hq());
+					LogRequest(Arguments, null, requestProcessor.Hq());
 				}
-				b(Arguments, "TimeTrackingAdd", null);
+				LogResponse(Arguments, "TimeTrackingAdd", null);
 				// Custom fields follow the add, since their requests use the returned transaction
 				// id.
 				p(Arguments, requestProcessor);
@@ -364,7 +364,7 @@ namespace rqo240H {
 				// When the writetofile check fails, the entry is not sent. Its full request text
 				// is passed to cc instead.
 				requestProcessor.Sk("FullRequest=True");
-				cc(Arguments, requestProcessor.Hq());
+				WriteRequestToFile(Arguments, requestProcessor.Hq());
 			}
 		}
 

@@ -4,13 +4,13 @@ namespace rqo240H {
 	/// VendorCredits table): G sets the fields, J adds, x gets by id, h updates, b deletes, A sets custom fields,
 	/// C and i write the row.
 	/// </summary>
-	internal class VendorCreditExecutorBase : lSy {
+	internal class VendorCreditExecutorBase : OperationBase {
 
 		/// <summary>
 		/// Header inputs (vendorname/vendorid, accountspayable/accountspayableid, date, referencenumber, memo), the item
 		/// lines (itemname#/itemid#, itemquantity#, itemcost#, itemamount#, itemdescription#) and the expense lines
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
-		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
+		/// item_behavior#/expensebehavior# (OperationBase.ItemLines, ExpenseLines).
 		/// </summary>
 		protected internal void G(OperationContext context, VendorCreditWrapper credit) {
 			SetField(context, credit, "vendorname", "VendorName");
@@ -18,7 +18,7 @@ namespace rqo240H {
 			SetField(context, credit, "accountspayable", "APAccountName");
 			SetField(context, credit, "accountspayableid", "APAccountId");
 			if (w(context.GetInput("date"))) {
-				credit.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+				credit.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, credit, "referencenumber", "RefNumber");
 			SetField(context, credit, "memo", "Memo");
@@ -80,7 +80,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the credit as one row (the VendorCredits columns and its custom fields).</summary>
 		protected internal void i(OperationContext context, VendorCreditWrapper credit, string rowsNext, lTq<string> elements) {
-			b(context, null, credit.HX());
+			LogResponse(context, null, credit.HX());
 			context.SetValue("id", credit.Sk("Id"));
 			context.SetValue("editsequence", credit.Sk("EditSequence"));
 			context.SetValue("timecreated", credit.Sk("TimeCreated"));
@@ -93,7 +93,7 @@ namespace rqo240H {
 			context.SetValue("creditamount", credit.Sk("Amount"));
 			context.SetValue("itemcount", string.Concat(credit.h()));
 			context.SetValue("expenseitemcount", string.Concat(credit.y()));
-			F(context, credit.HX());
+			WriteCustomFields(context, credit.HX());
 			WriteRecord(context, credit.HX());
 			Lines(context, credit.HX());
 			context.SetValue("rows@next", rowsNext);

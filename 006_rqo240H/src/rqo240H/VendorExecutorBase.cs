@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// that are given; the address from the address* inputs), O/e send the update/delete, w writes the custom fields of
 	/// the response, y/i write the vendor as a row.
 	/// </summary>
-	internal class VendorExecutorBase : lSy {
+	internal class VendorExecutorBase : OperationBase {
 
 		protected internal void Q(OperationContext request, Gui vendor) {
 			if (request.GetInput("name") != null) {
@@ -22,7 +22,7 @@ namespace rqo240H {
 			if (request.GetInput("lastname") != null) {
 				vendor.p(request.GetInput("lastname"));
 			}
-			vendor.gg(F(request, "address", vendor.HT()));
+			vendor.gg(BuildAddress(request, "address", vendor.HT()));
 			if (request.GetInput("phone") != null) {
 				vendor.u(request.GetInput("phone"));
 			}
@@ -45,7 +45,7 @@ namespace rqo240H {
 		}
 
 		protected internal void w(OperationContext request, Gui vendor) {
-			F(request, vendor.HX());
+			WriteCustomFields(request, vendor.HX());
 		}
 
 		/// <summary>Writes the vendor QuickBooks returned; one it answered with no match (no ID) writes no row.</summary>
@@ -88,7 +88,7 @@ namespace rqo240H {
 				request.SetValue("balance", vendor.p());
 			}
 			if (all || columns.Contains("VendorAddress")) {
-				Q(request, "address", vendor.HT());
+				WriteAddress(request, "address", vendor.HT());
 			}
 			if (all || columns.Contains("AccountNumber")) {
 				request.SetValue("accountnumber", vendor.A());

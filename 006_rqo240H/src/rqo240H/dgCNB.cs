@@ -270,7 +270,7 @@ namespace rqo240H {
 		}
 
 		public GoG(OperationContext settings) {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 	}

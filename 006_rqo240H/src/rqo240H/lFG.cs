@@ -31,7 +31,7 @@ namespace rqo240H {
             }
             // The lookup request and its XML are logged through r even when the lookup throws,
             // because the finally block records customerQuery.Hq().
-            r(context, "CustomerQuery", null);
+            LogRequest(context, "CustomerQuery", null);
             try {
                 if (!TextHelper.IsEmpty(customerName)) {
                     oV(context, customerQuery, customerName);
@@ -43,17 +43,17 @@ namespace rqo240H {
             } catch (Exception E) {
                 throw new OperationFailedException(E);
             } finally {
-                r(context, null, customerQuery.Hq());
+                LogRequest(context, null, customerQuery.Hq());
             }
-            b(context, "CustomerQuery", customerQuery.HX());
-            creditMemo.y(F(context, "billing", customerQuery.b()));
-            creditMemo.Ne(F(context, "shipping", customerQuery.PJ()));
+            LogResponse(context, "CustomerQuery", customerQuery.HX());
+            creditMemo.y(BuildAddress(context, "billing", customerQuery.b()));
+            creditMemo.Ne(BuildAddress(context, "shipping", customerQuery.PJ()));
             l(context, creditMemo);
             G(context, creditMemo);
             if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                 creditMemo.Sd(1);
             }
-            r(context, "CreditMemoAdd", null);
+            LogRequest(context, "CreditMemoAdd", null);
             // Only an empty writetofile value sends or batches the request; any other value
             // returns the full request text without sending.
             if (TextHelper.IsEmpty(context.GetInput("writetofile"))) {
@@ -62,9 +62,9 @@ namespace rqo240H {
                 } catch (Exception E) {
                     throw new OperationFailedException(E);
                 } finally {
-                    r(context, null, creditMemo.Hq());
+                    LogRequest(context, null, creditMemo.Hq());
                 }
-                b(context, "CreditMemoAdd", null);
+                LogResponse(context, "CreditMemoAdd", null);
                 u(context, creditMemo);
                 if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                     string requestXml = creditMemo.Hq();
@@ -78,7 +78,7 @@ namespace rqo240H {
                 }
             } else {
                 creditMemo.Sk("FullRequest=True");
-                cc(context, creditMemo.Hq());
+                WriteRequestToFile(context, creditMemo.Hq());
             }
         }
         protected internal override int Hg() {

@@ -55,7 +55,7 @@ namespace rqo240H
       }
       // When writetofile is set, FullRequest is set and the whole request goes to cc without
       // being sent.
-      this.r(row, "PriceLevelAdd", null);
+      this.LogRequest(row, "PriceLevelAdd", null);
       if (TextHelper.IsEmpty(row.GetInput("writetofile")))
       {
         try
@@ -69,9 +69,9 @@ namespace rqo240H
         finally
         {
           // Runs even when F fails, so the request text is still recorded.
-          this.r(row, null, priceLevel.Hq());
+          this.LogRequest(row, null, priceLevel.Hq());
         }
-        this.b(row, "PriceLevelAdd", null);
+        this.LogResponse(row, "PriceLevelAdd", null);
         if (TextHelper.EqualsIgnoreCase(row.GetInput("isBatchRequest"), "true"))
         {
           text = priceLevel.Hq();
@@ -89,7 +89,7 @@ namespace rqo240H
       else
       {
         priceLevel.Sk("FullRequest=True");
-        this.cc(row, priceLevel.Hq());
+        this.WriteRequestToFile(row, priceLevel.Hq());
       }
     }
 

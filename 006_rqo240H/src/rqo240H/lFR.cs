@@ -59,7 +59,7 @@ namespace rqo240H
                 requestinfo.Sd(1);
             }
 
-            r(request, "EmployeeAdd", null);
+            LogRequest(request, "EmployeeAdd", null);
             // Without "writetofile" the request is sent; with it, the whole request is marked as a
             // full request and written to that file.
             hasErrors = !TextHelper.IsEmpty(request.GetInput("writetofile"));
@@ -77,9 +77,9 @@ namespace rqo240H
                 {
                     // Runs even when the write fails, so the request always gets the text built so
                     // far from requestinfo.
-                    r(request, null, requestinfo.Hq());
+                    LogRequest(request, null, requestinfo.Hq());
                 }
-                b(request, "EmployeeAdd", null);
+                LogResponse(request, "EmployeeAdd", null);
                 y(request, requestinfo);
                 hasErrors = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (hasErrors == false)
@@ -101,7 +101,7 @@ namespace rqo240H
             else
             {
                 requestinfo.Sk("FullRequest=True");
-                this.cc(request, requestinfo.Hq());
+                this.WriteRequestToFile(request, requestinfo.Hq());
             }
 
         }

@@ -47,7 +47,7 @@ namespace rqo240H
 				oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 
-			this.r(request, "CustomerQuery", null);
+			this.LogRequest(request, "CustomerQuery", null);
 			try {
 				if(this.w(customerName)){
 					oV(request, customerQuery, customerName);
@@ -63,13 +63,13 @@ namespace rqo240H
 				throw new OperationFailedException(ex);
 			} finally {
 				// Runs even when the lookup fails, so the customer query's XML is still recorded.
-				r(request, null, customerQuery.Hq());
+				LogRequest(request, null, customerQuery.Hq());
 			}
 
-			this.b(request, "CustomerQuery", customerQuery.HX());
+			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
 
-			invoice.u(this.F(request, "billing", customerQuery.b()));
-			invoice.lT(this.F(request, "shipping", customerQuery.PJ()));
+			invoice.u(this.BuildAddress(request, "billing", customerQuery.b()));
+			invoice.lT(this.BuildAddress(request, "shipping", customerQuery.PJ()));
 
 			if(!TextHelper.IsEmpty(request.GetInput("template"))){
 				invoice.lc(request.GetInput("template"));
@@ -82,14 +82,14 @@ namespace rqo240H
 			// Falls back to the current culture unless rcculture is given.
 			CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture; 
 			if (!TextHelper.IsEmpty(request.GetInput("rcculture"))) {
-				culture = lSy.e(request.GetInput("rcculture"));
+				culture = OperationBase.GetCulture(request.GetInput("rcculture"));
 			}
 			
 			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
 				invoice.Sd(1);
 			}
 			
-			r(request, "InvoiceAdd", null);
+			LogRequest(request, "InvoiceAdd", null);
 			// Only when writetofile is empty is the request actually sent; otherwise the full
 			// request is written out instead.
 			if (TextHelper.IsEmpty(request.GetInput("writetofile")))
@@ -102,10 +102,10 @@ namespace rqo240H
 					throw new OperationFailedException(ex);
 					
 				} finally {
-					this.r(request, null, invoice.Hq());
+					this.LogRequest(request, null, invoice.Hq());
 				}
 				
-				this.b(request, "InvoiceAdd", null);
+				this.LogResponse(request, "InvoiceAdd", null);
 				
 				u(request, invoice);
 				if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
@@ -121,7 +121,7 @@ namespace rqo240H
 				}
 			} else {
 				invoice.Sk("FullRequest=True");
-				cc(request, invoice.Hq());
+				WriteRequestToFile(request, invoice.Hq());
 			}
 			
 		}

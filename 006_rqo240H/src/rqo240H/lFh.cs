@@ -56,7 +56,7 @@ namespace rqo240H {
         oM(customerQuery, pi, TextHelper.OrFallback(id, name));
       }
 
-      this.r(pi, "CustomerQuery", null);
+      this.LogRequest(pi, "CustomerQuery", null);
 
       try
       {
@@ -80,19 +80,19 @@ namespace rqo240H {
       {
         // The finally block logs the raw query text even when the lookup throws, so a failed
         // request can still be inspected.
-        this.r(pi, null, customerQuery.Hq());
+        this.LogRequest(pi, null, customerQuery.Hq());
       }
 
-      this.b(pi, "CustomerQuery", customerQuery.HX());
+      this.LogResponse(pi, "CustomerQuery", customerQuery.HX());
 
-      oRows.l(this.F(pi, "billing", customerQuery.b()));
+      oRows.l(this.BuildAddress(pi, "billing", customerQuery.b()));
       // Shipping address is copied only when the version reported by the customer query is none of
       // the listed regional versions and parses to 7 or more; for example "CA3.0" or "6.0" skips
       // it, "13.0" keeps it.
       if (!((customerQuery.PC().Equals("CA2.0")) || (customerQuery.PC().Equals("CA3.0")) || (customerQuery.PC().Equals("UK2.0")) || (customerQuery.PC().Equals("UK3.0"))
         || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (TextHelper.ToDouble(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
       {
-        oRows.Sk("ShippingAddress=" + this.F(pi, "shipping", customerQuery.PJ()));
+        oRows.Sk("ShippingAddress=" + this.BuildAddress(pi, "shipping", customerQuery.PJ()));
       }
 
       this.A(pi, oRows);
@@ -101,7 +101,7 @@ namespace rqo240H {
       {
         oRows.Sd(1);
       }
-      this.r(pi, "EstimateAdd", null);
+      this.LogRequest(pi, "EstimateAdd", null);
 
       // With writetofile empty the request is sent now; otherwise the full request text goes to cc
       // instead.
@@ -117,10 +117,10 @@ namespace rqo240H {
         }
         finally
         {
-          this.r(pi, null, oRows.Hq());
+          this.LogRequest(pi, null, oRows.Hq());
         }
 
-        this.b(pi, "EstimateAdd", null);
+        this.LogResponse(pi, "EstimateAdd", null);
 
         this.y(pi, oRows);
         if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
@@ -140,7 +140,7 @@ namespace rqo240H {
       else
       {
         oRows.Sk("FullRequest=True");
-        cc(pi, oRows.Hq());
+        WriteRequestToFile(pi, oRows.Hq());
       }
 
     }

@@ -23,7 +23,7 @@ namespace rqo240H {
 			if (!condition) {
 				request.Sd(1);
 			}
-			this.r(context, "CreditCardCreditAdd", null);
+			this.LogRequest(context, "CreditCardCreditAdd", null);
 			condition = !TextHelper.IsEmpty(context.GetInput("writetofile"));
 			if (!condition) {
 				try {
@@ -34,9 +34,9 @@ namespace rqo240H {
 					}
 				} finally {
 					// This runs even when base.l throws, so r always receives the request text.
-					this.r(context, null, request.Hq());
+					this.LogRequest(context, null, request.Hq());
 				}
-				this.b(context, "CreditCardCreditAdd", null);
+				this.LogResponse(context, "CreditCardCreditAdd", null);
 				this.G(context, request);
 				condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");
 				if (!condition) {
@@ -53,7 +53,7 @@ namespace rqo240H {
 			} else {
 				// In write-to-file mode nothing is sent; the full request text goes to cc instead.
 				request.Sk("FullRequest=True");
-				this.cc(context, request.Hq());
+				this.WriteRequestToFile(context, request.Hq());
 			}
 		}
 

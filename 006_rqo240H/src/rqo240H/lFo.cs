@@ -21,12 +21,12 @@ namespace rqo240H {
 			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				request.Sd(1);
 			}
-			r(context, "CreditCardChargeAdd", null);
+			LogRequest(context, "CreditCardChargeAdd", null);
 			// Unless writetofile is true, the full request text is handed back and nothing is
 			// sent.
 			if (!TextHelper.IsEmpty(context.GetInput("writetofile"))) {
 				request.Sk("FullRequest=True");
-				cc(context, request.Hq());
+				WriteRequestToFile(context, request.Hq());
 				return;
 			}
 			try {
@@ -35,9 +35,9 @@ namespace rqo240H {
 				throw new OperationFailedException(ex);
 			} finally {
 				// Runs even when sending fails, so the request text is always passed on.
-				r(context, null, request.Hq());
+				LogRequest(context, null, request.Hq());
 			}
-			b(context, "CreditCardChargeAdd", null);
+			LogResponse(context, "CreditCardChargeAdd", null);
 			G(context, request);
 			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				text = request.Hq();

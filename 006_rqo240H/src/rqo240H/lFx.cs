@@ -62,7 +62,7 @@ namespace rqo240H
             oM(accountQuery, pi, TextHelper.OrFallback(id, name));
           }
 
-            this.r(pi, "AccountQuery", null);
+            this.LogRequest(pi, "AccountQuery", null);
 
             try
             {
@@ -84,10 +84,10 @@ namespace rqo240H
             finally
             {
                 // The account query text is logged in the finally block even if the lookup fails.
-                this.r(pi, null, accountQuery.Hq());
+                this.LogRequest(pi, null, accountQuery.Hq());
             }
 
-            this.b(pi, "AccountQuery", accountQuery.HX());
+            this.LogResponse(pi, "AccountQuery", accountQuery.HX());
 
             // Header fields must be set before the lines are built, and both before the batch flag
             // is set.
@@ -97,7 +97,7 @@ namespace rqo240H
           {
             oRows.Sd(1);
           }
-            this.r(pi, "InventoryAdjustmentAdd", null);
+            this.LogRequest(pi, "InventoryAdjustmentAdd", null);
 
           if (TextHelper.IsEmpty(pi.GetInput("writetofile")))
           {
@@ -111,10 +111,10 @@ namespace rqo240H
                 }
                 finally
                 {
-                    this.r(pi, null, oRows.Hq());
+                    this.LogRequest(pi, null, oRows.Hq());
                 }
 
-                this.b(pi,"InventoryAdjustmentAdd",null);
+                this.LogResponse(pi,"InventoryAdjustmentAdd",null);
 
             if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
             {
@@ -135,7 +135,7 @@ namespace rqo240H
           {
             // With writetofile set, the whole request is written out rather than sent.
             oRows.Sk("FullRequest=True");
-            cc(pi, oRows.Hq());
+            WriteRequestToFile(pi, oRows.Hq());
           }
         }
 

@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "StatementCharge";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "ChargeQuery", null);
+            LogRequest(request, "ChargeQuery", null);
             try {
                 this.i(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "ChargeQuery", operation.HX());
-            r(request, "TxnDel", null);
+            LogResponse(request, "ChargeQuery", operation.HX());
+            LogRequest(request, "TxnDel", null);
             try {
                 base.l(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "TxnDel", operation.HX());
+            LogResponse(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

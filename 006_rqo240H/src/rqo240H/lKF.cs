@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "VendorCredit";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "VendorCreditQuery", null);
+            LogRequest(request, "VendorCreditQuery", null);
             try {
                 this.x(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "VendorCreditQuery", operation.HX());
-            r(request, "TxnDel", null);
+            LogResponse(request, "VendorCreditQuery", operation.HX());
+            LogRequest(request, "TxnDel", null);
             try {
                 this.b(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "TxnDel", operation.HX());
+            LogResponse(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

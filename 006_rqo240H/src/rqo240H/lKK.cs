@@ -7,11 +7,11 @@ namespace rqo240H {
         public lKK() {
         }
         /// <summary>
-        /// Passes the request and this wrapper to lSy.cU once the base constructor has set up the
+        /// Passes the request and this wrapper to OperationBase.ApplyConnectionSettings once the base constructor has set up the
         /// component with no listener.
         /// </summary>
         public lKK(OperationContext request) {
-            lSy.cU(request, this);
+            OperationBase.ApplyConnectionSettings(request, this);
         }
     }
 }

@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "ItemReceipt";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "ItemReceiptQuery", null);
+            LogRequest(request, "ItemReceiptQuery", null);
             try {
                 b(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "ItemReceiptQuery", operation.HX());
-            r(request, "TxtDel", null);
+            LogResponse(request, "ItemReceiptQuery", operation.HX());
+            LogRequest(request, "TxtDel", null);
             try {
                 this.G(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "TxtDel", operation.HX());
+            LogResponse(request, "TxtDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

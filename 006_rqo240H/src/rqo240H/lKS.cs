@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "Vendor";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "VendorQuery", null);
+            LogRequest(request, "VendorQuery", null);
             try {
                 this.ow(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "VendorQuery", operation.HX());
-            r(request, "ListDel", null);
+            LogResponse(request, "VendorQuery", operation.HX());
+            LogRequest(request, "ListDel", null);
             try {
                 this.e(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "ListDel", operation.HX());
+            LogResponse(request, "ListDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

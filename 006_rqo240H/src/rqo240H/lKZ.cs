@@ -905,7 +905,7 @@ namespace rqo240H
 
         public lPo(OperationContext request)
         {
-            lSy.cU(request, this);
+            OperationBase.ApplyConnectionSettings(request, this);
         }
     }
 }

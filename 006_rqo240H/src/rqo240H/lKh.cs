@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "PriceLevel";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "PriceLevelQuery", null);
+            LogRequest(request, "PriceLevelQuery", null);
             try {
                 this.y(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "PriceLevelQuery", operation.HX());
-            r(request, "ListDel", null);
+            LogResponse(request, "PriceLevelQuery", operation.HX());
+            LogRequest(request, "ListDel", null);
             try {
                 base.e(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "ListDel", operation.HX());
+            LogResponse(request, "ListDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

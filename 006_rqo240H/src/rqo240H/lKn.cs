@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "SalesOrder";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "SalesOrderQuery", null);
+            LogRequest(request, "SalesOrderQuery", null);
             try {
                 this.u(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "SalesOrderQuery", operation.HX());
-            r(request, "TxnDel", null);
+            LogResponse(request, "SalesOrderQuery", operation.HX());
+            LogRequest(request, "TxnDel", null);
             try {
                 this.i(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "TxnDel", operation.HX());
+            LogResponse(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "ReceivePayment";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "ReceivePaymentQuery", null);
+            LogRequest(request, "ReceivePaymentQuery", null);
             try {
                 r(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                base.r(request, (string)null, operation.Hq());
+                base.LogRequest(request, (string)null, operation.Hq());
             }
-            b(request, "ReceivePaymentQuery", operation.HX());
-            r(request, "TxnDel", null);
+            LogResponse(request, "ReceivePaymentQuery", operation.HX());
+            LogRequest(request, "TxnDel", null);
             try {
                 this.G(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                base.r(request, (string)null, operation.Hq());
+                base.LogRequest(request, (string)null, operation.Hq());
             }
-            b(request, "TxnDel", operation.HX());
+            LogResponse(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

@@ -33,24 +33,24 @@ namespace rqo240H {
                 args[0] = "PurchaseOrder";
                 throw CodedErrors.Create(code, message, args);
             }
-            r(request, "PurchaseOrderQuery", null);
+            LogRequest(request, "PurchaseOrderQuery", null);
             try {
                 this.b(request, operation, id);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "PurchaseOrderQuery", operation.HX());
-            r(request, "TxnDel", null);
+            LogResponse(request, "PurchaseOrderQuery", operation.HX());
+            LogRequest(request, "TxnDel", null);
             try {
                 this.i(request, operation);
             } catch (Exception ex) {
                 throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "TxnDel", operation.HX());
+            LogResponse(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

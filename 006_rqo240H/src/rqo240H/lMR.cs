@@ -9,9 +9,9 @@ namespace rqo240H
   {
 		public lMR(OperationContext settings)
 		{
-			// The base lMi() constructor runs first, so the component exists when lSy.cU applies
+			// The base lMi() constructor runs first, so the component exists when OperationBase.ApplyConnectionSettings applies
 			// the settings.
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
         internal static char[] cj;

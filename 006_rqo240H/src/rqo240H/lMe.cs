@@ -17,7 +17,7 @@ namespace rqo240H {
 		}
 
 		public lMe(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {
@@ -71,7 +71,7 @@ namespace rqo240H {
 			return client.linkedTxns.GetItems().Count;
 		}
 
-		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		/// <summary>The item lines (OperationBase.ItemLines changes them).</summary>
 		public IList ItemLines() {
 			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
 		}

@@ -21,7 +21,7 @@ namespace rqo240H {
 		}
 
 		public lMj(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {
@@ -39,12 +39,12 @@ namespace rqo240H {
 			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 
-		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		/// <summary>The item lines (OperationBase.ItemLines changes them).</summary>
 		public IList ItemLines() {
 			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
-		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
+		/// <summary>The expense lines (OperationBase.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
 			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems();
 		}

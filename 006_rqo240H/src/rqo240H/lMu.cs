@@ -8,12 +8,12 @@ namespace rqo240H
   internal class lMu:lMG,ComponentWrapper
   {
 		/// <summary>
-		/// The base lMG() constructor runs first, so the component exists before lSy.cU applies the
+		/// The base lMG() constructor runs first, so the component exists before OperationBase.ApplyConnectionSettings applies the
 		/// settings.
 		/// </summary>
 		public lMu(OperationContext settings)
 		{
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace rqo240H {
 		}
 
 		public lMy(OperationContext settings) {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		protected override CardTxnBase Create() {

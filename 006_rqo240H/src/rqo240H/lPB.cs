@@ -27,7 +27,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
             }
 
-            r(request, "BillQuery", null);
+            LogRequest(request, "BillQuery", null);
             try
             {
                 this.G(request, client, id);
@@ -38,10 +38,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "BillQuery", null);
+            LogResponse(request, "BillQuery", null);
             y(request, client);
         }
     }

@@ -29,7 +29,7 @@ namespace rqo240H
 					"Deposit"
 				});
 			}
-			r(context, "DepositQuery", null);
+			LogRequest(context, "DepositQuery", null);
 			try
 			{
 				try
@@ -43,9 +43,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "DepositQuery", null);
+			LogResponse(context, "DepositQuery", null);
 			this.T(context, component);
 		}
 	}

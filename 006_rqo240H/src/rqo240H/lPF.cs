@@ -29,7 +29,7 @@ namespace rqo240H
 					"InventoryAdjustment"
 				});
 			}
-			r(context, "InventoryAdjustmentQuery", null);
+			LogRequest(context, "InventoryAdjustmentQuery", null);
 			try
 			{
 				try
@@ -43,9 +43,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "InventoryAdjustmentQuery", null);
+			LogResponse(context, "InventoryAdjustmentQuery", null);
 			r(context, component);
 		}
 	}

@@ -59,7 +59,7 @@ namespace rqo240H
                 client.Sk("IncludeLinkedTxns=True");
             }
 
-            r(request, client.M() + "Query", null);
+            LogRequest(request, client.M() + "Query", null);
             try
             {
                 this.V(request, client, id);
@@ -70,7 +70,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
             this.G(request, client, false, "Query");

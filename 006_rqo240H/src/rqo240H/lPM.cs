@@ -51,7 +51,7 @@ internal class lPM: ItemExecutorBase, Operation
       }
       // This opening call comes before the try. The finally block below then always pairs it with
       // the request's Hq() value, even when the read throws.
-      this.r(query, "ItemQuery", null);
+      this.LogRequest(query, "ItemQuery", null);
       try
       {
          //Execute Read Request
@@ -73,10 +73,10 @@ internal class lPM: ItemExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
-      this.b(query, "ItemQuery", null);
+      this.LogResponse(query, "ItemQuery", null);
       //Handle Responses returned from the PVAPI
       this.F(query, request);
    }

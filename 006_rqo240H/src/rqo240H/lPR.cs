@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	using System;
 
-	internal class lPR : lSy, Operation
+	internal class lPR : OperationBase, Operation
 	{
 		public void Run(OperationContext context)
 		{
@@ -19,7 +19,7 @@ namespace rqo240H
 
 		private void RunQuery(OperationContext context, lMR company)
 		{
-			r(context, "CompanyQuery", null);
+			LogRequest(context, "CompanyQuery", null);
 			try
 			{
 				try
@@ -34,10 +34,10 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, company.Hq());
+				LogRequest(context, null, company.Hq());
 			}
-			b(context, "CompanyQuery", company.HX());
-			Q(context, "", company.F());
+			LogResponse(context, "CompanyQuery", company.HX());
+			WriteAddress(context, "", company.F());
 			context.SetValue("name", company.A());
 			context.SetValue("type", company.r());
 			context.SetValue("ein", company.C());
@@ -45,7 +45,7 @@ namespace rqo240H
 			context.SetValue("fax", company.e());
 			context.SetValue("firstmonthfiscal", company.x());
 			context.SetValue("firsmonthtax", company.p());
-			Q(context, "legal", company.s());
+			WriteAddress(context, "legal", company.s());
 			context.SetValue("legalname", company.G());
 			context.SetValue("phone", company.D());
 			context.SetValue("openedcompanyfile", company.Sk("QBOpenCompanyFile"));
@@ -55,7 +55,7 @@ namespace rqo240H
 				context.SetValueAt("services_status", company.u(index), index);
 				context.SetValueAt("services_name", company.G(index), index);
 			}
-			Q(context, "shipping", company.u());
+			WriteAddress(context, "shipping", company.u());
 			context.SetValue("ssn", company.M());
 			context.SetValue("taxform", company.AF());
 			context.SetValue("website", company.AA());

@@ -30,7 +30,7 @@ namespace rqo240H
 					"Estimate"
 				});
 			}
-			r(context, "EstimateQuery", null);
+			LogRequest(context, "EstimateQuery", null);
 			try
 			{
 				try
@@ -44,9 +44,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "EstimateQuery", null);
+			LogResponse(context, "EstimateQuery", null);
 			this.G(context, component);
 		}
 	}

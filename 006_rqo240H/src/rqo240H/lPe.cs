@@ -27,7 +27,7 @@ namespace rqo240H
 			{
 				throw CodedErrors.Create("500", "Either id or name must be provided.", new object[0]);
 			}
-			r(context, "CustomerQuery", null);
+			LogRequest(context, "CustomerQuery", null);
 			try
 			{
 				try
@@ -49,9 +49,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "CustomerQuery", null);
+			LogResponse(context, "CustomerQuery", null);
 			e(context, component);
 		}
 	}

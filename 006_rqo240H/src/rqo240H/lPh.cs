@@ -24,12 +24,12 @@ namespace rqo240H
 					component.F(1);
 				}
 				ce(context, component);
-				this.ca(context, component);
+				this.LogQueryRequest(context, component);
 				this.cB(context, component);
-				b(context, context.GetInput("entityname") + "Query", component.HX());
+				LogResponse(context, context.GetInput("entityname") + "Query", component.HX());
 				context.SetValue("count", string.Concat(component.K() + component.M()));
 				context.EndRow();
-				cw(context, component);
+				CloseQuery(context, component);
 			}
 			catch (Exception ex2)
 			{
@@ -40,7 +40,7 @@ namespace rqo240H
 				bool flag = ex != null;
 				if (flag)
 				{
-					cw(context, component);
+					CloseQuery(context, component);
 					throw new OperationFailedException(TextHelper.ErrorMessage(ex));
 				}
 			}

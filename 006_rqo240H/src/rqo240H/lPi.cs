@@ -26,7 +26,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
             }
 
-            r(request, "CheckQuery", null);
+            LogRequest(request, "CheckQuery", null);
             try
             {
                 D(request, client, id);
@@ -37,10 +37,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "CheckQuery", null);
+            LogResponse(request, "CheckQuery", null);
             this.K(request, client);
         }
     }

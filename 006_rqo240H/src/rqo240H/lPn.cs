@@ -30,7 +30,7 @@ namespace rqo240H
 					"CreditMemo"
 				});
 			}
-			r(context, "CreditMemoQuery", null);
+			LogRequest(context, "CreditMemoQuery", null);
 			try
 			{
 				try
@@ -44,9 +44,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "CreditMemoQuery", null);
+			LogResponse(context, "CreditMemoQuery", null);
 			this.T(context, component);
 		}
 	}

@@ -14,7 +14,7 @@ namespace rqo240H
 			bool flag = TextHelper.IsEmpty(context.GetInput("rcculture"));
 			if (!flag)
 			{
-				culture = lSy.e(context.GetInput("rcculture"));
+				culture = OperationBase.GetCulture(context.GetInput("rcculture"));
 			}
 			component.e(true);
 			RunQuery(context, component, culture);
@@ -37,7 +37,7 @@ namespace rqo240H
 					"Invoice"
 				});
 			}
-			r(context, "InvoiceQuery", null);
+			LogRequest(context, "InvoiceQuery", null);
 			try
 			{
 				try
@@ -51,9 +51,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "InvoiceQuery", null);
+			LogResponse(context, "InvoiceQuery", null);
 			l(context, component, culture);
 		}
 	}

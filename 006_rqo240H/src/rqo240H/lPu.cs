@@ -27,7 +27,7 @@ namespace rqo240H
                 throw CodedErrors.Create("500", "Either id or name must be provided.");
             }
 
-            r(request, "AccountQuery", null);
+            LogRequest(request, "AccountQuery", null);
             try
             {
                 bool idMissing = TextHelper.IsEmpty(id);
@@ -46,10 +46,10 @@ namespace rqo240H
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "AccountQuery", null);
+            LogResponse(request, "AccountQuery", null);
             this.G(request, client);
         }
     }

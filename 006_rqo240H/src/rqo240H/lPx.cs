@@ -29,7 +29,7 @@ namespace rqo240H
 					"CreditCardCredit"
 				});
 			}
-			r(context, "CreditCardCreditQuery", null);
+			LogRequest(context, "CreditCardCreditQuery", null);
 			try
 			{
 				try
@@ -43,9 +43,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "CreditCardCreditQuery", null);
+			LogResponse(context, "CreditCardCreditQuery", null);
 			V(context, component);
 		}
 	}

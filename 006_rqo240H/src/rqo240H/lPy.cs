@@ -29,7 +29,7 @@ namespace rqo240H
 					"CreditCardCharge"
 				});
 			}
-			r(context, "CreditCardChargeQuery", null);
+			LogRequest(context, "CreditCardChargeQuery", null);
 			try
 			{
 				try
@@ -43,9 +43,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "CreditCardChargeQuery", null);
+			LogResponse(context, "CreditCardChargeQuery", null);
 			b(context, component);
 		}
 	}

@@ -39,7 +39,7 @@ namespace rqo240H {
 				// takes the batched form that is cut apart further down.
 				icRequest.Sd(1);
 			}
-			r(idTable, "BillAdd", null);
+			LogRequest(idTable, "BillAdd", null);
 
 			// When TextHelper.IsEmpty holds for "writetofile", the request is built, sent and its results
 			// returned. Otherwise the full request text is only written out and nothing is sent.
@@ -53,11 +53,11 @@ namespace rqo240H {
 					}
 				} finally {
 					// Runs in finally, so the request text is handed to r even when O throws.
-					r(idTable, null, icRequest.Hq());
+					LogRequest(idTable, null, icRequest.Hq());
 				}
 
 				//execute request
-				b(idTable, "BillAdd", null);
+				LogResponse(idTable, "BillAdd", null);
 				K(idTable, icRequest);
 				if (TextHelper.EqualsIgnoreCase(idTable.GetInput("isBatchRequest"), "true")) {
 					aReturn = icRequest.Hq();
@@ -75,7 +75,7 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
-				cc(idTable, icRequest.Hq());
+				WriteRequestToFile(idTable, icRequest.Hq());
 			}
 
 

@@ -15,7 +15,7 @@ namespace rqo240H {
 		}
 
 		public lSh(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {

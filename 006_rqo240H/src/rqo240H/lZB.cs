@@ -56,7 +56,7 @@ internal class lZB: SalesOrderExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "SalesOrderQuery", null);
+      this.LogRequest(query, "SalesOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -69,10 +69,10 @@ internal class lZB: SalesOrderExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and response handling follows it.
-      this.b(query, "SalesOrderQuery", null);
+      this.LogResponse(query, "SalesOrderQuery", null);
       //Handle Responses returned from the PVAPI
       this.G(query, request);
    }

@@ -14,7 +14,7 @@ namespace rqo240H {
 		}
 
 		public lZD(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {

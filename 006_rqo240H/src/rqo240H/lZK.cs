@@ -7,11 +7,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Base setup runs first without a listener, then lSy.cU receives this.
+        /// Base setup runs first without a listener, then OperationBase.ApplyConnectionSettings receives this.
         /// </summary>
         public lZK(OperationContext accessRestrictedProperties)
         {
-            lSy.cU(accessRestrictedProperties, this);
+            OperationBase.ApplyConnectionSettings(accessRestrictedProperties, this);
         }
     }
 }

@@ -54,7 +54,7 @@ internal class lZR: VendorExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "VendorQuery", null);
+      this.LogRequest(query, "VendorQuery", null);
       try
       {
          //Execute Read Request
@@ -76,10 +76,10 @@ internal class lZR: VendorExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. Response handling follows it.
-      this.b(query, "VendorQuery", null);
+      this.LogResponse(query, "VendorQuery", null);
       //Handle Responses returned from the PVAPI
       this.y(query, request);
    }

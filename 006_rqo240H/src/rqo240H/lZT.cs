@@ -54,7 +54,7 @@ internal class lZT: SalesReceiptExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "SalesReceiptQuery", null);
+      this.LogRequest(query, "SalesReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -67,10 +67,10 @@ internal class lZT: SalesReceiptExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
-      this.b(query, "SalesReceiptQuery", null);
+      this.LogResponse(query, "SalesReceiptQuery", null);
       //Handle Responses returned from the PVAPI
       this.x(query, request);
    }

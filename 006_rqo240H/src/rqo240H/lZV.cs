@@ -54,7 +54,7 @@ internal class lZV: StatementChargeExecutorBase, Operation
       }
       // The query label used here is "ChargeQuery", and the closing call below repeats it. The
       // finally block always records the request's Hq() value.
-      this.r(query, "ChargeQuery", null);
+      this.LogRequest(query, "ChargeQuery", null);
       try
       {
          //Execute Read Request
@@ -67,10 +67,10 @@ internal class lZV: StatementChargeExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read, and response handling follows it.
-      this.b(query, "ChargeQuery", null);
+      this.LogResponse(query, "ChargeQuery", null);
       //Handle Responses returned from the PVAPI
       base.p(query, request);
    }

@@ -54,7 +54,7 @@ internal class lZW: JournalEntryExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block can always pair it with the
       // request's Hq() value.
-      this.r(query, "JournalEntryQuery", null);
+      this.LogRequest(query, "JournalEntryQuery", null);
       try
       {
          //Execute Read Request
@@ -67,10 +67,10 @@ internal class lZW: JournalEntryExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only when the read did not throw. Response handling follows it.
-      this.b(query, "JournalEntryQuery", null);
+      this.LogResponse(query, "JournalEntryQuery", null);
       //Handle Responses returned from the PVAPI
       this.D(query, request);
    }

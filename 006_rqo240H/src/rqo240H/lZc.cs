@@ -57,7 +57,7 @@ internal class lZc: VendorCreditExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "VendorCreditQuery", null);
+      this.LogRequest(query, "VendorCreditQuery", null);
       try
       {
          //Execute Read Request
@@ -70,10 +70,10 @@ internal class lZc: VendorCreditExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and responses are handled after it.
-      this.b(query, "VendorCreditQuery", null);
+      this.LogResponse(query, "VendorCreditQuery", null);
       //Handle Responses returned from the PVAPI
       C(query, request);
    }

@@ -55,7 +55,7 @@ internal class lZi: TimeTrackingExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "TimeTrackingQuery", null);
+      this.LogRequest(query, "TimeTrackingQuery", null);
       try
       {
          //Execute Read Request
@@ -68,10 +68,10 @@ internal class lZi: TimeTrackingExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only on success, and responses are handled after it.
-      this.b(query, "TimeTrackingQuery", null);
+      this.LogResponse(query, "TimeTrackingQuery", null);
       //Handle Responses returned from the PVAPI
       C(query, request);
    }

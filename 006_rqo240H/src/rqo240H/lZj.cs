@@ -56,7 +56,7 @@ internal class lZj: PriceLevelExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "PriceLevelQuery", null);
+      this.LogRequest(query, "PriceLevelQuery", null);
       try
       {
          //Execute Read Request
@@ -78,10 +78,10 @@ internal class lZj: PriceLevelExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. The response step is given an empty message.
-      this.b(query, "PriceLevelQuery", null);
+      this.LogResponse(query, "PriceLevelQuery", null);
       //Handle Responses returned from the PVAPI
       this.M(query, request, "");
    }

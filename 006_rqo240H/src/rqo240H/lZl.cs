@@ -57,7 +57,7 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
 
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "PurchaseOrderQuery", null);
+      this.LogRequest(query, "PurchaseOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -70,10 +70,10 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only on success, and response handling follows it.
-      this.b(query, "PurchaseOrderQuery", null);
+      this.LogResponse(query, "PurchaseOrderQuery", null);
       //Handle Responses returned from the PVAPI
       e(query, request);
    }

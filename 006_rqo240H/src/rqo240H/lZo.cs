@@ -56,7 +56,7 @@ internal class lZo: ItemReceiptExecutorBase, Operation
       }
       // This opening call comes before the try. The finally block always records the request's
       // Hq() value, even if the read fails.
-      this.r(query, "ItemReceiptQuery", null);
+      this.LogRequest(query, "ItemReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -69,10 +69,10 @@ internal class lZo: ItemReceiptExecutorBase, Operation
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read, and only then are the responses handled.
-      this.b(query, "ItemReceiptQuery", null);
+      this.LogResponse(query, "ItemReceiptQuery", null);
       //Handle Responses returned from the PVAPI
       this.p(query, request);
    }

@@ -55,7 +55,7 @@ internal class lZu: ReceivePaymentExecutorBase, Operation
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "ReceivePaymentQuery", null);
+      this.LogRequest(query, "ReceivePaymentQuery", null);
       try
       {
          //Execute Read Request
@@ -68,10 +68,10 @@ internal class lZu: ReceivePaymentExecutorBase, Operation
       }
       finally
       {
-         base.r(query, (string)null, request.Hq());
+         base.LogRequest(query, (string)null, request.Hq());
       }
       // This runs only after a successful read. The response step receives a success message.
-      this.b(query, "ReceivePaymentQuery", null);
+      this.LogResponse(query, "ReceivePaymentQuery", null);
       //Handle Responses returned from the PVAPI
       this.F(query, request, "Get ReceivePayment Success.");
    }

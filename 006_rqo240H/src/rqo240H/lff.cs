@@ -43,7 +43,7 @@ namespace rqo240H
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "ItemReceiptAdd", null);
+			LogRequest(paramExecuteInfo, "ItemReceiptAdd", null);
 			
 			// check writeToFile before routing the request.
 			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
@@ -61,9 +61,9 @@ namespace rqo240H
 				}
 				finally
 				{
-					r(paramExecuteInfo,null,paramObject.Hq());
+					LogRequest(paramExecuteInfo,null,paramObject.Hq());
 				}			
-				b(paramExecuteInfo,"ItemReceiptAdd",null);
+				LogResponse(paramExecuteInfo,"ItemReceiptAdd",null);
 				
 				// set result
 				s(paramExecuteInfo,paramObject);
@@ -87,7 +87,7 @@ namespace rqo240H
 			{
 				// with request mode
 				paramObject.Sk("FullRequest=True");
-				cc(paramExecuteInfo, paramObject.Hq());
+				WriteRequestToFile(paramExecuteInfo, paramObject.Hq());
 			}	
 		}
 		protected internal override int Hg() 

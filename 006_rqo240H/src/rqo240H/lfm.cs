@@ -45,7 +45,7 @@ namespace rqo240H
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "JournalEntryAdd", null);
+			LogRequest(paramExecuteInfo, "JournalEntryAdd", null);
 	
 			// check writeToFile before routing the request.
 			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
@@ -63,9 +63,9 @@ namespace rqo240H
 				}
 				finally
 				{
-					r(paramExecuteInfo,null,paramObject.Hq());
+					LogRequest(paramExecuteInfo,null,paramObject.Hq());
 				}			
-				b(paramExecuteInfo,"JournalEntryAdd",null);
+				LogResponse(paramExecuteInfo,"JournalEntryAdd",null);
 				
 				// set result
 				p(paramExecuteInfo,paramObject);
@@ -89,7 +89,7 @@ namespace rqo240H
 			{
 				// with request mode
 				paramObject.Sk("FullRequest=True");
-				cc(paramExecuteInfo, paramObject.Hq());
+				WriteRequestToFile(paramExecuteInfo, paramObject.Hq());
 			}	
 		}
 		protected internal override int Hg() 

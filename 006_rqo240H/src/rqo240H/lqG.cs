@@ -39,7 +39,7 @@ namespace rqo240H
 			{
 				this.oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
-			this.r(request, "CustomerQuery", null);
+			this.LogRequest(request, "CustomerQuery", null);
 			try
 			{
 				// An empty name means the id is used for the customer lookup and as the order's
@@ -63,24 +63,24 @@ namespace rqo240H
 			{
 				// Runs in finally, so the customer query request is passed on even when the lookup
 				// throws.
-				this.r(request, null, customerQuery.Hq());
+				this.LogRequest(request, null, customerQuery.Hq());
 			}
-			this.b(request, "CustomerQuery", customerQuery.HX());
-			salesOrder.r(base.F(request, "billing", customerQuery.b()));
-			salesOrder.et(base.F(request, "shipping", customerQuery.PJ()));
+			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
+			salesOrder.r(base.BuildAddress(request, "billing", customerQuery.b()));
+			salesOrder.et(base.BuildAddress(request, "shipping", customerQuery.PJ()));
 			this.u(request, salesOrder);
 			this.T(request, salesOrder);
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
 				salesOrder.Sd(1);
 			}
-			this.r(request, "SalesOrderAdd", null);
+			this.LogRequest(request, "SalesOrderAdd", null);
 			// When writetofile is set, the full request is handed to cc and the order is never
 			// sent.
 			if (!TextHelper.IsEmpty(request.GetInput("writetofile")))
 			{
 				salesOrder.Sk("FullRequest=True");
-				this.cc(request, salesOrder.Hq());
+				this.WriteRequestToFile(request, salesOrder.Hq());
 				return;
 			}
 			try
@@ -93,9 +93,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				this.r(request, null, salesOrder.Hq());
+				this.LogRequest(request, null, salesOrder.Hq());
 			}
-			this.b(request, "SalesOrderAdd", null);
+			this.LogResponse(request, "SalesOrderAdd", null);
 			this.l(request, salesOrder);
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{

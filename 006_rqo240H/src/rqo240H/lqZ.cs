@@ -16,7 +16,7 @@ namespace rqo240H {
 		}
 
 		public lqZ(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {

@@ -453,11 +453,11 @@ namespace rqo240H
             public lqD() : base() {}
 
             /// <summary>
-            /// This constructor passes the new instance to lSy.cU together with the handle map.
+            /// This constructor passes the new instance to OperationBase.ApplyConnectionSettings together with the handle map.
             /// </summary>
             public lqD(OperationContext handlemap) : base()
             {
-                lSy.cU(handlemap,this);
+                OperationBase.ApplyConnectionSettings(handlemap,this);
             }
         }
 }

@@ -28,7 +28,7 @@ namespace rqo240H {
                 // The batch flag must be set before the request text is produced.
                 jobj.Sd(1);
             }
-            r(c, "ReceivePaymentAdd", null);
+            LogRequest(c, "ReceivePaymentAdd", null);
             if (((
             TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
@@ -36,10 +36,10 @@ namespace rqo240H {
                 } catch (System.Exception e) {
                     throw new OperationFailedException(e);
                 } finally {
-                    r(c, (string)null, jobj.Hq());
+                    LogRequest(c, (string)null, jobj.Hq());
                 }
 
-                b(c, "ReceivePaymentAdd", null);
+                LogResponse(c, "ReceivePaymentAdd", null);
                 // Custom fields are written only after the add succeeds, because C needs the
                 // returned transaction id.
                 this.C(c, jobj);
@@ -57,7 +57,7 @@ namespace rqo240H {
             } else {
                 // With writetofile set, the full request is handed to cc and nothing is sent.
                 jobj.Sk("FullRequest=True");
-                this.cc(c, jobj.Hq());
+                this.WriteRequestToFile(c, jobj.Hq());
             }
         }
         protected internal override int Hg() {

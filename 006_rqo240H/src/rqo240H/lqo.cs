@@ -39,7 +39,7 @@ namespace rqo240H {
                 // Runs only for batch requests, before the vendor query is sent.
                 this.oM(p, c, TextHelper.OrFallback(id, name));
             }
-            r(c, "VendorQuery", null);
+            LogRequest(c, "VendorQuery", null);
             try {
                 if (((!TextHelper.IsEmpty(name)))) {
                     this.oS(c, p, name);
@@ -54,13 +54,13 @@ namespace rqo240H {
             } finally {
                 // Runs in the finally block so the raw vendor request text is recorded even when
                 // the query throws.
-                r(c, null, p.Hq());
+                LogRequest(c, null, p.Hq());
             }
             //Check the response
-            b(c, "VendorQuery", p.HX());
+            LogResponse(c, "VendorQuery", p.HX());
             // The vendor reference from the lookup response is copied onto the order before the
             // order fields are filled in.
-            t.bO(F(c, "vendor", p.x()));
+            t.bO(BuildAddress(c, "vendor", p.x()));
             this.x(c, t, "add");
             b(c, t);
             h(c, t);
@@ -69,7 +69,7 @@ namespace rqo240H {
                 // is produced below.
                 t.Sd(1);
             }
-            r(c, "PurchaseOrderAdd", null);
+            LogRequest(c, "PurchaseOrderAdd", null);
             if (((
             TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
@@ -77,9 +77,9 @@ namespace rqo240H {
                 } catch (System.Exception ex) {
                     throw new OperationFailedException(ex);
                 } finally {
-                    r(c, null, t.Hq());
+                    LogRequest(c, null, t.Hq());
                 }
-                b(c, "PurchaseOrderAdd", null);
+                LogResponse(c, "PurchaseOrderAdd", null);
                 this.x(c, t);
                 if (((
                 TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
@@ -97,7 +97,7 @@ namespace rqo240H {
                 // When writetofile is set, nothing is sent. The full request text is handed to cc
                 // instead.
                 t.Sk("FullRequest=True");
-                this.cc(c, t.Hq());
+                this.WriteRequestToFile(c, t.Hq());
             }
         }
         protected internal override int Hg() {

@@ -40,7 +40,7 @@ namespace rqo240H
 				// This first call passes the request name with a null body, and the call in the
 				// finally block below passes a null name with the built text. The order of these
 				// two calls should be kept.
-				r(handlemap, "VendorCreditAdd", null);
+				LogRequest(handlemap, "VendorCreditAdd", null);
 				
 				// The writetofile setting decides between two paths. The first builds the request
 				// here and either stores or sends it. The other path asks the work request for the
@@ -53,11 +53,11 @@ namespace rqo240H
 					} finally {
 						// This runs in the finally block, so the request text is passed on even
 						// when J throws. The exception is still rethrown wrapped in iG afterwards.
-						r(handlemap, null, workrequest.Hq());
+						LogRequest(handlemap, null, workrequest.Hq());
 					}
 					
 					//FINAL ADD
-					b(handlemap, "VendorCreditAdd", null);
+					LogResponse(handlemap, "VendorCreditAdd", null);
 					// A runs only after the final b call for VendorCreditAdd, so it sees the
 					// complete request.
 					A(handlemap, workrequest);
@@ -80,7 +80,7 @@ namespace rqo240H
 					// In this branch the work request is asked for the full request text instead
 					// of sending anything.
 					workrequest.Sk("FullRequest=True");
-					cc(handlemap, workrequest.Hq());
+					WriteRequestToFile(handlemap, workrequest.Hq());
 				}
 			}
 

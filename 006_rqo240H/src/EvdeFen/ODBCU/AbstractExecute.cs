@@ -7,9 +7,9 @@ namespace EvdeFen.ODBCU {
   /// Item wrapper lZD: Initialize copies the inputs to the item (type, name, active flag, and description, price and
   /// account as SalesOrPurchase; only inputs that are given),
   /// the other members send the add, write its custom fields and write the added item as a row. Request logging is
-  /// lSy's (r, b, cc).
+  /// OperationBase's (r, b, cc).
   /// </summary>
-  internal abstract class AbstractExecute : lSy {
+  internal abstract class AbstractExecute : OperationBase {
     // The item types by the type input (ignoring case) and the element name each gives (Item<name>AddRq).
     private static readonly string[] Types = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "SubTotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
     private static readonly string[] Kinds = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "Subtotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
@@ -39,8 +39,8 @@ namespace EvdeFen.ODBCU {
       for (int n = 0; n < fields.i(); n++) {
         string[] field = fields.K(n);
         string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", qbWriter.GetQBXMLVersion(), BuildDataExtRequest("Add", false, "Item", qbWriter.GetId(), "", field[0], field[1]));
-        r(Row, "DataExtAdd", xml);
-        b(Row, "DataExtAdd", SendRaw(Row, xml, qbWriter.GetConnectionString()));
+        LogRequest(Row, "DataExtAdd", xml);
+        LogResponse(Row, "DataExtAdd", SendRaw(Row, xml, qbWriter.GetConnectionString()));
       }
     }
 

@@ -36,7 +36,7 @@ namespace EvdeFen.ODBCU {
         qbWriter.Sd(1);  
       }
 
-      r(Row, "ItemAdd", null);
+      LogRequest(Row, "ItemAdd", null);
 
       // Without "writetofile" the request is sent (or batched); with it, the full request is saved to that file.
       if (TextHelper.IsEmpty(Row.GetInput("writetofile"))) {
@@ -49,10 +49,10 @@ namespace EvdeFen.ODBCU {
         finally {
           // Runs even when the header fails, so the request is always re-set with whatever the
           // writer holds before the exception propagates.
-          r(Row, null, qbWriter.Hq());
+          LogRequest(Row, null, qbWriter.Hq());
         }
 
-        b(Row, "ItemAdd", null);
+        LogResponse(Row, "ItemAdd", null);
       
         EndAddWrite(Row, qbWriter);
       
@@ -98,7 +98,7 @@ namespace EvdeFen.ODBCU {
       } else {
         // save the full request to the writetofile file
         qbWriter.Sk("FullRequest=True");
-        cc(Row, qbWriter.Hq());
+        WriteRequestToFile(Row, qbWriter.Hq());
       }
     }
 

@@ -21,7 +21,7 @@ namespace EvdeFen.ODBCm.QB
 
 		public QBXMLMsgsRq(OperationContext settings) : this()
 		{
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose()

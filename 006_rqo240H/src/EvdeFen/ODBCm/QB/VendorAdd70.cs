@@ -47,7 +47,7 @@ namespace EvdeFen.ODBCm.QB
 				qbxmlMsgHandler.Sd(1);
 			}
 
-			r(w, "VendorAdd", null);
+			LogRequest(w, "VendorAdd", null);
 
 			if (TextHelper.IsEmpty(w.GetInput("writetofile")))
 			{
@@ -62,10 +62,10 @@ namespace EvdeFen.ODBCm.QB
 				finally
 				{
 					// The finally block records the request text even when building it throws.
-					r(w, null, qbxmlMsgHandler.Hq());
+					LogRequest(w, null, qbxmlMsgHandler.Hq());
 				}
 
-				b(w, "VendorAdd", null);
+				LogResponse(w, "VendorAdd", null);
 				BuildCustomFields(w, qbxmlMsgHandler);
 
 				if (TextHelper.EqualsIgnoreCase(w.GetInput("isBatchRequest"), "true"))
@@ -87,7 +87,7 @@ namespace EvdeFen.ODBCm.QB
 				// When writetofile is set, nothing is executed; the full request is handed to
 				// cc instead.
 				qbxmlMsgHandler.Sk("FullRequest=True");
-				cc(w, qbxmlMsgHandler.Hq());
+				WriteRequestToFile(w, qbxmlMsgHandler.Hq());
 			}
 		}
 

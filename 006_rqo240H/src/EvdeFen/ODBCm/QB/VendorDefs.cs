@@ -73,8 +73,8 @@ namespace EvdeFen.ODBCm.QB
 			"<output name=email                    desc='The Email address of the vendor.'/>" +
 			"<output name=Cc                       desc='An additional email adress for a vendor.'/>" +
 			"<output name=notes                    desc='Notes on this vendor.'/>" +
-			w("address", "Vendor") +
-			w("Shipping", "Vendor") +
+			AddressOutputs("address", "Vendor") +
+			AddressOutputs("Shipping", "Vendor") +
 			"<output name=balance                  desc='Open balance for this vendor.'/>" +
 			"<output name=eligiblefor1099          desc='Whether this vendor is eligible for 1099.'/>" +
 			"<output name=currencyname             desc='Name of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
@@ -132,7 +132,7 @@ namespace EvdeFen.ODBCm.QB
 				if (w.GetInput("creditlimit") != null)
 				{
 					// The credit limit is formatted to two decimal places before it is stored.
-					qbxmlMsgHandler.SetCreditLimit(cT(w.GetInput("creditlimit"), 2));
+					qbxmlMsgHandler.SetCreditLimit(TrimDecimals(w.GetInput("creditlimit"), 2));
 				}
 				if (w.GetInput("alternatecontact") != null)
 				{
@@ -229,8 +229,8 @@ namespace EvdeFen.ODBCm.QB
 
 				// Both addresses are merged into the address value the handler already holds, so
 				// columns that are not given keep their current parts.
-				qbxmlMsgHandler.SetVendorAddress(F(w, "address", qbxmlMsgHandler.GetVendorAddress()));
-				qbxmlMsgHandler.Sk("ShipAddress=" + F(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress")));
+				qbxmlMsgHandler.SetVendorAddress(BuildAddress(w, "address", qbxmlMsgHandler.GetVendorAddress()));
+				qbxmlMsgHandler.Sk("ShipAddress=" + BuildAddress(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress")));
             }
 			catch (Exception e)
             {
@@ -372,9 +372,9 @@ namespace EvdeFen.ODBCm.QB
             if (selectFieldsCount == 0 || selectFields.Contains("SalesTaxCountry"))
 				w.SetValue("salestaxcountry", qbxmlMsgHandler.Sk("SalesTaxCountry"));
 			if (selectFieldsCount == 0 || selectFields.Contains("VendorAddress"))
-				Q(w, "address", qbxmlMsgHandler.GetVendorAddress());
+				WriteAddress(w, "address", qbxmlMsgHandler.GetVendorAddress());
 			if (selectFieldsCount == 0 || selectFields.Contains("ShipAddress"))
-				Q(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress"));
+				WriteAddress(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress"));
 			if (selectFieldsCount == 0 || selectFields.Contains("Name"))
 				w.SetValue("name", qbxmlMsgHandler.GetElementName());
             if (selectFieldsCount == 0 || selectFields.Contains("EditSequence"))
@@ -423,7 +423,7 @@ namespace EvdeFen.ODBCm.QB
 				w.SetValue("timemodified", qbxmlMsgHandler.Sk("TimeModified"));
 
 			// Custom fields are added last, just before the row is sent to results.
-			F(w, qbxmlMsgHandler.HX());
+			WriteCustomFields(w, qbxmlMsgHandler.HX());
 			w.EndRow();
         }
 

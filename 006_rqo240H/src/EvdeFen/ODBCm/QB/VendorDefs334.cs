@@ -4,10 +4,10 @@ using rqo240H;
 namespace EvdeFen.ODBCm.QB
 {
 	/// <summary>
-	/// The base of VendorDefs (written from its callers): the operation base lSy plus the three members VendorDefs
-	/// calls that lSy has not. Its input/output descriptions, address and custom-field helpers are lSy's.
+	/// The base of VendorDefs (written from its callers): the operation base OperationBase plus the three members VendorDefs
+	/// calls that OperationBase has not. Its input/output descriptions, address and custom-field helpers are OperationBase's.
 	/// </summary>
-	internal class VendorDefs334 : lSy
+	internal class VendorDefs334 : OperationBase
 	{
 		/// <summary>No output columns are added after the vendor's own.</summary>
 		protected internal static string Debug_PostOutputParams = "";

@@ -130,7 +130,7 @@ namespace Tests
 
 		static string QueryXml(string where)
 		{
-			var columns = new Wii<AttributeBag>();
+			var columns = new WalkableList<AttributeBag>();
 			foreach (var col in new[] { "ListID,string,single", "Desc1,string,range", "Price,decimal,range", "TimeCreated,datetime,range", "Notes,string,", "ItemLine_Qty,decimal,range,true" })
 			{
 				var parts = col.Split(',');

@@ -57,9 +57,9 @@ internal class OAuthSettings {
 
 	private string state = "";
 
-	private lVj requestParams = new lVj();
+	private LookupTable requestParams = new LookupTable();
 
-	private lVj responseParams = new lVj();
+	private LookupTable responseParams = new LookupTable();
 
 
 

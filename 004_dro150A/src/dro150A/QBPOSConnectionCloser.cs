@@ -8,7 +8,7 @@ internal class QBPOSConnectionCloser {
 
 	public static void P(string connectionId) {
 		if (connectionId != null && QBPOSOperationLogger.Connections.ContainsKey(connectionId)) {
-			QbxmlQuery query = (QbxmlQuery)QBPOSOperationLogger.Connections.D(connectionId);
+			QbxmlQuery query = (QbxmlQuery)QBPOSOperationLogger.Connections.Get(connectionId);
 			QBPOSOperationLogger.Connections.Remove(connectionId);
 			((QbxmlSession)query).CloseConnection();
 		}

@@ -13,8 +13,8 @@ namespace dro150A {
 internal class QBPOSQueryItemImpl : BaseQueryItem {
    public QBPOSQueryItemImpl() {
    }
-   public override Wii<string> Names() {
-   Wii<string> names = base.Names();
+   public override WalkableList<string> Names() {
+   WalkableList<string> names = base.Names();
    names.Add(QueryXmlName);
    return names;
    }
@@ -23,14 +23,14 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    return (xml == null || xml.Length <= 0) ? base.ValueOf(name, context) : xml;
    }
    private string BuildQueryXml(string name, QueryItemContext context) {
-   Wii<AttributeBag> columns = context.Columns;
+   WalkableList<AttributeBag> columns = context.Columns;
    if (TextHelper.EqualsIgnoreCase(name, QueryXmlName)) {
-   lVn filters = new lVn();
+   TextAppender filters = new TextAppender();
    if (context.Statement != null && context.Statement.Statement() != null && context.Statement.Statement().Where() != null) {
    AppendFilter(context.Statement.Statement().Where(), filters, context.Parameters, columns, "");
    }
-   lVn request = new lVn();
-   request.cP(filters.ToString());
+   TextAppender request = new TextAppender();
+   request.Append(filters.ToString());
    if (context.Statement != null && context.Statement.Statement() != null && context.Statement.Statement().Columns() != null) {
    SqlList<ColumnItem> selected = context.Statement.Statement().Columns();
    ValueMap<string, int> selectedNames = new ValueMap<string, int>();
@@ -45,31 +45,31 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    }
    if (selectedNames.Size() == 1 && selectedNames.ContainsKey("*")) {
-   if (request.Y("<OwnerID>") < 0 && (!context.Statement.Statement().TableName().ToLower().Equals("pricediscounts") && !context.Statement.Statement().TableName().ToLower().Equals("pricediscountitems"))) {
-   request.cP("<OwnerID>0</OwnerID>");
+   if (request.IndexOf("<OwnerID>") < 0 && (!context.Statement.Statement().TableName().ToLower().Equals("pricediscounts") && !context.Statement.Statement().TableName().ToLower().Equals("pricediscountitems"))) {
+   request.Append("<OwnerID>0</OwnerID>");
    }
    } else {
-   lVG<AttributeBag> enumerator = columns.J();
+   ListWalker<AttributeBag> enumerator = columns.Walk();
    try {
    while (enumerator.MoveNext()) {
    AttributeBag column = enumerator.Current;
    if (selectedNames.ContainsKey(column.Get("ColumnName").ToLower())) {
    string includeElement = column.Get("other:includeElement");
    if (TextHelper.IsEmpty(includeElement)) {
-   if (request.Y("<IncludeRetElement>" + column.Get("ColumnName")) < 0) {
-   request.cP("<IncludeRetElement>").cP(column.Get("ColumnName")).cP("</IncludeRetElement>");
+   if (request.IndexOf("<IncludeRetElement>" + column.Get("ColumnName")) < 0) {
+   request.Append("<IncludeRetElement>").Append(column.Get("ColumnName")).Append("</IncludeRetElement>");
    }
    } else {
    if (includeElement.IndexOf(',') > 0) {
    string[] elements = TextHelper.Split(includeElement, ",");
    foreach (string element in elements) {
-   if (request.Y("<IncludeRetElement>" + element) < 0) {
-   request.cP("<IncludeRetElement>").cP(element).cP("</IncludeRetElement>");
+   if (request.IndexOf("<IncludeRetElement>" + element) < 0) {
+   request.Append("<IncludeRetElement>").Append(element).Append("</IncludeRetElement>");
    }
    }
    } else {
-   if (request.Y("<IncludeRetElement>" + includeElement) < 0) {
-   request.cP("<IncludeRetElement>").cP(column.Get("other:includeElement")).cP("</IncludeRetElement>");
+   if (request.IndexOf("<IncludeRetElement>" + includeElement) < 0) {
+   request.Append("<IncludeRetElement>").Append(column.Get("other:includeElement")).Append("</IncludeRetElement>");
    }
    }
    }
@@ -80,22 +80,22 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    ((IDisposable) enumerator).Dispose();
    }
    }
-   if (request.Y("DataExtRet") > 0 && request.Y("<OwnerID>") < 0) {
-   request.cP("<OwnerID>0</OwnerID>");
+   if (request.IndexOf("DataExtRet") > 0 && request.IndexOf("<OwnerID>") < 0) {
+   request.Append("<OwnerID>0</OwnerID>");
    }
    }
    }
-   return request.l() > 0 ? request.ToString() : "";
+   return request.Length() > 0 ? request.ToString() : "";
    }
    return "";
    }
-   private void AppendFilter(SqlExpression condition, lVn output, Wii<Literal> parameters, Wii<AttributeBag> columns, string pairedColumn) {
+   private void AppendFilter(SqlExpression condition, TextAppender output, WalkableList<Literal> parameters, WalkableList<AttributeBag> columns, string pairedColumn) {
    if (condition == null) {
    return;
    }
    if (condition is LogicalExpression) {
    LogicalExpression logical = (LogicalExpression) condition;
-   int length = output.l();
+   int length = output.Length();
    if (logical.Right() is ComparisonExpression) {
    AppendFilter(logical.Left(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) logical.Right()).Left()).Name());
    } else {
@@ -105,7 +105,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    AppendFilter(logical.Left(), output, parameters, columns, "");
    }
    }
-   if (length != output.l()) {
+   if (length != output.Length()) {
    if (logical.Operator() == LogicalOperator.AND) {
    AppendFilter(logical.Right(), output, parameters, columns, "");
    } else {
@@ -118,7 +118,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    string xPath = "";
    string dataType = "string";
    string filterType = "";
-   lVG<AttributeBag> enumerator = columns.J();
+   ListWalker<AttributeBag> enumerator = columns.Walk();
    try {
    while (enumerator.MoveNext()) {
    AttributeBag info = enumerator.Current;
@@ -144,98 +144,98 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    ((IDisposable) enumerator).Dispose();
    }
    }
-   lVn filter = new lVn();
+   TextAppender filter = new TextAppender();
    string op = comparison.OperatorText();
    if (filterType.ToLower().Equals("single")) {
    if (!TextHelper.EqualsIgnoreCase(op, "=")) {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
    }
-   filter.cP("<").cP(column).cP(">");
+   filter.Append("<").Append(column).Append(">");
    if (dataType.Equals("datetime")) {
-   filter.cP(FormatDateTime(comparison, parameters));
+   filter.Append(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.ValueText(comparison, parameters));
+   filter.Append(ComparisonValues.ValueText(comparison, parameters));
    }
-   filter.cP("</").cP(column).cP(">");
+   filter.Append("</").Append(column).Append(">");
    } else if (filterType.ToLower().Equals("range")) {
    if (column.ToLower().Equals(pairedColumn.ToLower()) || output.ToString().EndsWith("</From" + column + ">") || output.ToString().EndsWith("</To" + column + ">")) {
    if (column.ToLower().Equals(pairedColumn.ToLower())) {
-   filter.cP("<").cP(column).cP("RangeFilter>");
+   filter.Append("<").Append(column).Append("RangeFilter>");
    if (op.Equals("<")) {
-   filter.cP("<To").cP(column).cP(">");
+   filter.Append("<To").Append(column).Append(">");
    if (dataType.Equals("datetime")) {
-   filter.cP(FormatDateTime(comparison, parameters));
+   filter.Append(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.ValueText(comparison, parameters));
+   filter.Append(ComparisonValues.ValueText(comparison, parameters));
    }
-   filter.cP("</To").cP(column).cP(">");
+   filter.Append("</To").Append(column).Append(">");
    } else if (op.Equals(">=")) {
-   filter.cP("<From").cP(column).cP(">");
+   filter.Append("<From").Append(column).Append(">");
    if (dataType.Equals("datetime")) {
-   filter.cP(FormatDateTime(comparison, parameters));
+   filter.Append(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.ValueText(comparison, parameters));
+   filter.Append(ComparisonValues.ValueText(comparison, parameters));
    }
-   filter.cP("</From").cP(column).cP(">");
+   filter.Append("</From").Append(column).Append(">");
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    } else if (output.ToString().EndsWith("</From" + column + ">")) {
    if (op.Equals("<")) {
-   filter.cP("<To").cP(column).cP(">");
+   filter.Append("<To").Append(column).Append(">");
    if (dataType.Equals("datetime")) {
-   filter.cP(FormatDateTime(comparison, parameters));
+   filter.Append(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.ValueText(comparison, parameters));
+   filter.Append(ComparisonValues.ValueText(comparison, parameters));
    }
-   filter.cP("</To").cP(column).cP(">");
+   filter.Append("</To").Append(column).Append(">");
    } else if (op.Equals(">=")) {
    throw new OperationException("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
-   filter.cP("</").cP(column).cP("RangeFilter>");
+   filter.Append("</").Append(column).Append("RangeFilter>");
    } else if (output.ToString().EndsWith("</To" + column + ">")) {
    if (op.Equals(">=")) {
-   filter.cP("<From").cP(column).cP(">");
+   filter.Append("<From").Append(column).Append(">");
    if (dataType.Equals("datetime")) {
-   filter.cP(FormatDateTime(comparison, parameters));
+   filter.Append(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.ValueText(comparison, parameters));
+   filter.Append(ComparisonValues.ValueText(comparison, parameters));
    }
-   filter.cP("</From").cP(column).cP(">");
+   filter.Append("</From").Append(column).Append(">");
    } else if (op.Equals("<")) {
    throw new OperationException("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
-   filter.cP("</").cP(column).cP("RangeFilter>");
+   filter.Append("</").Append(column).Append("RangeFilter>");
    }
    } else {
-   filter.cP("<").cP(column).cP("Filter>");
+   filter.Append("<").Append(column).Append("Filter>");
    if (dataType.Equals("string")) {
-   filter.cP(BuildStringFilter(comparison, parameters, column));
+   filter.Append(BuildStringFilter(comparison, parameters, column));
    } else if (dataType.Equals("datetime")) {
-   filter.cP(BuildDateTimeFilter(comparison, parameters, column));
+   filter.Append(BuildDateTimeFilter(comparison, parameters, column));
    } else {
-   filter.cP(BuildNumericFilter(comparison, parameters, column));
+   filter.Append(BuildNumericFilter(comparison, parameters, column));
    }
-   filter.cP("</").cP(column).cP("Filter>");
+   filter.Append("</").Append(column).Append("Filter>");
    }
    } else if (filterType.ToLower().Equals("multi")) {
    string[] values = TextHelper.Split(ComparisonValues.ValueText(comparison, parameters), ",");
    foreach (string value in values) {
-   filter.cP("<").cP(column).cP(">");
-   filter.cP(value);
-   filter.cP("</").cP(column).cP(">");
+   filter.Append("<").Append(column).Append(">");
+   filter.Append(value);
+   filter.Append("</").Append(column).Append(">");
    }
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering on " + column + ".");
    }
-   output.cP(filter.ToString());
+   output.Append(filter.ToString());
    }
    }
-   private static string FormatDateTime(ComparisonExpression comparison, Wii<Literal> parameters) {
+   private static string FormatDateTime(ComparisonExpression comparison, WalkableList<Literal> parameters) {
    string value = ComparisonValues.ValueText(comparison, parameters);
    LRh date = null;
    try {
@@ -245,7 +245,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    return date.Format("");
    }
-   private static string BuildNumericFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
+   private static string BuildNumericFilter(ComparisonExpression comparison, WalkableList<Literal> parameters, string column) {
    string value = ComparisonValues.ValueText(comparison, parameters);
    string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
@@ -266,7 +266,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result;
    }
-   private static string BuildStringFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
+   private static string BuildStringFilter(ComparisonExpression comparison, WalkableList<Literal> parameters, string column) {
    string value = ComparisonValues.ValueText(comparison, parameters);
    string op = comparison.OperatorText();
    string criterion = "";
@@ -298,7 +298,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
    }
-   private static string BuildDateTimeFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
+   private static string BuildDateTimeFilter(ComparisonExpression comparison, WalkableList<Literal> parameters, string column) {
    string value = ComparisonValues.ValueText(comparison, parameters);
    string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
@@ -357,12 +357,12 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    protected internal OperationContext Context = null;
    protected internal string Operation = null;
    public string mj() {
-   lVn info = new lVn();
-   info.cP("<rsb:info                     desc='Performs the desired stored procedure, setting up the connection first.'>");
-   info.cP("<input name='*'               desc='Inputs may vary for various operations.' />");
-   info.cP("<output name='id'             desc='Id of the returned entity.' />");
-   info.cP("<output name='*'              desc='Entities may be returned with many values.' />");
-   info.cP("</rsb:info>");
+   TextAppender info = new TextAppender();
+   info.Append("<rsb:info                     desc='Performs the desired stored procedure, setting up the connection first.'>");
+   info.Append("<input name='*'               desc='Inputs may vary for various operations.' />");
+   info.Append("<output name='id'             desc='Id of the returned entity.' />");
+   info.Append("<output name='*'              desc='Entities may be returned with many values.' />");
+   info.Append("</rsb:info>");
    return info.ToString();
    }
    public void Run(OperationContext operation) {
@@ -387,10 +387,10 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    internal class QBPOSTestConnection : Operation {
    public string mj() {
-   lVn info = new lVn();
-   info.cP("<rsb:info                     desc='Test the connection to see if we can communicate with QuickBooks.'>");
-   info.cP("<output name='success'        desc='Whether the test was successful or not.' />");
-   info.cP("</rsb:info>");
+   TextAppender info = new TextAppender();
+   info.Append("<rsb:info                     desc='Test the connection to see if we can communicate with QuickBooks.'>");
+   info.Append("<output name='success'        desc='Whether the test was successful or not.' />");
+   info.Append("</rsb:info>");
    return info.ToString();
    }
    public void Run(OperationContext operation) {
@@ -532,7 +532,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    query.Config("EnforceMaxLength=False");
    query.Config("IgnoreQBOEWarnings=True");
    ((QbxmlSession)query).OpenConnection();
-   QBPOSOperationLogger.Connections.y(id, query);
+   QBPOSOperationLogger.Connections.Put(id, query);
    }
    protected internal void CloseQuery(OperationContext operation, QbxmlQuery query, string id) {
    try {
@@ -545,7 +545,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (QBPOSOperationLogger.Connections.ContainsKey(id)) {
    QBPOSOperationLogger.Connections.Remove(id);
    }
-   if (QBPOSOperationLogger.Connections.A() == 0) {
+   if (QBPOSOperationLogger.Connections.Size() == 0) {
    ((QbxmlSession)query).CloseConnection();
    }
    } catch (System.Exception) {
@@ -585,7 +585,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    LogWriter.u(logFile).Write(3, message, null, true);
    }
-   protected internal static lVj Connections = new lVj();
+   protected internal static LookupTable Connections = new LookupTable();
    public static string NamespaceDeclaration = "<ns prefix=quickbookspos name=http://www.namespaces.example/ns?QbposOps/v1/>";
    public static int RequestSent = 0;
    public static int ResponseReceived = 1;

@@ -11,48 +11,48 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 
 	public string mj() {
 
-		lVn sb = new lVn();
-		sb.cP("<rsb:info" + 
+		TextAppender sb = new TextAppender();
+		sb.Append("<rsb:info" + 
                             "                                " + 
                             "desc='Performs an SELECT (get) on the desired QBPOS object.' >");
-		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
-		sb.cP("<input name='ObjectName'                 " + 
+		sb.Append(QBPOSOperationLogger.NamespaceDeclaration);
+		sb.Append("<input name='ObjectName'                 " + 
                             "desc='The name of the entity being searched for.' />");
-		sb.cP("<input name='ObjectType'                 " + 
+		sb.Append("<input name='ObjectType'                 " + 
                             "desc='The type of object. For instance, List, Transaction.' value='List, Txn' />");
-		sb.cP("<input name='QBPOSXMLVersion'            " + 
+		sb.Append("<input name='QBPOSXMLVersion'            " + 
                             "desc='The version of QBPOSXML used in the outgoing message.' />");
-		sb.cP("<input name='QBPOSVersion'               " + 
+		sb.Append("<input name='QBPOSVersion'               " + 
                             "desc='The QB POS software version used in the outgoing message to perform a connection.' />");
-		sb.cP("<input name='QBPOSPractice'              " + 
+		sb.Append("<input name='QBPOSPractice'              " + 
                             "desc='Specifies whether to use the practice portion of QB POS.' />");
-		sb.cP("<input name='ID'                         " + 
+		sb.Append("<input name='ID'                         " + 
                             "desc='The ID of the specific object you wish to retrieve.' />");
-		sb.cP("<input name='QueryXML'                   " + 
+		sb.Append("<input name='QueryXML'                   " + 
                             "desc='The QueryXML used to filter the search results. Not applicable when ID is specified.' />");
-		sb.cP("<input name='Conn'                       " + 
+		sb.Append("<input name='Conn'                       " + 
                             "desc='The connection property.' />");
-		sb.cP("<input name='MaxResults'                 " + 
+		sb.Append("<input name='MaxResults'                 " + 
                             "desc='Maximum number of results to be returned from this search.'/>");
-		sb.cP("<input name='PageSize'                   " + 
+		sb.Append("<input name='PageSize'                   " + 
                             "desc='Page size used for retrieving results in multiple pages. Defaults to 0, which means results will be retrieved in one query.' default='0'/>");
-		sb.cP("<input name='XMLResponsePath#'           " + 
+		sb.Append("<input name='XMLResponsePath#'           " + 
                             "desc='Collection of XML Paths to be renamed, each path must have an XMLResponseAttrName matching it.' />");
-		sb.cP("<input name='XMLResponseAttrName#'       " + 
+		sb.Append("<input name='XMLResponseAttrName#'       " + 
                             "desc='Collection of XML Path attribute names (the attribute name the XMLResponsePath will be output as), each path must have an XMLResponsePath matching it.' />");
-		sb.cP("<input name='XMLArrayResponsePath#'      " + 
+		sb.Append("<input name='XMLArrayResponsePath#'      " + 
                             "desc='Collection of XML Paths to be renamed and put in an array, each path must have an XMLArrayResponseAttrName matching it.' />");
-		sb.cP("<input name='XMLArrayResponseAttrName#'  " + 
+		sb.Append("<input name='XMLArrayResponseAttrName#'  " + 
                             "desc='Collection of XML Path attribute names (the attribute name the XMLArrayResponsePath will be output as), each path must have an XMLArrayResponsePath matching it.' />");
-		sb.cP("<input name='ResponseXML'                " + 
+		sb.Append("<input name='ResponseXML'                " + 
                             "desc='The response XML from a previous request, skips the request, and parses this as the response.' />");
-		sb.cP("<input name='ItemsPushed'                " + 
+		sb.Append("<input name='ItemsPushed'                " + 
                             "desc='The number of items pushed from previous calls.'/>");
-		sb.cP("<input name='ConnectionGUID'             " + 
+		sb.Append("<input name='ConnectionGUID'             " + 
                             "desc='A unique guid used to identify an individual connection to QuickBooks POS.'/>");
-		sb.cP("<output name='*'                         " + 
+		sb.Append("<output name='*'                         " + 
                             "desc='Entities may be returned with many values.' />");
-		sb.cP("</rsb:info>");
+		sb.Append("</rsb:info>");
 		return sb.ToString();
 
 	}
@@ -232,7 +232,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 				} else {
 
 					// We've already performed a request (an outstanding query).
-					xmlH = (QbxmlQuery)QBPOSOperationLogger.Connections.D(connGUID);
+					xmlH = (QbxmlQuery)QBPOSOperationLogger.Connections.Get(connGUID);
 
 					// ItemsPushed counts rows already returned, so the remaining allowance is
 					// MaxResults minus this value.
@@ -346,8 +346,8 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 		string xmlPath = parentPath + TextHelper.OrFallback(CurrentOperation.GetInput("RepeatElement"), "");
 		string subRepeatPath = "";
 
-		lVj xmlPathMapping = new lVj();
-		lVj xmlArrayPathMapping = new lVj();
+		LookupTable xmlPathMapping = new LookupTable();
+		LookupTable xmlArrayPathMapping = new LookupTable();
 
 		// Path and attribute-name lists are paired by index, so their counts must match.
 		if (CurrentOperation.InputCount("XMLResponsePath") != CurrentOperation.InputCount("XMLResponseAttrName")) {
@@ -357,9 +357,9 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 		for (int i = 0; i < CurrentOperation.InputCount("XMLResponsePath"); i++) {
 
 			if (parentPath.Length > 0) {
-				xmlPathMapping.y(parentPath + CurrentOperation.GetInputAt("XMLResponsePath", i), CurrentOperation.GetInputAt("XMLResponseAttrName", i));
+				xmlPathMapping.Put(parentPath + CurrentOperation.GetInputAt("XMLResponsePath", i), CurrentOperation.GetInputAt("XMLResponseAttrName", i));
 			} else {
-				xmlPathMapping.y(CurrentOperation.GetInputAt("XMLResponsePath", i), CurrentOperation.GetInputAt("XMLResponseAttrName", i));
+				xmlPathMapping.Put(CurrentOperation.GetInputAt("XMLResponsePath", i), CurrentOperation.GetInputAt("XMLResponseAttrName", i));
 
 			}
 		}
@@ -373,9 +373,9 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 		for (int i = 0; i < CurrentOperation.InputCount("XMLArrayResponsePath"); i++) {
 
 			if (parentPath.Length > 0) {
-				xmlArrayPathMapping.y(parentPath + CurrentOperation.GetInputAt("XMLArrayResponsePath", i), CurrentOperation.GetInputAt("XMLArrayResponseAttrName", i));
+				xmlArrayPathMapping.Put(parentPath + CurrentOperation.GetInputAt("XMLArrayResponsePath", i), CurrentOperation.GetInputAt("XMLArrayResponseAttrName", i));
 			} else {
-				xmlArrayPathMapping.y(CurrentOperation.GetInputAt("XMLArrayResponsePath", i), CurrentOperation.GetInputAt("XMLArrayResponseAttrName", i));
+				xmlArrayPathMapping.Put(CurrentOperation.GetInputAt("XMLArrayResponsePath", i), CurrentOperation.GetInputAt("XMLArrayResponseAttrName", i));
 			}
 
 		}

@@ -89,32 +89,32 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 
 	public string mj() {
 
-		lVn sb = new lVn();
-		sb.cP("<rsb:info" + 
+		TextAppender sb = new TextAppender();
+		sb.Append("<rsb:info" + 
                             "                            " + 
                             "desc='Performs an INSERT (put) on the desired QBPOS object.' >");
-		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
-		sb.cP("<input name='ObjectName'             " + 
+		sb.Append(QBPOSOperationLogger.NamespaceDeclaration);
+		sb.Append("<input name='ObjectName'             " + 
                             "desc='The API name of QBPOS object, used in the URL.' required=true />");
-		sb.cP("<input name='ObjectType'             " + 
+		sb.Append("<input name='ObjectType'             " + 
                             "desc='The API type of QBPOS object, used in the URL.' required=true />");
-		sb.cP("<input name='RequestFieldName#'      " + 
+		sb.Append("<input name='RequestFieldName#'      " + 
                             "desc='Collection of request field names to be renamed, each name must have a RequestFieldValue matching it.' />");
-		sb.cP("<input name='RequestFieldValue#'     " + 
+		sb.Append("<input name='RequestFieldValue#'     " + 
                             "desc='Collection of request field values, each value must have an RequestFieldName matching it.' />");
-		sb.cP("<input name='Operation'              " + 
+		sb.Append("<input name='Operation'              " + 
                             "desc='The type of operation you wish to perform when submitting the QBPOS data.' values='INSERT,UPDATE,DELETE' required=true />");
-		sb.cP("<input name='QBPOSXMLVersion'        " + 
+		sb.Append("<input name='QBPOSXMLVersion'        " + 
                             "desc='The version of QBPOSXML used in the outgoing message.' />");
-		sb.cP("<input name='QBPOSVersion'           " + 
+		sb.Append("<input name='QBPOSVersion'           " + 
                             "desc='The QB POS software version used in the outgoing message to perform a connection.' />");
-		sb.cP("<input name='QBPOSPractice'          " + 
+		sb.Append("<input name='QBPOSPractice'          " + 
                             "desc='Specifies whether to use the practice portion of QB POS.' />");
-		sb.cP("<input name='Conn'                   " + 
+		sb.Append("<input name='Conn'                   " + 
                             "desc='The connection property.' />");
-		sb.cP("<output name='*'                     " + 
+		sb.Append("<output name='*'                     " + 
                             "desc='Entities may be returned with many values.' />");
-		sb.cP("</rsb:info>");
+		sb.Append("</rsb:info>");
 		return sb.ToString();
 
 	}

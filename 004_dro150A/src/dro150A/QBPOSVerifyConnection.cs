@@ -9,18 +9,18 @@ internal class QBPOSVerifyConnection : QBPOSConnectionManager, Operation {
 
 	public string mj() {
 
-		lVn sb = new lVn();
-		sb.cP("<rsb:info" + 
+		TextAppender sb = new TextAppender();
+		sb.Append("<rsb:info" + 
                             "                            " + 
                             "desc='Test and verify the QuickBooks connection.'>");
-		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
-		sb.cP("<input name='qbposxmlversion'        " + 
+		sb.Append(QBPOSOperationLogger.NamespaceDeclaration);
+		sb.Append("<input name='qbposxmlversion'        " + 
                             "desc='The version of QBPOSXML used in the outgoing message.' />");
-		sb.cP("<input name='conn'                   " + 
+		sb.Append("<input name='conn'                   " + 
                             "desc='The connection property.' />");
-		sb.cP("<output name='success'               " + 
+		sb.Append("<output name='success'               " + 
                             "desc='Whether test success or not.'/>");
-		sb.cP("</rsb:info>");
+		sb.Append("</rsb:info>");
 		return sb.ToString();
 
 	}

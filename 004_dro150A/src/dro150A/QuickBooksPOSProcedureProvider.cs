@@ -22,28 +22,28 @@ namespace dro150A {
     protected internal lTF ChildTables = new lTF();
     protected internal int e = 1;
     protected internal string cdp = "";
-    protected internal Wii<string> v = new Wii<string>();
-    protected internal Wii<string> RequiredColumns = new Wii<string>();
+    protected internal WalkableList<string> v = new WalkableList<string>();
+    protected internal WalkableList<string> RequiredColumns = new WalkableList<string>();
     protected internal string TableName = "";
 
     protected internal sealed class ChildTable {
       public string Table = "";
       public string h = "";
-      public Wii<string> ListColumns = new Wii<string>();
+      public WalkableList<string> ListColumns = new WalkableList<string>();
       public string Xml = "";
       public string KeyColumn = "";
       public string Prefix = "";
       public string B = "";
     }
 
-    protected internal static lVj QueryConnections = new lVj();
+    protected internal static LookupTable QueryConnections = new LookupTable();
 
     public string mj() {
-      lVn info = new lVn();
-        info.cP("<rsb:info                     desc='Performs the desired procedure, setting up the connection first.'>");
-        info.cP("<input name='*'               desc='Inputs may vary for various operations.' />");
-        info.cP("<output name='*'              desc='Entities may be returned with many values.' />");
-        info.cP("</rsb:info>");
+      TextAppender info = new TextAppender();
+        info.Append("<rsb:info                     desc='Performs the desired procedure, setting up the connection first.'>");
+        info.Append("<input name='*'               desc='Inputs may vary for various operations.' />");
+        info.Append("<output name='*'              desc='Entities may be returned with many values.' />");
+        info.Append("</rsb:info>");
 
       string result = info.ToString();
         return result;
@@ -88,7 +88,7 @@ namespace dro150A {
         SetUpChildTables(input);
         AddResponsePaths(input);
         if (!QueryConnections.ContainsKey(query.Get("_hashcode"))) {
-          QueryConnections.y(query.Get("_hashcode"), connection.Get("_hashcode"));
+          QueryConnections.Put(query.Get("_hashcode"), connection.Get("_hashcode"));
         }
         input.Set("connectionguid", query.Get("_hashcode"));
         if (!TextHelper.IsEmpty(SecondKeyValue))
@@ -162,11 +162,11 @@ namespace dro150A {
       BuildCustomFields(row);
 
       if (a.Equals("DataExtDef")) {
-        lVn objects = new lVn();
+        TextAppender objects = new TextAppender();
         for (int i = 0; i < row.ValueCount("AssignToObject"); i++) {
           if (i > 0)
-            objects.cP(",");
-          objects.cP(row.GetAt("AssignToObject", i));
+            objects.Append(",");
+          objects.Append(row.GetAt("AssignToObject", i));
         }
         row.Set("AssignToObject", objects.ToString());
       }
@@ -181,26 +181,26 @@ namespace dro150A {
 
       // Rows are expanded into child-table aggregates only when child tables were set up by SetUpChildTables;
       // otherwise the row is emitted as it is.
-      if (ChildTables.h() > 0)
+      if (ChildTables.Size() > 0)
         WriteRowWithAggregates(row);
       else
         Context.EndRow();
     }
 
     private void BuildCustomFields(AttributeBag row) {
-      lVn fields = new lVn();
+      TextAppender fields = new TextAppender();
 
       for (int i = 0; i < row.ValueCount("CustomFieldName"); i++) {
         // Custom fields with empty values are left out of the built XML.
         if(!TextHelper.IsEmpty(row.GetAt("CustomFieldValue", i))){
-          fields.cP("<CustomField>");
-          fields.cP("<Name>").cP(row.GetAt("CustomFieldName", i)).cP("</Name>");
-          fields.cP("<Value>").cP(row.GetAt("CustomFieldValue", i)).cP("</Value>");
-          fields.cP("</CustomField>");
+          fields.Append("<CustomField>");
+          fields.Append("<Name>").Append(row.GetAt("CustomFieldName", i)).Append("</Name>");
+          fields.Append("<Value>").Append(row.GetAt("CustomFieldValue", i)).Append("</Value>");
+          fields.Append("</CustomField>");
         }
       }
 
-      if (fields.l() > 0)
+      if (fields.Length() > 0)
         row.Set("CustomFields", fields.ToString());
     }
 
@@ -233,8 +233,8 @@ namespace dro150A {
         }
       }
 
-      for (int i = 0; i < ChildTables.h(); i++) {
-        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
+      for (int i = 0; i < ChildTables.Size(); i++) {
+        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.Get(i);
 
         // Index 0 stands for the plain "element_" form, and any j above 0 stands for "element_j_".
         for (int j = 0; j <= maxIndexes[i]; j++) {
@@ -242,8 +242,8 @@ namespace dro150A {
           if (j > 0)
             separator = separator + TextHelper.ToText(j) + "_";
 
-          for (int n = 0; n < child.ListColumns.tY(); n++) {
-            string attr = elements[i] + separator + child.ListColumns.ov(n).Substring(child.Prefix.Length);
+          for (int n = 0; n < child.ListColumns.Size(); n++) {
+            string attr = elements[i] + separator + child.ListColumns.Get(n).Substring(child.Prefix.Length);
             if (!TextHelper.IsEmpty(row.Get(attr))) {
 
               // Each row is opened only when its first non-empty value is found, so rows with no
@@ -253,7 +253,7 @@ namespace dro150A {
               else if (child.Xml.EndsWith("</Row>"))
                 child.Xml += "<Row>";
 
-              child.Xml += "<" + child.ListColumns.ov(n) + ">" + TextHelper.XmlEscape(row.Get(attr)) + "</" + child.ListColumns.ov(n) + ">";
+              child.Xml += "<" + child.ListColumns.Get(n) + ">" + TextHelper.XmlEscape(row.Get(attr)) + "</" + child.ListColumns.Get(n) + ">";
             }
           }
 
@@ -332,8 +332,8 @@ namespace dro150A {
       for (int i = 0; i < Columns.Length; i++)
         columnIndexes.Set(Columns[i].Get("columnName").ToLower(), i);
 
-      Wii < string > names = new Wii<string>();
-      Wii < string > fieldValues = new Wii<string>();
+      WalkableList < string > names = new WalkableList<string>();
+      WalkableList < string > fieldValues = new WalkableList<string>();
 
       int rowNumber = 1;
 
@@ -412,8 +412,8 @@ namespace dro150A {
 
 
       ValueMap<string, int> childIndexes = new ValueMap<string, int>();
-      for (int i = 0; i < ChildTables.h(); i++) {
-        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
+      for (int i = 0; i < ChildTables.Size(); i++) {
+        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.Get(i);
         childIndexes.Set(child.h.ToLower(), i);
       }
 
@@ -462,7 +462,7 @@ namespace dro150A {
             continue;
 
           if (childIndexes.ContainsKey(name)) {
-            QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(childIndexes.Get(name));
+            QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.Get(childIndexes.Get(name));
 
             AttributeBag childRows = Context.NewInput();
             ExpandChildXml(childRows, child.Table, child.h, values.Get(name), child.KeyColumn);
@@ -508,7 +508,7 @@ namespace dro150A {
             string fieldName = GetListFieldName(rowIndex, Columns[columnIndex].Get("columnName").Substring(listPrefix.Length));
 
             input.Set("requestFieldName#", fieldName);
-            input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
+            input.Set("requestFieldValue#", fieldValues.Get(names.IndexOf(name)));
           }
           else {
             string columnName = Columns[columnIndex].Get("columnName");
@@ -541,9 +541,9 @@ namespace dro150A {
 
             // Boolean values are lowercased because the request expects "true" or "false".
             if (TextHelper.EqualsIgnoreCase(dataType, "boolean"))
-              input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)).ToLower());
+              input.Set("requestFieldValue#", fieldValues.Get(names.IndexOf(name)).ToLower());
             else
-              input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
+              input.Set("requestFieldValue#", fieldValues.Get(names.IndexOf(name)));
           }
         }
       }
@@ -699,8 +699,8 @@ namespace dro150A {
   internal class QBPOSQueryItem : QueryItem {
     private QBPOSQueryItemImpl inner = new QBPOSQueryItemImpl();
 
-    public override Wii<string> Names() {
-      Wii<string> result = inner.Names();
+    public override WalkableList<string> Names() {
+      WalkableList<string> result = inner.Names();
       return result;
     }
 

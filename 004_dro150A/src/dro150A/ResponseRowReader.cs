@@ -20,7 +20,7 @@ internal class ResponseRowReader {
 
 	private IRowReceiver callback;
 
-	private lVj arrayPaths = new lVj();
+	private LookupTable arrayPaths = new LookupTable();
 
 	private string subRepeatPath = "";
 
@@ -33,7 +33,7 @@ internal class ResponseRowReader {
 	}
 
 	/// <summary>Paths whose every value is set, as values 0, 1, ... of their column.</summary>
-	public void P(lVj arrayPaths) {
+	public void P(LookupTable arrayPaths) {
 		this.arrayPaths = arrayPaths;
 	}
 
@@ -45,7 +45,7 @@ internal class ResponseRowReader {
 	/// A response may also be a fragment of several elements (such as the one a delete returns); the paths start at
 	/// its top elements, read under a root of their own.
 	/// </summary>
-	public void e(string xml, lVj paths, string repeatPath, bool skipEmpty) {
+	public void e(string xml, LookupTable paths, string repeatPath, bool skipEmpty) {
 		XmlDocument document = new XmlDocument();
 		if (xml.TrimStart().StartsWith("<?")) {
 			xml = xml.Substring(xml.IndexOf("?>") + 2);
@@ -67,18 +67,18 @@ internal class ResponseRowReader {
 		}
 	}
 
-	private void Row(XmlDocument document, XmlNode node, string repeatPath, XmlNode subNode, lVj paths, bool skipEmpty) {
+	private void Row(XmlDocument document, XmlNode node, string repeatPath, XmlNode subNode, LookupTable paths, bool skipEmpty) {
 		context.RestartRow(null);
 		foreach (string path in paths.Keys) {
 			XmlNodeList found = Find(document, node, repeatPath, subNode, path);
 			if (found.Count > 0 && !(skipEmpty && Text(found[0]).Length == 0)) {
-				context.SetValue((string)paths.D(path), Text(found[0]));
+				context.SetValue((string)paths.Get(path), Text(found[0]));
 			}
 		}
 		foreach (string path in arrayPaths.Keys) {
 			XmlNodeList found = Find(document, node, repeatPath, subNode, path);
 			for (int i = 0; i < found.Count; i++) {
-				context.SetValueAt((string)arrayPaths.D(path), Text(found[i]), i);
+				context.SetValueAt((string)arrayPaths.Get(path), Text(found[i]), i);
 			}
 		}
 		callback.ReceiveRow(context);

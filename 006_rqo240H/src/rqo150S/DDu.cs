@@ -9,7 +9,7 @@ namespace rqo150S
   {
 
     // The rows the operation returned, in order.
-    private lTq<AttributeBag> u = new lTq<AttributeBag>();
+    private SimpleList<AttributeBag> u = new SimpleList<AttributeBag>();
 
     public void Run(OperationContext context)
     {
@@ -35,9 +35,9 @@ namespace rqo150S
     {
       // The ids are 1-based positions in the result list, so a skipped title row leaves a gap:
       // rows 0 and 1 with row 0 skipped give the single id "2".
-      for (int i = 0; i < this.u.i(); i++)
+      for (int i = 0; i < this.u.Size(); i++)
       {
-        AttributeBag row = this.u.K(i);
+        AttributeBag row = this.u.Get(i);
         string rowType = row.Get("rowtype");
         if (rowType.Equals("TitleData") && !pushTitleColumns)
           continue;

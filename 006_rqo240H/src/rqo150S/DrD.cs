@@ -11,7 +11,7 @@ namespace rqo150S
   {
 
     // The rows the merge request returned.
-    private lTq<AttributeBag> u = new lTq<AttributeBag>();
+    private SimpleList<AttributeBag> u = new SimpleList<AttributeBag>();
 
     public void Run(OperationContext context)
     {

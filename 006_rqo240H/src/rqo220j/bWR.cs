@@ -113,7 +113,7 @@ namespace rqo220j
 			}
 			else
 			{
-				if (childTableList.h() < 1)
+				if (childTableList.Size() < 1)
 				{
 					WriteRecords();
 				}

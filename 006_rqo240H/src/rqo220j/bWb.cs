@@ -34,7 +34,7 @@ namespace rqo220j
 			SqlRequestBuilder query = this.NewRequestBuilder(context);
 			query.ReadSelect(parsedStatement.Statement(), operationInput);
 			string selectMode = query.CountModeName();
-			Wii<string> countColumns = new Wii<string>();
+			WalkableList<string> countColumns = new WalkableList<string>();
 			string includeRetElements = query.SelectColumns();
 			string id = query.RecordId();
 			childTableList = query.ChildTableList();
@@ -333,7 +333,7 @@ namespace rqo220j
 			}
 			else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
 			{
-				if (childTableList.h() < 1)
+				if (childTableList.Size() < 1)
 				{
 					WriteRecords();
 				}

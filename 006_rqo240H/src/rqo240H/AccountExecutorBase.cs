@@ -38,7 +38,7 @@ namespace rqo240H
 				// rejects leaves the active flag unset instead of being parsed.
 				if (!TextHelper.IsEmpty(com.GetInput("isactive")))
 				{
-					account.y(GuD.b(com.GetInput("isactive")));
+					account.y(InputParser.ToBoolean(com.GetInput("isactive")));
 				}
 
 				if (com.GetInput("openingbalance") != null)
@@ -167,7 +167,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal void G(OperationContext com, lSh account)
 		{
-			G(com, account, new lTq<string>());
+			G(com, account, new SimpleList<string>());
 		}
 
 		/// <summary>
@@ -175,11 +175,11 @@ namespace rqo240H
 		/// written; otherwise only the listed response names are. editsequence and rss:guid are
 		/// written regardless of the filter.
 		/// </summary>
-		protected internal void G(OperationContext com, lSh account, lTq<string> onlyCols)
+		protected internal void G(OperationContext com, lSh account, SimpleList<string> onlyCols)
 		{
 			// The response XML is handed over before any column is read from the account.
 			LogResponse(com, null, account.HX());
-			int cnt = onlyCols.i();
+			int cnt = onlyCols.Size();
 
 			//#region Get out columns
 			if (cnt == 0 || onlyCols.Contains("BankNumber"))

@@ -77,7 +77,7 @@ namespace rqo240H {
     }
 
     private bool columnForm;
-    private lVj columns;
+    private LookupTable columns;
 
     /// <summary>Marks the bag as a row given by a column map and a value list.</summary>
     public void SetColumnForm(bool value) {
@@ -85,7 +85,7 @@ namespace rqo240H {
     }
 
     /// <summary>The column map: name to index in the value list.</summary>
-    public void SetColumnMap(lVj map) {
+    public void SetColumnMap(LookupTable map) {
       columns = map;
     }
 

@@ -21,12 +21,12 @@ namespace rqo240H
 				workrequest.Sk("WarningCodes=500");
 				
 				gJh xParamMap = qB.xn(handlemap);
-				lVj colmap = (lVj) qB.eO(xParamMap , "lookupcolumns");
+				LookupTable colmap = (LookupTable) qB.eO(xParamMap , "lookupcolumns");
 				
 				// The XML and qbxml processing-instruction header is built once and put in front
 				// of every packet that is enqueued.
-				lVn sbuilder = new lVn("<?xml version=\"1.0\" ?>\r\n" + "<?qbxml version=\"");
-				sbuilder.cP(workrequest.y()).cP("\"?>\r\n");				
+				TextAppender sbuilder = new TextAppender("<?xml version=\"1.0\" ?>\r\n" + "<?qbxml version=\"");
+				sbuilder.Append(workrequest.y()).Append("\"?>\r\n");				
 				XmlPathBuilder _obj = createSBXmlRqDecoration();
 
 				// query for each
@@ -47,7 +47,7 @@ namespace rqo240H
 			        // Each lookup column value has the form "container;kind", and kind "id"
 			        // selects ListID. For example, "Vendor;id" for key K adds
 			        // /QBXML/QBXMLMsgsRq/VendorQueryRq/ListID[0] = K.
-			        string[] _objarr = TextHelper.Split((String) colmap.D(pkey), ";");
+			        string[] _objarr = TextHelper.Split((String) colmap.Get(pkey), ";");
 			        // The index inlimit numbers the query elements within the current packet, from
 			        // 0 up to batchsize - 1.
 			        _obj.Set("/QBXML/QBXMLMsgsRq/" + _objarr[0] + "QueryRq/" + (TextHelper.EqualsIgnoreCase("id", _objarr[1]) ? "ListID" : "FullName") + "[" + inlimit + "]", pkey);
@@ -91,10 +91,10 @@ namespace rqo240H
 		        Bo wSvcClient = new Bo(gEnv);
 		        wSvcClient.r(this);
         		
-		        lVj outParamMego = new lVj();
+		        LookupTable outParamMego = new LookupTable();
 		        // This maps each returned record to the "response" output. {0} is replaced with
 		        // the current container, for example /QBXML/QBXMLMsgsRs/VendorQueryRs/VendorRet.
-		        outParamMego.y(TextHelper.Format("/QBXML/QBXMLMsgsRs/{0}QueryRs/{0}Ret", lookupQueryContainer), "response");
+		        outParamMego.Put(TextHelper.Format("/QBXML/QBXMLMsgsRs/{0}QueryRs/{0}Ret", lookupQueryContainer), "response");
 		        wSvcClient.x(outParamMego);
 		        
 		        wSvcClient.T(this.SendRaw(gEnv, sb_xml, gWorkRequest), "/QBXML");	
@@ -111,14 +111,14 @@ namespace rqo240H
 					// The key is the text between the opening and closing key tags. The +2 skips
 					// the "<" and ">" characters, so for ListID the start is IndexOf("<ListID>") +
 					// 8. If a response lacks the tag, the offsets are invalid.
-					string pkey = lVc.i(_val, _val.IndexOf("<" + lookupPkeyName + ">") + lookupPkeyName.Length + 2, _val.IndexOf("</" + lookupPkeyName + ">"));					
+					string pkey = StringParts.Between(_val, _val.IndexOf("<" + lookupPkeyName + ">") + lookupPkeyName.Length + 2, _val.IndexOf("</" + lookupPkeyName + ">"));					
 					// Results are keyed by the extracted ListID or FullName, so a duplicate key
 					// keeps whichever record y stores last.
-					m.y(pkey, _val);
+					m.Put(pkey, _val);
 				}
 			}
 
-			public void US(Wii<AttributeBag> resp)
+			public void US(WalkableList<AttributeBag> resp)
 			{
 				//It is appropriate to access the worker's actual destination http response here.
 			}
@@ -173,7 +173,7 @@ namespace rqo240H
 			{
 				// On each element end, the last path segment is removed. This keeps currentPath
 				// matched to the nesting of elements.
-				currentPath = lVc.i(currentPath, 0, currentPath.LastIndexOf('/'));
+				currentPath = StringParts.Between(currentPath, 0, currentPath.LastIndexOf('/'));
 			}
 
 			public void RR(String value) {}

@@ -302,11 +302,11 @@ namespace rqo240H {
 		/// <param name="attr"></param>
 		protected internal void A(OperationContext domQuery, lqZ icRequest, string attr) {
 
-			D(domQuery, icRequest, attr, new lTq<string>());
+			D(domQuery, icRequest, attr, new SimpleList<string>());
 
 		}
 
-		protected internal void D(OperationContext domQuery, lqZ icRequest, string attr, lTq<string> outputFields) {
+		protected internal void D(OperationContext domQuery, lqZ icRequest, string attr, SimpleList<string> outputFields) {
 			this.F(domQuery, icRequest, attr, "", outputFields);
 		}
 
@@ -322,7 +322,7 @@ namespace rqo240H {
 		/// <param name="attr"></param>
 		/// <param name="rowsNext"></param>
 		/// <param name="outputFields"></param>
-		protected internal void F(OperationContext domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
+		protected internal void F(OperationContext domQuery, lqZ icRequest, string attr, string rowsNext, SimpleList<string> outputFields) {
 			// The raw response is recorded before any rows are written.
 			LogResponse(domQuery, null, icRequest.HX());
 
@@ -350,9 +350,9 @@ namespace rqo240H {
 
 
 
-		private void WritePaymentFields(OperationContext domQuery, lqZ icRequest, lTq<string> outputFields) {
+		private void WritePaymentFields(OperationContext domQuery, lqZ icRequest, SimpleList<string> outputFields) {
 
-			int fieldCount = outputFields.i();
+			int fieldCount = outputFields.Size();
 
 			// An empty outputFields list means every field is written. A non-empty list limits the
 			// output to the fields it names.
@@ -446,7 +446,7 @@ namespace rqo240H {
 			WriteCustomFields(domQuery, icRequest.HX());
 		}
 
-		private void WriteAppliedToLines(OperationContext domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
+		private void WriteAppliedToLines(OperationContext domQuery, lqZ icRequest, bool eachLine, string attr, SimpleList<string> outputFields) {
 			// Starts at -1, so the first increment in combined mode gives row 0. In per-line mode
 			// the row stays 0, and each line is flushed with SY before the next one.
 			int row = -1;
@@ -666,7 +666,7 @@ namespace rqo240H {
 
 				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
-					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+					batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
 					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
 					domQuery.EndRow();
 				}
@@ -752,7 +752,7 @@ namespace rqo240H {
 				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					// Same cut as the check request, starting at the credit card add tag.
-					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+					batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
 					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
 					domQuery.EndRow();
 				}

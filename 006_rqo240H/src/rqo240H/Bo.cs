@@ -12,9 +12,9 @@ namespace rqo240H {
 	internal class Bo {
 		private readonly OperationContext context;
 		private GP handler;
-		private lVj outputs = new lVj();
+		private LookupTable outputs = new LookupTable();
 		private bool writeRows = false;
-		private readonly Wii<AttributeBag> rows = new Wii<AttributeBag>();
+		private readonly WalkableList<AttributeBag> rows = new WalkableList<AttributeBag>();
 
 		public Bo(OperationContext context) {
 			this.context = context;
@@ -24,7 +24,7 @@ namespace rqo240H {
 			handler = value;
 		}
 
-		public void x(lVj map) {
+		public void x(LookupTable map) {
 			outputs = map;
 		}
 
@@ -36,7 +36,7 @@ namespace rqo240H {
 			return rows.Count;
 		}
 
-		public Wii<AttributeBag> C() {
+		public WalkableList<AttributeBag> C() {
 			return rows;
 		}
 
@@ -61,12 +61,12 @@ namespace rqo240H {
 					context.EndRow();
 				}
 			}
-			ItemWalker mapped = outputs.M();
+			ItemWalker mapped = outputs.WalkKeys();
 			while (mapped.HasNext()) {
 				string mappedPath = (string) mapped.Next();
 				int index = 0;
 				foreach (XmlElement element in Find(doc, mappedPath)) {
-					context.SetValueAt((string) outputs.D(mappedPath), element.InnerXml, index++);
+					context.SetValueAt((string) outputs.Get(mappedPath), element.InnerXml, index++);
 				}
 			}
 			if (handler != null) {
@@ -85,15 +85,15 @@ namespace rqo240H {
 			return false;
 		}
 
-		private static Wii<XmlElement> Find(XmlDocument doc, string path) {
-			Wii<XmlElement> found = new Wii<XmlElement>();
+		private static WalkableList<XmlElement> Find(XmlDocument doc, string path) {
+			WalkableList<XmlElement> found = new WalkableList<XmlElement>();
 			found.Add(doc.DocumentElement);
 			string[] parts = path.Trim('/').Split('/');
 			if (parts[0] != "*" && parts[0] != doc.DocumentElement.Name) {
-				return new Wii<XmlElement>();
+				return new WalkableList<XmlElement>();
 			}
 			for (int n = 1; n < parts.Length; n++) {
-				Wii<XmlElement> next = new Wii<XmlElement>();
+				WalkableList<XmlElement> next = new WalkableList<XmlElement>();
 				foreach (XmlElement element in found) {
 					foreach (XmlNode child in element.ChildNodes) {
 						if (child is XmlElement && (parts[n] == "*" || child.Name == parts[n])) {

@@ -42,10 +42,10 @@ namespace rqo240H {
 		public void x(string value) { values[9] = value; }
 
 		public string l() {
-			lVn fragment = new lVn();
+			TextAppender fragment = new TextAppender();
 			for (int index = 0; index < Names.Length; index++) {
 				if (values[index] != null) {
-					fragment.cP("<" + Names[index] + ">" + ExpandedXmlStreamParser.b(values[index]) + "</" + Names[index] + ">");
+					fragment.Append("<" + Names[index] + ">" + ExpandedXmlStreamParser.b(values[index]) + "</" + Names[index] + ">");
 				}
 			}
 			return fragment.ToString();

@@ -36,7 +36,7 @@ namespace rqo240H {
 				check.r(BuildAddress(request, "address", check.i()));
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("istobeprinted"))) {
-				check.pX(GuD.b(request.GetInput("istobeprinted")));
+				check.pX(InputParser.ToBoolean(request.GetInput("istobeprinted")));
 			}
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int line = LineAt(request, "item_behavior", "itemlineid", n, check.D(), check.pL, check.pr, check.s, check.en);
@@ -107,7 +107,7 @@ namespace rqo240H {
 		}
 
 		protected internal void K(OperationContext request, lMu check) {
-			b(request, check, "", new lTq<string>());
+			b(request, check, "", new SimpleList<string>());
 		}
 
 		/// <summary>
@@ -115,7 +115,7 @@ namespace rqo240H {
 		/// itemdescription#, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#, expenseamount#,
 		/// expensememo#. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void b(OperationContext request, lMu check, string next, lTq<string> columns) {
+		protected internal void b(OperationContext request, lMu check, string next, SimpleList<string> columns) {
 			request.SetValue("id", check.ai());
 			request.SetValue("referencenumber", check.al());
 			request.SetValue("date", check.aw());

@@ -37,7 +37,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr1>", start);
           if(end != -1) {
-            line1 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line1 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = line1;
           }
         }
@@ -46,7 +46,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr2>", start);
           if(end != -1) {
-            line2 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line2 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + (full.Equals("") ? "" : ", ") + line2;
           }
         }
@@ -55,7 +55,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr3>", start);
           if(end != -1) {
-            line3 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line3 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + "\r\n" + line3;
           }
         }
@@ -64,7 +64,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr4>", start);
           if(end != -1) {
-            line4 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line4 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + "\r\n" + line4;
           }
         }
@@ -73,7 +73,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr5>", start);
           if(end != -1) {
-            line5 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line5 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + "\r\n" + line5;
           }
         }
@@ -82,7 +82,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</City>", start);
           if(end != -1) {
-            city = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
+            city = TextHelper.XmlUnescape(StringParts.Between(xml, start + 6, end));
             full = full + "\r\n" + city;
           }
         }
@@ -91,7 +91,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</State>", start);
           if(end != -1) {
-            state = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            state = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + (city.Equals("") ? "\r\n" : ", ") + state;
           }
         }
@@ -100,7 +100,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</PostalCode>", start);
           if(end != -1) {
-            postalCode = TextHelper.XmlUnescape(lVc.i(xml, start + 12, end));
+            postalCode = TextHelper.XmlUnescape(StringParts.Between(xml, start + 12, end));
             full = full + " " + postalCode;
           }
         }
@@ -109,7 +109,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Country>", start);
           if(end != -1) {
-            country = TextHelper.XmlUnescape(lVc.i(xml, start + 9, end));
+            country = TextHelper.XmlUnescape(StringParts.Between(xml, start + 9, end));
             full = full + " " + country;
           }
         }
@@ -118,7 +118,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Note>", start);
           if(end != -1) {
-            note = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
+            note = TextHelper.XmlUnescape(StringParts.Between(xml, start + 6, end));
             full = full + " " + note;
           }
         }
@@ -224,10 +224,10 @@ namespace rqo240H {
     }
 
     protected internal string BuildDataExt(OperationContext item, string name, int index) {
-      lTq<string[]> fields = ParseNameValuePairs(item.GetInputAt(name, index), name, "CustomField");
-      lVn result = new lVn();
+      SimpleList<string[]> fields = ParseNameValuePairs(item.GetInputAt(name, index), name, "CustomField");
+      TextAppender result = new TextAppender();
       foreach(string[] field in fields) {
-        result.cP(string.Format("<DataExt><OwnerID>0</OwnerID><DataExtName>{0}</DataExtName><DataExtValue>{1}</DataExtValue></DataExt>", field[0], field[1]));
+        result.Append(string.Format("<DataExt><OwnerID>0</OwnerID><DataExtName>{0}</DataExtName><DataExtValue>{1}</DataExtValue></DataExt>", field[0], field[1]));
       }
       return result.ToString();
     }
@@ -244,7 +244,7 @@ namespace rqo240H {
       int start = xml.IndexOf("<DataExtRet>", from);
       int end = xml.LastIndexOf("</DataExtRet>");
       if(start != -1 && end != -1) {
-        return FormatCustomFields(lVc.i(xml, start, end + 13), mode);
+        return FormatCustomFields(StringParts.Between(xml, start, end + 13), mode);
       }
       return "";
     }
@@ -253,7 +253,7 @@ namespace rqo240H {
       if(mode == null) {
         mode = "";
       }
-      lVn result = new lVn();
+      TextAppender result = new TextAppender();
       xml = "<Item>" + xml + "</Item>";
       Tul reader = new Tul();
       reader.WT(xml);
@@ -265,17 +265,17 @@ namespace rqo240H {
           string name = reader.x();
           reader.K("/Item/DataExtRet[" + n + "]/DataExtValue");
           string value = reader.x();
-          if(lVc.s(mode, "JSON")) {
+          if(StringParts.EqualsIgnoreCase(mode, "JSON")) {
             if(n > 1) {
-              result.cP(", ");
+              result.Append(", ");
             }
-            result.cP(string.Format("{0}:{1}", TextHelper.EscapeListSeparators(name), TextHelper.EscapeListSeparators(value)));
+            result.Append(string.Format("{0}:{1}", TextHelper.EscapeListSeparators(name), TextHelper.EscapeListSeparators(value)));
           } else {
-            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(TextHelper.XmlEscape(value)).cP("</Value></CustomField>");
+            result.Append("<CustomField><Name>").Append(name).Append("</Name><Value>").Append(TextHelper.XmlEscape(value)).Append("</Value></CustomField>");
           }
         }
       }
-      if(lVc.s(mode, "JSON")) {
+      if(StringParts.EqualsIgnoreCase(mode, "JSON")) {
         return "{" + result.ToString() + "}";
       }
       return result.ToString();
@@ -292,7 +292,7 @@ namespace rqo240H {
       int start = xml.IndexOf("<DataExtRet>", from);
       int end = xml.IndexOf("</DataExtRet>", from);
       while(start != -1 && end != -1) {
-        string block = lVc.i(xml, start, end + 13);
+        string block = StringParts.Between(xml, start, end + 13);
         int nameStart = block.IndexOf("<DataExtName>");
         int nameEnd = -1;
         if(nameStart != -1) {
@@ -304,8 +304,8 @@ namespace rqo240H {
           valueEnd = block.IndexOf("</DataExtValue>", valueStart);
         }
         if(nameEnd != -1 && valueEnd != -1) {
-          string name = TextHelper.XmlUnescape(lVc.i(block, nameStart + 13, nameEnd));
-          string value = TextHelper.XmlUnescape(lVc.i(block, valueStart + 14, valueEnd));
+          string name = TextHelper.XmlUnescape(StringParts.Between(block, nameStart + 13, nameEnd));
+          string value = TextHelper.XmlUnescape(StringParts.Between(block, valueStart + 14, valueEnd));
           item.SetValueAt("customfield_name", name, index);
           item.SetValueAt("customfield_value", value, index);
           index++;
@@ -315,8 +315,8 @@ namespace rqo240H {
       }
     }
 
-    protected internal lTq<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
-      lTq<string[]> pairs = new lTq<string[]>();
+    protected internal SimpleList<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
+      SimpleList<string[]> pairs = new SimpleList<string[]>();
       if(!TextHelper.IsEmpty(xml)) {
         Tul reader = new Tul();
         reader.WT("<Item>" + xml + "</Item>");
@@ -424,7 +424,7 @@ namespace rqo240H {
         }
         if(!TextHelper.IsEmpty(maxResults)) {
           try {
-            query.F((int) GuD.r(maxResults));
+            query.F((int) InputParser.ToNumber(maxResults));
           } catch(System.Exception) {
             throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
@@ -495,7 +495,7 @@ namespace rqo240H {
         }
         if(!TextHelper.IsEmpty(maxResults)) {
           try {
-            query.F((int) GuD.r(maxResults));
+            query.F((int) InputParser.ToNumber(maxResults));
           } catch(System.Exception) {
             throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
@@ -506,22 +506,22 @@ namespace rqo240H {
     }
 
     protected internal string mJ(OperationContext item, int maxReturned) {
-      lVn filter = new lVn();
+      TextAppender filter = new TextAppender();
       try {
-        filter.cP(ElementXml("MaxReturned", maxReturned));
+        filter.Append(ElementXml("MaxReturned", maxReturned));
         string refNumber = item.GetInput("referencenumber");
         if(!TextHelper.IsEmpty(refNumber)) {
           string matchType = item.GetInput("referencenumbermatchtype");
           if(!TextHelper.IsEmpty(matchType)) {
             matchType = matchType.ToUpper();
             if(matchType.Equals("EXACT")) {
-              filter.cP(ElementXml("RefNumberCaseSensitive", refNumber));
+              filter.Append(ElementXml("RefNumberCaseSensitive", refNumber));
             } else if(matchType.Equals("STARTSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "StartsWith"), ElementXml("RefNumber", refNumber)));
+              filter.Append(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "StartsWith"), ElementXml("RefNumber", refNumber)));
             } else if(matchType.Equals("ENDSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "EndsWith"), ElementXml("RefNumber", refNumber)));
+              filter.Append(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "EndsWith"), ElementXml("RefNumber", refNumber)));
             } else if(matchType.Equals("CONTAINS")) {
-              filter.cP(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "Contains"), ElementXml("RefNumber", refNumber)));
+              filter.Append(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "Contains"), ElementXml("RefNumber", refNumber)));
             } else {
               throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
             }
@@ -530,50 +530,50 @@ namespace rqo240H {
         string fromModified = mr(item, item.GetInput("startmodifieddate"));
         string toModified = mr(item, item.GetInput("endmodifieddate"));
         if(!TextHelper.IsEmpty(fromModified) && !TextHelper.IsEmpty(toModified)) {
-          filter.cP(Wrap("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified), ElementXml("ToModifiedDate", toModified)));
+          filter.Append(Wrap("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified), ElementXml("ToModifiedDate", toModified)));
         } else if(!TextHelper.IsEmpty(fromModified)) {
-          filter.cP(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified)));
+          filter.Append(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified)));
         } else if(!TextHelper.IsEmpty(toModified)) {
-          filter.cP(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("ToModifiedDate", toModified)));
+          filter.Append(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("ToModifiedDate", toModified)));
         }
         string date = FormatDate(item.GetInput("date"));
         string fromDate = TextHelper.IsEmpty(date) ? FormatDate(item.GetInput("starttxndate")) : date;
         string toDate = TextHelper.IsEmpty(date) ? FormatDate(item.GetInput("endtxndate")) : date;
         if(!TextHelper.IsEmpty(fromDate) && !TextHelper.IsEmpty(toDate)) {
-          filter.cP(Wrap("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate), ElementXml("ToTxnDate", toDate)));
+          filter.Append(Wrap("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate), ElementXml("ToTxnDate", toDate)));
         } else if(!TextHelper.IsEmpty(fromDate)) {
-          filter.cP(ElementXml("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate)));
+          filter.Append(ElementXml("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate)));
         } else if(!TextHelper.IsEmpty(toDate)) {
-          filter.cP(ElementXml("TransactionDateRangeFilter", ElementXml("ToTxnDate", toDate)));
+          filter.Append(ElementXml("TransactionDateRangeFilter", ElementXml("ToTxnDate", toDate)));
         }
-        filter.cP(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
-        filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
-        filter.cP(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
-        filter.cP(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
+        filter.Append(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
+        filter.Append(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
+        filter.Append(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
+        filter.Append(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
         if(!TextHelper.IsEmpty(item.GetInput("txntype"))) {
           string[] types = TextHelper.Split(item.GetInput("txntype"), ",");
-          lVn typeFilter = new lVn();
+          TextAppender typeFilter = new TextAppender();
           for(int n = 0; n < types.Length; n++) {
-            typeFilter.cP(ElementXml("TxnTypeFilter", types[n]));
+            typeFilter.Append(ElementXml("TxnTypeFilter", types[n]));
           }
-          filter.cP(ElementXml("TransactionTypeFilter", typeFilter.ToString()));
+          filter.Append(ElementXml("TransactionTypeFilter", typeFilter.ToString()));
         }
         string detailLevel = item.GetInput("detaillevel");
         if(!TextHelper.IsEmpty(detailLevel)) {
-          filter.cP(ElementXml("TransactionDetailLevelFilter", detailLevel));
+          filter.Append(ElementXml("TransactionDetailLevelFilter", detailLevel));
         }
         string postingStatus = item.GetInput("postingstatus");
         if(!TextHelper.IsEmpty(postingStatus)) {
-          filter.cP(ElementXml("TransactionPostingStatusFilter", postingStatus));
+          filter.Append(ElementXml("TransactionPostingStatusFilter", postingStatus));
         }
         string paidStatus = item.GetInput("paidstatus");
         if(!TextHelper.IsEmpty(paidStatus)) {
           if(paidStatus.ToUpper().Equals("ALL")) {
-            filter.cP(ElementXml("TransactionPaidStatusFilter", "Either"));
+            filter.Append(ElementXml("TransactionPaidStatusFilter", "Either"));
           } else if(paidStatus.ToUpper().Equals("PAID")) {
-            filter.cP(ElementXml("TransactionPaidStatusFilter", "Closed"));
+            filter.Append(ElementXml("TransactionPaidStatusFilter", "Closed"));
           } else if(paidStatus.ToUpper().Equals("UNPAID")) {
-            filter.cP(ElementXml("TransactionPaidStatusFilter", "Open"));
+            filter.Append(ElementXml("TransactionPaidStatusFilter", "Open"));
           }
         }
       } catch(System.Exception ex) {
@@ -609,7 +609,7 @@ namespace rqo240H {
           WriteElements(item, reader, path + "/[" + (n + 1) + "]/");
           reader.K(path);
         } else if(!TextHelper.IsEmpty(reader.M(n))) {
-          if(lVc.p(path, 1).IndexOf("/") > -1) {
+          if(StringParts.From(path, 1).IndexOf("/") > -1) {
             string prefix = TextHelper.ReplaceAll(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
             item.SetValue(prefix + "_" + reader.e(n) + "#", reader.M(n));
           } else {
@@ -666,7 +666,7 @@ namespace rqo240H {
       if(!TextHelper.IsEmpty(value)) {
         int point = value.IndexOf('.');
         if(point > -1 && value.Length > point + digits + 1) {
-          value = lVc.i(value, 0, point + digits + 1);
+          value = StringParts.Between(value, 0, point + digits + 1);
         } else if(point == -1) {
           value += ".00";
         }
@@ -785,7 +785,7 @@ namespace rqo240H {
           if(queriesById.ContainsKey(id)) {
             queriesById.Remove(id);
           }
-          if(queriesById.A() == 0 && query.T() == 0) {
+          if(queriesById.Size() == 0 && query.T() == 0) {
             query.C();
           }
         }
@@ -793,7 +793,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal static void AddCommaSeparated(string list, lTq<string> values) {
+    protected internal static void AddCommaSeparated(string list, SimpleList<string> values) {
       if(!TextHelper.IsEmpty(list)) {
         foreach(string value in TextHelper.Split(list, ',')) {
           values.Add(value);
@@ -813,18 +813,18 @@ namespace rqo240H {
     }
 
     protected internal string ExtractElements(string xml, string element) {
-      lVn result = new lVn();
+      TextAppender result = new TextAppender();
       while(TextHelper.Contains(xml, "<" + element + ">", true)) {
         int start = xml.IndexOf("<" + element + ">");
         int end = xml.IndexOf("</" + element + ">") + element.Length + 3;
-        result.jZ(xml, start, end);
+        result.Append(xml, start, end);
         if(end < xml.Length) {
-          xml = lVc.i(xml, end, xml.Length - 1);
+          xml = StringParts.Between(xml, end, xml.Length - 1);
         } else {
           xml = "";
         }
       }
-      return result.l() > 0 ? result.ToString() : "";
+      return result.Length() > 0 ? result.ToString() : "";
     }
 
     public static void cy(ComponentWrapper client, OperationContext item) {
@@ -891,19 +891,19 @@ namespace rqo240H {
     }
     public void oM(ComponentWrapper client, OperationContext item, string key) {
       if(!TextHelper.IsEmpty(key)) {
-        m = (lVj) qB.eO(qB.xn(item), "lookupresponse");
+        m = (LookupTable) qB.eO(qB.xn(item), "lookupresponse");
         if(m.ContainsKey(key)) {
           client.Sd(1);
-          client.SB((string) m.D(key));
+          client.SB((string) m.Get(key));
         }
       }
     }
 
     public bool djn = false;
-    protected internal lVj m = new lVj();
+    protected internal LookupTable m = new LookupTable();
     public OperationBase() {
     }
-    protected internal static lVj queriesById = new lVj();
+    protected internal static LookupTable queriesById = new LookupTable();
 
     public static string ConnectionInput = " <input name=conn              desc='Connection String consisting of various QuickBooks connection properties for connecting to a QuickBooks instance. If QuickBooks is not running locally, a URL must be specified (i.e. URL=\"http://myserver\"). If opening a QuickBooks file locally and QuickBooks is not already open, a company file must be specified. Example:  CompanyFile=\"C:\\mycompanyfile.qbw\". Other possible values to provide are ApplicationName, User, Password, DelayAfterClose. If using QuickBooks Online Edition: QBOEConnectionTicket, QBOESessionTicket, QBOELogin. ' source='qb_conn'/>";
     public static string QbxmlVersionInput = " <input name=qbxmlversion      desc='The version of QBXML used. It is recommended that you set the QBXMLVersion property to correspond to the version of QuickBooks you are interacting with. The default value is 6.0.'  def='6.0' />";
@@ -911,7 +911,7 @@ namespace rqo240H {
     public static string WriteToFileInput = "<input name=writetofile desc='Specifies a file where the send raw XML aggregate saved.' />";
     public static string UseLastSessionInput = "<input name=uselastsession desc='Set to True to use last QuickBooks online session ticket. Once you get an \"Invalid ticket\" exception, please set this to False to update new session ticket, then you can set this back to True to use the new session. This only works for QuickBooks Online.' values='True,False' default='False' />";
     public static string ConnectionInputs = ConnectionInput + QbxmlVersionInput + LogInputs +UseLastSessionInput;
-    protected internal static lVj sharedLookups = new lVj();
+    protected internal static LookupTable sharedLookups = new LookupTable();
     public static string s = "<input name=job_status              desc='The current status of the job.'/><input name=job_startdate           desc='The start date of the job.'/><input name=job_projectedenddate    desc='The expected end date for the job.'/><input name=job_enddate             desc='The actual end date for the job.'/><input name=job_description         desc='A description of the job.'/>";
     public static string l = "<input name=creditcard_address        desc='The address associated with the "
         + "CreditCard.'/><input name=creditcard_expmonth       desc='The expiration month associated with the "

@@ -10,7 +10,7 @@ namespace rqo240H {
 
 	/// <summary>Extra name/value properties, kept as a flat name, value, name, value list.</summary>
 	internal abstract class CatalogRow {
-		internal Wii<string> other;
+		internal WalkableList<string> other;
 		public string OtherValue (string key) {
 			if (other != null)
 				for (int i = 0; i + 1 < other.Count; i += 2)
@@ -23,7 +23,7 @@ namespace rqo240H {
 	internal class TableInfo : CatalogRow {
 		public string Catalog, Schema, Name, Type, Properties, Description;
 		public bool Hidden;
-		public TableInfo (string catalog, string schema, string name, string type, string properties, string description, bool hidden, Wii<string> other) {
+		public TableInfo (string catalog, string schema, string name, string type, string properties, string description, bool hidden, WalkableList<string> other) {
 			Catalog = catalog; Schema = schema; Name = name; Type = type; Properties = properties; Description = description; Hidden = hidden; this.other = other;
 		}
 		public string CatalogName () { return Catalog; }
@@ -37,7 +37,7 @@ namespace rqo240H {
 		public string Catalog, Schema, Table, Name, Description, References;
 		public bool IsGenerated, IsPrimaryKey, IsNullable, IsReadOnly, IsKey;
 		public ColumnInfo (int ordinal, string catalog, string schema, string table, string name, int sqlType, int metaType, int size, int precision, int scale,
-				bool isGenerated, bool isPrimaryKey, bool unused1, bool isNullable, bool isReadOnly, bool isKey, bool unused2, string description, string references, Wii<string> other) {
+				bool isGenerated, bool isPrimaryKey, bool unused1, bool isNullable, bool isReadOnly, bool isKey, bool unused2, string description, string references, WalkableList<string> other) {
 			Ordinal = ordinal; Catalog = catalog; Schema = schema; Table = table; Name = name; SqlType = sqlType; MetaType = metaType; Size = size;
 			Precision = precision; Scale = scale; IsGenerated = isGenerated; IsPrimaryKey = isPrimaryKey; IsNullable = isNullable; IsReadOnly = isReadOnly;
 			IsKey = isKey; Description = description; References = references; this.other = other;
@@ -69,7 +69,7 @@ namespace rqo240H {
 	internal class ProcedureInfo : CatalogRow {
 		public string Catalog, Schema, Name, Type, Description;
 		public bool Hidden;
-		public ProcedureInfo (string catalog, string schema, string name, string type, bool hidden, string description, Wii<string> other) {
+		public ProcedureInfo (string catalog, string schema, string name, string type, bool hidden, string description, WalkableList<string> other) {
 			Catalog = catalog; Schema = schema; Name = name; Type = type; Hidden = hidden; Description = description; this.other = other;
 		}
 	}
@@ -107,7 +107,7 @@ namespace rqo240H {
 		private List<ProcedureInfo> items = new List<ProcedureInfo> ();
 		public void Add (ProcedureInfo item) { items.Add (item); }
 		public void SortByName () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
-		public Wii<ProcedureInfo> ToList () { Wii<ProcedureInfo> list = new Wii<ProcedureInfo> (); list.AddRange (items); return list; }
+		public WalkableList<ProcedureInfo> ToList () { WalkableList<ProcedureInfo> list = new WalkableList<ProcedureInfo> (); list.AddRange (items); return list; }
 	}
 
 	/// <summary>A set of tables: Add adds, SortByName sorts by name, ToList lists, ToArray gives an array.</summary>
@@ -115,7 +115,7 @@ namespace rqo240H {
 		private List<TableInfo> items = new List<TableInfo> ();
 		public void Add (TableInfo item) { items.Add (item); }
 		public void SortByName () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
-		public Wii<TableInfo> ToList () { Wii<TableInfo> list = new Wii<TableInfo> (); list.AddRange (items); return list; }
+		public WalkableList<TableInfo> ToList () { WalkableList<TableInfo> list = new WalkableList<TableInfo> (); list.AddRange (items); return list; }
 		public TableInfo[] ToArray () { return items.ToArray (); }
 	}
 

@@ -29,10 +29,10 @@ namespace rqo240H
 				OperationConnection currentConnection = (OperationConnection)b.GetObject("connection");
 				currentConnection.CheckPermission(Pl.bkt, "Connection");
 			}
-			lVn options = new lVn();
+			TextAppender options = new TextAppender();
 			if (noUrl && !connectDirectly && e == 0)
 			{
-				options.cP("UseLocalConnection=\"true\" ");
+				options.Append("UseLocalConnection=\"true\" ");
 			}
 			else
 			{
@@ -54,19 +54,19 @@ namespace rqo240H
 				string firewallType = connection.GetSetting("FirewallType").ToUpper();
 				if (firewallType.Equals("TUNNEL"))
 				{
-					options.cP("FirewallType=\"" + 1 + "\" ");
+					options.Append("FirewallType=\"" + 1 + "\" ");
 				}
 				else
 				{
 					if (firewallType.Equals("SOCKS4"))
 					{
-						options.cP("FirewallType=\"" + 2 + "\" ");
+						options.Append("FirewallType=\"" + 2 + "\" ");
 					}
 					else
 					{
 						if (firewallType.Equals("SOCKS5"))
 						{
-							options.cP("FirewallType=\"" + 3 + "\" ");
+							options.Append("FirewallType=\"" + 3 + "\" ");
 						}
 					}
 				}
@@ -76,31 +76,31 @@ namespace rqo240H
 				string authScheme = connection.GetSetting("ProxyAuthScheme").ToUpper();
 				if (authScheme.Equals("BASIC"))
 				{
-					options.cP("ProxyAuthorization=\"" + 0 + "\" ");
+					options.Append("ProxyAuthorization=\"" + 0 + "\" ");
 				}
 				else
 				{
 					if (authScheme.Equals("DIGEST"))
 					{
-						options.cP("ProxyAuthorization=\"" + 1 + "\" ");
+						options.Append("ProxyAuthorization=\"" + 1 + "\" ");
 					}
 					else
 					{
 						if (authScheme.Equals("PROPRIETARY"))
 						{
-							options.cP("ProxyAuthorization=\"" + 2 + "\" ");
+							options.Append("ProxyAuthorization=\"" + 2 + "\" ");
 						}
 						else
 						{
 							if (authScheme.Equals("NONE"))
 							{
-								options.cP("ProxyAuthorization=\"" + 3 + "\" ");
+								options.Append("ProxyAuthorization=\"" + 3 + "\" ");
 							}
 							else
 							{
 								if (authScheme.Equals("NTLM"))
 								{
-									options.cP("ProxyAuthorization=\"" + 4 + "\" ");
+									options.Append("ProxyAuthorization=\"" + 4 + "\" ");
 								}
 							}
 						}
@@ -112,25 +112,25 @@ namespace rqo240H
 				string sslType = connection.GetSetting("ProxySSLType").ToUpper();
 				if (sslType.Equals("AUTO"))
 				{
-					options.cP("ProxySSL=\"" + 0 + "\" ");
+					options.Append("ProxySSL=\"" + 0 + "\" ");
 				}
 				else
 				{
 					if (sslType.Equals("ALWAYS"))
 					{
-						options.cP("ProxySSL=\"" + 1 + "\" ");
+						options.Append("ProxySSL=\"" + 1 + "\" ");
 					}
 					else
 					{
 						if (sslType.Equals("NEVER"))
 						{
-							options.cP("ProxySSL=\"" + 2 + "\" ");
+							options.Append("ProxySSL=\"" + 2 + "\" ");
 						}
 						else
 						{
 							if (sslType.Equals("TUNNEL"))
 							{
-								options.cP("ProxySSL=\"" + 3 + "\" ");
+								options.Append("ProxySSL=\"" + 3 + "\" ");
 							}
 						}
 					}
@@ -203,23 +203,23 @@ namespace rqo240H
 		}
 
 		// Method
-		private static void AppendOption(lVn options, OperationConnection connection, string name)
+		private static void AppendOption(TextAppender options, OperationConnection connection, string name)
 		{
 			if (!TextHelper.IsEmpty(connection.GetSetting(name)))
 			{
-				options.cP(name).cP("=\"").cP(connection.GetSetting(name)).cP("\" ");
+				options.Append(name).Append("=\"").Append(connection.GetSetting(name)).Append("\" ");
 			}
 		}
 
 		// Method
-		private static void AppendOptionOrDefault(lVn options, OperationConnection connection, string name, string match, string replacement)
+		private static void AppendOptionOrDefault(TextAppender options, OperationConnection connection, string name, string match, string replacement)
 		{
 			if (TextHelper.EqualsIgnoreCase(connection.GetSetting(name), match))
 			{
-				options.cP(name).cP("=\"").cP(replacement).cP("\" ");
+				options.Append(name).Append("=\"").Append(replacement).Append("\" ");
 				return;
 			}
-			options.cP(name).cP("=\"").cP(connection.GetSetting(name)).cP("\" ");
+			options.Append(name).Append("=\"").Append(connection.GetSetting(name)).Append("\" ");
 		}
 
 		// Fields

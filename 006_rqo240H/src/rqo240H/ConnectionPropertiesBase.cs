@@ -15,6 +15,6 @@ internal abstract class ConnectionPropertiesBase {
   public abstract bool TryGet(string propertyName, out object value);
   public abstract bool Set(string propertyName, object value);
   public abstract string GetDisplayName(string propertyName);
-  public abstract void Export(lVj properties);
+  public abstract void Export(LookupTable properties);
 }
 }

@@ -75,11 +75,11 @@ namespace rqo240H {
 		}
 
 		protected internal void b(OperationContext context, lMj charge) {
-			p(context, charge, "", new lTq<string>());
+			p(context, charge, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the charge as one row (the CreditCardCharges columns and its custom fields).</summary>
-		protected internal void p(OperationContext context, lMj charge, string rowsNext, lTq<string> elements) {
+		protected internal void p(OperationContext context, lMj charge, string rowsNext, SimpleList<string> elements) {
 			LogResponse(context, null, charge.HX());
 			context.SetValue("id", charge.Sk("Id"));
 			context.SetValue("editsequence", charge.Sk("EditSequence"));

@@ -31,7 +31,7 @@ namespace rqo240H {
 			b(context, credit);
 		}
 
-		protected internal void A(OperationContext context, lMy credit, string rowsNext, lTq<string> elements) {
+		protected internal void A(OperationContext context, lMy credit, string rowsNext, SimpleList<string> elements) {
 			p(context, credit, rowsNext, elements);
 		}
 	}

@@ -70,11 +70,11 @@ namespace rqo240H {
 		}
 
 		protected internal void T(OperationContext context, lMe memo) {
-			l(context, memo, "", new lTq<string>());
+			l(context, memo, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the memo as one row (the CreditMemos columns and its custom fields).</summary>
-		protected internal void l(OperationContext context, lMe memo, string rowsNext, lTq<string> elements) {
+		protected internal void l(OperationContext context, lMe memo, string rowsNext, SimpleList<string> elements) {
 			LogResponse(context, null, memo.HX());
 			context.SetValue("id", memo.Sk("Id"));
 			context.SetValue("editsequence", memo.Sk("EditSequence"));

@@ -11,7 +11,7 @@ namespace rqo240H {
 				customer.SetName(request.GetInput("name"));
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				customer.SetIsActive(GuD.b(request.GetInput("isactive")));
+				customer.SetIsActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			if (w(request.GetInput("parentname"))) {
 				customer.SetParentName(request.GetInput("parentname"));
@@ -65,9 +65,9 @@ namespace rqo240H {
 
 		/// <summary>The customfields input (CustomField elements of Name and Value) as DataExt requests on the customer.</summary>
 		protected internal void i(OperationContext request, lMS customer) {
-			lTq<string[]> fields = ParseNameValuePairs(request.GetInput("customfields"), "CustomFields", "CustomField");
-			for (int n = 0; n < fields.i(); n++) {
-				string[] field = fields.K(n);
+			SimpleList<string[]> fields = ParseNameValuePairs(request.GetInput("customfields"), "CustomFields", "CustomField");
+			for (int n = 0; n < fields.Size(); n++) {
+				string[] field = fields.Get(n);
 				string action = Hg() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";
 				string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", customer.GetQBXMLVersion(), BuildDataExtRequest(action, false, "Customer", customer.GetId(), "", field[0], field[1]));
 				LogRequest(request, "DataExt" + action, xml);
@@ -78,15 +78,15 @@ namespace rqo240H {
 		/// <summary>Writes the customer a get returned; a get QuickBooks answered with no match (no ID) writes no row.</summary>
 		protected internal void e(OperationContext request, lMS customer) {
 			if (TextHelper.IsEmpty(customer.GetId())) return;
-			w(request, customer, "", new lTq<string>());
+			w(request, customer, "", new SimpleList<string>());
 		}
 
 		/// <summary>
 		/// Writes the customer as one row; an empty column list writes every column, else only those named (by their
 		/// qbXML names). A non-empty next gives rows@next (the row to continue a paged search from).
 		/// </summary>
-		protected internal void w(OperationContext request, lMS customer, string next, lTq<string> columns) {
-			bool all = columns.i() == 0;
+		protected internal void w(OperationContext request, lMS customer, string next, SimpleList<string> columns) {
+			bool all = columns.Size() == 0;
 			if (all || columns.Contains("ListID")) {
 				request.SetValue("id", customer.GetId());
 			}

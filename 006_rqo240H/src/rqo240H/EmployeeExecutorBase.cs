@@ -23,7 +23,7 @@ namespace rqo240H {
 				employee.D(lastName);
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				employee.M(GuD.b(request.GetInput("isactive")));
+				employee.M(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			if (request.GetInput("phone") != null) {
 				employee.A(request.GetInput("phone"));

@@ -96,11 +96,11 @@ namespace rqo240H {
 		}
 
 		protected internal void G(OperationContext context, lPl estimate) {
-			i(context, estimate, "", new lTq<string>());
+			i(context, estimate, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the estimate as one row (the Estimates columns and its custom fields).</summary>
-		protected internal void i(OperationContext context, lPl estimate, string rowsNext, lTq<string> elements) {
+		protected internal void i(OperationContext context, lPl estimate, string rowsNext, SimpleList<string> elements) {
 			LogResponse(context, null, estimate.HX());
 			context.SetValue("id", estimate.N());
 			context.SetValue("editsequence", estimate.Sk("EditSequence"));

@@ -4,6 +4,6 @@ namespace rqo240H {
 	internal interface GP {
 		void Uc(OperationContext context);
 
-		void US(Wii<AttributeBag> rows);
+		void US(WalkableList<AttributeBag> rows);
 	}
 }

@@ -14,7 +14,7 @@ namespace rqo240H {
             Goo query = new Goo(c);
             query.Sk("WarningCodes=500");
             string includeRetElements = c.GetInput("includeretelements");
-            lTq<string> retElements = new lTq<string>();
+            SimpleList<string> retElements = new SimpleList<string>();
             OperationBase.AddCommaSeparated(includeRetElements, retElements);
             try {
                 int maxResults = 0;
@@ -25,7 +25,7 @@ namespace rqo240H {
                 bool flag = TextHelper.IsEmpty(pageSizeText);
                 if (!flag) {
                     try {
-                        pageSize = (int)GuD.r(pageSizeText);
+                        pageSize = (int)InputParser.ToNumber(pageSizeText);
                     } catch (Exception) {
                         throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
                     }
@@ -40,7 +40,7 @@ namespace rqo240H {
                 if (!flag) {
                     flag = TextHelper.IsEmpty(maxResultsText);
                     if (!flag) {
-                        maxResults = (int)GuD.r(maxResultsText);
+                        maxResults = (int)InputParser.ToNumber(maxResultsText);
                     }
                     flag = maxResults > 0 && !(maxResults > pageSize);
                     if (!flag) {
@@ -63,7 +63,7 @@ namespace rqo240H {
                 }
                 flag = !newQuery;
                 if (!flag) {
-                    OperationBase.queriesById.y(connectionGuid, query);
+                    OperationBase.queriesById.Put(connectionGuid, query);
                     ce(c, query);
                     query.M(9);
                     string referenceNumber = c.GetInput("referencenumber");
@@ -135,7 +135,7 @@ namespace rqo240H {
                         CloseQuery(c, query, connectionGuid);
                     }
                 } else {
-                    query = (Goo)OperationBase.queriesById.D(connectionGuid);
+                    query = (Goo)OperationBase.queriesById.Get(connectionGuid);
                     flag = pageSize <= 0 || !(query.M() > 0);
                     if (!flag) {
                         flag = maxResults <= 0 || rowCount < maxResults;

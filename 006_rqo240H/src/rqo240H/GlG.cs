@@ -28,7 +28,7 @@ namespace rqo240H
 				{
 					try
 					{
-						maxResultsLimit=(int)GuD.r(maxResults);
+						maxResultsLimit=(int)InputParser.ToNumber(maxResults);
 					}
 					catch(System.Exception e)
 					{
@@ -54,7 +54,7 @@ namespace rqo240H
 				{
 					try
 					{
-						iPageSize=(int)GuD.r(pageSize);
+						iPageSize=(int)InputParser.ToNumber(pageSize);
 					}
 					catch (System.Exception e)
 					{

@@ -12,7 +12,7 @@ namespace rqo240H {
     Goo query=new Goo(rows) ;
     query.Sk("WarningCodes=500") ;
     string retElements=rows.GetInput("includeretelements") ;
-    lTq<string> retElementList=new lTq<string>() ;
+    SimpleList<string> retElementList=new SimpleList<string>() ;
     OperationBase.AddCommaSeparated(retElements,retElementList) ;
     int maxResults, pageSize ;
     Gui handler ;
@@ -28,7 +28,7 @@ namespace rqo240H {
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
         try {
-          pageSize=(int)GuD.r(pageSizeText) ;
+          pageSize=(int)InputParser.ToNumber(pageSizeText) ;
         } catch (System.Exception) {
           throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
         }
@@ -45,7 +45,7 @@ namespace rqo240H {
       if (!skip) {
         skip=TextHelper.IsEmpty(maxResultsText) ;
         if (!skip) {
-          maxResults=(int)GuD.r(maxResultsText) ;
+          maxResults=(int)InputParser.ToNumber(maxResultsText) ;
         }
         /// Page only if max rows is unlimited or larger than the page size
         skip=maxResults > 0 && !(maxResults > pageSize) ;
@@ -93,7 +93,7 @@ namespace rqo240H {
         }
 
         /// Register the query with the connection manager
-        OperationBase.queriesById.y(connectionGuid,query) ;
+        OperationBase.queriesById.Put(connectionGuid,query) ;
 
         /// Grab custom fields
         ce(rows,query) ;
@@ -190,7 +190,7 @@ namespace rqo240H {
       } else {
         /// Recall the paging query...
         /// No new query - get the stored data handle from the list of queries...
-        query=(Goo)OperationBase.queriesById.D(connectionGuid) ;
+        query=(Goo)OperationBase.queriesById.Get(connectionGuid) ;
         skip=pageSize <= 0 || !(query.M() > 0) ;
         if (!skip) {
           skip=maxResults <= 0 || rowCount < maxResults ;

@@ -30,7 +30,7 @@ namespace rqo240H {
         int maxResults=0 ;
         isEmpty=TextHelper.IsEmpty(rows.GetInput("maxresults")) ;
         if (!isEmpty) {
-          maxResults=(int)GuD.r(rows.GetInput("maxresults")) ;
+          maxResults=(int)InputParser.ToNumber(rows.GetInput("maxresults")) ;
         }
         request+=mJ(rows,maxResults) ;
       }

@@ -19,7 +19,7 @@ string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "transac
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 string includeRetElements=context.GetInput("includeretelements");
-lTq<string> retElements=new lTq<string>();
+SimpleList<string> retElements=new SimpleList<string>();
 OperationBase.AddCommaSeparated(includeRetElements,retElements);
 try{
 int maxResults=0;
@@ -29,7 +29,7 @@ string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
-pageSize=(int)GuD.r(pageSizeText);
+pageSize=(int)InputParser.ToNumber(pageSizeText);
 }catch(System.Exception){
 throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
@@ -40,7 +40,7 @@ pageSize=0;
 }
 if(pageSize>0){
 if(!TextHelper.IsEmpty(maxResultsText)){
-maxResults=(int)GuD.r(maxResultsText);
+maxResults=(int)InputParser.ToNumber(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
 request.F(pageSize);
@@ -58,7 +58,7 @@ throw CodedErrors.Create("500", "Attempted to retrieve next page of results with
 }
 }
 if(isFirstPage){
-OperationBase.queriesById.y(connectionId,request);
+OperationBase.queriesById.Put(connectionId,request);
 ce(context,request);request.M(4);
 string referenceNumber=context.GetInput("referencenumber");
 string customerName=context.GetInput("customername");
@@ -134,7 +134,7 @@ if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
 CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)OperationBase.queriesById.D(connectionId);
+request=(Goo)OperationBase.queriesById.Get(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 CloseQuery(context,request,connectionId);

@@ -21,7 +21,7 @@ string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
-pageSize=(int)GuD.r(pageSizeText);
+pageSize=(int)InputParser.ToNumber(pageSizeText);
 }catch(System.Exception){
 throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
@@ -32,7 +32,7 @@ pageSize=0;
 }
 if(pageSize>0){
 if(!TextHelper.IsEmpty(maxResultsText)){
-maxResults=(int)GuD.r(maxResultsText);
+maxResults=(int)InputParser.ToNumber(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
 request.F(pageSize);
@@ -66,7 +66,7 @@ LogRequest(context,"Item Get Request:", getRequest.Hq());
 this.F(context, getRequest);
 return;
 }
-OperationBase.queriesById.y(connectionId,request);
+OperationBase.queriesById.Put(connectionId,request);
 ce(context,request);request.M(18);
 string startModifiedDate=mr(context,context.GetInput("startdate"));
 string endModifiedDate=mr(context,context.GetInput("enddate"));
@@ -140,7 +140,7 @@ if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
 CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)OperationBase.queriesById.D(connectionId);
+request=(Goo)OperationBase.queriesById.Get(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 CloseQuery(context,request,connectionId);

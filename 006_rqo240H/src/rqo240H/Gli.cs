@@ -21,7 +21,7 @@ string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
-pageSize=(int)GuD.r(pageSizeText);
+pageSize=(int)InputParser.ToNumber(pageSizeText);
 }catch(System.Exception){
 throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
@@ -32,7 +32,7 @@ pageSize=0;
 }
 if(pageSize>0){
 if(!TextHelper.IsEmpty(maxResultsText)){
-maxResults=(int)GuD.r(maxResultsText);
+maxResults=(int)InputParser.ToNumber(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
 request.F(pageSize);
@@ -50,7 +50,7 @@ throw CodedErrors.Create("500", "Attempted to retrieve next page of results with
 }
 }
 if(isFirstPage){
-OperationBase.queriesById.y(connectionId,request);
+OperationBase.queriesById.Put(connectionId,request);
 ce(context,request);request.M(13);
 string referenceNumber=context.GetInput("referencenumber");
 string customerName=context.GetInput("customername");
@@ -94,9 +94,9 @@ context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.Q()>0)||(outputItem.Equals("linkedtxn")&&row.b()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
-i(context,row,rowCount+"", new lTq<string>());
+i(context,row,rowCount+"", new SimpleList<string>());
 }else{
-i(context,row,"", new lTq<string>());
+i(context,row,"", new SimpleList<string>());
 }
 }else if (request.M()>0){
 context.SetValue("rows@next",Convert.ToString(rowCount));
@@ -107,7 +107,7 @@ if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
 CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)OperationBase.queriesById.D(connectionId);
+request=(Goo)OperationBase.queriesById.Get(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 CloseQuery(context,request,connectionId);
@@ -126,7 +126,7 @@ context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.Q()>0)||(outputItem.Equals("linkedtxn")&&row.b()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
-i(context,row,rowCount+"", new lTq<string>());
+i(context,row,rowCount+"", new SimpleList<string>());
 }else{
 this.G(context,row);
 }

@@ -17,7 +17,7 @@ namespace rqo240H
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
-			lTq<string> listIncludeRetElements = new lTq<string>();
+			SimpleList<string> listIncludeRetElements = new SimpleList<string>();
 			OperationBase.AddCommaSeparated(includeRetElements,listIncludeRetElements);			
 			try
 			{
@@ -30,7 +30,7 @@ namespace rqo240H
 				{
 					try
 					{
-						iPageSize=(int)GuD.r(pageSize);
+						iPageSize=(int)InputParser.ToNumber(pageSize);
 					}
 					catch (System.Exception e)
 					{	
@@ -46,7 +46,7 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(maxResults))
 					{
-						iMaxResults=(int)GuD.r(maxResults);
+						iMaxResults=(int)InputParser.ToNumber(maxResults);
 					}
 					if (iMaxResults<=0 || iMaxResults>iPageSize)
 					{
@@ -71,7 +71,7 @@ namespace rqo240H
 				}		
 				if (bExecute)
 				{	
-					OperationBase.queriesById.y(connectionGuid,rrMD4);
+					OperationBase.queriesById.Put(connectionGuid,rrMD4);
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(5);
@@ -155,7 +155,7 @@ namespace rqo240H
 				}
 				else
 				{
-						rrMD4=(Goo)OperationBase.queriesById.D(connectionGuid);							
+						rrMD4=(Goo)OperationBase.queriesById.Get(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)

@@ -15,7 +15,7 @@ namespace rqo240H
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
-			lTq<string> listIncludeRetElements = new lTq<string>();
+			SimpleList<string> listIncludeRetElements = new SimpleList<string>();
 			OperationBase.AddCommaSeparated(includeRetElements,listIncludeRetElements);			
 			try
 			{
@@ -28,7 +28,7 @@ namespace rqo240H
 				{
 					try
 					{
-						iPageSize=(int)GuD.r(pageSize);
+						iPageSize=(int)InputParser.ToNumber(pageSize);
 					}
 					catch (System.Exception ex)
 					{	
@@ -44,7 +44,7 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(maxResults))
 					{
-						iMaxResults=(int)GuD.r(maxResults);
+						iMaxResults=(int)InputParser.ToNumber(maxResults);
 					}
 					if (iMaxResults<=0 || iMaxResults>iPageSize)
 					{
@@ -67,7 +67,7 @@ namespace rqo240H
 						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
-				bool includeJobs=GuD.b(rsMetaData.GetInput("includeJobs"));
+				bool includeJobs=InputParser.ToBoolean(rsMetaData.GetInput("includeJobs"));
 				if (bExecute)
 				{
 					string tpmt=TextHelper.OrFallback(rsMetaData.GetInput("namematchtype"),"");
@@ -93,7 +93,7 @@ namespace rqo240H
 						e(rsMetaData,rrMD5);
 						return;
 					}
-					OperationBase.queriesById.y(connectionGuid,rrMD4);
+					OperationBase.queriesById.Put(connectionGuid,rrMD4);
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(12);
@@ -186,7 +186,7 @@ namespace rqo240H
 				}
 				else
 				{
-						rrMD4=(Goo)OperationBase.queriesById.D(connectionGuid);							
+						rrMD4=(Goo)OperationBase.queriesById.Get(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)

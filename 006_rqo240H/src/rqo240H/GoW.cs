@@ -49,8 +49,8 @@ namespace rqo240H {
          * together with the line ranges they occupy.
          */
         public void e(string request, string response) {
-            lVn header = new lVn();
-            lVn body = new lVn();
+            TextAppender header = new TextAppender();
+            TextAppender body = new TextAppender();
 
             int lineCount;
             int lastLine = 1;
@@ -69,30 +69,30 @@ namespace rqo240H {
                 }
             }
 
-            if (header.l() > 0) {
-                header.cP(" | ");
+            if (header.Length() > 0) {
+                header.Append(" | ");
             }
 
             if (wantRequest && TextHelper.IsEmpty(request) == false) {
                 firstLine += 2;
                 lineCount = TextHelper.Split(request, newLine).Length;
                 lastLine = firstLine + lineCount - 1;
-                header.cP("RequestLines=").cP(firstLine).cP(",").cP(lastLine);
-                body.cP(TextHelper.StubFileText(request)).cP(newLine).cP(newLine);
+                header.Append("RequestLines=").Append(firstLine).Append(",").Append(lastLine);
+                body.Append(TextHelper.StubFileText(request)).Append(newLine).Append(newLine);
             } else {
-                header.cP("RequestLines=-1,-1");
+                header.Append("RequestLines=-1,-1");
             }
 
             if (wantResponse && TextHelper.IsEmpty(response) == false) {
                 firstLine = lastLine + 2;
                 lineCount = TextHelper.Split(response, newLine).Length;
                 lastLine = firstLine + lineCount - 1;
-                header.cP(" | ").cP("ResponseLines=").cP(firstLine).cP(",").cP(lastLine);
-                body.cP(TextHelper.StubFileText(response)).cP(newLine).cP(newLine);
+                header.Append(" | ").Append("ResponseLines=").Append(firstLine).Append(",").Append(lastLine);
+                body.Append(TextHelper.StubFileText(response)).Append(newLine).Append(newLine);
             } else {
-                header.cP(" | ").cP("ResponseLines=-1,-1");
+                header.Append(" | ").Append("ResponseLines=-1,-1");
             }
-            header.cP(" | ").cP("NextData=").cP(lastLine + 3).cP(newLine);
+            header.Append(" | ").Append("NextData=").Append(lastLine + 3).Append(newLine);
 
             Woi.T(config, header.ToString(), filePath, 2, true);
             Woi.T(config, body.ToString(), filePath, 2, true);
@@ -196,16 +196,16 @@ namespace rqo240H {
                 string lower = text.ToLower();
 
                 if (lower.StartsWith("requestlines=")) {
-                    text = lVc.p(text, 13);
+                    text = StringParts.From(text, 13);
                     if (text.IndexOf(",") > 0) {
-                        requestStart = TextHelper.ToInt(lVc.i(text, 0, text.IndexOf(",")).Trim());
-                        requestEnd = TextHelper.ToInt(lVc.p(text, text.IndexOf(",") + 1).Trim());
+                        requestStart = TextHelper.ToInt(StringParts.Between(text, 0, text.IndexOf(",")).Trim());
+                        requestEnd = TextHelper.ToInt(StringParts.From(text, text.IndexOf(",") + 1).Trim());
                     }
                 } else if (lower.StartsWith("responselines=")) {
-                    text = lVc.p(text, 14);
+                    text = StringParts.From(text, 14);
                     if (text.IndexOf(",") > 0) {
-                        responseStart = TextHelper.ToInt(lVc.i(text, 0, text.IndexOf(",")).Trim());
-                        responseEnd = TextHelper.ToInt(lVc.p(text, text.IndexOf(",") + 1).Trim());
+                        responseStart = TextHelper.ToInt(StringParts.Between(text, 0, text.IndexOf(",")).Trim());
+                        responseEnd = TextHelper.ToInt(StringParts.From(text, text.IndexOf(",") + 1).Trim());
                     }
                 }
             }
@@ -215,12 +215,12 @@ namespace rqo240H {
          * Collects the file's requestdata
          */
         private string CollectRequestLines() {
-            lVn builder = new lVn();
+            TextAppender builder = new TextAppender();
 
             if (requestEnd > requestStart - 1 && requestStart - 1 > -1 && requestEnd <= fileLines.Length) {
                 for (int i = requestStart - 1; i < requestEnd; i++) {
-                    builder.cP(fileLines[i]);
-                    builder.cP("\r\n");
+                    builder.Append(fileLines[i]);
+                    builder.Append("\r\n");
                 }
             }
             else {
@@ -236,12 +236,12 @@ namespace rqo240H {
         * Collects the file's responsedata
         */
         private string CollectResponseLines() {
-            lVn builder = new lVn();
+            TextAppender builder = new TextAppender();
 
             if (responseEnd > responseStart - 1 && responseStart - 1 > -1 && responseEnd <= fileLines.Length) {
                 for (int i = responseStart - 1; i < responseEnd; i++) {
-                    builder.cP(fileLines[i]);
-                    builder.cP("\r\n");
+                    builder.Append(fileLines[i]);
+                    builder.Append("\r\n");
                 }
             }
             else {

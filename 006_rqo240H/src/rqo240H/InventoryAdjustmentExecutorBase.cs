@@ -165,7 +165,7 @@ namespace rqo240H {
                     // Clears any existing lines so that add mode starts with an empty list.
                     oRows.x();
             }
-            lTq<string> oIterKeys = new lTq<string>();
+            SimpleList<string> oIterKeys = new SimpleList<string>();
             String updalineids = "";
             for (int i = 0; i < numItems; i++)
             {
@@ -355,9 +355,9 @@ namespace rqo240H {
         /// Copies the saved record's header fields to the output. An empty oSet means all fields;
         /// otherwise only the qbXML element names it contains are written.
         /// </summary>
-        private void M(OperationContext pi, lqD oRows, lTq<string> oSet)
+        private void M(OperationContext pi, lqD oRows, SimpleList<string> oSet)
         {
-          int setSize = oSet.i();
+          int setSize = oSet.Size();
           if (setSize == 0  || oSet.Contains("TxnID")){
             pi.SetValue("id", oRows.z());}
           
@@ -422,7 +422,7 @@ namespace rqo240H {
         /// Writes line fields. With perLine each line becomes its own output row at index 0 along
         /// with the header; otherwise all lines go into one row at indexes 0, 1, 2 and so on.
         /// </summary>
-        private void y(OperationContext pi, lqD oRows, bool perLine, string nextRow, lTq<string> fieldSet) {
+        private void y(OperationContext pi, lqD oRows, bool perLine, string nextRow, SimpleList<string> fieldSet) {
 
           int index = -1;
           for (int iter = 0; iter < oRows.O(); iter++)
@@ -472,10 +472,10 @@ namespace rqo240H {
         }
 
         protected internal void r(OperationContext pi, lqD oRows) {
-            this.V(pi, oRows,new lTq<string>());
+            this.V(pi, oRows,new SimpleList<string>());
         }
 
-        protected internal void V(OperationContext pi, lqD oRows, lTq<string> fieldSet) {
+        protected internal void V(OperationContext pi, lqD oRows, SimpleList<string> fieldSet) {
             this.h(pi, oRows, "", fieldSet);
         }
 
@@ -483,7 +483,7 @@ namespace rqo240H {
       /// outputitem=lineitem gives one row per line; any other value gives one row that holds the
       /// header and every line.
       /// </summary>
-      protected internal void h(OperationContext pi, lqD oRows, string nextRow, lTq<string> fieldSet)
+      protected internal void h(OperationContext pi, lqD oRows, string nextRow, SimpleList<string> fieldSet)
       {
             try
             {

@@ -85,14 +85,14 @@ namespace rqo240H {
 		}
 
 		protected internal void l(OperationContext request, lZx invoice, CultureInfo culture) {
-			l(request, invoice, "", new lTq<string>(), culture);
+			l(request, invoice, "", new SimpleList<string>(), culture);
 		}
 
 		/// <summary>
 		/// Writes the invoice as one row, its lines as itemlineid#, itemname#, itemid#, itemdescription#, itemquantity#,
 		/// itemrate#, itemamount#; amounts in the culture given. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void l(OperationContext request, lZx invoice, string next, lTq<string> columns, CultureInfo culture) {
+		protected internal void l(OperationContext request, lZx invoice, string next, SimpleList<string> columns, CultureInfo culture) {
 			request.SetValue("id", invoice.GetId());
 			request.SetValue("editsequence", invoice.GetEditSequence());
 			request.SetValue("timecreated", invoice.GetTimeCreated());

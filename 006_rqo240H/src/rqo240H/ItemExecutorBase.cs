@@ -18,7 +18,7 @@ namespace rqo240H {
 
 		protected internal void T(OperationContext request, lZD item) {
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				item.SetIsActive(GuD.b(request.GetInput("isactive")));
+				item.SetIsActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			string description = request.GetInput("description");
 			string price = request.GetInput("price");

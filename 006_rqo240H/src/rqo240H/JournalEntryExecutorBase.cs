@@ -467,15 +467,15 @@ namespace rqo240H
     #region fill
     protected internal void D(OperationContext paramExecuteInfo, lZK paramResponse) 
     { 
-        h(paramExecuteInfo, paramResponse, new lTq<String>());
+        h(paramExecuteInfo, paramResponse, new SimpleList<String>());
     }
 
-    protected internal void h (OperationContext paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols) 
+    protected internal void h (OperationContext paramExecuteInfo, lZK paramResponse, SimpleList<String> paramSelectCols) 
     { 
         D(paramExecuteInfo, paramResponse, "", paramSelectCols);
     }
 
-    protected internal void D (OperationContext paramExecuteInfo, lZK paramResponse, String nextPath, lTq<String> paramSelectCols) 
+    protected internal void D (OperationContext paramExecuteInfo, lZK paramResponse, String nextPath, SimpleList<String> paramSelectCols) 
 	{
 		try
 		{
@@ -501,10 +501,10 @@ namespace rqo240H
 		}
 	}
 	
-	    private void fillHeaderAttribute(OperationContext paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols)
+	    private void fillHeaderAttribute(OperationContext paramExecuteInfo, lZK paramResponse, SimpleList<String> paramSelectCols)
 		{
 		    // fill non-line items
-		    bool isSelectAll = paramSelectCols.i() == 0;
+		    bool isSelectAll = paramSelectCols.Size() == 0;
 		    // 1. TxnID,
 		    if (isSelectAll || paramSelectCols.Contains("TxnID"))
 		    {
@@ -584,7 +584,7 @@ namespace rqo240H
 		    WriteCustomFields(paramExecuteInfo, paramResponse.HX());
 		}
 		
-	    private void fill(OperationContext paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, lTq<String> paramSelectCols)
+	    private void fill(OperationContext paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, SimpleList<String> paramSelectCols)
 		{ 
 			bool isFirstRowValid = true;
 			bool isSecondRowValid = true;

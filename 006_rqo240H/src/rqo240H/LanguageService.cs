@@ -46,7 +46,7 @@ internal class LanguageService {
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
 		QueryItem item = ExecutorBase.registry.QueryItemFor(operation);
 		if (item != null && !statement.IsProcedureCall() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
-			QueryItemContext read = new QueryItemContext { Columns = new Wii<AttributeBag>(), Statement = statement };
+			QueryItemContext read = new QueryItemContext { Columns = new WalkableList<AttributeBag>(), Statement = statement };
 			foreach (ColumnInfo column in provider.GetColumns(null, null, parsed.TableName(), null)) read.Columns.Add(column.Row());
 			foreach (string name in item.Names()) query.Set(name, item.ValueOf(name, read));
 		}

@@ -73,7 +73,7 @@ namespace rqo240H
 				throw CodedErrors.Create("500", "The count of property and propertyvalue doesn't match!");
 			}
 			//#endregion
-			lVl xmlRoot = new lVl();
+			RequestNode xmlRoot = new RequestNode();
 			xmlRoot.Add("Root");
 			for (int i = 0; i < propCount; i++)
 			{
@@ -227,10 +227,10 @@ namespace rqo240H
 		/// request on qbResult, keyed by the child name without any "#" suffix. Depth 1 writes no
 		/// tags of its own, so only depth 2 and deeper emit elements.
 		/// </summary>
-		private string BuildXml(RawRequestWrapper qbResult, lVl aNode, int depth)
+		private string BuildXml(RawRequestWrapper qbResult, RequestNode aNode, int depth)
 		{
-			lVn sb = new lVn();
-			String currObjStr = (String)aNode.i(0);
+			TextAppender sb = new TextAppender();
+			String currObjStr = (String)aNode.Get(0);
 			int dIdx = currObjStr.IndexOf("#");
 			if (dIdx > 0)
 			{
@@ -238,29 +238,29 @@ namespace rqo240H
 			}
 			if (depth > 1)
 			{
-				sb.cP("<");
-				sb.cP(currObjStr);
-				sb.cP(">");
+				sb.Append("<");
+				sb.Append(currObjStr);
+				sb.Append(">");
 			}
-			for (int i = 1; i < aNode.s(); i++)
+			for (int i = 1; i < aNode.Size(); i++)
 			{
 				if (depth == 0)
 				{
 					// The buffer is reset for each top-level child so that each entry holds only
 					// its own XML.
-					sb = new lVn();
+					sb = new TextAppender();
 				}
-				if (aNode.i(i) is lVl)
+				if (aNode.Get(i) is RequestNode)
 				{
-					sb.cP(BuildXml(qbResult, (lVl)aNode.i(i), depth + 1));
+					sb.Append(BuildXml(qbResult, (RequestNode)aNode.Get(i), depth + 1));
 				}
 				else
 				{
-					sb.cP(aNode.i(i));
+					sb.Append(aNode.Get(i));
 				}
 				if (depth == 0)
 				{
-					String qbResObjStr = (String)((lVl)aNode.i(i)).i(0);
+					String qbResObjStr = (String)((RequestNode)aNode.Get(i)).Get(0);
 					dIdx = qbResObjStr.IndexOf("#");
 					if (dIdx > 0)
 					{
@@ -271,9 +271,9 @@ namespace rqo240H
 			}
 			if (depth > 1)
 			{
-				sb.cP("</");
-				sb.cP(currObjStr);
-				sb.cP(">");
+				sb.Append("</");
+				sb.Append(currObjStr);
+				sb.Append(">");
 			}
 			return sb.ToString();
 		}
@@ -283,18 +283,18 @@ namespace rqo240H
 		/// reused, so shared prefixes merge. A new "#"-suffixed key is placed after the last
 		/// sibling with the same base, keeping repeated elements together.
 		/// </summary>
-		private void AddNode(lVl laNode, String[] parts, int idx, String value)
+		private void AddNode(RequestNode laNode, String[] parts, int idx, String value)
 		{
 			string key = parts[idx];
-			lVl currNode;
+			RequestNode currNode;
 			int currLevel = FindLastNode(laNode, key);
 			if (currLevel > 0)
 			{
-				currNode = (lVl)laNode.i(currLevel);
+				currNode = (RequestNode)laNode.Get(currLevel);
 			}
 			else
 			{
-				currNode = new lVl();
+				currNode = new RequestNode();
 				currNode.Add(key);
 				//#region Check if there is a '#' character in this key, then re-calc index
 				int hashPos = key.IndexOf("#");
@@ -313,7 +313,7 @@ namespace rqo240H
 					//#region Check if there are any items in current laNode, and replace
 					if (currLevel > 1)
 					{
-						laNode.p(currLevel, currNode);
+						laNode.Set(currLevel, currNode);
 					}
 					else
 					{
@@ -326,7 +326,7 @@ namespace rqo240H
 				//#region Check if there are any items in current laNode, and replace
 				if (currLevel > 1)
 				{
-					laNode.p(currLevel, currNode);
+					laNode.Set(currLevel, currNode);
 				}
 				else
 				{
@@ -337,7 +337,7 @@ namespace rqo240H
 			AddNode(currNode, parts, idx + 1, value);
 		}
 
-		private int FindLastNode(lVl qNode, String key)
+		private int FindLastNode(RequestNode qNode, String key)
 		{
 			///<Summary>Find the last occurrence of the specified key</Summary>
 			///<Param name='qNode'>The current XML Node</Param>
@@ -346,14 +346,14 @@ namespace rqo240H
 			int nodeIdx = 0;
 			// Position 0 holds the node name, so the search stops before it; 0 therefore means not
 			// found.
-			for (int i = qNode.s() - 1; i > 0; i--)
+			for (int i = qNode.Size() - 1; i > 0; i--)
 			{
-				if (qNode.i(i) is lVl)
+				if (qNode.Get(i) is RequestNode)
 				{
-					lVl iNode = (lVl)qNode.i(i);
-					if (iNode.s() > 0)
+					RequestNode iNode = (RequestNode)qNode.Get(i);
+					if (iNode.Size() > 0)
 					{
-						String name = (String)iNode.i(0);
+						String name = (String)iNode.Get(0);
 						if ((key.EndsWith("#") && name.StartsWith(key)) || name.Equals(key))
 						{
 							nodeIdx = i;

@@ -54,7 +54,7 @@ namespace rqo240H
         // rather than false.
         if (!TextHelper.IsEmpty(row.GetInput("isactive")))
         {
-          priceLevel.K(GuD.b(row.GetInput("isactive")));
+          priceLevel.K(InputParser.ToBoolean(row.GetInput("isactive")));
         }
         if (row.GetInput("pricelevelfixedpercentage") != null)
         {
@@ -176,7 +176,7 @@ namespace rqo240H
 
     protected internal void M(OperationContext row, GoG priceLevel, string text)
     {
-      this.s(row, priceLevel, text, new lTq<string>());
+      this.s(row, priceLevel, text, new SimpleList<string>());
     }
 
     /// <summary>
@@ -184,7 +184,7 @@ namespace rqo240H
     /// level with no items gives no row. Otherwise one row holds the header and every item under
     /// indexes 0, 1, 2 and so on.
     /// </summary>
-    protected internal void s(OperationContext row, GoG priceLevel, string text, lTq<string> columns)
+    protected internal void s(OperationContext row, GoG priceLevel, string text, SimpleList<string> columns)
     {
       this.LogResponse(row, null, priceLevel.HX());
       string text2 = row.GetInput("outputitem");
@@ -207,9 +207,9 @@ namespace rqo240H
     /// An empty column list means every column is output. The timestamps and the type are written
     /// whenever they have a value, whatever the list says.
     /// </summary>
-    private void N(OperationContext row, GoG priceLevel, lTq<string> columns)
+    private void N(OperationContext row, GoG priceLevel, SimpleList<string> columns)
     {
-      int num = columns.i();
+      int num = columns.Size();
       if (num == 0 || columns.Contains("ListID"))
       {
         row.SetValue("id", priceLevel.p());
@@ -267,7 +267,7 @@ namespace rqo240H
     /// With flag true, every item uses index 0 and is flushed as its own row. With flag false,
     /// indexes run 0..n-1 in one row, e.g. three items give indexes 0, 1 and 2.
     /// </summary>
-    private void T(OperationContext row, GoG priceLevel, bool flag, string text, lTq<string> columns)
+    private void T(OperationContext row, GoG priceLevel, bool flag, string text, SimpleList<string> columns)
     {
       int num = -1;
       for (int i = 0; i < priceLevel.Q(); i++)

@@ -59,7 +59,7 @@ namespace rqo240H {
                     batchRequest = customer.Hq();
                     // Keeps only the text from <CustomerAddRq> up to </QBXMLMsgsRq>, so several
                     // adds can be joined into one batch aggregate.
-                    batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<CustomerAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+                    batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<CustomerAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
                     request.SetValue("QBBatchRequestAggregate", batchRequest);
                     request.EndRow();
                 } else {

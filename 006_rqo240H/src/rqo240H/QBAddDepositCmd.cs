@@ -44,7 +44,7 @@ namespace rqo240H {
                     string batchRequest = deposit.Hq();
                     // Cuts from <DepositAddRq> up to </QBXMLMsgsRq> so the request can be merged
                     // into a batch.
-                    batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<DepositAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+                    batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<DepositAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
                     request.SetValue("QBBatchRequestAggregate", batchRequest);
                     request.EndRow();
                 } else {

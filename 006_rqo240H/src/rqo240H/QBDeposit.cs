@@ -277,16 +277,16 @@ namespace rqo240H {
             }
         }
         protected internal void T(OperationContext request, lKK deposit) {
-            OutputDeposit(request, deposit, new lTq<string>());
+            OutputDeposit(request, deposit, new SimpleList<string>());
         }
-        protected internal void OutputDeposit(OperationContext request, lKK deposit, lTq<string> elements) {
+        protected internal void OutputDeposit(OperationContext request, lKK deposit, SimpleList<string> elements) {
             OutputDeposit(request, deposit, "", elements);
         }
         /// <summary>
         /// With outputitem=lineitem, one row is written per line item, each repeating the header
         /// fields. Otherwise one row holds the header and all lines numbered.
         /// </summary>
-        protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, lTq<string> elements) {
+        protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, SimpleList<string> elements) {
             LogResponse(request, null, deposit.HX());
             string outputItem = request.GetInput("outputitem");
             if (TextHelper.IsEmpty(outputItem) || !outputItem.Equals("lineitem")) {
@@ -299,10 +299,10 @@ namespace rqo240H {
                 this.WriteLineItems(request, deposit, true, rowsNext, elements);
             }
         }
-        private void WriteDepositFields(OperationContext request, lKK deposit, lTq<string> elements) {
+        private void WriteDepositFields(OperationContext request, lKK deposit, SimpleList<string> elements) {
             // An empty elements list means all fields. Otherwise only the fields whose return
             // element was requested are written.
-            if (elements.i() == 0 || elements.Contains("CashBackInfoRet")) {
+            if (elements.Size() == 0 || elements.Contains("CashBackInfoRet")) {
                 request.SetValue("cashbackaccount", deposit.G());
                 request.SetValue("cashbackaccountid", deposit.l());
                 if (!TextHelper.IsEmpty(deposit.u())) {
@@ -311,45 +311,45 @@ namespace rqo240H {
                 request.SetValue("cashbackid", deposit.T());
                 request.SetValue("cashbackmemo", deposit.V());
             }
-            if (elements.i() == 0 || elements.Contains("DepositToAccountRef")) {
+            if (elements.Size() == 0 || elements.Contains("DepositToAccountRef")) {
                 request.SetValue("deposittoaccountid", deposit.x());
                 request.SetValue("deposittoaccount", deposit.e());
             }
-            if (elements.i() == 0 || elements.Contains("CurrencyRef")) {
+            if (elements.Size() == 0 || elements.Contains("CurrencyRef")) {
                 request.SetValue("currencyid", deposit.Sk("CurrencyId"));
                 request.SetValue("currencyname", deposit.Sk("CurrencyName"));
             }
-            if (elements.i() == 0 || elements.Contains("TxnID")) {
+            if (elements.Size() == 0 || elements.Contains("TxnID")) {
                 request.SetValue("id", deposit.F());
             }
-            if (elements.i() == 0 || elements.Contains("Memo")) {
+            if (elements.Size() == 0 || elements.Contains("Memo")) {
                 request.SetValue("memo", deposit.D());
             }
             // The && binds before the ||, so with no element filter totaldeposit is written even
             // when empty. Only the filtered case checks for a value.
-            if (elements.i() == 0 || elements.Contains("DepositTotal") && !TextHelper.IsEmpty(deposit.M())) {
+            if (elements.Size() == 0 || elements.Contains("DepositTotal") && !TextHelper.IsEmpty(deposit.M())) {
                 request.SetValue("totaldeposit", deposit.M());
             }
-            if (elements.i() == 0 || elements.Contains("TxnNumber")) {
+            if (elements.Size() == 0 || elements.Contains("TxnNumber")) {
                 request.SetValue("txnnumber", deposit.Sk("TransactionNumber"));
             }
-            if (elements.i() == 0 || elements.Contains("ExchangeRate") && !TextHelper.IsEmpty(deposit.Sk("ExchangeRate"))) {
+            if (elements.Size() == 0 || elements.Contains("ExchangeRate") && !TextHelper.IsEmpty(deposit.Sk("ExchangeRate"))) {
                 request.SetValue("exchangerate", deposit.Sk("ExchangeRate") ?? "");
             }
-            if (elements.i() == 0 || elements.Contains("DepositLineRet")) {
+            if (elements.Size() == 0 || elements.Contains("DepositLineRet")) {
                 request.SetValue("itemcount", string.Concat(deposit.y()));
             }
-            if ((elements.i() == 0 || elements.Contains("TxnDate")) && !TextHelper.IsEmpty(deposit.K())) {
+            if ((elements.Size() == 0 || elements.Contains("TxnDate")) && !TextHelper.IsEmpty(deposit.K())) {
                 request.SetValue("date", deposit.K());
             }
-            if ((elements.i() == 0 || elements.Contains("TimeCreated")) && !TextHelper.IsEmpty(deposit.Sk("TimeCreated"))) {
+            if ((elements.Size() == 0 || elements.Contains("TimeCreated")) && !TextHelper.IsEmpty(deposit.Sk("TimeCreated"))) {
                 request.SetValue("timecreated", deposit.Sk("TimeCreated"));
             }
-            if ((elements.i() == 0 || elements.Contains("TimeModified")) && !TextHelper.IsEmpty(deposit.Sk("TimeModified"))) {
+            if ((elements.Size() == 0 || elements.Contains("TimeModified")) && !TextHelper.IsEmpty(deposit.Sk("TimeModified"))) {
                 request.SetValue("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
-            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
+            if ((elements.Size() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
                 request.SetValue("ItemAggregate", ExtractElements(deposit.HX(), "DepositLineRet"));
             }
             this.WriteCustomFields(request, deposit.HX());
@@ -358,7 +358,7 @@ namespace rqo240H {
         /// In single-row mode outputIndex counts 1, 2, 3 across lines. In row-per-line mode it
         /// stays 0, so every row uses unnumbered columns.
         /// </summary>
-        private void WriteLineItems(OperationContext request, lKK deposit, bool rowPerLineItem, string rowsNext, lTq<string> elements) {
+        private void WriteLineItems(OperationContext request, lKK deposit, bool rowPerLineItem, string rowsNext, SimpleList<string> elements) {
             int outputIndex = 0;
             for (int i = 0; i < deposit.y(); i++) {
                 if (rowPerLineItem) {

@@ -3,7 +3,7 @@ namespace rqo240H {
 /// A query item: the values (such as "QueryXML") it works out from a SQL statement, by name.
 /// </summary>
 internal abstract class QueryItem {
-	public abstract Wii<string> Names();
+	public abstract WalkableList<string> Names();
 	public abstract string ValueOf(string name, QueryItemContext context);
 }
 
@@ -11,8 +11,8 @@ internal abstract class QueryItem {
 /// The base query item: no names of its own, and "" for any name.
 /// </summary>
 internal class BaseQueryItem : QueryItem {
-	public override Wii<string> Names() {
-		return new Wii<string>();
+	public override WalkableList<string> Names() {
+		return new WalkableList<string>();
 	}
 	public override string ValueOf(string name, QueryItemContext context) {
 		return "";
@@ -31,16 +31,16 @@ internal abstract class QueryItemFactory {
 /// parameters (Parameters).
 /// </summary>
 internal class QueryItemContext {
-	public Wii<AttributeBag> Columns;
+	public WalkableList<AttributeBag> Columns;
 	public ParsedStatement Statement;
-	public Wii<Literal> Parameters;
+	public WalkableList<Literal> Parameters;
 }
 
 /// <summary>
 /// The value a comparison of the WHERE clause compares with, as text (parameters are bound in the statement).
 /// </summary>
 internal static class ComparisonValues {
-	public static string ValueText(ComparisonExpression comparison, Wii<Literal> parameters) {
+	public static string ValueText(ComparisonExpression comparison, WalkableList<Literal> parameters) {
 		return comparison.Right().Value().Format("");
 	}
 }

@@ -1336,197 +1336,197 @@ internal sealed partial class QuickBooksConnectionProperties : ConnectionPropert
   /// <summary>
   /// Gets all values in a collection.
   /// </summary>
-  public override void Export(lVj properties) {
+  public override void Export(LookupTable properties) {
     // A key is added only if the collection does not already hold it, so values the caller put
     // there first are kept. Each value is passed as text: booleans become "True" or "False", and
     // integers use the current culture's format.
     if (!properties.ContainsKey(TextHelper.gj("ApplicationName"))) {
       // ToString is called on every string field. The setter stores Convert.ToString results,
       // which are never null, so it does not throw for values that came in through it.
-      properties.y(TextHelper.gw("ApplicationName"), this.applicationName.ToString());
+      properties.Put(TextHelper.gw("ApplicationName"), this.applicationName.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("AutoCache"))) {
-      properties.y(TextHelper.gw("AutoCache"), this.autoCache.ToString());
+      properties.Put(TextHelper.gw("AutoCache"), this.autoCache.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("BatchSize"))) {
-      properties.y(TextHelper.gw("BatchSize"), this.batchSize.ToString());
+      properties.Put(TextHelper.gw("BatchSize"), this.batchSize.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("BrowsableSchemas"))) {
-      properties.y(TextHelper.gw("BrowsableSchemas"), this.browsableSchemas.ToString());
+      properties.Put(TextHelper.gw("BrowsableSchemas"), this.browsableSchemas.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CacheConnection"))) {
-      properties.y(TextHelper.gw("CacheConnection"), this.cacheConnection.ToString());
+      properties.Put(TextHelper.gw("CacheConnection"), this.cacheConnection.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CacheDriver"))) {
-      properties.y(TextHelper.gw("CacheDriver"), this.cacheDriver.ToString());
+      properties.Put(TextHelper.gw("CacheDriver"), this.cacheDriver.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CacheLocation"))) {
-      properties.y(TextHelper.gw("CacheLocation"), this.cacheLocation.ToString());
+      properties.Put(TextHelper.gw("CacheLocation"), this.cacheLocation.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CacheMetadata"))) {
-      properties.y(TextHelper.gw("CacheMetadata"), this.cacheMetadata.ToString());
+      properties.Put(TextHelper.gw("CacheMetadata"), this.cacheMetadata.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CacheProvider"))) {
-      properties.y(TextHelper.gw("CacheProvider"), this.cacheProvider.ToString());
+      properties.Put(TextHelper.gw("CacheProvider"), this.cacheProvider.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CacheTolerance"))) {
-      properties.y(TextHelper.gw("CacheTolerance"), this.cacheTolerance.ToString());
+      properties.Put(TextHelper.gw("CacheTolerance"), this.cacheTolerance.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CompanyFile"))) {
-      properties.y(TextHelper.gw("CompanyFile"), this.companyFile.ToString());
+      properties.Put(TextHelper.gw("CompanyFile"), this.companyFile.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ConnectDirectly"))) {
-      properties.y(TextHelper.gw("ConnectDirectly"), this.connectDirectly.ToString());
+      properties.Put(TextHelper.gw("ConnectDirectly"), this.connectDirectly.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("CustomFieldMode"))) {
-      properties.y(TextHelper.gw("CustomFieldMode"), this.customFieldMode.ToString());
+      properties.Put(TextHelper.gw("CustomFieldMode"), this.customFieldMode.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("DefaultDomain"))) {
-      properties.y(TextHelper.gw("DefaultDomain"), this.defaultDomain.ToString());
+      properties.Put(TextHelper.gw("DefaultDomain"), this.defaultDomain.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("DelayAfterClose"))) {
-      properties.y(TextHelper.gw("DelayAfterClose"), this.delayAfterClose.ToString());
+      properties.Put(TextHelper.gw("DelayAfterClose"), this.delayAfterClose.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("EnableForeignKeyDetection"))) {
-      properties.y(TextHelper.gw("EnableForeignKeyDetection"), this.enableForeignKeyDetection.ToString());
+      properties.Put(TextHelper.gw("EnableForeignKeyDetection"), this.enableForeignKeyDetection.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("FirewallPassword"))) {
-      properties.y(TextHelper.gw("FirewallPassword"), this.firewallPassword.ToString());
+      properties.Put(TextHelper.gw("FirewallPassword"), this.firewallPassword.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("FirewallPort"))) {
-      properties.y(TextHelper.gw("FirewallPort"), this.firewallPort.ToString());
+      properties.Put(TextHelper.gw("FirewallPort"), this.firewallPort.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("FirewallServer"))) {
-      properties.y(TextHelper.gw("FirewallServer"), this.firewallServer.ToString());
+      properties.Put(TextHelper.gw("FirewallServer"), this.firewallServer.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("FirewallType"))) {
-      properties.y(TextHelper.gw("FirewallType"), this.firewallType.ToString());
+      properties.Put(TextHelper.gw("FirewallType"), this.firewallType.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("FirewallUser"))) {
-      properties.y(TextHelper.gw("FirewallUser"), this.firewallUser.ToString());
+      properties.Put(TextHelper.gw("FirewallUser"), this.firewallUser.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("IncludeDualTable"))) {
-      properties.y(TextHelper.gw("IncludeDualTable"), this.includeDualTable.ToString());
+      properties.Put(TextHelper.gw("IncludeDualTable"), this.includeDualTable.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("IncludeLineItems"))) {
-      properties.y(TextHelper.gw("IncludeLineItems"), this.includeLineItems.ToString());
+      properties.Put(TextHelper.gw("IncludeLineItems"), this.includeLineItems.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("IncludeLinkedTxns"))) {
-      properties.y(TextHelper.gw("IncludeLinkedTxns"), this.includeLinkedTxns.ToString());
+      properties.Put(TextHelper.gw("IncludeLinkedTxns"), this.includeLinkedTxns.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("LimitKeySize"))) {
-      properties.y(TextHelper.gw("LimitKeySize"), this.limitKeySize.ToString());
+      properties.Put(TextHelper.gw("LimitKeySize"), this.limitKeySize.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Location"))) {
-      properties.y(TextHelper.gw("Location"), this.location.ToString());
+      properties.Put(TextHelper.gw("Location"), this.location.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Logfile"))) {
-      properties.y(TextHelper.gw("Logfile"), this.logfile.ToString());
+      properties.Put(TextHelper.gw("Logfile"), this.logfile.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("LogModules"))) {
-      properties.y(TextHelper.gw("LogModules"), this.logModules.ToString());
+      properties.Put(TextHelper.gw("LogModules"), this.logModules.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MapBigintToVarchar"))) {
-      properties.y(TextHelper.gw("MapBigintToVarchar"), this.mapBigintToVarchar.ToString());
+      properties.Put(TextHelper.gw("MapBigintToVarchar"), this.mapBigintToVarchar.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MapToInt"))) {
-      properties.y(TextHelper.gw("MapToInt"), this.mapToInt.ToString());
+      properties.Put(TextHelper.gw("MapToInt"), this.mapToInt.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MapToLongVarchar"))) {
-      properties.y(TextHelper.gw("MapToLongVarchar"), this.mapToLongVarchar.ToString());
+      properties.Put(TextHelper.gw("MapToLongVarchar"), this.mapToLongVarchar.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MapToWVarchar"))) {
-      properties.y(TextHelper.gw("MapToWVarchar"), this.mapToWVarchar.ToString());
+      properties.Put(TextHelper.gw("MapToWVarchar"), this.mapToWVarchar.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MaximumColumnSize"))) {
-      properties.y(TextHelper.gw("MaximumColumnSize"), this.maximumColumnSize.ToString());
+      properties.Put(TextHelper.gw("MaximumColumnSize"), this.maximumColumnSize.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MaxLogFileCount"))) {
-      properties.y(TextHelper.gw("MaxLogFileCount"), this.maxLogFileCount.ToString());
+      properties.Put(TextHelper.gw("MaxLogFileCount"), this.maxLogFileCount.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MaxLogFileSize"))) {
-      properties.y(TextHelper.gw("MaxLogFileSize"), this.maxLogFileSize.ToString());
+      properties.Put(TextHelper.gw("MaxLogFileSize"), this.maxLogFileSize.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("MaxRows"))) {
-      properties.y(TextHelper.gw("MaxRows"), this.maxRows.ToString());
+      properties.Put(TextHelper.gw("MaxRows"), this.maxRows.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Offline"))) {
-      properties.y(TextHelper.gw("Offline"), this.offline.ToString());
+      properties.Put(TextHelper.gw("Offline"), this.offline.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Other"))) {
-      properties.y(TextHelper.gw("Other"), this.other.ToString());
+      properties.Put(TextHelper.gw("Other"), this.other.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Pagesize"))) {
-      properties.y(TextHelper.gw("Pagesize"), this.pagesize.ToString());
+      properties.Put(TextHelper.gw("Pagesize"), this.pagesize.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Password"))) {
-      properties.y(TextHelper.gw("Password"), this.password.ToString());
+      properties.Put(TextHelper.gw("Password"), this.password.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxyAuthScheme"))) {
-      properties.y(TextHelper.gw("ProxyAuthScheme"), this.proxyAuthScheme.ToString());
+      properties.Put(TextHelper.gw("ProxyAuthScheme"), this.proxyAuthScheme.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxyAutoDetect"))) {
-      properties.y(TextHelper.gw("ProxyAutoDetect"), this.proxyAutoDetect.ToString());
+      properties.Put(TextHelper.gw("ProxyAutoDetect"), this.proxyAutoDetect.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxyExceptions"))) {
-      properties.y(TextHelper.gw("ProxyExceptions"), this.proxyExceptions.ToString());
+      properties.Put(TextHelper.gw("ProxyExceptions"), this.proxyExceptions.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxyPassword"))) {
-      properties.y(TextHelper.gw("ProxyPassword"), this.proxyPassword.ToString());
+      properties.Put(TextHelper.gw("ProxyPassword"), this.proxyPassword.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxyPort"))) {
-      properties.y(TextHelper.gw("ProxyPort"), this.proxyPort.ToString());
+      properties.Put(TextHelper.gw("ProxyPort"), this.proxyPort.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxyServer"))) {
-      properties.y(TextHelper.gw("ProxyServer"), this.proxyServer.ToString());
+      properties.Put(TextHelper.gw("ProxyServer"), this.proxyServer.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxySSLType"))) {
-      properties.y(TextHelper.gw("ProxySSLType"), this.proxySslType.ToString());
+      properties.Put(TextHelper.gw("ProxySSLType"), this.proxySslType.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("ProxyUser"))) {
-      properties.y(TextHelper.gw("ProxyUser"), this.proxyUser.ToString());
+      properties.Put(TextHelper.gw("ProxyUser"), this.proxyUser.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("PseudoColumns"))) {
-      properties.y(TextHelper.gw("PseudoColumns"), this.pseudoColumns.ToString());
+      properties.Put(TextHelper.gw("PseudoColumns"), this.pseudoColumns.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("QBXMLVersion"))) {
-      properties.y(TextHelper.gw("QBXMLVersion"), this.qbxmlVersion.ToString());
+      properties.Put(TextHelper.gw("QBXMLVersion"), this.qbxmlVersion.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Readonly"))) {
-      properties.y(TextHelper.gw("Readonly"), this.readOnly.ToString());
+      properties.Put(TextHelper.gw("Readonly"), this.readOnly.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("RTK"))) {
-      properties.y(TextHelper.gw("RTK"), this.DH.ToString());
+      properties.Put(TextHelper.gw("RTK"), this.DH.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("SSLServerCert"))) {
-      properties.y(TextHelper.gw("SSLServerCert"), this.sslServerCert.ToString());
+      properties.Put(TextHelper.gw("SSLServerCert"), this.sslServerCert.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Tables"))) {
-      properties.y(TextHelper.gw("Tables"), this.tables.ToString());
+      properties.Put(TextHelper.gw("Tables"), this.tables.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Timeout"))) {
-      properties.y(TextHelper.gw("Timeout"), this.timeout.ToString());
+      properties.Put(TextHelper.gw("Timeout"), this.timeout.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("UpperCaseIdentifiers"))) {
-      properties.y(TextHelper.gw("UpperCaseIdentifiers"), this.upperCaseIdentifiers.ToString());
+      properties.Put(TextHelper.gw("UpperCaseIdentifiers"), this.upperCaseIdentifiers.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("URL"))) {
-      properties.y(TextHelper.gw("URL"), this.url.ToString());
+      properties.Put(TextHelper.gw("URL"), this.url.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("User"))) {
-      properties.y(TextHelper.gw("User"), this.user.ToString());
+      properties.Put(TextHelper.gw("User"), this.user.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("UserDefinedViews"))) {
-      properties.y(TextHelper.gw("UserDefinedViews"), this.userDefinedViews.ToString());
+      properties.Put(TextHelper.gw("UserDefinedViews"), this.userDefinedViews.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("UseRDS"))) {
-      properties.y(TextHelper.gw("UseRDS"), this.useRds.ToString());
+      properties.Put(TextHelper.gw("UseRDS"), this.useRds.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Verbosity"))) {
-      properties.y(TextHelper.gw("Verbosity"), this.verbosity.ToString());
+      properties.Put(TextHelper.gw("Verbosity"), this.verbosity.ToString());
     }
     if (!properties.ContainsKey(TextHelper.gj("Views"))) {
-      properties.y(TextHelper.gw("Views"), this.views.ToString());
+      properties.Put(TextHelper.gw("Views"), this.views.ToString());
     }
   }
 

@@ -308,16 +308,16 @@ namespace rqo240H {
             }
         }
         protected internal void F(OperationContext c, ReceivePaymentWrapper jobj, System.String name) {
-            this.A(c, jobj, "", new lTq<string>());
+            this.A(c, jobj, "", new SimpleList<string>());
         }
-        protected internal void A(OperationContext c, ReceivePaymentWrapper jobj, System.String value, lTq<System.String> key) {
+        protected internal void A(OperationContext c, ReceivePaymentWrapper jobj, System.String value, SimpleList<System.String> key) {
             this.h(c, jobj, "", "", key);
         }
         /// <summary>
         /// When outputitem is applyto, one result row is produced per applied-to line. Otherwise a
         /// single row holds the header fields and the lines indexed from 0.
         /// </summary>
-        protected internal void h(OperationContext c, ReceivePaymentWrapper jobj, System.String value, System.String output, lTq<System.String> key) {
+        protected internal void h(OperationContext c, ReceivePaymentWrapper jobj, System.String value, System.String output, SimpleList<System.String> key) {
             LogResponse(c, null, jobj.HX());
             this.djn = true;
 
@@ -337,8 +337,8 @@ namespace rqo240H {
         /// An empty vs returns every field. Otherwise only the listed elements are returned.
         /// autoapply is always returned whenever its code is 1, 2 or 3.
         /// </summary>
-        private void A(OperationContext c, ReceivePaymentWrapper jobj, lTq<System.String> vs) {
-            int size = vs.i();
+        private void A(OperationContext c, ReceivePaymentWrapper jobj, SimpleList<System.String> vs) {
+            int size = vs.Size();
             if (size == 0 || vs.Contains("TxnID")) {
                 c.SetValue("id", jobj.uu());
             }
@@ -408,7 +408,7 @@ namespace rqo240H {
         /// repeating the header fields. Otherwise size counts up from -1, so the lines land at
         /// indexes 0, 1, 2 and so on of one row.
         /// </summary>
-        private void e(OperationContext c, ReceivePaymentWrapper jobj, bool b, System.String output, lTq<System.String> key) {
+        private void e(OperationContext c, ReceivePaymentWrapper jobj, bool b, System.String output, SimpleList<System.String> key) {
             int size = -1;
             int count = jobj.K();
 

@@ -71,7 +71,7 @@ namespace rqo240H {
 		}
 
 		public static ProcedureColumnInfo i (string catalog, string schema, string procedure, string name, string paramType, bool isNullable, bool required,
-				string dataType, string columnSize, string defaultValue, string description, int ordinal, Wii<string> other) {
+				string dataType, string columnSize, string defaultValue, string description, int ordinal, WalkableList<string> other) {
 			ProcedureColumnInfo p = new ProcedureColumnInfo ();
 			p.Catalog = catalog; p.Schema = schema; p.Procedure = procedure; p.Name = name; p.ParamType = paramType; p.IsNullable = isNullable;
 			p.Required = required; p.DataType = dataType ?? "string"; p.ColumnSize = columnSize; p.DefaultValue = defaultValue; p.Description = description;

@@ -96,7 +96,7 @@ namespace rqo240H {
 				generated = true;
 			}
 			string catalog2 = null, schema2 = null;
-			Wii<ColumnInfo> schemaCols = null;
+			WalkableList<ColumnInfo> schemaCols = null;
 			ValueMap<string, ColumnInfo> inDataModelCols = null;
 			try {
 				int flag = GetScriptFlags ();
@@ -105,9 +105,9 @@ namespace rqo240H {
 					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
 					if (rqo240H.TextHelper.IndexOf ((string[]) providerConnection.CapabilityValue (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
 						ScriptSeries series = Scripts ();
-						schemaCols = new Wii<ColumnInfo> ();
-						Wii <AttributeBag> infos = series.AllScripts ();
-						foreach (AttributeBag info in infos.J ()) {
+						schemaCols = new WalkableList<ColumnInfo> ();
+						WalkableList <AttributeBag> infos = series.AllScripts ();
+						foreach (AttributeBag info in infos.Walk ()) {
 							string name = info.Get ("rsb:filename");
 							// Only .rsd files describe tables. Other files in the listing are
 							// skipped here.
@@ -118,10 +118,10 @@ namespace rqo240H {
 							// marks it as internal.
 							if (fs == null || IsInternal (fs))
 								continue;
-							Wii <AttributeBag> infos2 = series.InfoEntries (fs);
-							if (infos2 == null || infos2.tY () <= 0)
+							WalkableList <AttributeBag> infos2 = series.InfoEntries (fs);
+							if (infos2 == null || infos2.Size () <= 0)
 								continue;
-							AttributeBag info2 = infos2.ov (0);
+							AttributeBag info2 = infos2.Get (0);
 							if (rqo240H.TextHelper.ToBoolean (info2.Get ("other:isinternal"), false))
 								continue;
 							catalog2 = info2.Get ("other:catalog");
@@ -138,22 +138,22 @@ namespace rqo240H {
 						// The lower-cased catalog.schema.table.column keys are indexed here, so
 						// the driver columns merged below do not duplicate columns defined by a
 						// script.
-						if (schemaCols.tY () > 0) {
+						if (schemaCols.Size () > 0) {
 							inDataModelCols = new ValueMap<string, ColumnInfo> ();
-							lVG<ColumnInfo> ide = schemaCols.J ();
+							ListWalker<ColumnInfo> ide = schemaCols.Walk ();
 							foreach (ColumnInfo col in ide)
 								inDataModelCols.Set (ColumnKey (col), col);
 						}
 					}
 				} else {
-					lVn scriptName = new lVn ();
-					scriptName.cP (tableName).cP (".").cP ("rsd");
+					TextAppender scriptName = new TextAppender ();
+					scriptName.Append (tableName).Append (".").Append ("rsd");
 					ScriptSeries series = Scripts ();
 					ScriptFile fs = series.Find (scriptName.ToString (), flag);
 					if (fs != null && (!IsInternal (fs))) {
-						Wii <AttributeBag> infos = series.InfoEntries (fs);
-						if (infos != null && infos.tY () > 0) {
-							AttributeBag info = infos.ov (0);
+						WalkableList <AttributeBag> infos = series.InfoEntries (fs);
+						if (infos != null && infos.Size () > 0) {
+							AttributeBag info = infos.Get (0);
 							if (!rqo240H.TextHelper.ToBoolean (info.Get ("other:isinternal"), false)) {
 								catalog2 = info.Get ("other:catalog");
 								schema2 = info.Get ("other:schema");
@@ -163,7 +163,7 @@ namespace rqo240H {
 									schema2 = schema;
 								if (!((!rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.IsEmpty (catalog2) && !rqo240H.TextHelper.EqualsIgnoreCase (catalog, catalog2)) ||
 								    (!rqo240H.TextHelper.IsEmpty (schema) && !rqo240H.TextHelper.IsEmpty (schema2) && !rqo240H.TextHelper.EqualsIgnoreCase (schema, schema2)))) {
-									Wii <ColumnInfo> cols = new Wii <ColumnInfo> ();
+									WalkableList <ColumnInfo> cols = new WalkableList <ColumnInfo> ();
 									AddColumns (catalog2, schema2, tableName, infos, cols);
 									// A single table that a script defines is answered from the
 									// script alone, without asking the driver.
@@ -182,7 +182,7 @@ namespace rqo240H {
 				result = innerProvider.GetColumns (catalog, schema, tableName, columnName);
 			// When script columns exist, driver columns are appended to them unless their key is
 			// already present. Otherwise only the driver result is returned, or an empty array.
-			if (schemaCols != null && schemaCols.tY () > 0) {
+			if (schemaCols != null && schemaCols.Size () > 0) {
 				if (result != null && result.Length > 0) {	
 					foreach (ColumnInfo col1 in result) {
 						if (inDataModelCols != null) {
@@ -221,7 +221,7 @@ namespace rqo240H {
 
 		public override ProcedureInfo[] GetProcedures (string catalog,
 				string schema, string procName) {
-			Wii <ProcedureInfo> procs;
+			WalkableList <ProcedureInfo> procs;
 			ProcedureSet procsSet = new ProcedureSet ();
 			SchemaInfo [] cats = null;
 			// Procedures from the .rsb scripts are skipped entirely when ScriptListing.Instance().y() is true. In
@@ -229,10 +229,10 @@ namespace rqo240H {
 			if (!ScriptListing.Instance ().SkipsProcedures ()) {
 				// Get a list of all procedures in the schema.
 				ScriptSeries series = this.Scripts();
-				Wii <AttributeBag> infos = series.AllScripts ();
+				WalkableList <AttributeBag> infos = series.AllScripts ();
 				int flag = GetScriptFlags ();
 				bool useRequested = providerConnection.Supports (ProviderCapability.ProceduresInRequestedSchema, false);
-				foreach (AttributeBag info in infos.J ()) {
+				foreach (AttributeBag info in infos.Walk ()) {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.TextHelper.EndsWith (name, ".rsb", true))
 						continue;
@@ -251,17 +251,17 @@ namespace rqo240H {
 					else
 						proName = GetName (name);
 					bool isHidden = IsHidden (csd);
-					Wii<string> properties = new Wii<string> ();
+					WalkableList<string> properties = new WalkableList<string> ();
 					// This property marks every procedure in this list as coming from a script,
 					// not from the driver.
 					ScriptProviderBase.AddProperty (properties, "IsEvdeFenProvided", "true");
 					string storedProcType = GetProperty (csd, "StoredProcedureType");
 					if (!rqo240H.TextHelper.IsEmpty (storedProcType))
 						ScriptProviderBase.AddProperty (properties, "StoredProcedureType", storedProcType);
-					Wii <AttributeBag> infos2 = series.InfoEntries (fs);
-					foreach (AttributeBag info2 in infos2.J ()) {
+					WalkableList <AttributeBag> infos2 = series.InfoEntries (fs);
+					foreach (AttributeBag info2 in infos2.Walk ()) {
 						string type2 = info2.Get ("info:type");
-						if (type2 != null && lVc.s (type2, "summary")) 
+						if (type2 != null && StringParts.EqualsIgnoreCase (type2, "summary")) 
 							continue;
 						// Any "*" output column, outside the summary entry, marks the procedure as
 						// having wildcard output. Scanning stops at the first one found.
@@ -307,26 +307,26 @@ namespace rqo240H {
 					}
 				}
 			}
-			ProcedureInfo[] pList = procs.A (typeof(ProcedureInfo));
+			ProcedureInfo[] pList = procs.ToArray (typeof(ProcedureInfo));
 			return pList;
 		}
 
 		public override ProcedureColumnInfo[] GetProcedureColumns (string catalog,
 				string schema, string procName) {
-			Wii <AttributeBag> spList = null;
-			Wii <ProcedureColumnInfo> params_ = new Wii <ProcedureColumnInfo> ();
+			WalkableList <AttributeBag> spList = null;
+			WalkableList <ProcedureColumnInfo> params_ = new WalkableList <ProcedureColumnInfo> ();
 			ScriptSeries series = this.Scripts ();
 			// Names that ScriptDataTypes.D accepts are looked up among the built-in scripts first. A match
 			// returns at once, without the driver's parameters.
 			if (ScriptDataTypes.D (procName)) {
-				lVn scriptName = new lVn ();
-				scriptName.cP (procName).cP (".").cP ("rsb");
+				TextAppender scriptName = new TextAppender ();
+				scriptName.Append (procName).Append (".").Append ("rsb");
 				ScriptFile fs = series.Find (scriptName.ToString (), ScriptSeries.Resources);
 				if (fs != null) {
 					spList = series.InfoEntries (fs);
 					if (spList != null) {
 						AddParameters (catalog, schema, procName, spList, params_);
-						return params_.A (typeof(ProcedureColumnInfo));
+						return params_.ToArray (typeof(ProcedureColumnInfo));
 					}
 				}
 			}
@@ -334,8 +334,8 @@ namespace rqo240H {
 			// A null procName collects the parameters of every visible .rsb script, repeated once
 			// for each catalog/schema pair that GetSchemas returns.
 			if (procName == null) {
-				Wii <AttributeBag> infos = series.AllScripts ();
-				foreach (AttributeBag info in infos.J ()) {
+				WalkableList <AttributeBag> infos = series.AllScripts ();
+				foreach (AttributeBag info in infos.Walk ()) {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.TextHelper.EndsWith (name, ".rsb", true))
 						continue;
@@ -364,8 +364,8 @@ namespace rqo240H {
 					}
 				}
 			} else {
-				lVn scriptName = new lVn ();
-				scriptName.cP (procName).cP (".").cP ("rsb");
+				TextAppender scriptName = new TextAppender ();
+				scriptName.Append (procName).Append (".").Append ("rsb");
 				ScriptFile fs = series.Find (scriptName.ToString (), flag);
 				if (fs != null) {
 					spList = series.InfoEntries (fs);
@@ -382,13 +382,13 @@ namespace rqo240H {
 			if (innerProvider != null) {
 				parentParams = innerProvider.GetProcedureColumns (catalog, schema, procName);
 			}
-			if (params_ != null && params_.tY () > 0) {
+			if (params_ != null && params_.Size () > 0) {
 				if (parentParams != null && parentParams.Length > 0) {
 					foreach (ProcedureColumnInfo ss in parentParams) {
 						params_.Add (ss);
 					}
 				}
-				return params_.A (typeof(ProcedureColumnInfo));
+				return params_.ToArray (typeof(ProcedureColumnInfo));
 			}
 			return parentParams == null ? new ProcedureColumnInfo[0] : parentParams;
 		}
@@ -432,7 +432,7 @@ namespace rqo240H {
 								string propName = prop;
 								int idx = prop.IndexOf (":");
 								if (idx != -1)
-									propName = lVc.p (prop, idx + 1);
+									propName = StringParts.From (prop, idx + 1);
 								object objPropVal = null;
 								int mulcnt = sb.ValueCount (prop);
 								// A repeated set attribute is passed as a string array with every
@@ -453,11 +453,11 @@ namespace rqo240H {
 					}
 				}
 				if (getDS) {
-					lVj result;
+					LookupTable result;
 					// When qB.HasNoStatementValues holds and qB.IsProcedureCall does not, the script runs with an empty input set
 					// instead of the command's arguments.
 					if (qB.HasNoStatementValues (providerConnection, fy) && !qB.IsProcedureCall (fy, providerConnection)) {
-						result = new lVj ();
+						result = new LookupTable ();
 					} else if (fy.Kind () == 4 || cs.IsProcedureCall ()) {
 						NamedParameters parameters = null;
 						if (command is ParameterizedCommand) {
@@ -561,7 +561,7 @@ namespace rqo240H {
 			// when it is absent.
 			ScriptFile fs = series.Find ("ClearCache.rsb", ScriptSeries.Resources);
 			if (fs != null) {
-				lVj h = new lVj ();
+				LookupTable h = new LookupTable ();
 				ScriptOutput vM = new ScriptOutput ();
 				OperationContext acA = series.NewCallContext (ScriptCall.Create ("ClearCache", h), vM);
 				series.Run (acA, fs);
@@ -634,21 +634,21 @@ namespace rqo240H {
 		}
 
 	
-		private void AddColumns (string catalog, string schema, string table, Wii<AttributeBag> infos, Wii <ColumnInfo> cols) {
+		private void AddColumns (string catalog, string schema, string table, WalkableList<AttributeBag> infos, WalkableList <ColumnInfo> cols) {
 			int colocno = 0;
 			int version = -1;
 			bool normalize = providerConnection.GetBoolSetting ("Normalizeschema", false);
 			Sa dtg = providerConnection.Types ();
-			for (int i = 0; i < infos.tY (); i++) {
+			for (int i = 0; i < infos.Size (); i++) {
 				string isArray = "false";
-				AttributeBag info = infos.ov (i);
+				AttributeBag info = infos.Get (i);
 				bool pseudoCol = false;
 				string type = info.Get ("info:type").ToUpper ();
 				if (type.Equals ("SUMMARY")) {
 					// The summary entry sets the version that picks the type descriptor call.
 					// Versions 20 and above use dtg.P, and older or missing versions (-1) use
 					// dtg.n.
-					version = rqo240H.TextHelper.ToInt (infos.ov (0).Get ("other:version"), -1);
+					version = rqo240H.TextHelper.ToInt (infos.Get (0).Get ("other:version"), -1);
 					continue;
 				}
 				// Only OUTPUT, DATA and INPUT entries become columns. INPUT entries are listed as
@@ -660,12 +660,12 @@ namespace rqo240H {
 						continue;
 				}
 				string colName = info.Get ("info:name");
-				if (lVc.s (colName, "rows@next"))
+				if (StringParts.EqualsIgnoreCase (colName, "rows@next"))
 					continue;
 				// A trailing '#' marks an array column and is removed from the name. For example,
 				// "tags#" becomes column "tags" with IsArray true.
 				if (colName.EndsWith ("#")) {
-					colName = lVc.i (colName, 0, colName.Length - 1);
+					colName = StringParts.Between (colName, 0, colName.Length - 1);
 					isArray = "true";
 				}
 				string dataType = info.Get ("info:datatype");
@@ -739,7 +739,7 @@ namespace rqo240H {
 				}
 				if (providerConnection.UpperCasesNames ())
 					colName = colName.ToUpper ();
-				Wii<string> otherProps = new Wii<string> ();
+				WalkableList<string> otherProps = new WalkableList<string> ();
 				ScriptProviderBase.AddProperty (otherProps, "IsArray", isArray);
 				ScriptProviderBase.AddProperty (otherProps, "info:type", type);
 				if (pseudoCol)
@@ -767,11 +767,11 @@ namespace rqo240H {
 					int mulcnt = info.ValueCount (colKeys [k]);
 					string val;
 					if (mulcnt > 1) {
-						lVn joined = new lVn ();
+						TextAppender joined = new TextAppender ();
 						for (int csi = 0; csi < mulcnt; csi++) {
-							if (joined.l () > 0)
-								joined.cP (",");
-							joined.cP (info.GetAt (colKeys [k], csi));
+							if (joined.Length () > 0)
+								joined.Append (",");
+							joined.Append (info.GetAt (colKeys [k], csi));
 						}
 						val = joined.ToString ();
 					} else {
@@ -841,12 +841,12 @@ namespace rqo240H {
 		}		
 
 		private void AddParameters (string catalog, string schema, string procName,
-				Wii<AttributeBag> infos, Wii <ProcedureColumnInfo> parms) {
+				WalkableList<AttributeBag> infos, WalkableList <ProcedureColumnInfo> parms) {
 			string tableName = procName;
 			int colocno = 0;
-			foreach (AttributeBag info in infos.J ()) {
+			foreach (AttributeBag info in infos.Walk ()) {
 				string colType = info.Get ("info:type");
-				if (colType != null && lVc.s (colType, "summary")) {
+				if (colType != null && StringParts.EqualsIgnoreCase (colType, "summary")) {
 					// The summary title, with spaces removed, becomes the procedure name for the
 					// parameters that follow it. Entries before the summary use procName.
 					tableName = rqo240H.TextHelper.ReplaceAll (info.Get ("info:title"), " ", "");
@@ -863,7 +863,7 @@ namespace rqo240H {
 					continue;
 				}
 				if (name.EndsWith ("#")) {
-					name = lVc.i (name, 0, name.Length - 1);
+					name = StringParts.Between (name, 0, name.Length - 1);
 					isArray = "true";
 				}
 				string colsize = info.Get ("info:columnsize");
@@ -872,13 +872,13 @@ namespace rqo240H {
 				string paramT = colType == null ? null : colType.ToUpper ();
 				// Input entries become IN parameters. The rest use other:paramType, or
 				// RESULT_COLUMN when that is missing.
-				if (lVc.s (paramT, "input")) {
+				if (StringParts.EqualsIgnoreCase (paramT, "input")) {
 					paramT = "IN";
 				} else {
 					string paramType = info.Get ("other:paramType");
 					paramT = rqo240H.TextHelper.IsEmpty (paramType) ? "RESULT_COLUMN" : paramType;
 				}
-				Wii<string> otherProps = new Wii<string> ();
+				WalkableList<string> otherProps = new WalkableList<string> ();
 				ScriptProviderBase.AddProperty (otherProps, "IsArray", isArray);
 				ScriptProviderBase.AddProperty (otherProps, "IsEvdeFenProvided", "true");
 				string stream = info.Get ("info:streaminput");
@@ -895,14 +895,14 @@ namespace rqo240H {
 
 				int valuesCnt = info.ValueCount ("info:value");
 				if (valuesCnt > 0) {
-					lVn valStr = new lVn ();
-					valStr.T (0);
+					TextAppender valStr = new TextAppender ();
+					valStr.SetLength (0);
 					// Values are read one by one, from "info:value#1" up to the count, and joined
 					// with commas.
 					for (int n = 1; n <= valuesCnt; n++) {
 						if (n > 1)
-							valStr.cP (",");
-						valStr.cP (info.Get ("info:value#" + n));
+							valStr.Append (",");
+						valStr.Append (info.Get ("info:value#" + n));
 					}
 					ScriptProviderBase.AddProperty (otherProps, "values", valStr.ToString ());
 				}
@@ -933,11 +933,11 @@ namespace rqo240H {
 			// GetBuiltInTables, only when enabled, and only for names a script has not already
 			// claimed.
 			int flag_ = flag & ~ScriptSeries.Resources; // except buildin
-			Wii<AttributeBag> infos = series.Scripts (flag_);
+			WalkableList<AttributeBag> infos = series.Scripts (flag_);
 			ValueMap<string, TableInfo> inDataModels = new ValueMap<string, TableInfo> ();
-			Wii <TableInfo> outDataModels;
+			WalkableList <TableInfo> outDataModels;
 			TableSet css = new TableSet ();
-			foreach (AttributeBag info in infos.J ()) {
+			foreach (AttributeBag info in infos.Walk ()) {
 				string fname = info.Get ("rsb:filename");
 				if (!rqo240H.TextHelper.EndsWith (fname, ".rsd", true))
 					continue;
@@ -955,7 +955,7 @@ namespace rqo240H {
 					dmTableName = GetName (fname);
 				bool isHidden = false;
 				// user defined properties
-				Wii <string> propsr = new Wii <string> ();
+				WalkableList <string> propsr = new WalkableList <string> ();
 				string inDMCatalog = null, inDMSchema = null, inDMTableType = null;
 				if (scriptDesc.M != null && scriptDesc.M.A () > 0) {
 					// Any "isinternal" metadata key hides the table, whatever its value.
@@ -1055,7 +1055,7 @@ namespace rqo240H {
 					}
 				}
 			}
-			TableInfo[] tables = outDataModels.A (typeof(TableInfo));
+			TableInfo[] tables = outDataModels.ToArray (typeof(TableInfo));
 			return tables;
 		}
 		
@@ -1075,7 +1075,7 @@ namespace rqo240H {
 					string inDMSchema = null;
 					bool isHidden = false;
 					bool isInternal = false;
-                    Wii<string> otherProps = new Wii<string>();
+                    WalkableList<string> otherProps = new WalkableList<string>();
 					// After the table type, the entries come in attribute/value pairs. An odd
 					// count would read past the end of the array.
 					for (int i = 1; i < props.Length; i += 2) {
@@ -1140,32 +1140,32 @@ namespace rqo240H {
 		// The format is: catalog.schema.table.column
 		
 		private static string ColumnKey (ColumnInfo p) {
-			lVn key = new lVn ();
+			TextAppender key = new TextAppender ();
 			if (!rqo240H.TextHelper.IsEmpty (p.CatalogName ()))
-				key.cP (p.CatalogName () + ".");
+				key.Append (p.CatalogName () + ".");
 			if (!rqo240H.TextHelper.IsEmpty (p.SchemaName ()))
-				key.cP (p.SchemaName () + ".");
+				key.Append (p.SchemaName () + ".");
 			if (!rqo240H.TextHelper.IsEmpty (p.TableName ()))
-				key.cP (p.TableName () + ".");
+				key.Append (p.TableName () + ".");
 			if (!rqo240H.TextHelper.IsEmpty (p.ColumnName ()))
-				key.cP (p.ColumnName ());
+				key.Append (p.ColumnName ());
 			string key_ = key.ToString ().ToLower ();
 			return key_;
 		}
 		// The format is: catalog.schema.table
 	
 		private static string TableKey (TableInfo dm) {
-			lVn key = new lVn ();
+			TextAppender key = new TextAppender ();
 			if (!rqo240H.TextHelper.IsEmpty (dm.CatalogName()))
-				key.cP (dm.CatalogName () + ".");
+				key.Append (dm.CatalogName () + ".");
 			if (!rqo240H.TextHelper.IsEmpty (dm.SchemaName()))
-				key.cP (dm.SchemaName () + ".");
+				key.Append (dm.SchemaName () + ".");
 			// The key uses InternalTableName when it is set, so a renamed table still collides
 			// with the entry it overrides.
 			string table = dm.OtherValue ("InternalTableName");
 			if (table == null)
 				table = dm.TableName ();
-			key.cP (table);
+			key.Append (table);
 			string name = key.ToString ().ToLower ();
 			return name;
 		}
@@ -1188,15 +1188,15 @@ namespace rqo240H {
 					string [] tills = rqo240H.TextHelper.SplitAny (till, true, ", ");
 					for (int i = 0; i < tills.Length; i++) {
 						string perf = tills [i];
-						if (lVc.s (perf, "GET"))
+						if (StringParts.EqualsIgnoreCase (perf, "GET"))
 							getSet = true;
-						else if (lVc.s (perf, "GETDELETED"))
+						else if (StringParts.EqualsIgnoreCase (perf, "GETDELETED"))
 							getDeleted = true;
-						else if (lVc.s (perf, "POST"))
+						else if (StringParts.EqualsIgnoreCase (perf, "POST"))
 							postSet = true;
-						else if (lVc.s (perf, "MERGE"))
+						else if (StringParts.EqualsIgnoreCase (perf, "MERGE"))
 							merge = true;
-						else if (lVc.s (perf, "DELETE"))
+						else if (StringParts.EqualsIgnoreCase (perf, "DELETE"))
 							delete = true;
 					}
 					if (!getSet)
@@ -1205,7 +1205,7 @@ namespace rqo240H {
 					bool sp = postSet || merge || delete;
 					performs = sp ? "TABLE" : "VIEW";
 				} else {
-					if (lVc.s (till, "GET"))
+					if (StringParts.EqualsIgnoreCase (till, "GET"))
 						performs = "VIEW";
 					else
 						throw Pn.M ("ConnectionException", "Invalid method {0} found in the script.", 
@@ -1304,7 +1304,7 @@ namespace rqo240H {
 		}
 
 		private SchemaInfo[] GetSchemas (string catalog, string schema) {
-			Wii <SchemaInfo> dss_ = new Wii<SchemaInfo>();
+			WalkableList <SchemaInfo> dss_ = new WalkableList<SchemaInfo>();
 			string defCatalog = providerConnection.DefaultCatalog ();
 			string defSchema = providerConnection.DefaultSchema ();
 			if (providerConnection.Supports (ProviderCapability.SupportsCatalogs) && providerConnection.Supports (ProviderCapability.SupportsSchemas)) {

@@ -128,28 +128,28 @@ namespace rqo240H {
 		public ScriptInputBuilder (ProviderConnection connection) { this.connection = connection; }
 		public void SetPlain (bool value) { plain = value; }
 
-		public lVj Inputs (CommandContent fy, ParameterValues args) {
-			lVj inputs = new lVj ();
+		public LookupTable Inputs (CommandContent fy, ParameterValues args) {
+			LookupTable inputs = new LookupTable ();
 			SelectStatement statement = fy.Statement ().Statement ();
 			foreach (ColumnItem item in statement.Columns ().Items ())
-				if (item.value != null && item.Name () != null) inputs.y (item.Name (), item.AssignedValue ().Format (""));
+				if (item.value != null && item.Name () != null) inputs.Put (item.Name (), item.AssignedValue ().Format (""));
 			AddCriteria (statement.Where (), inputs);
 			return inputs;
 		}
 
-		private static void AddCriteria (SqlExpression e, lVj inputs) {
+		private static void AddCriteria (SqlExpression e, LookupTable inputs) {
 			if (e is LogicalExpression && ((LogicalExpression) e).Operator () == LogicalOperator.AND) { AddCriteria (((LogicalExpression) e).Left (), inputs); AddCriteria (((LogicalExpression) e).Right (), inputs); }
 			ComparisonExpression c = e as ComparisonExpression;
 			if (c != null && c.Operator () == ComparisonOperator.EQUAL_TO && c.Left () is ColumnReference && c.Right () is Literal)
-				inputs.y (((ColumnReference) c.Left ()).Name (), c.Right ().Value ().Format (""));
+				inputs.Put (((ColumnReference) c.Left ()).Name (), c.Right ().Value ().Format (""));
 		}
 	}
 
 	/// <summary>A named call with its inputs (a script run outside a statement).</summary>
 	internal class ScriptCall {
 		internal string name;
-		internal lVj inputs;
-		public static ScriptCall Create (string name, lVj inputs) { return new ScriptCall { name = name, inputs = inputs }; }
+		internal LookupTable inputs;
+		public static ScriptCall Create (string name, LookupTable inputs) { return new ScriptCall { name = name, inputs = inputs }; }
 	}
 
 	/// <summary>The output rows of a script run outside a statement.</summary>
@@ -214,7 +214,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Adds a name and its value to a property list.</summary>
-		public static void AddProperty (Wii<string> properties, string name, string value) {
+		public static void AddProperty (WalkableList<string> properties, string name, string value) {
 			properties.Add (name);
 			properties.Add (value);
 		}
@@ -236,8 +236,8 @@ namespace rqo240H {
 
 		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
 		/// procedure's input at that position), then its parameters.</summary>
-		public lVj ProcedureInputs (CommandContent fy, ParameterValues args, NamedParameters parameters) {
-			lVj inputs = new lVj ();
+		public LookupTable ProcedureInputs (CommandContent fy, ParameterValues args, NamedParameters parameters) {
+			LookupTable inputs = new LookupTable ();
 			List<string> names = null;
 			int position = 0;
 			foreach (ColumnItem item in fy.Statement ().Statement ().Columns ().Items ()) {
@@ -255,20 +255,20 @@ namespace rqo240H {
 				// A name given more than once, or as name# or name#n (1-based), holds each of its values (the input name#).
 				int hash = name.IndexOf ('#'), n;
 				string key = hash > 0 ? name.Substring (0, hash) : name;
-				if (hash < 0 && !inputs.ContainsKey (key) && !inputs.ContainsKey (key + "#")) { inputs.y (name, value); continue; }
-				List<string> values = inputs.D (key + "#") as List<string> ?? new List<string> ();
-				if (inputs.ContainsKey (key)) { values.Add (inputs.D (key) as string); inputs.Remove (key); }
+				if (hash < 0 && !inputs.ContainsKey (key) && !inputs.ContainsKey (key + "#")) { inputs.Put (name, value); continue; }
+				List<string> values = inputs.Get (key + "#") as List<string> ?? new List<string> ();
+				if (inputs.ContainsKey (key)) { values.Add (inputs.Get (key) as string); inputs.Remove (key); }
 				if (hash > 0 && int.TryParse (name.Substring (hash + 1), out n) && n > 0) { while (values.Count < n) values.Add (null); values [n - 1] = value; } else values.Add (value);
-				inputs.y (key + "#", values);
+				inputs.Put (key + "#", values);
 			}
 			if (parameters != null)
-				foreach (var kv in parameters) inputs.y (kv.Key, kv.Value == null ? null : Convert.ToString (kv.Value, CultureInfo.InvariantCulture));
+				foreach (var kv in parameters) inputs.Put (kv.Key, kv.Value == null ? null : Convert.ToString (kv.Value, CultureInfo.InvariantCulture));
 			return inputs;
 		}
 
 		/// <summary>Runs the method of the script the statement needs and makes its result: of a query, the rows its WHERE
 		/// condition matches (conditions on the table's columns), in its ORDER BY order, up to its TOP/LIMIT.</summary>
-		protected internal StatementResult RunScript (StatementCommand command, CommandContent fy, ParameterValues args, int options, string scriptName, lVj inputs) {
+		protected internal StatementResult RunScript (StatementCommand command, CommandContent fy, ParameterValues args, int options, string scriptName, LookupTable inputs) {
 			ScriptSeries scripts = Scripts ();
 			ScriptFile fs = scripts.Find (scriptName, ScriptSeries.Folder | ScriptSeries.Resources | ScriptSeries.R);
 			ParsedScript script = scripts.ParseScript (fs);
@@ -287,7 +287,7 @@ namespace rqo240H {
 				if (e.Kind is lTW) input.Set (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
 			if (inputs != null)
 				foreach (string key in inputs.Keys)
-					foreach (string value in inputs.D (key) as List<string> ?? new List<string> { inputs.D (key) as string }) input.Set (key, value);
+					foreach (string value in inputs.Get (key) as List<string> ?? new List<string> { inputs.Get (key) as string }) input.Set (key, value);
 			StatementResult result = new StatementResult ();
 			TableColumns filterColumns = null;
 			if (fy.Kind () == 4) {
@@ -328,7 +328,7 @@ namespace rqo240H {
 				statement.limit = limit;
 			}
 			// A COUNT that no operation wrote (a POS query gives its records) is the number of rows they gave.
-			Wii<string> counts = fy.Kind () != 4 && method == "GET" ? qB.FunctionColumns ("count", statement) : new Wii<string> ();
+			WalkableList<string> counts = fy.Kind () != 4 && method == "GET" ? qB.FunctionColumns ("count", statement) : new WalkableList<string> ();
 			if (counts.Count > 0 && !rows.Exists (row => row.Get (counts [0]) != null)) {
 				AttributeBag total = RowFactory.NewRow ();
 				foreach (string count in counts) total.Set (count, rows.Count.ToString ());

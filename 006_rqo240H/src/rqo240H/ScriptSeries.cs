@@ -122,11 +122,11 @@ namespace rqo240H {
 		}
 
 		/// <summary>Every script of every place.</summary>
-		public Wii<AttributeBag> AllScripts () { return Scripts (Folder | Resources | R); }
+		public WalkableList<AttributeBag> AllScripts () { return Scripts (Folder | Resources | R); }
 
 		/// <summary>The scripts of the places the flags name: one entry each, with rsb:filename.</summary>
-		public Wii<AttributeBag> Scripts (int flags) {
-			Wii<AttributeBag> list = new Wii<AttributeBag> ();
+		public WalkableList<AttributeBag> Scripts (int flags) {
+			WalkableList<AttributeBag> list = new WalkableList<AttributeBag> ();
 			List<string> seen = new List<string> ();
 			if ((flags & Folder) != 0 && !string.IsNullOrEmpty (location) && Directory.Exists (location)) {
 				foreach (string path in Directory.GetFiles (location)) {
@@ -155,7 +155,7 @@ namespace rqo240H {
 		public OperationContext NewCallContext (ScriptCall call, ScriptOutput output) {
 			AttributeBag input = RowFactory.NewRow ();
 			if (call.inputs != null)
-				foreach (string key in call.inputs.Keys) input.Set (key, call.inputs.D (key) as string);
+				foreach (string key in call.inputs.Keys) input.Set (key, call.inputs.Get (key) as string);
 			return new OperationContext (input);
 		}
 
@@ -184,11 +184,11 @@ namespace rqo240H {
 		/// &lt;output&gt; (OUTPUT), with their attributes as info:name, info:datatype (xs:type), info:isreadonly,
 		/// info:iskey, info:description (desc), other:… and info:….
 		/// </summary>
-		public Wii<AttributeBag> InfoEntries (ScriptFile fs) {
+		public WalkableList<AttributeBag> InfoEntries (ScriptFile fs) {
 			ParsedScript script = ParseScript (fs);
 			ScriptElement info = script.Info ();
 			if (info == null) return null;
-			Wii<AttributeBag> list = new Wii<AttributeBag> ();
+			WalkableList<AttributeBag> list = new WalkableList<AttributeBag> ();
 			AttributeBag summary = RowFactory.NewRow ();
 			summary.Set ("info:type", "SUMMARY");
 			foreach (ScriptAttribute a in info.Attributes) summary.Set (InfoKey (a.Name ()), a.Value ());

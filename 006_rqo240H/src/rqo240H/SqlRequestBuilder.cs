@@ -41,8 +41,8 @@ namespace rqo240H {
 		private string paidStatus = "ALL";
 		private string activeStatus = "ALL";
 		private string detailLevel = "";
-		private lVn deletedTypes = new lVn();
-		private lVn types = new lVn();
+		private TextAppender deletedTypes = new TextAppender();
+		private TextAppender types = new TextAppender();
 		private string postingStatus = "Either";
 
 		public void ReadSelect(SelectStatement query, AttributeBag request) {
@@ -338,17 +338,17 @@ namespace rqo240H {
 			}
 
 			SqlList<ColumnItem> ordered = new SqlList<ColumnItem>();
-			lVn positions = new lVn();
+			TextAppender positions = new TextAppender();
 
 			for (int i = 0; i < query.Columns().Count(); i++) {
 				ColumnItem column = query.Columns().ItemAt(i);
 				string name = column.Name();
-				name = ((name.IndexOf('#') > 0) ? lVc.i(name, 0, name.IndexOf('#')) : name);
-				positions.cP(table.Column(name).OrdinalPosition()).cP(':').cP(i)
-					.cP(',');
+				name = ((name.IndexOf('#') > 0) ? StringParts.Between(name, 0, name.IndexOf('#')) : name);
+				positions.Append(table.Column(name).OrdinalPosition()).Append(':').Append(i)
+					.Append(',');
 			}
 
-			positions.T(positions.l() - 1);
+			positions.SetLength(positions.Length() - 1);
 			string[] entries = TextHelper.Split(positions.ToString(), ',');
 
 			for (int i = 0; i < entries.Length; i++) {
@@ -372,11 +372,11 @@ namespace rqo240H {
 				int index = 0;
 
 				if (columnName.IndexOf('#') > 0 && columnName.IndexOf('#') < columnName.Length - 1) {
-					string suffix = lVc.p(columnName, columnName.IndexOf('#') + 1);
+					string suffix = StringParts.From(columnName, columnName.IndexOf('#') + 1);
 
 					if (TextHelper.IsInteger(suffix)) {
 						index = TextHelper.ToInt(suffix) - 1;
-						columnName = lVc.i(columnName, 0, columnName.IndexOf('#'));
+						columnName = StringParts.Between(columnName, 0, columnName.IndexOf('#'));
 					}
 				}
 
@@ -437,7 +437,7 @@ namespace rqo240H {
 		}
 
 		private string BuildSelectColumns(SelectStatement query) {
-			Wii<string> names = new Wii<string>();
+			WalkableList<string> names = new WalkableList<string>();
 			bool selectAll = false;
 			string result = "";
 
@@ -467,7 +467,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void CollectColumnNames(Wii<string> names, SqlExpression expression) {
+		private void CollectColumnNames(WalkableList<string> names, SqlExpression expression) {
 			if (!(expression is AllColumns)) {
 				if (expression is ColumnReference) {
 					ColumnReference column = (ColumnReference)expression;
@@ -496,8 +496,8 @@ namespace rqo240H {
 			}
 		}
 
-		private string ResolveSelectColumns(SelectStatement query, Wii<string> names, bool selectAll) {
-			Wii<string> selected = new Wii<string>();
+		private string ResolveSelectColumns(SelectStatement query, WalkableList<string> names, bool selectAll) {
+			WalkableList<string> selected = new WalkableList<string>();
 
 			if (selectMode.Equals("")) {
 				string queryTable = query.TableName();
@@ -508,14 +508,14 @@ namespace rqo240H {
 			}
 
 			if (!selectAll) {
-				foreach (string item in names.J()) {
+				foreach (string item in names.Walk()) {
 					ColumnInfo column = FindColumn(item);
 
 					if (!column.IsPseudoColumn()) {
 						AddSelectColumn(column, version, selected);
 					}
 				}
-			} else if (selectAll && lVc.s(selectMode, "selectindividualcolumns")) {
+			} else if (selectAll && StringParts.EqualsIgnoreCase(selectMode, "selectindividualcolumns")) {
 				for (int i = 0; i < table.Count(); i++) {
 					ColumnInfo column = table.ColumnAt(i);
 
@@ -525,10 +525,10 @@ namespace rqo240H {
 				}
 			}
 
-			lVn builder = new lVn();
+			TextAppender builder = new TextAppender();
 
-			foreach (string item in selected.J()) {
-				builder.cP(builder.l() > 0 ? ("," + item) : item);
+			foreach (string item in selected.Walk()) {
+				builder.Append(builder.Length() > 0 ? ("," + item) : item);
 			}
 
 			string result = builder.ToString();
@@ -536,7 +536,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void AddSelectColumn(ColumnInfo column, double currentVersion, Wii<string> selected) {
+		private void AddSelectColumn(ColumnInfo column, double currentVersion, WalkableList<string> selected) {
 			string text = column.OtherValue("other:selectcolumnname");
 			double requiredVersion = 1.0;
 
@@ -608,12 +608,12 @@ namespace rqo240H {
 
 					if (passThrough || ((TextHelper.EqualsIgnoreCase(column, "classname") || TextHelper.EqualsIgnoreCase(column, "classid")) && op == ComparisonOperator.EQUAL_TO)) {
 						request.Set(column, value);
-					} else if ((lVc.s(column, "id") || lVc.s(column, tableName + "id")) && op == ComparisonOperator.EQUAL_TO) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "id") || StringParts.EqualsIgnoreCase(column, tableName + "id")) && op == ComparisonOperator.EQUAL_TO) {
 						if (!TextHelper.EqualsIgnoreCase(tableName, "ReceivePaymentToDeposit")) {
 							recordId = value;
-							isTableId = lVc.s(column, tableName + "id");
+							isTableId = StringParts.EqualsIgnoreCase(column, tableName + "id");
 						}
-					} else if (lVc.s(column, "timemodified")) {
+					} else if (StringParts.EqualsIgnoreCase(column, "timemodified")) {
 						if (op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO || op == ComparisonOperator.GREATER_THAN) {
 							if (op == ComparisonOperator.GREATER_THAN) {
 								Ty time = Ty.Q(value);
@@ -631,7 +631,7 @@ namespace rqo240H {
 
 							modifiedTo = value;
 						}
-					} else if (lVc.s(column, "date") || lVc.s(column, "txndate")) {
+					} else if (StringParts.EqualsIgnoreCase(column, "date") || StringParts.EqualsIgnoreCase(column, "txndate")) {
 						if (op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO) {
 							dateFrom = value;
 						} else if (op == ComparisonOperator.GREATER_THAN) {
@@ -648,8 +648,8 @@ namespace rqo240H {
 							dateFrom = value;
 							dateTo = value;
 						}
-					} else if ((lVc.s(column, "name") || lVc.s(column, "fullname") || lVc.s(column, "parentname") || lVc.s(column, "Initial")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
-						if (lVc.s(column, "parentname")) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "name") || StringParts.EqualsIgnoreCase(column, "fullname") || StringParts.EqualsIgnoreCase(column, "parentname") || StringParts.EqualsIgnoreCase(column, "Initial")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
+						if (StringParts.EqualsIgnoreCase(column, "parentname")) {
 							if (op == ComparisonOperator.EQUAL_TO) {
 								nameMatch = "STARTSWITH";
 
@@ -665,7 +665,7 @@ namespace rqo240H {
 						}
 
 						nameValue = value;
-					} else if ((lVc.s(column, "referencenumber") || lVc.s(column, "refnumber")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "referencenumber") || StringParts.EqualsIgnoreCase(column, "refnumber")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						if (op == ComparisonOperator.EQUAL_TO) {
 							refNumberMatch = "EXACT";
 						} else if (op == ComparisonOperator.LIKE) {
@@ -674,7 +674,7 @@ namespace rqo240H {
 						}
 
 						refNumberValue = value;
-					} else if (lVc.s(column, "balance")) {
+					} else if (StringParts.EqualsIgnoreCase(column, "balance")) {
 						if (op == ComparisonOperator.EQUAL_TO) {
 							balanceExact = value;
 						} else if (op == ComparisonOperator.GREATER_THAN || op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO) {
@@ -682,37 +682,37 @@ namespace rqo240H {
 						} else if (op == ComparisonOperator.LESS_THAN || op == ComparisonOperator.LESS_THAN_OR_EQUAL_TO) {
 							balanceTo = value;
 						}
-					} else if ((lVc.s(column, "entity") || lVc.s(column, "entityid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "entity") || StringParts.EqualsIgnoreCase(column, "entityid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						entityValue = GetFilterValue(column, value, "entity", "entityid", op);
 						entityFilterType = GetFilterType(column, value, "entity", "entityid", op);
-					} else if ((lVc.s(column, "item") || lVc.s(column, "itemid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "item") || StringParts.EqualsIgnoreCase(column, "itemid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						itemValue = GetFilterValue(column, value, "item", "itemid", op);
 						itemFilterType = GetFilterType(column, value, "item", "itemid", op);
-					} else if ((lVc.s(column, "account") || lVc.s(column, "accountid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "account") || StringParts.EqualsIgnoreCase(column, "accountid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						accountValue = GetFilterValue(column, value, "account", "accountid", op);
 						accountFilterType = GetFilterType(column, value, "account", "accountid", op);
-					} else if ((lVc.s(column, "class") || lVc.s(column, "classid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "class") || StringParts.EqualsIgnoreCase(column, "classid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						classValue = GetFilterValue(column, value, "class", "classid", op);
 						classFilterType = GetFilterType(column, value, "class", "classid", op);
-					} else if (lVc.s(column, "PaidStatus") && op == ComparisonOperator.EQUAL_TO) {
+					} else if (StringParts.EqualsIgnoreCase(column, "PaidStatus") && op == ComparisonOperator.EQUAL_TO) {
 						if (value.Equals("1") || TextHelper.EqualsIgnoreCase(value, "true") || TextHelper.EqualsIgnoreCase(value, "t")) {
 							paidStatus = "PAID";
 						} else if (value.Equals("0") || TextHelper.EqualsIgnoreCase(value, "false") || TextHelper.EqualsIgnoreCase(value, "f")) {
 							paidStatus = "UNPAID";
 						}
-					} else if (lVc.s(column, "ActiveStatus") && op == ComparisonOperator.EQUAL_TO) {
+					} else if (StringParts.EqualsIgnoreCase(column, "ActiveStatus") && op == ComparisonOperator.EQUAL_TO) {
 						if (value.Equals("1") || TextHelper.EqualsIgnoreCase(value, "true") || TextHelper.EqualsIgnoreCase(value, "t")) {
 							activeStatus = "ACTIVE";
 						} else if (value.Equals("0") || TextHelper.EqualsIgnoreCase(value, "false") || TextHelper.EqualsIgnoreCase(value, "f")) {
 							activeStatus = "INACTIVE";
 						}
-					} else if ((lVc.s(column, "TxnDelType") || lVc.s(column, "ListDelType")) && op == ComparisonOperator.EQUAL_TO) {
-						deletedTypes.cP((deletedTypes.l() > 0) ? ("," + value) : value);
-					} else if (lVc.s(column, "Type") && op == ComparisonOperator.EQUAL_TO) {
-						types.cP((types.l() > 0) ? ("," + value) : value);
-					} else if (lVc.s(column, "DetailLevel") && op == ComparisonOperator.EQUAL_TO) {
+					} else if ((StringParts.EqualsIgnoreCase(column, "TxnDelType") || StringParts.EqualsIgnoreCase(column, "ListDelType")) && op == ComparisonOperator.EQUAL_TO) {
+						deletedTypes.Append((deletedTypes.Length() > 0) ? ("," + value) : value);
+					} else if (StringParts.EqualsIgnoreCase(column, "Type") && op == ComparisonOperator.EQUAL_TO) {
+						types.Append((types.Length() > 0) ? ("," + value) : value);
+					} else if (StringParts.EqualsIgnoreCase(column, "DetailLevel") && op == ComparisonOperator.EQUAL_TO) {
 						detailLevel = value;
-					} else if (TextHelper.EqualsIgnoreCase(request.Get("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
+					} else if (TextHelper.EqualsIgnoreCase(request.Get("objecttype"), "transaction") && StringParts.EqualsIgnoreCase(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
 						postingStatus = value;
 					}
 				}
@@ -739,11 +739,11 @@ namespace rqo240H {
 			string result;
 
 			if (pattern.StartsWith("%") && pattern.EndsWith("%")) {
-				pattern = lVc.i(pattern, 1, pattern.Length - 1);
+				pattern = StringParts.Between(pattern, 1, pattern.Length - 1);
 			} else if (pattern.StartsWith("%")) {
-				pattern = lVc.p(pattern, 1);
+				pattern = StringParts.From(pattern, 1);
 			} else if (pattern.EndsWith("%")) {
-				pattern = lVc.i(pattern, 0, pattern.Length - 1);
+				pattern = StringParts.Between(pattern, 0, pattern.Length - 1);
 			}
 
 			result = pattern;
@@ -754,11 +754,11 @@ namespace rqo240H {
 		private string GetFilterValue(string column, string value, string nameColumn, string idColumn, ComparisonOperator op) {
 			string result = "";
 
-			if (lVc.s(column, nameColumn) && op == ComparisonOperator.EQUAL_TO) {
+			if (StringParts.EqualsIgnoreCase(column, nameColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = value;
-			} else if (lVc.s(column, nameColumn) && op == ComparisonOperator.LIKE && value.EndsWith(":%")) {
-				result = lVc.i(value, 0, value.Length - 2);
-			} else if (lVc.s(column, idColumn) && op == ComparisonOperator.EQUAL_TO) {
+			} else if (StringParts.EqualsIgnoreCase(column, nameColumn) && op == ComparisonOperator.LIKE && value.EndsWith(":%")) {
+				result = StringParts.Between(value, 0, value.Length - 2);
+			} else if (StringParts.EqualsIgnoreCase(column, idColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = value;
 			}
 
@@ -768,11 +768,11 @@ namespace rqo240H {
 		private string GetFilterType(string column, string value, string nameColumn, string idColumn, ComparisonOperator op) {
 			string result = "";
 
-			if (lVc.s(column, nameColumn) && op == ComparisonOperator.EQUAL_TO) {
+			if (StringParts.EqualsIgnoreCase(column, nameColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = "Name";
-			} else if (lVc.s(column, nameColumn) && op == ComparisonOperator.LIKE && value.EndsWith(":%")) {
+			} else if (StringParts.EqualsIgnoreCase(column, nameColumn) && op == ComparisonOperator.LIKE && value.EndsWith(":%")) {
 				result = "NameWithChildren";
-			} else if (lVc.s(column, idColumn) && op == ComparisonOperator.EQUAL_TO) {
+			} else if (StringParts.EqualsIgnoreCase(column, idColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = "ID";
 			}
 
@@ -783,7 +783,7 @@ namespace rqo240H {
 			ColumnInfo result;
 
 			if (name.IndexOf('#') > 0) {
-				name = lVc.i(name, 0, name.IndexOf('#'));
+				name = StringParts.Between(name, 0, name.IndexOf('#'));
 			}
 
 			result = qB.ColumnOf(name, table);
@@ -798,7 +798,7 @@ namespace rqo240H {
 				int count;
 				int index;
 
-				if (lVc.s(format, "JSON")) {
+				if (StringParts.EqualsIgnoreCase(format, "JSON")) {
 					jR json = new jR();
 					json.x(content);
 					json.G("/json/");
@@ -861,7 +861,7 @@ namespace rqo240H {
 			if (TextHelper.IsEmpty(text) || text.IndexOf('"') != 0 || text.LastIndexOf('"') != text.Length - 1) {
 				result = text;
 			} else {
-				text = lVc.i(text, 1, text.Length - 1);
+				text = StringParts.Between(text, 1, text.Length - 1);
 				result = text;
 			}
 
@@ -890,7 +890,7 @@ namespace rqo240H {
 						string name = column.ColumnName();
 
 						if (TextHelper.ToBoolean(column.OtherValue("IsArray"), false)) {
-							child.dii.y(name.ToLower(), name);
+							child.dii.Put(name.ToLower(), name);
 						}
 					}
 
@@ -1027,14 +1027,14 @@ namespace rqo240H {
 		}
 
 		private string JoinValues(SqlExpression[] values) {
-			lVn builder = new lVn();
+			TextAppender builder = new TextAppender();
 
 			for (int i = 0; i < values.Length; i++) {
-				builder.cP(values[i].Value().Format("")).cP(",");
+				builder.Append(values[i].Value().Format("")).Append(",");
 			}
 
-			if (builder.l() > 0) {
-				builder.T(builder.l() - 1);
+			if (builder.Length() > 0) {
+				builder.SetLength(builder.Length() - 1);
 			}
 
 			return builder.ToString();

@@ -110,7 +110,7 @@ namespace rqo240H {
 						// element names the request writes.
 						int startIndex = xml.IndexOf("<SalesReceiptAddRq>");
 						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
-						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+						string parsedAggXml = StringParts.Between(xml, startIndex, endIndex);
 						// In batch mode the caller gets this aggregate text instead of the result
 						// fields that x writes in the non-batch branch.
 						Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);

@@ -146,14 +146,14 @@ namespace rqo240H {
 		/// <param name="rq">The request holding the response.</param>
 		protected internal void p(OperationContext Arguments, GGW rq) {
 			// An empty selection list means every field is written.
-			this.GetFields(Arguments, rq, new lTq<string>());
+			this.GetFields(Arguments, rq, new SimpleList<string>());
 		}
 
 		/// Retrieves a set of user specified fields from the response.
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(OperationContext Arguments, GGW rq, lTq<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, GGW rq, SimpleList<string> fieldsToRetrieve) {
 			this.GetFields(Arguments, rq, "", fieldsToRetrieve);
 		}
 		
@@ -161,7 +161,7 @@ namespace rqo240H {
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="nextRequest">The value returned as the next rows request.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(OperationContext Arguments, GGW rq, string nextRequest, lTq<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, GGW rq, string nextRequest, SimpleList<string> fieldsToRetrieve) {
 			try {
 				WriteFields(Arguments, rq, fieldsToRetrieve);
 
@@ -178,8 +178,8 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rs"> The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
-		protected internal void WriteFields(OperationContext Arguments, GGW rs, lTq<string> fieldsToRetrieve) {
-			int fieldCount = fieldsToRetrieve.i();
+		protected internal void WriteFields(OperationContext Arguments, GGW rs, SimpleList<string> fieldsToRetrieve) {
+			int fieldCount = fieldsToRetrieve.Size();
 
 			LogResponse(Arguments, null, rs.HX());
 					bool fieldOption;
@@ -413,7 +413,7 @@ namespace rqo240H {
 						// QBXMLMsgsRq tag. A missing marker gives -1 from IndexOf.
 						int startIndex = xml.IndexOf("<ChargeAddRq>");
 						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
-						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+						string parsedAggXml = StringParts.Between(xml, startIndex, endIndex);
 						Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);
 						Arguments.EndRow();
 					}

@@ -210,8 +210,8 @@ namespace rqo240H {
     }
 
     /// <summary>The keys of a map, to walk.</summary>
-    public static ItemWalker Keys(lVj map) {
-      return map.M();
+    public static ItemWalker Keys(LookupTable map) {
+      return map.WalkKeys();
     }
 
     /// <summary>Text as it is written to a stubbing file: line ends made "\n".</summary>

@@ -138,14 +138,14 @@ namespace rqo240H {
 		/// <param name="rq">The request holding the response.</param>
 		protected internal void C(OperationContext Arguments, GGu rq) {
 			// An empty selection list means every field is written.
-			this.WriteFields(Arguments, rq, new lTq<string>());
+			this.WriteFields(Arguments, rq, new SimpleList<string>());
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rs"> The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
-		protected internal void WriteFields(OperationContext Arguments, GGu rs, lTq<string> fieldsToRetrieve) {
-			int fieldCount = fieldsToRetrieve.i();
+		protected internal void WriteFields(OperationContext Arguments, GGu rs, SimpleList<string> fieldsToRetrieve) {
+			int fieldCount = fieldsToRetrieve.Size();
 			LogResponse(Arguments, null, rs.HX());
 
 						bool fieldOption;
@@ -351,7 +351,7 @@ namespace rqo240H {
 					// closing QBXMLMsgsRq tag. A missing marker gives -1 from IndexOf.
 					int startIndex = xml.IndexOf("<TimeTrackingAddRq>");
 					int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
-					string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+					string parsedAggXml = StringParts.Between(xml, startIndex, endIndex);
 					Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);					
 					Arguments.EndRow();
 				}

@@ -75,11 +75,11 @@ namespace rqo240H {
 		}
 
 		protected internal void C(OperationContext context, VendorCreditWrapper credit) {
-			i(context, credit, "", new lTq<string>());
+			i(context, credit, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the credit as one row (the VendorCredits columns and its custom fields).</summary>
-		protected internal void i(OperationContext context, VendorCreditWrapper credit, string rowsNext, lTq<string> elements) {
+		protected internal void i(OperationContext context, VendorCreditWrapper credit, string rowsNext, SimpleList<string> elements) {
 			LogResponse(context, null, credit.HX());
 			context.SetValue("id", credit.Sk("Id"));
 			context.SetValue("editsequence", credit.Sk("EditSequence"));

@@ -11,7 +11,7 @@ namespace rqo240H {
 				vendor.i(request.GetInput("name"));
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				vendor.D(GuD.b(request.GetInput("isactive")));
+				vendor.D(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			if (request.GetInput("companyname") != null) {
 				vendor.J(request.GetInput("companyname"));
@@ -51,15 +51,15 @@ namespace rqo240H {
 		/// <summary>Writes the vendor QuickBooks returned; one it answered with no match (no ID) writes no row.</summary>
 		protected internal void y(OperationContext request, Gui vendor) {
 			if (TextHelper.IsEmpty(vendor.Hx())) return;
-			i(request, vendor, new lTq<string>());
+			i(request, vendor, new SimpleList<string>());
 		}
 
 		/// <summary>
 		/// Writes the vendor as one row; an empty column list writes every column, else only those named (by their
 		/// qbXML names).
 		/// </summary>
-		protected internal void i(OperationContext request, Gui vendor, lTq<string> columns) {
-			bool all = columns.i() == 0;
+		protected internal void i(OperationContext request, Gui vendor, SimpleList<string> columns) {
+			bool all = columns.Size() == 0;
 			if (all || columns.Contains("ListID")) {
 				request.SetValue("id", vendor.Hx());
 			}

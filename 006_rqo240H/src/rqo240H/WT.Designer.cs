@@ -8,7 +8,7 @@ namespace rqo240H
         private static ValueMap<string, System.Collections.Generic.List<string[]>> s_rowLists;
         private ValueMap<string, string> _values = new ValueMap<string, string>();
         private System.Collections.Generic.List<string[]> _rows =
-            new Wii<string[]>();
+            new WalkableList<string[]>();
 
         private WT()
         {

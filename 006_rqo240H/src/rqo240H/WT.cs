@@ -74,7 +74,7 @@ internal partial class WT {
   }
 
   private static void initQuickBooks() {
-    List<string[]> ct = new Wii<string[]>();
+    List<string[]> ct = new WalkableList<string[]>();
     // The key is upper-cased to match the lookups in L and R.
     statementLists.Set("QuickBooks".ToUpper(), ct);
     keywordMaps.Set("QuickBooks".ToUpper(), new ValueMap<string, string>());

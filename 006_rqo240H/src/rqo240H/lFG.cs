@@ -70,7 +70,7 @@ namespace rqo240H {
                     string requestXml = creditMemo.Hq();
                     // In batch mode only the span from <CreditMemoAddRq> up to </QBXMLMsgsRq> is
                     // kept, so several requests can be joined under one envelope.
-                    requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditMemoAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
+                    requestXml = StringParts.Between(requestXml, requestXml.IndexOf("<CreditMemoAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
                     context.SetValue("QBBatchRequestAggregate", requestXml);
                     context.EndRow();
                 } else {

@@ -77,7 +77,7 @@ namespace rqo240H
           text = priceLevel.Hq();
           // In batch mode only the part from <PriceLevelAddRq> up to </QBXMLMsgsRq> is kept, so
           // several adds can be joined into one message.
-          text = lVc.i(text, text.IndexOf("<PriceLevelAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+          text = StringParts.Between(text, text.IndexOf("<PriceLevelAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
           row.SetValue("QBBatchRequestAggregate", text);
           row.EndRow();
         }

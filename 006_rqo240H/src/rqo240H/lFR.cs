@@ -88,7 +88,7 @@ namespace rqo240H
                     // On a batch request, only the text from the first "<EmployeeAddRq>" up to
                     // "</QBXMLMsgsRq>" is kept and added to the shared batch aggregate, so the
                     // envelope is not repeated per item.
-                    innerStr = lVc.i(innerStr, innerStr.IndexOf("<EmployeeAddRq>"), innerStr.IndexOf("</QBXMLMsgsRq>"));
+                    innerStr = StringParts.Between(innerStr, innerStr.IndexOf("<EmployeeAddRq>"), innerStr.IndexOf("</QBXMLMsgsRq>"));
                     request.SetValue("QBBatchRequestAggregate", innerStr);
                     // The batch item is finished here; O is not called for batch items.
                     request.EndRow();

@@ -113,7 +113,7 @@ namespace rqo240H
 					// Keeps only the text from the opening InvoiceAdd request up to the closing
 					// message-set tag, so just the invoice request itself is added to the batch
 					// aggregate.
-					batchXml = lVc.i(batchXml, batchXml.IndexOf("<InvoiceAddRq>"),batchXml.IndexOf("</QBXMLMsgsRq>"));
+					batchXml = StringParts.Between(batchXml, batchXml.IndexOf("<InvoiceAddRq>"),batchXml.IndexOf("</QBXMLMsgsRq>"));
 					request.SetValue("QBBatchRequestAggregate", batchXml);
 					request.EndRow();
 				} else {

@@ -128,7 +128,7 @@ namespace rqo240H {
           string res = oRows.Hq();
           // For a batch only the slice from the EstimateAddRq element up to the closing messages
           // tag is kept, so the caller can merge it with other requests.
-          res = lVc.i(res, res.IndexOf("<EstimateAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
+          res = StringParts.Between(res, res.IndexOf("<EstimateAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
           pi.SetValue("QBBatchRequestAggregate", res);
           pi.EndRow();
         }

@@ -44,7 +44,7 @@ namespace rqo240H {
 					// The offsets run from the opening CreditCardCreditAddRq tag to the closing
 					// QBXMLMsgsRq tag, so only the request element goes into the batch aggregate.
 					// IndexOf returns -1 if a tag is absent.
-					requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditCardCreditAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
+					requestXml = StringParts.Between(requestXml, requestXml.IndexOf("<CreditCardCreditAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
 					context.SetValue("QBBatchRequestAggregate", requestXml);
 					context.EndRow();
 				} else {

@@ -44,7 +44,7 @@ namespace rqo240H {
 				// For batches, only the span from the opening CreditCardChargeAddRq tag up to the
 				// closing QBXMLMsgsRq tag is added to the aggregate, so the message wrapper is
 				// left out.
-				text = lVc.i(text, text.IndexOf("<CreditCardChargeAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+				text = StringParts.Between(text, text.IndexOf("<CreditCardChargeAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
 				context.SetValue("QBBatchRequestAggregate", text);
 				context.EndRow();
 				return;

@@ -121,7 +121,7 @@ namespace rqo240H
               string res = oRows.Hq();
               // For a batch, the text from the InventoryAdjustmentAddRq element up to the closing
               // messages tag is kept for the caller to combine with other requests.
-              res = lVc.i(res, res.IndexOf("<InventoryAdjustmentAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
+              res = StringParts.Between(res, res.IndexOf("<InventoryAdjustmentAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
               pi.SetValue("QBBatchRequestAggregate", res);
               pi.EndRow();
             }

@@ -64,7 +64,7 @@ namespace rqo240H {
 					// Keeps only the text from the opening request tag up to, but not including,
 					// the closing messages tag, so the request can be joined into a batch
 					// aggregate. If either tag is missing, IndexOf returns -1.
-					aReturn = lVc.i(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
+					aReturn = StringParts.Between(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
 					idTable.SetValue("QBBatchRequestAggregate", aReturn);
 					idTable.EndRow();
 				}

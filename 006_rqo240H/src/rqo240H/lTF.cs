@@ -3,15 +3,15 @@ using System.Collections;
 namespace rqo240H {
   /// <summary>A list: h counts, p(n) and r(n) get, p(item, n) sets.</summary>
   internal class lTF : ArrayList {
-    public int h() {
+    public int Size() {
       return Count;
     }
 
-    public object p(int index) {
+    public object Get(int index) {
       return this[index];
     }
 
-    public void p(object item, int index) {
+    public void Set(object item, int index) {
       this[index] = item;
     }
 

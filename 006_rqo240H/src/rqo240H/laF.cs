@@ -73,7 +73,7 @@ namespace rqo240H
             }
 
             // Validate the report type
-            String[] reportTypes = lVc.V(ReportTypeList, ",");
+            String[] reportTypes = StringParts.Split(ReportTypeList, ",");
             // The requested type is compared against the fixed list. The list's own spelling
             // becomes operationName, and it also forms the default name, so "generalledger" with
             // no ReportName yields the name "ReportGeneralLedger".
@@ -528,7 +528,7 @@ namespace rqo240H
               // with the caption already stored at the same index, so stacked headers become one
               // name: "Jan" over "Amount" gives "Jan_Amount". An empty cell in a later row leaves
               // col_caption empty, and that cell then goes to the Label branch below.
-              if (i != 0 && columns.h() > j && !((ReportColumn)(columns.r(j))).T.StartsWith("Label")) {
+              if (i != 0 && columns.Size() > j && !((ReportColumn)(columns.r(j))).T.StartsWith("Label")) {
                 if (!TextHelper.IsEmpty(message.GetAt("column_value", j))) {
                   col_caption = ((ReportColumn)(columns.r(j))).T
                       + "_" + message.GetAt("column_value", j);
@@ -576,9 +576,9 @@ namespace rqo240H
                 // A later title row overwrites the entry at index j instead of appending. This
                 // keeps columns and columnCaptions index-aligned with the report's cell positions;
                 // the two lists must always change together.
-                if ((columns.h() > j)) {
-                  columns.p(col, j);
-                  columnCaptions.p(col.T, j);
+                if ((columns.Size() > j)) {
+                  columns.Set(col, j);
+                  columnCaptions.Set(col.T, j);
                 } else {
                   columns.Add(col);
                   columnCaptions.Add(col.T);
@@ -589,7 +589,7 @@ namespace rqo240H
                 int i2 = 2;
                 String modifiedCoulumn = col_caption;
                 // The caption this cell replaces is not counted.
-                if (columns.h() > j) columnCaptions.p("", j);
+                if (columns.Size() > j) columnCaptions.Set("", j);
                 // Blank header cells become "Label", "Label_2" and so on. Names starting with
                 // "Label" are skipped as prefixes when later title rows are merged.
                 while (columnCaptions.Contains(modifiedCoulumn)) {
@@ -603,9 +603,9 @@ namespace rqo240H
                 col.f = j + 1;
                 // This has the same overwrite-or-append rule as the named-caption branch, so both
                 // lists stay aligned by index.
-                if ((columns.h() > j)) {
-                  columns.p(col, j);
-                  columnCaptions.p(col.T, j);
+                if ((columns.Size() > j)) {
+                  columns.Set(col, j);
+                  columnCaptions.Set(col.T, j);
                 } else {
                   columns.Add(col);
                   columnCaptions.Add(col.T);
@@ -617,8 +617,8 @@ namespace rqo240H
           if (TextHelper.IsEmpty(reportDescription)) {
             // The description is only derived when the caller gave none. The type's matching
             // display name gets " Report" added, so "GeneralLedger" gives "General Ledger Report".
-            String[] reportType = lVc.V(ReportTypeList, ",");
-            String[] reportName = lVc.V(ReportNameList, ",");
+            String[] reportType = StringParts.Split(ReportTypeList, ",");
+            String[] reportName = StringParts.Split(ReportNameList, ",");
             for (i = 0; i < reportType.Length; i++) {
               // ReportTypeList and ReportNameList are paired by position. Adding, removing or
               // reordering an entry in one without the other gives every later report the wrong
@@ -630,24 +630,24 @@ namespace rqo240H
             }
           }
           //- Schema File Construction.
-          lVn XMLBufferToBeSet1_2 = new lVn();
+          TextAppender XMLBufferToBeSet1_2 = new TextAppender();
           // The file is an api:script document. The info block declares the read-only columns and
           // the inputs, and the inner GET script maps each report cell to a column.
-          XMLBufferToBeSet1_2.cP("<api:script xmlns:api=\""
+          XMLBufferToBeSet1_2.Append("<api:script xmlns:api=\""
               + "http://apiscript.com/ns?v1\">\r\n\r\n");
-          XMLBufferToBeSet1_2.cP("  <api:info title=\"" + EscapeValue(report_name, true)
+          XMLBufferToBeSet1_2.Append("  <api:info title=\"" + EscapeValue(report_name, true)
                   + "\" other:version=\"" + "20" + "\" description=\""
               + EscapeValue(reportDescription, true) + ".\">\r\n");
           String XMLBufferToBeSet3;
           // Add columns info to the XML Buffer.
           XMLBufferToBeSet3 = "    ";
-          for (i = 0; i < columns.h(); i++) {
+          for (i = 0; i < columns.Size(); i++) {
             col = (ReportColumn)(columns.r(i));
             // Each column's schema type decides the extra attributes written between the type and
             // readonly.
             int typeI = ScriptDataTypes.p(col.S);
             int[] nameRel1 = ScriptDataTypes.q(driverConnection, typeI, null, null, null, false);
-            XMLBufferToBeSet1_2.cP(XMLBufferToBeSet3 + "<attr name=\"" + EscapeValue(col.T, true)
+            XMLBufferToBeSet1_2.Append(XMLBufferToBeSet3 + "<attr name=\"" + EscapeValue(col.T, true)
                 + "\" xs:type=\"" + EscapeValue(col.S, true)
                 + "\""
                 + qB.SizeAttributes(typeI, nameRel1[0], nameRel1[1], nameRel1[2]) + "readonly=\"true\" desc=\"The " + EscapeValue(col.T, true) + " column of the " +  EscapeValue(operationName, true) + " report.\" />\r\n");
@@ -656,10 +656,10 @@ namespace rqo240H
           // call block, since it is not one of the header-derived columns.
           if (TextHelper.ToBoolean(v1.GetInput("IncludeRowtype"), false)) {
             XMLBufferToBeSet1_2
-                .cP(
+                .Append(
                     XMLBufferToBeSet3 + "<attr name=\"RowType\" xs:type=\"string\" readonly=\"true\" desc=\"The type of data in the row. For example, Text, Data, Subtotal, or Total.\" />\r\n");
           }
-          XMLBufferToBeSet1_2.cP("\r\n");
+          XMLBufferToBeSet1_2.Append("\r\n");
         
           // This group list must match the one used when sending filters above, so that each
           // declared input matches a filter the run accepted.
@@ -670,113 +670,113 @@ namespace rqo240H
               || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomSummary")) {
             // Each input is declared even when empty; a non-empty value that was used to build the
             // schema becomes its default.
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
             if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime"))) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
             }
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityTypeInput, entityType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListInput, entityList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListTypeInput, entityListType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemTypeInput, itemType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListInput, itemList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + EntityTypeInput, entityType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListInput, entityList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListTypeInput, entityListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ItemTypeInput, itemType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListInput, itemList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
             if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime"))) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
             }
             if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportTime"))) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
             }
             if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportCustomSummary")) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
               if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomSummary")) {
-                XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+                XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
               }
             } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralDetail")) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
             } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportJob")) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
             } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging")) {
               // This line adds the input without the leading indentation that the other
               // declarations use.
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(IncludeColumnsInput, includeColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(IncludeColumnsInput, includeColumns));
             } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollDetail")) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
             } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportTime")) {
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
-              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
+              XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
             }
           } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportBudgetSummary")) {
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + FiscalYearInput, fiscalYear));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + BudgetCriterionInput, budgetCriterion));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetColumnsByInput, summarizeBudgetColumnsBy));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetRowsByInput, summarizeBudgetRowsBy));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + FiscalYearInput, fiscalYear));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + BudgetCriterionInput, budgetCriterion));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetColumnsByInput, summarizeBudgetColumnsBy));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetRowsByInput, summarizeBudgetRowsBy));
           } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomDetail")) {
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityTypeInput, entityType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListTypeInput, entityListType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListInput, entityList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemTypeInput, itemType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListInput, itemList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
-            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + EntityTypeInput, entityType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListTypeInput, entityListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListInput, entityList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ItemTypeInput, itemType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListInput, itemList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
+            XMLBufferToBeSet1_2.Append(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
           }
-          XMLBufferToBeSet1_2.cP("\r\n");
-          XMLBufferToBeSet1_2.cP("  </api:info>\r\n");
-          XMLBufferToBeSet1_2.cP("\r\n");
+          XMLBufferToBeSet1_2.Append("\r\n");
+          XMLBufferToBeSet1_2.Append("  </api:info>\r\n");
+          XMLBufferToBeSet1_2.Append("\r\n");
           XMLBufferToBeSet1_2
-              .cP("  <!-- Table specific information -->\r\n");
+              .Append("  <!-- Table specific information -->\r\n");
           // operationname holds the group name, not the report type. Both are stored so the call
           // can pick the group and the exact report.
-          XMLBufferToBeSet1_2.cP("  <api:set attr=\"operationname\" value=\""
+          XMLBufferToBeSet1_2.Append("  <api:set attr=\"operationname\" value=\""
               + EscapeValue(grandFatherParentName, true) + "\"/>\r\n");
-          XMLBufferToBeSet1_2.cP("  <api:set attr=\"reporttype\" value=\""
+          XMLBufferToBeSet1_2.Append("  <api:set attr=\"reporttype\" value=\""
               + EscapeValue(report_type, true) + "\"/>\r\n");
-          XMLBufferToBeSet1_2.cP("\r\n");
+          XMLBufferToBeSet1_2.Append("\r\n");
           XMLBufferToBeSet1_2
-              .cP("<!-- Operation definitions -->\r\n");
-          XMLBufferToBeSet1_2.cP("<api:script method=\"GET\">\r\n");
-          XMLBufferToBeSet1_2.cP("\r\n");
+              .Append("<!-- Operation definitions -->\r\n");
+          XMLBufferToBeSet1_2.Append("<api:script method=\"GET\">\r\n");
+          XMLBufferToBeSet1_2.Append("\r\n");
 
           // The provider operation value chooses the name of the execute call. When it is empty,
           // the QuickBooks desktop call is written.
@@ -784,27 +784,27 @@ namespace rqo240H
           if (!(TextHelper.IsEmpty(plOperation))) {
             if (plOperation.Equals("reckonadoops")) {
               XMLBufferToBeSet1_2
-                  .cP("  <api:call op=\"reckonadoDesktopExecuteReport\">\r\n");
+                  .Append("  <api:call op=\"reckonadoDesktopExecuteReport\">\r\n");
             } else if (plOperation.Equals("reckonaccountshostedadoops")) {
               XMLBufferToBeSet1_2
-                  .cP("  <api:call op=\"reckonaccountshostedadoExecuteReport\">\r\n");
+                  .Append("  <api:call op=\"reckonaccountshostedadoExecuteReport\">\r\n");
             }
           } else {
             XMLBufferToBeSet1_2
-                .cP("  <api:call op=\"quickbooksadoDesktopExecuteReport\">\r\n");
+                .Append("  <api:call op=\"quickbooksadoDesktopExecuteReport\">\r\n");
           }
           // Each column is bound by its 1-based cell index. def() is used as the fallback for
           // missing values, so columns keep the header order captured above.
-          for (i = 0; i < columns.h(); i++) {
+          for (i = 0; i < columns.Size(); i++) {
             col = (ReportColumn)(columns.r(i));
-            XMLBufferToBeSet1_2.cP("    <api:set attr=\"" + EscapeValue(col.T, true)
+            XMLBufferToBeSet1_2.Append("    <api:set attr=\"" + EscapeValue(col.T, true)
               + "\" value=\"[ColumnValue" + col.f + " | def()]\" />\r\n");
           }
-          XMLBufferToBeSet1_2.cP("    <api:push />\r\n");
-          XMLBufferToBeSet1_2.cP("  </api:call>\r\n");
-          XMLBufferToBeSet1_2.cP("</api:script>\r\n");
-          XMLBufferToBeSet1_2.cP("\r\n");
-          XMLBufferToBeSet1_2.cP("</api:script>");
+          XMLBufferToBeSet1_2.Append("    <api:push />\r\n");
+          XMLBufferToBeSet1_2.Append("  </api:call>\r\n");
+          XMLBufferToBeSet1_2.Append("</api:script>\r\n");
+          XMLBufferToBeSet1_2.Append("\r\n");
+          XMLBufferToBeSet1_2.Append("</api:script>");
         
           // Create the .rsd file
           if (!(fs == null)) {
@@ -823,7 +823,7 @@ namespace rqo240H
           }
           v1.SetValue("result", "success");
           // The count is one more than the number of header-derived columns.
-          v1.SetValue("columns", (columns.h() + 1) + "");
+          v1.SetValue("columns", (columns.Size() + 1) + "");
           v1.EndRowWithMessage("Schema: " + report_name + ".rsd", "The schema " + filePath + " was created.");
           
         }
@@ -853,7 +853,7 @@ namespace rqo240H
           // terminator are added. For example, `desc="x" />\r\n` with "TODAY" becomes `desc="x"
           // default="TODAY" />\r\n`. The templates must keep exactly that 4-character ending, or
           // the cut lands in the wrong place.
-          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + TextHelper.XmlEscape(v2) + "\" />\r\n";
+          v1 = StringParts.Between(v1, 0, v1.Length - 4) + " default=\"" + TextHelper.XmlEscape(v2) + "\" />\r\n";
           }
           s = v1;
           return s;

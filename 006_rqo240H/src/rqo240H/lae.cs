@@ -9,11 +9,11 @@ namespace rqo240H
 
 		public string W = "";
 
-		public lVj dii = new lVj();
+		public LookupTable dii = new LookupTable();
 
-		public lVn dij = new lVn();
+		public TextAppender dij = new TextAppender();
 
-		public lVn dik = new lVn();
+		public TextAppender dik = new TextAppender();
 
 		public string j = "";
 	}

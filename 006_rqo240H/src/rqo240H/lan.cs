@@ -112,7 +112,7 @@ namespace rqo240H
             }
             if (rows != null && rows.RowCount() > 0)
             {
-                lVj singleValues = new lVj();
+                LookupTable singleValues = new LookupTable();
                 qS schema = new qS(rows, this.parsedStatement.AsInsert().Source().Columns(), this.parsedStatement.AsInsert().Columns(), this.parsedStatement.AsInsert().Table(), this.driverConnection);
                 while (rows.Next())
                 {
@@ -131,7 +131,7 @@ namespace rqo240H
                             {
                                 if (singleValues.ContainsKey(columnName))
                                 {
-                                    if (!singleValues.D(columnName).Equals(value))
+                                    if (!singleValues.Get(columnName).Equals(value))
                                     {
                                         string statusCode = "500";
                                         string arg2 = "Multiple values found for the {0} column. Please specify only a single value.";
@@ -143,7 +143,7 @@ namespace rqo240H
                                 else
                                 {
                                     row.Set(columnName, value);
-                                    singleValues.y(columnName, value);
+                                    singleValues.Put(columnName, value);
                                 }
                             }
                             else
@@ -166,25 +166,25 @@ namespace rqo240H
                     }
                     else
                     {
-                        if (this.batchRequests.tY() == batchSize)
+                        if (this.batchRequests.Size() == batchSize)
                         {
                             this.SendBatch();
                         }
-                        lVn columns = new lVn();
-                        lVn values = new lVn();
+                        TextAppender columns = new TextAppender();
+                        TextAppender values = new TextAppender();
                         for (int j = 0; j < schema.bja.Length; j++)
                         {
                             ColumnInfo column = schema.biz[j];
-                            columns.cP(column.ColumnName()).cP(", ");
-                            values.cP("'").cP(TextHelper.ReplaceAll(rows.ValueAt(j), "'", "''")).cP("'").cP(", ");
+                            columns.Append(column.ColumnName()).Append(", ");
+                            values.Append("'").Append(TextHelper.ReplaceAll(rows.ValueAt(j), "'", "''")).Append("'").Append(", ");
                         }
-                        if (columns.l() > 1)
+                        if (columns.Length() > 1)
                         {
-                            columns.T(columns.l() - 2);
+                            columns.SetLength(columns.Length() - 2);
                         }
-                        if (values.l() > 1)
+                        if (values.Length() > 1)
                         {
-                            values.T(values.l() - 2);
+                            values.SetLength(values.Length() - 2);
                         }
                         string sql = "INSERT INTO " + this.parsedStatement.AsInsert().Table().Name() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
                         ParsedStatement statement = ParsedStatement.Parse(sql);
@@ -204,11 +204,11 @@ namespace rqo240H
                         }
                     }
                 }
-                if (this.batchRequests.tY() > 0)
+                if (this.batchRequests.Size() > 0)
                 {
                     this.SendBatch();
                 }
-                if (this.batchResults.i() > 0)
+                if (this.batchResults.Size() > 0)
                 {
                     qB.KeepBatchResults(null, session, this.batchResults);
                 }
@@ -217,7 +217,7 @@ namespace rqo240H
                     if (singleValues.ContainsKey(this.did.ToLower() + "id"))
                     {
                         requestName = "qbUpdate" + this.did;
-                        this.operationInput.Set("id", (string)singleValues.D(this.did.ToLower() + "id"));
+                        this.operationInput.Set("id", (string)singleValues.Get(this.did.ToLower() + "id"));
                     }
                     this.RunRequest(isBulk, requestName, lineNumber, session, this.operationInput);
                 }
@@ -268,14 +268,14 @@ namespace rqo240H
                 errorCode = string.Concat(ErrorDetails.StatusCode(ex));
                 succeeded = false;
             }
-            lVj resultColumns = new lVj();
+            LookupTable resultColumns = new LookupTable();
             int index = 0;
-            resultColumns.y("Id", index++);
-            resultColumns.y("Success", index++);
-            resultColumns.y("ErrorStatusCode", index++);
-            resultColumns.y("ErrorMessage", index++);
-            resultColumns.y("ErrorDescription", index++);
-            resultColumns.y("AffectedRows", index++);
+            resultColumns.Put("Id", index++);
+            resultColumns.Put("Success", index++);
+            resultColumns.Put("ErrorStatusCode", index++);
+            resultColumns.Put("ErrorMessage", index++);
+            resultColumns.Put("ErrorDescription", index++);
+            resultColumns.Put("AffectedRows", index++);
             int rowIndex = 1;
             while (rowIndex < rowCount)
             {
@@ -315,7 +315,7 @@ namespace rqo240H
         this.SetAffectedRows(1);
         if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
         {
-            if (this.childTableList.h() >= 1)
+            if (this.childTableList.Size() >= 1)
             {
                 this.WriteRecordsWithChildTables();
                 return;
@@ -346,7 +346,7 @@ namespace rqo240H
     {
         if (this.collectingRawResponse)
         {
-            this.rawResponse.cP(c.Get("RawXMLResponse"));
+            this.rawResponse.Append(c.Get("RawXMLResponse"));
             return;
         }
         if (!TextHelper.IsEmpty(c.Get("QBBatchRequestAggregate")))
@@ -366,13 +366,13 @@ namespace rqo240H
         request.Set("qbxmlversion", this.operationInput.Get("qbxmlversion"));
         request.Set("OutputRawResponse", "true");
         request.Set("isBatchRequest", "true");
-        lVn xml = new lVn(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.EndsWith(this.operationInput.Get("qbxmlversion"), ".0", false) ? this.operationInput.Get("qbxmlversion") : (this.operationInput.Get("qbxmlversion") + ".0")));
-        lVG<string> requests = this.batchRequests.J();
+        TextAppender xml = new TextAppender(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.EndsWith(this.operationInput.Get("qbxmlversion"), ".0", false) ? this.operationInput.Get("qbxmlversion") : (this.operationInput.Get("qbxmlversion") + ".0")));
+        ListWalker<string> requests = this.batchRequests.Walk();
         try
         {
             while (requests.MoveNext())
             {
-                xml.cP(requests.Current);
+                xml.Append(requests.Current);
             }
         }
         finally
@@ -382,7 +382,7 @@ namespace rqo240H
                 ((IDisposable)requests).Dispose();
             }
         }
-        xml.cP("</QBXMLMsgsRq></QBXML>");
+        xml.Append("</QBXMLMsgsRq></QBXML>");
         request.Set("RawXML", xml.ToString());
         base.operationContext.RunNestedInto(new lPG(), request, this);
         Bo parser = new Bo(base.operationContext);
@@ -390,7 +390,7 @@ namespace rqo240H
         parser.T(this.rawResponse.ToString(), "/QBXML/QBXMLMsgsRs/*");
         if (parser.V() > 0)
         {
-            lVG<AttributeBag> responses = parser.C().J();
+            ListWalker<AttributeBag> responses = parser.C().Walk();
             try
             {
                 while (responses.MoveNext())
@@ -419,8 +419,8 @@ namespace rqo240H
                 }
             }
         }
-        this.batchRequests = new Wii<string>();
-        this.rawResponse = new lVn();
+        this.batchRequests = new WalkableList<string>();
+        this.rawResponse = new TextAppender();
         this.collectingRawResponse = false;
     }
     private void AddLookupColumns(QueryRows rows, string tableName)
@@ -453,7 +453,7 @@ namespace rqo240H
                 {
                     if (TextHelper.EqualsIgnoreCase(lookupName, "Account"))
                     {
-                        this.lookupColumns.y(rows.ValueAt(TextHelper.uF(rows.ColumnNames(), "account")), lookupName + ";name");
+                        this.lookupColumns.Put(rows.ValueAt(TextHelper.uF(rows.ColumnNames(), "account")), lookupName + ";name");
                     }
                     else
                     {
@@ -461,11 +461,11 @@ namespace rqo240H
                         int nameIndex = TextHelper.uF(rows.ColumnNames(), lookupName + "name");
                         if (idIndex > -1)
                         {
-                            this.lookupColumns.y(rows.ValueAt(idIndex), lookupName + ";id");
+                            this.lookupColumns.Put(rows.ValueAt(idIndex), lookupName + ";id");
                         }
                         else if (nameIndex > -1)
                         {
-                            this.lookupColumns.y(rows.ValueAt(nameIndex), lookupName + ";name");
+                            this.lookupColumns.Put(rows.ValueAt(nameIndex), lookupName + ";name");
                         }
                     }
                 }
@@ -476,14 +476,14 @@ namespace rqo240H
     }
     // Fields
 
-	    private Wii<string> batchRequests = new Wii<string>();
+	    private WalkableList<string> batchRequests = new WalkableList<string>();
 
 	    private bool collectingRawResponse = false;
 
-	    private lTq<AttributeBag> batchResults = new lTq<AttributeBag>();
+	    private SimpleList<AttributeBag> batchResults = new SimpleList<AttributeBag>();
 
-	    private lVn rawResponse = new lVn();
+	    private TextAppender rawResponse = new TextAppender();
 
-	    private lVj lookupColumns = new lVj();
+	    private LookupTable lookupColumns = new LookupTable();
   }
 }

@@ -73,7 +73,7 @@ namespace rqo240H
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();
-				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<ItemReceiptAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
+				    strQBXML = StringParts.Between(strQBXML,strQBXML.IndexOf("<ItemReceiptAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
 					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
                     paramExecuteInfo.EndRow();
 				}				

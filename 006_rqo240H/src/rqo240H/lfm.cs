@@ -75,7 +75,7 @@ namespace rqo240H
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();
-				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<JournalEntryAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
+				    strQBXML = StringParts.Between(strQBXML,strQBXML.IndexOf("<JournalEntryAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
 					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
                     paramExecuteInfo.EndRow();
 				}				

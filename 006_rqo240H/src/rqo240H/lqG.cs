@@ -102,7 +102,7 @@ namespace rqo240H
 				string text = salesOrder.Hq();
 				// Keeps the text from the SalesOrderAddRq start tag up to the closing QBXMLMsgsRq
 				// tag, so that fragment can be added to the batch aggregate.
-				text = lVc.i(text, text.IndexOf("<SalesOrderAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+				text = StringParts.Between(text, text.IndexOf("<SalesOrderAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
 				request.SetValue("QBBatchRequestAggregate", text);
 				request.EndRow();
 				return;

@@ -48,7 +48,7 @@ namespace rqo240H {
                     System.String s_ = jobj.Hq();
                     // Keeps only the ReceivePaymentAddRq section up to the closing QBXMLMsgsRq
                     // tag, for merging into the batch.
-                    s_ = lVc.i(s_, s_.IndexOf("<ReceivePaymentAddRq>"), s_.IndexOf("</QBXMLMsgsRq>"));
+                    s_ = StringParts.Between(s_, s_.IndexOf("<ReceivePaymentAddRq>"), s_.IndexOf("</QBXMLMsgsRq>"));
                     c.SetValue("QBBatchRequestAggregate", s_);
                     c.EndRow();
                 } else {

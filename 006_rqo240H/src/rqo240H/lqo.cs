@@ -87,7 +87,7 @@ namespace rqo240H {
                     // In batch mode only the section from the opening PurchaseOrderAddRq tag up to
                     // the closing QBXMLMsgsRq tag is kept, so it can be merged with the other
                     // batched requests.
-                    e_ = lVc.i(e_, e_.IndexOf("<PurchaseOrderAddRq>"), e_.IndexOf("</QBXMLMsgsRq>"));
+                    e_ = StringParts.Between(e_, e_.IndexOf("<PurchaseOrderAddRq>"), e_.IndexOf("</QBXMLMsgsRq>"));
                     c.SetValue("QBBatchRequestAggregate", e_);
                     c.EndRow();
                 } else {

@@ -68,7 +68,7 @@ namespace rqo240H
 						// "</QBXMLMsgsRq>", so many requests can be joined inside one envelope. If
 						// either tag is missing, IndexOf returns -1 and the slice bounds become
 						// invalid.
-						aggregateRequest = lVc.i(aggregateRequest, aggregateRequest.IndexOf("<VendorCreditAddRq>"), aggregateRequest.IndexOf("</QBXMLMsgsRq>"));
+						aggregateRequest = StringParts.Between(aggregateRequest, aggregateRequest.IndexOf("<VendorCreditAddRq>"), aggregateRequest.IndexOf("</QBXMLMsgsRq>"));
 						// The extracted fragment is stored under QBBatchRequestAggregate and the
 						// row is committed with SY. In batch mode nothing is sent from here.
 						handlemap.SetValue("QBBatchRequestAggregate", aggregateRequest);

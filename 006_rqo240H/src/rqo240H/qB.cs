@@ -22,20 +22,20 @@ namespace rqo240H {
 		}
 
 		/// <summary>The select columns that call the function (e.g. COUNT).</summary>
-		public static Wii<string> FunctionColumns (string function, SelectStatement statement) {
-			Wii<string> names = new Wii<string> ();
+		public static WalkableList<string> FunctionColumns (string function, SelectStatement statement) {
+			WalkableList<string> names = new WalkableList<string> ();
 			foreach (ColumnItem item in statement.Columns ().Items ())
 				if (item is FunctionCall && string.Equals (item.Name (), function, StringComparison.OrdinalIgnoreCase)) names.Add (item.Name ());
 			return names;
 		}
 
 		/// <summary>Writes the count under each count column of the current row.</summary>
-		public static void WriteCount (Wii<string> columns, string count, OperationContext context) {
+		public static void WriteCount (WalkableList<string> columns, string count, OperationContext context) {
 			foreach (string name in columns) context.SetValue (name, count);
 		}
 
 		/// <summary>Keeps the result records of a batch in the session, each as its LastResultInfo.</summary>
-		public static void KeepBatchResults (object statement, QuerySession session, lTq<AttributeBag> results) {
+		public static void KeepBatchResults (object statement, QuerySession session, SimpleList<AttributeBag> results) {
 			foreach (AttributeBag result in results) session.KeepResult ("LastResultInfo", result);
 		}
 

@@ -342,9 +342,9 @@ internal class QBPOSConnectionStringParser
       // One pass finds the "options" section and the user section: with no user given the first
       // non-options section is taken; with a user given the section whose name matches it ignoring
       // case is taken.
-      for (int index = 0; index < ini.Sections.tY(); index++)
+      for (int index = 0; index < ini.Sections.Size(); index++)
       {
-        IniSection section = ini.Sections.ov(index);
+        IniSection section = ini.Sections.Get(index);
         skip = !section.Name.ToLower().Equals("options");
         if (!skip)
         {
@@ -380,19 +380,19 @@ internal class QBPOSConnectionStringParser
       }
       else
       {
-        skip = port == null || port.Equals(options.Values.D("port"));
+        skip = port == null || port.Equals(options.Values.Get("port"));
         if (!skip)
         {
           changed = true;
-          options.Values.y("port", port);
+          options.Values.Put("port", port);
         }
       }
       // An empty port is filled with 2080 without marking the file changed, so that alone does not
       // rewrite the file.
-      skip = !TextHelper.IsEmpty((string)options.Values.D("port"));
+      skip = !TextHelper.IsEmpty((string)options.Values.Get("port"));
       if (!skip)
       {
-        options.Values.y("port", "2080");
+        options.Values.Put("port", "2080");
       }
       // When no user section matches, one is created from the given values, with a default user
       // name, a random 20-hex-digit password from 10 random bytes, and a default application name.
@@ -417,12 +417,12 @@ internal class QBPOSConnectionStringParser
         }
         userSection = new IniSection();
         userSection.Name = user;
-        userSection.Values.y("password", password);
-        userSection.Values.y("appname", appName);
+        userSection.Values.Put("password", password);
+        userSection.Values.Put("appname", appName);
         skip = companyFile == null || !(companyFile.Length > 0);
         if (!skip)
         {
-          userSection.Values.y("companyfile", companyFile);
+          userSection.Values.Put("companyfile", companyFile);
         }
         ini.Sections.Add(userSection);
       }
@@ -430,19 +430,19 @@ internal class QBPOSConnectionStringParser
       {
         // For an existing user, only non-blank values that differ from the stored ones overwrite
         // it and mark the file changed.
-        skip = TextHelper.IsEmpty(password) || password.Equals(userSection.Values.D("password"));
+        skip = TextHelper.IsEmpty(password) || password.Equals(userSection.Values.Get("password"));
         if (!skip)
         {
           changed = true;
-          userSection.Values.y("password", password);
+          userSection.Values.Put("password", password);
         }
-        skip = TextHelper.IsEmpty(appName) || appName.Equals(userSection.Values.D("appname"));
+        skip = TextHelper.IsEmpty(appName) || appName.Equals(userSection.Values.Get("appname"));
         if (!skip)
         {
           changed = true;
-          userSection.Values.y("appname", appName);
+          userSection.Values.Put("appname", appName);
         }
-        string currentCompanyFile = (string)userSection.Values.D("companyfile");
+        string currentCompanyFile = (string)userSection.Values.Get("companyfile");
         // The company file is written when it is non-blank and differs, or when it is given as
         // blank while one is stored, which clears the stored value; a null company file never
         // changes it.
@@ -450,7 +450,7 @@ internal class QBPOSConnectionStringParser
         if (!skip)
         {
           changed = true;
-          userSection.Values.y("companyfile", companyFile);
+          userSection.Values.Put("companyfile", companyFile);
         }
       }
       skip = !changed;
@@ -466,9 +466,9 @@ internal class QBPOSConnectionStringParser
             // The options section is always written first, then every other section in order;
             // entry comments are not written back, so a rewrite drops them.
             WriteSection(output, options);
-            for (int index = 0; index < ini.Sections.tY(); index++)
+            for (int index = 0; index < ini.Sections.Size(); index++)
             {
-              IniSection section = ini.Sections.ov(index);
+              IniSection section = ini.Sections.Get(index);
               skip = section.Name.ToLower().Equals("options");
               if (!skip)
               {
@@ -506,14 +506,14 @@ internal class QBPOSConnectionStringParser
       }
       // The connection points at the local service on the configured port, with single-quoted
       // values taken from the user section.
-      conn += "URL='http://localhost:" + options.Values.D("port") + "' ";
+      conn += "URL='http://localhost:" + options.Values.Get("port") + "' ";
       conn += "User='" + userSection.Name + "' ";
-      conn += "Password='" + userSection.Values.D("password") + "' ";
-      conn += "ApplicationName='" + userSection.Values.D("appname") + "' ";
-      skip = userSection.Values.D("companyfile") == null || !(((string)userSection.Values.D("companyfile")).Length > 0);
+      conn += "Password='" + userSection.Values.Get("password") + "' ";
+      conn += "ApplicationName='" + userSection.Values.Get("appname") + "' ";
+      skip = userSection.Values.Get("companyfile") == null || !(((string)userSection.Values.Get("companyfile")).Length > 0);
       if (!skip)
       {
-        conn += "CompanyFile='" + userSection.Values.D("companyfile") + "' ";
+        conn += "CompanyFile='" + userSection.Values.Get("companyfile") + "' ";
       }
       result = conn;
     }
@@ -556,11 +556,11 @@ internal class QBPOSConnectionStringParser
       // Each section starts with a blank line, and lines end in CRLF to match how the reader
       // splits the file.
       output.Write(StringHelpers.ToUtf8Bytes("\r\n[" + section.Name + "]\r\n"));
-      ItemWalker keys = section.Values.M();
+      ItemWalker keys = section.Values.WalkKeys();
       while (keys.HasNext())
       {
         string key = (string)keys.Next();
-        output.Write(StringHelpers.ToUtf8Bytes(key + "=" + section.Values.D(key) + "\r\n"));
+        output.Write(StringHelpers.ToUtf8Bytes(key + "=" + section.Values.Get(key) + "\r\n"));
       }
     }
     catch (System.Exception ex)
@@ -676,7 +676,7 @@ internal class QBPOSConnectionStringParser
 internal sealed class IniFile
 {
   private string path = "";
-  public Wii<IniSection> Sections = new Wii<IniSection>();
+  public WalkableList<IniSection> Sections = new WalkableList<IniSection>();
   public IniFile()
   {
   }
@@ -787,7 +787,7 @@ internal sealed class IniFile
         if (!skip)
         {
           entry.Key = key;
-          section.Values.y(key, value);
+          section.Values.Put(key, value);
         }
       }
     }
@@ -796,8 +796,8 @@ internal sealed class IniFile
 internal sealed class IniSection
 {
   public string Name = "";
-  public Wii<IniEntry> Entries = new Wii<IniEntry>();
-  public lVj Values = new lVj();
+  public WalkableList<IniEntry> Entries = new WalkableList<IniEntry>();
+  public LookupTable Values = new LookupTable();
   public IniSection()
   {
 }
@@ -818,7 +818,7 @@ internal sealed class IniEntry
   public static string[] ReservedWords;
   public static ValueMap<string, System.Type> Operations;
   public static ValueMap<string, System.Type> CustomOperations;
-  public static lTq<string> Settings;
+  public static SimpleList<string> Settings;
    /// <summary>
    /// Loading this type registers the provider and maps the two operation names, written in upper
    /// case, to their types.
@@ -831,7 +831,7 @@ internal sealed class IniEntry
     ReservedWords = null;
     Operations = new ValueMap<string, System.Type>();
     CustomOperations = null;
-    Settings = new lTq<string>();
+    Settings = new SimpleList<string>();
     ProviderRegistry.Register(new QBPOSProviderItem());
     Settings.Add("ReplicationTimeCheckColumn=TimeModified");
     Operations.Set("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(QBPOSAdoProcedure));

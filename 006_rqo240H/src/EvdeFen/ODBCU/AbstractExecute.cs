@@ -19,7 +19,7 @@ namespace EvdeFen.ODBCU {
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
       qbWriter.y(Row.GetInput("name"));
       if (!TextHelper.IsEmpty(Row.GetInput("isactive"))) {
-        qbWriter.SetIsActive(GuD.b(Row.GetInput("isactive")));
+        qbWriter.SetIsActive(InputParser.ToBoolean(Row.GetInput("isactive")));
       }
       string description = Row.GetInput("description"), price = Row.GetInput("price"), account = Row.GetInput("accountname");
       if (description != null || price != null || account != null) {
@@ -35,9 +35,9 @@ namespace EvdeFen.ODBCU {
 
     /// <summary>The customfields input (CustomField elements of Name and Value) as DataExtAdd requests on the item.</summary>
     protected internal void EndAddWrite(OperationContext Row, lZD qbWriter) {
-      lTq<string[]> fields = ParseNameValuePairs(Row.GetInput("customfields"), "CustomFields", "CustomField");
-      for (int n = 0; n < fields.i(); n++) {
-        string[] field = fields.K(n);
+      SimpleList<string[]> fields = ParseNameValuePairs(Row.GetInput("customfields"), "CustomFields", "CustomField");
+      for (int n = 0; n < fields.Size(); n++) {
+        string[] field = fields.Get(n);
         string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", qbWriter.GetQBXMLVersion(), BuildDataExtRequest("Add", false, "Item", qbWriter.GetId(), "", field[0], field[1]));
         LogRequest(Row, "DataExtAdd", xml);
         LogResponse(Row, "DataExtAdd", SendRaw(Row, xml, qbWriter.GetConnectionString()));

@@ -62,31 +62,31 @@ namespace EvdeFen.ODBCU {
             // In batch mode only the slice from this type's request element up to the closing
             // messages tag is kept, so it can be joined into a shared aggregate; the start marker
             // must match the request name the writer emits for this type.
-            result = lVc.i(result, result.IndexOf("<ItemGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Inventory")) {
-            result = lVc.i(result, result.IndexOf("<ItemInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "InventoryAssembly")) {
-            result = lVc.i(result, result.IndexOf("<ItemInventoryAssemblyAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
+            result = StringParts.Between(result, result.IndexOf("<ItemInventoryAssemblyAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "NonInventory")) {
-            result = lVc.i(result, result.IndexOf("<ItemNonInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemNonInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "OtherCharge")) {
-            result = lVc.i(result, result.IndexOf("<ItemOtherChargeAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemOtherChargeAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SubTotal")) {
-            result = lVc.i(result, result.IndexOf("<ItemSubtotalAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
+            result = StringParts.Between(result, result.IndexOf("<ItemSubtotalAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Payment")) {
-            result = lVc.i(result, result.IndexOf("<ItemPaymentAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemPaymentAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SalesTax")) {
-            result = lVc.i(result, result.IndexOf("<ItemSalesTaxAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemSalesTaxAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SalesTaxGroup")) {
-            result = lVc.i(result, result.IndexOf("<ItemSalesTaxGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemSalesTaxGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Discount")) {
-            result = lVc.i(result, result.IndexOf("<ItemDiscountAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemDiscountAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "FixedAsset")) {
-            result = lVc.i(result, result.IndexOf("<ItemFixedAssetAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemFixedAssetAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Receipt")) {
-            result = lVc.i(result, result.IndexOf("<ItemReceiptAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemReceiptAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else {
-            result = lVc.i(result, result.IndexOf("<ItemServiceAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemServiceAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           }
 
           Row.SetValue("QBBatchRequestAggregate", result);

@@ -12,7 +12,7 @@ namespace EvdeFen.ODBCm.QB
 	{
 		private Vendor client = null;
 
-		internal lTq<string[]> dataExt = new lTq<string[]>();
+		internal SimpleList<string[]> dataExt = new SimpleList<string[]>();
 
 		public QBXMLMsgsRq()
 		{

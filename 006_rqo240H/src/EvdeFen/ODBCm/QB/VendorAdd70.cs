@@ -73,7 +73,7 @@ namespace EvdeFen.ODBCm.QB
 					string sRq = qbxmlMsgHandler.Hq();
 					// In batch mode the result row holds the text from <VendorAddRq> up to, but
 					// not including, </QBXMLMsgsRq>, so that requests can be combined later.
-					sRq = lVc.i(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
+					sRq = StringParts.Between(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
 					w.SetValue("QBBatchRequestAggregate", sRq);
 					w.EndRow();
 				}

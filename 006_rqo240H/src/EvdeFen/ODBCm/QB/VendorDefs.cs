@@ -170,7 +170,7 @@ namespace EvdeFen.ODBCm.QB
 				// string cannot be parsed as a boolean.
 				if (!TextHelper.IsEmpty(w.GetInput("isactive")))
 				{
-					qbxmlMsgHandler.SetIsActive(GuD.b(w.GetInput("isactive")));
+					qbxmlMsgHandler.SetIsActive(InputParser.ToBoolean(w.GetInput("isactive")));
 				}
 				if (w.GetInput("email") != null)
 				{
@@ -186,7 +186,7 @@ namespace EvdeFen.ODBCm.QB
 				}
 				if (!TextHelper.IsEmpty(w.GetInput("eligiblefor1099")))
 				{
-					qbxmlMsgHandler.SetEligibleFor1099(GuD.b(w.GetInput("eligiblefor1099")));
+					qbxmlMsgHandler.SetEligibleFor1099(InputParser.ToBoolean(w.GetInput("eligiblefor1099")));
 				}
 				if (w.GetInput("type") != null)
 				{
@@ -316,17 +316,17 @@ namespace EvdeFen.ODBCm.QB
 
 		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
         {
-			BuildVendorLeadOutput(w, qbxmlMsgHandler, new lTq<string>());
+			BuildVendorLeadOutput(w, qbxmlMsgHandler, new SimpleList<string>());
         }
 
 		/// <summary>
 		/// An empty selectFields list means every column is returned; otherwise only the listed
 		/// qbXML elements are mapped.
 		/// </summary>
-		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, lTq<string> selectFields)
+		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, SimpleList<string> selectFields)
         {
 			base.BuildVendorLeadOutput(w, null, qbxmlMsgHandler.HX());
-			int selectFieldsCount = selectFields.i();
+			int selectFieldsCount = selectFields.Size();
 			if (selectFieldsCount == 0 || selectFields.Contains("ListID"))
 				w.SetValue("id", qbxmlMsgHandler.GetId());
 			if (selectFieldsCount == 0 || selectFields.Contains("AccountNumber"))

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 
 namespace rqo240H {
   /// <summary>Walks a list (MoveNext/Current); foreach can walk it too.</summary>
-  internal class lVG<T> : IEnumerator<T>, IEnumerable<T> {
+  internal class ListWalker<T> : IEnumerator<T>, IEnumerable<T> {
     private readonly IEnumerator<T> e;
 
-    public lVG(IEnumerable<T> items) {
+    public ListWalker(IEnumerable<T> items) {
       e = items.GetEnumerator();
     }
 

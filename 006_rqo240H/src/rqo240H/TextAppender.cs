@@ -2,44 +2,44 @@ using System.Text;
 
 namespace rqo240H {
   /// <summary>A text builder: cP appends and returns itself.</summary>
-  internal class lVn {
+  internal class TextAppender {
     private readonly StringBuilder sb;
 
-    public lVn() {
+    public TextAppender() {
       sb = new StringBuilder();
     }
 
-    public lVn(string s) {
+    public TextAppender(string s) {
       sb = new StringBuilder(s);
     }
 
-    public lVn cP(string s) {
+    public TextAppender Append(string s) {
       sb.Append(s);
       return this;
     }
 
-    public lVn cP(object o) {
+    public TextAppender Append(object o) {
       sb.Append(o);
       return this;
     }
 
     /// <summary>Appends the text of s from start up to (not including) end.</summary>
-    public lVn jZ(string s, int start, int end) {
+    public TextAppender Append(string s, int start, int end) {
       sb.Append(s, start, end - start);
       return this;
     }
 
     /// <summary>The length.</summary>
-    public int Y(string s) {
+    public int IndexOf(string s) {
       return sb.ToString().IndexOf(s);
     }
 
-    public int l() {
+    public int Length() {
       return sb.Length;
     }
 
     /// <summary>Sets the length.</summary>
-    public void T(int length) {
+    public void SetLength(int length) {
       sb.Length = length;
     }
 

@@ -2,23 +2,23 @@ using System.Collections;
 
 namespace rqo240H {
   /// <summary>A hash map: y puts, D gets (null when absent), A counts.</summary>
-  internal class lVj : Hashtable {
-    public object y(object key, object value) {
+  internal class LookupTable : Hashtable {
+    public object Put(object key, object value) {
       object old = this[key];
       this[key] = value;
       return old;
     }
 
-    public object D(object key) {
+    public object Get(object key) {
       return this[key];
     }
 
-    public int A() {
+    public int Size() {
       return Count;
     }
 
     /// <summary>The keys, to walk.</summary>
-    public ItemWalker M() {
+    public ItemWalker WalkKeys() {
       return new ItemWalker(new ArrayList(Keys));
     }
   }

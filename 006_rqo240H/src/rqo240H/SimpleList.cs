@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 
 namespace rqo240H {
-  /// <summary>A list: i counts, K(n) gives item n.</summary>
-  internal class lTq<T> : List<T> {
-    public int i() {
+  /// <summary>A list: i counts, Get(n) gives item n.</summary>
+  internal class SimpleList<T> : List<T> {
+    public int Size() {
       return Count;
     }
 
-    public T K(int index) {
+    public T Get(int index) {
       return this[index];
     }
 

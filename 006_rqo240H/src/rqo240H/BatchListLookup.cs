@@ -20,8 +20,8 @@ namespace rqo240H
 				// missing list record is expected for some keys.
 				workrequest.Sk("WarningCodes=500");
 				
-				gJh xParamMap = qB.xn(handlemap);
-				LookupTable colmap = (LookupTable) qB.eO(xParamMap , "lookupcolumns");
+				SharedParameters xParamMap = qB.GetSharedParameters(handlemap);
+				LookupTable colmap = (LookupTable) qB.GetParameter(xParamMap , "lookupcolumns");
 				
 				// The XML and qbxml processing-instruction header is built once and put in front
 				// of every packet that is enqueued.
@@ -72,8 +72,8 @@ namespace rqo240H
 		        }
 				// The lookupcolumns entry is set to null so the columns are not queried again. The
 				// lookup results in m are then published under lookupresponse.
-				qB.x(xParamMap, "lookupcolumns", null);
-				qB.x(xParamMap, "lookupresponse", m);
+				qB.SetParameter(xParamMap, "lookupcolumns", null);
+				qB.SetParameter(xParamMap, "lookupresponse", m);
 			}
 
 			private XmlPathBuilder createSBXmlRqDecoration()

@@ -891,7 +891,7 @@ namespace rqo240H {
     }
     public void oM(ComponentWrapper client, OperationContext item, string key) {
       if(!TextHelper.IsEmpty(key)) {
-        m = (LookupTable) qB.eO(qB.xn(item), "lookupresponse");
+        m = (LookupTable) qB.GetParameter(qB.GetSharedParameters(item), "lookupresponse");
         if(m.ContainsKey(key)) {
           client.Sd(1);
           client.SB((string) m.Get(key));

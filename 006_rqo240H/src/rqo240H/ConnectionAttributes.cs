@@ -141,7 +141,7 @@ namespace rqo240H
 			ConnectionAttributes.AppendOption(options, connection, "ProxyUser");
 			ConnectionAttributes.AppendOption(options, connection, "ProxyPassword");
 			d.Set("conn", options.ToString());
-			qB.e(d, connection);
+			qB.ApplyOtherSetting(d, connection);
 			if (!TextHelper.IsEmpty(connection.GetSetting("SSLServerCert")))
 			{
 				d.Set("SSLServerCert", connection.GetSetting("SSLServerCert"));

@@ -49,7 +49,7 @@ namespace rqo240H
 	internal static partial class qB
 	{
 		/// <summary>The connection's Other setting ("name=value;name=value") goes into the request attributes.</summary>
-		public static void e(AttributeBag attributes, OperationConnection connection)
+		public static void ApplyOtherSetting(AttributeBag attributes, OperationConnection connection)
 		{
 			string other = connection.GetSetting("Other");
 			if (TextHelper.IsEmpty(other))

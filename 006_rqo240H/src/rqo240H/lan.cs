@@ -470,7 +470,7 @@ namespace rqo240H
                     }
                 }
             }
-            qB.x(qB.xn(base.operationContext), "lookupcolumns", this.lookupColumns);
+            qB.SetParameter(qB.GetSharedParameters(base.operationContext), "lookupcolumns", this.lookupColumns);
             base.operationContext.RunNested(new BatchListLookup(), this.operationInput);
         }
     }

@@ -3,30 +3,30 @@ using System.Collections;
 namespace rqo240H
 {
 	/// <summary>The parameters operations of one run share (lookup columns, lookup responses...).</summary>
-	internal sealed class gJh : Hashtable
+	internal sealed class SharedParameters : Hashtable
 	{
 	}
 
 	internal static partial class qB
 	{
 		/// <summary>The shared parameter map of the run c belongs to (made on first use).</summary>
-		public static gJh xn(OperationContext c)
+		public static SharedParameters GetSharedParameters(OperationContext c)
 		{
-			gJh map = c.GetObject("xparammap") as gJh;
+			SharedParameters map = c.GetObject("xparammap") as SharedParameters;
 			if (map == null)
 			{
-				map = new gJh();
+				map = new SharedParameters();
 				c.SetObject("xparammap", map);
 			}
 			return map;
 		}
 
-		public static object eO(gJh map, string name)
+		public static object GetParameter(SharedParameters map, string name)
 		{
 			return map[name];
 		}
 
-		public static void x(gJh map, string name, object value)
+		public static void SetParameter(SharedParameters map, string name, object value)
 		{
 			map[name] = value;
 		}

@@ -352,19 +352,19 @@ namespace rqo240H
 		protected internal void SubmitAdd(OperationContext com, lSh account)
 		{
 			account.p();
-			lay.Ij(account, com, null);
+			ExchangeSteps.AfterExchange(account, com, null);
 		}
 
 		protected internal void T(OperationContext com, lSh account)
 		{
 			account.e();
-			lay.Ij(account, com, null);
+			ExchangeSteps.AfterExchange(account, com, null);
 		}
 
 		protected internal void V(OperationContext com, lSh account)
 		{
 			account.u();
-			lay.Ij(account, com, null);
+			ExchangeSteps.AfterExchange(account, com, null);
 		}
 
 

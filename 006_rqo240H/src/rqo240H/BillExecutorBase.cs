@@ -83,22 +83,22 @@ namespace rqo240H {
 
 		protected internal void O(OperationContext request, lqM bill) {
 			bill.Dc();
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
 		protected internal void A(OperationContext request, lqM bill) {
 			bill.Dn();
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
 		protected internal void w(OperationContext request, lqM bill) {
 			bill.DQ();
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
 		protected internal void G(OperationContext request, lqM bill, string id) {
 			bill.ap(id);
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
 		protected internal void K(OperationContext request, lqM bill) {

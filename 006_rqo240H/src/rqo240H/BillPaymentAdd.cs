@@ -542,23 +542,23 @@ namespace rqo240H {
 
 		protected internal void T(OperationContext domQuery, lqZ icRequest) {
 			icRequest.gj();
-			lay.Ij(icRequest, domQuery, null);
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 		}
 		protected internal void Q(OperationContext domQuery, lqZ icRequest, string id) {
 			icRequest.pv(id);
-			lay.Ij(icRequest, domQuery, null);
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 		}
 		protected internal void F(OperationContext domQuery, lqZ icRequest) {
 			icRequest.gx();
-			lay.Ij(icRequest, domQuery, null);
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 
 		}
 
 		protected internal void M(OperationContext domQuery, lqZ icRequest) {
 			icRequest.go();
-			lay.Ij(icRequest, domQuery, null);
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 		}
 

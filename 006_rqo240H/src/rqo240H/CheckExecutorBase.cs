@@ -84,22 +84,22 @@ namespace rqo240H {
 
 		protected internal void V(OperationContext request, lMu check) {
 			check.aQ();
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
 		protected internal void u(OperationContext request, lMu check) {
 			check.ap();
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
 		protected internal void i(OperationContext request, lMu check) {
 			check.aV();
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
 		protected internal void D(OperationContext request, lMu check, string id) {
 			check.sr(id);
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
 		protected internal void x(OperationContext request, lMu check) {

@@ -370,7 +370,7 @@ namespace rqo240H {
       if(client.T() == 0) {
         response = client.p(request);
       }
-      lay.Ij(client, item, request);
+      ExchangeSteps.AfterExchange(client, item, request);
       if(client.T() == 1) {
         response = client.HX();
       }
@@ -827,58 +827,58 @@ namespace rqo240H {
       return result.Length() > 0 ? result.ToString() : "";
     }
 
-    public static void cy(ComponentWrapper client, OperationContext item) {
-      oo(client, null, item);
+    public static void StubTraffic(ComponentWrapper client, OperationContext item) {
+      StubTraffic(client, null, item);
     }
 
-    public static void oo(ComponentWrapper client, string ticket, OperationContext item) {
-      GoW session = new GoW(item);
-      if(session.F()) {
-        session.e(TextHelper.OrFallback(ticket, client.Hq()), client.HX());
-      } else if(session.O()) {
-        session.V(TextHelper.OrFallback(ticket, client.Hq()));
-        client.SB(session.K());
+    public static void StubTraffic(ComponentWrapper client, string ticket, OperationContext item) {
+      TrafficStub session = new TrafficStub(item);
+      if(session.IsRecording()) {
+        session.Record(TextHelper.OrFallback(ticket, client.Hq()), client.HX());
+      } else if(session.IsReplaying()) {
+        session.Replay(TextHelper.OrFallback(ticket, client.Hq()));
+        client.SB(session.GetResponse());
       }
     }
 
     protected internal void cN(Goo query, OperationContext item) {
       query.y();
-      lay.Ij(query, item, null);
+      ExchangeSteps.AfterExchange(query, item, null);
     }
 
     protected internal void cB(OperationContext item, Goo query) {
       query.N();
-      lay.Ij(query, item, null);
+      ExchangeSteps.AfterExchange(query, item, null);
     }
 
     protected internal void oQ(OperationContext item, lMS request, string id) {
       request.lD(id);
-      lay.Ij(request, item, null);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oV(OperationContext item, lMS request, string id) {
       request.lb(id);
-      lay.Ij(request, item, null);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oF(OperationContext item, lSh request, string id) {
       request.b(id);
-      lay.Ij(request, item, null);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oL(OperationContext item, lSh request, string id) {
       request.r(id);
-      lay.Ij(request, item, null);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void ow(OperationContext item, Gui request, string id) {
       request.ge(id);
-      lay.Ij(request, item, null);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oS(OperationContext item, Gui request, string id) {
       request.gX(id);
-      lay.Ij(request, item, null);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void cL(OperationContext item, lMR request) {
@@ -886,7 +886,7 @@ namespace rqo240H {
         if(request.l() == 0) {
           request.Ar();
         }
-        lay.Ij(request, item, null);
+        ExchangeSteps.AfterExchange(request, item, null);
       }
     }
     public void oM(ComponentWrapper client, OperationContext item, string key) {

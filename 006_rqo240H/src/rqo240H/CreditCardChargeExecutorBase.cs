@@ -34,22 +34,22 @@ namespace rqo240H {
 
 		protected internal void C(OperationContext context, lMj charge) {
 			charge.Add();
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
 		protected internal void M(OperationContext context, lMj charge, string id) {
 			charge.Get(id);
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
 		protected internal void p(OperationContext context, lMj charge) {
 			charge.Update();
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
 		protected internal void M(OperationContext context, lMj charge) {
 			charge.Delete();
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the charge QuickBooks returned.</summary>

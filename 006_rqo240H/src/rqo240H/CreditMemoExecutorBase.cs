@@ -29,22 +29,22 @@ namespace rqo240H {
 
 		protected internal void V(OperationContext context, lMe memo) {
 			memo.Add();
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
 		protected internal void u(OperationContext context, lMe memo, string id) {
 			memo.Get(id);
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
 		protected internal void h(OperationContext context, lMe memo) {
 			memo.Update();
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
 		protected internal void i(OperationContext context, lMe memo) {
 			memo.Delete();
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit memo QuickBooks returned.</summary>

@@ -50,17 +50,17 @@ namespace rqo240H {
 
 		protected internal void u(OperationContext request, lMS customer) {
 			customer.Add();
-			lay.Ij(customer, request, null);
+			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
 		protected internal void O(OperationContext request, lMS customer) {
 			customer.Update();
-			lay.Ij(customer, request, null);
+			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
 		protected internal void r(OperationContext request, lMS customer) {
 			customer.Delete();
-			lay.Ij(customer, request, null);
+			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
 		/// <summary>The customfields input (CustomField elements of Name and Value) as DataExt requests on the customer.</summary>

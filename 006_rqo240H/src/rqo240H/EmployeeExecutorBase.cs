@@ -44,27 +44,27 @@ namespace rqo240H {
 
 		protected internal void b(OperationContext request, lPo employee) {
 			employee.gV();
-			lay.Ij(employee, request, null);
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void C(OperationContext request, lPo employee) {
 			employee.gz();
-			lay.Ij(employee, request, null);
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void Q(OperationContext request, lPo employee) {
 			employee.gD();
-			lay.Ij(employee, request, null);
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void IY(OperationContext request, lPo employee, string id) {
 			employee.Tb(id);
-			lay.Ij(employee, request, null);
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void Im(OperationContext request, lPo employee, string name) {
 			employee.Tl(name);
-			lay.Ij(employee, request, null);
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void y(OperationContext request, lPo employee) {

@@ -55,22 +55,22 @@ namespace rqo240H {
 
 		protected internal void b(OperationContext context, lPl estimate) {
 			estimate.TJ();
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
 		protected internal void N(OperationContext context, lPl estimate, string id) {
 			estimate.ll(id);
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
 		protected internal void s(OperationContext context, lPl estimate) {
 			estimate.Th();
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
 		protected internal void M(OperationContext context, lPl estimate) {
 			estimate.TV();
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the estimate QuickBooks returned.</summary>

@@ -22,7 +22,7 @@ namespace rqo240H {
       if (!skip) {
         client.G() ;
       } else {
-        OperationBase.cy(client,rows) ;
+        OperationBase.StubTraffic(client,rows) ;
       }
 
       /// Indicate that the process was a success

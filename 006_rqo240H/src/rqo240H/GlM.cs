@@ -55,7 +55,7 @@ namespace rqo240H {
     if (!skip) {
       response=client.p(request) ;
     }
-    lay.Ij(client,rows,request) ;
+    ExchangeSteps.AfterExchange(client,rows,request) ;
     skip=!(client.T() == 1) ;
     if (!skip) {
       response=client.HX() ;

@@ -510,26 +510,26 @@ namespace rqo240H {
         }
 
         /// <summary>
-        /// Each of these sets the operation on the request and then sends it through lay.Ij.
+        /// Each of these sets the operation on the request and then sends it through ExchangeSteps.AfterExchange.
         /// </summary>
         protected internal void C(OperationContext pi, lqD oRows) {
             oRows.ax();
-            lay.Ij(oRows, pi, null);
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
         protected internal void N(OperationContext pi, lqD oRows, string value) {
             oRows.WT(value);
-            lay.Ij(oRows, pi, null);
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
         protected internal void b(OperationContext pi, lqD oRows) {
             oRows.ai();
-            lay.Ij(oRows, pi, null);
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
         protected internal void e(OperationContext pi, lqD oRows) {
             oRows.Sk("UpdateAdjustInventory");
-            lay.Ij(oRows, pi, null);
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
 

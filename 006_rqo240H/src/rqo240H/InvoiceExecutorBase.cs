@@ -62,22 +62,22 @@ namespace rqo240H {
 
 		protected internal void G(OperationContext request, lZx invoice, string id) {
 			invoice.GetById(id);
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
 		protected internal void T(OperationContext request, lZx invoice) {
 			invoice.Add();
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
 		protected internal void i(OperationContext request, lZx invoice) {
 			invoice.Update();
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
 		protected internal void V(OperationContext request, lZx invoice) {
 			invoice.Delete();
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
 		protected internal void u(OperationContext request, lZx invoice) {

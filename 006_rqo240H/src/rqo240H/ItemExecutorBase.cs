@@ -8,12 +8,12 @@ namespace rqo240H {
 
 		protected internal void II(OperationContext request, lZD item, string id) {
 			item.GetById(id);
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
 		protected internal void IY(OperationContext request, lZD item, string name) {
 			item.GetByName(name);
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
 		protected internal void T(OperationContext request, lZD item) {
@@ -40,12 +40,12 @@ namespace rqo240H {
 
 		protected internal void u(OperationContext request, lZD item) {
 			item.Update();
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
 		protected internal void e(OperationContext request, lZD item) {
 			item.Delete();
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
 		protected internal void x(OperationContext request, lZD item) {

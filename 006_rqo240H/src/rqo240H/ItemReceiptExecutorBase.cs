@@ -49,22 +49,22 @@ namespace rqo240H {
 
 		protected internal void K(OperationContext context, lZF receipt) {
 			receipt.kC();
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		protected internal void b(OperationContext context, lZF receipt, string id) {
 			receipt.RA(id);
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		protected internal void b(OperationContext context, lZF receipt) {
 			receipt.kb();
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		protected internal void G(OperationContext context, lZF receipt) {
 			receipt.kF();
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the receipt QuickBooks returned.</summary>

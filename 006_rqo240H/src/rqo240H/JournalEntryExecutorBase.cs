@@ -669,24 +669,24 @@ namespace rqo240H
     protected internal void h (OperationContext paramExecuteInfo, lZK paramEditObject)
     {
         paramEditObject.h();
-        lay.Ij(paramEditObject,paramExecuteInfo,null);
+        ExchangeSteps.AfterExchange(paramEditObject,paramExecuteInfo,null);
     }
     
     protected internal void T (OperationContext paramExecuteInfo, lZK paramDeleteObject, String p2)
     {
         paramDeleteObject.vr(p2);
-		lay.Ij(paramDeleteObject,paramExecuteInfo,null);
+		ExchangeSteps.AfterExchange(paramDeleteObject,paramExecuteInfo,null);
     }
     
     protected internal void b (OperationContext paramExecuteInfo, lZK paramQueryObject)
     {
         paramQueryObject.y();
-		lay.Ij(paramQueryObject,paramExecuteInfo,null);
+		ExchangeSteps.AfterExchange(paramQueryObject,paramExecuteInfo,null);
     }
     protected internal void V (OperationContext paramExecuteInfo, lZK paramVoidObject)
     {
         paramVoidObject.K();
-		lay.Ij(paramVoidObject,paramExecuteInfo,null);
+		ExchangeSteps.AfterExchange(paramVoidObject,paramExecuteInfo,null);
     }	
     #endregion
 	}

@@ -54,7 +54,7 @@ namespace rqo240H
 			{
 				qbResult.p(rawResponce);
 			}
-			lay.Ij(qbResult, com, rawResponce);
+			ExchangeSteps.AfterExchange(qbResult, com, rawResponce);
 		}
 
 		/// <summary>
@@ -466,25 +466,25 @@ namespace rqo240H
 		protected internal void SubmitAdd(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.w();
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 
 		protected internal void u(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.l();
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 
 		protected internal void V(OperationContext com, RawRequestWrapper qbResult, string id)
 		{
 			qbResult.b(id);
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 
 		protected internal void T(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.s();
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 	}
 }

@@ -299,31 +299,31 @@ namespace rqo240H
     protected internal void F(OperationContext row, GoG priceLevel)
     {
       priceLevel.M();
-      lay.Ij(priceLevel, row, null);
+      ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void y(OperationContext row, GoG priceLevel, string value)
     {
       priceLevel.y(value);
-      lay.Ij(priceLevel, row, null);
+      ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void O(OperationContext row, GoG priceLevel, string value)
     {
       priceLevel.z(value);
-      lay.Ij(priceLevel, row, null);
+      ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void e(OperationContext row, GoG priceLevel)
     {
       priceLevel.w();
-      lay.Ij(priceLevel, row, null);
+      ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void C(OperationContext row, GoG priceLevel)
     {
       priceLevel.z();
-      lay.Ij(priceLevel, row, null);
+      ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     // Fields

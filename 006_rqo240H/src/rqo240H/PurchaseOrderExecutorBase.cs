@@ -36,22 +36,22 @@ namespace rqo240H {
 
 		protected internal void D(OperationContext context, PurchaseOrderWrapper order) {
 			order.Add();
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		protected internal void b(OperationContext context, PurchaseOrderWrapper order, string id) {
 			order.Get(id);
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		protected internal void C(OperationContext context, PurchaseOrderWrapper order) {
 			order.Update();
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		protected internal void i(OperationContext context, PurchaseOrderWrapper order) {
 			order.Delete();
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the order QuickBooks returned.</summary>

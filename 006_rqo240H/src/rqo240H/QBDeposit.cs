@@ -425,19 +425,19 @@ namespace rqo240H {
         /// </summary>
         protected internal void ExecuteAdd(OperationContext request, lKK deposit) {
             deposit.Wl();
-            lay.Ij(deposit, request, null);
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
         protected internal void u(OperationContext request, lKK deposit, string id) {
             deposit.eU(id);
-            lay.Ij(deposit, request, null);
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
         protected internal void C(OperationContext request, lKK deposit) {
             deposit.Wu();
-            lay.Ij(deposit, request, null);
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
         protected internal void K(OperationContext request, lKK deposit) {
             deposit.WG();
-            lay.Ij(deposit, request, null);
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
         public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + OperationBase.djs;
         public static readonly string LineItemOutputDescription = "<output name=itemcount                     desc='The count of line items.'/>" + "<output name=itemaccount#                  desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemaccountid#                desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemamount#                   desc='The total amount of this deposit line item. This should be a positive number.'/>" + "<output name=itemchecknumber#              desc='The check number for this deposit line item.'/>" + "<output name=itemclass#                    desc='Specifies the class of the deposit line item.'/>" + "<output name=itemclassid#                  desc='Specifies the class of the deposit line item.'/>" + "<output name=itementityname#               desc='An entity name for this deposit line item.'/>" + "<output name=itementityid#                 desc='An entity name for this deposit line item.'/>" + "<output name=itemmemo#                     desc='A memo for this deposit line.'/>" + "<output name=itempaymentid#                desc='The PaymentTxnId for this deposit line item.'/>" + "<output name=itempaymentlineid#            desc='The PaymentTxnLineId for this deposit line item.'/>" + "<output name=itempaymentmethod#            desc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".'/>" + "<output name=itempaymentmethodid#          desc='The payment method (funding source) for this deposit line item.'/>" + "<output name=itemlineid#                   desc='The line id of the item. This lineId can be used to update this item.'/>" + "<output name=itemrefid#                    desc='Identification number of the transaction associated with this deposit line.'/>" + "<output name=itemtxntype#                  desc='Type of a linked transaction.'/>";

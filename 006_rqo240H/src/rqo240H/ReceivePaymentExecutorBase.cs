@@ -452,19 +452,19 @@ namespace rqo240H {
         }
         protected internal void O(OperationContext c, ReceivePaymentWrapper jobj) {
             jobj.ua();
-            lay.Ij(jobj, c, null);
+            ExchangeSteps.AfterExchange(jobj, c, null);
         }
         protected internal void r(OperationContext c, ReceivePaymentWrapper jobj, System.String u) {
             jobj.Pe(u);
-            lay.Ij(jobj, c, null);
+            ExchangeSteps.AfterExchange(jobj, c, null);
         }
         protected internal void G(OperationContext c, ReceivePaymentWrapper jobj) {
             jobj.uj();
-            lay.Ij(jobj, c, null);
+            ExchangeSteps.AfterExchange(jobj, c, null);
         }
         protected internal void w(OperationContext c, ReceivePaymentWrapper jobj) {
             jobj.uE();
-            lay.Ij(jobj, c, null);
+            ExchangeSteps.AfterExchange(jobj, c, null);
         }
         
         public static System.String OutputParams = "<output name='unusedpayment'" +

@@ -29,22 +29,22 @@ namespace rqo240H {
 
 		protected internal void V(OperationContext context, SalesOrderWrapper order) {
 			order.Add();
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		protected internal void u(OperationContext context, SalesOrderWrapper order, string id) {
 			order.Get(id);
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		protected internal void h(OperationContext context, SalesOrderWrapper order) {
 			order.Update();
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		protected internal void i(OperationContext context, SalesOrderWrapper order) {
 			order.Delete();
-			lay.Ij(order, context, null);
+			ExchangeSteps.AfterExchange(order, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the order QuickBooks returned.</summary>

@@ -29,22 +29,22 @@ namespace rqo240H {
 
 		protected internal void p(OperationContext context, SalesReceiptWrapper receipt) {
 			receipt.Add();
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		protected internal void F(OperationContext context, SalesReceiptWrapper receipt, string id) {
 			receipt.Get(id);
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		protected internal void u(OperationContext context, SalesReceiptWrapper receipt) {
 			receipt.Update();
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		protected internal void e(OperationContext context, SalesReceiptWrapper receipt) {
 			receipt.Delete();
-			lay.Ij(receipt, context, null);
+			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the receipt QuickBooks returned.</summary>

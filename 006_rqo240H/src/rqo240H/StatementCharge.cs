@@ -303,10 +303,10 @@ namespace rqo240H {
 		/// <param name="rq"> The request to send.</param>
 		protected internal void SendRequest(OperationContext Arguments, GGW rq) {
 			// Each send helper first prepares the request for its own kind of call and then hands
-			// it to lay.Ij: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
+			// it to ExchangeSteps.AfterExchange: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
 			// and Wx for the update (M).
 			rq.Wh();
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
@@ -314,21 +314,21 @@ namespace rqo240H {
 		/// <param name="txnId"> The transaction identifier.</param>
 		protected internal void i(OperationContext Arguments, GGW rq, string txnId) {
 			rq.Rp(txnId);
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void l(OperationContext Arguments, GGW rq) {
 			rq.Wy();
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 				 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void M(OperationContext Arguments, GGW rq) {
 			rq.Wx();
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <summary>

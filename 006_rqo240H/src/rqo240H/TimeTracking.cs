@@ -244,11 +244,11 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void SendRequest(OperationContext Arguments, GGu rq) {
-			// The send helpers each prepare the request for their own kind of call before lay.Ij:
+			// The send helpers each prepare the request for their own kind of call before ExchangeSteps.AfterExchange:
 			// gg for the main send, M with the transaction id for custom fields, and gS and gc for
 			// the secondary and tertiary requests.
 			rq.gg();
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
@@ -256,21 +256,21 @@ namespace rqo240H {
 		/// <param name="txnId"> The transaction identifier.</param>
 		protected internal void A(OperationContext Arguments, GGu rq, string txnId) {
 			rq.M(txnId);
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void D(OperationContext Arguments, GGu rq) {
 			rq.gS();
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void h(OperationContext Arguments, GGu rq) {
 			rq.gc();
-			lay.Ij(rq, Arguments, null);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		#endregion

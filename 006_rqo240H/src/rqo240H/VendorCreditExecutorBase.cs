@@ -34,22 +34,22 @@ namespace rqo240H {
 
 		protected internal void J(OperationContext context, VendorCreditWrapper credit) {
 			credit.Add();
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		protected internal void x(OperationContext context, VendorCreditWrapper credit, string id) {
 			credit.Get(id);
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		protected internal void h(OperationContext context, VendorCreditWrapper credit) {
 			credit.Update();
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		protected internal void b(OperationContext context, VendorCreditWrapper credit) {
 			credit.Delete();
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit QuickBooks returned.</summary>

@@ -36,12 +36,12 @@ namespace rqo240H {
 
 		protected internal void O(OperationContext request, Gui vendor) {
 			vendor.HM();
-			lay.Ij(vendor, request, null);
+			ExchangeSteps.AfterExchange(vendor, request, null);
 		}
 
 		protected internal void e(OperationContext request, Gui vendor) {
 			vendor.Hb();
-			lay.Ij(vendor, request, null);
+			ExchangeSteps.AfterExchange(vendor, request, null);
 		}
 
 		protected internal void w(OperationContext request, Gui vendor) {

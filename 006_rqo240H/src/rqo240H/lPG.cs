@@ -23,7 +23,7 @@ namespace rqo240H
                 bool isBatch = TextHelper.EqualsIgnoreCase(this.command.GetInput("isbatchrequest"), "true");
                 if (isBatch)
                 {
-                    lay.Ij(client, request, this.command.GetInput("rawxml"));
+                    ExchangeSteps.AfterExchange(client, request, this.command.GetInput("rawxml"));
                     command.SetValue("RawXMLResponse", client.HX());
                     this.command.EndRow();
                 }

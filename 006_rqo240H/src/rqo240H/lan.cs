@@ -362,7 +362,7 @@ namespace rqo240H
         this.collectingRawResponse = true;
         AttributeBag request = RowFactory.NewRow();
         TextHelper.CopyAttributes(base.operationContext.Inputs(), request, false);
-        lay.x(base.operationContext, request);
+        ExchangeSteps.AddConnectionAttributes(base.operationContext, request);
         request.Set("qbxmlversion", this.operationInput.Get("qbxmlversion"));
         request.Set("OutputRawResponse", "true");
         request.Set("isBatchRequest", "true");

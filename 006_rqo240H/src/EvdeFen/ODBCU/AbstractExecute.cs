@@ -30,7 +30,7 @@ namespace EvdeFen.ODBCU {
 
     protected internal void StartupSavePassThroughHeader(OperationContext Row, lZD qbWriter) {
       qbWriter.Add();
-      lay.Ij(qbWriter, Row, null);
+      ExchangeSteps.AfterExchange(qbWriter, Row, null);
     }
 
     /// <summary>The customfields input (CustomField elements of Name and Value) as DataExtAdd requests on the item.</summary>

@@ -428,24 +428,24 @@ namespace EvdeFen.ODBCm.QB
         }
 
 		/// <summary>
-		/// Builds the add request on the handler, then has lay.Ij record it.
+		/// Builds the add request on the handler, then has ExchangeSteps.AfterExchange record it.
 		/// </summary>
 		protected internal void BuildVendorAddRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorAddRq();
-			lay.Ij(qbxmlMsgHandler, w, null);
+			ExchangeSteps.AfterExchange(qbxmlMsgHandler, w, null);
 		}
 
 		protected internal void BuildVendorModRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorModRq();
-			lay.Ij(qbxmlMsgHandler, w, null);
+			ExchangeSteps.AfterExchange(qbxmlMsgHandler, w, null);
 		}
 
 		protected internal void BuildVendorQueryRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorQueryRq();
-			lay.Ij(qbxmlMsgHandler, w, null);
+			ExchangeSteps.AfterExchange(qbxmlMsgHandler, w, null);
 		}
 		#endregion
 	}

@@ -6,7 +6,7 @@ namespace rqo240H {
     /**
      * Traffic Stubbing Object
      */
-    internal class GoW {
+    internal class TrafficStub {
         private static int workingLine = 0;
         private static string currentFile = "";
         private string filePath;
@@ -22,7 +22,7 @@ namespace rqo240H {
         private int responseStart = -1;
         private int responseEnd = -1;
 
-        public GoW(OperationContext settings) {
+        public TrafficStub(OperationContext settings) {
             config = settings;
 
             filePath = settings.GetInput("");
@@ -48,7 +48,7 @@ namespace rqo240H {
          * Writes the request and response data to the stubbing file
          * together with the line ranges they occupy.
          */
-        public void e(string request, string response) {
+        public void Record(string request, string response) {
             TextAppender header = new TextAppender();
             TextAppender body = new TextAppender();
 
@@ -106,7 +106,7 @@ namespace rqo240H {
         * Throws an exception when HTTP Comparison Failed
         */
 
-        public void V(string request) {
+        public void Replay(string request) {
             string data = ReadStubFile();
 
             fileLines = TextHelper.SplitLines(data, false, newLine, false);
@@ -120,11 +120,11 @@ namespace rqo240H {
                 throw new OperationException("Validate HTTP Request", ex.Message);
             }
 
-            if (e()) {
+            if (HasRequestLines()) {
                 expected = CollectRequestLines();
             }
 
-            if (Q()) {
+            if (HasResponseLines()) {
                 responseData = CollectResponseLines();
             }
 
@@ -279,14 +279,14 @@ namespace rqo240H {
         /**
          * returns true if there are request lines from the file to return
          */
-        protected internal bool e() {
+        protected internal bool HasRequestLines() {
             return requestStart > -1 || requestEnd > -1;
         }
 
         /**
          * returns true if there are response lines from the file to return
          */
-        protected internal bool Q() {
+        protected internal bool HasResponseLines() {
             return responseStart > -1 || responseEnd > -1;
         }
 
@@ -387,15 +387,15 @@ namespace rqo240H {
 
         }
 
-        public bool O() {
+        public bool IsReplaying() {
             return hasFile;
         }
 
-        public bool F() {
+        public bool IsRecording() {
             return record;
         }
 
-        public string K() {
+        public string GetResponse() {
             return responseData;
         }
     }

@@ -81,8 +81,8 @@ namespace App.QuickBooks.CreditCardCredit {
 
 					//gets the modified date filter
 					string modDateMacroFilter = t.GetInput("modifieddatemacro");
-					string modDateStart = this.mr(t, t.GetInput("startmodifieddate"));
-					string modDateEnd = this.mr(t, t.GetInput("endmodifieddate"));
+					string modDateStart = this.FormatDateTime(t, t.GetInput("startmodifieddate"));
+					string modDateEnd = this.FormatDateTime(t, t.GetInput("endmodifieddate"));
 
 					if (!(TextHelper.IsEmpty(modDateStart) && TextHelper.IsEmpty(modDateEnd)) && TextHelper.EqualsIgnoreCase(modDateMacroFilter, "All")) {
 						if (!TextHelper.IsEmpty(modDateStart) && !TextHelper.IsEmpty(modDateEnd))

@@ -527,8 +527,8 @@ namespace rqo240H {
             }
           }
         }
-        string fromModified = mr(item, item.GetInput("startmodifieddate"));
-        string toModified = mr(item, item.GetInput("endmodifieddate"));
+        string fromModified = FormatDateTime(item, item.GetInput("startmodifieddate"));
+        string toModified = FormatDateTime(item, item.GetInput("endmodifieddate"));
         if(!TextHelper.IsEmpty(fromModified) && !TextHelper.IsEmpty(toModified)) {
           filter.Append(Wrap("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified), ElementXml("ToModifiedDate", toModified)));
         } else if(!TextHelper.IsEmpty(fromModified)) {
@@ -651,15 +651,15 @@ namespace rqo240H {
     }
 
     protected internal static string FormatDate(string value) {
-      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
+      return TextHelper.IsEmpty(value) ? "" : DateValue.Parse(value, false, true).Format("yyyy-MM-dd");
     }
 
-    protected internal string A(string value) {
-      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("");
+    protected internal string FormatDateTime(string value) {
+      return TextHelper.IsEmpty(value) ? "" : DateValue.Parse(value, false, true).Format("");
     }
 
-    protected internal string mr(OperationContext item, string value) {
-      return A(value);
+    protected internal string FormatDateTime(OperationContext item, string value) {
+      return FormatDateTime(value);
     }
 
     protected internal static string TrimDecimals(string value, int digits) {

@@ -86,8 +86,8 @@ namespace rqo240H {
                         startDate = OperationBase.FormatDate(c.GetInput("date"));
                         endDate = OperationBase.FormatDate(c.GetInput("date"));
                     }
-                    string startModifiedDate = mr(c, c.GetInput("startmodifieddate"));
-                    string endModifiedDate = mr(c, c.GetInput("endmodifieddate"));
+                    string startModifiedDate = FormatDateTime(c, c.GetInput("startmodifieddate"));
+                    string endModifiedDate = FormatDateTime(c, c.GetInput("endmodifieddate"));
                     flag = TextHelper.IsEmpty(includeRetElements);
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);

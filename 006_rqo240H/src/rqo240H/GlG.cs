@@ -38,8 +38,8 @@ namespace rqo240H
 				rrMD4.F(maxResultsLimit);
 				// Set the Modified Qualifiers
 				rrMD4.M(34);
-				string sStartModifiedDate=A(rsMetaData.GetInput("startmodifieddate"));
-				string sEndModifiedDate=A(rsMetaData.GetInput("endmodifieddate"));
+				string sStartModifiedDate=FormatDateTime(rsMetaData.GetInput("startmodifieddate"));
+				string sEndModifiedDate=FormatDateTime(rsMetaData.GetInput("endmodifieddate"));
 				if (!TextHelper.IsEmpty(sStartModifiedDate))
 				{
 					rrMD4.Sk("TransactionDateStart="+sStartModifiedDate);

@@ -102,15 +102,15 @@ namespace rqo240H {
         query.M(1) ;
 
         /// Use Query methods to set the relevant search arguments.
-        string startDate=A(rows.GetInput("startdate")) ;
-        string endDate=A(rows.GetInput("enddate")) ;
+        string startDate=FormatDateTime(rows.GetInput("startdate")) ;
+        string endDate=FormatDateTime(rows.GetInput("enddate")) ;
         skip=TextHelper.IsEmpty(rows.GetInput("startmodifieddate")) ;
         if (!skip) {
-          startDate=A(rows.GetInput("startmodifieddate")) ;
+          startDate=FormatDateTime(rows.GetInput("startmodifieddate")) ;
         }
         skip=TextHelper.IsEmpty(rows.GetInput("endmodifieddate")) ;
         if (!skip) {
-          endDate=A(rows.GetInput("endmodifieddate")) ;
+          endDate=FormatDateTime(rows.GetInput("endmodifieddate")) ;
         }
 
         /// Table specific...

@@ -103,8 +103,8 @@ namespace rqo240H {
           endDate=OperationBase.FormatDate(rows.GetInput("date")) ;
         }
 
-        string startModifiedDate=mr(rows,rows.GetInput("startmodifieddate")) ;
-        string endModifiedDate=mr(rows,rows.GetInput("endmodifieddate")) ;
+        string startModifiedDate=FormatDateTime(rows,rows.GetInput("startmodifieddate")) ;
+        string endModifiedDate=FormatDateTime(rows,rows.GetInput("endmodifieddate")) ;
 
         /// Table specific arguments
         skip=TextHelper.IsEmpty(retElements) ;

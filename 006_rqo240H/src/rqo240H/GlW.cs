@@ -94,8 +94,8 @@ namespace rqo240H
 						    dStartDate = OperationBase.FormatDate(rsMetaData.GetInput("date"));
 						    dEndDate   = OperationBase.FormatDate(rsMetaData.GetInput("date"));
 					    }
-						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
-						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
+						string startModifiedDate=FormatDateTime(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
+						string endModifiedDate=FormatDateTime(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
 					    // Set include RetElements
 					    if (!TextHelper.IsEmpty(includeRetElements))
 					    {

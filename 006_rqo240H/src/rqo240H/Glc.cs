@@ -77,8 +77,8 @@ if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&
 startDate=OperationBase.FormatDate(context.GetInput("date"));
 endDate=OperationBase.FormatDate(context.GetInput("date"));
 }
-string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
-string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
+string startModifiedDate=FormatDateTime(context,context.GetInput("startmodifieddate"));
+string endModifiedDate=FormatDateTime(context,context.GetInput("endmodifieddate"));
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }

@@ -68,13 +68,13 @@ return;
 }
 OperationBase.queriesById.Put(connectionId,request);
 ce(context,request);request.M(18);
-string startModifiedDate=mr(context,context.GetInput("startdate"));
-string endModifiedDate=mr(context,context.GetInput("enddate"));
+string startModifiedDate=FormatDateTime(context,context.GetInput("startdate"));
+string endModifiedDate=FormatDateTime(context,context.GetInput("enddate"));
 if(!TextHelper.IsEmpty(context.GetInput("startmodifieddate"))){
-startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
+startModifiedDate=FormatDateTime(context,context.GetInput("startmodifieddate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("endmodifieddate"))){
-endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
+endModifiedDate=FormatDateTime(context,context.GetInput("endmodifieddate"));
 }
 string includeRetElements=context.GetInput("includeretelements");
 if(!TextHelper.IsEmpty(includeRetElements)){

@@ -102,15 +102,15 @@ namespace rqo240H
 					{
 						rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					}
-					string dStartDate=A(rsMetaData.GetInput("startdate"));
-					string dEndDate=A(rsMetaData.GetInput("enddate"));
+					string dStartDate=FormatDateTime(rsMetaData.GetInput("startdate"));
+					string dEndDate=FormatDateTime(rsMetaData.GetInput("enddate"));
 					if (!TextHelper.IsEmpty(rsMetaData.GetInput("startmodifieddate")))
 					{
-						dStartDate=A(rsMetaData.GetInput("startmodifieddate"));
+						dStartDate=FormatDateTime(rsMetaData.GetInput("startmodifieddate"));
 					}
 					if (!TextHelper.IsEmpty(rsMetaData.GetInput("endmodifieddate")))
 					{
-						dEndDate=A(rsMetaData.GetInput("endmodifieddate"));
+						dEndDate=FormatDateTime(rsMetaData.GetInput("endmodifieddate"));
 					}
 					string smint=rsMetaData.GetInput("minbalance");
 					string smaxt=rsMetaData.GetInput("maxbalance");

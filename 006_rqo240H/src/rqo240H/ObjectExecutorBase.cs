@@ -152,7 +152,7 @@ namespace rqo240H
 					//#region Fix the date
 					try
 					{
-						val = Ty.h(val, false, true).RB("yyyy-MM-dd");
+						val = DateValue.Parse(val, false, true).Format("yyyy-MM-dd");
 					}
 					catch (Exception)
 					{

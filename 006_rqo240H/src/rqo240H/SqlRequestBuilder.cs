@@ -616,17 +616,17 @@ namespace rqo240H {
 					} else if (StringParts.EqualsIgnoreCase(column, "timemodified")) {
 						if (op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO || op == ComparisonOperator.GREATER_THAN) {
 							if (op == ComparisonOperator.GREATER_THAN) {
-								Ty time = Ty.Q(value);
-								time.rQ(1);
-								value = time.RB("");
+								DateValue time = DateValue.Parse(value);
+								time.AddSeconds(1);
+								value = time.Format("");
 							}
 
 							modifiedFrom = value;
 						} else if (op == ComparisonOperator.LESS_THAN_OR_EQUAL_TO || op == ComparisonOperator.LESS_THAN) {
 							if (op == ComparisonOperator.LESS_THAN) {
-								Ty time = Ty.Q(value);
-								time.rQ(-1);
-								value = time.RB("");
+								DateValue time = DateValue.Parse(value);
+								time.AddSeconds(-1);
+								value = time.Format("");
 							}
 
 							modifiedTo = value;
@@ -635,15 +635,15 @@ namespace rqo240H {
 						if (op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO) {
 							dateFrom = value;
 						} else if (op == ComparisonOperator.GREATER_THAN) {
-							Ty date = Ty.Q(value);
-							date.F(1);
-							dateFrom = date.RB("yyyy-MM-dd");
+							DateValue date = DateValue.Parse(value);
+							date.AddDays(1);
+							dateFrom = date.Format("yyyy-MM-dd");
 						} else if (op == ComparisonOperator.LESS_THAN_OR_EQUAL_TO) {
 							dateTo = value;
 						} else if (op == ComparisonOperator.LESS_THAN) {
-							Ty date = Ty.Q(value);
-							date.F(-1);
-							dateTo = date.RB("yyyy-MM-dd");
+							DateValue date = DateValue.Parse(value);
+							date.AddDays(-1);
+							dateTo = date.Format("yyyy-MM-dd");
 						} else {
 							dateFrom = value;
 							dateTo = value;

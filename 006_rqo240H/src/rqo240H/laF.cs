@@ -195,7 +195,7 @@ namespace rqo240H
                   // Each colon-separated part must either parse as a date here or be one of the
                   // ReportPeriodMacros. Any other part raises the error below. A range such as
                   // "2020-01-01:2020-03-31" passes part by part and is kept unchanged.
-                  Ty.Q(value);
+                  DateValue.Parse(value);
                   // A single date is widened into a one-day range: "2020-01-31" becomes
                   // "2020-01-31:2020-01-31". This is done only when the value has no colon part,
                   // and the loop stops there.

@@ -94,7 +94,7 @@ namespace rqo240H
 		/// <summary>
 		/// 0 marks this executor as an add.
 		/// </summary>
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int resultCode =  0;
 			return resultCode;
 		}

@@ -73,7 +73,7 @@ namespace rqo240H
 				// The lookupcolumns entry is set to null so the columns are not queried again. The
 				// lookup results in m are then published under lookupresponse.
 				qB.SetParameter(xParamMap, "lookupcolumns", null);
-				qB.SetParameter(xParamMap, "lookupresponse", m);
+				qB.SetParameter(xParamMap, "lookupresponse", lookupResponses);
 			}
 
 			private XmlPathBuilder createSBXmlRqDecoration()
@@ -114,7 +114,7 @@ namespace rqo240H
 					string pkey = StringParts.Between(_val, _val.IndexOf("<" + lookupPkeyName + ">") + lookupPkeyName.Length + 2, _val.IndexOf("</" + lookupPkeyName + ">"));					
 					// Results are keyed by the extracted ListID or FullName, so a duplicate key
 					// keeps whichever record y stores last.
-					m.Put(pkey, _val);
+					lookupResponses.Put(pkey, _val);
 				}
 			}
 

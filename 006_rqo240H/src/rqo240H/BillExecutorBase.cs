@@ -10,22 +10,22 @@ namespace rqo240H {
 	internal class BillExecutorBase : OperationBase {
 
 		protected internal void F(OperationContext request, lqM bill) {
-			if (w(request.GetInput("vendorname"))) {
+			if (IsGiven(request.GetInput("vendorname"))) {
 				bill.aQ(request.GetInput("vendorname"));
 			}
-			if (w(request.GetInput("vendorid"))) {
+			if (IsGiven(request.GetInput("vendorid"))) {
 				bill.aJ(request.GetInput("vendorid"));
 			}
-			if (w(request.GetInput("apaccountname"))) {
+			if (IsGiven(request.GetInput("apaccountname"))) {
 				bill.M(request.GetInput("apaccountname"));
 			}
-			if (w(request.GetInput("apaccountid"))) {
+			if (IsGiven(request.GetInput("apaccountid"))) {
 				bill.i(request.GetInput("apaccountid"));
 			}
-			if (w(request.GetInput("date"))) {
+			if (IsGiven(request.GetInput("date"))) {
 				bill.ab(FormatDate(request.GetInput("date")));
 			}
-			if (w(request.GetInput("duedate"))) {
+			if (IsGiven(request.GetInput("duedate"))) {
 				bill.e(FormatDate(request.GetInput("duedate")));
 			}
 			if (request.GetInput("referencenumber") != null) {
@@ -34,7 +34,7 @@ namespace rqo240H {
 			if (request.GetInput("memo") != null) {
 				bill.aM(request.GetInput("memo"));
 			}
-			if (w(request.GetInput("terms"))) {
+			if (IsGiven(request.GetInput("terms"))) {
 				bill.ah(request.GetInput("terms"));
 			}
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
@@ -42,22 +42,22 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					bill.go(line, request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
+				if (IsGiven(request.GetInputAt("itemid", n))) {
 					bill.gr(line, request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					bill.ge(line, request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					bill.gN(line, request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemcost", n))) {
+				if (IsGiven(request.GetInputAt("itemcost", n))) {
 					bill.gT(line, request.GetInputAt("itemcost", n));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
 					bill.gg(line, request.GetInputAt("itemamount", n));
 				}
 			}
@@ -66,16 +66,16 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("expenseaccount", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccount", n))) {
 					bill.J(line, request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.GetInputAt("expenseaccountid", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccountid", n))) {
 					bill.i(line, request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.GetInputAt("expenseamount", n))) {
+				if (IsGiven(request.GetInputAt("expenseamount", n))) {
 					bill.T(line, request.GetInputAt("expenseamount", n));
 				}
-				if (w(request.GetInputAt("expensememo", n))) {
+				if (IsGiven(request.GetInputAt("expensememo", n))) {
 					bill.V(line, request.GetInputAt("expensememo", n));
 				}
 			}

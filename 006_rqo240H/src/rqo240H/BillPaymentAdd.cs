@@ -17,7 +17,7 @@ namespace rqo240H {
 			"<input name='appliedtoamount#'                desc='The payment amount to be applied.' />" +
 
 			(
-				Hg() == 1
+				EditMode() == 1
 				? "<input name=appliedto_behavior#  desc='The behavior for the appliedto. This is required for updating appliedto. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>"
 				: ""
 			) +
@@ -53,7 +53,7 @@ namespace rqo240H {
 			// In update mode (Hg() == 1), the ref ids already on the request are copied first, so
 			// absent lines can be pruned later. In add mode
 			// (Hg() == 0), the existing lines are cleared, so only the given lines are sent.
-			if (Hg() == 1) {
+			if (EditMode() == 1) {
 
 				// The snapshot is taken before any line is added or removed. It is used to prune
 				// absent lines later.
@@ -64,7 +64,7 @@ namespace rqo240H {
 					i++;
 				}
 			}
-			else if (Hg() == 0) {
+			else if (EditMode() == 0) {
 				icRequest.i();
 			}
 
@@ -84,7 +84,7 @@ namespace rqo240H {
 				// it with the position of the matching existing line.
 				lineIndex = i;
 
-				if (Hg() == 1) {
+				if (EditMode() == 1) {
 
 					// In update mode every line must name its behavior. An empty value stops the
 					// whole request with a 500 error.
@@ -126,20 +126,20 @@ namespace rqo240H {
 						continue;
 					}
 				}
-				else if (Hg() == 0) {
+				else if (EditMode() == 0) {
 					//add request
 					icRequest.u();
 				}
 
 
 				///*** Apply To Ref ID
-				if (w(refId))  {
+				if (IsGiven(refId))  {
 					icRequest.J(lineIndex, refId);
 				}
 
 
 				///*** Apply To Credit Amount
-				if (w(creditAmount))  {
+				if (IsGiven(creditAmount))  {
 					// Amounts pass through cT with 2, keeping the two decimal places used for
 					// currency, for example 10.5 becomes 10.50. The same applies to discount and
 					// amount below.
@@ -147,32 +147,32 @@ namespace rqo240H {
 				}
 
 				///*** Apply To Credit Memo ID
-				if (w(creditMemoId))  {
+				if (IsGiven(creditMemoId))  {
 					icRequest.y(lineIndex, creditMemoId);
 				}
 
 				///*** Apply To Discount Account ID
-				if (w(discountAccountId))  {
+				if (IsGiven(discountAccountId))  {
 					icRequest.x(lineIndex, discountAccountId);
 				}
 
 				///*** Apply To Discount Account Name
-				if (w(discountAccountName))  {
+				if (IsGiven(discountAccountName))  {
 					icRequest.l(lineIndex, discountAccountName);
 				}
 
 				///*** Apply To Discount Amount
-				if (w(discountAmount))  {
+				if (IsGiven(discountAmount))  {
 					icRequest.r(lineIndex, TrimDecimals(discountAmount, 2));
 				}
 
 				///*** Apply To Amount
-				if (w(amount))  {
+				if (IsGiven(amount))  {
 					icRequest.Q(lineIndex, TrimDecimals(amount, 2));
 				}
 			}
 
-			if (Hg() == 1) {
+			if (EditMode() == 1) {
 				// Pruning happens only in update mode and only when "deleteabsentlines" names a
 				// check or credit card applied-to list. Existing lines whose ref id was not listed
 				// are then removed.
@@ -205,54 +205,54 @@ namespace rqo240H {
 			string accountsPayableId = domQuery.GetInput("accountspayableid");
 			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
 			///*** Accounts Payable ID
-			if (w(accountsPayableId))  {
+			if (IsGiven(accountsPayableId))  {
 				icRequest.T(accountsPayableId);
 			}
 			///*** Accounts Payable
 			accountsPayable = domQuery.GetInput("accountspayable");
-			if (w(accountsPayable))  {
+			if (IsGiven(accountsPayable))  {
 				icRequest.p(accountsPayable);
 			}
 
 			///*** Bank Account ID
 			bankAccountId = domQuery.GetInput("bankaccountid");
-			if (w(bankAccountId))  {
+			if (IsGiven(bankAccountId))  {
 				icRequest.pp(bankAccountId);
 			}
 			///*** Bank Account Name
 			bankAccountName = domQuery.GetInput("bankaccountname");
-			if (w(bankAccountName))  {
+			if (IsGiven(bankAccountName))  {
 				icRequest.pC(bankAccountName);
 			}
 			///*** Credit Card ID
 			creditCardId = domQuery.GetInput("creditcardid");
-			if (w(creditCardId))  {
+			if (IsGiven(creditCardId))  {
 				icRequest.pA(creditCardId);
 			}
 			///*** Credit Card Name
 			creditCardName = domQuery.GetInput("creditcardname");
-			if (w(creditCardName))  {
+			if (IsGiven(creditCardName))  {
 				icRequest.pm(creditCardName);
 			}
 			///*** Memo
 			memo = domQuery.GetInput("memo");
-			if (w(memo))  {
+			if (IsGiven(memo))  {
 				icRequest.pq(memo);
 			}
 			///*** Payee ID
 			payeeId = domQuery.GetInput("payeeid");
-			if (w(payeeId))  {
+			if (IsGiven(payeeId))  {
 				icRequest.ph(payeeId);
 			}
 			///*** Payee Name
 			payeeName = domQuery.GetInput("payeename");
-			if (w(payeeName))  {
+			if (IsGiven(payeeName))  {
 				icRequest.pO(payeeName);
 			}
 			///*** Payment Method ID
 
 
-			if (w(paymentMethod))  {
+			if (IsGiven(paymentMethod))  {
 				// Payment method codes: 0 is check and 1 is credit card. Any other text leaves the
 				// method unset.
 				if (paymentMethod.ToLower().Equals("check"))  {
@@ -282,12 +282,12 @@ namespace rqo240H {
 
 			///*** Date
 			date = domQuery.GetInput("date");
-			if (w(date))  {
+			if (IsGiven(date))  {
 				icRequest.pE(OperationBase.FormatDate(date));
 			}
 			///*** Exchange Rate
 			exchangeRate = domQuery.GetInput("exchangerate");
-			if (w(exchangeRate))  {
+			if (IsGiven(exchangeRate))  {
 				icRequest.Sk("ExchangeRate=" + exchangeRate);
 			}
 			// The applied-to lines are built last, after all header fields are on the request.
@@ -595,7 +595,7 @@ namespace rqo240H {
 								"<output name='date'                            desc='The date of the transaction.'/>" +
 								"<output name='timecreated'                     desc='The time the invoice was created.'/>" +
 								"<output name='timemodified'                    desc='The time the invoice was modified.'/>" +
-								OperationBase.djs;
+								OperationBase.CustomFieldOutputs;
 	}
 }
 
@@ -687,7 +687,7 @@ namespace rqo240H {
 		/// Check and credit card payments are add-only, so h clears existing lines and never reads
 		/// appliedto_behavior.
 		/// </summary>
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int returnValue = 0;
 			return returnValue;
 		}
@@ -768,7 +768,7 @@ namespace rqo240H {
 			}
 
 		}
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int returnValue = 0;
 			return returnValue;
 		}

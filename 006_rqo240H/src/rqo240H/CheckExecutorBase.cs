@@ -11,19 +11,19 @@ namespace rqo240H {
 	internal class CheckExecutorBase : OperationBase {
 
 		protected internal void N(OperationContext request, lMu check) {
-			if (w(request.GetInput("payeename"))) {
+			if (IsGiven(request.GetInput("payeename"))) {
 				check.ss(request.GetInput("payeename"));
 			}
-			if (w(request.GetInput("payeeid"))) {
+			if (IsGiven(request.GetInput("payeeid"))) {
 				check.sp(request.GetInput("payeeid"));
 			}
-			if (w(request.GetInput("accountname"))) {
+			if (IsGiven(request.GetInput("accountname"))) {
 				check.s(request.GetInput("accountname"));
 			}
-			if (w(request.GetInput("accountid"))) {
+			if (IsGiven(request.GetInput("accountid"))) {
 				check.p(request.GetInput("accountid"));
 			}
-			if (w(request.GetInput("date"))) {
+			if (IsGiven(request.GetInput("date"))) {
 				check.sX(FormatDate(request.GetInput("date")));
 			}
 			if (request.GetInput("referencenumber") != null) {
@@ -43,22 +43,22 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					check.eU(line, request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
+				if (IsGiven(request.GetInputAt("itemid", n))) {
 					check.ed(line, request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					check.ew(line, request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					check.eP(line, request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemcost", n))) {
+				if (IsGiven(request.GetInputAt("itemcost", n))) {
 					check.eq(line, request.GetInputAt("itemcost", n));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
 					check.eb(line, request.GetInputAt("itemamount", n));
 				}
 			}
@@ -67,16 +67,16 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("expenseaccount", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccount", n))) {
 					check.e(line, request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.GetInputAt("expenseaccountid", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccountid", n))) {
 					check.F(line, request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.GetInputAt("expenseamount", n))) {
+				if (IsGiven(request.GetInputAt("expenseamount", n))) {
 					check.b(line, request.GetInputAt("expenseamount", n));
 				}
-				if (w(request.GetInputAt("expensememo", n))) {
+				if (IsGiven(request.GetInputAt("expensememo", n))) {
 					check.G(line, request.GetInputAt("expensememo", n));
 				}
 			}

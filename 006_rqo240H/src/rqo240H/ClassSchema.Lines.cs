@@ -70,7 +70,7 @@ namespace rqo240H {
 			string action = (request.GetInputAt(behavior, n) ?? "").ToUpper();
 			if (!action.Equals("UPDATE") && !action.Equals("DELETE")) {
 				add();
-				if (Hg() == 1) {
+				if (EditMode() == 1) {
 					setId(count, "-1");
 				}
 				return count;
@@ -110,25 +110,25 @@ namespace rqo240H {
 					continue;
 				}
 				ItemLine line = (ItemLine) lines[at];
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					line.itemRef.SetFullName(request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
+				if (IsGiven(request.GetInputAt("itemid", n))) {
 					line.itemRef.SetListId(request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					line.desc.ChangeValue(request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					line.quantity.ChangeValue(request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemrate", n)) && line is GqG) {
+				if (IsGiven(request.GetInputAt("itemrate", n)) && line is GqG) {
 					((GqG) line).rate.ChangeValue(Amount(request.GetInputAt("itemrate", n)));
 				}
-				if (w(request.GetInputAt("itemcost", n))) {
+				if (IsGiven(request.GetInputAt("itemcost", n))) {
 					line.cost.ChangeValue(Amount(request.GetInputAt("itemcost", n)));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
 					line.amount.ChangeValue(Amount(request.GetInputAt("itemamount", n)));
 				}
 			}
@@ -145,16 +145,16 @@ namespace rqo240H {
 					continue;
 				}
 				ExpenseLine line = (ExpenseLine) lines[at];
-				if (w(request.GetInputAt("expenseaccount", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccount", n))) {
 					line.b(request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.GetInputAt("expenseaccountid", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccountid", n))) {
 					line.V(request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.GetInputAt("expenseamount", n))) {
+				if (IsGiven(request.GetInputAt("expenseamount", n))) {
 					line.SetAmount(Amount(request.GetInputAt("expenseamount", n)));
 				}
-				if (w(request.GetInputAt("expensememo", n))) {
+				if (IsGiven(request.GetInputAt("expensememo", n))) {
 					line.s(request.GetInputAt("expensememo", n));
 				}
 			}

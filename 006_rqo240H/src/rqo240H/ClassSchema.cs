@@ -434,7 +434,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void o(OperationContext item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
+    protected internal void ApplyTransactionFilters(OperationContext item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
       try {
         string connection = item.GetInput("");
         query.SP(connection);
@@ -505,7 +505,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal string mJ(OperationContext item, int maxReturned) {
+    protected internal string BuildTransactionFilters(OperationContext item, int maxReturned) {
       TextAppender filter = new TextAppender();
       try {
         filter.Append(ElementXml("MaxReturned", maxReturned));
@@ -636,12 +636,12 @@ namespace rqo240H {
       WriteElements(item, reader, "/" + reader.D());
     }
 
-    protected internal virtual int Hg() {
+    protected internal virtual int EditMode() {
       return -1;
     }
 
-    internal bool w(string value) {
-      return Hg() == 1 ? value != null : value != null && !value.Equals("");
+    internal bool IsGiven(string value) {
+      return EditMode() == 1 ? value != null : value != null && !value.Equals("");
     }
 
     protected internal void RequireVersion(string version, double minimum) {
@@ -889,18 +889,18 @@ namespace rqo240H {
         ExchangeSteps.AfterExchange(request, item, null);
       }
     }
-    public void oM(ComponentWrapper client, OperationContext item, string key) {
+    public void UseLookupResponse(ComponentWrapper client, OperationContext item, string key) {
       if(!TextHelper.IsEmpty(key)) {
-        m = (LookupTable) qB.GetParameter(qB.GetSharedParameters(item), "lookupresponse");
-        if(m.ContainsKey(key)) {
+        lookupResponses = (LookupTable) qB.GetParameter(qB.GetSharedParameters(item), "lookupresponse");
+        if(lookupResponses.ContainsKey(key)) {
           client.Sd(1);
-          client.SB((string) m.Get(key));
+          client.SB((string) lookupResponses.Get(key));
         }
       }
     }
 
     public bool djn = false;
-    protected internal LookupTable m = new LookupTable();
+    protected internal LookupTable lookupResponses = new LookupTable();
     public OperationBase() {
     }
     protected internal static LookupTable queriesById = new LookupTable();
@@ -912,35 +912,35 @@ namespace rqo240H {
     public static string UseLastSessionInput = "<input name=uselastsession desc='Set to True to use last QuickBooks online session ticket. Once you get an \"Invalid ticket\" exception, please set this to False to update new session ticket, then you can set this back to True to use the new session. This only works for QuickBooks Online.' values='True,False' default='False' />";
     public static string ConnectionInputs = ConnectionInput + QbxmlVersionInput + LogInputs +UseLastSessionInput;
     protected internal static LookupTable sharedLookups = new LookupTable();
-    public static string s = "<input name=job_status              desc='The current status of the job.'/><input name=job_startdate           desc='The start date of the job.'/><input name=job_projectedenddate    desc='The expected end date for the job.'/><input name=job_enddate             desc='The actual end date for the job.'/><input name=job_description         desc='A description of the job.'/>";
-    public static string l = "<input name=creditcard_address        desc='The address associated with the "
+    public static string JobInputs = "<input name=job_status              desc='The current status of the job.'/><input name=job_startdate           desc='The start date of the job.'/><input name=job_projectedenddate    desc='The expected end date for the job.'/><input name=job_enddate             desc='The actual end date for the job.'/><input name=job_description         desc='A description of the job.'/>";
+    public static string CreditCardInputs = "<input name=creditcard_address        desc='The address associated with the "
         + "CreditCard.'/><input name=creditcard_expmonth       desc='The expiration month associated with the "
         + "CreditCard.'/><input name=creditcard_expyear        desc='The expiration year associated with the "
         + "CreditCard.'/><input name=creditcard_nameoncard     desc='The name as it appears on the customer's "
         + "CreditCard.'/><input name=creditcard_number         desc='The credit card number on file for this "
         + "customer.'/><input name=creditcard_postalcode     desc='The postal code associated with the Address "
         + "and Number on file for this customer.'/>";
-    public static string X = "<input name=customfield_name#         desc='The name of a custom field, which has "
+    public static string CustomFieldInputs = "<input name=customfield_name#         desc='The name of a custom field, which has "
         + "been defined by the user from within the QuickBooks UI.'/><input name=customfield_value#        "
         + "desc='The value of a custom field.'/>";
-    public static string djs = "<output name=customfield_name#        desc='The name of a custom field.'/><output "
+    public static string CustomFieldOutputs = "<output name=customfield_name#        desc='The name of a custom field.'/><output "
         + "name=customfield_value#       desc='The value of a custom field.'/>";
-    public static string g = "<output name=itemcustomfields#       desc='The qb aggregate of a item custom field.'/>";
-    public static string k = "<output name=expensecustomfield#       desc='The qb aggregate of an expense custom field.'/>";
-    public static string a = "<output name=creditcard_address        desc='The address associated with the "
+    public static string ItemCustomFieldOutputs = "<output name=itemcustomfields#       desc='The qb aggregate of a item custom field.'/>";
+    public static string ExpenseCustomFieldOutputs = "<output name=expensecustomfield#       desc='The qb aggregate of an expense custom field.'/>";
+    public static string CreditCardOutputs = "<output name=creditcard_address        desc='The address associated with the "
         + "CreditCard.'/><output name=creditcard_expmonth       desc='The expiration month associated with the "
         + "CreditCard.'/><output name=creditcard_expyear        desc='The expiration year associated with the "
         + "CreditCard.'/><output name=creditcard_nameoncard     desc='The name as it appears on the customer's "
         + "CreditCard.'/><output name=creditcard_number         desc='The credit card number on file for this "
         + "customer.'/><output name=creditcard_postalcode     desc='The postal code associated with the Address "
         + "and Number on file for this customer.'/>";
-    public static string W = "<output name=job_status             desc='The current status of the job.'/>"
+    public static string JobOutputs = "<output name=job_status             desc='The current status of the job.'/>"
         + "<output name=job_startdate          desc='The start date of the job.'/><output name=job_projectedenddate   "
         + "desc='The expected end date for the job.'/><output name=job_enddate            desc='The actual end "
         + "date for the job.'/><output name=job_description        desc='A description of the job.'/><output "
         + "name=job_typeid             desc='A job type reference Id.'/><output name=job_typename           "
         + "desc='The name of the job type.'/>";
-    public static string i = "<output name=transactionid#                   desc='ID of a linked "
+    public static string LinkedTransactionOutputs = "<output name=transactionid#                   desc='ID of a linked "
         + "transaction.'/><output name=transactiontype#                 desc='Type of a linked transaction.'/>"
         + "<output name=transactionreferencenumber#            desc='Reference number of a linked transaction.'/>"
         + "<output name=transactionlinktype#             desc='Indicates the nature of a link between the "

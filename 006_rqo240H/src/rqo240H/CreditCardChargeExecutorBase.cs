@@ -17,7 +17,7 @@ namespace rqo240H {
 			SetField(context, charge, "accountid", "AccountId");
 			SetField(context, charge, "payeename", "PayeeName");
 			SetField(context, charge, "payeeid", "PayeeId");
-			if (w(context.GetInput("date"))) {
+			if (IsGiven(context.GetInput("date"))) {
 				charge.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, charge, "referencenumber", "RefNumber");
@@ -27,7 +27,7 @@ namespace rqo240H {
 		}
 
 		private void SetField(OperationContext context, lMj charge, string input, string field) {
-			if (w(context.GetInput(input))) {
+			if (IsGiven(context.GetInput(input))) {
 				charge.Sk(field + "=" + context.GetInput(input));
 			}
 		}

@@ -8,13 +8,13 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void l(OperationContext context, lMe memo) {
-			if (w(context.GetInput("referencenumber"))) {
+			if (IsGiven(context.GetInput("referencenumber"))) {
 				memo.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
-			if (w(context.GetInput("date"))) {
+			if (IsGiven(context.GetInput("date"))) {
 				memo.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
-			if (w(context.GetInput("memo"))) {
+			if (IsGiven(context.GetInput("memo"))) {
 				memo.Sk("Memo=" + context.GetInput("memo"));
 			}
 		}

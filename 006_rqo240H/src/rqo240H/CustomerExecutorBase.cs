@@ -13,10 +13,10 @@ namespace rqo240H {
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
 				customer.SetIsActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
-			if (w(request.GetInput("parentname"))) {
+			if (IsGiven(request.GetInput("parentname"))) {
 				customer.SetParentName(request.GetInput("parentname"));
 			}
-			if (w(request.GetInput("parentid"))) {
+			if (IsGiven(request.GetInput("parentid"))) {
 				customer.SetParentId(request.GetInput("parentid"));
 			}
 		}
@@ -68,7 +68,7 @@ namespace rqo240H {
 			SimpleList<string[]> fields = ParseNameValuePairs(request.GetInput("customfields"), "CustomFields", "CustomField");
 			for (int n = 0; n < fields.Size(); n++) {
 				string[] field = fields.Get(n);
-				string action = Hg() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";
+				string action = EditMode() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";
 				string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", customer.GetQBXMLVersion(), BuildDataExtRequest(action, false, "Customer", customer.GetId(), "", field[0], field[1]));
 				LogRequest(request, "DataExt" + action, xml);
 				LogResponse(request, "DataExt" + action, SendRaw(request, xml, customer.GetConnectionString()));

@@ -11,7 +11,7 @@ namespace rqo240H {
 			string firstName = request.GetInput("firstname");
 			string lastName = request.GetInput("lastname");
 			string name = request.GetInput("name");
-			if (firstName == null && lastName == null && Hg() == 0 && !TextHelper.IsEmpty(name)) {
+			if (firstName == null && lastName == null && EditMode() == 0 && !TextHelper.IsEmpty(name)) {
 				int space = name.Trim().LastIndexOf(' ');
 				firstName = space == -1 ? null : name.Trim().Substring(0, space);
 				lastName = space == -1 ? name.Trim() : name.Trim().Substring(space + 1);

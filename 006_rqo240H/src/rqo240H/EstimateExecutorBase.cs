@@ -8,22 +8,22 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date, duedate, memo, ponumber and isactive.</summary>
 		protected internal void A(OperationContext context, lPl estimate) {
-			if (w(context.GetInput("referencenumber"))) {
+			if (IsGiven(context.GetInput("referencenumber"))) {
 				estimate.je(context.GetInput("referencenumber"));
 			}
-			if (w(context.GetInput("date"))) {
+			if (IsGiven(context.GetInput("date"))) {
 				estimate.lj(OperationBase.FormatDate(context.GetInput("date")));
 			}
-			if (w(context.GetInput("duedate"))) {
+			if (IsGiven(context.GetInput("duedate"))) {
 				estimate.i(OperationBase.FormatDate(context.GetInput("duedate")));
 			}
-			if (w(context.GetInput("memo"))) {
+			if (IsGiven(context.GetInput("memo"))) {
 				estimate.jy(context.GetInput("memo"));
 			}
-			if (w(context.GetInput("ponumber"))) {
+			if (IsGiven(context.GetInput("ponumber"))) {
 				estimate.jx(context.GetInput("ponumber"));
 			}
-			if (w(context.GetInput("isactive"))) {
+			if (IsGiven(context.GetInput("isactive"))) {
 				estimate.h(TextHelper.EqualsIgnoreCase(context.GetInput("isactive"), "true"));
 			}
 		}

@@ -46,7 +46,7 @@ throw new OperationFailedException(ex);
 this.y(input,item);
 this.O(input,item);
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

@@ -88,7 +88,7 @@ throw new OperationFailedException(ex);
 this.u(input,item);
 this.l(input,item,culture);
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

@@ -46,7 +46,7 @@ throw new OperationFailedException(ex);
 } finally {this.LogRequest(input,null,item.Hq());}this.LogRequest(input,"InventoryAdjustmentMod",null);
 this.r(input,item);
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

@@ -144,7 +144,7 @@ namespace rqo240H
         }
 
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;

@@ -79,7 +79,7 @@ throw new OperationFailedException(ex);
 this.y(input,item);
 this.G(input,item);
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

@@ -48,7 +48,7 @@ throw new OperationFailedException(ex);
 this.F(input,item);
 this.T(input,item);
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

@@ -20,7 +20,7 @@ this.UpdateCheckPayment(input,item);
 throw new OperationFailedException(ex);
 }
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

@@ -51,7 +51,7 @@ throw new OperationFailedException(ex);
 this.i(input,item);
 this.e(input,item);
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

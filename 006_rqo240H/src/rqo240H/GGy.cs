@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

@@ -96,7 +96,7 @@ namespace rqo240H {
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
                     }
-                    this.o(c, query, referenceNumber, payeeName, payeeId, accountsPayable, accountsPayableId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+                    this.ApplyTransactionFilters(c, query, referenceNumber, payeeName, payeeId, accountsPayable, accountsPayableId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
                     flag = pageSize <= 0;
                     if (!flag) {
                         flag = maxResults > 0 && !(maxResults > pageSize);

@@ -92,7 +92,7 @@ namespace rqo240H {
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
                     }
-                    this.o(c, query, referenceNumber, payee, payeeId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+                    this.ApplyTransactionFilters(c, query, referenceNumber, payee, payeeId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
                     query.x(false);
                     flag = pageSize <= 0;
                     if (!flag) {

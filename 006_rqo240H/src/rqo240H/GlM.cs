@@ -32,7 +32,7 @@ namespace rqo240H {
         if (!isEmpty) {
           maxResults=(int)InputParser.ToNumber(rows.GetInput("maxresults")) ;
         }
-        request+=mJ(rows,maxResults) ;
+        request+=BuildTransactionFilters(rows,maxResults) ;
       }
       /// Close End Point
       request+="</TransactionQueryRq>" ;

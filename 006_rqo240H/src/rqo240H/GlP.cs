@@ -112,7 +112,7 @@ namespace rqo240H {
           query.Sk("IncludeRetElements=" + retElements) ;
         }
 
-        this.o(rows,query,referenceNumber,vendorName,vendorId,accountsPayable,accountsPayableId,startDate,endDate,startModifiedDate,endModifiedDate,maxResultsText) ;
+        this.ApplyTransactionFilters(rows,query,referenceNumber,vendorName,vendorId,accountsPayable,accountsPayableId,startDate,endDate,startModifiedDate,endModifiedDate,maxResultsText) ;
         string paidStatus=rows.GetInput("paidstatus").ToLower() ;
         skip=!paidStatus.Equals("all") ;
         if (!skip) {

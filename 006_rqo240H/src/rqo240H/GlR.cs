@@ -77,7 +77,7 @@ string endModifiedDate=FormatDateTime(context,context.GetInput("endmodifieddate"
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
-this.o(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+this.ApplyTransactionFilters(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
 string paidStatus=context.GetInput("paidstatus").ToLower();
 if(paidStatus.Equals("all")){
 request.xy(1);

@@ -101,7 +101,7 @@ namespace rqo240H
 					    {
 						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					    }
-					    this . o(rsMetaData,rrMD4,referencenumber,payeename,payeeid,accountname,accountid,dStartDate,dEndDate,startModifiedDate,
+					    this . ApplyTransactionFilters(rsMetaData,rrMD4,referencenumber,payeename,payeeid,accountname,accountid,dStartDate,dEndDate,startModifiedDate,
 						endModifiedDate,maxResults);
 						rrMD4.x(false);			
 						// Take a look at IsPaid/PaidStatus - PaidStatus normal, IsPaid is backwards compatible

@@ -73,7 +73,7 @@ string includeRetElements=context.GetInput("includeretelements");
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
-this.o(context, request, referenceNumber, customerName, customerId, "", "", startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+this.ApplyTransactionFilters(context, request, referenceNumber, customerName, customerId, "", "", startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
 if(pageSize>0){
 if(maxResults>0&&maxResults<=pageSize){
 request.F(pageSize);

@@ -102,7 +102,7 @@ namespace rqo240H
 					    {
 						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					    }
-					    this . o(rsMetaData,rrMD4,referencenumber,customername,customerid,accountsreceivable,accountsreceivableid,dStartDate,dEndDate,startModifiedDate,
+					    this . ApplyTransactionFilters(rsMetaData,rrMD4,referencenumber,customername,customerid,accountsreceivable,accountsreceivableid,dStartDate,dEndDate,startModifiedDate,
 						endModifiedDate,maxResults);
 						// Although we're paging, we might not have reached our MaxResults yet
 						if (iPageSize>0)

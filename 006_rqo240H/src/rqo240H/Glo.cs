@@ -92,7 +92,7 @@ namespace rqo240H {
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
                     }
-                    this.o(c, query, referenceNumber, payeeName, payeeId, accountName, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+                    this.ApplyTransactionFilters(c, query, referenceNumber, payeeName, payeeId, accountName, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
                     query.x(false);
                     string paidStatus = c.GetInput("paidstatus").ToLower();
                     query.xy(0);

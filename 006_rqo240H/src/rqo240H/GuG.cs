@@ -25,7 +25,7 @@ namespace rqo240H
         }
 
         #endregion
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;

@@ -121,7 +121,7 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     this.G(request, record);
 }
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;

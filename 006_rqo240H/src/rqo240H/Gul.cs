@@ -81,7 +81,7 @@ namespace rqo240H
             b(request, record);
             p(request, record);
         }
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;

@@ -132,7 +132,7 @@ namespace rqo240H {
             // The starting line count is kept so that mode 1 can reject a result that removes
             // every line of a transaction that had lines.
             int orgCount = oRows.O();
-            if(Hg() == 1)
+            if(EditMode() == 1)
             {
               // Snapshot of the existing line ids, taken before any add; each delete below removes
               // its id here too, so the indexes keep matching the lines.
@@ -142,12 +142,12 @@ namespace rqo240H {
               }
             }
             
-            if (Hg() == 1)
+            if (EditMode() == 1)
             {
               // In update mode the number of rows comes from the item_behavior input.
               numItems = pi.InputCount("item_behavior");
             }
-            else if (Hg() == 0)
+            else if (EditMode() == 0)
             {
                     AttributeBag macros = pi.Inputs();
                     string[] items = macros.FindNames("item*");
@@ -189,7 +189,7 @@ namespace rqo240H {
                 // In add mode the line index equals the input row; update mode may point it at an
                 // appended or existing line instead.
                 int lineIndex = i; 
-                if (Hg() == 1)
+                if (EditMode() == 1)
                 {
                     if (TextHelper.IsEmpty(itmbhvr))
                     {
@@ -256,7 +256,7 @@ namespace rqo240H {
                     oRows.i(lineIndex, itmlnid);
 
                 }
-                else if (Hg() == 0)
+                else if (EditMode() == 0)
                 {
                     oRows.i();
                 }
@@ -266,38 +266,38 @@ namespace rqo240H {
                     // Quantities are formatted with 5 decimal places and money values with 2.
                     oRows.s(lineIndex, OperationBase.TrimDecimals(itmnquty, 5));
                 }
-                if (this.w(itmnvlue))
+                if (this.IsGiven(itmnvlue))
                 {
                     oRows.p(lineIndex, OperationBase.TrimDecimals(itmnvlue, 2));
                 }
-                if (this.w(itmid))
+                if (this.IsGiven(itmid))
                 {
                     oRows.M(lineIndex, itmid);
                 }
-                if (this.w(itmnme))
+                if (this.IsGiven(itmnme))
                 {
                     oRows.w(lineIndex, itmnme);
                 }
 
-                if (this.w(itmquty))
+                if (this.IsGiven(itmquty))
                 {
                     oRows.K(lineIndex, OperationBase.TrimDecimals(itmquty, 5));
                 }
-                if (this.w(itmvlue))
+                if (this.IsGiven(itmvlue))
                 {
                     oRows.G(lineIndex, OperationBase.TrimDecimals(itmvlue, 2));
                 }
                 // A lot number takes priority; the serial number is used only when no lot number
                 // is given.
-                if (this.w(itmln))
+                if (this.IsGiven(itmln))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].LotNumber=" + itmln);
                 }
-                else if (this.w(itmserno))
+                else if (this.IsGiven(itmserno))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].SerialNumber=" + itmserno);
                     // Added or removed is applied only in add mode; any other value is ignored.
-                    if (this.w(itmsnaor) && Hg() == 0)
+                    if (this.IsGiven(itmsnaor) && EditMode() == 0)
                     {
                         if (itmsnaor.Equals("Added"))
                         {
@@ -309,16 +309,16 @@ namespace rqo240H {
                         }
                     }
                 }
-                if (this.w(itmlcid))
+                if (this.IsGiven(itmlcid))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].InventorySiteLocationId=" + itmlcid);
                 }
-                if (this.w(itmlname))
+                if (this.IsGiven(itmlname))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].InventorySiteLocationName =" + itmlname);
                 }
             }
-            if (Hg() == 1)
+            if (EditMode() == 1)
             {
                 // deleteabsentlines containing "invoicelineitems" removes every original line
                 // whose id was not named in the input. The check is a substring match on a comma
@@ -342,7 +342,7 @@ namespace rqo240H {
     
                 // A transaction that had lines must keep at least one; use a transaction delete to
                 // remove the whole record.
-                if((Hg() == 1) && oRows.O() == 0 && orgCount != 0)
+                if((EditMode() == 1) && oRows.O() == 0 && orgCount != 0)
                 {
                   throw CodedErrors.Create("500",
                                           "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id."

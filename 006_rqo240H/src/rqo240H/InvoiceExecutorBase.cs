@@ -15,10 +15,10 @@ namespace rqo240H {
 			if (request.GetInput("referencenumber") != null) {
 				invoice.SetRefNumber(request.GetInput("referencenumber"));
 			}
-			if (w(request.GetInput("date"))) {
+			if (IsGiven(request.GetInput("date"))) {
 				invoice.SetDate(FormatDate(request.GetInput("date")));
 			}
-			if (w(request.GetInput("duedate"))) {
+			if (IsGiven(request.GetInput("duedate"))) {
 				invoice.SetDueDate(FormatDate(request.GetInput("duedate")));
 			}
 			if (request.GetInput("memo") != null) {
@@ -27,7 +27,7 @@ namespace rqo240H {
 			if (request.GetInput("ponumber") != null) {
 				invoice.SetPONumber(request.GetInput("ponumber"));
 			}
-			if (w(request.GetInput("terms"))) {
+			if (IsGiven(request.GetInput("terms"))) {
 				invoice.SetTerms(request.GetInput("terms"));
 			}
 		}
@@ -39,22 +39,22 @@ namespace rqo240H {
 					continue;
 				}
 				InvoiceLine line = invoice.Line(at);
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					line.F(request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
+				if (IsGiven(request.GetInputAt("itemid", n))) {
 					line.A(request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					line.h(request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					line.b(request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemrate", n))) {
+				if (IsGiven(request.GetInputAt("itemrate", n))) {
 					line.Xg(request.GetInputAt("itemrate", n));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
 					line.y(request.GetInputAt("itemamount", n));
 				}
 			}

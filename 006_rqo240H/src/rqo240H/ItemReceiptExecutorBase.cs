@@ -16,12 +16,12 @@ namespace rqo240H {
 			SetField(context, receipt, "vendorid", "VendorId");
 			SetField(context, receipt, "accountspayable", "APAccountName");
 			SetField(context, receipt, "accountspayableid", "APAccountId");
-			if (w(context.GetInput("date"))) {
+			if (IsGiven(context.GetInput("date"))) {
 				receipt.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, receipt, "referencenumber", "RefNumber");
 			SetField(context, receipt, "memo", "Memo");
-			if (w(context.GetInput("linktotxnid"))) {
+			if (IsGiven(context.GetInput("linktotxnid"))) {
 				receipt.iL(context.GetInput("linktotxnid"));
 			}
 			for (int i = 0; i < LineCount(context, "itemname", "item_behavior"); i++) {
@@ -42,7 +42,7 @@ namespace rqo240H {
 		}
 
 		private void SetField(OperationContext context, lZF receipt, string input, string field) {
-			if (w(context.GetInput(input))) {
+			if (IsGiven(context.GetInput(input))) {
 				receipt.Sk(field + "=" + context.GetInput(input));
 			}
 		}

@@ -9,7 +9,7 @@ namespace rqo240H
 	internal class JournalEntryExecutorBase : OperationBase
 	{
 		#region GJX Schema related
-		public static String t = "<output name=id                         desc='The journal entry ID.'/><output name=referencenumber          desc='The reference number of the journal entry.'/><output name=date                     desc='The transaction date.'/><output name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.'/><output name=debitlinecount           desc='Number of debit lines.'/><output name=creditlinecount          desc='Number of credit lines.'/><output name=lineid#                  desc='Line Id of a credit line or debit line.'/><output name=linetype#                desc='Type of line. Credit or Debit.'/><output name=lineaccount#             desc='Account name of a credit line or debit line.'/><output name=lineaccountid#           desc='Account id of a credit line or debit line.'/><output name=lineamount#              desc='Amount of a credit line or debit line.'/><output name=lineentityname#          desc='Entity name of a credit line or debit line.'/><output name=lineentityid#            desc='Entity id of a credit line or debit line.'/><output name=linememo#                desc='Memo for a credit line or debit line.'/><output name=lineclass#               desc='Class name of a credit line or debit line.'/><output name=lineclassid#             desc='Class id of a credit line or debit line.'/><output name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linestatus#              desc='Billing status of a credit line or debit line.'/><output name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><output name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><output name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><output name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><output name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><output name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><output name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><output name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/><output name=timecreated              desc='The time the JournalEntry was created.'/><output name=timemodified             desc='The time the JournalEntry was modified.'/><output name=currencyname             desc='The name of the type of currency being used.'/><output name=currencyid               desc='The unique id of the type of currency being used.'/><output name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><output name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' /><output name=txnnumber                desc='The transaction number.'/><output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>" + OperationBase.djs;
+		public static String t = "<output name=id                         desc='The journal entry ID.'/><output name=referencenumber          desc='The reference number of the journal entry.'/><output name=date                     desc='The transaction date.'/><output name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.'/><output name=debitlinecount           desc='Number of debit lines.'/><output name=creditlinecount          desc='Number of credit lines.'/><output name=lineid#                  desc='Line Id of a credit line or debit line.'/><output name=linetype#                desc='Type of line. Credit or Debit.'/><output name=lineaccount#             desc='Account name of a credit line or debit line.'/><output name=lineaccountid#           desc='Account id of a credit line or debit line.'/><output name=lineamount#              desc='Amount of a credit line or debit line.'/><output name=lineentityname#          desc='Entity name of a credit line or debit line.'/><output name=lineentityid#            desc='Entity id of a credit line or debit line.'/><output name=linememo#                desc='Memo for a credit line or debit line.'/><output name=lineclass#               desc='Class name of a credit line or debit line.'/><output name=lineclassid#             desc='Class id of a credit line or debit line.'/><output name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linestatus#              desc='Billing status of a credit line or debit line.'/><output name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><output name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><output name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><output name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><output name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><output name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><output name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><output name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/><output name=timecreated              desc='The time the JournalEntry was created.'/><output name=timemodified             desc='The time the JournalEntry was modified.'/><output name=currencyname             desc='The name of the type of currency being used.'/><output name=currencyid               desc='The unique id of the type of currency being used.'/><output name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><output name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' /><output name=txnnumber                desc='The transaction number.'/><output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>" + OperationBase.CustomFieldOutputs;
 
 		 // Schema for journalentry.
 		 protected internal virtual String i() 
@@ -17,9 +17,9 @@ namespace rqo240H
 		     string s;
 		     string[] strArray = new string[5];
 		     strArray[0] = "<input name=date                desc='The transaction date.'/><input name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.' values='NotSet,IsAdjustment,IsNotAdjustment'/><input name=referencenumber          desc='Reference number.'/><input name=currencyname             desc='The name of the type of currency being used.'/><input name=currencyid               desc='The unique id of the type of currency being used.'/><input name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><input name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' />";
-		     strArray[1] = (Hg() == 1) ? "<input name=lineid#            desc='Line Id of a credit line. This lineId can be used to update this item.'/>" : "";
+		     strArray[1] = (EditMode() == 1) ? "<input name=lineid#            desc='Line Id of a credit line. This lineId can be used to update this item.'/>" : "";
 		     strArray[2] = "<input name=linetype#                desc='Type of line. Credit or Debit.' values='Credit,Debit' /><input name=lineaccount#             desc='Account name of a credit line or debit line. This must exist in QuickBooks (in Chart of Accounts).'/><input name=lineaccountid#           desc='Account id of a credit line or debit line. This must exist in QuickBooks (in Chart of Accounts).'/><input name=lineamount#              desc='Amount of a credit line or debit line. Total amount of the Debit lines should be equal to the total amount of the Credit lines. Enter in the form of dollars and cents (i.e. 1.00).' /><input name=lineentityname#          desc='Entity name of a credit line or debit line. This must exist in QuickBooks.'/><input name=lineentityid#            desc='Entity id of a credit line or debit line. This must exist in QuickBooks.'/><input name=linememo#                desc='Memo for a credit line or debit line.'/><input name=lineclass#               desc='Class name of a credit line or debit line.'/><input name=lineclassid#             desc='Class id of a credit line or debit line.'/><input name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><input name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/>";
-		     strArray[3] = (Hg() == 1) ? "<input name=linebehavior#          desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>" : "";
+		     strArray[3] = (EditMode() == 1) ? "<input name=linebehavior#          desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>" : "";
 		     strArray[4] = "<input name=linestatus#              desc='Billing status of a credit line or debit line.' values='EMPTY,BILLABLE,NOTBILLABLE,HASBEENBILLED' /><input name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><input name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><input name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><input name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><input name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><input name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><input name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><input name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><input name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><input name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/>";
 		     s = String.Concat(strArray);
 		    return s;
@@ -110,7 +110,7 @@ namespace rqo240H
 						throw CodedErrors.Create("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
 			}
 
-			if (Hg() == 1) 
+			if (EditMode() == 1) 
 			{ 
 			    // Update or Add mode
 			    rowSize = paramExecuteInfo.InputCount("linebehavior");
@@ -221,7 +221,7 @@ namespace rqo240H
 			else 
 			{ 
 			    // only insert mode
-			    behave = (Hg() == 0); 
+			    behave = (EditMode() == 0); 
 			    if (behave) 
 			    { 
 			        rowSize = paramExecuteInfo.InputCount("linetype");
@@ -336,7 +336,7 @@ namespace rqo240H
 				}
 				else
 				{
-					if (Hg() == 1)
+					if (EditMode() == 1)
 					{
 						optype = -1;
 					}
@@ -355,7 +355,7 @@ namespace rqo240H
 				String linebehavior = paramExecuteInfo.GetInputAt("linebehavior",rowIndexArray[i]);
 				
 				int lineItemIdx = i;
-				if (Hg() == 1) 
+				if (EditMode() == 1) 
 				{ 
 					behave = (linebehavior.ToUpper().Equals("ADD"));
 					if (behave) 
@@ -393,7 +393,7 @@ namespace rqo240H
 				}
 				else
 				{
-					behave = (Hg() == 0);
+					behave = (EditMode() == 0);
 					if (behave) 
 					{
 						paramObject.A();
@@ -403,28 +403,28 @@ namespace rqo240H
 				if (!behave)		{ paramObject.b(lineItemIdx,lineaccount); }
 				behave = TextHelper.IsEmpty(lineaccountid);
 				if (!behave)		{ paramObject.V(lineItemIdx,lineaccountid); }
-				behave = !w(linememo);
+				behave = !IsGiven(linememo);
 				if (!behave)		{ paramObject.u(lineItemIdx,linememo); }
 				behave = TextHelper.IsEmpty(lineamount);
 				if (!behave)		{ paramObject.p(lineItemIdx,TrimDecimals(lineamount,2)); }
 				behave = TextHelper.IsEmpty(linestatus);
 				if (!behave)		{ paramObject.s(lineItemIdx,GoV.Sn(linestatus)); }
-				behave = !w(lineentityname);
+				behave = !IsGiven(lineentityname);
 				if (!behave)		{ paramObject.N(lineItemIdx,lineentityname); }
-				behave = !w(lineentityid);
+				behave = !IsGiven(lineentityid);
 				if (!behave)		{ paramObject.i(lineItemIdx,lineentityid); }
-				behave = !w(lineclass);
+				behave = !IsGiven(lineclass);
 				if (!behave)		{ paramObject.M(lineItemIdx,lineclass); }
-				behave = !w(lineclassid);
+				behave = !IsGiven(lineclassid);
 				if (!behave)		{ paramObject.l(lineItemIdx,lineclassid); }
-				behave = !w(linetaxitem);
+				behave = !IsGiven(linetaxitem);
 				if (!behave)		{ paramObject.O(lineItemIdx,linetaxitem); }
-				behave = !w(linetaxitemid);
+				behave = !IsGiven(linetaxitemid);
 				if (!behave)		{ paramObject.r(lineItemIdx,linetaxitemid); }
 				behave = (optype == -1);
 				if (!behave)		{ paramObject.D(lineItemIdx,optype); }
 			}
-			behave = (Hg() == 1 && paramObject.e() == 0 && originalLineCount != 0);
+			behave = (EditMode() == 1 && paramObject.e() == 0 && originalLineCount != 0);
 			if (behave)
 			{
 				throw CodedErrors.Create("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");

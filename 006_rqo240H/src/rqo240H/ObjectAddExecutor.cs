@@ -89,7 +89,7 @@ namespace rqo240H
 		/// <summary>
 		/// 0 selects add naming in A and FormatPropertyValue.
 		/// </summary>
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int resultCode =  0;
 			return resultCode;
 		}

@@ -86,7 +86,7 @@ namespace rqo240H
 				}
 				//#endregion
 				//#region Replace 'Ret" at the end of currProp with 'Add'/'Mod'
-				if (Hg() == 0)
+				if (EditMode() == 0)
 				{
 					//#region Add
 					if (TextHelper.IsEmpty(currPropVal))
@@ -111,7 +111,7 @@ namespace rqo240H
 				}
 				else
 				{
-					if (Hg() == 1)
+					if (EditMode() == 1)
 					{
 						//#region Mod
 						if (currProp.StartsWith("PriceLevelPerItem"))
@@ -198,7 +198,7 @@ namespace rqo240H
 							{
 								val = val.Substring(sIdx + prop.Length + 2, eIdx - (sIdx + prop.Length + 2));
 							}
-							if (Hg() == 0)
+							if (EditMode() == 0)
 							{
 								//#region Add
 								val = val.Replace("Ret>", "Add>");
@@ -206,7 +206,7 @@ namespace rqo240H
 							}
 							else
 							{
-								if (Hg() == 1)
+								if (EditMode() == 1)
 								{
 									//#region Mod
 									val = val.Replace("Ret>", "Mod>");

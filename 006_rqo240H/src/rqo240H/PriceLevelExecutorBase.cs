@@ -83,13 +83,13 @@ namespace rqo240H
     protected internal void i(OperationContext row, GoG priceLevel)
     {
       int num = 0;
-      if (this.Hg() == 1)
+      if (this.EditMode() == 1)
       {
         num = row.InputCount("item_behavior");
       }
       else
       {
-        if (this.Hg() == 0)
+        if (this.EditMode() == 0)
         {
           AttributeBag rowAttributes = row.Inputs();
           string[] itemRefKeys = rowAttributes.FindNames("pricelevelperitemret_itemref*");
@@ -125,7 +125,7 @@ namespace rqo240H
         }
         // In mode 1 a matched entry is reused and any missing id or name is filled from it. In
         // mode 0 u() is called for every item, matched or not.
-        if (this.Hg() == 1)
+        if (this.EditMode() == 1)
         {
           if (action.ToUpper().Equals("ADD"))
           {
@@ -148,7 +148,7 @@ namespace rqo240H
         }
         else
         {
-          if (this.Hg() == 0)
+          if (this.EditMode() == 0)
           {
             priceLevel.u();
           }

@@ -70,7 +70,7 @@ namespace rqo240H {
                 WriteRequestToFile(request, customer.Hq());
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int mode = 0;
             return mode;
         }

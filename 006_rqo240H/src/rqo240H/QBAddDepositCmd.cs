@@ -52,7 +52,7 @@ namespace rqo240H {
                 }
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int mode = 0;
             return mode;
         }

@@ -36,10 +36,10 @@ namespace rqo240H {
             inputs += "<input name=itempaymentlineid#     \t\t\tdesc='The PaymentTxnLineId for this deposit line item.' />";
             inputs += "<input name=itempaymentmethod#         \tdesc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".' />";
             inputs += "<input name=itempaymentmethodid#     \t\tdesc='The payment method (funding source) for this deposit line item.' />";
-            if (Hg() == 1) {
+            if (EditMode() == 1) {
                 inputs += "<input name=item_behavior#    desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>";
             }
-            if (Hg() == 1) {
+            if (EditMode() == 1) {
                 inputs = inputs + "<input name=itemlineid#      desc='The line id of the item. This lineId used to update this item.' />";
             }
             return inputs;
@@ -50,50 +50,50 @@ namespace rqo240H {
         /// </summary>
         protected internal void h(OperationContext request, lKK deposit) {
             string cashBackAccount = request.GetInput("cashbackaccount");
-            if (this.w(cashBackAccount)) {
+            if (this.IsGiven(cashBackAccount)) {
                 deposit.e(cashBackAccount);
             }
             string cashBackAccountId = request.GetInput("cashbackaccountid");
-            if (this.w(cashBackAccountId)) {
+            if (this.IsGiven(cashBackAccountId)) {
                 deposit.F(cashBackAccountId);
             }
             string cashBackAmount = request.GetInput("cashbackamount");
-            if (this.w(cashBackAmount)) {
+            if (this.IsGiven(cashBackAmount)) {
                 // Amounts pass through cT with 2, so they are sent with two decimal places.
                 deposit.b(OperationBase.TrimDecimals(cashBackAmount, 2));
             }
             string cashBackMemo = request.GetInput("cashbackmemo");
-            if (this.w(cashBackMemo)) {
+            if (this.IsGiven(cashBackMemo)) {
                 deposit.K(cashBackMemo);
             }
             string depositToAccount = request.GetInput("deposittoaccount");
-            if (this.w(depositToAccount)) {
+            if (this.IsGiven(depositToAccount)) {
                 deposit.eL(depositToAccount);
             }
             string depositToAccountId = request.GetInput("deposittoaccountid");
-            if (this.w(depositToAccountId)) {
+            if (this.IsGiven(depositToAccountId)) {
                 deposit.ew(depositToAccountId);
             }
             string memo = request.GetInput("memo");
-            if (this.w(memo)) {
+            if (this.IsGiven(memo)) {
                 deposit.eA(memo);
             }
             string date = request.GetInput("date");
-            if (this.w(date)) {
+            if (this.IsGiven(date)) {
                 deposit.ed(OperationBase.FormatDate(date));
             }
             string currencyName = request.GetInput("currencyname");
-            if (this.w(currencyName)) {
+            if (this.IsGiven(currencyName)) {
                 // Currency and exchange rate are passed as Name=value strings through Sk rather
                 // than through dedicated setters.
                 deposit.Sk("CurrencyName=" + currencyName);
             }
             string currencyId = request.GetInput("currencyid");
-            if (this.w(currencyId)) {
+            if (this.IsGiven(currencyId)) {
                 deposit.Sk("CurrencyId=" + currencyId);
             }
             string exchangeRate = request.GetInput("exchangerate");
-            if (this.w(exchangeRate)) {
+            if (this.IsGiven(exchangeRate)) {
                 deposit.Sk("ExchangeRate=" + exchangeRate);
             }
             // Line items are set after the header fields.
@@ -108,7 +108,7 @@ namespace rqo240H {
             // Line count before any change, used at the end to tell an emptied transaction from
             // one that never had lines.
             int originalCount = deposit.y();
-            if (Hg() == 1) {
+            if (EditMode() == 1) {
                 // Snapshot of the current line ids, used to tell which ids existed before this
                 // call. Positions are looked up in the live list.
                 existingLineIds = new string[deposit.y()];
@@ -118,7 +118,7 @@ namespace rqo240H {
                 // In mode 1, one line is processed per item_behavior value, so every line to touch
                 // needs a behavior.
                 itemCount = request.InputCount("item_behavior");
-            } else if (Hg() == 0) {
+            } else if (EditMode() == 0) {
                 AttributeBag inputs = request.Inputs();
                 // In mode 0 the line count is the largest count among all item* inputs, so a line
                 // given only one field still gets a line.
@@ -152,7 +152,7 @@ namespace rqo240H {
                 // By default, input i writes to line i. Mode 1 moves this to the matching or new
                 // line.
                 int index = i;
-                if (Hg() == 1) {
+                if (EditMode() == 1) {
                     if (TextHelper.IsEmpty(behavior)) {
                         throw CodedErrors.Create("500", "The {0} must be specified for Update items.", new object[] {
                             "item_behavior"
@@ -202,7 +202,7 @@ namespace rqo240H {
                     } else {
                         deposit.b(index, lineId);
                     }
-                } else if (Hg() == 0) {
+                } else if (EditMode() == 0) {
                     deposit.h();
                 }
                 // Empty per-line inputs are skipped, so an update keeps the line's current values
@@ -222,34 +222,34 @@ namespace rqo240H {
                 if (!TextHelper.IsEmpty(entityId)) {
                     deposit.l(index, entityId);
                 }
-                if (this.w(checkNumber)) {
+                if (this.IsGiven(checkNumber)) {
                     deposit.D(index, checkNumber);
                 }
-                if (this.w(itemClass)) {
+                if (this.IsGiven(itemClass)) {
                     deposit.p(index, itemClass);
                 }
-                if (this.w(itemClassId)) {
+                if (this.IsGiven(itemClassId)) {
                     deposit.V(index, itemClassId);
                 }
-                if (this.w(memo)) {
+                if (this.IsGiven(memo)) {
                     deposit.x(index, memo);
                 }
-                if (this.w(paymentId)) {
+                if (this.IsGiven(paymentId)) {
                     deposit.y(index, paymentId);
                 }
-                if (this.w(paymentLineId)) {
+                if (this.IsGiven(paymentLineId)) {
                     deposit.RK(index, paymentLineId);
                 }
-                if (this.w(paymentMethod)) {
+                if (this.IsGiven(paymentMethod)) {
                     deposit.Rs(index, paymentMethod);
                 }
-                if (this.w(paymentMethodId)) {
+                if (this.IsGiven(paymentMethodId)) {
                     deposit.RG(index, paymentMethodId);
                 }
             }
             // With deleteabsentlines containing depositlineitems, every earlier line not named in
             // this request is removed.
-            if (Hg() == 1 && !TextHelper.IsEmpty(request.GetInput("deleteabsentlines"))) {
+            if (EditMode() == 1 && !TextHelper.IsEmpty(request.GetInput("deleteabsentlines"))) {
                 string deleteAbsentLines = request.GetInput("deleteabsentlines").ToLower();
                 if (deleteAbsentLines.Contains("depositlineitems")) {
                     for (int i = 0; i < existingLineIds.Length; i++) {
@@ -272,7 +272,7 @@ namespace rqo240H {
             }
             // An update may not leave zero lines. A deposit that had no lines to begin with is
             // exempt.
-            if (Hg() == 1 && deposit.y() == 0 && originalCount != 0) {
+            if (EditMode() == 1 && deposit.y() == 0 && originalCount != 0) {
                 throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
             }
         }
@@ -439,7 +439,7 @@ namespace rqo240H {
             deposit.WG();
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + OperationBase.djs;
+        public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + OperationBase.CustomFieldOutputs;
         public static readonly string LineItemOutputDescription = "<output name=itemcount                     desc='The count of line items.'/>" + "<output name=itemaccount#                  desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemaccountid#                desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemamount#                   desc='The total amount of this deposit line item. This should be a positive number.'/>" + "<output name=itemchecknumber#              desc='The check number for this deposit line item.'/>" + "<output name=itemclass#                    desc='Specifies the class of the deposit line item.'/>" + "<output name=itemclassid#                  desc='Specifies the class of the deposit line item.'/>" + "<output name=itementityname#               desc='An entity name for this deposit line item.'/>" + "<output name=itementityid#                 desc='An entity name for this deposit line item.'/>" + "<output name=itemmemo#                     desc='A memo for this deposit line.'/>" + "<output name=itempaymentid#                desc='The PaymentTxnId for this deposit line item.'/>" + "<output name=itempaymentlineid#            desc='The PaymentTxnLineId for this deposit line item.'/>" + "<output name=itempaymentmethod#            desc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".'/>" + "<output name=itempaymentmethodid#          desc='The payment method (funding source) for this deposit line item.'/>" + "<output name=itemlineid#                   desc='The line id of the item. This lineId can be used to update this item.'/>" + "<output name=itemrefid#                    desc='Identification number of the transaction associated with this deposit line.'/>" + "<output name=itemtxntype#                  desc='Type of a linked transaction.'/>";
     }
 }

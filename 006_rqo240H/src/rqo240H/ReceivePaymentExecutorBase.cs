@@ -37,7 +37,7 @@ namespace rqo240H {
                               "<input name='appliedtopaymentamount#'" +
                               " desc='The payment amount to be applied.' />" +
                               (
-                                (this.Hg() == 1) ? 
+                                (this.EditMode() == 1) ? 
                               "<input name='appliedto_behavior#'" + 
                               " desc='The behavior for the appliedto. This is required for updating appliedto. There are three behaviors: Add, Delete and Update.'"+
                               " values='ADD,DELETE,UPDATE'/>" : "" )+
@@ -84,8 +84,8 @@ namespace rqo240H {
             int any = 0;
             // any becomes 1 only when Hg() is not 0 and is not an update on a payment that has no
             // existing lines. In every other case it stays 0 and the lines are rebuilt.
-            if (!(Hg() == 0)) {
-                any = Hg() == 1 && jobj.K() == 0 ? 0 : 1;
+            if (!(EditMode() == 0)) {
+                any = EditMode() == 1 && jobj.K() == 0 ? 0 : 1;
             }
             //store origin
             if (any == 1) {
@@ -150,26 +150,26 @@ namespace rqo240H {
                     }
                     jobj.p();
                 }
-                if (this.w(appliedtorefid)) {
+                if (this.IsGiven(appliedtorefid)) {
                     jobj.A(index, appliedtorefid);
                 }
-                if (this.w(appliedtocreditappliedamount)) {
+                if (this.IsGiven(appliedtocreditappliedamount)) {
                     // Amounts go through OperationBase.TrimDecimals with a precision of 2 before they are set.
                     jobj.M(index, OperationBase.TrimDecimals(appliedtocreditappliedamount, 2));
                 }
-                if (this.w(appliedtocreditmemoid)) {
+                if (this.IsGiven(appliedtocreditmemoid)) {
                     jobj.V(index, appliedtocreditmemoid);
                 }
-                if (this.w(appliedtodiscountaccountid)) {
+                if (this.IsGiven(appliedtodiscountaccountid)) {
                     jobj.N(index, appliedtodiscountaccountid);
                 }
-                if (this.w(appliedtodiscountaccountname)) {
+                if (this.IsGiven(appliedtodiscountaccountname)) {
                     jobj.y(index, appliedtodiscountaccountname);
                 }
-                if (this.w(appliedtodiscountamount)) {
+                if (this.IsGiven(appliedtodiscountamount)) {
                     jobj.e(index, OperationBase.TrimDecimals(appliedtodiscountamount, 2));
                 }
-                if (this.w(appliedtopaymentamount)) {
+                if (this.IsGiven(appliedtopaymentamount)) {
                     jobj.C(index, OperationBase.TrimDecimals(appliedtopaymentamount, 2));
                 }
             }
@@ -196,22 +196,22 @@ namespace rqo240H {
                 }
             }
             // An update may not leave a payment that had lines with none at all.
-            if (Hg() == 1 && jobj.K() == 0 && i != null && i.Length > 0) {
+            if (EditMode() == 1 && jobj.K() == 0 && i != null && i.Length > 0) {
                 throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
             }
 
         }
         protected internal void K(OperationContext c, ReceivePaymentWrapper jobj) {
             System.String v = c.GetInput("customername");
-            if (this.w(v)) {
+            if (this.IsGiven(v)) {
                 jobj.PM(v);
             }
             System.String w = c.GetInput("customerid");
-            if (this.w(w)) {
+            if (this.IsGiven(w)) {
                 jobj.u(w);
             }
             System.String formattedAmount = c.GetInput("amount");
-            if (this.w(formattedAmount)) {
+            if (this.IsGiven(formattedAmount)) {
                 jobj.M(OperationBase.TrimDecimals(formattedAmount, 2));
             }
             System.String autoapply = c.GetInput("autoapply");
@@ -234,45 +234,45 @@ namespace rqo240H {
                 }
             }
             System.String ar_acc_id = c.GetInput("accountsreceivableid");
-            if (this.w(ar_acc_id)) {
+            if (this.IsGiven(ar_acc_id)) {
                 jobj.K(ar_acc_id);
             }
 
             // This reads the input accountsreceivablename, as the schema lists, and falls back
             // to accountsreceivable.
             System.String ar_acc_name = c.GetInput("accountsreceivablename");
-            if (!this.w(ar_acc_name)) {
+            if (!this.IsGiven(ar_acc_name)) {
                 ar_acc_name = c.GetInput("accountsreceivable");
             }
-            if (this.w(ar_acc_name)) {
+            if (this.IsGiven(ar_acc_name)) {
                 jobj.D(ar_acc_name);
             }
             System.String dt_acc_id = c.GetInput("deposittoaccountid");
-            if (this.w(dt_acc_id)) {
+            if (this.IsGiven(dt_acc_id)) {
                 jobj.PN(dt_acc_id);
             }
             System.String dt_acc_name = c.GetInput("deposittoaccountname");
-            if (this.w(dt_acc_name)) {
+            if (this.IsGiven(dt_acc_name)) {
                 jobj.Py(dt_acc_name);
             }
             System.String memo = c.GetInput("memo");
-            if (this.w(memo)) {
+            if (this.IsGiven(memo)) {
                 jobj.PO(memo);
             }
             System.String referencenumber = c.GetInput("referencenumber");
-            if (this.w(referencenumber)) {
+            if (this.IsGiven(referencenumber)) {
                 jobj.PC(referencenumber);
             }
             System.String paymentmethodname = c.GetInput("paymentmethodname");
-            if (this.w(paymentmethodname)) {
+            if (this.IsGiven(paymentmethodname)) {
                 jobj.PQ(paymentmethodname);
             }
             System.String paymentmethodid = c.GetInput("paymentmethodid");
-            if (this.w(paymentmethodid)) {
+            if (this.IsGiven(paymentmethodid)) {
                 jobj.Pb(paymentmethodid);
             }
             System.String txndate = c.GetInput("date");
-            if (this.w(txndate)) {
+            if (this.IsGiven(txndate)) {
                 jobj.Pi(OperationBase.FormatDate(txndate));
             }
 
@@ -536,7 +536,7 @@ namespace rqo240H {
             " desc='The time the payment was modified.'/>" +
             "<output name='date'" +
             " desc='The date of the transaction.'/>" +
-            OperationBase.djs;
+            OperationBase.CustomFieldOutputs;
 
 	}
 }

@@ -8,13 +8,13 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void u(OperationContext context, SalesOrderWrapper order) {
-			if (w(context.GetInput("referencenumber"))) {
+			if (IsGiven(context.GetInput("referencenumber"))) {
 				order.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
-			if (w(context.GetInput("date"))) {
+			if (IsGiven(context.GetInput("date"))) {
 				order.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
-			if (w(context.GetInput("memo"))) {
+			if (IsGiven(context.GetInput("memo"))) {
 				order.Sk("Memo=" + context.GetInput("memo"));
 			}
 		}

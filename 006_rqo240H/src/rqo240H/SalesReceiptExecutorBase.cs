@@ -8,13 +8,13 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void F(OperationContext context, SalesReceiptWrapper receipt) {
-			if (w(context.GetInput("referencenumber"))) {
+			if (IsGiven(context.GetInput("referencenumber"))) {
 				receipt.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
-			if (w(context.GetInput("date"))) {
+			if (IsGiven(context.GetInput("date"))) {
 				receipt.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
-			if (w(context.GetInput("memo"))) {
+			if (IsGiven(context.GetInput("memo"))) {
 				receipt.Sk("Memo=" + context.GetInput("memo"));
 			}
 		}

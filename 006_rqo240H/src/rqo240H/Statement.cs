@@ -40,7 +40,7 @@ namespace rqo240H {
 				if(isBatchRequest) {
 					// This customer step runs only for batch requests, before the customer query
 					// below. It receives the id and the name through TextHelper.OrFallback.
-					oM(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
+					UseLookupResponse(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
 				}
 
 				LogRequest(Arguments, "CustomerQuery", null);
@@ -129,7 +129,7 @@ namespace rqo240H {
 
 			/// Used to retrieve the number of additional requests that have been added to the request.
 			/// <returns> An integer representing the number of additional requests.</returns>
-			protected internal override int Hg() {
+			protected internal override int EditMode() {
 				// This procedure never adds follow-up requests, so the count is always zero.
 				int Addi = 0;return Addi;
 			}

@@ -333,9 +333,9 @@ namespace rqo240H {
 
 		/// <summary>
 		/// Output names here must match the keys written in WriteFields. The list ends with the
-		/// shared outputs from OperationBase.djs.
+		/// shared outputs from OperationBase.CustomFieldOutputs.
 		/// </summary>
-		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + OperationBase.djs;
+		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + OperationBase.CustomFieldOutputs;
 	}
 
 
@@ -372,10 +372,10 @@ namespace rqo240H {
 
 				// Each charge needs either a customer name or id, and either an item name or id.
 				// The check runs before any request field is set.
-				if(!w(customerName) && !w(customerId) ) {
+				if(!IsGiven(customerName) && !IsGiven(customerId) ) {
 					throw CodedErrors.Create("500", "Customer name or id is missing.", new object[0]);
 				}
-				if( !w(itemName) && !w(itemId)) {
+				if( !IsGiven(itemName) && !IsGiven(itemId)) {
 					throw CodedErrors.Create("500", "Item name or id is missing.", new object[0]);
 				}
 				base.V(Arguments, requestProcessor);
@@ -433,7 +433,7 @@ namespace rqo240H {
 
 			/// Used to retrieve the number of additional requests that have been added to the request.
 			/// <returns> An integer representing the number of additional requests.</returns>
-			protected internal override int Hg() {
+			protected internal override int EditMode() {
 				// No follow-up requests are ever added.
 				int addrequest = 0;
 				return addrequest; 

@@ -43,59 +43,59 @@ namespace rqo240H {
 				}
 			}
 
-			if(this.w(Arguments.GetInput("customername"))) {
+			if(this.IsGiven(Arguments.GetInput("customername"))) {
 				rq.u(Arguments.GetInput("customername"));
 			}
 
 			// The key is spelled customerId here, in InputParams and in WriteFields. Changing one
 			// spelling means changing all of them.
-			if(this.w(Arguments.GetInput("customerId"))) {
+			if(this.IsGiven(Arguments.GetInput("customerId"))) {
 				rq.G(Arguments.GetInput("customerId"));
 			}
 
-			if(this.w(Arguments.GetInput("duration"))) {
+			if(this.IsGiven(Arguments.GetInput("duration"))) {
 				rq.T(Arguments.GetInput("duration"));
 			}
 
-			if(this.w(Arguments.GetInput("employeeid"))) {
+			if(this.IsGiven(Arguments.GetInput("employeeid"))) {
 				rq.V(Arguments.GetInput("employeeid"));
 			}
 
-			if(this.w(Arguments.GetInput("employeename"))) {
+			if(this.IsGiven(Arguments.GetInput("employeename"))) {
 				rq.i(Arguments.GetInput("employeename"));
 			}
 
-			if(this.w(Arguments.GetInput("notes"))) {
+			if(this.IsGiven(Arguments.GetInput("notes"))) {
 				rq.h(Arguments.GetInput("notes"));
 			}
 
-			if(this.w(Arguments.GetInput("class"))) {
+			if(this.IsGiven(Arguments.GetInput("class"))) {
 				// Class name and class id go through the generic Sk setter as "name=value" pairs.
 				// WriteFields reads them back under the same names.
 				rq.Sk("ClassName=" + Arguments.GetInput("class"));
 			}
 
-			if(this.w(Arguments.GetInput("classid"))) {
+			if(this.IsGiven(Arguments.GetInput("classid"))) {
 				rq.Sk("ClassId=" + Arguments.GetInput("classid"));
 			}
 
-			if(this.w(Arguments.GetInput("payrollwageitemid"))) {
+			if(this.IsGiven(Arguments.GetInput("payrollwageitemid"))) {
 				rq.y(Arguments.GetInput("payrollwageitemid"));
 			}
 
-			if(this.w(Arguments.GetInput("payrollwageitemname"))) {
+			if(this.IsGiven(Arguments.GetInput("payrollwageitemname"))) {
 				rq.x(Arguments.GetInput("payrollwageitemname"));
 			}
 
-			if(this.w(Arguments.GetInput("serviceitemid"))) {
+			if(this.IsGiven(Arguments.GetInput("serviceitemid"))) {
 				rq.e(Arguments.GetInput("serviceitemid"));
 			}
 
-			if(this.w(Arguments.GetInput("serviceitemname"))) {
+			if(this.IsGiven(Arguments.GetInput("serviceitemname"))) {
 				rq.D(Arguments.GetInput("serviceitemname"));
 			}
 
-			if(this.w(Arguments.GetInput("date"))) {
+			if(this.IsGiven(Arguments.GetInput("date"))) {
 				// The date is converted by OperationBase.FormatDate before being set.
 				rq.F(OperationBase.FormatDate(Arguments.GetInput("date")));
 			}
@@ -279,9 +279,9 @@ namespace rqo240H {
 
 		/// <summary>
 		/// Output names must match the keys written in WriteFields. The list ends with the shared
-		/// outputs from OperationBase.djs.
+		/// outputs from OperationBase.CustomFieldOutputs.
 		/// </summary>
-		public static string OutputParams = "<output name='billablestatus'          desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' /><output name='customername'            desc='The name of the customer who has purchased goods or services from the company.' /><output name='customerId'              desc='The ID of the customer who has purchased goods or services from the company.' /><output name='duration'                desc='The duration of time being tracked.Time is represented in hours followed by minutes, with the character \":\" (colon) separating them. For instance, two hours and thirty minutes is represented as \"2:30\".' /><output name='employeeid'              desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='employeename'            desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='notes'                   desc='Notes about this transaction.' /><output name='class'                   desc='A reference to the class of transaction.'/><output name='classid'                 desc='A reference to the class of transaction.'/><output name='payrollwageitemid'       desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='payrollwageitemname'     desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='id'                      desc='An Id is an alphanumerical identifier assigned by the server whenever an object is added to QuickBooks. It is guaranteed to be unique across all objects of the same type.' /><output name='serviceitemid'           desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='serviceitemname'         desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='timecreated'             desc='The time the entry was created.' /><output name='timemodified'            desc='The time the entry was modified.' /><output name='date'                    desc='The date of the transaction. The standard formatting for dates is YYYY-MM-DD; i.e., September 2, 2002 is formatted as 2002-09-02. When getting the value of a date property, the date will always be in this format.' />" + OperationBase.djs;
+		public static string OutputParams = "<output name='billablestatus'          desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' /><output name='customername'            desc='The name of the customer who has purchased goods or services from the company.' /><output name='customerId'              desc='The ID of the customer who has purchased goods or services from the company.' /><output name='duration'                desc='The duration of time being tracked.Time is represented in hours followed by minutes, with the character \":\" (colon) separating them. For instance, two hours and thirty minutes is represented as \"2:30\".' /><output name='employeeid'              desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='employeename'            desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='notes'                   desc='Notes about this transaction.' /><output name='class'                   desc='A reference to the class of transaction.'/><output name='classid'                 desc='A reference to the class of transaction.'/><output name='payrollwageitemid'       desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='payrollwageitemname'     desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='id'                      desc='An Id is an alphanumerical identifier assigned by the server whenever an object is added to QuickBooks. It is guaranteed to be unique across all objects of the same type.' /><output name='serviceitemid'           desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='serviceitemname'         desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='timecreated'             desc='The time the entry was created.' /><output name='timemodified'            desc='The time the entry was modified.' /><output name='date'                    desc='The date of the transaction. The standard formatting for dates is YYYY-MM-DD; i.e., September 2, 2002 is formatted as 2002-09-02. When getting the value of a date property, the date will always be in this format.' />" + OperationBase.CustomFieldOutputs;
 	}
 
 	/// Stored procedure that adds time tracking entries.
@@ -370,7 +370,7 @@ namespace rqo240H {
 
 		/// Used to retrieve the number of additional requests that have been added to the request.
 		/// <returns> An integer representing the number of additional requests.</returns>
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			// No follow-up requests are ever added.
 			int Addi = 0;
 			return Addi;

@@ -17,7 +17,7 @@ namespace rqo240H {
 			SetField(context, credit, "vendorid", "VendorId");
 			SetField(context, credit, "accountspayable", "APAccountName");
 			SetField(context, credit, "accountspayableid", "APAccountId");
-			if (w(context.GetInput("date"))) {
+			if (IsGiven(context.GetInput("date"))) {
 				credit.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, credit, "referencenumber", "RefNumber");
@@ -27,7 +27,7 @@ namespace rqo240H {
 		}
 
 		private void SetField(OperationContext context, VendorCreditWrapper credit, string input, string field) {
-			if (w(context.GetInput(input))) {
+			if (IsGiven(context.GetInput(input))) {
 				credit.Sk(field + "=" + context.GetInput(input));
 			}
 		}

@@ -27,7 +27,7 @@ namespace rqo240H {
                 throw CodedErrors.Create("500", "Customer name or id is missing.");
             }
             if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
-                oM(customerQuery, context, TextHelper.OrFallback(customerId, customerName));
+                UseLookupResponse(customerQuery, context, TextHelper.OrFallback(customerId, customerName));
             }
             // The lookup request and its XML are logged through r even when the lookup throws,
             // because the finally block records customerQuery.Hq().
@@ -81,7 +81,7 @@ namespace rqo240H {
                 WriteRequestToFile(context, creditMemo.Hq());
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int result = 0;
             return result;
         }

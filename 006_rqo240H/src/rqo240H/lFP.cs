@@ -96,7 +96,7 @@ namespace rqo240H
     /// <summary>
     /// Mode 0 makes i take the item count from the indexed columns and append every item.
     /// </summary>
-    protected internal override int Hg()
+    protected internal override int EditMode()
     {
       int num = 0;
       return num;

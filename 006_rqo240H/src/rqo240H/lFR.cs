@@ -109,7 +109,7 @@ namespace rqo240H
         /// <summary>
         /// get no of record could be inserted for Employee
         /// </summary>
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int NoOfObjects = 0;
 

@@ -38,18 +38,18 @@ namespace rqo240H
 			string customerName = request.GetInput("customername");
 			string customerId = request.GetInput("customerid");
 
-			if (!this.w(customerName) && !this.w(customerId)) {
+			if (!this.IsGiven(customerName) && !this.IsGiven(customerId)) {
 				
 				throw CodedErrors.Create("500", "Customer name or id is missing.");
 			}
 
 			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
-				oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
+				UseLookupResponse(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 
 			this.LogRequest(request, "CustomerQuery", null);
 			try {
-				if(this.w(customerName)){
+				if(this.IsGiven(customerName)){
 					oV(request, customerQuery, customerName);
 					invoice.h(customerName);
 				} else {
@@ -126,7 +126,7 @@ namespace rqo240H
 			
 		}
 		
-		protected internal override int Hg()
+		protected internal override int EditMode()
 		{
 			int result = 0;
 			return result;

@@ -53,7 +53,7 @@ namespace rqo240H {
       // key, before the query itself runs.
       if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
       {
-        oM(customerQuery, pi, TextHelper.OrFallback(id, name));
+        UseLookupResponse(customerQuery, pi, TextHelper.OrFallback(id, name));
       }
 
       this.LogRequest(pi, "CustomerQuery", null);
@@ -145,7 +145,7 @@ namespace rqo240H {
 
     }
 
-    protected internal override int Hg()
+    protected internal override int EditMode()
     {
       int inventoryadjustmentaggregatesearch = 0;
       return inventoryadjustmentaggregatesearch;

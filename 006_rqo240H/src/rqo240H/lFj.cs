@@ -57,7 +57,7 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int result = 0;
 			return result;
 		}

@@ -52,7 +52,7 @@ namespace rqo240H {
 			b(context, request);
 		}
 		
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int result = 0;
 			return result;
 		}

@@ -49,7 +49,7 @@ namespace rqo240H
 
           // The account is required; either a non-empty name or an id is enough, and the name is
           // used when both are given.
-          if (!this.w(name) && !this.w(id))
+          if (!this.IsGiven(name) && !this.IsGiven(id))
           {
             throw CodedErrors.Create("500",
                               "Account name or id is missing."
@@ -59,14 +59,14 @@ namespace rqo240H
           // name.
           if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
           {
-            oM(accountQuery, pi, TextHelper.OrFallback(id, name));
+            UseLookupResponse(accountQuery, pi, TextHelper.OrFallback(id, name));
           }
 
             this.LogRequest(pi, "AccountQuery", null);
 
             try
             {
-                if (this.w(name))
+                if (this.IsGiven(name))
                 {
                     this.oL(pi, accountQuery, name);
                     oRows.G(name);
@@ -139,7 +139,7 @@ namespace rqo240H
           }
         }
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
           int inventoryadjustmentaggregatesearch = 0;
           return inventoryadjustmentaggregatesearch;

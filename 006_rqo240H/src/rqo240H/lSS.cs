@@ -81,7 +81,7 @@ namespace rqo240H {
 
 		}
 
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int nIsFull = 0;
 			return nIsFull;
 		}

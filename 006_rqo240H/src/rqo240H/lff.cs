@@ -90,7 +90,7 @@ namespace rqo240H
 				WriteRequestToFile(paramExecuteInfo, paramObject.Hq());
 			}	
 		}
-		protected internal override int Hg() 
+		protected internal override int EditMode() 
 		{
 		    int returnValue = 0;
 			return returnValue;

@@ -37,7 +37,7 @@ namespace rqo240H
 			}
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
-				this.oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
+				this.UseLookupResponse(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 			this.LogRequest(request, "CustomerQuery", null);
 			try
@@ -109,7 +109,7 @@ namespace rqo240H
 			}
 			this.G(request, salesOrder);
 		}
-		protected internal override int Hg()
+		protected internal override int EditMode()
 		{
 			int result = 0;
 			return result;

@@ -60,7 +60,7 @@ namespace rqo240H {
                 this.WriteRequestToFile(c, jobj.Hq());
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int ret = 0;
             return ret;
         }

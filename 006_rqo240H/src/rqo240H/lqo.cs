@@ -37,7 +37,7 @@ namespace rqo240H {
             if (((
             TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // Runs only for batch requests, before the vendor query is sent.
-                this.oM(p, c, TextHelper.OrFallback(id, name));
+                this.UseLookupResponse(p, c, TextHelper.OrFallback(id, name));
             }
             LogRequest(c, "VendorQuery", null);
             try {
@@ -100,7 +100,7 @@ namespace rqo240H {
                 this.WriteRequestToFile(c, t.Hq());
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int ret = 0;
             return ret;
         }

@@ -84,7 +84,7 @@ namespace rqo240H
 				}
 			}
 
-			protected internal override int Hg()
+			protected internal override int EditMode()
 			{
 				int Hg = 0;																
 				return Hg;

@@ -105,7 +105,7 @@ namespace EvdeFen.ODBCU {
     /// <summary>
     /// No result columns are produced by an add.
     /// </summary>
-    protected internal override int Hg() {
+    protected internal override int EditMode() {
       int Columns = 0;
       return Columns;
 

@@ -91,7 +91,7 @@ namespace EvdeFen.ODBCm.QB
 			}
 		}
 
-		protected internal override int Hg()
+		protected internal override int EditMode()
 		{
 			int error = 0;
 

@@ -681,8 +681,8 @@ namespace rqo240H {
     protected internal void WriteRequestToFile(OperationContext item, string xml) {
       string file = item.GetInput("writetofile");
       if(!TextHelper.IsEmpty(file)) {
-        Woi.T(item, file, xml, 2, true);
-        ((OperationConnection) item.GetObject("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
+        TextFiles.Write(item, file, xml, 2, true);
+        ((OperationConnection) item.GetObject("connection")).GetLog().Write(3, LogCategory.File, xml, new object[0]);
         item.EndRowWithMessage("writetofile", "The request XML aggregate is saved to " + file);
       }
     }
@@ -692,36 +692,36 @@ namespace rqo240H {
     }
 
     protected internal void LogRequest(OperationContext item, string name, string xml) {
-      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
+      ConnectionLog log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         if(!TextHelper.IsEmpty(name)) {
-          log.t(2, Vc.k.RW(connectionId), " {0}Rq", new object[] { name });
+          log.Write(2, LogCategory.Request.ForConnection(connectionId), " {0}Rq", new object[] { name });
         }
         if(!TextHelper.IsEmpty(xml)) {
-          log.t(3, Vc.k.RW(connectionId), xml, new object[0]);
+          log.Write(3, LogCategory.Request.ForConnection(connectionId), xml, new object[0]);
         }
       }
     }
 
     protected internal void LogResponse(OperationContext item, string name, string xml) {
-      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
+      ConnectionLog log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         if(!TextHelper.IsEmpty(name)) {
-          log.t(2, Vc.f.RW(connectionId), "{0}Rs", new object[] { name });
+          log.Write(2, LogCategory.Response.ForConnection(connectionId), "{0}Rs", new object[] { name });
         }
         if(!TextHelper.IsEmpty(xml)) {
-          log.t(3, Vc.f.RW(connectionId), xml, new object[0]);
+          log.Write(3, LogCategory.Response.ForConnection(connectionId), xml, new object[0]);
         }
       }
     }
 
     protected internal void LogMessage(OperationContext item, string message) {
-      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
+      ConnectionLog log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
-        log.t(3, Vc.g.RW(connectionId), message, new object[0]);
+        log.Write(3, LogCategory.Info.ForConnection(connectionId), message, new object[0]);
       }
     }
 

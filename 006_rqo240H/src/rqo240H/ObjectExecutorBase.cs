@@ -413,12 +413,12 @@ namespace rqo240H
 			string requestXml = "";
 			if (!TextHelper.IsEmpty(file))
 			{
-				requestXml = Woi.K(com, file, 2);
+				requestXml = TextFiles.Read(com, file, 2);
 			}
 			else if (stream)
 			{
 				ljh tmpStream = (ljh)com.GetObject("stream:Content");
-				requestXml = Woi.h(tmpStream, null);
+				requestXml = TextFiles.ReadStream(tmpStream, null);
 			}
 			if (!TextHelper.IsEmpty(com.GetInput("continueOnError")))
 			{

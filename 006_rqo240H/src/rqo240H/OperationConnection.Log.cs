@@ -3,9 +3,9 @@ namespace rqo240H
 	internal partial class OperationConnection
 	{
 		/// <summary>The log of this connection.</summary>
-		public TV GetLog()
+		public ConnectionLog GetLog()
 		{
-			return new TV(GetSetting("Logfile"), TextHelper.ToInt(GetSetting("Verbosity"), 1));
+			return new ConnectionLog(GetSetting("Logfile"), TextHelper.ToInt(GetSetting("Verbosity"), 1));
 		}
 	}
 }

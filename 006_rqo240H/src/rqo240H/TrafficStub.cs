@@ -94,8 +94,8 @@ namespace rqo240H {
             }
             header.Append(" | ").Append("NextData=").Append(lastLine + 3).Append(newLine);
 
-            Woi.T(config, header.ToString(), filePath, 2, true);
-            Woi.T(config, body.ToString(), filePath, 2, true);
+            TextFiles.Write(config, header.ToString(), filePath, 2, true);
+            TextFiles.Write(config, body.ToString(), filePath, 2, true);
         }
 
         /**
@@ -260,7 +260,7 @@ namespace rqo240H {
             string data = null;
 
             if (new lTS(filePath).T()) {
-                data = Woi.y(config, filePath, 2, "utf-8");
+                data = TextFiles.Read(config, filePath, 2, "utf-8");
             } else if (hasFile) {
                 throw new OperationFailedException(filePath + " (The system cannot find the file specified)");
             }

@@ -818,7 +818,7 @@ namespace rqo240H
           } else {
           // Without a stream, the file is written under the name "<name>.rsd", and its full path
           // is reported back as schemafile.
-          Woi.T(v1, XMLBufferToBeSet1_2.ToString(), rsdFilename, 2, false);
+          TextFiles.Write(v1, XMLBufferToBeSet1_2.ToString(), rsdFilename, 2, false);
           v1.SetValue("schemafile", filePath);
           }
           v1.SetValue("result", "success");

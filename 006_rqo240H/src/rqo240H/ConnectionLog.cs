@@ -7,18 +7,18 @@ namespace rqo240H
 	/// The connection's log: lines at or below the Verbosity setting (default 1) are appended to the
 	/// Logfile setting's file; with no Logfile nothing is written.
 	/// </summary>
-	internal sealed class TV
+	internal sealed class ConnectionLog
 	{
 		private readonly string file;
 		private readonly int verbosity;
 
-		public TV(string file, int verbosity)
+		public ConnectionLog(string file, int verbosity)
 		{
 			this.file = file;
 			this.verbosity = verbosity;
 		}
 
-		public void t(int level, Vc category, string format, object[] args)
+		public void Write(int level, LogCategory category, string format, object[] args)
 		{
 			if (TextHelper.IsEmpty(file) || level > verbosity)
 			{

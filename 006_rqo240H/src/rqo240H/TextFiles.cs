@@ -3,9 +3,9 @@ using System.IO;
 using System.Text;
 
 namespace rqo240H {
-	/// <summary>Writes text files: T(context, text, path, mode, append); a relative path is taken in the connection's Location.</summary>
-	internal static class Woi {
-		public static void T (object context, string text, string path, int mode, bool append) {
+	/// <summary>Writes text files: Write(context, text, path, mode, append); a relative path is taken in the connection's Location.</summary>
+	internal static class TextFiles {
+		public static void Write (object context, string text, string path, int mode, bool append) {
 			OperationContext c = context as OperationContext;
 			OperationConnection connection = c == null ? null : c.GetObject ("connection") as OperationConnection;
 			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.GetLocation ()))
@@ -14,8 +14,8 @@ namespace rqo240H {
 			else File.WriteAllText (path, text, new UTF8Encoding (false));
 		}
 
-		/// <summary>y(context, path, mode, encoding) reads a text file, a relative path taken like T's.</summary>
-		public static string y (object context, string path, int mode, string encoding) {
+		/// <summary>Read(context, path, mode, encoding) reads a text file, a relative path taken like T's.</summary>
+		public static string Read (object context, string path, int mode, string encoding) {
 			OperationContext c = context as OperationContext;
 			OperationConnection connection = c == null ? null : c.GetObject ("connection") as OperationConnection;
 			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.GetLocation ()))
@@ -23,13 +23,13 @@ namespace rqo240H {
 			return File.ReadAllText (path, Encoding.GetEncoding (encoding));
 		}
 
-		/// <summary>K(context, path, mode) reads a text file (UTF-8) like y.</summary>
-		public static string K (object context, string path, int mode) {
-			return y (context, path, mode, "utf-8");
+		/// <summary>Read(context, path, mode) reads a text file (UTF-8) like y.</summary>
+		public static string Read (object context, string path, int mode) {
+			return Read (context, path, mode, "utf-8");
 		}
 
-		/// <summary>h(stream, encoding) reads a stream from its start as text (UTF-8 when no encoding is given).</summary>
-		public static string h (Stream stream, string encoding) {
+		/// <summary>ReadStream(stream, encoding) reads a stream from its start as text (UTF-8 when no encoding is given).</summary>
+		public static string ReadStream (Stream stream, string encoding) {
 			stream.Position = 0;
 			return new StreamReader (stream, encoding == null ? Encoding.UTF8 : Encoding.GetEncoding (encoding)).ReadToEnd ();
 		}

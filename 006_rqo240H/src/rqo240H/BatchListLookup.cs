@@ -138,11 +138,11 @@ namespace rqo240H
         internal class lqS : uZ
         {
 			private OperationContext handlemap = null;
-			private Tul attributes = null;
+			private PathXmlReader attributes = null;
 			private String currentPath = "";
 			private bool includeInfoMessages = false;
 
-			public lqS(OperationContext handlemap, Tul attributes)
+			public lqS(OperationContext handlemap, PathXmlReader attributes)
 			{
 				this.handlemap = handlemap;
 				this.attributes = attributes;
@@ -199,15 +199,15 @@ namespace rqo240H
 					String requestId = null;
 					String statusMessage = null;
 					String statusCode = null;
-					for (int attrpos = 0; attrpos < attributes.G(); attrpos++) {
-						if (attributes.i(attrpos).Equals("statusSeverity")) {
-							severity = attributes.x(attrpos);
-						} else if (attributes.i(attrpos).Equals("requestID")) {
-							requestId = attributes.x(attrpos);
-						} else if (attributes.i(attrpos).Equals("statusMessage")) {
-							statusMessage = attributes.x(attrpos);
-						} else if (attributes.i(attrpos).Equals("statusCode")) {
-							statusCode = attributes.x(attrpos);
+					for (int attrpos = 0; attrpos < attributes.AttributeCount(); attrpos++) {
+						if (attributes.AttributeName(attrpos).Equals("statusSeverity")) {
+							severity = attributes.AttributeValue(attrpos);
+						} else if (attributes.AttributeName(attrpos).Equals("requestID")) {
+							requestId = attributes.AttributeValue(attrpos);
+						} else if (attributes.AttributeName(attrpos).Equals("statusMessage")) {
+							statusMessage = attributes.AttributeValue(attrpos);
+						} else if (attributes.AttributeName(attrpos).Equals("statusCode")) {
+							statusCode = attributes.AttributeValue(attrpos);
 						}
 					}
 					// No row is written when severity fails TextHelper.IsEmpty's test, or when severity is Info

@@ -13,7 +13,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>
-		/// Writes the lines of a record into a row, named as p(OperationContext, Tul, string) names the lines of a record it reads
+		/// Writes the lines of a record into a row, named as p(OperationContext, PathXmlReader, string) names the lines of a record it reads
 		/// (SearchExecutorBase): the values of an element's first line under Element_…, of its line n under Element[n]_…, each line's
 		/// XML under ElementAgg. The lines are the elements p takes as lines and the repeated aggregates p reads as
 		/// one: AppliedToTxnRet, a customer's ShipToAddress, AdditionalNotesRet and ContactsRet, an item group's

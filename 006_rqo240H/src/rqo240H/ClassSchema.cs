@@ -255,16 +255,16 @@ namespace rqo240H {
       }
       TextAppender result = new TextAppender();
       xml = "<Item>" + xml + "</Item>";
-      Tul reader = new Tul();
-      reader.WT(xml);
-      reader.K("/Item");
-      if(reader.s() > 0) {
-        int count = reader.s();
+      PathXmlReader reader = new PathXmlReader();
+      reader.Load(xml);
+      reader.MoveTo("/Item");
+      if(reader.ChildCount() > 0) {
+        int count = reader.ChildCount();
         for(int n = 1; n <= count; n++) {
-          reader.K("/Item/DataExtRet[" + n + "]/DataExtName");
-          string name = reader.x();
-          reader.K("/Item/DataExtRet[" + n + "]/DataExtValue");
-          string value = reader.x();
+          reader.MoveTo("/Item/DataExtRet[" + n + "]/DataExtName");
+          string name = reader.Text();
+          reader.MoveTo("/Item/DataExtRet[" + n + "]/DataExtValue");
+          string value = reader.Text();
           if(StringParts.EqualsIgnoreCase(mode, "JSON")) {
             if(n > 1) {
               result.Append(", ");
@@ -318,21 +318,21 @@ namespace rqo240H {
     protected internal SimpleList<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
       SimpleList<string[]> pairs = new SimpleList<string[]>();
       if(!TextHelper.IsEmpty(xml)) {
-        Tul reader = new Tul();
-        reader.WT("<Item>" + xml + "</Item>");
-        reader.K("/Item");
-        int count = reader.s();
+        PathXmlReader reader = new PathXmlReader();
+        reader.Load("<Item>" + xml + "</Item>");
+        reader.MoveTo("/Item");
+        int count = reader.ChildCount();
         try {
           for(int n = 1; n < count + 1; n++) {
             string[] pair = new string[2];
-            reader.K("/Item/" + element + "[" + n + "]/Name");
-            pair[0] = reader.x();
+            reader.MoveTo("/Item/" + element + "[" + n + "]/Name");
+            pair[0] = reader.Text();
             if(TextHelper.IsEmpty(pair[0])) {
               continue;
             }
             pair[0] = TextHelper.XmlUnescape(pair[0]);
-            reader.K("/Item/" + element + "[" + n + "]/Value");
-            pair[1] = reader.x();
+            reader.MoveTo("/Item/" + element + "[" + n + "]/Value");
+            pair[1] = reader.Text();
             if(!TextHelper.IsEmpty(pair[1])) {
               pair[1] = TextHelper.XmlUnescape(pair[1]);
             }
@@ -594,33 +594,33 @@ namespace rqo240H {
       return "";
     }
 
-    protected internal void WriteElements(OperationContext item, Tul reader, string path) {
-      reader.K(path);
-      for(int n = 0; n < reader.s(); n++) {
-        string element = reader.e(n);
+    protected internal void WriteElements(OperationContext item, PathXmlReader reader, string path) {
+      reader.MoveTo(path);
+      for(int n = 0; n < reader.ChildCount(); n++) {
+        string element = reader.ChildName(n);
         if(element.Equals("LinkedTxn") || element.EndsWith("LineRet") || element.Equals("JournalDebitLine") || element.Equals("JournalCreditLine")
             || element.Equals("RelatedUnit") || element.Equals("DefaultUnit") || element.Equals("PriceLevelPerItemRet") || element.Equals("RateHistory")) {
-          reader.K(path + "/[" + (n + 1) + "]");
+          reader.MoveTo(path + "/[" + (n + 1) + "]");
           if(element.Equals("LineRet")) {
-            item.SetValue("LineAggregateAgg#", reader.b());
+            item.SetValue("LineAggregateAgg#", reader.OuterXml());
           } else {
-            item.SetValue(element + "Agg#", reader.b());
+            item.SetValue(element + "Agg#", reader.OuterXml());
           }
           WriteElements(item, reader, path + "/[" + (n + 1) + "]/");
-          reader.K(path);
-        } else if(!TextHelper.IsEmpty(reader.M(n))) {
+          reader.MoveTo(path);
+        } else if(!TextHelper.IsEmpty(reader.ChildText(n))) {
           if(StringParts.From(path, 1).IndexOf("/") > -1) {
-            string prefix = TextHelper.ReplaceAll(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
-            item.SetValue(prefix + "_" + reader.e(n) + "#", reader.M(n));
+            string prefix = TextHelper.ReplaceAll(reader.CurrentPath().Substring(reader.CurrentPath().Substring(1).IndexOf("/") + 2), "/", "_");
+            item.SetValue(prefix + "_" + reader.ChildName(n) + "#", reader.ChildText(n));
           } else {
-            item.SetValue(reader.e(n) + "#", reader.M(n));
+            item.SetValue(reader.ChildName(n) + "#", reader.ChildText(n));
           }
         } else {
-          WriteElements(item, reader, path + "/" + reader.e(n));
+          WriteElements(item, reader, path + "/" + reader.ChildName(n));
         }
       }
-      if(path.IndexOf("/" + reader.D()) > 0) {
-        reader.K("..");
+      if(path.IndexOf("/" + reader.ElementName()) > 0) {
+        reader.MoveTo("..");
       }
     }
 
@@ -629,11 +629,11 @@ namespace rqo240H {
       if(TextHelper.IsEmpty(xml)) {
         return;
       }
-      Tul reader = new Tul();
-      reader.G(true);
-      reader.WT(xml);
-      reader.K("/");
-      WriteElements(item, reader, "/" + reader.D());
+      PathXmlReader reader = new PathXmlReader();
+      reader.KeepDocument(true);
+      reader.Load(xml);
+      reader.MoveTo("/");
+      WriteElements(item, reader, "/" + reader.ElementName());
     }
 
     protected internal virtual int EditMode() {

@@ -379,24 +379,24 @@ namespace rqo240H
 				// one row per non-empty aggregate.
 				if (!TextHelper.IsEmpty(aggregateType) && aggregateType.Equals("Batch"))
 				{
-					Tul responseNode = new Tul();
-					responseNode.G(false);
-					responseNode.l(new lqS(com, responseNode));
-					responseNode.WT(qbResult.HX());
+					PathXmlReader responseNode = new PathXmlReader();
+					responseNode.KeepDocument(false);
+					responseNode.SetHandler(new lqS(com, responseNode));
+					responseNode.Load(qbResult.HX());
 				}
 				else
 				{
-					Tul responseNode = new Tul();
-					responseNode.G(true);
-					responseNode.WG("CacheContent=true");
+					PathXmlReader responseNode = new PathXmlReader();
+					responseNode.KeepDocument(true);
+					responseNode.Config("CacheContent=true");
 					for (int i = 0; i < qbResult.b(); i++)
 					{
 						if (!TextHelper.IsEmpty(qbResult.u(i)))
 						{
 							//#region Write aggregates
-							responseNode.WT(qbResult.u(i));
-							responseNode.K("/");
-							WriteElements(com, responseNode, "/" + responseNode.D());
+							responseNode.Load(qbResult.u(i));
+							responseNode.MoveTo("/");
+							WriteElements(com, responseNode, "/" + responseNode.ElementName());
 							com.EndRow();
 							//#endregion
 						}

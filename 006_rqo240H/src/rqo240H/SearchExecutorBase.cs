@@ -13,15 +13,15 @@ namespace rqo240H
 		{
 			LogResponse(context, null, xml);
 			context.SetValue("xmlentry", xml);
-			Tul parser;
+			PathXmlReader parser;
 			bool flag = !parse;
 			if (!flag)
 			{
-				parser = new Tul();
-				parser.G(true);
-				parser.WT(xml);
-				parser.K("/");
-				this.WriteElements(context, parser, "/" + parser.D());
+				parser = new PathXmlReader();
+				parser.KeepDocument(true);
+				parser.Load(xml);
+				parser.MoveTo("/");
+				this.WriteElements(context, parser, "/" + parser.ElementName());
 			}
 			flag = !TextHelper.ToBoolean(context.GetInput("IncludeLineItems"), false) || !(xml.Length > 0);
 			if (!flag)

@@ -824,15 +824,15 @@ namespace rqo240H {
 					return;
 				}
 
-				Tul xml = new Tul();
-				xml.WT("<Item>" + content + "</Item>");
-				xml.K("/Item");
-				count = xml.s();
+				PathXmlReader xml = new PathXmlReader();
+				xml.Load("<Item>" + content + "</Item>");
+				xml.MoveTo("/Item");
+				count = xml.ChildCount();
 
 				try {
 					for (index = 1; index < count + 1; index++) {
-						xml.K("/Item/" + elementName + "[" + index + "]/Name");
-						string name = xml.x();
+						xml.MoveTo("/Item/" + elementName + "[" + index + "]/Name");
+						string name = xml.Text();
 
 						if (!TextHelper.IsEmpty(name)) {
 							request.Set(nameKey + "#", TextHelper.XmlUnescape(name));
@@ -840,8 +840,8 @@ namespace rqo240H {
 							continue;
 						}
 
-						xml.K("/Item/" + elementName + "[" + index + "]/Value");
-						string value = xml.x();
+						xml.MoveTo("/Item/" + elementName + "[" + index + "]/Value");
+						string value = xml.Text();
 
 						if (TextHelper.IsEmpty(value)) {
 							request.Set(valueKey + "#", "");
@@ -917,34 +917,34 @@ namespace rqo240H {
 				referenceNumber = TextHelper.OrFallback(request.Get("referencenumber"), "");
 			}
 
-			Tul xml = new Tul();
+			PathXmlReader xml = new PathXmlReader();
 
 			if (preserveWhitespace) {
-				xml.WG("PreserveWhitespace=true");
+				xml.Config("PreserveWhitespace=true");
 			}
 
 			if (TextHelper.EndsWith(content, "#TEMP", true)) {
 				content = LoadTempTable(childTable, content);
 			}
 
-			xml.WT(content);
+			xml.Load(content);
 			keyColumn = keyColumn.ToLower();
 			string actionColumn = ExecutorBase.LineBehaviorInput(keyColumn);
 
 			try {
 				string root = "/" + childTable;
-				xml.K(root);
-				int rowCount = xml.s() + 1;
+				xml.MoveTo(root);
+				int rowCount = xml.ChildCount() + 1;
 
 				for (int i = 1; i < rowCount; i++) {
-					xml.K(root + "/Row[" + i + "]");
-					int fieldCount = xml.s() + 1;
+					xml.MoveTo(root + "/Row[" + i + "]");
+					int fieldCount = xml.ChildCount() + 1;
 					bool hasKey = false;
 					string rowReference = "";
 
-					if (xml.Wu(root + "/Row[" + i + "]/referencenumber")) {
-						xml.K(root + "/Row[" + i + "]/referencenumber");
-						rowReference = TextHelper.XmlUnescape(xml.x());
+					if (xml.HasPath(root + "/Row[" + i + "]/referencenumber")) {
+						xml.MoveTo(root + "/Row[" + i + "]/referencenumber");
+						rowReference = TextHelper.XmlUnescape(xml.Text());
 					}
 
 					if (!TextHelper.IsEmpty(referenceNumber) && !TextHelper.IsEmpty(rowReference) && !TextHelper.EqualsIgnoreCase(rowReference, referenceNumber)) {
@@ -952,13 +952,13 @@ namespace rqo240H {
 					}
 
 					for (int j = 1; j < fieldCount; j++) {
-						xml.K(root + "/Row[" + i + "]/[" + j + "]");
+						xml.MoveTo(root + "/Row[" + i + "]/[" + j + "]");
 
-						if (!isParentBulk || (isParentBulk && !TextHelper.EqualsIgnoreCase("referencenumber", xml.D()))) {
-							request.SetAt(xml.D(), TextHelper.XmlUnescape(xml.x()), i - 1);
+						if (!isParentBulk || (isParentBulk && !TextHelper.EqualsIgnoreCase("referencenumber", xml.ElementName()))) {
+							request.SetAt(xml.ElementName(), TextHelper.XmlUnescape(xml.Text()), i - 1);
 						}
 
-						if (xml.D().ToLower().Equals(keyColumn)) {
+						if (xml.ElementName().ToLower().Equals(keyColumn)) {
 							hasKey = true;
 						}
 					}

@@ -143,17 +143,17 @@ namespace rqo240H {
             if (actual == null) {
                 throw new OperationFailedException("Component failed to submit postdata when postdata was expected.");
             }
-            var actualXml = new Tul();
-            var expectedXml = new Tul();
+            var actualXml = new PathXmlReader();
+            var expectedXml = new PathXmlReader();
 
-            actualXml.WG("ResolveXPathOnSet=false");
-            expectedXml.WG("ResolveXPathOnSet=false");
+            actualXml.Config("ResolveXPathOnSet=false");
+            expectedXml.Config("ResolveXPathOnSet=false");
 
-            actualXml.WT(actual);
-            expectedXml.WT(expected);
+            actualXml.Load(actual);
+            expectedXml.Load(expected);
 
-            actualXml.K("/[1]");
-            expectedXml.K("/[1]");
+            actualXml.MoveTo("/[1]");
+            expectedXml.MoveTo("/[1]");
             try {
                 CompareElements(actualXml, expectedXml, false, false);
             } catch (OperationException ex) {
@@ -290,82 +290,82 @@ namespace rqo240H {
             return responseStart > -1 || responseEnd > -1;
         }
 
-        private void CompareElements(Tul actual, Tul expected, bool strict, bool unordered) {
-            if ((strict == false && !expected.D().ToLower().Equals(actual.D().ToLower())) ||
-                (strict && !expected.D().Equals(actual.D()))) {
-                throw new OperationFailedException("Element names do not match. Expected " + expected.D() + " but found " + actual.D());
+        private void CompareElements(PathXmlReader actual, PathXmlReader expected, bool strict, bool unordered) {
+            if ((strict == false && !expected.ElementName().ToLower().Equals(actual.ElementName().ToLower())) ||
+                (strict && !expected.ElementName().Equals(actual.ElementName()))) {
+                throw new OperationFailedException("Element names do not match. Expected " + expected.ElementName() + " but found " + actual.ElementName());
             }
 
-            if ((strict == false && !expected.u().ToLower().Equals(actual.u().ToLower())) ||
-                (strict && !expected.u().Equals(actual.u()))) {
-               throw new OperationFailedException("Prefixes do not match. For element " + expected.D() + " expected prefix " + expected.u() + " but found " + actual.u());
+            if ((strict == false && !expected.Prefix().ToLower().Equals(actual.Prefix().ToLower())) ||
+                (strict && !expected.Prefix().Equals(actual.Prefix()))) {
+               throw new OperationFailedException("Prefixes do not match. For element " + expected.ElementName() + " expected prefix " + expected.Prefix() + " but found " + actual.Prefix());
             }
 
-            if (expected.s() != actual.s()) {
-                throw new OperationFailedException("Children count does not match for element " + expected.D() + ".");
+            if (expected.ChildCount() != actual.ChildCount()) {
+                throw new OperationFailedException("Children count does not match for element " + expected.ElementName() + ".");
             }
 
-            if (expected.G() != actual.G()) {
-                throw new OperationFailedException("Attribute count does not match for element " + expected.D() + ".");
+            if (expected.AttributeCount() != actual.AttributeCount()) {
+                throw new OperationFailedException("Attribute count does not match for element " + expected.ElementName() + ".");
             }
 
-            for (var i = 0; i < expected.G(); i++) {
-                string name = expected.i(i);
-                string prefix = expected.y(i);
-                string value = expected.x(i);
+            for (var i = 0; i < expected.AttributeCount(); i++) {
+                string name = expected.AttributeName(i);
+                string prefix = expected.AttributePrefix(i);
+                string value = expected.AttributeValue(i);
 
                 string foundName = null;
                 string foundPrefix = null;
                 string foundValue = null;
 
-                for (int k = 0; k < actual.G(); k++) {
-                    if (TextHelper.EqualsIgnoreCase(name, actual.i(k)) && TextHelper.EqualsIgnoreCase(prefix, actual.y(k))) {
-                        foundName = actual.i(k);
-                        foundPrefix = actual.y(k);
-                        foundValue = TextHelper.EqualsIgnoreCase(name, "newMessageSetID") ? value : actual.x(k);
+                for (int k = 0; k < actual.AttributeCount(); k++) {
+                    if (TextHelper.EqualsIgnoreCase(name, actual.AttributeName(k)) && TextHelper.EqualsIgnoreCase(prefix, actual.AttributePrefix(k))) {
+                        foundName = actual.AttributeName(k);
+                        foundPrefix = actual.AttributePrefix(k);
+                        foundValue = TextHelper.EqualsIgnoreCase(name, "newMessageSetID") ? value : actual.AttributeValue(k);
 
                         break;
                     }
                 }
 
                 if (foundName == null) {
-                    throw new OperationFailedException("Provider missing attribute [" + name + "] for element [" + expected.D() + "]");
+                    throw new OperationFailedException("Provider missing attribute [" + name + "] for element [" + expected.ElementName() + "]");
                 }
 
                 if (strict && !name.Equals(foundName)) {
 
-                    throw new OperationFailedException("Attributes do not match for element " + expected.D() + ". Expected attribute named " + expected.i(i) + " but instead found " + actual.i(i) + ".");
+                    throw new OperationFailedException("Attributes do not match for element " + expected.ElementName() + ". Expected attribute named " + expected.AttributeName(i) + " but instead found " + actual.AttributeName(i) + ".");
                 }
 
                 if ((strict && !prefix.Equals(foundPrefix)) ||
                     (strict == false && !TextHelper.EqualsIgnoreCase(prefix, foundPrefix))) {
 
-                    throw new OperationFailedException("Attribute prefixes do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected prefix " + expected.y(i) + " but instead found " + actual.y(i) + ".");
+                    throw new OperationFailedException("Attribute prefixes do not match for element " + expected.ElementName() + " attribute " + expected.AttributeName(i) + ". Expected prefix " + expected.AttributePrefix(i) + " but instead found " + actual.AttributePrefix(i) + ".");
                 }
 
 
                 if (!value.Equals(foundValue)) {
 
-                    throw new OperationFailedException("Attribute values do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected value " + expected.x(i) + " but instead found " + actual.x(i) + ".");
+                    throw new OperationFailedException("Attribute values do not match for element " + expected.ElementName() + " attribute " + expected.AttributeName(i) + ". Expected value " + expected.AttributeValue(i) + " but instead found " + actual.AttributeValue(i) + ".");
                 }
             }
 
-            if (!expected.x().Equals("*") && !expected.x().Equals(actual.x())) {
+            if (!expected.Text().Equals("*") && !expected.Text().Equals(actual.Text())) {
 
-                throw new OperationFailedException("Element values do not match. Expected element " + expected.D() + " to have value " + expected.x() + ", but instead found " + actual.x() + ".");
+                throw new OperationFailedException("Element values do not match. Expected element " + expected.ElementName() + " to have value " + expected.Text() + ", but instead found " + actual.Text() + ".");
             }
 
-            for (var i = 0; i < expected.s(); i++) {
-                string expectedPath = expected.l();
-                string actualPath = actual.l();
-                expected.K(expectedPath + "/[" + (i + 1) + "]");
-                int actualCount = actual.s();
-                actual.K(actualPath + "/[" + (i + 1) + "]");
-                if (unordered && !TextHelper.EqualsIgnoreCase(actual.D(), expected.D())) {
+            for (var i = 0; i < expected.ChildCount(); i++) {
+                string expectedPath = expected.CurrentPath();
+                string actualPath = actual.CurrentPath();
+                expected.MoveTo(expectedPath + "/[" + (i + 1) + "]");
+                int actualCount = actual.ChildCount();
+                actual.MoveTo(actualPath + "/[" + (i + 1) + "]");
+                if (unordered && !TextHelper.EqualsIgnoreCase(actual.ElementName(), expected.ElementName())) {
                     bool found = false;
                     for (var k = 0; k < actualCount; k++) {
-                        actual.K(actualPath + "/[" + (k + 1) + "]");
-                        if (TextHelper.EqualsIgnoreCase(actual.D(), expected.D())) {
+                        actual.MoveTo(actualPath + "/[" + (k + 1) + "]");
+                        if (TextHelper.EqualsIgnoreCase(actual.ElementName(), expected.ElementName())) {
                             found = true;
                             break;
                         }
@@ -373,14 +373,14 @@ namespace rqo240H {
                     }
 
                     if (!found) {
-                        throw new OperationFailedException("Element name not found in submitted xml. Expected " + expected.D() + " but could not find it.");
+                        throw new OperationFailedException("Element name not found in submitted xml. Expected " + expected.ElementName() + " but could not find it.");
                     }
 
                 }
 
                 CompareElements(actual, expected, strict, unordered);
-                expected.K(expectedPath);
-                actual.K(actualPath);
+                expected.MoveTo(expectedPath);
+                actual.MoveTo(actualPath);
 
 
             }

@@ -5,18 +5,18 @@ namespace rqo240H {
 	/// <summary>
 	/// Reads XML by path: WT loads the text, K moves to a path such as /Item/CustomField[2]/Name or /Lines/Row[1]/[3]
 	/// ([n] alone is the n-th child of any name), Wu tells whether a path exists; s counts the children of the current
-	/// element, D gives its name and x its text. WG("PreserveWhitespace=true") keeps white space.
+	/// element, D gives its name and x its text. Config("PreserveWhitespace=true") keeps white space.
 	/// </summary>
-	internal class Tul {
+	internal class PathXmlReader {
 		private XmlDocument doc = new XmlDocument ();
 		private XmlNode current;
 
-		public string WG (string setting) {
+		public string Config (string setting) {
 			if (setting.Replace (" ", "").Equals ("PreserveWhitespace=true", StringComparison.OrdinalIgnoreCase)) doc.PreserveWhitespace = true;
 			return "";
 		}
 
-		public void WT (string xml) {
+		public void Load (string xml) {
 			doc.LoadXml (xml);
 			current = doc;
 			if (handler != null) {
@@ -30,10 +30,10 @@ namespace rqo240H {
 		private uZ handler;
 
 		/// <summary>G(false): WT only hands the document to the handler (l) and keeps nothing to read by path.</summary>
-		public void G (bool value) { keep = value; }
+		public void KeepDocument (bool value) { keep = value; }
 
 		/// <summary>The handler WT walks each document through.</summary>
-		public void l (uZ value) { handler = value; }
+		public void SetHandler (uZ value) { handler = value; }
 
 		private void Walk (XmlElement element) {
 			current = element;
@@ -43,50 +43,50 @@ namespace rqo240H {
 			handler.m (element.NamespaceURI, element.LocalName, element.Name, empty);
 		}
 
-		public void K (string path) {
+		public void MoveTo (string path) {
 			XmlNode node = Find (path);
 			if (node == null) throw CodedErrors.Create ("500", "The path {0} does not exist.", path);
 			current = node;
 		}
 
-		public bool Wu (string path) { return Find (path) != null; }
+		public bool HasPath (string path) { return Find (path) != null; }
 
-		public int s () {
+		public int ChildCount () {
 			int count = 0;
 			foreach (XmlNode child in current.ChildNodes) if (child is XmlElement) count++;
 			return count;
 		}
 
-		public string D () { return current is XmlDocument ? ((XmlDocument) current).DocumentElement.Name : current.Name; }
+		public string ElementName () { return current is XmlDocument ? ((XmlDocument) current).DocumentElement.Name : current.Name; }
 
-		public string x () { return current.InnerText; }
+		public string Text () { return current.InnerText; }
 
 		/// <summary>The prefix of the current element.</summary>
-		public string u () { return Element ().Prefix; }
+		public string Prefix () { return Element ().Prefix; }
 
-		/// <summary>Attributes of the current element: G the count, i(n) the local name, y(n) the prefix, x(n) the value.</summary>
-		public int G () { return Element ().Attributes.Count; }
+		/// <summary>Attributes of the current element: G the count, AttributeName(n) the local name, AttributePrefix(n) the prefix, x(n) the value.</summary>
+		public int AttributeCount () { return Element ().Attributes.Count; }
 
-		public string i (int n) { return Element ().Attributes [n].LocalName; }
+		public string AttributeName (int n) { return Element ().Attributes [n].LocalName; }
 
-		public string y (int n) { return Element ().Attributes [n].Prefix; }
+		public string AttributePrefix (int n) { return Element ().Attributes [n].Prefix; }
 
-		public string x (int n) { return Element ().Attributes [n].Value; }
+		public string AttributeValue (int n) { return Element ().Attributes [n].Value; }
 
-		/// <summary>Children of the current element: e(n) the name of the n-th (from 0), M(n) its text when it holds no element.</summary>
-		public string e (int n) { return Child (n).Name; }
+		/// <summary>Children of the current element: ChildName(n) the name of the n-th (from 0), ChildText(n) its text when it holds no element.</summary>
+		public string ChildName (int n) { return Child (n).Name; }
 
-		public string M (int n) {
+		public string ChildText (int n) {
 			XmlNode child = Child (n);
 			foreach (XmlNode grandChild in child.ChildNodes) if (grandChild is XmlElement) return "";
 			return child.InnerText;
 		}
 
 		/// <summary>The current element as XML text.</summary>
-		public string b () { return Element ().OuterXml; }
+		public string OuterXml () { return Element ().OuterXml; }
 
 		/// <summary>The path of the current element, as K takes it (/Item/LineRet[2]).</summary>
-		public string l () {
+		public string CurrentPath () {
 			string path = "";
 			for (XmlNode node = Element (); node != null && !(node is XmlDocument); node = node.ParentNode) {
 				int index = 1, count = 0;

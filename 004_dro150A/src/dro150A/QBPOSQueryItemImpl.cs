@@ -401,10 +401,10 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    }
    internal class QBPOSSslValidator {
-   protected internal lTF Items = new lTF();
+   protected internal ObjectList Items = new ObjectList();
    protected internal OperationContext Context = null;
    protected internal byte[] CertificateBytes = null;
-   protected internal lTF ResultItems = new lTF();
+   protected internal ObjectList ResultItems = new ObjectList();
    protected internal bool IsEnabled = true;
    public static void LogCertificateCheck(string logFile, string configured, byte[] serverCert, bool accepted) {
    try {

@@ -19,7 +19,7 @@ namespace dro150A {
     protected internal string ObjectType = "";
     protected internal string V = "";
     protected internal string SecondKeyValue = "";
-    protected internal lTF ChildTables = new lTF();
+    protected internal ObjectList ChildTables = new ObjectList();
     protected internal int e = 1;
     protected internal string cdp = "";
     protected internal WalkableList<string> v = new WalkableList<string>();

@@ -90,7 +90,7 @@ namespace rqo240H {
     }
 
     /// <summary>Sets each column of the map to its value in the list.</summary>
-    public void SetColumnValues(lTF list) {
+    public void SetColumnValues(ObjectList list) {
       foreach (System.Collections.DictionaryEntry entry in columns) {
         int index = (int)entry.Value;
         Set((string)entry.Key, index < list.Count ? (string)list[index] : null);

@@ -26,7 +26,7 @@ namespace rqo240H {
 		protected internal string objectType = "";
 		protected internal string did = "";
 		protected internal string lineItemObjectName = "";
-		protected internal lTF childTableList = new lTF ();
+		protected internal ObjectList childTableList = new ObjectList ();
 		protected internal Records returnedRecords = new Records ();
 		protected internal int affected;
 		/// <summary>The line of a line item id (the part after |).</summary>

@@ -417,7 +417,7 @@ namespace rqo240H
 			}
 			else if (stream)
 			{
-				ljh tmpStream = (ljh)com.GetObject("stream:Content");
+				OperationStream tmpStream = (OperationStream)com.GetObject("stream:Content");
 				requestXml = TextFiles.ReadStream(tmpStream, null);
 			}
 			if (!TextHelper.IsEmpty(com.GetInput("continueOnError")))

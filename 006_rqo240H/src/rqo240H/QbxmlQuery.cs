@@ -143,7 +143,7 @@ namespace rqo240H
 			// A reset also replaces the search criteria object, so earlier filters do not carry
 			// over to the next search.
 			fiz = new ItemList();
-			this.n = new GPa();
+			this.n = new QueryFilterValues();
 
 			retrieveNamesOnly = false;
 			includeComponentLineItems = true;
@@ -156,7 +156,7 @@ namespace rqo240H
 		/// <summary>
 		/// Request Criteria: Search Criteria Component
 		/// </summary>
-		internal GPa n = new GPa();
+		internal QueryFilterValues n = new QueryFilterValues();
 
 		/// <summary> storage for the CaseSensitive property </summary>
 		private bool refNumberCaseSensitive = false;
@@ -407,7 +407,7 @@ namespace rqo240H
 		/// Gets the search criteria
 		/// </summary>
 		/// <returns>value of SearchCriteria</returns>
-		public GPa e()
+		public QueryFilterValues e()
 		{
 			return this.n;
 		}
@@ -1718,7 +1718,7 @@ namespace rqo240H
 											skip = !(this.n == null);
 											if (!skip)
 											{
-												this.n = new GPa();
+												this.n = new QueryFilterValues();
 											}
 											skip = !property.IsRead();
 											if (!skip)
@@ -1735,7 +1735,7 @@ namespace rqo240H
 												skip = !(this.n == null);
 												if (!skip)
 												{
-													this.n = new GPa();
+													this.n = new QueryFilterValues();
 												}
 												skip = !property.IsRead();
 												if (!skip)
@@ -1752,7 +1752,7 @@ namespace rqo240H
 													skip = !(this.n == null);
 													if (!skip)
 													{
-														this.n = new GPa();
+														this.n = new QueryFilterValues();
 													}
 													skip = !property.IsRead();
 													if (!skip)
@@ -1769,7 +1769,7 @@ namespace rqo240H
 														skip = !(this.n == null);
 														if (!skip)
 														{
-															this.n = new GPa();
+															this.n = new QueryFilterValues();
 														}
 														skip = !property.IsRead();
 														if (!skip)
@@ -1830,7 +1830,7 @@ namespace rqo240H
 															skip = !(this.n == null);
 															if (!skip)
 															{
-																this.n = new GPa();
+																this.n = new QueryFilterValues();
 															}
 															skip = !property.IsRead();
 															if (!skip)
@@ -1847,7 +1847,7 @@ namespace rqo240H
 																skip = !(this.n == null);
 																if (!skip)
 																{
-																	this.n = new GPa();
+																	this.n = new QueryFilterValues();
 																}
 																skip = !property.IsRead();
 																if (!skip)
@@ -1875,7 +1875,7 @@ namespace rqo240H
 																	skip = !(this.n == null);
 																	if (!skip)
 																	{
-																		this.n = new GPa();
+																		this.n = new QueryFilterValues();
 																	}
 																	skip = !property.IsRead();
 																	if (!skip)
@@ -1972,7 +1972,7 @@ namespace rqo240H
 																	skip = !(this.n == null);
 																	if (!skip)
 																	{
-																		this.n = new GPa();
+																		this.n = new QueryFilterValues();
 																	}
 																	skip = !property.IsRead();
 																	if (!skip)
@@ -1989,7 +1989,7 @@ namespace rqo240H
 																		skip = !(this.n == null);
 																		if (!skip)
 																		{
-																			this.n = new GPa();
+																			this.n = new QueryFilterValues();
 																		}
 																		skip = !property.IsRead();
 																		if (!skip)
@@ -2033,7 +2033,7 @@ namespace rqo240H
 
 																					if (!skip)
 																					{
-																						this.n = new GPa();
+																						this.n = new QueryFilterValues();
 																					}
 																					skip = !property.IsRead();
 																					if (!skip)
@@ -2050,7 +2050,7 @@ namespace rqo240H
 																						skip = !(this.n == null);
 																						if (!skip)
 																						{
-																							this.n = new GPa();
+																							this.n = new QueryFilterValues();
 																						}
 																						skip = !property.IsRead();
 																						if (!skip)

@@ -15,7 +15,7 @@ namespace rqo240H {
 		private string childTables = "";
 		private string childKeys = "";
 		private bool preserveWhitespace = false;
-		private lTF childTableList = new lTF();
+		private ObjectList childTableList = new ObjectList();
 		private string indexedPrefixes = "";
 		private string recordId = "";
 		private bool isTableId = false;
@@ -235,8 +235,8 @@ namespace rqo240H {
 			return result;
 		}
 
-		public lTF ChildTableList() {
-			lTF result = childTableList;
+		public ObjectList ChildTableList() {
+			ObjectList result = childTableList;
 			return result;
 		}
 

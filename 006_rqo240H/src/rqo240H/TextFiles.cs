@@ -36,7 +36,7 @@ namespace rqo240H {
 	}
 
 	/// <summary>A stream an operation writes to or reads from (handed on as stream:FileStream or stream:Content): WL writes bytes.</summary>
-	internal class ljh : MemoryStream {
-		public void WL (byte[] data) { Write (data, 0, data.Length); }
+	internal class OperationStream : MemoryStream {
+		public void WriteBytes (byte[] data) { Write (data, 0, data.Length); }
 	}
 }

@@ -42,11 +42,11 @@ namespace rqo240H
             string report_type  = v1.GetInput("ReportType");
         
             // if FileStream is set this get Set
-            ljh fs = (ljh)v1.GetObject("stream:FileStream");
+            OperationStream fs = (OperationStream)v1.GetObject("stream:FileStream");
             String rsdFilename = "";
                         
-            lTF columnCaptions   = new lTF();
-            lTF columns          = new lTF();
+            ObjectList columnCaptions   = new ObjectList();
+            ObjectList columns          = new ObjectList();
             AttributeBag message; 
             string col_caption;
             ReportColumn col;
@@ -510,8 +510,8 @@ namespace rqo240H
             v1.RunNestedInto(ExecutorBase.registry.Create(grandFatherParentName), operationInput, this);
             
           //Building Schema XML
-          columnCaptions = new lTF();
-          columns = new lTF();
+          columnCaptions = new ObjectList();
+          columns = new ObjectList();
           for (i = 0; i < base.returnedRecords.Size(); i++) {
             message = (AttributeBag)(base.returnedRecords.ItemAt(i));
             String tableName = message.Get("rowtype");
@@ -809,7 +809,7 @@ namespace rqo240H
           // Create the .rsd file
           if (!(fs == null)) {
             try {
-              fs.WL(TextHelper.Utf8Bytes(XMLBufferToBeSet1_2.ToString()));
+              fs.WriteBytes(TextHelper.Utf8Bytes(XMLBufferToBeSet1_2.ToString()));
             } catch (System.IO.IOException Ie) {
               // IO errors from the stream are rethrown as the operation's own error type.
               throw new OperationFailedException(Ie);
@@ -894,7 +894,7 @@ namespace rqo240H
           return s;
         }
     
-        private lTF listSchemaMessages = new lTF();
+        private ObjectList listSchemaMessages = new ObjectList();
     
         private int sequenceI = 0;
     

@@ -286,7 +286,7 @@ namespace rqo240H
                 }
                 AttributeBag result = base.operationContext.NewInput();
                 result.SetColumnForm(true);
-                lTF resultValues = new lTF();
+                ObjectList resultValues = new ObjectList();
                 resultValues.Add(TextHelper.OrFallback(id, ""));
                 resultValues.Add(succeeded ? "true" : "false");
                 resultValues.Add(errorCode);

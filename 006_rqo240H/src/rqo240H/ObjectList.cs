@@ -2,7 +2,7 @@ using System.Collections;
 
 namespace rqo240H {
   /// <summary>A list: h counts, p(n) and r(n) get, p(item, n) sets.</summary>
-  internal class lTF : ArrayList {
+  internal class ObjectList : ArrayList {
     public int Size() {
       return Count;
     }

@@ -6,7 +6,7 @@ namespace rqo240H
     /// Holds the values used to filter record queries. Every text field starts as "" and every
     /// status starts as 0.
     /// </summary>
-    internal sealed class GPa : ICloneable
+    internal sealed class QueryFilterValues : ICloneable
     {
         private string firstDate;
 
@@ -80,11 +80,11 @@ namespace rqo240H
         /// Constructor
         /// </summary>
 
-        public GPa()
+        public QueryFilterValues()
         {
             // Starts every field at its empty value. Calling l() again later resets the object for
             // reuse.
-            l();
+            Reset();
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace rqo240H
         /// <summary>
         /// wipe this object out
         /// </summary>
-        public void l()
+        public void Reset()
         {
             firstDate = "";
             secondDate = "";

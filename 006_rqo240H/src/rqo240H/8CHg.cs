@@ -13,12 +13,12 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lqZ client = new lqZ(request);
+            BillPaymentWrapper client = new BillPaymentWrapper(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
 
-        private void Retrieve(OperationContext request, lqZ client)
+        private void Retrieve(OperationContext request, BillPaymentWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);
@@ -56,13 +56,13 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lqZ client = new lqZ(request);
+            BillPaymentWrapper client = new BillPaymentWrapper(request);
             client.pn(1);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
 
-        private void Retrieve(OperationContext request, lqZ client)
+        private void Retrieve(OperationContext request, BillPaymentWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);

@@ -11,7 +11,7 @@ namespace rqo240H
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
 		public void Run(OperationContext com)
 		{
-			lSh account = new lSh(com);
+			AccountWrapper account = new AccountWrapper(com);
 
 			// Call the Insert stuff
 			try
@@ -36,7 +36,7 @@ namespace rqo240H
 
 
 
-		private void AddAccount(OperationContext com, lSh account)
+		private void AddAccount(OperationContext com, AccountWrapper account)
 		{
 			if (TextHelper.IsEmpty(com.GetInput("name")))
 			{

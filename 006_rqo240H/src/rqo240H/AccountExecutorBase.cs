@@ -13,7 +13,7 @@ namespace rqo240H
 		/// are skipped so the request carries only what the caller set. Any failure is wrapped in
 		/// iG.
 		/// </summary>
-		protected internal void l(OperationContext com, lSh account)
+		protected internal void l(OperationContext com, AccountWrapper account)
 		{
 			try
 			{
@@ -165,7 +165,7 @@ namespace rqo240H
 		/// <summary>
 		/// Writes every output column; an empty column list means no filtering.
 		/// </summary>
-		protected internal void G(OperationContext com, lSh account)
+		protected internal void G(OperationContext com, AccountWrapper account)
 		{
 			G(com, account, new SimpleList<string>());
 		}
@@ -175,7 +175,7 @@ namespace rqo240H
 		/// written; otherwise only the listed response names are. editsequence and rss:guid are
 		/// written regardless of the filter.
 		/// </summary>
-		protected internal void G(OperationContext com, lSh account, SimpleList<string> onlyCols)
+		protected internal void G(OperationContext com, AccountWrapper account, SimpleList<string> onlyCols)
 		{
 			// The response XML is handed over before any column is read from the account.
 			LogResponse(com, null, account.HX());
@@ -349,19 +349,19 @@ namespace rqo240H
 			com.EndRow();
 		}
 
-		protected internal void SubmitAdd(OperationContext com, lSh account)
+		protected internal void SubmitAdd(OperationContext com, AccountWrapper account)
 		{
 			account.p();
 			ExchangeSteps.AfterExchange(account, com, null);
 		}
 
-		protected internal void T(OperationContext com, lSh account)
+		protected internal void T(OperationContext com, AccountWrapper account)
 		{
 			account.e();
 			ExchangeSteps.AfterExchange(account, com, null);
 		}
 
-		protected internal void V(OperationContext com, lSh account)
+		protected internal void V(OperationContext com, AccountWrapper account)
 		{
 			account.u();
 			ExchangeSteps.AfterExchange(account, com, null);

@@ -41,7 +41,7 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void h(OperationContext domQuery, lqZ icRequest) {
+		protected internal void h(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			string[] existingRefIds = null;
 			int lineCount = domQuery.InputCount("appliedtorefid");
@@ -200,7 +200,7 @@ namespace rqo240H {
 
 
 
-		protected internal void s(OperationContext domQuery, lqZ icRequest, string paymentMethod) {
+		protected internal void s(OperationContext domQuery, BillPaymentWrapper icRequest, string paymentMethod) {
 
 			string accountsPayableId = domQuery.GetInput("accountspayableid");
 			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
@@ -300,13 +300,13 @@ namespace rqo240H {
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
 		/// <param name="attr"></param>
-		protected internal void A(OperationContext domQuery, lqZ icRequest, string attr) {
+		protected internal void A(OperationContext domQuery, BillPaymentWrapper icRequest, string attr) {
 
 			D(domQuery, icRequest, attr, new SimpleList<string>());
 
 		}
 
-		protected internal void D(OperationContext domQuery, lqZ icRequest, string attr, SimpleList<string> outputFields) {
+		protected internal void D(OperationContext domQuery, BillPaymentWrapper icRequest, string attr, SimpleList<string> outputFields) {
 			this.F(domQuery, icRequest, attr, "", outputFields);
 		}
 
@@ -322,7 +322,7 @@ namespace rqo240H {
 		/// <param name="attr"></param>
 		/// <param name="rowsNext"></param>
 		/// <param name="outputFields"></param>
-		protected internal void F(OperationContext domQuery, lqZ icRequest, string attr, string rowsNext, SimpleList<string> outputFields) {
+		protected internal void F(OperationContext domQuery, BillPaymentWrapper icRequest, string attr, string rowsNext, SimpleList<string> outputFields) {
 			// The raw response is recorded before any rows are written.
 			LogResponse(domQuery, null, icRequest.HX());
 
@@ -350,7 +350,7 @@ namespace rqo240H {
 
 
 
-		private void WritePaymentFields(OperationContext domQuery, lqZ icRequest, SimpleList<string> outputFields) {
+		private void WritePaymentFields(OperationContext domQuery, BillPaymentWrapper icRequest, SimpleList<string> outputFields) {
 
 			int fieldCount = outputFields.Size();
 
@@ -446,7 +446,7 @@ namespace rqo240H {
 			WriteCustomFields(domQuery, icRequest.HX());
 		}
 
-		private void WriteAppliedToLines(OperationContext domQuery, lqZ icRequest, bool eachLine, string attr, SimpleList<string> outputFields) {
+		private void WriteAppliedToLines(OperationContext domQuery, BillPaymentWrapper icRequest, bool eachLine, string attr, SimpleList<string> outputFields) {
 			// Starts at -1, so the first increment in combined mode gives row 0. In per-line mode
 			// the row stays 0, and each line is flushed with SY before the next one.
 			int row = -1;
@@ -504,7 +504,7 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void x(OperationContext domQuery, lqZ icRequest) {
+		protected internal void x(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			int fieldCount = domQuery.InputCount("customfield_name");
 			bool hasCustomFields = false;
@@ -540,23 +540,23 @@ namespace rqo240H {
 
 		}
 
-		protected internal void T(OperationContext domQuery, lqZ icRequest) {
+		protected internal void T(OperationContext domQuery, BillPaymentWrapper icRequest) {
 			icRequest.gj();
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 		}
-		protected internal void Q(OperationContext domQuery, lqZ icRequest, string id) {
+		protected internal void Q(OperationContext domQuery, BillPaymentWrapper icRequest, string id) {
 			icRequest.pv(id);
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 		}
-		protected internal void F(OperationContext domQuery, lqZ icRequest) {
+		protected internal void F(OperationContext domQuery, BillPaymentWrapper icRequest) {
 			icRequest.gx();
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 
 		}
 
-		protected internal void M(OperationContext domQuery, lqZ icRequest) {
+		protected internal void M(OperationContext domQuery, BillPaymentWrapper icRequest) {
 			icRequest.go();
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
@@ -615,7 +615,7 @@ namespace rqo240H {
 		#region ~ GetResults - Generate ResultSet
 		public void Run(OperationContext domQuery) {
 
-			lqZ icRequest = new lqZ(domQuery);
+			BillPaymentWrapper icRequest = new BillPaymentWrapper(domQuery);
 
 			try {
 				//Build QBXML for Query
@@ -635,7 +635,7 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCheckPayment(OperationContext domQuery, lqZ icRequest) {
+		private void AddCheckPayment(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			s(domQuery, icRequest, "check");
 
@@ -704,7 +704,7 @@ namespace rqo240H {
 		#region ~ GetResults - Generate ResultSet
 		public void Run(OperationContext domQuery) {
 
-			lqZ icRequest = new lqZ(domQuery);
+			BillPaymentWrapper icRequest = new BillPaymentWrapper(domQuery);
 
 			try {
 				//Build QBXML for Query
@@ -723,7 +723,7 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCreditCardPayment(OperationContext domQuery, lqZ icRequest) {
+		private void AddCreditCardPayment(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			s(domQuery, icRequest, "creditcard");
 

@@ -851,22 +851,22 @@ namespace rqo240H {
       ExchangeSteps.AfterExchange(query, item, null);
     }
 
-    protected internal void oQ(OperationContext item, lMS request, string id) {
+    protected internal void oQ(OperationContext item, CustomerWrapper request, string id) {
       request.lD(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oV(OperationContext item, lMS request, string id) {
+    protected internal void oV(OperationContext item, CustomerWrapper request, string id) {
       request.lb(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oF(OperationContext item, lSh request, string id) {
+    protected internal void oF(OperationContext item, AccountWrapper request, string id) {
       request.b(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oL(OperationContext item, lSh request, string id) {
+    protected internal void oL(OperationContext item, AccountWrapper request, string id) {
       request.r(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }

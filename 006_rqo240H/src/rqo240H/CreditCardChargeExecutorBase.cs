@@ -12,7 +12,7 @@ namespace rqo240H {
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
 		/// item_behavior#/expensebehavior# (OperationBase.ItemLines, ExpenseLines).
 		/// </summary>
-		protected internal void V(OperationContext context, lMj charge) {
+		protected internal void V(OperationContext context, CreditCardChargeWrapper charge) {
 			SetField(context, charge, "accountname", "AccountName");
 			SetField(context, charge, "accountid", "AccountId");
 			SetField(context, charge, "payeename", "PayeeName");
@@ -26,34 +26,34 @@ namespace rqo240H {
 			ExpenseLines(context, charge.ExpenseLines());
 		}
 
-		private void SetField(OperationContext context, lMj charge, string input, string field) {
+		private void SetField(OperationContext context, CreditCardChargeWrapper charge, string input, string field) {
 			if (IsGiven(context.GetInput(input))) {
 				charge.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 
-		protected internal void C(OperationContext context, lMj charge) {
+		protected internal void C(OperationContext context, CreditCardChargeWrapper charge) {
 			charge.Add();
 			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
-		protected internal void M(OperationContext context, lMj charge, string id) {
+		protected internal void M(OperationContext context, CreditCardChargeWrapper charge, string id) {
 			charge.Get(id);
 			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
-		protected internal void p(OperationContext context, lMj charge) {
+		protected internal void p(OperationContext context, CreditCardChargeWrapper charge) {
 			charge.Update();
 			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
-		protected internal void M(OperationContext context, lMj charge) {
+		protected internal void M(OperationContext context, CreditCardChargeWrapper charge) {
 			charge.Delete();
 			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the charge QuickBooks returned.</summary>
-		protected internal void G(OperationContext context, lMj charge) {
+		protected internal void G(OperationContext context, CreditCardChargeWrapper charge) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			charge.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -74,12 +74,12 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(OperationContext context, lMj charge) {
+		protected internal void b(OperationContext context, CreditCardChargeWrapper charge) {
 			p(context, charge, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the charge as one row (the CreditCardCharges columns and its custom fields).</summary>
-		protected internal void p(OperationContext context, lMj charge, string rowsNext, SimpleList<string> elements) {
+		protected internal void p(OperationContext context, CreditCardChargeWrapper charge, string rowsNext, SimpleList<string> elements) {
 			LogResponse(context, null, charge.HX());
 			context.SetValue("id", charge.Sk("Id"));
 			context.SetValue("editsequence", charge.Sk("EditSequence"));

@@ -7,31 +7,31 @@ namespace rqo240H {
 	/// </summary>
 	internal class CreditCardCreditExecutorBase : CreditCardChargeExecutorBase {
 
-		protected internal void u(OperationContext context, lMy credit) {
-			V(context, (lMj)credit);
+		protected internal void u(OperationContext context, CreditCardCreditWrapper credit) {
+			V(context, (CreditCardChargeWrapper)credit);
 		}
 
-		protected internal void l(OperationContext context, lMy credit) {
+		protected internal void l(OperationContext context, CreditCardCreditWrapper credit) {
 			C(context, credit);
 		}
 
-		protected internal void w(OperationContext context, lMy credit, string id) {
+		protected internal void w(OperationContext context, CreditCardCreditWrapper credit, string id) {
 			M(context, credit, id);
 		}
 
-		protected internal void N(OperationContext context, lMy credit) {
+		protected internal void N(OperationContext context, CreditCardCreditWrapper credit) {
 			p(context, credit);
 		}
 
-		protected internal void F(OperationContext context, lMy credit) {
+		protected internal void F(OperationContext context, CreditCardCreditWrapper credit) {
 			M(context, credit);
 		}
 
-		protected internal void V(OperationContext context, lMy credit) {
+		protected internal void V(OperationContext context, CreditCardCreditWrapper credit) {
 			b(context, credit);
 		}
 
-		protected internal void A(OperationContext context, lMy credit, string rowsNext, SimpleList<string> elements) {
+		protected internal void A(OperationContext context, CreditCardCreditWrapper credit, string rowsNext, SimpleList<string> elements) {
 			p(context, credit, rowsNext, elements);
 		}
 	}

@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class CreditMemoExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
-		protected internal void l(OperationContext context, lMe memo) {
+		protected internal void l(OperationContext context, CreditMemoWrapper memo) {
 			if (IsGiven(context.GetInput("referencenumber"))) {
 				memo.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
@@ -23,32 +23,32 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (OperationBase.ItemLines).
 		/// </summary>
-		protected internal void G(OperationContext context, lMe memo) {
+		protected internal void G(OperationContext context, CreditMemoWrapper memo) {
 			ItemLines(context, memo.ItemLines(), () => new CreditMemoLine());
 		}
 
-		protected internal void V(OperationContext context, lMe memo) {
+		protected internal void V(OperationContext context, CreditMemoWrapper memo) {
 			memo.Add();
 			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
-		protected internal void u(OperationContext context, lMe memo, string id) {
+		protected internal void u(OperationContext context, CreditMemoWrapper memo, string id) {
 			memo.Get(id);
 			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
-		protected internal void h(OperationContext context, lMe memo) {
+		protected internal void h(OperationContext context, CreditMemoWrapper memo) {
 			memo.Update();
 			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
-		protected internal void i(OperationContext context, lMe memo) {
+		protected internal void i(OperationContext context, CreditMemoWrapper memo) {
 			memo.Delete();
 			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit memo QuickBooks returned.</summary>
-		protected internal void u(OperationContext context, lMe memo) {
+		protected internal void u(OperationContext context, CreditMemoWrapper memo) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			memo.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -69,12 +69,12 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void T(OperationContext context, lMe memo) {
+		protected internal void T(OperationContext context, CreditMemoWrapper memo) {
 			l(context, memo, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the memo as one row (the CreditMemos columns and its custom fields).</summary>
-		protected internal void l(OperationContext context, lMe memo, string rowsNext, SimpleList<string> elements) {
+		protected internal void l(OperationContext context, CreditMemoWrapper memo, string rowsNext, SimpleList<string> elements) {
 			LogResponse(context, null, memo.HX());
 			context.SetValue("id", memo.Sk("Id"));
 			context.SetValue("editsequence", memo.Sk("EditSequence"));

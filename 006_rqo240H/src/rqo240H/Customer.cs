@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The Customer list entity (qbXML CustomerAdd/CustomerMod/CustomerQuery, ListDel): the fields the customer
-	/// operations (CustomerExecutorBase and the operations on it) read and write, in qbXML order. It is wrapped by lMS.
+	/// operations (CustomerExecutorBase and the operations on it) read and write, in qbXML order. It is wrapped by CustomerWrapper.
 	/// </summary>
 	internal sealed class Customer : QbListEntity
 	{

@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class CustomerExecutorBase : OperationBase {
 
-		protected internal void V(OperationContext request, lMS customer) {
+		protected internal void V(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("name") != null) {
 				customer.SetName(request.GetInput("name"));
 			}
@@ -21,7 +21,7 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void s(OperationContext request, lMS customer) {
+		protected internal void s(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("companyname") != null) {
 				customer.SetCompanyName(request.GetInput("companyname"));
 			}
@@ -33,7 +33,7 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(OperationContext request, lMS customer) {
+		protected internal void b(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("phone") != null) {
 				customer.SetPhone(request.GetInput("phone"));
 			}
@@ -42,29 +42,29 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void p(OperationContext request, lMS customer) {
+		protected internal void p(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("notes") != null) {
 				customer.SetNotes(request.GetInput("notes"));
 			}
 		}
 
-		protected internal void u(OperationContext request, lMS customer) {
+		protected internal void u(OperationContext request, CustomerWrapper customer) {
 			customer.Add();
 			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
-		protected internal void O(OperationContext request, lMS customer) {
+		protected internal void O(OperationContext request, CustomerWrapper customer) {
 			customer.Update();
 			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
-		protected internal void r(OperationContext request, lMS customer) {
+		protected internal void r(OperationContext request, CustomerWrapper customer) {
 			customer.Delete();
 			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
 		/// <summary>The customfields input (CustomField elements of Name and Value) as DataExt requests on the customer.</summary>
-		protected internal void i(OperationContext request, lMS customer) {
+		protected internal void i(OperationContext request, CustomerWrapper customer) {
 			SimpleList<string[]> fields = ParseNameValuePairs(request.GetInput("customfields"), "CustomFields", "CustomField");
 			for (int n = 0; n < fields.Size(); n++) {
 				string[] field = fields.Get(n);
@@ -76,7 +76,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the customer a get returned; a get QuickBooks answered with no match (no ID) writes no row.</summary>
-		protected internal void e(OperationContext request, lMS customer) {
+		protected internal void e(OperationContext request, CustomerWrapper customer) {
 			if (TextHelper.IsEmpty(customer.GetId())) return;
 			w(request, customer, "", new SimpleList<string>());
 		}
@@ -85,7 +85,7 @@ namespace rqo240H {
 		/// Writes the customer as one row; an empty column list writes every column, else only those named (by their
 		/// qbXML names). A non-empty next gives rows@next (the row to continue a paged search from).
 		/// </summary>
-		protected internal void w(OperationContext request, lMS customer, string next, SimpleList<string> columns) {
+		protected internal void w(OperationContext request, CustomerWrapper customer, string next, SimpleList<string> columns) {
 			bool all = columns.Size() == 0;
 			if (all || columns.Contains("ListID")) {
 				request.SetValue("id", customer.GetId());

@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteAccount : AccountExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lSh request = new lSh(context);
+			AccountWrapper request = new AccountWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -23,7 +23,7 @@ namespace rqo240H
 		/// bracketed by r with the step name before, r with request.Hq() in finally, and b with
 		/// request.HX() only when the call returned.
 		/// </summary>
-		private void InvokeNonBatch(OperationContext context, lSh request) {
+		private void InvokeNonBatch(OperationContext context, AccountWrapper request) {
 			string id = context.GetInput("id");
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.

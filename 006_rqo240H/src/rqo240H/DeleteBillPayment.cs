@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteBillPayment : lSF, Operation {
 		
 		public void Run(OperationContext context) {
-			lqZ request = new lqZ(context);
+			BillPaymentWrapper request = new BillPaymentWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lqZ request) {
+		private void InvokeNonBatch(OperationContext context, BillPaymentWrapper request) {
 			// pn(0) is set before the id check and applies to both steps below.
 			// DeleteBillPaymentCreditCard uses the same request type and calls, but with pn(1) and
 			// a different lookup step name.

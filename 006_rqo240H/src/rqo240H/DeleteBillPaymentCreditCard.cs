@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteBillPaymentCreditCard : lSF, Operation {
 		
 		public void Run(OperationContext context) {
-			lqZ request = new lqZ(context);
+			BillPaymentWrapper request = new BillPaymentWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lqZ request) {
+		private void InvokeNonBatch(OperationContext context, BillPaymentWrapper request) {
 			// The flow matches DeleteBillPayment except for pn(1) and the lookup step name. The
 			// error message still names "BillPayment".
 			request.pn(1);

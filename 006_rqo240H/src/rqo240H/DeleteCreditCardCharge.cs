@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteCreditCardCharge : CreditCardChargeExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMj request = new lMj(context);
+			CreditCardChargeWrapper request = new CreditCardChargeWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMj request) {
+		private void InvokeNonBatch(OperationContext context, CreditCardChargeWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});

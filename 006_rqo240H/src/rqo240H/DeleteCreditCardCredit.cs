@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteCreditCardCredit : CreditCardCreditExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMy request = new lMy(context);
+			CreditCardCreditWrapper request = new CreditCardCreditWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMy request) {
+		private void InvokeNonBatch(OperationContext context, CreditCardCreditWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});

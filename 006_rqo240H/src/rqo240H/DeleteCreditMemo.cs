@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteCreditMemo : CreditMemoExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMe request = new lMe(context);
+			CreditMemoWrapper request = new CreditMemoWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMe request) {
+		private void InvokeNonBatch(OperationContext context, CreditMemoWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditMemo"});

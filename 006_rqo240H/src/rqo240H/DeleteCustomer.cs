@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteCustomer : CustomerExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMS request = new lMS(context);
+			CustomerWrapper request = new CustomerWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMS request) {
+		private void InvokeNonBatch(OperationContext context, CustomerWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});

@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteInvoice : InvoiceExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lZx request = new lZx(context);
+			InvoiceWrapper request = new InvoiceWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lZx request) {
+		private void InvokeNonBatch(OperationContext context, InvoiceWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Invoice"});

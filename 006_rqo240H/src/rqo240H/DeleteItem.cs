@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteItem : ItemExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lZD request = new lZD(context);
+			ItemWrapper request = new ItemWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lZD request) {
+		private void InvokeNonBatch(OperationContext context, ItemWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Item"});

@@ -7,7 +7,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGF : InvoiceExecutorBase,Operation {
 public void Run(OperationContext input) {
-lZx item=new lZx(input);
+InvoiceWrapper item=new InvoiceWrapper(input);
 try {
 this.UpdateInvoice(input,item);
 } catch(System.Exception ex) {
@@ -21,8 +21,8 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateInvoice(OperationContext input,lZx item) {
-lMS customer=new lMS(input);
+private void UpdateInvoice(OperationContext input,InvoiceWrapper item) {
+CustomerWrapper customer=new CustomerWrapper(input);
 string id=input.GetInput("id");
 string billingAddress;
 string shippingAddress;

@@ -10,7 +10,7 @@ string result="";
 return result;
 }
 public void Run(OperationContext input) {
-lqZ item=new lqZ(input);
+BillPaymentWrapper item=new BillPaymentWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
@@ -24,7 +24,7 @@ protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardPayment(OperationContext input,lqZ item) {
+private void UpdateCreditCardPayment(OperationContext input,BillPaymentWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGT : AccountExecutorBase,Operation {
 public void Run(OperationContext input) {
-lSh item=new lSh(input);
+AccountWrapper item=new AccountWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
@@ -23,7 +23,7 @@ protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateAccount(OperationContext input,lSh item) {
+private void UpdateAccount(OperationContext input,AccountWrapper item) {
 bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));

@@ -19,7 +19,7 @@ string result="";
 return result;
 }
 private void UpdateEstimate(OperationContext input,lPl item) {
-lMS customer=new lMS(input);
+CustomerWrapper customer=new CustomerWrapper(input);
 string id=input.GetInput("id");
 string billingAddress;
 string shippingAddress;

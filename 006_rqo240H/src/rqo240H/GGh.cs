@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGh : CreditCardChargeExecutorBase,Operation {
 public void Run(OperationContext input) {
-lMj item=new lMj(input);
+CreditCardChargeWrapper item=new CreditCardChargeWrapper(input);
 try {
 this.UpdateCreditCardCharge(input,item);
 } catch(System.Exception ex) {
@@ -21,7 +21,7 @@ protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardCharge(OperationContext input,lMj item) {
+private void UpdateCreditCardCharge(OperationContext input,CreditCardChargeWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

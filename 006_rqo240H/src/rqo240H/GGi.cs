@@ -10,7 +10,7 @@ string result="";
 return result;
 }
 public void Run(OperationContext input) {
-lqZ item=new lqZ(input);
+BillPaymentWrapper item=new BillPaymentWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
@@ -24,7 +24,7 @@ protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateCheckPayment(OperationContext input,lqZ item) {
+private void UpdateCheckPayment(OperationContext input,BillPaymentWrapper item) {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
 item.pn(0);

@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGn : CustomerExecutorBase,Operation {
 public void Run(OperationContext input) {
-lMS item=new lMS(input);
+CustomerWrapper item=new CustomerWrapper(input);
 try {
 this.UpdateCustomer(input,item);
 } catch(System.Exception ex) {
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateCustomer(OperationContext input,lMS item) {
+private void UpdateCustomer(OperationContext input,CustomerWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

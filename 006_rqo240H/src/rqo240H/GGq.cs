@@ -7,7 +7,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lZD record = new lZD(request);
+            ItemWrapper record = new ItemWrapper(request);
             try
             {
                 UpdateItem(request, record);
@@ -36,7 +36,7 @@ namespace rqo240H
         }
 
         // this call is used to modify an existing item in the company file.
-        private void UpdateItem(OperationContext request, lZD record)
+        private void UpdateItem(OperationContext request, ItemWrapper record)
         {
             string id;
             bool isGreater;

@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGx : CreditMemoExecutorBase,Operation {
 public void Run(OperationContext input) {
-lMe item=new lMe(input);
+CreditMemoWrapper item=new CreditMemoWrapper(input);
 try {
 this.UpdateCreditMemo(input,item);
 } catch(System.Exception ex) {
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateCreditMemo(OperationContext input,lMe item) {
+private void UpdateCreditMemo(OperationContext input,CreditMemoWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

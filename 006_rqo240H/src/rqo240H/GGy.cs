@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGy : CreditCardCreditExecutorBase,Operation {
 public void Run(OperationContext input) {
-lMy item=new lMy(input);
+CreditCardCreditWrapper item=new CreditCardCreditWrapper(input);
 try {
 this.UpdateCreditCardCredit(input,item);
 } catch(System.Exception ex) {
@@ -21,7 +21,7 @@ protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardCredit(OperationContext input,lMy item) {
+private void UpdateCreditCardCredit(OperationContext input,CreditCardCreditWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

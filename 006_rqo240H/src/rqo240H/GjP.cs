@@ -112,7 +112,7 @@ namespace rqo240H {
                         if (!flag) {
                             break;
                         }
-                        lqZ payment = new lqZ();
+                        BillPaymentWrapper payment = new BillPaymentWrapper();
                         payment.Sk("EnforceMaxLength=False");
                         payment.SB(query.K(i));
                         c.RestartRow(null);
@@ -153,7 +153,7 @@ namespace rqo240H {
                                 if (!flag) {
                                     break;
                                 }
-                                lqZ payment = new lqZ();
+                                BillPaymentWrapper payment = new BillPaymentWrapper();
                                 payment.Sk("EnforceMaxLength=False");
                                 payment.SB(query.K(i));
                                 c.RestartRow(null);

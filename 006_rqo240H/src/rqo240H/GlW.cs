@@ -154,7 +154,7 @@ namespace rqo240H
 							{
 								break;
 							}
-							lMy rrRow=new lMy();
+							CreditCardCreditWrapper rrRow=new CreditCardCreditWrapper();
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
 							rsMetaData.RestartRow(null);							
@@ -208,7 +208,7 @@ namespace rqo240H
 									{
 										break;
 									}
-									lMy rrRow=new lMy();
+									CreditCardCreditWrapper rrRow=new CreditCardCreditWrapper();
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
 									rsMetaData.RestartRow(null);							

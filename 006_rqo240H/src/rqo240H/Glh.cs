@@ -52,7 +52,7 @@ throw CodedErrors.Create("500", "Attempted to retrieve next page of results with
 if(isFirstPage){
 string nameMatchType=TextHelper.OrFallback(context.GetInput("namematchtype"), "");
 if(nameMatchType.Equals("EXACT")){
-lZD getRequest = new lZD(context);
+ItemWrapper getRequest = new ItemWrapper(context);
 getRequest.Sk("WarningCodes=500");
 string name=context.GetInput("name");
 if (TextHelper.IsEmpty(name)){
@@ -120,7 +120,7 @@ for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lZD row=new lZD();
+ItemWrapper row=new ItemWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
@@ -152,7 +152,7 @@ for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lZD row=new lZD(context);
+ItemWrapper row=new ItemWrapper(context);
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);

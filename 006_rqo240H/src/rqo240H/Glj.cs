@@ -122,7 +122,7 @@ namespace rqo240H
 							{
 								break;
 							}
-							lMe rrRow=new lMe();
+							CreditMemoWrapper rrRow=new CreditMemoWrapper();
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
 							rsMetaData.RestartRow(null);							
@@ -176,7 +176,7 @@ namespace rqo240H
 									{
 										break;
 									}
-									lMe rrRow=new lMe();
+									CreditMemoWrapper rrRow=new CreditMemoWrapper();
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
 									rsMetaData.RestartRow(null);							

@@ -71,7 +71,7 @@ namespace rqo240H
 				if (bExecute)
 				{
 					string tpmt=TextHelper.OrFallback(rsMetaData.GetInput("namematchtype"),"");
-					lMS rrMD5=new lMS(rsMetaData);
+					CustomerWrapper rrMD5=new CustomerWrapper(rsMetaData);
 					// Set warning codes
 					rrMD5.Sk("WarningCodes=500");
 					rrMD5.SP(rsMetaData.GetInput(""));
@@ -147,7 +147,7 @@ namespace rqo240H
 						{
 							break;
 						}
-						lMS rrRow=new lMS();
+						CustomerWrapper rrRow=new CustomerWrapper();
 						rrRow.SP(rsMetaData.GetInput(""));
 						rrRow.Sk("EnforceMaxLength=False");
 						rrRow.SB(rrMD4.K(i));
@@ -207,7 +207,7 @@ namespace rqo240H
 									{
 										break;
 									}
-									lMS rrRow=new lMS();
+									CustomerWrapper rrRow=new CustomerWrapper();
 									rrRow.SP(rsMetaData.GetInput(""));
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));

@@ -140,7 +140,7 @@ namespace rqo240H {
                         if (!flag) {
                             break;
                         }
-                        lMj charge = new lMj();
+                        CreditCardChargeWrapper charge = new CreditCardChargeWrapper();
                         charge.Sk("EnforceMaxLength=False");
                         charge.SB(query.K(i));
                         c.RestartRow(null);
@@ -181,7 +181,7 @@ namespace rqo240H {
                                 if (!flag) {
                                     break;
                                 }
-                                lMj charge = new lMj();
+                                CreditCardChargeWrapper charge = new CreditCardChargeWrapper();
                                 charge.Sk("EnforceMaxLength=False");
                                 charge.SB(query.K(i));
                                 c.RestartRow(null);

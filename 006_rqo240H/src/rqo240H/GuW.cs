@@ -27,7 +27,7 @@ public string mj()
 
 private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record)
 {
-    lMS customer = new lMS(request);
+    CustomerWrapper customer = new CustomerWrapper(request);
     string billing, shipping, id;
     string customerName, customerId;
     bool isGreater;

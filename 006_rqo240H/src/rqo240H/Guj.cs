@@ -41,7 +41,7 @@ namespace rqo240H
         private void UpdateSalesReceipt(OperationContext request, SalesReceiptWrapper record)
         {
             #region Begin
-            lMS customer = new lMS(request);
+            CustomerWrapper customer = new CustomerWrapper(request);
             string billing, shipping, id;
             string customerName, customerId;
             bool isGreater;

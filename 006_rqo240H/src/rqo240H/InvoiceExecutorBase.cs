@@ -11,7 +11,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class InvoiceExecutorBase : OperationBase {
 
-		protected internal void l(OperationContext request, lZx invoice) {
+		protected internal void l(OperationContext request, InvoiceWrapper invoice) {
 			if (request.GetInput("referencenumber") != null) {
 				invoice.SetRefNumber(request.GetInput("referencenumber"));
 			}
@@ -32,7 +32,7 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void G(OperationContext request, lZx invoice) {
+		protected internal void G(OperationContext request, InvoiceWrapper invoice) {
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.bH(), i => invoice.Line(i) == null ? null : ((QbRefAggregateField) invoice.Line(i)).GetLineId(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).SetLineId(value));
 				if (at < 0) {
@@ -60,31 +60,31 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void G(OperationContext request, lZx invoice, string id) {
+		protected internal void G(OperationContext request, InvoiceWrapper invoice, string id) {
 			invoice.GetById(id);
 			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void T(OperationContext request, lZx invoice) {
+		protected internal void T(OperationContext request, InvoiceWrapper invoice) {
 			invoice.Add();
 			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void i(OperationContext request, lZx invoice) {
+		protected internal void i(OperationContext request, InvoiceWrapper invoice) {
 			invoice.Update();
 			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void V(OperationContext request, lZx invoice) {
+		protected internal void V(OperationContext request, InvoiceWrapper invoice) {
 			invoice.Delete();
 			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void u(OperationContext request, lZx invoice) {
+		protected internal void u(OperationContext request, InvoiceWrapper invoice) {
 			WriteCustomFields(request, invoice.HX());
 		}
 
-		protected internal void l(OperationContext request, lZx invoice, CultureInfo culture) {
+		protected internal void l(OperationContext request, InvoiceWrapper invoice, CultureInfo culture) {
 			l(request, invoice, "", new SimpleList<string>(), culture);
 		}
 
@@ -92,7 +92,7 @@ namespace rqo240H {
 		/// Writes the invoice as one row, its lines as itemlineid#, itemname#, itemid#, itemdescription#, itemquantity#,
 		/// itemrate#, itemamount#; amounts in the culture given. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void l(OperationContext request, lZx invoice, string next, SimpleList<string> columns, CultureInfo culture) {
+		protected internal void l(OperationContext request, InvoiceWrapper invoice, string next, SimpleList<string> columns, CultureInfo culture) {
 			request.SetValue("id", invoice.GetId());
 			request.SetValue("editsequence", invoice.GetEditSequence());
 			request.SetValue("timecreated", invoice.GetTimeCreated());

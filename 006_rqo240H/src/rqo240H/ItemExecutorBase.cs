@@ -6,17 +6,17 @@ namespace rqo240H {
 	/// </summary>
 	internal class ItemExecutorBase : OperationBase {
 
-		protected internal void II(OperationContext request, lZD item, string id) {
+		protected internal void II(OperationContext request, ItemWrapper item, string id) {
 			item.GetById(id);
 			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void IY(OperationContext request, lZD item, string name) {
+		protected internal void IY(OperationContext request, ItemWrapper item, string name) {
 			item.GetByName(name);
 			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void T(OperationContext request, lZD item) {
+		protected internal void T(OperationContext request, ItemWrapper item) {
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
 				item.SetIsActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
@@ -38,21 +38,21 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void u(OperationContext request, lZD item) {
+		protected internal void u(OperationContext request, ItemWrapper item) {
 			item.Update();
 			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void e(OperationContext request, lZD item) {
+		protected internal void e(OperationContext request, ItemWrapper item) {
 			item.Delete();
 			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void x(OperationContext request, lZD item) {
+		protected internal void x(OperationContext request, ItemWrapper item) {
 			WriteCustomFields(request, item.HX());
 		}
 
-		protected internal void F(OperationContext request, lZD item) {
+		protected internal void F(OperationContext request, ItemWrapper item) {
 			Ij(request, item, "");
 		}
 
@@ -60,7 +60,7 @@ namespace rqo240H {
 		/// Writes the item as one row (description, price and account from SalesOrPurchase, else from the sales
 		/// fields of an inventory item) with its lines as Lines writes them; a non-empty next gives rows@next.
 		/// </summary>
-		protected internal void Ij(OperationContext request, lZD item, string next) {
+		protected internal void Ij(OperationContext request, ItemWrapper item, string next) {
 			request.SetValue("id", item.GetId());
 			request.SetValue("editsequence", item.GetEditSequence());
 			request.SetValue("timecreated", item.GetTimeCreated());

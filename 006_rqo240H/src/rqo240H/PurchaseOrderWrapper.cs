@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The PurchaseOrder wrapper (entity PurchaseOrder) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; bA/bw set the vendor by full name/ID, bO the vendor address (a
+	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; bA/bw set the vendor by full name/ID, bO the vendor address (a
 	/// qbXML fragment), ShipAddress the ship-to address; N counts the lines, eA(k) is the rate percent of line k,
 	/// y(k) removes it, b(true) asks for the lines, RG(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
 	/// through ItemLines; Add, Get, Update, Delete send.

@@ -5,7 +5,7 @@ namespace rqo240H {
     /// </summary>
     internal class QBAddCustomerCmd : CustomerExecutorBase, Operation {
         public void Run(OperationContext request) {
-            lMS customer = new lMS(request);
+            CustomerWrapper customer = new CustomerWrapper(request);
             customer.ce(null);
             try {
                 this.AddCustomer(request, customer);
@@ -17,7 +17,7 @@ namespace rqo240H {
             string description = "";
             return description;
         }
-        private void AddCustomer(OperationContext request, lMS customer) {
+        private void AddCustomer(OperationContext request, CustomerWrapper customer) {
             string batchRequest;
             // A customer name is required; an empty or missing name fails before any field is
             // mapped.

@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The Item list entity (qbXML ItemQuery answers ItemServiceRet, ItemInventoryRet…; ItemXMod, ListDel): the fields
 	/// the item operations (ItemExecutorBase and the operations on it) read and write. The item type comes from the element a
 	/// response holds (ItemServiceRet gives "Service") and names the Mod and ListDel requests that follow; a query
-	/// asks for "Item". It is wrapped by lZD.
+	/// asks for "Item". It is wrapped by ItemWrapper.
 	/// </summary>
 	internal sealed class QbItem : QbListEntity
 	{

@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The SalesOrder wrapper (entity SalesOrder) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; e/h set the customer by ID/full name, r/et the billing/shipping
+	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; e/h set the customer by ID/full name, r/et the billing/shipping
 	/// address (qbXML fragments, read back by y/Dl), V(true) asks for the lines; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>

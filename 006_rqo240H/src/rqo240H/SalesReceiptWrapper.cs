@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The SalesReceipt wrapper (entity SalesReceipt) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
+	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
 	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>

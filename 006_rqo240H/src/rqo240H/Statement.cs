@@ -29,7 +29,7 @@ namespace rqo240H {
 			/// <param name="rq"> The sales receipt request.</param>
 			private void InternalExecute(OperationContext Arguments, SalesReceiptWrapper rq) {
 
-				lMS customerRq = new lMS(Arguments);
+				CustomerWrapper customerRq = new CustomerWrapper(Arguments);
 				string customerName = Arguments.GetInput("customername");
 				string customerId = Arguments.GetInput("customerid");
 

@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The VendorCredit wrapper (entity VendorCredit) bound to an operation context, in the form of the other
-	/// wrappers (lMS): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through
+	/// wrappers (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through
 	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, AA(true)
 	/// asks for the lines; Add, Get, Update, Delete send.
 	/// </summary>

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H {
     internal class lFG : CreditMemoExecutorBase, Operation {
         public void Run(OperationContext context) {
-            lMe creditMemo = new lMe(context);
+            CreditMemoWrapper creditMemo = new CreditMemoWrapper(context);
             try {
                 AddCreditMemo(context, creditMemo);
             } catch (Exception E) {
@@ -18,8 +18,8 @@ namespace rqo240H {
         /// Customer lookup runs first so its billing and shipping addresses can be copied onto the
         /// credit memo before it is built.
         /// </summary>
-        private void AddCreditMemo(OperationContext context, lMe creditMemo) {
-            lMS customerQuery = new lMS(context);
+        private void AddCreditMemo(OperationContext context, CreditMemoWrapper creditMemo) {
+            CustomerWrapper customerQuery = new CustomerWrapper(context);
             string customerName = context.GetInput("customername");
             string customerId = context.GetInput("customerid");
             // At least one of name or id must be given; if both are present, the name wins below.

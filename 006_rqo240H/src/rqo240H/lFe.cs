@@ -10,7 +10,7 @@ namespace rqo240H
 		
 		public void Run(OperationContext request)
 		{
-			lZx invoice = new lZx(request);
+			InvoiceWrapper invoice = new InvoiceWrapper(request);
 
 			try
 			{
@@ -32,9 +32,9 @@ namespace rqo240H
 		/// Requires a customer name or id; when both are given, the name is used for the lookup and
 		/// the id is ignored.
 		/// </summary>
-		private void AddInvoice(OperationContext request, lZx invoice)
+		private void AddInvoice(OperationContext request, InvoiceWrapper invoice)
 		{
-			lMS customerQuery = new lMS(request);
+			CustomerWrapper customerQuery = new CustomerWrapper(request);
 			string customerName = request.GetInput("customername");
 			string customerId = request.GetInput("customerid");
 

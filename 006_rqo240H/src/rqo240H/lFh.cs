@@ -37,7 +37,7 @@ namespace rqo240H {
     /// bet set</param>
     private void V(OperationContext pi, lPl oRows)
     {
-      lMS customerQuery = new lMS(pi);
+      CustomerWrapper customerQuery = new CustomerWrapper(pi);
       string name = pi.GetInput("customername");
       string id = pi.GetInput("customerid");
 

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H {
 	internal class lFj : CreditCardCreditExecutorBase, Operation {
 		public void Run(OperationContext context) {
-			lMy request = new lMy(context);
+			CreditCardCreditWrapper request = new CreditCardCreditWrapper(context);
 			try {
 				this.ProcessRequest(context, request);
 			} catch (Exception ex) {
@@ -16,7 +16,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void ProcessRequest(OperationContext context, lMy request) {
+		private void ProcessRequest(OperationContext context, CreditCardCreditWrapper request) {
 			this.u(context, request);
 			string requestXml;
 			bool condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");

@@ -2,7 +2,7 @@ using System;
 namespace rqo240H {
 	internal class lFo : CreditCardChargeExecutorBase, Operation {
 		public void Run(OperationContext context) {
-			lMj request = new lMj(context);
+			CreditCardChargeWrapper request = new CreditCardChargeWrapper(context);
 			try {
 				ExecuteAdd(context, request);
 			} catch (Exception ex) {
@@ -15,7 +15,7 @@ namespace rqo240H {
 			return result;
 		}
 		
-		private void ExecuteAdd(OperationContext context, lMj request) {
+		private void ExecuteAdd(OperationContext context, CreditCardChargeWrapper request) {
 			V(context, request);
 			string text;
 			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {

@@ -43,7 +43,7 @@ namespace rqo240H
         /// bet set</param>
         private void u(OperationContext pi, lqD oRows)
         {
-          lSh accountQuery = new lSh(pi);
+          AccountWrapper accountQuery = new AccountWrapper(pi);
           string name = pi.GetInput("account");
           string id = pi.GetInput("accountid");
 

@@ -13,7 +13,7 @@ internal class lPM: ItemExecutorBase, Operation
    {
       // The warning code is set on the request before the read, so it applies to the whole item
       // query.
-      lZD request = new lZD(query);
+      ItemWrapper request = new ItemWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -37,7 +37,7 @@ internal class lPM: ItemExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, lZD request)
+   private void ExecuteRead(OperationContext query, ItemWrapper request)
    {
       string id = query.GetInput("id");
       string name = query.GetInput("name");

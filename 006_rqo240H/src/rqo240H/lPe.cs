@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lMS component = new lMS(context);
+			CustomerWrapper component = new CustomerWrapper(context);
 			component.Sk("WarningCodes=500");
 			RunQuery(context, component);
 		}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lMS component)
+		private void RunQuery(OperationContext context, CustomerWrapper component)
 		{
 			string value = context.GetInput("id");
 			string value2 = context.GetInput("name");

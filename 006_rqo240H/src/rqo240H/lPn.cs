@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lMe component = new lMe(context);
+			CreditMemoWrapper component = new CreditMemoWrapper(context);
 			component.Sk("WarningCodes=500");
 			component.e(true);
 			this.RunQuery(context, component);
@@ -19,7 +19,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lMe component)
+		private void RunQuery(OperationContext context, CreditMemoWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);

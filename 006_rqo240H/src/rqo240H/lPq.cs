@@ -8,7 +8,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lZx component = new lZx(context);
+			InvoiceWrapper component = new InvoiceWrapper(context);
 			component.Sk("WarningCodes=500");
 			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 			bool flag = TextHelper.IsEmpty(context.GetInput("rcculture"));
@@ -26,7 +26,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lZx component, System.Globalization.CultureInfo culture)
+		private void RunQuery(OperationContext context, InvoiceWrapper component, System.Globalization.CultureInfo culture)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         public void Run(OperationContext request)
         {
-            lSh client = new lSh(request);
+            AccountWrapper client = new AccountWrapper(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
@@ -17,7 +17,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(OperationContext request, lSh client)
+        private void Retrieve(OperationContext request, AccountWrapper client)
         {
             string id = request.GetInput("id");
             string name = request.GetInput("name");

@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lMy component = new lMy(context);
+			CreditCardCreditWrapper component = new CreditCardCreditWrapper(context);
 			component.Sk("WarningCodes=500");
 			this.RunQuery(context, component);
 		}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lMy component)
+		private void RunQuery(OperationContext context, CreditCardCreditWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);

@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lMj component = new lMj(context);
+			CreditCardChargeWrapper component = new CreditCardChargeWrapper(context);
 			component.Sk("WarningCodes=500");
 			this.RunQuery(context, component);
 		}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lMj component)
+		private void RunQuery(OperationContext context, CreditCardChargeWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);

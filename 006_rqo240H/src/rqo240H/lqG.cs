@@ -23,7 +23,7 @@ namespace rqo240H
 		}
 		private void AddSalesOrder(OperationContext request, SalesOrderWrapper salesOrder)
 		{
-			lMS customerQuery = new lMS(request);
+			CustomerWrapper customerQuery = new CustomerWrapper(request);
 			string customerName = request.GetInput("customername");
 			string customerId = request.GetInput("customerid");
 			// Fails only when both the customer name and id are empty; if both are given, the name

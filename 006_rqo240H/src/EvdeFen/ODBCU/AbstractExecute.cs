@@ -4,7 +4,7 @@ using rqo240H;
 namespace EvdeFen.ODBCU {
   /// <summary>
   /// The base of ItemAdd (written from its calls, in the form of the other operation bases such as CustomerExecutorBase), over the
-  /// Item wrapper lZD: Initialize copies the inputs to the item (type, name, active flag, and description, price and
+  /// Item wrapper ItemWrapper: Initialize copies the inputs to the item (type, name, active flag, and description, price and
   /// account as SalesOrPurchase; only inputs that are given),
   /// the other members send the add, write its custom fields and write the added item as a row. Request logging is
   /// OperationBase's (r, b, cc).
@@ -14,7 +14,7 @@ namespace EvdeFen.ODBCU {
     private static readonly string[] Types = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "SubTotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
     private static readonly string[] Kinds = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "Subtotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
 
-    protected internal void Initialize(OperationContext Row, lZD qbWriter) {
+    protected internal void Initialize(OperationContext Row, ItemWrapper qbWriter) {
       int type = TextHelper.IndexOf(Types, Row.GetInput("type"));
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
       qbWriter.y(Row.GetInput("name"));
@@ -28,13 +28,13 @@ namespace EvdeFen.ODBCU {
       }
     }
 
-    protected internal void StartupSavePassThroughHeader(OperationContext Row, lZD qbWriter) {
+    protected internal void StartupSavePassThroughHeader(OperationContext Row, ItemWrapper qbWriter) {
       qbWriter.Add();
       ExchangeSteps.AfterExchange(qbWriter, Row, null);
     }
 
     /// <summary>The customfields input (CustomField elements of Name and Value) as DataExtAdd requests on the item.</summary>
-    protected internal void EndAddWrite(OperationContext Row, lZD qbWriter) {
+    protected internal void EndAddWrite(OperationContext Row, ItemWrapper qbWriter) {
       SimpleList<string[]> fields = ParseNameValuePairs(Row.GetInput("customfields"), "CustomFields", "CustomField");
       for (int n = 0; n < fields.Size(); n++) {
         string[] field = fields.Get(n);
@@ -44,7 +44,7 @@ namespace EvdeFen.ODBCU {
       }
     }
 
-    protected internal void SavePassthroughResults(OperationContext Row, lZD qbWriter) {
+    protected internal void SavePassthroughResults(OperationContext Row, ItemWrapper qbWriter) {
       Row.SetValue("id", qbWriter.GetId());
       Row.SetValue("name", qbWriter.GetName());
       Row.SetValue("fullname", qbWriter.GetFullName());

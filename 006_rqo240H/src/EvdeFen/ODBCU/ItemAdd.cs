@@ -4,7 +4,7 @@ using rqo240H;
 namespace EvdeFen.ODBCU {
   class ItemAdd : AbstractExecute, Operation {
     public void Run(OperationContext Row){
-      lZD qbWriter = new lZD(Row);
+      ItemWrapper qbWriter = new ItemWrapper(Row);
       try {
         InternalExecute(Row, qbWriter);  
       }
@@ -21,7 +21,7 @@ namespace EvdeFen.ODBCU {
       return Value;
     }
 
-    private void InternalExecute(OperationContext Row, lZD qbWriter) {
+    private void InternalExecute(OperationContext Row, ItemWrapper qbWriter) {
       // A missing name fails here with code "500", before any writer setup or request state is
       // touched.
       if (TextHelper.IsEmpty(Row.GetInput("name"))) {

@@ -2,19 +2,18 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Account wrapper (entity QbAccount) bound to an operation context, in the form of the other wrappers: ComponentException
-	/// from the entity becomes ComponentWrapperException. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
-	/// ID (b) or full name (r), and the ComponentWrapper members.
+	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of CustomerWrapper: ComponentException from the entity becomes
+	/// ComponentWrapperException; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
 	/// </summary>
-	internal class lSh : lSi, ComponentWrapper, IDisposable {
+	internal class ItemWrapper : lMD, ComponentWrapper, IDisposable {
 
-		private QbAccount client = null;
+		private QbItem client = null;
 
-		public lSh() {
-			client = new QbAccount(this, this);
+		public ItemWrapper() {
+			client = new QbItem(this, this);
 		}
 
-		public lSh(OperationContext settings) : this() {
+		public ItemWrapper(OperationContext settings) : this() {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
@@ -25,91 +24,39 @@ namespace rqo240H {
 			}
 		}
 
-		public String C() {
-			return client.GetBankNumber();
-		}
-
-		public void w(String value) {
+		public void y(String value) {
 			try {
-				client.SetBankNumber(value);
+				client.SetName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public String J() {
+		public int u() {
+			return client.GetLineCount();
+		}
+
+		public String GetId() {
 			return client.GetId();
 		}
 
-		public String w() {
-			return client.GetAccountName();
+		public String GetName() {
+			return client.GetName();
 		}
 
-		public void V(String value) {
-			try {
-				client.SetAccountName(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
+		public String GetFullName() {
+			return client.GetFullName();
 		}
 
-		public String r() {
-			return client.GetAccountNumber();
+		public String GetItemType() {
+			return client.GetItemType();
 		}
 
-		public void Q(String value) {
-			try {
-				client.SetAccountNumber(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public String N() {
-			return client.GetDescription();
-		}
-
-		public void M(String value) {
-			try {
-				client.SetDescription(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public String i() {
-			return client.GetParentId();
-		}
-
-		public void T(String value) {
-			try {
-				client.SetParentId(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public String D() {
-			return client.GetParentName();
-		}
-
-		public void p(String value) {
-			try {
-				client.SetParentName(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public String Q() {
-			return client.GetBalance();
-		}
-
-		public bool s() {
+		public bool GetIsActive() {
 			return client.GetIsActive();
 		}
 
-		public void y(bool value) {
+		public void SetIsActive(bool value) {
 			try {
 				client.SetIsActive(value);
 			} catch (ComponentException ex) {
@@ -117,59 +64,47 @@ namespace rqo240H {
 			}
 		}
 
-		public Int32 b() {
-			return client.GetAccountType();
+		public String GetSalesOrPurchase() {
+			return client.GetSalesOrPurchase();
 		}
 
-		public void F(Int32 value) {
+		public void SetSalesOrPurchase(String value) {
 			try {
-				client.SetAccountType(value);
+				client.SetSalesOrPurchase(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public void A(String value) {
+		public void SetSalesOrPurchaseMod(String value) {
 			try {
-				client.SetOpeningBalance(value);
+				client.SetSalesOrPurchaseMod(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public void J(String value) {
-			try {
-				client.SetOpeningBalanceDate(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
+		public String GetSalesDesc() {
+			return client.GetSalesDesc();
 		}
 
-		public void p() {
-			try {
-				client.Add();
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
+		public String GetSalesPrice() {
+			return client.GetSalesPrice();
 		}
 
-		public void u() {
-			try {
-				client.Update();
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
+		public String GetEditSequence() {
+			return client.GetEditSequence();
 		}
 
-		public void e() {
-			try {
-				client.WG();
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
+		public String GetTimeCreated() {
+			return client.GetTimeCreated();
 		}
 
-		public void b(String id) {
+		public String GetTimeModified() {
+			return client.GetTimeModified();
+		}
+
+		public void GetById(String id) {
 			try {
 				client.Get(id);
 			} catch (ComponentException ex) {
@@ -177,9 +112,45 @@ namespace rqo240H {
 			}
 		}
 
-		public void r(String fullName) {
+		public void GetByName(String fullName) {
 			try {
 				client.GetByName(fullName);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void SetItemType(String value) {
+			client.SetItemType(value);
+		}
+
+		public String GetQBXMLVersion() {
+			return client.GetQbxmlVersion();
+		}
+
+		public String GetConnectionString() {
+			return client.GetConnectionString();
+		}
+
+		public void Add() {
+			try {
+				client.Add();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Update() {
+			try {
+				client.Update();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Delete() {
+			try {
+				client.WG();
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

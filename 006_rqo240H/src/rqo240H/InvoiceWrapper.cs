@@ -2,19 +2,19 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Invoice wrapper (entity Invoice) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
+	/// The Invoice wrapper (entity Invoice) bound to an operation context, in the form of CustomerWrapper: ComponentException from the entity becomes
 	/// ComponentWrapperException. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
 	/// template, e whether line items are asked for, bH the number of lines, bp of linked transactions.
 	/// </summary>
-	internal class lZx : lZh, ComponentWrapper, IDisposable {
+	internal class InvoiceWrapper : lZh, ComponentWrapper, IDisposable {
 
 		private Invoice client = null;
 
-		public lZx() {
+		public InvoiceWrapper() {
 			client = new Invoice(this, this);
 		}
 
-		public lZx(OperationContext settings) : this() {
+		public InvoiceWrapper(OperationContext settings) : this() {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 

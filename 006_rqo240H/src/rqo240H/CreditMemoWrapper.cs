@@ -3,24 +3,20 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditCardCharge wrapper (entity CreditCardCharge) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through ItemLines and
-	/// ExpenseLines; x/K count the item and expense lines; Add, Get, Update, Delete send. lMy is the same wrapper over
-	/// CreditCardCredit.
+	/// The CreditMemo wrapper (entity CreditMemo) bound to an operation context, in the form of the other wrappers
+	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; O/C set the customer by ID/full name, y/Ne the billing/shipping
+	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
+	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
 	/// </summary>
-	internal class lMj : ComponentWrapper, IDisposable {
+	internal class CreditMemoWrapper : ComponentWrapper, IDisposable {
 
-		private CardTxnBase client = null;
+		private CreditMemo client = null;
 
-		public lMj() {
-			client = Create();
+		public CreditMemoWrapper() {
+			client = new CreditMemo(this, this);
 		}
 
-		protected virtual CardTxnBase Create() {
-			return new CreditCardCharge(this, this);
-		}
-
-		public lMj(OperationContext settings) : this() {
+		public CreditMemoWrapper(OperationContext settings) : this() {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
@@ -31,22 +27,53 @@ namespace rqo240H {
 			}
 		}
 
-		public int x() {
-			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
+		public void O(string value) {
+			try {
+				client.s(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
 		}
 
-		public int K() {
-			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
+		public void C(string value) {
+			try {
+				client.p(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void y(string value) {
+			try {
+				((SalesTxnBase)client).G(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void Ne(string value) {
+			try {
+				client.K(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void e(bool value) {
+			client.J(value);
+		}
+
+		public int ww() {
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
+		}
+
+		public int wm() {
+			return client.linkedTxns.GetItems().Count;
 		}
 
 		/// <summary>The item lines (OperationBase.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems();
-		}
-
-		/// <summary>The expense lines (OperationBase.ExpenseLines changes them).</summary>
-		public IList ExpenseLines() {
-			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems();
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {
@@ -83,7 +110,7 @@ namespace rqo240H {
 
 		public void Delete() {
 			try {
-				client.WG();
+				((QbxmlComponent)client).WG();
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -98,11 +125,11 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return client.GetLastRequest();
+			return ((QbxmlComponent)client).GetLastRequest();
 		}
 
 		public string HX() {
-			return client.GetLastResponse();
+			return ((QbxmlComponent)client).GetLastResponse();
 		}
 
 		public void SB(string response) {

@@ -3,20 +3,24 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditMemo wrapper (entity CreditMemo) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; O/C set the customer by ID/full name, y/Ne the billing/shipping
-	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
-	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
+	/// The CreditCardCharge wrapper (entity CreditCardCharge) bound to an operation context, in the form of the other wrappers
+	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through ItemLines and
+	/// ExpenseLines; x/K count the item and expense lines; Add, Get, Update, Delete send. CreditCardCreditWrapper is the same wrapper over
+	/// CreditCardCredit.
 	/// </summary>
-	internal class lMe : ComponentWrapper, IDisposable {
+	internal class CreditCardChargeWrapper : ComponentWrapper, IDisposable {
 
-		private CreditMemo client = null;
+		private CardTxnBase client = null;
 
-		public lMe() {
-			client = new CreditMemo(this, this);
+		public CreditCardChargeWrapper() {
+			client = Create();
 		}
 
-		public lMe(OperationContext settings) : this() {
+		protected virtual CardTxnBase Create() {
+			return new CreditCardCharge(this, this);
+		}
+
+		public CreditCardChargeWrapper(OperationContext settings) : this() {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
@@ -27,53 +31,22 @@ namespace rqo240H {
 			}
 		}
 
-		public void O(string value) {
-			try {
-				client.s(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
+		public int x() {
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
-		public void C(string value) {
-			try {
-				client.p(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void y(string value) {
-			try {
-				((SalesTxnBase)client).G(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void Ne(string value) {
-			try {
-				client.K(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void e(bool value) {
-			client.J(value);
-		}
-
-		public int ww() {
-			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
-		}
-
-		public int wm() {
-			return client.linkedTxns.GetItems().Count;
+		public int K() {
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 
 		/// <summary>The item lines (OperationBase.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems();
+		}
+
+		/// <summary>The expense lines (OperationBase.ExpenseLines changes them).</summary>
+		public IList ExpenseLines() {
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {
@@ -110,7 +83,7 @@ namespace rqo240H {
 
 		public void Delete() {
 			try {
-				((QbxmlComponent)client).WG();
+				client.WG();
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -125,11 +98,11 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return ((QbxmlComponent)client).GetLastRequest();
+			return client.GetLastRequest();
 		}
 
 		public string HX() {
-			return ((QbxmlComponent)client).GetLastResponse();
+			return client.GetLastResponse();
 		}
 
 		public void SB(string response) {

@@ -3,19 +3,19 @@ using System;
 namespace rqo240H {
 	/// <summary>
 	/// The bill payment wrapper (entity BillPayment, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
-	/// operation context, in the form of lMS: ComponentException from the entity becomes ComponentWrapperException. Header fields (AP, bank and credit card
+	/// operation context, in the form of CustomerWrapper: ComponentException from the entity becomes ComponentWrapperException. Header fields (AP, bank and credit card
 	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (AppliedToTxn), and the
 	/// add (gj), delete (gx), update (go) and get by ID (pv).
 	/// </summary>
-	internal class lqZ : lqK, ComponentWrapper, IDisposable {
+	internal class BillPaymentWrapper : lqK, ComponentWrapper, IDisposable {
 
 		private BillPayment client = null;
 
-		public lqZ() {
+		public BillPaymentWrapper() {
 			client = new BillPayment(this, this);
 		}
 
-		public lqZ(OperationContext settings) : this() {
+		public BillPaymentWrapper(OperationContext settings) : this() {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 

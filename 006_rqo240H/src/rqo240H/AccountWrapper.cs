@@ -2,18 +2,19 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
-	/// ComponentWrapperException; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
+	/// The Account wrapper (entity QbAccount) bound to an operation context, in the form of the other wrappers: ComponentException
+	/// from the entity becomes ComponentWrapperException. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
+	/// ID (b) or full name (r), and the ComponentWrapper members.
 	/// </summary>
-	internal class lZD : lMD, ComponentWrapper, IDisposable {
+	internal class AccountWrapper : lSi, ComponentWrapper, IDisposable {
 
-		private QbItem client = null;
+		private QbAccount client = null;
 
-		public lZD() {
-			client = new QbItem(this, this);
+		public AccountWrapper() {
+			client = new QbAccount(this, this);
 		}
 
-		public lZD(OperationContext settings) : this() {
+		public AccountWrapper(OperationContext settings) : this() {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
@@ -24,39 +25,91 @@ namespace rqo240H {
 			}
 		}
 
-		public void y(String value) {
+		public String C() {
+			return client.GetBankNumber();
+		}
+
+		public void w(String value) {
 			try {
-				client.SetName(value);
+				client.SetBankNumber(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public int u() {
-			return client.GetLineCount();
-		}
-
-		public String GetId() {
+		public String J() {
 			return client.GetId();
 		}
 
-		public String GetName() {
-			return client.GetName();
+		public String w() {
+			return client.GetAccountName();
 		}
 
-		public String GetFullName() {
-			return client.GetFullName();
+		public void V(String value) {
+			try {
+				client.SetAccountName(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
 		}
 
-		public String GetItemType() {
-			return client.GetItemType();
+		public String r() {
+			return client.GetAccountNumber();
 		}
 
-		public bool GetIsActive() {
+		public void Q(String value) {
+			try {
+				client.SetAccountNumber(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public String N() {
+			return client.GetDescription();
+		}
+
+		public void M(String value) {
+			try {
+				client.SetDescription(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public String i() {
+			return client.GetParentId();
+		}
+
+		public void T(String value) {
+			try {
+				client.SetParentId(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public String D() {
+			return client.GetParentName();
+		}
+
+		public void p(String value) {
+			try {
+				client.SetParentName(value);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public String Q() {
+			return client.GetBalance();
+		}
+
+		public bool s() {
 			return client.GetIsActive();
 		}
 
-		public void SetIsActive(bool value) {
+		public void y(bool value) {
 			try {
 				client.SetIsActive(value);
 			} catch (ComponentException ex) {
@@ -64,75 +117,35 @@ namespace rqo240H {
 			}
 		}
 
-		public String GetSalesOrPurchase() {
-			return client.GetSalesOrPurchase();
+		public Int32 b() {
+			return client.GetAccountType();
 		}
 
-		public void SetSalesOrPurchase(String value) {
+		public void F(Int32 value) {
 			try {
-				client.SetSalesOrPurchase(value);
+				client.SetAccountType(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public void SetSalesOrPurchaseMod(String value) {
+		public void A(String value) {
 			try {
-				client.SetSalesOrPurchaseMod(value);
+				client.SetOpeningBalance(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public String GetSalesDesc() {
-			return client.GetSalesDesc();
-		}
-
-		public String GetSalesPrice() {
-			return client.GetSalesPrice();
-		}
-
-		public String GetEditSequence() {
-			return client.GetEditSequence();
-		}
-
-		public String GetTimeCreated() {
-			return client.GetTimeCreated();
-		}
-
-		public String GetTimeModified() {
-			return client.GetTimeModified();
-		}
-
-		public void GetById(String id) {
+		public void J(String value) {
 			try {
-				client.Get(id);
+				client.SetOpeningBalanceDate(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public void GetByName(String fullName) {
-			try {
-				client.GetByName(fullName);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void SetItemType(String value) {
-			client.SetItemType(value);
-		}
-
-		public String GetQBXMLVersion() {
-			return client.GetQbxmlVersion();
-		}
-
-		public String GetConnectionString() {
-			return client.GetConnectionString();
-		}
-
-		public void Add() {
+		public void p() {
 			try {
 				client.Add();
 			} catch (ComponentException ex) {
@@ -140,7 +153,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void Update() {
+		public void u() {
 			try {
 				client.Update();
 			} catch (ComponentException ex) {
@@ -148,9 +161,25 @@ namespace rqo240H {
 			}
 		}
 
-		public void Delete() {
+		public void e() {
 			try {
 				client.WG();
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void b(String id) {
+			try {
+				client.Get(id);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
+			}
+		}
+
+		public void r(String fullName) {
+			try {
+				client.GetByName(fullName);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

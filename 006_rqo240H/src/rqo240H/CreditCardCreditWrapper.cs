@@ -2,15 +2,15 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditCardCredit wrapper (entity CreditCardCredit): the CreditCardCharge wrapper lMj over the other entity, with b/p
+	/// The CreditCardCredit wrapper (entity CreditCardCredit): the CreditCardCharge wrapper CreditCardChargeWrapper over the other entity, with b/p
 	/// counting the item and expense lines.
 	/// </summary>
-	internal class lMy : lMj {
+	internal class CreditCardCreditWrapper : CreditCardChargeWrapper {
 
-		public lMy() {
+		public CreditCardCreditWrapper() {
 		}
 
-		public lMy(OperationContext settings) {
+		public CreditCardCreditWrapper(OperationContext settings) {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 

@@ -6,15 +6,15 @@ namespace rqo240H {
 	/// ComponentException from the entity becomes ComponentWrapperException; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
 	/// parent's full name (set for a job), lD/lb get a customer by ID/full name; Add, Update and Delete send.
 	/// </summary>
-	internal class lMS : lMD, ComponentWrapper, IDisposable {
+	internal class CustomerWrapper : lMD, ComponentWrapper, IDisposable {
 
 		private Customer client = null;
 
-		public lMS() {
+		public CustomerWrapper() {
 			client = new Customer(this, this);
 		}
 
-		public lMS(OperationContext settings) : this() {
+		public CustomerWrapper(OperationContext settings) : this() {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 

@@ -2,20 +2,20 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPj : lPW, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class EstimateWrapperBase : lPW, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        public lPj() : this(null)
+        public EstimateWrapperBase() : this(null)
         {
         }
 
-        public lPj(BMK owner) : this(owner, null)
+        public EstimateWrapperBase(BMK owner) : this(owner, null)
         {
         }
 
         private Estimate component = null;
         private BMK listener = null;
 
-        public lPj(BMK owner, object source)
+        public EstimateWrapperBase(BMK owner, object source)
         {
             listener = owner;
             try
@@ -1035,13 +1035,13 @@ namespace rqo240H
         }
     }
 
-    internal class lPl : lPj, ComponentWrapper
+    internal class EstimateWrapper : EstimateWrapperBase, ComponentWrapper
     {
-        public lPl() : base()
+        public EstimateWrapper() : base()
         {
         }
 
-        public lPl(OperationContext request)
+        public EstimateWrapper(OperationContext request)
         {
             OperationBase.ApplyConnectionSettings(request, this);
         }

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a query wrapper (lZZ) hands its component's events to: error (HE), SSL server
+	/// The listener a query wrapper (QbxmlQueryWrapperBase) hands its component's events to: error (HE), SSL server
 	/// certificate (jU), status (Uvk), log (Uvn) and warning (Hq).
 	/// </summary>
 	internal interface BKR {

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a price level wrapper (Gol) hands its component's events to: error (HX), SSL server
+	/// The listener a price level wrapper (PriceLevelWrapperBase) hands its component's events to: error (HX), SSL server
 	/// certificate (jR), status (UvW), log (Uvc) and warning (Hg).
 	/// </summary>
 	internal interface BKh {

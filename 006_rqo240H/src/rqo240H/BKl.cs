@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an item receipt wrapper (lZS) hands its component's events to: error (Hn), SSL server
+	/// The listener an item receipt wrapper (ItemReceiptWrapperBase) hands its component's events to: error (Hn), SSL server
 	/// certificate (LZ), status (Uvv), log (Uvd) and warning (HW).
 	/// </summary>
 	internal interface BKl {

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a journal entry wrapper (lZM) hands its component's events to: error (Hc), SSL server
+	/// The listener a journal entry wrapper (JournalEntryWrapperBase) hands its component's events to: error (Hc), SSL server
 	/// certificate (jf), status (UvB), log (UvP) and warning (HS).
 	/// </summary>
 	internal interface BKu {

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an estimate wrapper (lPj) hands its component's events to: log (Ht), SSL server certificate (Lq),
+	/// The listener an estimate wrapper (EstimateWrapperBase) hands its component's events to: log (Ht), SSL server certificate (Lq),
 	/// response text (UvI), request text (UvY) and warning (Hv).
 	/// </summary>
 	internal interface BMK {

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a deposit wrapper (lKM) hands its component's events to: error (HY), SSL server
+	/// The listener a deposit wrapper (DepositWrapperBase) hands its component's events to: error (HY), SSL server
 	/// certificate (LH), status (UvU), log (UvR) and warning (Hm).
 	/// </summary>
 	internal interface BMS {

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a check wrapper (lMG) hands its component's events to: error (Sg), SSL server certificate (Ln),
+	/// The listener a check wrapper (CheckWrapperBase) hands its component's events to: error (Sg), SSL server certificate (Ln),
 	/// status (UtS), log (UtH) and warning (SZ).
 	/// </summary>
 	internal interface BMc {

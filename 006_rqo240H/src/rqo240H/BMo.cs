@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a bill wrapper (lqq) hands its component's events to: log (Sk), SSL server certificate (Lv),
+	/// The listener a bill wrapper (BillWrapperBase) hands its component's events to: log (Sk), SSL server certificate (Lv),
 	/// status (Utt), request text (Utv) and warning (Sn).
 	/// </summary>
 	internal interface BMo {

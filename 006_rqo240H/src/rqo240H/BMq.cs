@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an employee wrapper (lKZ) hands its component's events to: log (Ha), SSL server certificate (LE),
+	/// The listener an employee wrapper (EmployeeWrapperBase) hands its component's events to: log (Ha), SSL server certificate (LE),
 	/// status (UvL), request text (Uvj) and warning (Ho).
 	/// </summary>
 	internal interface BMq {

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a company wrapper (lMi) hands its component's events to: error (Hf), SSL server certificate (LW),
+	/// The listener a company wrapper (CompanyWrapperBase) hands its component's events to: error (Hf), SSL server certificate (LW),
 	/// status (UtE), log (Utq) and warning (HU).
 	/// </summary>
 	internal interface BMy {

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a time tracking wrapper (GGG) hands its component's events to: error (Ek), SSL server
+	/// The listener a time tracking wrapper (TimeTrackingWrapperBase) hands its component's events to: error (Ek), SSL server
 	/// certificate (jv), status (Udm), log (Uda) and warning (En).
 	/// </summary>
 	internal interface BPB {

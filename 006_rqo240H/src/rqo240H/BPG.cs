@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a statement charge wrapper (GGo) hands its component's events to: error (EB), SSL server
+	/// The listener a statement charge wrapper (ChargeWrapperBase) hands its component's events to: error (EB), SSL server
 	/// certificate (jt), status (UdI), log (UdY) and warning (EP).
 	/// </summary>
 	internal interface BPG {

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// The listener a vendor wrapper (GuV) hands its component's events to: log (EW), SSL server certificate (jd),
+	/// The listener a vendor wrapper (VendorWrapperBase) hands its component's events to: log (EW), SSL server certificate (jd),
 	/// status (Udo), request text (Udt) and warning (Ec).
 	/// </summary>
 	internal interface BPV

@@ -9,7 +9,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class BillExecutorBase : OperationBase {
 
-		protected internal void F(OperationContext request, lqM bill) {
+		protected internal void F(OperationContext request, BillWrapper bill) {
 			if (IsGiven(request.GetInput("vendorname"))) {
 				bill.aQ(request.GetInput("vendorname"));
 			}
@@ -81,27 +81,27 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void O(OperationContext request, lqM bill) {
+		protected internal void O(OperationContext request, BillWrapper bill) {
 			bill.Dc();
 			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void A(OperationContext request, lqM bill) {
+		protected internal void A(OperationContext request, BillWrapper bill) {
 			bill.Dn();
 			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void w(OperationContext request, lqM bill) {
+		protected internal void w(OperationContext request, BillWrapper bill) {
 			bill.DQ();
 			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void G(OperationContext request, lqM bill, string id) {
+		protected internal void G(OperationContext request, BillWrapper bill, string id) {
 			bill.ap(id);
 			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void K(OperationContext request, lqM bill) {
+		protected internal void K(OperationContext request, BillWrapper bill) {
 			WriteCustomFields(request, bill.HX());
 		}
 
@@ -109,7 +109,7 @@ namespace rqo240H {
 		/// Writes the bill as one row, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#,
 		/// expenseamount#, expensememo#; a bill QuickBooks answered with no match (no ID) writes no row.
 		/// </summary>
-		protected internal void y(OperationContext request, lqM bill) {
+		protected internal void y(OperationContext request, BillWrapper bill) {
 			if (TextHelper.IsEmpty(bill.Dy())) return;
 			request.SetValue("id", bill.Dy());
 			request.SetValue("referencenumber", bill.DH());

@@ -1,6 +1,6 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an inventory adjustment wrapper (lqe) hands its component's events to: error (SB), SSL server
+	/// The listener an inventory adjustment wrapper (InventoryAdjustmentWrapperBase) hands its component's events to: error (SB), SSL server
 	/// certificate (Lt), status (Uta), log (Uto) and warning (SP).
 	/// </summary>
 	internal interface BqP {

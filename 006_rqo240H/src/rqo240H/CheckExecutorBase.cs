@@ -10,7 +10,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class CheckExecutorBase : OperationBase {
 
-		protected internal void N(OperationContext request, lMu check) {
+		protected internal void N(OperationContext request, CheckWrapper check) {
 			if (IsGiven(request.GetInput("payeename"))) {
 				check.ss(request.GetInput("payeename"));
 			}
@@ -82,31 +82,31 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void V(OperationContext request, lMu check) {
+		protected internal void V(OperationContext request, CheckWrapper check) {
 			check.aQ();
 			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void u(OperationContext request, lMu check) {
+		protected internal void u(OperationContext request, CheckWrapper check) {
 			check.ap();
 			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void i(OperationContext request, lMu check) {
+		protected internal void i(OperationContext request, CheckWrapper check) {
 			check.aV();
 			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void D(OperationContext request, lMu check, string id) {
+		protected internal void D(OperationContext request, CheckWrapper check, string id) {
 			check.sr(id);
 			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void x(OperationContext request, lMu check) {
+		protected internal void x(OperationContext request, CheckWrapper check) {
 			WriteCustomFields(request, check.HX());
 		}
 
-		protected internal void K(OperationContext request, lMu check) {
+		protected internal void K(OperationContext request, CheckWrapper check) {
 			b(request, check, "", new SimpleList<string>());
 		}
 
@@ -115,7 +115,7 @@ namespace rqo240H {
 		/// itemdescription#, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#, expenseamount#,
 		/// expensememo#. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void b(OperationContext request, lMu check, string next, SimpleList<string> columns) {
+		protected internal void b(OperationContext request, CheckWrapper check, string next, SimpleList<string> columns) {
 			request.SetValue("id", check.ai());
 			request.SetValue("referencenumber", check.al());
 			request.SetValue("date", check.aw());

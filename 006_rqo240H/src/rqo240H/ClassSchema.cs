@@ -377,7 +377,7 @@ namespace rqo240H {
       return response;
     }
 
-    protected internal void ApplyListFilters(OperationContext item, Goo query, string fromModified, string toModified, string maxResults) {
+    protected internal void ApplyListFilters(OperationContext item, QbxmlQueryWrapper query, string fromModified, string toModified, string maxResults) {
       try {
         query.h(true);
         if(!TextHelper.IsEmpty(fromModified)) {
@@ -434,7 +434,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void ApplyTransactionFilters(OperationContext item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
+    protected internal void ApplyTransactionFilters(OperationContext item, QbxmlQueryWrapper query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
       try {
         string connection = item.GetInput("");
         query.SP(connection);
@@ -687,7 +687,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void LogQueryRequest(OperationContext item, Goo query) {
+    protected internal void LogQueryRequest(OperationContext item, QbxmlQueryWrapper query) {
       LogRequest(item, item.GetInput("entityname") + "Query", query.Sk("SearchAggregate"));
     }
 
@@ -725,7 +725,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void ce(OperationContext item, Goo query) {
+    protected internal void ce(OperationContext item, QbxmlQueryWrapper query) {
       if(TextHelper.IsEmpty(item.GetInput("writetofile")) && query.T() == 0) {
         query.V();
       }
@@ -768,11 +768,11 @@ namespace rqo240H {
       }
     }
 
-    protected internal void CloseQuery(OperationContext item, Goo query) {
+    protected internal void CloseQuery(OperationContext item, QbxmlQueryWrapper query) {
       CloseQuery(item, query, "");
     }
 
-    protected internal void CloseQuery(OperationContext item, Goo query, string id) {
+    protected internal void CloseQuery(OperationContext item, QbxmlQueryWrapper query, string id) {
       bool writingToFile = !TextHelper.IsEmpty(item.GetInput("writetofile"));
       try {
         if(!writingToFile) {
@@ -841,12 +841,12 @@ namespace rqo240H {
       }
     }
 
-    protected internal void cN(Goo query, OperationContext item) {
+    protected internal void cN(QbxmlQueryWrapper query, OperationContext item) {
       query.y();
       ExchangeSteps.AfterExchange(query, item, null);
     }
 
-    protected internal void cB(OperationContext item, Goo query) {
+    protected internal void cB(OperationContext item, QbxmlQueryWrapper query) {
       query.N();
       ExchangeSteps.AfterExchange(query, item, null);
     }
@@ -871,17 +871,17 @@ namespace rqo240H {
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void ow(OperationContext item, Gui request, string id) {
+    protected internal void ow(OperationContext item, VendorWrapper request, string id) {
       request.ge(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oS(OperationContext item, Gui request, string id) {
+    protected internal void oS(OperationContext item, VendorWrapper request, string id) {
       request.gX(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void cL(OperationContext item, lMR request) {
+    protected internal void cL(OperationContext item, CompanyWrapper request) {
       if(!TextHelper.EqualsIgnoreCase(item.GetInput("provideroperation"), "reckonaccountshostedadoops")) {
         if(request.l() == 0) {
           request.Ar();

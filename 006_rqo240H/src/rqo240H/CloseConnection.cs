@@ -15,7 +15,7 @@ namespace rqo240H
 			bool skip = TextHelper.IsEmpty(guid) || !OperationBase.queriesById.ContainsKey(guid);
 			if (!skip)
 			{
-				Goo connection = (Goo)OperationBase.queriesById.Get(guid);
+				QbxmlQueryWrapper connection = (QbxmlQueryWrapper)OperationBase.queriesById.Get(guid);
 				CloseQuery(request, connection, guid);
 			}
 		}

@@ -20,7 +20,7 @@ namespace rqo240H
 				bool unknown = !OperationBase.queriesById.ContainsKey(guid);
                 if (!unknown)
 				{
-					Goo connection = (Goo)OperationBase.queriesById.Get(guid);
+					QbxmlQueryWrapper connection = (QbxmlQueryWrapper)OperationBase.queriesById.Get(guid);
 					CloseQuery(request, connection, guid);
 				}
 			}

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Customer wrapper (entity Customer) bound to an operation context, in the form of the other wrappers (Gol/GoG):
+	/// The Customer wrapper (entity Customer) bound to an operation context, in the form of the other wrappers (PriceLevelWrapperBase/PriceLevelWrapper):
 	/// ComponentException from the entity becomes ComponentWrapperException; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
 	/// parent's full name (set for a job), lD/lb get a customer by ID/full name; Add, Update and Delete send.
 	/// </summary>

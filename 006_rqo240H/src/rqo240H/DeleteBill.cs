@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteBill : BillExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lqM request = new lqM(context);
+			BillWrapper request = new BillWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lqM request) {
+		private void InvokeNonBatch(OperationContext context, BillWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Bill"});

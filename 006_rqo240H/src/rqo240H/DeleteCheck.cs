@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteCheck : CheckExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMu request = new lMu(context);
+			CheckWrapper request = new CheckWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMu request) {
+		private void InvokeNonBatch(OperationContext context, CheckWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});

@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteDeposit : DepositExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lKK request = new lKK(context);
+			DepositWrapper request = new DepositWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lKK request) {
+		private void InvokeNonBatch(OperationContext context, DepositWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Deposit"});

@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteEmployee : EmployeeExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lPo request = new lPo(context);
+			EmployeeWrapper request = new EmployeeWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lPo request) {
+		private void InvokeNonBatch(OperationContext context, EmployeeWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Employee"});

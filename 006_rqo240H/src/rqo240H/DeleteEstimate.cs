@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteEstimate : EstimateExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lPl request = new lPl(context);
+			EstimateWrapper request = new EstimateWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lPl request) {
+		private void InvokeNonBatch(OperationContext context, EstimateWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Estimate"});

@@ -4,7 +4,7 @@ namespace rqo240H
 {		internal class DeleteInventoryAdjustment : InventoryAdjustmentExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lqD request = new lqD(context);
+			InventoryAdjustmentWrapper request = new InventoryAdjustmentWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lqD request) {
+		private void InvokeNonBatch(OperationContext context, InventoryAdjustmentWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"InventoryAdjustment"});

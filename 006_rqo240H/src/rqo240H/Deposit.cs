@@ -1,7 +1,7 @@
 namespace rqo240H
 {
     /// <summary>
-    /// A Deposit transaction (written from its wrapper lKM and the readable qbXML model): deposit-to
+    /// A Deposit transaction (written from its wrapper DepositWrapperBase and the readable qbXML model): deposit-to
     /// account, memo, date, cash back and the deposit lines (DepositLine).
     /// </summary>
     internal sealed class Deposit : TransactionBase

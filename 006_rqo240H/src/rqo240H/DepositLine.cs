@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// One line of a deposit (DepositLine), written from its wrapper lKM: a received payment (its
+	/// One line of a deposit (DepositLine), written from its wrapper DepositWrapperBase: a received payment (its
 	/// TxnID and line) or an entity, account, memo, check number, payment method, class and amount;
 	/// its TxnLineID is the lead field of QbRefAggregateField.
 	/// </summary>

@@ -4,7 +4,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The Employee list entity (qbXML EmployeeAdd/EmployeeMod/EmployeeQuery, ListDel): the fields the employee wrapper
-	/// lKZ reads and writes, in qbXML order (name parts, address, print-as, phones, e-mail, employee type, gender,
+	/// EmployeeWrapperBase reads and writes, in qbXML order (name parts, address, print-as, phones, e-mail, employee type, gender,
 	/// hired date, account number, notes, SSN and the payroll info: pay period, earnings lines (GMD), time data use,
 	/// sick (VQ) and vacation (VL) hours).
 	/// </summary>

@@ -7,7 +7,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class EmployeeExecutorBase : OperationBase {
 
-		protected internal void N(OperationContext request, lPo employee) {
+		protected internal void N(OperationContext request, EmployeeWrapper employee) {
 			string firstName = request.GetInput("firstname");
 			string lastName = request.GetInput("lastname");
 			string name = request.GetInput("name");
@@ -42,36 +42,36 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(OperationContext request, lPo employee) {
+		protected internal void b(OperationContext request, EmployeeWrapper employee) {
 			employee.gV();
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void C(OperationContext request, lPo employee) {
+		protected internal void C(OperationContext request, EmployeeWrapper employee) {
 			employee.gz();
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void Q(OperationContext request, lPo employee) {
+		protected internal void Q(OperationContext request, EmployeeWrapper employee) {
 			employee.gD();
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void IY(OperationContext request, lPo employee, string id) {
+		protected internal void IY(OperationContext request, EmployeeWrapper employee, string id) {
 			employee.Tb(id);
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void Im(OperationContext request, lPo employee, string name) {
+		protected internal void Im(OperationContext request, EmployeeWrapper employee, string name) {
 			employee.Tl(name);
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void y(OperationContext request, lPo employee) {
+		protected internal void y(OperationContext request, EmployeeWrapper employee) {
 			WriteCustomFields(request, employee.HX());
 		}
 
-		protected internal void O(OperationContext request, lPo employee) {
+		protected internal void O(OperationContext request, EmployeeWrapper employee) {
 			request.SetValue("id", employee.gp());
 			request.SetValue("name", employee.gT());
 			request.SetValue("fullname", employee.gT());

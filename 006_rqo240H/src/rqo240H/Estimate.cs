@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// Estimate transaction (written from the wrapper lPj and the readable model 007_Codec/src/Estimate.cs: same
+	/// Estimate transaction (written from the wrapper EstimateWrapperBase and the readable model 007_Codec/src/Estimate.cs: same
 	/// fields, slots and version limits, in the form of PurchaseOrder). ShippingAddress (slot 36) is added for the callers
 	/// (lFh, GGa set and read it by name).
 	/// </summary>

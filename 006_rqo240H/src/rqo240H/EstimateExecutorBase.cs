@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class EstimateExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date, duedate, memo, ponumber and isactive.</summary>
-		protected internal void A(OperationContext context, lPl estimate) {
+		protected internal void A(OperationContext context, EstimateWrapper estimate) {
 			if (IsGiven(context.GetInput("referencenumber"))) {
 				estimate.je(context.GetInput("referencenumber"));
 			}
@@ -32,7 +32,7 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (OperationBase.LineAt).
 		/// </summary>
-		protected internal void x(OperationContext context, lPl estimate) {
+		protected internal void x(OperationContext context, EstimateWrapper estimate) {
 			for (int i = 0; i < LineCount(context, "itemname", "itemid", "item_behavior"); i++) {
 				int line = LineAt(context, "item_behavior", "itemlineid", i, estimate.Q(), estimate.WT, estimate.y, estimate.K, estimate.y);
 				if (line < 0) {
@@ -53,28 +53,28 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(OperationContext context, lPl estimate) {
+		protected internal void b(OperationContext context, EstimateWrapper estimate) {
 			estimate.TJ();
 			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
-		protected internal void N(OperationContext context, lPl estimate, string id) {
+		protected internal void N(OperationContext context, EstimateWrapper estimate, string id) {
 			estimate.ll(id);
 			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
-		protected internal void s(OperationContext context, lPl estimate) {
+		protected internal void s(OperationContext context, EstimateWrapper estimate) {
 			estimate.Th();
 			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
-		protected internal void M(OperationContext context, lPl estimate) {
+		protected internal void M(OperationContext context, EstimateWrapper estimate) {
 			estimate.TV();
 			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the estimate QuickBooks returned.</summary>
-		protected internal void y(OperationContext context, lPl estimate) {
+		protected internal void y(OperationContext context, EstimateWrapper estimate) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			estimate.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -95,12 +95,12 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void G(OperationContext context, lPl estimate) {
+		protected internal void G(OperationContext context, EstimateWrapper estimate) {
 			i(context, estimate, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the estimate as one row (the Estimates columns and its custom fields).</summary>
-		protected internal void i(OperationContext context, lPl estimate, string rowsNext, SimpleList<string> elements) {
+		protected internal void i(OperationContext context, EstimateWrapper estimate, string rowsNext, SimpleList<string> elements) {
 			LogResponse(context, null, estimate.HX());
 			context.SetValue("id", estimate.N());
 			context.SetValue("editsequence", estimate.Sk("EditSequence"));

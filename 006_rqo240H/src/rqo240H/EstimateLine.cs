@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// An EstimateLine (the Estimate wrapper lPj reads and writes its lines as EstimateLine): the sales line fields of GqG
+	/// An EstimateLine (the Estimate wrapper EstimateWrapperBase reads and writes its lines as EstimateLine): the sales line fields of GqG
 	/// and the estimate's own MarkupRate (F/M) and MarkupRatePercent (GetMarkupRatePercent/N), which the wrapper reads and sets on
 	/// EstimateLine itself (its GqG/QbRefAggregateField members it reaches through casts).
 	/// </summary>

@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGD : EmployeeExecutorBase,Operation {
 public void Run(OperationContext input) {
-lPo item=new lPo(input);
+EmployeeWrapper item=new EmployeeWrapper(input);
 try {
 this.UpdateEmployee(input,item);
 } catch(System.Exception ex) {
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateEmployee(OperationContext input,lPo item) {
+private void UpdateEmployee(OperationContext input,EmployeeWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

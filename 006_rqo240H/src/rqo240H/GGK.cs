@@ -7,7 +7,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lZK record = new lZK(request);
+            JournalEntryWrapper record = new JournalEntryWrapper(request);
             try
             {
                 UpdateJournalEntry(request, record);
@@ -35,7 +35,7 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateJournalEntry(OperationContext request, lZK record)
+        private void UpdateJournalEntry(OperationContext request, JournalEntryWrapper record)
         {
             string id;
             bool isGreater;

@@ -4,7 +4,7 @@ namespace rqo240H
     class GGM : ItemReceiptExecutorBase, Operation
     {
         // this call is used to modify an existing ItemReceipt in the company file.
-        private void UpdateItemReceipt(OperationContext request, lZF record)
+        private void UpdateItemReceipt(OperationContext request, ItemReceiptWrapper record)
         {
             string id;
             bool isGreater;
@@ -60,7 +60,7 @@ namespace rqo240H
 
     public void Run(OperationContext request) 
     { 
-        lZF record = new lZF(request);
+        ItemReceiptWrapper record = new ItemReceiptWrapper(request);
         try 
         { 
             UpdateItemReceipt(request, record); 

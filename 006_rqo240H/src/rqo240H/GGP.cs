@@ -8,7 +8,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            GoG record = new GoG(request);
+            PriceLevelWrapper record = new PriceLevelWrapper(request);
             try
             {
                 string value = request.GetInput("qbxmlversion");
@@ -39,7 +39,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdatePriceLevel(OperationContext request, GoG record)
+        private void UpdatePriceLevel(OperationContext request, PriceLevelWrapper record)
         {
             string id;
             bool isGreater;

@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGS : InventoryAdjustmentExecutorBase,Operation {
 public void Run(OperationContext input) {
-lqD item=new lqD(input);
+InventoryAdjustmentWrapper item=new InventoryAdjustmentWrapper(input);
 try {
 this.UpdateInventoryAdjustment(input,item);
 } catch(System.Exception ex) {
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateInventoryAdjustment(OperationContext input,lqD item) {
+private void UpdateInventoryAdjustment(OperationContext input,InventoryAdjustmentWrapper item) {
 string id=input.GetInput("id");
 bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {

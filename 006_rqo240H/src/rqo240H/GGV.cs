@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGV : BillExecutorBase,Operation {
 public void Run(OperationContext input) {
-lqM item=new lqM(input);
+BillWrapper item=new BillWrapper(input);
 try {
 this.UpdateBill(input,item);
 } catch(System.Exception ex) {
@@ -21,7 +21,7 @@ protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateBill(OperationContext input,lqM item) {
+private void UpdateBill(OperationContext input,BillWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

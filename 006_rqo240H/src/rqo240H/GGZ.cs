@@ -34,7 +34,7 @@ namespace rqo240H
         private void UpdatePurchaseOrder(OperationContext request, PurchaseOrderWrapper record)
         {
             #region Begin
-            Gui vendor = new Gui(request);
+            VendorWrapper vendor = new VendorWrapper(request);
             int k;
             string id, vendorId, vendorName;
             bool isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));

@@ -7,7 +7,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGa : EstimateExecutorBase,Operation {
 public void Run(OperationContext input) {
-lPl item=new lPl(input);
+EstimateWrapper item=new EstimateWrapper(input);
 try {
 this.UpdateEstimate(input,item);
 } catch(System.Exception ex) {
@@ -18,7 +18,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateEstimate(OperationContext input,lPl item) {
+private void UpdateEstimate(OperationContext input,EstimateWrapper item) {
 CustomerWrapper customer=new CustomerWrapper(input);
 string id=input.GetInput("id");
 string billingAddress;

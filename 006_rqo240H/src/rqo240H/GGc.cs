@@ -6,7 +6,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGc : CheckExecutorBase,Operation {
 public void Run(OperationContext input) {
-lMu item=new lMu(input);
+CheckWrapper item=new CheckWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
@@ -23,7 +23,7 @@ protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateCheck(OperationContext input,lMu item) {
+private void UpdateCheck(OperationContext input,CheckWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

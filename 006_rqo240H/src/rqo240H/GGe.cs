@@ -7,7 +7,7 @@ namespace rqo240H {
 internal class GGe : DepositExecutorBase,Operation {
 public void Run(OperationContext input) {
 try {
-lKK item=new lKK(input);
+DepositWrapper item=new DepositWrapper(input);
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,7.0);
 this.UpdateDeposit(input,item);
@@ -19,7 +19,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateDeposit(OperationContext input,lKK item) {
+private void UpdateDeposit(OperationContext input,DepositWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
     /// <summary>
-    /// A TimeTracking transaction (written from its wrapper GGG and the readable qbXML model): the
+    /// A TimeTracking transaction (written from its wrapper TimeTrackingWrapperBase and the readable qbXML model): the
     /// employee, customer, service item, payroll wage item, duration, notes and billable status.
     /// </summary>
     internal sealed class TimeTracking : TransactionBase

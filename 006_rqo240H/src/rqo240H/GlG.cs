@@ -14,7 +14,7 @@ namespace rqo240H
 		}
 		public void Run(OperationContext rsMetaData)
 		{
-			Goo rrMD4=new Goo(rsMetaData);
+			QbxmlQueryWrapper rrMD4=new QbxmlQueryWrapper(rsMetaData);
 			try 
 			{
 				rrMD4.Sk("WarningCodes=500");
@@ -99,7 +99,7 @@ namespace rqo240H
 			}
       		
 		}
-        private void processQuery(OperationContext rsMetaData, Goo rrMD4, String delType, int iPageSize)
+        private void processQuery(OperationContext rsMetaData, QbxmlQueryWrapper rrMD4, String delType, int iPageSize)
         {
             int iEnteredRows = 0;
             rrMD4.Sk("DeletionType=" + delType);

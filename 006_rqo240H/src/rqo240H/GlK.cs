@@ -9,13 +9,13 @@ namespace rqo240H {
     string nextRow=rows.GetInput("rows@next") ;
     string connectionGuid=rows.GetInput("connectionguid") ;
     System.Exception failure=null ;
-    Goo query=new Goo(rows) ;
+    QbxmlQueryWrapper query=new QbxmlQueryWrapper(rows) ;
     query.Sk("WarningCodes=500") ;
     string retElements=rows.GetInput("includeretelements") ;
     SimpleList<string> retElementList=new SimpleList<string>() ;
     OperationBase.AddCommaSeparated(retElements,retElementList) ;
     int maxResults, pageSize ;
-    Gui handler ;
+    VendorWrapper handler ;
 
     try {
       /// Get the max results set by the user
@@ -71,7 +71,7 @@ namespace rqo240H {
       }
       skip=!newQuery ;
       if (!skip) {
-        handler=new Gui(rows) ;
+        handler=new VendorWrapper(rows) ;
         string nameMatchType=TextHelper.OrFallback(rows.GetInput("namematchtype"),"") ;
         handler.Sk("WarningCodes=500") ;
         /// An exact name match looks the vendor up by its full name
@@ -162,7 +162,7 @@ namespace rqo240H {
           }
 
           /// Create a QBFCHandler instance.
-          handler=new Gui() ;
+          handler=new VendorWrapper() ;
           handler.Sk("EnforceMaxLength=False") ;
 
           // Set the xml...
@@ -190,7 +190,7 @@ namespace rqo240H {
       } else {
         /// Recall the paging query...
         /// No new query - get the stored data handle from the list of queries...
-        query=(Goo)OperationBase.queriesById.Get(connectionGuid) ;
+        query=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid) ;
         skip=pageSize <= 0 || !(query.M() > 0) ;
         if (!skip) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -213,7 +213,7 @@ namespace rqo240H {
               }
 
               /// Create a handler instance.
-              handler=new Gui() ;
+              handler=new VendorWrapper() ;
               handler.Sk("EnforceMaxLength=False") ;
 
               // Set the xml...

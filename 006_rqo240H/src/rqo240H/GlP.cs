@@ -10,7 +10,7 @@ namespace rqo240H {
     string connectionGuid=rows.GetInput("connectionguid") ;
     string outputItem=TextHelper.OrFallback(rows.GetInput("outputitem"),"transaction") ;
     System.Exception failure=null ;
-    Goo query=new Goo(rows) ;
+    QbxmlQueryWrapper query=new QbxmlQueryWrapper(rows) ;
     query.Sk("WarningCodes=500") ;
     string retElements=rows.GetInput("includeretelements") ;
     SimpleList<string> retElementList=new SimpleList<string>() ;
@@ -200,7 +200,7 @@ namespace rqo240H {
       } else {
         /// Recall the paging query...
         /// No new query - get the stored data handle from the list of queries...
-        query=(Goo)OperationBase.queriesById.Get(connectionGuid) ;
+        query=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid) ;
         skip=pageSize <= 0 || !(query.M() > 0) ;
         if (!skip) {
           skip=maxResults <= 0 || rowCount < maxResults ;

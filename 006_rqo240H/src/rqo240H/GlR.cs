@@ -12,7 +12,7 @@ string nextRow=context.GetInput("rows@next");
 string connectionId=context.GetInput("connectionguid");
 string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "transaction");
 System.Exception error=null;
-Goo request = new Goo (context); request.Sk("WarningCodes=500");
+QbxmlQueryWrapper request = new QbxmlQueryWrapper (context); request.Sk("WarningCodes=500");
 string includeRetElements=context.GetInput("includeretelements");
 SimpleList<string> retElements=new SimpleList<string>();
 OperationBase.AddCommaSeparated(includeRetElements,retElements);
@@ -109,7 +109,7 @@ for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lqD row=new lqD();
+InventoryAdjustmentWrapper row=new InventoryAdjustmentWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
@@ -129,7 +129,7 @@ if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
 CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)OperationBase.queriesById.Get(connectionId);
+request=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 CloseQuery(context,request,connectionId);
@@ -141,7 +141,7 @@ for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lqD row=new lqD();
+InventoryAdjustmentWrapper row=new InventoryAdjustmentWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);

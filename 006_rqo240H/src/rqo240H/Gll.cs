@@ -12,7 +12,7 @@ namespace rqo240H
 			string rowsNext=rsMetaData.GetInput("rows@next");
 			string connectionGuid=rsMetaData.GetInput("connectionguid");
 			System.Exception caughtError=null;
-			Goo rrMD4=new Goo(rsMetaData);
+			QbxmlQueryWrapper rrMD4=new QbxmlQueryWrapper(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			SimpleList<string> listIncludeRetElements = new SimpleList<string>();
@@ -186,7 +186,7 @@ namespace rqo240H
 				}
 				else
 				{
-						rrMD4=(Goo)OperationBase.queriesById.Get(connectionGuid);							
+						rrMD4=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)

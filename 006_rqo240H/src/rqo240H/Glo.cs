@@ -11,7 +11,7 @@ namespace rqo240H {
             string connectionGuid = c.GetInput("connectionguid");
             string outputItem = TextHelper.OrFallback(c.GetInput("outputitem"), "transaction");
             Exception error = null;
-            Goo query = new Goo(c);
+            QbxmlQueryWrapper query = new QbxmlQueryWrapper(c);
             query.Sk("WarningCodes=500");
             string includeRetElements = c.GetInput("includeretelements");
             SimpleList<string> retElements = new SimpleList<string>();
@@ -166,7 +166,7 @@ namespace rqo240H {
                         CloseQuery(c, query, connectionGuid);
                     }
                 } else {
-                    query = (Goo)OperationBase.queriesById.Get(connectionGuid);
+                    query = (QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid);
                     flag = pageSize <= 0 || !(query.M() > 0);
                     if (!flag) {
                         flag = maxResults <= 0 || rowCount < maxResults;

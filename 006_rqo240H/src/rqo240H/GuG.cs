@@ -7,7 +7,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            GGu record = new GGu(request);
+            TimeTrackingWrapper record = new TimeTrackingWrapper(request);
             try
             {
                 UpdateTimeTracking(request, record);
@@ -30,7 +30,7 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateTimeTracking(OperationContext request, GGu record)
+        private void UpdateTimeTracking(OperationContext request, TimeTrackingWrapper record)
         {
             string id = request.GetInput("id");
             bool isGreater;

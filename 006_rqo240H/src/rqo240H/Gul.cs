@@ -7,7 +7,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            GGW record = new GGW(request);
+            ChargeWrapper record = new ChargeWrapper(request);
             try
             {
                 UpdateStatementCharge(request, record);
@@ -30,7 +30,7 @@ namespace rqo240H
 
         #endregion
 
-        private void UpdateStatementCharge(OperationContext request, GGW record)
+        private void UpdateStatementCharge(OperationContext request, ChargeWrapper record)
         {
             string id = request.GetInput("id");
             bool isGreater;

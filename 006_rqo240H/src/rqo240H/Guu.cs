@@ -7,7 +7,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            Gui record = new Gui(request);
+            VendorWrapper record = new VendorWrapper(request);
             try
             {
                 UpdateVendor(request, record);
@@ -30,7 +30,7 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateVendor(OperationContext request, Gui record)
+        private void UpdateVendor(OperationContext request, VendorWrapper record)
         {
             string id = request.GetInput("id");
             bool isGreater;

@@ -61,7 +61,7 @@ namespace rqo240H {
         /// Copies header fields into the request. Only fields that are null are skipped, so an
         /// empty string is still set and sent.
         /// </summary>
-        protected internal void F(OperationContext pi, lqD oRows) {
+        protected internal void F(OperationContext pi, InventoryAdjustmentWrapper oRows) {
             bool e = pi.GetInput("referencenumber") == null;
             if (!e)
             {
@@ -124,7 +124,7 @@ namespace rqo240H {
         /// Fills adjustment lines from the item# inputs. Hg() selects the mode: 0 builds new lines
         /// from scratch, 1 edits the lines already on oRows according to item_behavior.
         /// </summary>
-        protected internal void A(OperationContext pi, lqD oRows)
+        protected internal void A(OperationContext pi, InventoryAdjustmentWrapper oRows)
         {
 
             String[] itemlineids = null;
@@ -355,7 +355,7 @@ namespace rqo240H {
         /// Copies the saved record's header fields to the output. An empty oSet means all fields;
         /// otherwise only the qbXML element names it contains are written.
         /// </summary>
-        private void M(OperationContext pi, lqD oRows, SimpleList<string> oSet)
+        private void M(OperationContext pi, InventoryAdjustmentWrapper oRows, SimpleList<string> oSet)
         {
           int setSize = oSet.Size();
           if (setSize == 0  || oSet.Contains("TxnID")){
@@ -422,7 +422,7 @@ namespace rqo240H {
         /// Writes line fields. With perLine each line becomes its own output row at index 0 along
         /// with the header; otherwise all lines go into one row at indexes 0, 1, 2 and so on.
         /// </summary>
-        private void y(OperationContext pi, lqD oRows, bool perLine, string nextRow, SimpleList<string> fieldSet) {
+        private void y(OperationContext pi, InventoryAdjustmentWrapper oRows, bool perLine, string nextRow, SimpleList<string> fieldSet) {
 
           int index = -1;
           for (int iter = 0; iter < oRows.O(); iter++)
@@ -471,11 +471,11 @@ namespace rqo240H {
           }
         }
 
-        protected internal void r(OperationContext pi, lqD oRows) {
+        protected internal void r(OperationContext pi, InventoryAdjustmentWrapper oRows) {
             this.V(pi, oRows,new SimpleList<string>());
         }
 
-        protected internal void V(OperationContext pi, lqD oRows, SimpleList<string> fieldSet) {
+        protected internal void V(OperationContext pi, InventoryAdjustmentWrapper oRows, SimpleList<string> fieldSet) {
             this.h(pi, oRows, "", fieldSet);
         }
 
@@ -483,7 +483,7 @@ namespace rqo240H {
       /// outputitem=lineitem gives one row per line; any other value gives one row that holds the
       /// header and every line.
       /// </summary>
-      protected internal void h(OperationContext pi, lqD oRows, string nextRow, SimpleList<string> fieldSet)
+      protected internal void h(OperationContext pi, InventoryAdjustmentWrapper oRows, string nextRow, SimpleList<string> fieldSet)
       {
             try
             {
@@ -512,22 +512,22 @@ namespace rqo240H {
         /// <summary>
         /// Each of these sets the operation on the request and then sends it through ExchangeSteps.AfterExchange.
         /// </summary>
-        protected internal void C(OperationContext pi, lqD oRows) {
+        protected internal void C(OperationContext pi, InventoryAdjustmentWrapper oRows) {
             oRows.ax();
             ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
-        protected internal void N(OperationContext pi, lqD oRows, string value) {
+        protected internal void N(OperationContext pi, InventoryAdjustmentWrapper oRows, string value) {
             oRows.WT(value);
             ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
-        protected internal void b(OperationContext pi, lqD oRows) {
+        protected internal void b(OperationContext pi, InventoryAdjustmentWrapper oRows) {
             oRows.ai();
             ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
-        protected internal void e(OperationContext pi, lqD oRows) {
+        protected internal void e(OperationContext pi, InventoryAdjustmentWrapper oRows) {
             oRows.Sk("UpdateAdjustInventory");
             ExchangeSteps.AfterExchange(oRows, pi, null);
         }

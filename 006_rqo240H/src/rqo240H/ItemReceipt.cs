@@ -1,7 +1,7 @@
 namespace rqo240H
 {
   /// <summary>
-  /// An ItemReceipt transaction (written from its wrapper lZS and the readable qbXML model; the fields of the
+  /// An ItemReceipt transaction (written from its wrapper ItemReceiptWrapperBase and the readable qbXML model; the fields of the
   /// vendor transaction base VendorTxnBase, as the Bill Bill): vendor, AP account, date, reference number, memo, total,
   /// the transaction it links to (gL), item and expense lines and linked transactions (i).
   /// </summary>

@@ -11,7 +11,7 @@ namespace rqo240H {
 		/// lines (expenseaccount#, expenseamount#, expensememo#), each line added, or changed or removed by
 		/// item_behavior#/expensebehavior# (OperationBase.LineAt).
 		/// </summary>
-		protected internal void M(OperationContext context, lZF receipt) {
+		protected internal void M(OperationContext context, ItemReceiptWrapper receipt) {
 			SetField(context, receipt, "vendorname", "VendorName");
 			SetField(context, receipt, "vendorid", "VendorId");
 			SetField(context, receipt, "accountspayable", "APAccountName");
@@ -41,34 +41,34 @@ namespace rqo240H {
 			}
 		}
 
-		private void SetField(OperationContext context, lZF receipt, string input, string field) {
+		private void SetField(OperationContext context, ItemReceiptWrapper receipt, string input, string field) {
 			if (IsGiven(context.GetInput(input))) {
 				receipt.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 
-		protected internal void K(OperationContext context, lZF receipt) {
+		protected internal void K(OperationContext context, ItemReceiptWrapper receipt) {
 			receipt.kC();
 			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
-		protected internal void b(OperationContext context, lZF receipt, string id) {
+		protected internal void b(OperationContext context, ItemReceiptWrapper receipt, string id) {
 			receipt.RA(id);
 			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
-		protected internal void b(OperationContext context, lZF receipt) {
+		protected internal void b(OperationContext context, ItemReceiptWrapper receipt) {
 			receipt.kb();
 			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
-		protected internal void G(OperationContext context, lZF receipt) {
+		protected internal void G(OperationContext context, ItemReceiptWrapper receipt) {
 			receipt.kF();
 			ExchangeSteps.AfterExchange(receipt, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the receipt QuickBooks returned.</summary>
-		protected internal void s(OperationContext context, lZF receipt) {
+		protected internal void s(OperationContext context, ItemReceiptWrapper receipt) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			receipt.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -90,7 +90,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the receipt as one row (the ItemReceipts columns and its custom fields).</summary>
-		protected internal void p(OperationContext context, lZF receipt) {
+		protected internal void p(OperationContext context, ItemReceiptWrapper receipt) {
 			LogResponse(context, (string)null, receipt.HX());
 			context.SetValue("id", receipt.Sk("Id"));
 			context.SetValue("editsequence", receipt.Sk("EditSequence"));

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
     /// <summary>
-    /// A JournalEntry transaction (written from its wrapper lZM and the readable qbXML model): date,
+    /// A JournalEntry transaction (written from its wrapper JournalEntryWrapperBase and the readable qbXML model): date,
     /// reference number, adjustment flag, currency and the debit/credit lines (JournalLine).
     /// </summary>
     internal sealed class JournalEntry : TransactionBase

@@ -28,7 +28,7 @@ namespace rqo240H
 		//
 		//	fill Non-Line items in the REQUEST from the values in SQL statement.
 		//
-		protected internal void F(OperationContext paramExecuteInfo, lZK paramObject)
+		protected internal void F(OperationContext paramExecuteInfo, JournalEntryWrapper paramObject)
 		{
 			try
 			{
@@ -84,7 +84,7 @@ namespace rqo240H
 		//
 		//	check and fill Line items in the REQUEST from the values in SQL statement.
 		//
-		protected internal void A(OperationContext paramExecuteInfo, lZK paramObject)
+		protected internal void A(OperationContext paramExecuteInfo, JournalEntryWrapper paramObject)
 		{
 			String[] oringinalLineIDs = null;
 			int itemLineCounter = 0;
@@ -431,7 +431,7 @@ namespace rqo240H
 			}
 		}
 		
-		protected internal void p (OperationContext paramExecuteInfo, lZK paramObject)
+		protected internal void p (OperationContext paramExecuteInfo, JournalEntryWrapper paramObject)
 		{
 			// Constructs the "Name" elements in the request
 			//
@@ -465,17 +465,17 @@ namespace rqo240H
 		#endregion GJX
 
     #region fill
-    protected internal void D(OperationContext paramExecuteInfo, lZK paramResponse) 
+    protected internal void D(OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse) 
     { 
         h(paramExecuteInfo, paramResponse, new SimpleList<String>());
     }
 
-    protected internal void h (OperationContext paramExecuteInfo, lZK paramResponse, SimpleList<String> paramSelectCols) 
+    protected internal void h (OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, SimpleList<String> paramSelectCols) 
     { 
         D(paramExecuteInfo, paramResponse, "", paramSelectCols);
     }
 
-    protected internal void D (OperationContext paramExecuteInfo, lZK paramResponse, String nextPath, SimpleList<String> paramSelectCols) 
+    protected internal void D (OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, String nextPath, SimpleList<String> paramSelectCols) 
 	{
 		try
 		{
@@ -501,7 +501,7 @@ namespace rqo240H
 		}
 	}
 	
-	    private void fillHeaderAttribute(OperationContext paramExecuteInfo, lZK paramResponse, SimpleList<String> paramSelectCols)
+	    private void fillHeaderAttribute(OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, SimpleList<String> paramSelectCols)
 		{
 		    // fill non-line items
 		    bool isSelectAll = paramSelectCols.Size() == 0;
@@ -584,7 +584,7 @@ namespace rqo240H
 		    WriteCustomFields(paramExecuteInfo, paramResponse.HX());
 		}
 		
-	    private void fill(OperationContext paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, SimpleList<String> paramSelectCols)
+	    private void fill(OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, bool notUpdateRsFramework, String nextPath, SimpleList<String> paramSelectCols)
 		{ 
 			bool isFirstRowValid = true;
 			bool isSecondRowValid = true;
@@ -666,24 +666,24 @@ namespace rqo240H
     #endregion
 
     #region call QBObjectSchemaHelpers methods
-    protected internal void h (OperationContext paramExecuteInfo, lZK paramEditObject)
+    protected internal void h (OperationContext paramExecuteInfo, JournalEntryWrapper paramEditObject)
     {
         paramEditObject.h();
         ExchangeSteps.AfterExchange(paramEditObject,paramExecuteInfo,null);
     }
     
-    protected internal void T (OperationContext paramExecuteInfo, lZK paramDeleteObject, String p2)
+    protected internal void T (OperationContext paramExecuteInfo, JournalEntryWrapper paramDeleteObject, String p2)
     {
         paramDeleteObject.vr(p2);
 		ExchangeSteps.AfterExchange(paramDeleteObject,paramExecuteInfo,null);
     }
     
-    protected internal void b (OperationContext paramExecuteInfo, lZK paramQueryObject)
+    protected internal void b (OperationContext paramExecuteInfo, JournalEntryWrapper paramQueryObject)
     {
         paramQueryObject.y();
 		ExchangeSteps.AfterExchange(paramQueryObject,paramExecuteInfo,null);
     }
-    protected internal void V (OperationContext paramExecuteInfo, lZK paramVoidObject)
+    protected internal void V (OperationContext paramExecuteInfo, JournalEntryWrapper paramVoidObject)
     {
         paramVoidObject.K();
 		ExchangeSteps.AfterExchange(paramVoidObject,paramExecuteInfo,null);

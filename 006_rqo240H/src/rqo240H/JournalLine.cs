@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// One line of a journal entry (written from its wrapper lZM): a debit (type 0) or credit (type 1)
+	/// One line of a journal entry (written from its wrapper JournalEntryWrapperBase): a debit (type 0) or credit (type 1)
 	/// line with account, amount, memo, entity, class, sales tax item and billable status; its
 	/// TxnLineID is the lead field of QbRefAggregateField. Added as JournalDebitLine/JournalCreditLine, changed as
 	/// JournalLineMod with its JournalLineType.

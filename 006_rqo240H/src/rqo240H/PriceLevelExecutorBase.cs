@@ -19,7 +19,7 @@ namespace rqo240H
 
     // Methods
 
-    protected internal void b(OperationContext row, GoG priceLevel)
+    protected internal void b(OperationContext row, PriceLevelWrapper priceLevel)
     {
       // Any failure, including an unknown type, reaches the caller wrapped in iG.
       try
@@ -80,7 +80,7 @@ namespace rqo240H
     /// when Hg is 1. When Hg is 0 it is the highest count WX reports across the
     /// pricelevelperitemret_itemref* keys.
     /// </summary>
-    protected internal void i(OperationContext row, GoG priceLevel)
+    protected internal void i(OperationContext row, PriceLevelWrapper priceLevel)
     {
       int num = 0;
       if (this.EditMode() == 1)
@@ -174,7 +174,7 @@ namespace rqo240H
       }
     }
 
-    protected internal void M(OperationContext row, GoG priceLevel, string text)
+    protected internal void M(OperationContext row, PriceLevelWrapper priceLevel, string text)
     {
       this.s(row, priceLevel, text, new SimpleList<string>());
     }
@@ -184,7 +184,7 @@ namespace rqo240H
     /// level with no items gives no row. Otherwise one row holds the header and every item under
     /// indexes 0, 1, 2 and so on.
     /// </summary>
-    protected internal void s(OperationContext row, GoG priceLevel, string text, SimpleList<string> columns)
+    protected internal void s(OperationContext row, PriceLevelWrapper priceLevel, string text, SimpleList<string> columns)
     {
       this.LogResponse(row, null, priceLevel.HX());
       string text2 = row.GetInput("outputitem");
@@ -207,7 +207,7 @@ namespace rqo240H
     /// An empty column list means every column is output. The timestamps and the type are written
     /// whenever they have a value, whatever the list says.
     /// </summary>
-    private void N(OperationContext row, GoG priceLevel, SimpleList<string> columns)
+    private void N(OperationContext row, PriceLevelWrapper priceLevel, SimpleList<string> columns)
     {
       int num = columns.Size();
       if (num == 0 || columns.Contains("ListID"))
@@ -267,7 +267,7 @@ namespace rqo240H
     /// With flag true, every item uses index 0 and is flushed as its own row. With flag false,
     /// indexes run 0..n-1 in one row, e.g. three items give indexes 0, 1 and 2.
     /// </summary>
-    private void T(OperationContext row, GoG priceLevel, bool flag, string text, SimpleList<string> columns)
+    private void T(OperationContext row, PriceLevelWrapper priceLevel, bool flag, string text, SimpleList<string> columns)
     {
       int num = -1;
       for (int i = 0; i < priceLevel.Q(); i++)
@@ -296,31 +296,31 @@ namespace rqo240H
       }
     }
 
-    protected internal void F(OperationContext row, GoG priceLevel)
+    protected internal void F(OperationContext row, PriceLevelWrapper priceLevel)
     {
       priceLevel.M();
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
-    protected internal void y(OperationContext row, GoG priceLevel, string value)
+    protected internal void y(OperationContext row, PriceLevelWrapper priceLevel, string value)
     {
       priceLevel.y(value);
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
-    protected internal void O(OperationContext row, GoG priceLevel, string value)
+    protected internal void O(OperationContext row, PriceLevelWrapper priceLevel, string value)
     {
       priceLevel.z(value);
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
-    protected internal void e(OperationContext row, GoG priceLevel)
+    protected internal void e(OperationContext row, PriceLevelWrapper priceLevel)
     {
       priceLevel.w();
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
-    protected internal void C(OperationContext row, GoG priceLevel)
+    protected internal void C(OperationContext row, PriceLevelWrapper priceLevel)
     {
       priceLevel.z();
       ExchangeSteps.AfterExchange(priceLevel, row, null);

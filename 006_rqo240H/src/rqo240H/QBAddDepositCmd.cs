@@ -4,7 +4,7 @@ namespace rqo240H {
     /// </summary>
     internal class QBAddDepositCmd : DepositExecutorBase, Operation {
         public void Run(OperationContext request) {
-            lKK deposit = new lKK(request);
+            DepositWrapper deposit = new DepositWrapper(request);
             try {
                 this.AddDeposit(request, deposit);
             } catch (System.Exception ex) {
@@ -15,7 +15,7 @@ namespace rqo240H {
             string description = "";
             return description;
         }
-        private void AddDeposit(OperationContext request, lKK deposit) {
+        private void AddDeposit(OperationContext request, DepositWrapper deposit) {
             h(request, deposit);
             if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")) {
                 deposit.Sd(1);

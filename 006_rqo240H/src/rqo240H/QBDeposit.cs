@@ -48,7 +48,7 @@ namespace rqo240H {
         /// Each header input is copied only when w accepts it, so an absent input leaves the
         /// deposit field unset rather than cleared.
         /// </summary>
-        protected internal void h(OperationContext request, lKK deposit) {
+        protected internal void h(OperationContext request, DepositWrapper deposit) {
             string cashBackAccount = request.GetInput("cashbackaccount");
             if (this.IsGiven(cashBackAccount)) {
                 deposit.e(cashBackAccount);
@@ -102,7 +102,7 @@ namespace rqo240H {
         /// <summary>
         /// Builds or edits the deposit's line items from the numbered item inputs.
         /// </summary>
-        private void SetLineItems(OperationContext request, lKK deposit) {
+        private void SetLineItems(OperationContext request, DepositWrapper deposit) {
             string[] existingLineIds = null;
             int itemCount = 0;
             // Line count before any change, used at the end to tell an emptied transaction from
@@ -276,17 +276,17 @@ namespace rqo240H {
                 throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
             }
         }
-        protected internal void T(OperationContext request, lKK deposit) {
+        protected internal void T(OperationContext request, DepositWrapper deposit) {
             OutputDeposit(request, deposit, new SimpleList<string>());
         }
-        protected internal void OutputDeposit(OperationContext request, lKK deposit, SimpleList<string> elements) {
+        protected internal void OutputDeposit(OperationContext request, DepositWrapper deposit, SimpleList<string> elements) {
             OutputDeposit(request, deposit, "", elements);
         }
         /// <summary>
         /// With outputitem=lineitem, one row is written per line item, each repeating the header
         /// fields. Otherwise one row holds the header and all lines numbered.
         /// </summary>
-        protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, SimpleList<string> elements) {
+        protected internal void OutputDeposit(OperationContext request, DepositWrapper deposit, string rowsNext, SimpleList<string> elements) {
             LogResponse(request, null, deposit.HX());
             string outputItem = request.GetInput("outputitem");
             if (TextHelper.IsEmpty(outputItem) || !outputItem.Equals("lineitem")) {
@@ -299,7 +299,7 @@ namespace rqo240H {
                 this.WriteLineItems(request, deposit, true, rowsNext, elements);
             }
         }
-        private void WriteDepositFields(OperationContext request, lKK deposit, SimpleList<string> elements) {
+        private void WriteDepositFields(OperationContext request, DepositWrapper deposit, SimpleList<string> elements) {
             // An empty elements list means all fields. Otherwise only the fields whose return
             // element was requested are written.
             if (elements.Size() == 0 || elements.Contains("CashBackInfoRet")) {
@@ -358,7 +358,7 @@ namespace rqo240H {
         /// In single-row mode outputIndex counts 1, 2, 3 across lines. In row-per-line mode it
         /// stays 0, so every row uses unnumbered columns.
         /// </summary>
-        private void WriteLineItems(OperationContext request, lKK deposit, bool rowPerLineItem, string rowsNext, SimpleList<string> elements) {
+        private void WriteLineItems(OperationContext request, DepositWrapper deposit, bool rowPerLineItem, string rowsNext, SimpleList<string> elements) {
             int outputIndex = 0;
             for (int i = 0; i < deposit.y(); i++) {
                 if (rowPerLineItem) {
@@ -395,7 +395,7 @@ namespace rqo240H {
         /// Writes custom fields after the deposit exists. It reads the record first, then reads it
         /// again after setting values, so the output reflects what was stored.
         /// </summary>
-        protected internal void F(OperationContext request, lKK deposit) {
+        protected internal void F(OperationContext request, DepositWrapper deposit) {
             int count = request.InputCount("customfield_name");
             bool changed = false;
             // Limits the read reply to the ID, edit sequence and custom data needed for the
@@ -423,19 +423,19 @@ namespace rqo240H {
         /// Each Execute method sets the request type on the deposit before the shared call sends
         /// it.
         /// </summary>
-        protected internal void ExecuteAdd(OperationContext request, lKK deposit) {
+        protected internal void ExecuteAdd(OperationContext request, DepositWrapper deposit) {
             deposit.Wl();
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        protected internal void u(OperationContext request, lKK deposit, string id) {
+        protected internal void u(OperationContext request, DepositWrapper deposit, string id) {
             deposit.eU(id);
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        protected internal void C(OperationContext request, lKK deposit) {
+        protected internal void C(OperationContext request, DepositWrapper deposit) {
             deposit.Wu();
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        protected internal void K(OperationContext request, lKK deposit) {
+        protected internal void K(OperationContext request, DepositWrapper deposit) {
             deposit.WG();
             ExchangeSteps.AfterExchange(deposit, request, null);
         }

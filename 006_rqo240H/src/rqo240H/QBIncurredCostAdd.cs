@@ -15,16 +15,16 @@ namespace rqo240H
         /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
         /// ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class lqq : lqF, QbxmlSessionEvents, TransportEvents, IDisposable
+        internal class BillWrapperBase : lqF, QbxmlSessionEvents, TransportEvents, IDisposable
         {
-            public lqq() : this(null) {}
+            public BillWrapperBase() : this(null) {}
 
-            public lqq(BMo pluginif) : this(pluginif, null) {}
+            public BillWrapperBase(BMo pluginif) : this(pluginif, null) {}
 
             private Bill byzvobj = null;
             private BMo plugin = null; 
 
-            public lqq(BMo pluginif, Object parent)
+            public BillWrapperBase(BMo pluginif, Object parent)
 			{
 				plugin = pluginif;
 				try {
@@ -998,15 +998,15 @@ namespace rqo240H
 			
         }      
 
-        internal class lqM : lqq, ComponentWrapper
+        internal class BillWrapper : BillWrapperBase, ComponentWrapper
         {
-            public lqM() : base() {}
+            public BillWrapper() : base() {}
 
             /// <summary>
             /// This constructor passes the new instance to OperationBase.ApplyConnectionSettings together with the handle map, in
             /// the same way as the vendor-credit subclass.
             /// </summary>
-            public lqM(OperationContext handlemap) : base()
+            public BillWrapper(OperationContext handlemap) : base()
             {
                 OperationBase.ApplyConnectionSettings(handlemap,this);
             }

@@ -10,7 +10,7 @@ namespace rqo240H
 	/// qbReportGeneralDetail that laF (CreateReportSchema) and rqo150S/DDu (quickbooksadoDesktopExecuteReport) call by
 	/// name. Not in the tree; written from those callers: the inputs laF sends (reporttype, ReportPeriod, the account,
 	/// entity, item, class, transaction type and modified date filters, DetailLevel, PostingStatus, ReportAsOf and the
-	/// family's own inputs) become the family's …ReportQueryRq, sent through the query component (Goo over QbxmlQuery, whose
+	/// family's own inputs) become the family's …ReportQueryRq, sent through the query component (QbxmlQueryWrapper over QbxmlQuery, whose
 	/// document types name the report queries); each title row of the ReportRet answered (ColDesc/ColTitle) and each row
 	/// of its ReportData is one row: rowtype (TitleData, then Text, Data, Subtotal or Total), column_value (one value a
 	/// column) and, when includedatatypes is true, datatype (the ColDesc dataType of each column).
@@ -33,7 +33,7 @@ namespace rqo240H
 
 		public void Run(OperationContext context)
 		{
-			Goo component = new Goo(context);
+			QbxmlQueryWrapper component = new QbxmlQueryWrapper(context);
 			try
 			{
 				component.M(SearchExecutorBase.h("OtherTransaction"));

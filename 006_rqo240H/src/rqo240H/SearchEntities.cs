@@ -12,7 +12,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			Goo component = new Goo(context);
+			QbxmlQueryWrapper component = new QbxmlQueryWrapper(context);
 			try
 			{
 				component.Sk("WarningCodes=500");

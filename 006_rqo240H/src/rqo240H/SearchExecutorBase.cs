@@ -32,7 +32,7 @@ namespace rqo240H
 			context.EndRow();
 		}
 
-		public static void SetNameFilter(OperationContext context, lZZ component)
+		public static void SetNameFilter(OperationContext context, QbxmlQueryWrapperBase component)
 		{
 			string value = context.GetInput("name");
 			string value2 = context.GetInput("namematch");
@@ -244,7 +244,7 @@ namespace rqo240H
 			return -1;
 		}
 
-		public static void SetSearchFilters(OperationContext context, lZZ component)
+		public static void SetSearchFilters(OperationContext context, QbxmlQueryWrapperBase component)
 		{
 			bool flag = TextHelper.IsEmpty(context.GetInput("includelineitems"));
 			if (!flag)

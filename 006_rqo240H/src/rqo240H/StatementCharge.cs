@@ -16,7 +16,7 @@ namespace rqo240H {
 			/// Sets the request fields from the stored procedure parameters.
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="rq"> Used for building the request.</param>
-		protected internal void V(OperationContext Arguments, GGW rq) {
+		protected internal void V(OperationContext Arguments, ChargeWrapper rq) {
 
 			// An argument that is absent (null) leaves its request field untouched. An empty
 			// string is still passed on.
@@ -106,7 +106,7 @@ namespace rqo240H {
 		
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> Used for building the request.</param>
-		protected internal void b(OperationContext Arguments, GGW rq) {
+		protected internal void b(OperationContext Arguments, ChargeWrapper rq) {
 			int count = Arguments.InputCount("customfield_name");
 			
 			bool AddOrUp = false;
@@ -144,7 +144,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
-		protected internal void p(OperationContext Arguments, GGW rq) {
+		protected internal void p(OperationContext Arguments, ChargeWrapper rq) {
 			// An empty selection list means every field is written.
 			this.GetFields(Arguments, rq, new SimpleList<string>());
 		}
@@ -153,7 +153,7 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(OperationContext Arguments, GGW rq, SimpleList<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, ChargeWrapper rq, SimpleList<string> fieldsToRetrieve) {
 			this.GetFields(Arguments, rq, "", fieldsToRetrieve);
 		}
 		
@@ -161,7 +161,7 @@ namespace rqo240H {
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="nextRequest">The value returned as the next rows request.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(OperationContext Arguments, GGW rq, string nextRequest, SimpleList<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, ChargeWrapper rq, string nextRequest, SimpleList<string> fieldsToRetrieve) {
 			try {
 				WriteFields(Arguments, rq, fieldsToRetrieve);
 
@@ -178,7 +178,7 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rs"> The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
-		protected internal void WriteFields(OperationContext Arguments, GGW rs, SimpleList<string> fieldsToRetrieve) {
+		protected internal void WriteFields(OperationContext Arguments, ChargeWrapper rs, SimpleList<string> fieldsToRetrieve) {
 			int fieldCount = fieldsToRetrieve.Size();
 
 			LogResponse(Arguments, null, rs.HX());
@@ -301,7 +301,7 @@ namespace rqo240H {
 		#endregion
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void SendRequest(OperationContext Arguments, GGW rq) {
+		protected internal void SendRequest(OperationContext Arguments, ChargeWrapper rq) {
 			// Each send helper first prepares the request for its own kind of call and then hands
 			// it to ExchangeSteps.AfterExchange: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
 			// and Wx for the update (M).
@@ -312,21 +312,21 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		/// <param name="txnId"> The transaction identifier.</param>
-		protected internal void i(OperationContext Arguments, GGW rq, string txnId) {
+		protected internal void i(OperationContext Arguments, ChargeWrapper rq, string txnId) {
 			rq.Rp(txnId);
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void l(OperationContext Arguments, GGW rq) {
+		protected internal void l(OperationContext Arguments, ChargeWrapper rq) {
 			rq.Wy();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 				 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void M(OperationContext Arguments, GGW rq) {
+		protected internal void M(OperationContext Arguments, ChargeWrapper rq) {
 			rq.Wx();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
@@ -346,7 +346,7 @@ namespace rqo240H {
 		public void Run(OperationContext Arguments) {
 			// The request is built outside the try block, so a failure while building it is not
 			// wrapped in iG.
-			GGW rq = new GGW(Arguments);
+			ChargeWrapper rq = new ChargeWrapper(Arguments);
 				try {
 					this.InternalExecute(Arguments, rq);
 				}
@@ -363,7 +363,7 @@ namespace rqo240H {
 
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="requestProcessor"> The statement charge request.</param>
-			private void InternalExecute(OperationContext Arguments, GGW requestProcessor) {
+			private void InternalExecute(OperationContext Arguments, ChargeWrapper requestProcessor) {
 
 				string customerName = Arguments.GetInput("customername");
 				string customerId   = Arguments.GetInput("customerid");

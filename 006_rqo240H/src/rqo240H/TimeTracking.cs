@@ -6,7 +6,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> Used for building the request.</param>
-		protected internal void T(OperationContext Arguments, GGu rq) {
+		protected internal void T(OperationContext Arguments, TimeTrackingWrapper rq) {
 			// The status is matched after ToLower, so case does not matter. Each bs-prefixed
 			// spelling maps to the same code as its plain form: empty 0, billable 1, notbillable
 			// 2, hasbeenbilled 3. An empty value sets no status at all.
@@ -103,7 +103,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> Used for building the request.</param>
-		protected internal void p(OperationContext Arguments, GGu rq) {
+		protected internal void p(OperationContext Arguments, TimeTrackingWrapper rq) {
 			int count = Arguments.InputCount("customfield_name");
 			bool AddOrUp = false;
 			
@@ -136,7 +136,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
-		protected internal void C(OperationContext Arguments, GGu rq) {
+		protected internal void C(OperationContext Arguments, TimeTrackingWrapper rq) {
 			// An empty selection list means every field is written.
 			this.WriteFields(Arguments, rq, new SimpleList<string>());
 		}
@@ -144,7 +144,7 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rs"> The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
-		protected internal void WriteFields(OperationContext Arguments, GGu rs, SimpleList<string> fieldsToRetrieve) {
+		protected internal void WriteFields(OperationContext Arguments, TimeTrackingWrapper rs, SimpleList<string> fieldsToRetrieve) {
 			int fieldCount = fieldsToRetrieve.Size();
 			LogResponse(Arguments, null, rs.HX());
 
@@ -243,7 +243,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void SendRequest(OperationContext Arguments, GGu rq) {
+		protected internal void SendRequest(OperationContext Arguments, TimeTrackingWrapper rq) {
 			// The send helpers each prepare the request for their own kind of call before ExchangeSteps.AfterExchange:
 			// gg for the main send, M with the transaction id for custom fields, and gS and gc for
 			// the secondary and tertiary requests.
@@ -254,21 +254,21 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		/// <param name="txnId"> The transaction identifier.</param>
-		protected internal void A(OperationContext Arguments, GGu rq, string txnId) {
+		protected internal void A(OperationContext Arguments, TimeTrackingWrapper rq, string txnId) {
 			rq.M(txnId);
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void D(OperationContext Arguments, GGu rq) {
+		protected internal void D(OperationContext Arguments, TimeTrackingWrapper rq) {
 			rq.gS();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void h(OperationContext Arguments, GGu rq) {
+		protected internal void h(OperationContext Arguments, TimeTrackingWrapper rq) {
 			rq.gc();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
@@ -291,7 +291,7 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		public void Run(OperationContext Arguments) {
 
-			GGu rq = new GGu(Arguments);
+			TimeTrackingWrapper rq = new TimeTrackingWrapper(Arguments);
 
 			try {
 				this.InternalExecute(Arguments, rq);
@@ -315,7 +315,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="requestProcessor"> The time tracking request.</param>
-		private void InternalExecute(OperationContext Arguments, GGu requestProcessor) {
+		private void InternalExecute(OperationContext Arguments, TimeTrackingWrapper requestProcessor) {
 			// All fields, including the billable status check that may throw, are set before batch
 			// mode is flagged and before anything is sent.
 			this.T(Arguments, requestProcessor);

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// The Vendor list entity (qbXML VendorAdd/VendorMod/VendorQuery, ListDel): the fields the vendor wrapper GuV reads
+	/// The Vendor list entity (qbXML VendorAdd/VendorMod/VendorQuery, ListDel): the fields the vendor wrapper VendorWrapperBase reads
 	/// and writes, in qbXML order (name, active flag, company and person, address, phones, e-mail, contacts, name on
 	/// check, account number, notes, vendor type and terms, credit limit, tax id, 1099 flag, balance).
 	/// </summary>

@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-	/// <summary>The events the vendor wrapper (GuV) takes from its entity (see QbxmlSessionEvents).</summary>
+	/// <summary>The events the vendor wrapper (VendorWrapperBase) takes from its entity (see QbxmlSessionEvents).</summary>
 	internal interface VendorEvents : QbxmlSessionEvents
 	{
 	}

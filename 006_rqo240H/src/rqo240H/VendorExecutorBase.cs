@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class VendorExecutorBase : OperationBase {
 
-		protected internal void Q(OperationContext request, Gui vendor) {
+		protected internal void Q(OperationContext request, VendorWrapper vendor) {
 			if (request.GetInput("name") != null) {
 				vendor.i(request.GetInput("name"));
 			}
@@ -34,22 +34,22 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void O(OperationContext request, Gui vendor) {
+		protected internal void O(OperationContext request, VendorWrapper vendor) {
 			vendor.HM();
 			ExchangeSteps.AfterExchange(vendor, request, null);
 		}
 
-		protected internal void e(OperationContext request, Gui vendor) {
+		protected internal void e(OperationContext request, VendorWrapper vendor) {
 			vendor.Hb();
 			ExchangeSteps.AfterExchange(vendor, request, null);
 		}
 
-		protected internal void w(OperationContext request, Gui vendor) {
+		protected internal void w(OperationContext request, VendorWrapper vendor) {
 			WriteCustomFields(request, vendor.HX());
 		}
 
 		/// <summary>Writes the vendor QuickBooks returned; one it answered with no match (no ID) writes no row.</summary>
-		protected internal void y(OperationContext request, Gui vendor) {
+		protected internal void y(OperationContext request, VendorWrapper vendor) {
 			if (TextHelper.IsEmpty(vendor.Hx())) return;
 			i(request, vendor, new SimpleList<string>());
 		}
@@ -58,7 +58,7 @@ namespace rqo240H {
 		/// Writes the vendor as one row; an empty column list writes every column, else only those named (by their
 		/// qbXML names).
 		/// </summary>
-		protected internal void i(OperationContext request, Gui vendor, SimpleList<string> columns) {
+		protected internal void i(OperationContext request, VendorWrapper vendor, SimpleList<string> columns) {
 			bool all = columns.Size() == 0;
 			if (all || columns.Contains("ListID")) {
 				request.SetValue("id", vendor.Hx());

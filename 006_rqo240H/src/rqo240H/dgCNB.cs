@@ -1,16 +1,16 @@
 using System;
 
 namespace rqo240H {
-	internal class Gol : PriceLevelEvents, QbxmlSessionEvents, TransportEvents, IDisposable {
+	internal class PriceLevelWrapperBase : PriceLevelEvents, QbxmlSessionEvents, TransportEvents, IDisposable {
 	
-		public Gol() : this(null) {
+		public PriceLevelWrapperBase() : this(null) {
 		}
-		public Gol(BKh listener) : this(listener, null) {
+		public PriceLevelWrapperBase(BKh listener) : this(listener, null) {
 		}
 
 		private PriceLevel client = null;
 		private BKh events = null;
-		public Gol(BKh listener, Object owner) {
+		public PriceLevelWrapperBase(BKh listener, Object owner) {
 			events = listener;
 
 			try {
@@ -264,12 +264,12 @@ namespace rqo240H {
 	/// <summary>
 	///   Connection Class
 	/// </summary>
-	internal class GoG : Gol, ComponentWrapper {
+	internal class PriceLevelWrapper : PriceLevelWrapperBase, ComponentWrapper {
 
-		public GoG() {
+		public PriceLevelWrapper() {
 		}
 
-		public GoG(OperationContext settings) {
+		public PriceLevelWrapper(OperationContext settings) {
 			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 

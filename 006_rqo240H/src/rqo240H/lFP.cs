@@ -19,7 +19,7 @@ namespace rqo240H
 
     public void Run(OperationContext row)
     {
-      GoG priceLevel = new GoG(row);
+      PriceLevelWrapper priceLevel = new PriceLevelWrapper(row);
       try
       {
         this.e(row, priceLevel);
@@ -40,7 +40,7 @@ namespace rqo240H
     /// A name is required. Header fields are filled before items, and the batch flag is set before
     /// any request is built.
     /// </summary>
-    private void e(OperationContext row, GoG priceLevel)
+    private void e(OperationContext row, PriceLevelWrapper priceLevel)
     {
       string text;
       if (TextHelper.IsEmpty(row.GetInput("name")))

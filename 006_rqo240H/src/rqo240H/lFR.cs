@@ -12,7 +12,7 @@ namespace rqo240H
         /// <param name="c">The request needs to be sent to quickbook server and response needs to be captured.</param>
         public void Run(OperationContext c)
         {
-            lPo requestinfo = new lPo(c);
+            EmployeeWrapper requestinfo = new EmployeeWrapper(c);
             try
             {
                 GenerateAddRequest(c, requestinfo);
@@ -39,7 +39,7 @@ namespace rqo240H
 
         #endregion
 
-        private void GenerateAddRequest(OperationContext request, lPo requestinfo)
+        private void GenerateAddRequest(OperationContext request, EmployeeWrapper requestinfo)
         {
             bool hasErrors;
             string innerStr;

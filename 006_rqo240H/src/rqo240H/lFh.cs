@@ -12,7 +12,7 @@ namespace rqo240H {
     /// <param name="pi">a reference to the row pipeline instance. </param>
     public void Run(OperationContext pi)
     {
-        lPl oRows = new lPl(pi);
+        EstimateWrapper oRows = new EstimateWrapper(pi);
         try
         {
             this.V(pi, oRows);
@@ -35,7 +35,7 @@ namespace rqo240H {
     /// <param name="pi">a pointer to row pipeline instance</param>
     /// <param name="oRows">Request instance where the values needs to
     /// bet set</param>
-    private void V(OperationContext pi, lPl oRows)
+    private void V(OperationContext pi, EstimateWrapper oRows)
     {
       CustomerWrapper customerQuery = new CustomerWrapper(pi);
       string name = pi.GetInput("customername");

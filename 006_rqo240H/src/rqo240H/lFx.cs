@@ -18,7 +18,7 @@ namespace rqo240H
         /// <param name="pi">a reference to the row pipeline instance. </param>
         public void Run(OperationContext pi)
         {
-          lqD oRows = new lqD(pi);
+          InventoryAdjustmentWrapper oRows = new InventoryAdjustmentWrapper(pi);
           try
           {
               this.u(pi, oRows);
@@ -41,7 +41,7 @@ namespace rqo240H
         /// <param name="pi">a pointer to row pipeline instance</param>
         /// <param name="oRows">Request instance where the values needs to
         /// bet set</param>
-        private void u(OperationContext pi, lqD oRows)
+        private void u(OperationContext pi, InventoryAdjustmentWrapper oRows)
         {
           AccountWrapper accountQuery = new AccountWrapper(pi);
           string name = pi.GetInput("account");

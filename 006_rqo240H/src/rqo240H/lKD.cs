@@ -7,7 +7,7 @@ namespace rqo240H {
         /// see that one type.
         /// </summary>
         public void Run(OperationContext request) {
-            GGW operation = new GGW(request);
+            ChargeWrapper operation = new ChargeWrapper(request);
             try {
                 this.DeleteRecord(request, operation);
             } catch (Exception ex) {
@@ -22,7 +22,7 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(OperationContext request, GGW operation) {
+        private void DeleteRecord(OperationContext request, ChargeWrapper operation) {
             string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
             bool hasId = !TextHelper.IsEmpty(id);

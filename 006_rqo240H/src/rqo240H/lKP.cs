@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-	/// <summary>The events the employee wrapper (lKZ) takes from its entity (see QbxmlSessionEvents).</summary>
+	/// <summary>The events the employee wrapper (EmployeeWrapperBase) takes from its entity (see QbxmlSessionEvents).</summary>
 	internal interface lKP : QbxmlSessionEvents
 	{
 	}

@@ -7,7 +7,7 @@ namespace rqo240H {
         /// see that one type.
         /// </summary>
         public void Run(OperationContext request) {
-            GGu operation = new GGu(request);
+            TimeTrackingWrapper operation = new TimeTrackingWrapper(request);
             try {
                 this.DeleteRecord(request, operation);
             } catch (Exception ex) {
@@ -22,7 +22,7 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(OperationContext request, GGu operation) {
+        private void DeleteRecord(OperationContext request, TimeTrackingWrapper operation) {
             string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
             bool hasId = !TextHelper.IsEmpty(id);

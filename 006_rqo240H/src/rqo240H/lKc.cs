@@ -7,7 +7,7 @@ namespace rqo240H {
         /// see that one type.
         /// </summary>
         public void Run(OperationContext request) {
-            lZK operation = new lZK(request);
+            JournalEntryWrapper operation = new JournalEntryWrapper(request);
             try {
                 DeleteRecord(request, operation);
             } catch (Exception ex) {
@@ -22,7 +22,7 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(OperationContext request, lZK operation) {
+        private void DeleteRecord(OperationContext request, JournalEntryWrapper operation) {
             string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
             bool hasId = !TextHelper.IsEmpty(id);

@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-	/// <summary>The events a deposit wrapper (lKM) takes from its entity (see QbxmlSessionEvents).</summary>
+	/// <summary>The events a deposit wrapper (DepositWrapperBase) takes from its entity (see QbxmlSessionEvents).</summary>
 	internal interface lKq : QbxmlSessionEvents
 	{
 	}

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         public void Run(OperationContext request)
         {
-            lqM client = new lqM(request);
+            BillWrapper client = new BillWrapper(request);
             client.Sk("WarningCodes=500");
             client.Mi(true);
             Retrieve(request, client);
@@ -18,7 +18,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(OperationContext request, lqM client)
+        private void Retrieve(OperationContext request, BillWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);

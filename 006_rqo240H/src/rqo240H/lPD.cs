@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lKK component = new lKK(context);
+			DepositWrapper component = new DepositWrapper(context);
 			component.Sk("WarningCodes=500");
 			this.RunQuery(context, component);
 		}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lKK component)
+		private void RunQuery(OperationContext context, DepositWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);

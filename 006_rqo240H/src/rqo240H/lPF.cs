@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lqD component = new lqD(context);
+			InventoryAdjustmentWrapper component = new InventoryAdjustmentWrapper(context);
 			component.Sk("WarningCodes=500");
 			this.RunQuery(context, component);
 		}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lqD component)
+		private void RunQuery(OperationContext context, InventoryAdjustmentWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);

@@ -6,7 +6,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lMR company = new lMR(context);
+			CompanyWrapper company = new CompanyWrapper(context);
 			company.Sk("WarningCodes=500");
 			string serverCert = context.GetInput("SSLServerCert");
 			bool noCert = TextHelper.IsEmpty(serverCert);
@@ -17,7 +17,7 @@ namespace rqo240H
 			this.RunQuery(context, company);
 		}
 
-		private void RunQuery(OperationContext context, lMR company)
+		private void RunQuery(OperationContext context, CompanyWrapper company)
 		{
 			LogRequest(context, "CompanyQuery", null);
 			try

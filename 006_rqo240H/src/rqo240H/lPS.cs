@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lPl component = new lPl(context);
+			EstimateWrapper component = new EstimateWrapper(context);
 			component.Sk("WarningCodes=500");
 			component.Sk("IncludeLinkedTxns=True");
 			this.RunQuery(context, component);
@@ -19,7 +19,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lPl component)
+		private void RunQuery(OperationContext context, EstimateWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);

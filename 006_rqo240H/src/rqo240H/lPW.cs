@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-	/// <summary>The events the estimate wrapper (lPj) takes from its entity Estimate (see QbxmlSessionEvents).</summary>
+	/// <summary>The events the estimate wrapper (EstimateWrapperBase) takes from its entity Estimate (see QbxmlSessionEvents).</summary>
 	internal interface lPW : QbxmlSessionEvents
 	{
 	}

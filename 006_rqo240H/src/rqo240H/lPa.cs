@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lPo component = new lPo(context);
+			EmployeeWrapper component = new EmployeeWrapper(context);
 			component.Sk("WarningCodes=500");
 			RunQuery(context, component);
 		}
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lPo component)
+		private void RunQuery(OperationContext context, EmployeeWrapper component)
 		{
 			string value = context.GetInput("id");
 			string value2 = context.GetInput("name");

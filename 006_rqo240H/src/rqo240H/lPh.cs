@@ -8,7 +8,7 @@ namespace rqo240H
 		public void Run(OperationContext context)
 		{
 			Exception ex = null;
-			Goo component = new Goo(context);
+			QbxmlQueryWrapper component = new QbxmlQueryWrapper(context);
 			component.Sk("WarningCodes=500");
 			try
 			{

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         public void Run(OperationContext request)
         {
-            lMu client = new lMu(request);
+            CheckWrapper client = new CheckWrapper(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
@@ -17,7 +17,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(OperationContext request, lMu client)
+        private void Retrieve(OperationContext request, CheckWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);

@@ -6,7 +6,7 @@ namespace rqo240H {
 
 		public void Run(OperationContext idTable) {
 
-			lqM icRequest = new lqM(idTable);
+			BillWrapper icRequest = new BillWrapper(idTable);
 
 
 			try {
@@ -28,7 +28,7 @@ namespace rqo240H {
 		#endregion
 
 
-		private void AddBill(OperationContext idTable, lqM icRequest) {
+		private void AddBill(OperationContext idTable, BillWrapper icRequest) {
 
 			base.F(idTable, icRequest);
 			string aReturn;

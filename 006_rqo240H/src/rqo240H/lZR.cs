@@ -15,7 +15,7 @@ internal class lZR: VendorExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      Gui request = new Gui(query);
+      VendorWrapper request = new VendorWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZR: VendorExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, Gui request)
+   private void ExecuteRead(OperationContext query, VendorWrapper request)
    {
       //Get the query parameters from the connector specification
 

@@ -15,7 +15,7 @@ internal class lZV: StatementChargeExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      GGW request = new GGW(query);
+      ChargeWrapper request = new ChargeWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZV: StatementChargeExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GGW request)
+   private void ExecuteRead(OperationContext query, ChargeWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

@@ -15,7 +15,7 @@ internal class lZW: JournalEntryExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      lZK request = new lZK(query);
+      JournalEntryWrapper request = new JournalEntryWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZW: JournalEntryExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, lZK request)
+   private void ExecuteRead(OperationContext query, JournalEntryWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

@@ -16,7 +16,7 @@ internal class lZi: TimeTrackingExecutorBase, Operation
    public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
-      GGu request = new GGu(query);
+      TimeTrackingWrapper request = new TimeTrackingWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -40,7 +40,7 @@ internal class lZi: TimeTrackingExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GGu request)
+   private void ExecuteRead(OperationContext query, TimeTrackingWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

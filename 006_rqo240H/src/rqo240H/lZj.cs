@@ -15,7 +15,7 @@ internal class lZj: PriceLevelExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      GoG request = new GoG(query);
+      PriceLevelWrapper request = new PriceLevelWrapper(query);
       request.Sk("WarningCodes=500");
       this.ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZj: PriceLevelExecutorBase, Operation
 /// </summary>
 ///	<param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GoG request)
+   private void ExecuteRead(OperationContext query, PriceLevelWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

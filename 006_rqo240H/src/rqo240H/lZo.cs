@@ -15,7 +15,7 @@ internal class lZo: ItemReceiptExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      lZF request = new lZF(query);
+      ItemReceiptWrapper request = new ItemReceiptWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set on the request before the read, so the read uses it.
       request.p(true);
@@ -41,7 +41,7 @@ internal class lZo: ItemReceiptExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, lZF request)
+   private void ExecuteRead(OperationContext query, ItemReceiptWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

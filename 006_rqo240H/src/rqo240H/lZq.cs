@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-	/// <summary>The events a journal entry wrapper (lZM) takes from its entity (see QbxmlSessionEvents).</summary>
+	/// <summary>The events a journal entry wrapper (JournalEntryWrapperBase) takes from its entity (see QbxmlSessionEvents).</summary>
 	internal interface lZq : QbxmlSessionEvents
 	{
 	}

@@ -11,7 +11,7 @@ namespace rqo240H
 		#region QBObjectSchemaHelpers impl
 		public void Run(OperationContext c) 
 		{
-			lZF requestObject = new lZF(c);
+			ItemReceiptWrapper requestObject = new ItemReceiptWrapper(c);
 			try
 			{
 				request(c,requestObject);
@@ -32,7 +32,7 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBItemReceiptAddObject	class contains request data.
-		private void request(OperationContext paramExecuteInfo,lZF paramObject)
+		private void request(OperationContext paramExecuteInfo,ItemReceiptWrapper paramObject)
 		{
             base.M(paramExecuteInfo, paramObject);
 			bool isLogMode;

@@ -11,7 +11,7 @@ namespace rqo240H
 		#region QBObjectSchemaHelpers impl
 		public void Run(OperationContext c) 
 		{
-			lZK requestObject = new lZK(c);
+			JournalEntryWrapper requestObject = new JournalEntryWrapper(c);
 			try
 			{
 				request(c,requestObject);
@@ -32,7 +32,7 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBJournalEntryAddObject	class contains request data.
-		private void request(OperationContext paramExecuteInfo,lZK paramObject)
+		private void request(OperationContext paramExecuteInfo,JournalEntryWrapper paramObject)
 		{
 			// the order of following call is very important.
 			F(paramExecuteInfo, paramObject);

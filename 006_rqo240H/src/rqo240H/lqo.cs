@@ -25,7 +25,7 @@ namespace rqo240H {
 
         private void Q(OperationContext c, PurchaseOrderWrapper t) {
             // Setup the base message.
-            Gui p = new Gui(c);
+            VendorWrapper p = new VendorWrapper(c);
             string name = c.GetInput("vendorname");
             System.String id = c.GetInput("vendorid");
             // At least one of vendor name or vendor id must be supplied. When both are given, the

@@ -4,7 +4,7 @@ using rqo240H;
 namespace EvdeFen.ODBCm.QB
 {
 	/// <summary>
-	/// The readable Vendor wrapper (entity Vendor, as GuV's) bound to an operation context, in the form of the other wrappers (CustomerWrapper):
+	/// The readable Vendor wrapper (entity Vendor, as VendorWrapperBase's) bound to an operation context, in the form of the other wrappers (CustomerWrapper):
 	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); ComponentException becomes ComponentWrapperException.
 	/// CreateVendorAddRq/ModRq/QueryRq send; SetDataExtValue keeps custom field values until VendorDefs334.UpdateDataExt.
 	/// </summary>

@@ -11,17 +11,17 @@ namespace rqo240H
   /// Engine ComponentException errors from writes and actions are rethrown as ComponentWrapperException, and engine callbacks are
   /// forwarded to an optional BMc listener.
   /// </summary>
-  internal class lMG:lMl,QbxmlSessionEvents,TransportEvents,System.IDisposable 
+  internal class CheckWrapperBase:lMl,QbxmlSessionEvents,TransportEvents,System.IDisposable 
   {
 
 		/// <summary>
 		/// With no listener, every callback below becomes a no-op.
 		/// </summary>
-		public lMG():this(null)
+		public CheckWrapperBase():this(null)
 		{
 		}
 
-		public lMG(BMc listener):
+		public CheckWrapperBase(BMc listener):
 			this(listener, null)
 		{
 		}
@@ -33,7 +33,7 @@ namespace rqo240H
 		/// A null owner is replaced by this instance, so the engine always receives a non-null
 		/// owner.
 		/// </summary>
-		public lMG(BMc listener, object owner)
+		public CheckWrapperBase(BMc listener, object owner)
 		{
 			eventListener = listener;
 			// A ComponentException raised while building or resetting the component is caught and not rethrown,

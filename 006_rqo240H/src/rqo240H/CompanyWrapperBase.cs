@@ -7,16 +7,16 @@ using System.Runtime;
 namespace rqo240H
 {
   /// <summary>
-  /// Counterpart of lMG over a Company component and a BMy listener. Most values are read-only here;
+  /// Counterpart of CheckWrapperBase over a Company component and a BMy listener. Most values are read-only here;
   /// only a few settings can be written, and ComponentException from writes and actions becomes ComponentWrapperException.
   /// </summary>
-  internal class lMi : lMV, QbxmlSessionEvents, TransportEvents, System.IDisposable 
+  internal class CompanyWrapperBase : lMV, QbxmlSessionEvents, TransportEvents, System.IDisposable 
   {
-		public lMi():this(null)
+		public CompanyWrapperBase():this(null)
 		{
 		}
 
-		public lMi(BMy listener):
+		public CompanyWrapperBase(BMy listener):
 			this(listener, null)
 		{
 		}
@@ -24,7 +24,7 @@ namespace rqo240H
 		private Company component = null;
 
         private BMy eventListener = null;
-		public lMi(BMy listener, object owner)
+		public CompanyWrapperBase(BMy listener, object owner)
 		{
 			eventListener = listener;
 			try

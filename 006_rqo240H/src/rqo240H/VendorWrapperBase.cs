@@ -1,17 +1,17 @@
 using System;
 namespace rqo240H
 {
-    class GuV : VendorEvents, QbxmlSessionEvents, TransportEvents, IDisposable
+    class VendorWrapperBase : VendorEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
 
         #region Function Constructors
 
-        public GuV()
+        public VendorWrapperBase()
             : this(null)
         {
         }
 
-        public GuV(BPV outFunc)
+        public VendorWrapperBase(BPV outFunc)
             : this(outFunc, null) 
         {
         }
@@ -19,7 +19,7 @@ namespace rqo240H
         private Vendor inner = null;
         private BPV owner = null;
 
-        public GuV(BPV outFunc, object outerObject)
+        public VendorWrapperBase(BPV outFunc, object outerObject)
         {
             owner = outFunc;
             try

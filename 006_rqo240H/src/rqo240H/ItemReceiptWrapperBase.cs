@@ -8,7 +8,7 @@ namespace rqo240H
     /// listener. Every member except Dispose dereferences component, so each one needs a live
     /// component.
     /// </summary>
-    internal class lZS : lZa, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class ItemReceiptWrapperBase : lZa, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private ItemReceipt component;
         private BKl events;
@@ -16,11 +16,11 @@ namespace rqo240H
         /// Chains to the full constructor with no listener and no owner, so this wrapper becomes
         /// the component's owner.
         /// </summary>
-        public lZS() : this(null)
+        public ItemReceiptWrapperBase() : this(null)
         {
         }
 
-        public lZS(BKl events) : this(events, null)
+        public ItemReceiptWrapperBase(BKl events) : this(events, null)
         {
         }
 
@@ -28,7 +28,7 @@ namespace rqo240H
         /// events may be null, and then every callback method below does nothing. A null owner
         /// makes this wrapper the owner passed to ItemReceipt.
         /// </summary>
-        public lZS(BKl events, object owner)
+        public ItemReceiptWrapperBase(BKl events, object owner)
         {
             this.component = null;
             this.events = null;

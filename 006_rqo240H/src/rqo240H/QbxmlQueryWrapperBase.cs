@@ -7,15 +7,15 @@ namespace rqo240H
     /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional BKR listener as the sibling
     /// wrappers.
     /// </summary>
-    internal class lZZ : lZP, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class QbxmlQueryWrapperBase : lZP, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private QbxmlQuery component;
         private BKR events;
-        public lZZ() : this(null)
+        public QbxmlQueryWrapperBase() : this(null)
         {
         }
 
-        public lZZ(BKR events) : this(events, null)
+        public QbxmlQueryWrapperBase(BKR events) : this(events, null)
         {
         }
 
@@ -23,7 +23,7 @@ namespace rqo240H
         /// The listener may be null. A ComponentException during setup is swallowed. If QbxmlQuery's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
-        public lZZ(BKR events, object owner)
+        public QbxmlQueryWrapperBase(BKR events, object owner)
         {
             this.component = null;
             this.events = null;

@@ -6,16 +6,16 @@ namespace rqo240H
         /// This type wraps the request object and exposes its fields and its line-item rows. Each
         /// setter rethrows ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class lqe : lqn, QbxmlSessionEvents, TransportEvents, IDisposable
+        internal class InventoryAdjustmentWrapperBase : lqn, QbxmlSessionEvents, TransportEvents, IDisposable
         {
-            public lqe() : this(null) {}
+            public InventoryAdjustmentWrapperBase() : this(null) {}
 
-            public lqe(BqP pluginif) : this(pluginif, null) {}
+            public InventoryAdjustmentWrapperBase(BqP pluginif) : this(pluginif, null) {}
 
             private InventoryAdjustment bodvobj = null;
             private BqP plugin = null; 
 
-            public lqe(BqP pluginif, Object parent)
+            public InventoryAdjustmentWrapperBase(BqP pluginif, Object parent)
 			{
 				plugin = pluginif;
 				try {
@@ -448,14 +448,14 @@ namespace rqo240H
 			
         }      
 
-        internal class lqD : lqe, ComponentWrapper
+        internal class InventoryAdjustmentWrapper : InventoryAdjustmentWrapperBase, ComponentWrapper
         {
-            public lqD() : base() {}
+            public InventoryAdjustmentWrapper() : base() {}
 
             /// <summary>
             /// This constructor passes the new instance to OperationBase.ApplyConnectionSettings together with the handle map.
             /// </summary>
-            public lqD(OperationContext handlemap) : base()
+            public InventoryAdjustmentWrapper(OperationContext handlemap) : base()
             {
                 OperationBase.ApplyConnectionSettings(handlemap,this);
             }

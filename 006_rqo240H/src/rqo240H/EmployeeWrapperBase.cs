@@ -2,20 +2,20 @@ using System;
 
 namespace rqo240H
 {
-    internal class lKZ : lKP, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class EmployeeWrapperBase : lKP, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        public lKZ() : this(null)
+        public EmployeeWrapperBase() : this(null)
         {
         }
 
-        public lKZ(BMq owner) : this(owner, null)
+        public EmployeeWrapperBase(BMq owner) : this(owner, null)
         {
         }
 
         private Employee component = null;
         private BMq listener = null;
 
-        public lKZ(BMq owner, object source)
+        public EmployeeWrapperBase(BMq owner, object source)
         {
             this.listener = owner;
             try
@@ -897,13 +897,13 @@ namespace rqo240H
         }
     }
 
-    internal class lPo : lKZ, ComponentWrapper
+    internal class EmployeeWrapper : EmployeeWrapperBase, ComponentWrapper
     {
-        public lPo() : base()
+        public EmployeeWrapper() : base()
         {
         }
 
-        public lPo(OperationContext request)
+        public EmployeeWrapper(OperationContext request)
         {
             OperationBase.ApplyConnectionSettings(request, this);
         }

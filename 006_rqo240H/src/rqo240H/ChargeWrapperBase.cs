@@ -4,7 +4,7 @@ using System.Data.SqlTypes;
 using System.Windows.Forms;
 
 namespace rqo240H {
-  internal class GGo:ChargeEvents, QbxmlSessionEvents, TransportEvents, System.IDisposable {
+  internal class ChargeWrapperBase:ChargeEvents, QbxmlSessionEvents, TransportEvents, System.IDisposable {
   public virtual void OnLog(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
@@ -40,15 +40,15 @@ namespace rqo240H {
     }
   }
 
-  public GGo():this(null) {
+  public ChargeWrapperBase():this(null) {
   }
 
   private Charge component=null ;
   private BPG listener=null ;
-  public GGo(BPG eventListener):this(eventListener,null) {
+  public ChargeWrapperBase(BPG eventListener):this(eventListener,null) {
   }
 
-  public GGo(BPG eventListener,object owner) {
+  public ChargeWrapperBase(BPG eventListener,object owner) {
     listener=eventListener ;
     try {
       component=new Charge(this,owner == null ? this : owner) ;

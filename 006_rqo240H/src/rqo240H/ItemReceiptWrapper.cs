@@ -1,15 +1,15 @@
 namespace rqo240H
 {
-    internal class lZK : lZM, ComponentWrapper
+    internal class ItemReceiptWrapper : ItemReceiptWrapperBase, ComponentWrapper
     {
-        public lZK()
+        public ItemReceiptWrapper()
         {
         }
 
         /// <summary>
         /// Base setup runs first without a listener, then OperationBase.ApplyConnectionSettings receives this.
         /// </summary>
-        public lZK(OperationContext accessRestrictedProperties)
+        public ItemReceiptWrapper(OperationContext accessRestrictedProperties)
         {
             OperationBase.ApplyConnectionSettings(accessRestrictedProperties, this);
         }

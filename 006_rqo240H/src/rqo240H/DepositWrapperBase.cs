@@ -5,13 +5,13 @@ namespace rqo240H {
     /// Wraps one Deposit component. Its setters and actions turn ComponentException into ComponentWrapperException, and its events go to an
     /// optional listener.
     /// </summary>
-    internal class lKM : lKq, QbxmlSessionEvents, TransportEvents, IDisposable {
+    internal class DepositWrapperBase : lKq, QbxmlSessionEvents, TransportEvents, IDisposable {
         /// <summary>
         /// Creates a wrapper with no listener, so every event is dropped.
         /// </summary>
-        public lKM() : this(null) {
+        public DepositWrapperBase() : this(null) {
         }
-        public lKM(BMS listener) : this(listener, null) {
+        public DepositWrapperBase(BMS listener) : this(listener, null) {
         }
         private Deposit component = null;
         private rqo240H.BMS listener = null;
@@ -19,7 +19,7 @@ namespace rqo240H {
         /// When owner is null, the wrapper itself is passed to Deposit as owner, so the component
         /// always gets a non-null owner.
         /// </summary>
-        public lKM(BMS listener, object owner) {
+        public DepositWrapperBase(BMS listener, object owner) {
             this.listener = listener;
             try {
                 component = new Deposit(this, (owner == null) ? this : owner);

@@ -1,15 +1,15 @@
 namespace rqo240H
 {
-    internal class lZF : lZS, ComponentWrapper
+    internal class JournalEntryWrapper : JournalEntryWrapperBase, ComponentWrapper
     {
-        public lZF()
+        public JournalEntryWrapper()
         {
         }
 
         /// <summary>
         /// Base setup runs first without a listener, then OperationBase.ApplyConnectionSettings receives this.
         /// </summary>
-        public lZF(OperationContext accessRestrictedProperties)
+        public JournalEntryWrapper(OperationContext accessRestrictedProperties)
         {
             OperationBase.ApplyConnectionSettings(accessRestrictedProperties, this);
         }

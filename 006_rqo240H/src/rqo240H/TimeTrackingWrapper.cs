@@ -3,9 +3,9 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGu : GGG,ComponentWrapper {
-public GGu() {}
-public GGu(OperationContext input) {
+internal class TimeTrackingWrapper : TimeTrackingWrapperBase,ComponentWrapper {
+public TimeTrackingWrapper() {}
+public TimeTrackingWrapper(OperationContext input) {
 OperationBase.ApplyConnectionSettings(input,this);
 }
 }

@@ -6,15 +6,15 @@ namespace rqo240H
     /// Same pattern around JournalEntry: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
     /// the optional BKu listener.
     /// </summary>
-    internal class lZM : lZq, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class JournalEntryWrapperBase : lZq, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private JournalEntry component;
         private BKu events;
-        public lZM() : this(null)
+        public JournalEntryWrapperBase() : this(null)
         {
         }
 
-        public lZM(BKu events) : this(events, null)
+        public JournalEntryWrapperBase(BKu events) : this(events, null)
         {
         }
 
@@ -22,7 +22,7 @@ namespace rqo240H
         /// The listener may be null. A ComponentException during setup is swallowed. If JournalEntry's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
-        public lZM(BKu events, object owner)
+        public JournalEntryWrapperBase(BKu events, object owner)
         {
             this.component = null;
             this.events = null;

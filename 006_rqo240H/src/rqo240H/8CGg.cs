@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class EstimateWrapperBase : lPW, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class EstimateWrapperBase : EstimateEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         public EstimateWrapperBase() : this(null)
         {

@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// from the entity becomes ComponentWrapperException. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
 	/// ID (b) or full name (r), and the ComponentWrapper members.
 	/// </summary>
-	internal class AccountWrapper : lSi, ComponentWrapper, IDisposable {
+	internal class AccountWrapper : AccountEvents, ComponentWrapper, IDisposable {
 
 		private QbAccount client = null;
 

@@ -7,7 +7,7 @@ namespace rqo240H {
 	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (AppliedToTxn), and the
 	/// add (gj), delete (gx), update (go) and get by ID (pv).
 	/// </summary>
-	internal class BillPaymentWrapper : lqK, ComponentWrapper, IDisposable {
+	internal class BillPaymentWrapper : BillPaymentEvents, ComponentWrapper, IDisposable {
 
 		private BillPayment client = null;
 

@@ -11,7 +11,7 @@ namespace rqo240H
   /// Engine ComponentException errors from writes and actions are rethrown as ComponentWrapperException, and engine callbacks are
   /// forwarded to an optional BMc listener.
   /// </summary>
-  internal class CheckWrapperBase:lMl,QbxmlSessionEvents,TransportEvents,System.IDisposable 
+  internal class CheckWrapperBase:CheckEvents,QbxmlSessionEvents,TransportEvents,System.IDisposable 
   {
 
 		/// <summary>

@@ -105,8 +105,8 @@ internal sealed class Company : QbxmlComponent {
     fields[fieldCount++] = subscribedServices;
   }
   public Company(object parent, object context) : base(context) {
-    if (parent is lMV) {
-      events = (lMV)parent;
+    if (parent is CompanyEvents) {
+      events = (CompanyEvents)parent;
     }
     // ZP runs after the parent is captured so the fields are built against a fully wired owner.
     BuildFields();

@@ -10,7 +10,7 @@ namespace rqo240H
   /// Counterpart of CheckWrapperBase over a Company component and a BMy listener. Most values are read-only here;
   /// only a few settings can be written, and ComponentException from writes and actions becomes ComponentWrapperException.
   /// </summary>
-  internal class CompanyWrapperBase : lMV, QbxmlSessionEvents, TransportEvents, System.IDisposable 
+  internal class CompanyWrapperBase : CompanyEvents, QbxmlSessionEvents, TransportEvents, System.IDisposable 
   {
 		public CompanyWrapperBase():this(null)
 		{

@@ -36,9 +36,9 @@ namespace rqo240H
 
         public Deposit(object parent, object owner) : base(owner)
         {
-            if (parent is lKq)
+            if (parent is DepositEvents)
             {
-                events = (lKq)parent;
+                events = (DepositEvents)parent;
             }
             BuildFields();
         }

@@ -5,7 +5,7 @@ namespace rqo240H {
     /// Wraps one Deposit component. Its setters and actions turn ComponentException into ComponentWrapperException, and its events go to an
     /// optional listener.
     /// </summary>
-    internal class DepositWrapperBase : lKq, QbxmlSessionEvents, TransportEvents, IDisposable {
+    internal class DepositWrapperBase : DepositEvents, QbxmlSessionEvents, TransportEvents, IDisposable {
         /// <summary>
         /// Creates a wrapper with no listener, so every event is dropped.
         /// </summary>

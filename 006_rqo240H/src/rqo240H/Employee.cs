@@ -59,9 +59,9 @@ namespace rqo240H
 
 		public Employee(object owner, object parent) : base(parent)
 		{
-			if (owner is lKP)
+			if (owner is EmployeeEvents)
 			{
-				events = (lKP) owner;
+				events = (EmployeeEvents) owner;
 			}
 			BuildFields();
 		}

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class EmployeeWrapperBase : lKP, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class EmployeeWrapperBase : EmployeeEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         public EmployeeWrapperBase() : this(null)
         {

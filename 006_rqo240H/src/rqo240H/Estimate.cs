@@ -59,9 +59,9 @@ namespace rqo240H
 
 		public Estimate(object owner, object parent) : base(parent)
 		{
-			if (owner is lPW)
+			if (owner is EstimateEvents)
 			{
-				events = (lPW) owner;
+				events = (EstimateEvents) owner;
 			}
 			BuildFields();
 		}

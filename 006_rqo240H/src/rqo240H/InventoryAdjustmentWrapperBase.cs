@@ -6,7 +6,7 @@ namespace rqo240H
         /// This type wraps the request object and exposes its fields and its line-item rows. Each
         /// setter rethrows ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class InventoryAdjustmentWrapperBase : lqn, QbxmlSessionEvents, TransportEvents, IDisposable
+        internal class InventoryAdjustmentWrapperBase : InventoryAdjustmentEvents, QbxmlSessionEvents, TransportEvents, IDisposable
         {
             public InventoryAdjustmentWrapperBase() : this(null) {}
 

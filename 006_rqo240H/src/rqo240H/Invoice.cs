@@ -130,8 +130,8 @@ namespace rqo240H
 		public Invoice ( object owner, object source )
 			: base ( source )
 		{
-			// The owner is kept only when it is an lZh; any other owner leaves the field unset.
-			if ( owner is lZh ) { events = ( lZh ) owner; }
+			// The owner is kept only when it is an InvoiceEvents; any other owner leaves the field unset.
+			if ( owner is InvoiceEvents ) { events = ( InvoiceEvents ) owner; }
 			BuildFields (); 
 		} //Invoice
 

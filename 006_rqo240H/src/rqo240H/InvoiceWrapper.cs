@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// ComponentWrapperException. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
 	/// template, e whether line items are asked for, bH the number of lines, bp of linked transactions.
 	/// </summary>
-	internal class InvoiceWrapper : lZh, ComponentWrapper, IDisposable {
+	internal class InvoiceWrapper : InvoiceEvents, ComponentWrapper, IDisposable {
 
 		private Invoice client = null;
 

@@ -11,9 +11,9 @@ namespace rqo240H
 
     public ItemReceipt(object component, object parent) : base(parent)
     {
-      if (component is lZa)
+      if (component is ItemReceiptEvents)
       {
-        this.events = (lZa) component;
+        this.events = (ItemReceiptEvents) component;
       }
       this.BuildFields();
     }

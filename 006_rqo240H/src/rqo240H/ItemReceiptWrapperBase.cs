@@ -8,7 +8,7 @@ namespace rqo240H
     /// listener. Every member except Dispose dereferences component, so each one needs a live
     /// component.
     /// </summary>
-    internal class ItemReceiptWrapperBase : lZa, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class ItemReceiptWrapperBase : ItemReceiptEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private ItemReceipt component;
         private BKl events;

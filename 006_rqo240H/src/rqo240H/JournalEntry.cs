@@ -36,9 +36,9 @@ namespace rqo240H
 
         public JournalEntry(object parent, object owner) : base(owner)
         {
-            if (parent is lZq)
+            if (parent is JournalEntryEvents)
             {
-                events = (lZq)parent;
+                events = (JournalEntryEvents)parent;
             }
             BuildFields();
         }

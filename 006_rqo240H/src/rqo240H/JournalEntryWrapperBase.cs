@@ -6,7 +6,7 @@ namespace rqo240H
     /// Same pattern around JournalEntry: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
     /// the optional BKu listener.
     /// </summary>
-    internal class JournalEntryWrapperBase : lZq, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class JournalEntryWrapperBase : JournalEntryEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private JournalEntry component;
         private BKu events;

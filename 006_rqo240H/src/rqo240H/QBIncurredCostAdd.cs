@@ -15,7 +15,7 @@ namespace rqo240H
         /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
         /// ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class BillWrapperBase : lqF, QbxmlSessionEvents, TransportEvents, IDisposable
+        internal class BillWrapperBase : BillEvents, QbxmlSessionEvents, TransportEvents, IDisposable
         {
             public BillWrapperBase() : this(null) {}
 

@@ -12,9 +12,9 @@ namespace rqo240H
 
 		public QbAccount(object context, object owner) : base(owner)
 		{
-			if (context is lSi)
+			if (context is AccountEvents)
 			{
-				this.events = context as lSi;
+				this.events = context as AccountEvents;
 			}
 			this.BuildFields();
 		}

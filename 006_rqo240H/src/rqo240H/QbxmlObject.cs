@@ -412,9 +412,9 @@ namespace rqo240H
 
     public Bill(object component, object parent) : base(parent)
     {
-      if (component is lqF)
+      if (component is BillEvents)
       {
-        this.events = (lqF) component;
+        this.events = (BillEvents) component;
       }
       this.BuildFields();
     }
@@ -579,9 +579,9 @@ namespace rqo240H
 
     public BillPayment(object component, object parent) : base(parent)
     {
-      if (component is lqK)
+      if (component is BillPaymentEvents)
       {
-        this.events = (lqK) component;
+        this.events = (BillPaymentEvents) component;
       }
       this.BuildFields();
     }
@@ -1159,9 +1159,9 @@ namespace rqo240H
 
     public Check(object component, object parent) : base(parent)
     {
-      if (component is lMl)
+      if (component is CheckEvents)
       {
-        this.events = (lMl) component;
+        this.events = (CheckEvents) component;
       }
       this.BuildFields();
     }

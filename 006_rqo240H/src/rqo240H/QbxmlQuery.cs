@@ -227,11 +227,11 @@ namespace rqo240H
 		public QbxmlQuery(object connection, object owner) : base(owner)
 		{
 			// A connection of any other type leaves events unchanged.
-			bool skip = !(connection is lZP);
+			bool skip = !(connection is QbxmlQueryEvents);
 
 			if (!skip)
 			{
-				events = (lZP)connection;
+				events = (QbxmlQueryEvents)connection;
 			}
 
 			// The reset runs last so each new instance starts with its defaults and a fresh result

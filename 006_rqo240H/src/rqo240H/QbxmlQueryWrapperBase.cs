@@ -7,7 +7,7 @@ namespace rqo240H
     /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional BKR listener as the sibling
     /// wrappers.
     /// </summary>
-    internal class QbxmlQueryWrapperBase : lZP, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class QbxmlQueryWrapperBase : QbxmlQueryEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private QbxmlQuery component;
         private BKR events;

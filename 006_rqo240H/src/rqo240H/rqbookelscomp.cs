@@ -174,9 +174,9 @@ namespace rqo240H
     }
     public InventoryAdjustment(object context, object owner): base(owner)
     {
-      if(context is lqn)
+      if(context is InventoryAdjustmentEvents)
       {
-        events=(lqn)context;
+        events=(InventoryAdjustmentEvents)context;
       }
       BuildFields();
     }

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>The events the employee wrapper (EmployeeWrapperBase) takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface lKP : QbxmlSessionEvents
+	internal interface EmployeeEvents : QbxmlSessionEvents
 	{
 	}
 }

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>The events a journal entry wrapper (JournalEntryWrapperBase) takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface lZq : QbxmlSessionEvents
+	internal interface JournalEntryEvents : QbxmlSessionEvents
 	{
 	}
 }

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>The events the estimate wrapper (EstimateWrapperBase) takes from its entity Estimate (see QbxmlSessionEvents).</summary>
-	internal interface lPW : QbxmlSessionEvents
+	internal interface EstimateEvents : QbxmlSessionEvents
 	{
 	}
 }

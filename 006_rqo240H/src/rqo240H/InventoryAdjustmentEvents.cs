@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>The events a component wrapper takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface lZP : QbxmlSessionEvents
+	internal interface InventoryAdjustmentEvents : QbxmlSessionEvents
 	{
 	}
 }

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>The events a deposit wrapper (DepositWrapperBase) takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface lKq : QbxmlSessionEvents
+	internal interface DepositEvents : QbxmlSessionEvents
 	{
 	}
 }

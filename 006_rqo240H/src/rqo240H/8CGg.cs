@@ -8,14 +8,14 @@ namespace rqo240H
         {
         }
 
-        public EstimateWrapperBase(BMK owner) : this(owner, null)
+        public EstimateWrapperBase(EstimateWrapperListener owner) : this(owner, null)
         {
         }
 
         private Estimate component = null;
-        private BMK listener = null;
+        private EstimateWrapperListener listener = null;
 
-        public EstimateWrapperBase(BMK owner, object source)
+        public EstimateWrapperBase(EstimateWrapperListener owner, object source)
         {
             listener = owner;
             try

@@ -44,11 +44,11 @@ namespace rqo240H {
   }
 
   private Charge component=null ;
-  private BPG listener=null ;
-  public ChargeWrapperBase(BPG eventListener):this(eventListener,null) {
+  private ChargeWrapperListener listener=null ;
+  public ChargeWrapperBase(ChargeWrapperListener eventListener):this(eventListener,null) {
   }
 
-  public ChargeWrapperBase(BPG eventListener,object owner) {
+  public ChargeWrapperBase(ChargeWrapperListener eventListener,object owner) {
     listener=eventListener ;
     try {
       component=new Charge(this,owner == null ? this : owner) ;

@@ -9,7 +9,7 @@ namespace rqo240H
   /// <summary>
   /// Wraps one Check engine component. Settings and two entry lists are read and written through it.
   /// Engine ComponentException errors from writes and actions are rethrown as ComponentWrapperException, and engine callbacks are
-  /// forwarded to an optional BMc listener.
+  /// forwarded to an optional CheckWrapperListener listener.
   /// </summary>
   internal class CheckWrapperBase:CheckEvents,QbxmlSessionEvents,TransportEvents,System.IDisposable 
   {
@@ -21,19 +21,19 @@ namespace rqo240H
 		{
 		}
 
-		public CheckWrapperBase(BMc listener):
+		public CheckWrapperBase(CheckWrapperListener listener):
 			this(listener, null)
 		{
 		}
 
 		private Check component = null;
 
-    private BMc eventListener = null;
+    private CheckWrapperListener eventListener = null;
 		/// <summary>
 		/// A null owner is replaced by this instance, so the engine always receives a non-null
 		/// owner.
 		/// </summary>
-		public CheckWrapperBase(BMc listener, object owner)
+		public CheckWrapperBase(CheckWrapperListener listener, object owner)
 		{
 			eventListener = listener;
 			// A ComponentException raised while building or resetting the component is caught and not rethrown,

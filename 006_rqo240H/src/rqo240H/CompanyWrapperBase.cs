@@ -7,7 +7,7 @@ using System.Runtime;
 namespace rqo240H
 {
   /// <summary>
-  /// Counterpart of CheckWrapperBase over a Company component and a BMy listener. Most values are read-only here;
+  /// Counterpart of CheckWrapperBase over a Company component and a CompanyWrapperListener listener. Most values are read-only here;
   /// only a few settings can be written, and ComponentException from writes and actions becomes ComponentWrapperException.
   /// </summary>
   internal class CompanyWrapperBase : CompanyEvents, QbxmlSessionEvents, TransportEvents, System.IDisposable 
@@ -16,15 +16,15 @@ namespace rqo240H
 		{
 		}
 
-		public CompanyWrapperBase(BMy listener):
+		public CompanyWrapperBase(CompanyWrapperListener listener):
 			this(listener, null)
 		{
 		}
 
 		private Company component = null;
 
-        private BMy eventListener = null;
-		public CompanyWrapperBase(BMy listener, object owner)
+        private CompanyWrapperListener eventListener = null;
+		public CompanyWrapperBase(CompanyWrapperListener listener, object owner)
 		{
 			eventListener = listener;
 			try

@@ -11,15 +11,15 @@ namespace rqo240H {
         /// </summary>
         public DepositWrapperBase() : this(null) {
         }
-        public DepositWrapperBase(BMS listener) : this(listener, null) {
+        public DepositWrapperBase(DepositWrapperListener listener) : this(listener, null) {
         }
         private Deposit component = null;
-        private rqo240H.BMS listener = null;
+        private rqo240H.DepositWrapperListener listener = null;
         /// <summary>
         /// When owner is null, the wrapper itself is passed to Deposit as owner, so the component
         /// always gets a non-null owner.
         /// </summary>
-        public DepositWrapperBase(BMS listener, object owner) {
+        public DepositWrapperBase(DepositWrapperListener listener, object owner) {
             this.listener = listener;
             try {
                 component = new Deposit(this, (owner == null) ? this : owner);

@@ -8,14 +8,14 @@ namespace rqo240H
         {
         }
 
-        public EmployeeWrapperBase(BMq owner) : this(owner, null)
+        public EmployeeWrapperBase(EmployeeWrapperListener owner) : this(owner, null)
         {
         }
 
         private Employee component = null;
-        private BMq listener = null;
+        private EmployeeWrapperListener listener = null;
 
-        public EmployeeWrapperBase(BMq owner, object source)
+        public EmployeeWrapperBase(EmployeeWrapperListener owner, object source)
         {
             this.listener = owner;
             try

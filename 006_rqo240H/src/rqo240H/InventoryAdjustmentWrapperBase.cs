@@ -10,12 +10,12 @@ namespace rqo240H
         {
             public InventoryAdjustmentWrapperBase() : this(null) {}
 
-            public InventoryAdjustmentWrapperBase(BqP pluginif) : this(pluginif, null) {}
+            public InventoryAdjustmentWrapperBase(InventoryAdjustmentWrapperListener pluginif) : this(pluginif, null) {}
 
             private InventoryAdjustment bodvobj = null;
-            private BqP plugin = null; 
+            private InventoryAdjustmentWrapperListener plugin = null; 
 
-            public InventoryAdjustmentWrapperBase(BqP pluginif, Object parent)
+            public InventoryAdjustmentWrapperBase(InventoryAdjustmentWrapperListener pluginif, Object parent)
 			{
 				plugin = pluginif;
 				try {

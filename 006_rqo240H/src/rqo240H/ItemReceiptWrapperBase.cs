@@ -4,14 +4,14 @@ namespace rqo240H
 
     /// <summary>
     /// Wraps one ItemReceipt component. It forwards settings and list entries to the component, turns ComponentException
-    /// raised by setters and operations into ComponentWrapperException, and relays callbacks to the optional BKl
+    /// raised by setters and operations into ComponentWrapperException, and relays callbacks to the optional ItemReceiptWrapperListener
     /// listener. Every member except Dispose dereferences component, so each one needs a live
     /// component.
     /// </summary>
     internal class ItemReceiptWrapperBase : ItemReceiptEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private ItemReceipt component;
-        private BKl events;
+        private ItemReceiptWrapperListener events;
         /// <summary>
         /// Chains to the full constructor with no listener and no owner, so this wrapper becomes
         /// the component's owner.
@@ -20,7 +20,7 @@ namespace rqo240H
         {
         }
 
-        public ItemReceiptWrapperBase(BKl events) : this(events, null)
+        public ItemReceiptWrapperBase(ItemReceiptWrapperListener events) : this(events, null)
         {
         }
 
@@ -28,7 +28,7 @@ namespace rqo240H
         /// events may be null, and then every callback method below does nothing. A null owner
         /// makes this wrapper the owner passed to ItemReceipt.
         /// </summary>
-        public ItemReceiptWrapperBase(BKl events, object owner)
+        public ItemReceiptWrapperBase(ItemReceiptWrapperListener events, object owner)
         {
             this.component = null;
             this.events = null;

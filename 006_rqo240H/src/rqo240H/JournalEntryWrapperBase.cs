@@ -4,17 +4,17 @@ namespace rqo240H
 
     /// <summary>
     /// Same pattern around JournalEntry: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
-    /// the optional BKu listener.
+    /// the optional JournalEntryWrapperListener listener.
     /// </summary>
     internal class JournalEntryWrapperBase : JournalEntryEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private JournalEntry component;
-        private BKu events;
+        private JournalEntryWrapperListener events;
         public JournalEntryWrapperBase() : this(null)
         {
         }
 
-        public JournalEntryWrapperBase(BKu events) : this(events, null)
+        public JournalEntryWrapperBase(JournalEntryWrapperListener events) : this(events, null)
         {
         }
 
@@ -22,7 +22,7 @@ namespace rqo240H
         /// The listener may be null. A ComponentException during setup is swallowed. If JournalEntry's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
-        public JournalEntryWrapperBase(BKu events, object owner)
+        public JournalEntryWrapperBase(JournalEntryWrapperListener events, object owner)
         {
             this.component = null;
             this.events = null;

@@ -19,12 +19,12 @@ namespace rqo240H
         {
             public BillWrapperBase() : this(null) {}
 
-            public BillWrapperBase(BMo pluginif) : this(pluginif, null) {}
+            public BillWrapperBase(BillWrapperListener pluginif) : this(pluginif, null) {}
 
             private Bill byzvobj = null;
-            private BMo plugin = null; 
+            private BillWrapperListener plugin = null; 
 
-            public BillWrapperBase(BMo pluginif, Object parent)
+            public BillWrapperBase(BillWrapperListener pluginif, Object parent)
 			{
 				plugin = pluginif;
 				try {

@@ -4,18 +4,18 @@ namespace rqo240H
 
     /// <summary>
     /// Wraps a QbxmlQuery component and the sub-object returned by its e(), which most x-prefixed setters
-    /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional BKR listener as the sibling
+    /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional QbxmlQueryWrapperListener listener as the sibling
     /// wrappers.
     /// </summary>
     internal class QbxmlQueryWrapperBase : QbxmlQueryEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private QbxmlQuery component;
-        private BKR events;
+        private QbxmlQueryWrapperListener events;
         public QbxmlQueryWrapperBase() : this(null)
         {
         }
 
-        public QbxmlQueryWrapperBase(BKR events) : this(events, null)
+        public QbxmlQueryWrapperBase(QbxmlQueryWrapperListener events) : this(events, null)
         {
         }
 
@@ -23,7 +23,7 @@ namespace rqo240H
         /// The listener may be null. A ComponentException during setup is swallowed. If QbxmlQuery's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
-        public QbxmlQueryWrapperBase(BKR events, object owner)
+        public QbxmlQueryWrapperBase(QbxmlQueryWrapperListener events, object owner)
         {
             this.component = null;
             this.events = null;

@@ -6,10 +6,10 @@ using System.Management;
 namespace rqo240H {
 internal class TimeTrackingWrapperBase : TimeTrackingEvents,QbxmlSessionEvents,TransportEvents,System.IDisposable {
 public TimeTrackingWrapperBase():this(null){}
-public TimeTrackingWrapperBase(BPB handler):this(handler,null){}
+public TimeTrackingWrapperBase(TimeTrackingWrapperListener handler):this(handler,null){}
 private TimeTracking component=null;
-private BPB handler=null;
-public TimeTrackingWrapperBase(BPB handler,object sender) {this.handler=handler;try {this.component=new TimeTracking(this,sender==null?this:sender);this.component.aD(0);this.component.SetCustomerId("");this.component.i("");this.component.K("");this.component.SetEntityId("");this.component.M("");this.component.SetNotes("");this.component.F("");this.component.SetPayrollItemWageName("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
+private TimeTrackingWrapperListener handler=null;
+public TimeTrackingWrapperBase(TimeTrackingWrapperListener handler,object sender) {this.handler=handler;try {this.component=new TimeTracking(this,sender==null?this:sender);this.component.aD(0);this.component.SetCustomerId("");this.component.i("");this.component.K("");this.component.SetEntityId("");this.component.M("");this.component.SetNotes("");this.component.F("");this.component.SetPayrollItemWageName("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
 public void Dispose() {
 bool disposed=this.component==null;
 if(!disposed) {

@@ -11,15 +11,15 @@ namespace rqo240H
         {
         }
 
-        public VendorWrapperBase(BPV outFunc)
+        public VendorWrapperBase(VendorWrapperListener outFunc)
             : this(outFunc, null) 
         {
         }
 
         private Vendor inner = null;
-        private BPV owner = null;
+        private VendorWrapperListener owner = null;
 
-        public VendorWrapperBase(BPV outFunc, object outerObject)
+        public VendorWrapperBase(VendorWrapperListener outFunc, object outerObject)
         {
             owner = outFunc;
             try

@@ -5,12 +5,12 @@ namespace rqo240H {
 	
 		public PriceLevelWrapperBase() : this(null) {
 		}
-		public PriceLevelWrapperBase(BKh listener) : this(listener, null) {
+		public PriceLevelWrapperBase(PriceLevelWrapperListener listener) : this(listener, null) {
 		}
 
 		private PriceLevel client = null;
-		private BKh events = null;
-		public PriceLevelWrapperBase(BKh listener, Object owner) {
+		private PriceLevelWrapperListener events = null;
+		public PriceLevelWrapperBase(PriceLevelWrapperListener listener, Object owner) {
 			events = listener;
 
 			try {

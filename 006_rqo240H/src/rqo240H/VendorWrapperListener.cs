@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The listener a vendor wrapper (VendorWrapperBase) hands its component's events to: log (EW), SSL server certificate (jd),
 	/// status (Udo), request text (Udt) and warning (Ec).
 	/// </summary>
-	internal interface BPV
+	internal interface VendorWrapperListener
 	{
 		void EW(int level, string message);
 

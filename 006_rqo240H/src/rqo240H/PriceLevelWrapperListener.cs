@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener a price level wrapper (PriceLevelWrapperBase) hands its component's events to: error (HX), SSL server
 	/// certificate (jR), status (UvW), log (Uvc) and warning (Hg).
 	/// </summary>
-	internal interface BKh {
+	internal interface PriceLevelWrapperListener {
 		void HX(int code, string message);
 
 		void jR(byte[] data, string first, string second, string third, bool[] flags);

@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener a check wrapper (CheckWrapperBase) hands its component's events to: error (Sg), SSL server certificate (Ln),
 	/// status (UtS), log (UtH) and warning (SZ).
 	/// </summary>
-	internal interface BMc {
+	internal interface CheckWrapperListener {
 		void Sg(int code, string message);
 
 		void Ln(byte[] data, string first, string second, string third, bool[] flags);

@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener a company wrapper (CompanyWrapperBase) hands its component's events to: error (Hf), SSL server certificate (LW),
 	/// status (UtE), log (Utq) and warning (HU).
 	/// </summary>
-	internal interface BMy {
+	internal interface CompanyWrapperListener {
 		void Hf(int code, string message);
 
 		void LW(byte[] data, string first, string second, string third, bool[] flags);

@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener an inventory adjustment wrapper (InventoryAdjustmentWrapperBase) hands its component's events to: error (SB), SSL server
 	/// certificate (Lt), status (Uta), log (Uto) and warning (SP).
 	/// </summary>
-	internal interface BqP {
+	internal interface InventoryAdjustmentWrapperListener {
 		void SB(int code, string message);
 
 		void Lt(byte[] data, string first, string second, string third, bool[] flags);

@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener a deposit wrapper (DepositWrapperBase) hands its component's events to: error (HY), SSL server
 	/// certificate (LH), status (UvU), log (UvR) and warning (Hm).
 	/// </summary>
-	internal interface BMS {
+	internal interface DepositWrapperListener {
 		void HY(int code, string text);
 
 		void LH(byte[] data, string name, string value, string extra, bool[] result);

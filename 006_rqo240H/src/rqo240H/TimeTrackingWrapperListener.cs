@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener a time tracking wrapper (TimeTrackingWrapperBase) hands its component's events to: error (Ek), SSL server
 	/// certificate (jv), status (Udm), log (Uda) and warning (En).
 	/// </summary>
-	internal interface BPB {
+	internal interface TimeTrackingWrapperListener {
 		void Ek(int code, string text);
 
 		void jv(byte[] data, string name, string value, string extra, bool[] result);

@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener a bill wrapper (BillWrapperBase) hands its component's events to: log (Sk), SSL server certificate (Lv),
 	/// status (Utt), request text (Utv) and warning (Sn).
 	/// </summary>
-	internal interface BMo {
+	internal interface BillWrapperListener {
 		void Sk(int level, string message);
 
 		void Lv(byte[] certificate, string subject, string issuer, string status, bool[] accept);

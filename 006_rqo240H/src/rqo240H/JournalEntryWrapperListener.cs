@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener a journal entry wrapper (JournalEntryWrapperBase) hands its component's events to: error (Hc), SSL server
 	/// certificate (jf), status (UvB), log (UvP) and warning (HS).
 	/// </summary>
-	internal interface BKu {
+	internal interface JournalEntryWrapperListener {
 		void Hc(int code, string text);
 
 		void jf(byte[] data, string name, string value, string extra, bool[] result);

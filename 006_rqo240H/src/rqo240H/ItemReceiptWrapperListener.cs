@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener an item receipt wrapper (ItemReceiptWrapperBase) hands its component's events to: error (Hn), SSL server
 	/// certificate (LZ), status (Uvv), log (Uvd) and warning (HW).
 	/// </summary>
-	internal interface BKl {
+	internal interface ItemReceiptWrapperListener {
 		void Hn(int code, string text);
 
 		void LZ(byte[] data, string name, string value, string extra, bool[] result);

@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The listener an employee wrapper (EmployeeWrapperBase) hands its component's events to: log (Ha), SSL server certificate (LE),
 	/// status (UvL), request text (Uvj) and warning (Ho).
 	/// </summary>
-	internal interface BMq {
+	internal interface EmployeeWrapperListener {
 		void Ha(int level, string message);
 
 		void LE(byte[] certificate, string subject, string issuer, string status, bool[] accept);

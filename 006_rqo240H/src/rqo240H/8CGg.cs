@@ -426,7 +426,7 @@ namespace rqo240H
 
         public string Wh(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).h();
+            string value = ((EstimateLine)component.UfP()[index]).GetOther1();
             return value;
         }
 
@@ -434,7 +434,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).y(value);
+                ((EstimateLine)component.UfP()[index]).SetOther1(value);
             }
             catch (ComponentException ex)
             {
@@ -444,7 +444,7 @@ namespace rqo240H
 
         public string Wy(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).y();
+            string value = ((EstimateLine)component.UfP()[index]).GetOther2();
             return value;
         }
 
@@ -452,7 +452,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).A(value);
+                ((EstimateLine)component.UfP()[index]).SetOther2(value);
             }
             catch (ComponentException ex)
             {
@@ -504,7 +504,7 @@ namespace rqo240H
 
         public string We(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).i();
+            string value = ((EstimateLine)component.UfP()[index]).GetRate();
             return value;
         }
 
@@ -512,7 +512,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).Xg(value);
+                ((EstimateLine)component.UfP()[index]).SetRate(value);
             }
             catch (ComponentException ex)
             {
@@ -522,7 +522,7 @@ namespace rqo240H
 
         public string WD(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).b();
+            string value = ((EstimateLine)component.UfP()[index]).GetRatePercent();
             return value;
         }
 
@@ -530,7 +530,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).XZ(value);
+                ((EstimateLine)component.UfP()[index]).SetRatePercent(value);
             }
             catch (ComponentException ex)
             {
@@ -540,7 +540,7 @@ namespace rqo240H
 
         public string WF(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).M();
+            string value = ((EstimateLine)component.UfP()[index]).GetServiceDate();
             return value;
         }
 
@@ -548,7 +548,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).D(value);
+                ((EstimateLine)component.UfP()[index]).SetServiceDate(value);
             }
             catch (ComponentException ex)
             {

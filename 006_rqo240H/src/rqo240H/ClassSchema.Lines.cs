@@ -122,8 +122,8 @@ namespace rqo240H {
 				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					line.quantity.ChangeValue(request.GetInputAt("itemquantity", n));
 				}
-				if (IsGiven(request.GetInputAt("itemrate", n)) && line is GqG) {
-					((GqG) line).rate.ChangeValue(Amount(request.GetInputAt("itemrate", n)));
+				if (IsGiven(request.GetInputAt("itemrate", n)) && line is PricedItemLine) {
+					((PricedItemLine) line).rate.ChangeValue(Amount(request.GetInputAt("itemrate", n)));
 				}
 				if (IsGiven(request.GetInputAt("itemcost", n))) {
 					line.cost.ChangeValue(Amount(request.GetInputAt("itemcost", n)));

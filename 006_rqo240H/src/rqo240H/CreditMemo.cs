@@ -147,25 +147,25 @@ namespace rqo240H {
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).s(field.GetValue());
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).SetOverrideUOMSetName(field.GetValue());
         else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetOverrideUOMSetName(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).Q(field.GetValue());
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).SetOverrideUOMSetId(field.GetValue());
         else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetOverrideUOMSetId(); 
       }
-      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).F(); 
-      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).G(); 
+      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).ClearRate(); 
+      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).ClearRatePercent(); 
       else if (field.IsNamed("LineItems.Rate")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).Xg(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).i(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).SetRate(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetRate(); 
       }
       else if (field.IsNamed("LineItems.RatePercent")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).XZ(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).b(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).SetRatePercent(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetRatePercent(); 
       }
 
       else sValue = base.Config(field);

@@ -1,7 +1,7 @@
 using System.Xml.XPath;
 
 namespace rqo240H {
-  internal sealed class CreditMemoLine : GqG {
+  internal sealed class CreditMemoLine : PricedItemLine {
     public CreditMemoLine() {
       V("CreditMemoLine", 1, 1, 2);
     }

@@ -1,7 +1,7 @@
 using System.Transactions;
 
 namespace rqo240H {
-  internal sealed class CreditMemoLineList : GqZ {
+  internal sealed class CreditMemoLineList : PricedItemLineList {
     internal CreditMemoLineList(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
     }
     /// <summary>

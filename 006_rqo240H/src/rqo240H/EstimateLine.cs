@@ -1,11 +1,11 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// An EstimateLine (the Estimate wrapper EstimateWrapperBase reads and writes its lines as EstimateLine): the sales line fields of GqG
+	/// An EstimateLine (the Estimate wrapper EstimateWrapperBase reads and writes its lines as EstimateLine): the sales line fields of PricedItemLine
 	/// and the estimate's own MarkupRate (F/M) and MarkupRatePercent (GetMarkupRatePercent/N), which the wrapper reads and sets on
-	/// EstimateLine itself (its GqG/QbRefAggregateField members it reaches through casts).
+	/// EstimateLine itself (its PricedItemLine/QbRefAggregateField members it reaches through casts).
 	/// </summary>
-	internal sealed class EstimateLine : GqG
+	internal sealed class EstimateLine : PricedItemLine
 	{
 		private AmountField markupRate;
 		private DecimalField markupRatePercent;
@@ -58,7 +58,7 @@ namespace rqo240H
 	}
 
 	/// <summary>Estimate line collection; every returned line XML is wrapped in an EstimateLine.</summary>
-	internal sealed class EstimateLineList : GqZ
+	internal sealed class EstimateLineList : PricedItemLineList
 	{
 		internal EstimateLineList(object owner, string lineName, string groupName, string lineRetName, string groupRetName, int addMode, int modMode, int queryMode) : base(owner, lineName, groupName, lineRetName, groupRetName, addMode, modMode, queryMode)
 		{

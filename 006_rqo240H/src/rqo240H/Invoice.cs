@@ -323,7 +323,7 @@ namespace rqo240H
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.GetItems () [index]).s ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).SetOverrideUOMSetName ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.OverrideUOMSetId" ) )
@@ -335,27 +335,27 @@ namespace rqo240H
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.GetItems () [index]).Q ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).SetOverrideUOMSetId ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRate" ) && column.IsRead () )
 			{
-				(( InvoiceLine) invoiceLines.GetItems () [column.GetIndex ()]).F ();
+				(( InvoiceLine) invoiceLines.GetItems () [column.GetIndex ()]).ClearRate ();
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRatePercent" ) && column.IsRead () )
 			{
-				(( InvoiceLine) invoiceLines.GetItems () [column.GetIndex ()]).G ();
+				(( InvoiceLine) invoiceLines.GetItems () [column.GetIndex ()]).ClearRatePercent ();
 			}
 			else if ( column.IsNamed ( "LineItems.Rate" ) )
 			{
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.GetItems () [index]).i ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).GetRate ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.GetItems () [index]).Xg ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).SetRate ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.RatePercent" ) )
@@ -363,11 +363,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.GetItems () [index]).b ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).GetRatePercent ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.GetItems () [index]).XZ ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).SetRatePercent ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "Other" ) )

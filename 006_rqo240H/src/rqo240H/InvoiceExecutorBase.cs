@@ -43,7 +43,7 @@ namespace rqo240H {
 					line.F(request.GetInputAt("itemname", n));
 				}
 				if (IsGiven(request.GetInputAt("itemid", n))) {
-					line.A(request.GetInputAt("itemid", n));
+					line.SetOther2(request.GetInputAt("itemid", n));
 				}
 				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					line.h(request.GetInputAt("itemdescription", n));
@@ -52,10 +52,10 @@ namespace rqo240H {
 					line.b(request.GetInputAt("itemquantity", n));
 				}
 				if (IsGiven(request.GetInputAt("itemrate", n))) {
-					line.Xg(request.GetInputAt("itemrate", n));
+					line.SetRate(request.GetInputAt("itemrate", n));
 				}
 				if (IsGiven(request.GetInputAt("itemamount", n))) {
-					line.y(request.GetInputAt("itemamount", n));
+					line.SetOther1(request.GetInputAt("itemamount", n));
 				}
 			}
 		}
@@ -117,7 +117,7 @@ namespace rqo240H {
 				request.SetValueAt("itemid", line.GetItemId(), n);
 				request.SetValueAt("itemdescription", line.A(), n);
 				request.SetValueAt("itemquantity", ((ItemLine) line).y(), n);
-				request.SetValueAt("itemrate", line.i(), n);
+				request.SetValueAt("itemrate", line.GetRate(), n);
 				request.SetValueAt("itemamount", Amount(line.Q(), culture), n);
 			}
 			Lines(request, invoice.HX());

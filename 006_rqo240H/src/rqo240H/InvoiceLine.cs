@@ -5,7 +5,7 @@ namespace rqo240H
     ///<summary>
     /// A record wrapper for the InvoiceLine object.
     ///</summary>
-	internal sealed class InvoiceLine : GqG 
+	internal sealed class InvoiceLine : PricedItemLine 
 	{
 
 		#region Fields

@@ -69,7 +69,7 @@ namespace rqo240H {
 		}
 
 		public string eA(int index) {
-			return ((GqG)client.UfP()[index]).ratePercent.GetValue();
+			return ((PricedItemLine)client.UfP()[index]).ratePercent.GetValue();
 		}
 
 		public void y(int index) {

@@ -188,34 +188,34 @@ index = property.GetIndex ();
 if (property.IsRead ()) {
 return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).GetOverrideUOMSetName ();
 }
-((SalesOrderLine)this.salesOrderLines.GetItems () [index]).s (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).SetOverrideUOMSetName (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
 return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).GetOverrideUOMSetId ();
 }
-((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Q (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).SetOverrideUOMSetId (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.ResetRate") && property.IsRead ()) {
-((SalesOrderLine)this.salesOrderLines.GetItems () [property.GetIndex ()]).F ();
+((SalesOrderLine)this.salesOrderLines.GetItems () [property.GetIndex ()]).ClearRate ();
 }
 else if (property.IsNamed ("LineItems.ResetRatePercent") && property.IsRead ()) {
-((SalesOrderLine)this.salesOrderLines.GetItems () [property.GetIndex ()]).G ();
+((SalesOrderLine)this.salesOrderLines.GetItems () [property.GetIndex ()]).ClearRatePercent ();
 }
 else if (property.IsNamed ("LineItems.Rate")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).i ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).GetRate ();
 }
-((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Xg (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).SetRate (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.RatePercent")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).b ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).GetRatePercent ();
 }
-((SalesOrderLine)this.salesOrderLines.GetItems () [index]).XZ (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).SetRatePercent (property.GetValue ());
 }
 else {
 return base.Config (property);

@@ -5,7 +5,7 @@ namespace rqo240H
     // class SalesOrderLine
     // Description: Describes a SalesOrderLine.
     // ****************************************************
-    internal sealed class SalesOrderLine : GqG
+    internal sealed class SalesOrderLine : PricedItemLine
     {
         /// <summary>
         /// Fields added on top of the shared line fields; both are created in InitializeFields, not the

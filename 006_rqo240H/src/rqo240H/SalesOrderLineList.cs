@@ -3,7 +3,7 @@ namespace rqo240H
 /// <summary>
 /// Sales order line collection; every returned line XML is wrapped in a SalesOrderLine.
 /// </summary>
-internal sealed class SalesOrderLineList : GqZ
+internal sealed class SalesOrderLineList : PricedItemLineList
 {
 public override void AddItem(string xml) {
 this.T.Add (new SalesOrderLine (xml));

@@ -310,7 +310,7 @@ namespace rqo240H
                 int index5 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index5]).s(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index5]).SetOverrideUOMSetName(request.GetValue());
                 }
                 else
                 {
@@ -322,7 +322,7 @@ namespace rqo240H
                 int index6 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index6]).Q(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index6]).SetOverrideUOMSetId(request.GetValue());
                 }
                 else
                 {
@@ -332,29 +332,29 @@ namespace rqo240H
             else if (request.IsNamed("LineItems.RateAlteredByUser") && !request.IsRead())
             {
                 int index7 = request.GetIndex();
-                ((SalesReceiptLine)salesReceiptLines.GetItems()[index7]).l(request.GetBool());
-                ((SalesReceiptLine)salesReceiptLines.GetItems()[index7]).F(request.GetBool());
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index7]).SetRateModified(request.GetBool());
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index7]).SetRatePercentModified(request.GetBool());
             }
             else if (request.IsNamed("LineItems.ResetRate") && request.IsRead())
             {
                 int index8 = request.GetIndex();
-                ((SalesReceiptLine)salesReceiptLines.GetItems()[index8]).F();
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index8]).ClearRate();
             }
             else if (request.IsNamed("LineItems.ResetRatePercent") && request.IsRead())
             {
                 int index9 = request.GetIndex();
-                ((SalesReceiptLine)salesReceiptLines.GetItems()[index9]).G();
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index9]).ClearRatePercent();
             }
             else if (request.IsNamed("LineItems.Rate"))
             {
                 int index10 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index10]).Xg(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index10]).SetRate(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index10]).i();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index10]).GetRate();
                 }
             }
             else if (request.IsNamed("LineItems.RatePercent"))
@@ -362,11 +362,11 @@ namespace rqo240H
                 int index11 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index11]).XZ(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index11]).SetRatePercent(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index11]).b();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index11]).GetRatePercent();
                 }
             }
             else

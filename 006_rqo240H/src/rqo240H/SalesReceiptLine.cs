@@ -6,7 +6,7 @@ namespace rqo240H
     // class SalesReceiptLine
     // Description: Describes a SalesReceiptLine.
     // ****************************************************
-    internal sealed class SalesReceiptLine : GqG
+    internal sealed class SalesReceiptLine : PricedItemLine
     {
         public SalesReceiptLine()
             : base()

@@ -3,7 +3,7 @@ namespace rqo240H
     // ****************************************************
     // class SalesReceiptLineList
     // ****************************************************
-    internal sealed class SalesReceiptLineList : GqZ
+    internal sealed class SalesReceiptLineList : PricedItemLineList
     {
         internal SalesReceiptLineList(object owner, string lineName, string lineGroupName, string lineRetName, string lineGroupRetName, int option1, int option2, int option3) : base(owner, lineName, lineGroupName, lineRetName, lineGroupRetName, option1, option2, option3)
         {

@@ -934,7 +934,7 @@ namespace rqo240H {
 		}
 	}
 	
-	internal sealed class PurchaseOrderLineList : GqZ
+	internal sealed class PurchaseOrderLineList : PricedItemLineList
 	{
 		
 		internal PurchaseOrderLineList(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
@@ -1452,7 +1452,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class PurchaseOrderLine : GqG
+	internal sealed class PurchaseOrderLine : PricedItemLine
 	{
 		
 		private BoolFlagField isManuallyClosedField;

@@ -3,7 +3,7 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: StandardItem component.
 	/// </summary>
-	internal class GqG: ItemLine
+	internal class PricedItemLine: ItemLine
 	{
 		//user-accessible variables		
         protected internal ReferenceField      priceLevelRef;          //ref     0 PriceLevelRef
@@ -20,13 +20,13 @@ namespace rqo240H
 		protected internal StringField      other1;        //string  0 OtherField1
 		protected internal StringField      other2;          //string  0 OtherField2
 		
-		public GqG() 
+		public PricedItemLine() 
 		    : base() 
 		{ 
 			V("Items Undefined", 1, 1, 2); 
 		}		
 
-		public GqG(string text): base()
+		public PricedItemLine(string text): base()
 		{
 			V("Items Undefined", 1, 1, 2); 
 			SetText(text);
@@ -95,33 +95,33 @@ namespace rqo240H
 			((QbFieldGroup)this).o[fieldCount++] = other2;
 		}
 
-        public string i()						//get item rate
+        public string GetRate()						//get item rate
         {
             string retS = this.rate.GetValue();
             return retS;
         }
-        public string b()						//get item rate percent
+        public string GetRatePercent()						//get item rate percent
         {
             string retS = this.ratePercent.GetValue();
             return retS;
         }
-		public string M()						//get date of service
+		public string GetServiceDate()						//get date of service
 		{
 			string retS = this.far.GetValue();
 			return retS;
 		}
-		public string h()						//get other1 string
+		public string GetOther1()						//get other1 string
 		{
 			string retS = this.other1.GetValue();
 			return retS;
 		}
-		public string y()						//get other2 string
+		public string GetOther2()						//get other2 string
 		{
 			string retS = this.other2.GetValue();
 			return retS;
 		}
         /// <summary>
-        /// These read GqG.inventorySiteRef; the base methods read the hidden ItemLine.W.
+        /// These read PricedItemLine.inventorySiteRef; the base methods read the hidden ItemLine.W.
         /// </summary>
         public override string Ufa()
         {
@@ -144,17 +144,17 @@ namespace rqo240H
 			return retS;
 		}
 
-		public void D(string value)				//set date of service
+		public void SetServiceDate(string value)				//set date of service
 		{
 			io();
 			this.far.V(value);
 		}
-		public void y(string value)				//set other1 string
+		public void SetOther1(string value)				//set other1 string
 		{
 			io();
 			this.other1.V(value);
 		}
-		public void A(string value)				//set other2 string
+		public void SetOther2(string value)				//set other2 string
 		{
 			io();
 			this.other2.V(value);
@@ -170,21 +170,21 @@ namespace rqo240H
             io();
             this.inventorySiteRef.SetListId(value);
         }
-		public void s(string value)
+		public void SetOverrideUOMSetName(string value)
 		{
 			io();     
 			this.overrideUOMSetRef.SetFullName(value);			
 		}
-		public void Q(string value)
+		public void SetOverrideUOMSetId(string value)
 		{
 			io();
 			this.overrideUOMSetRef.SetListId(value);
 		}
-		public void l(bool value)
+		public void SetRateModified(bool value)
 		{		
 		    this.rate.SetModified(value);
 		}
-		public void F(bool value)
+		public void SetRatePercentModified(bool value)
 		{		
 		    this.ratePercent.SetModified(value);
         }	
@@ -192,7 +192,7 @@ namespace rqo240H
         /// Rate, rate percent and price level exclude each other, so setting any one of them clears
         /// and disables the other two.
         /// </summary>
-        public virtual void Xg(string value)                    //set item rate
+        public virtual void SetRate(string value)                    //set item rate
         {
             io();
             rate.ChangeValue(value);
@@ -201,7 +201,7 @@ namespace rqo240H
             priceLevelRef.SetModified(false);        
             priceLevelRef.SetText("");
         }            
-        public virtual void XZ(string value)                    //set item rate percent
+        public virtual void SetRatePercent(string value)                    //set item rate percent
         {
             io();
             this.ratePercent.ChangeValue(value);       
@@ -210,7 +210,7 @@ namespace rqo240H
             priceLevelRef.SetModified(false);        
             priceLevelRef.SetText("");
         } 
-        public virtual void gf(string value) {//set item price level
+        public virtual void SetPriceLevelName(string value) {//set item price level
 
 			io();
 			this.priceLevelRef.SetFullName(value);
@@ -219,7 +219,7 @@ namespace rqo240H
 			this.ratePercent.SetModified(false);
 			this.ratePercent.h("");
 		}
-        public virtual void gU(string value) {//set item price level
+        public virtual void SetPriceLevelId(string value) {//set item price level
 
 			io();
 			this.priceLevelRef.SetListId(value);
@@ -228,14 +228,14 @@ namespace rqo240H
 			this.ratePercent.SetModified(false);
 			this.ratePercent.h("");
 		}        
-        public void F()
+        public void ClearRate()
         {
             io();
             rate.SetModified(false);
             rate.A("");        
         }
 
-        public void G()
+        public void ClearRatePercent()
         {
             io();
             ratePercent.SetModified(false);        

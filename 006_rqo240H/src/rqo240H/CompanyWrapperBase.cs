@@ -201,19 +201,19 @@ namespace rqo240H
 
 		public string l(int index)
 		{
-			string result = ((GqP)component.oM()[index]).h();
+			string result = ((SubscribedService)component.oM()[index]).GetDomain();
 			return result;
 		}
 
 		public string G(int index)
 		{
-			string result = ((GqP)component.oM()[index]).T();
+			string result = ((SubscribedService)component.oM()[index]).GetName();
 			return result;
 		}
 
 		public string u(int index)
 		{
-			string result = ((GqP)component.oM()[index]).x();
+			string result = ((SubscribedService)component.oM()[index]).GetStatus();
 			return result;
 		}
 

@@ -192,14 +192,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// "Name" or "Id" suffix is stripped and the base field is looked up, so "CustomerName" gives
 	/// the field "Customer" with kind NameField. A negative index means no field was found.
 	/// </summary>
-	private GPl FindField(System.String name)
+	private FieldMatch FindField(System.String name)
 	{
 		int index = FindFieldIndex(name);
         int kind;
-        GPl result;
+        FieldMatch result;
 		if (index >= 0)
 		{
-			result = new GPl(index, PlainField);
+			result = new FieldMatch(index, PlainField);
 		}
 		else
 		{
@@ -214,7 +214,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				kind = IdField;
                 index = FindFieldIndex(StringHelpers.Slice(name, 0, name.Length - 2));
 			}
-			result = new GPl(index, kind);
+			result = new FieldMatch(index, kind);
 		}
 		return result;
 	}
@@ -1310,7 +1310,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         
         int i;
         System.String appendField, fieldName;
-        GPl field;
+        FieldMatch field;
         ReferenceField specialField;
         System.Exception error;
         System.String customValue;
@@ -1542,28 +1542,28 @@ internal abstract class QbxmlComponent:QbxmlSession {
             field = FindField(fieldName);
             if (setting.IsRead())
             {
-                if (field.q >= 0)
+                if (field.index >= 0)
                 {
                     // SetCustomField() == 1 marks a write-only field, and SetCustomField() == 0 marks a read-only field.
-                    if (fields[field.q].J() == 1)
+                    if (fields[field.index].J() == 1)
                     {
                         throw new QbxmlException(403, "Read access attempted of write only field " + fieldName);
                     }
-                    if (field.i == PlainField)
+                    if (field.kind == PlainField)
                     {
-                        result = fields[field.q].GetText();
+                        result = fields[field.index].GetText();
                         return result;
                     }
                     try
                     {
-                        specialField = (ReferenceField)fields[field.q];
+                        specialField = (ReferenceField)fields[field.index];
                     }
                     catch (System.Exception ex)
                     {
                         error = ex;
                         throw new QbxmlException(999, "Error parsing config name.");
                     }
-                    if (field.i == IdField)
+                    if (field.kind == IdField)
                     {
                         result = specialField.GetListId();
                         return result;
@@ -1589,36 +1589,36 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 result = base.Config(setting);
                 return result;
             }
-            if (field.q >= 0)
+            if (field.index >= 0)
             {
-                if (fields[field.q].J() == 0 && writable)
+                if (fields[field.index].J() == 0 && writable)
                 {
                     message = "Write access attempted of read only field " + fieldName;
                     throw new QbxmlException(402, message);
                 }
                 // The field is flagged as user-set before the value is stored, so BuildRequestBody() treats it
                 // as specified.
-                fields[field.q].SetModified(true);
-                if (field.i == PlainField)
+                fields[field.index].SetModified(true);
+                if (field.kind == PlainField)
                 {
-                    fields[field.q].SetText(setting.GetValue());
+                    fields[field.index].SetText(setting.GetValue());
                 }
                 else 
                 {
                     try
                     {
-                        specialField = (ReferenceField)fields[field.q];
+                        specialField = (ReferenceField)fields[field.index];
                     }
                     catch (System.Exception ex)
                     {
                         error = ex;
                         throw new QbxmlException(999, "Error parsing special field name.");
                     }
-                    if (field.i == IdField)
+                    if (field.kind == IdField)
                     {
                         specialField.SetListId(setting.GetValue());
                     }
-                    else if (field.i == NameField)
+                    else if (field.kind == NameField)
                     {
                         specialField.SetFullName(setting.GetValue());
                     }

@@ -1411,7 +1411,7 @@ namespace rqo240H
               status = element.GetText();
             }
           }
-          this.subscribedServices.Add(new GqP(serviceName, domain, status));
+          this.subscribedServices.Add(new SubscribedService(serviceName, domain, status));
         }
       }
       catch (ComponentException)

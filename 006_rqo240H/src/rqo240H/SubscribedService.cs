@@ -4,7 +4,7 @@ namespace rqo240H {
 /// <summary>
 /// A plain triple of strings; Clone is shallow, which is enough because strings are immutable.
 /// </summary>
-internal sealed class GqP : System.ICloneable {
+internal sealed class SubscribedService : System.ICloneable {
   public object Clone() {
     object o;
     o = MemberwiseClone();
@@ -14,25 +14,25 @@ internal sealed class GqP : System.ICloneable {
   private string first = "";
   private string second = "";
   private string third = "";
-  public string h() {
+  public string GetDomain() {
     string s;
     s = second;
     return s;
   }
 
-  public string x() {
+  public string GetStatus() {
     string s;
     s = third;
     return s;
   }
 
-  public string T() {
+  public string GetName() {
     string s;
     s = this.first;
     return s;
   }
 
-  public GqP() {
+  public SubscribedService() {
     this.first = "";
     second = "";
     third = "";
@@ -41,7 +41,7 @@ internal sealed class GqP : System.ICloneable {
   /// <summary>
   /// No null checks, so callers that pass null get null back from the getters.
   /// </summary>
-  public GqP(string firstValue, string secondValue, string thirdValue) {
+  public SubscribedService(string firstValue, string secondValue, string thirdValue) {
     this.first = firstValue;
     second = secondValue;
     third = thirdValue;

@@ -20,44 +20,44 @@ namespace rqo240H
 
 				if (com.GetInput("bankaccount") != null)
 				{
-					account.w(com.GetInput("bankaccount"));
+					account.SetBankNumber(com.GetInput("bankaccount"));
 				}
 				if (com.GetInput("name") != null)
 				{
-					account.V(com.GetInput("name"));
+					account.SetAccountName(com.GetInput("name"));
 				}
 				if (com.GetInput("number") != null)
 				{
-					account.Q(com.GetInput("number"));
+					account.SetAccountNumber(com.GetInput("number"));
 				}
 				if (com.GetInput("description") != null)
 				{
-					account.M(com.GetInput("description"));
+					account.SetDescription(com.GetInput("description"));
 				}
 				// isactive is checked with TextHelper.IsEmpty rather than a null test, so a value that check
 				// rejects leaves the active flag unset instead of being parsed.
 				if (!TextHelper.IsEmpty(com.GetInput("isactive")))
 				{
-					account.y(InputParser.ToBoolean(com.GetInput("isactive")));
+					account.SetIsActive(InputParser.ToBoolean(com.GetInput("isactive")));
 				}
 
 				if (com.GetInput("openingbalance") != null)
 				{
 					// The opening balance is passed through cT with 2, the same helper the DOUBLE
 					// property type uses with 5.
-					account.A(OperationBase.TrimDecimals(com.GetInput("openingbalance"), 2));
+					account.SetOpeningBalance(OperationBase.TrimDecimals(com.GetInput("openingbalance"), 2));
 				}
 				if (com.GetInput("openingdate") != null)
 				{
-					account.J(OperationBase.FormatDate(com.GetInput("openingdate")));
+					account.SetOpeningBalanceDate(OperationBase.FormatDate(com.GetInput("openingdate")));
 				}
 				if (com.GetInput("parentid") != null)
 				{
-					account.T(com.GetInput("parentid"));
+					account.SetParentId(com.GetInput("parentid"));
 				}
 				if (com.GetInput("parentname") != null)
 				{
-					account.p(com.GetInput("parentname"));
+					account.SetParentName(com.GetInput("parentname"));
 				}
 
 				//#region Set AccountType
@@ -67,70 +67,70 @@ namespace rqo240H
 					aType = aType.ToLower();
 					if (aType.Equals("accountspayable"))
 					{
-						account.F(1);
+						account.SetAccountType(1);
 					}
 					else if (aType.Equals("accountsreceivable"))
 					{
-						account.F(2);
+						account.SetAccountType(2);
 					}
 					else if (aType.Equals("bank"))
 					{
-						account.F(3);
+						account.SetAccountType(3);
 					}
 					else if (aType.Equals("costofgoodssold"))
 					{
-						account.F(4);
+						account.SetAccountType(4);
 					}
 					else if (aType.Equals("creditcard"))
 					{
-						account.F(5);
+						account.SetAccountType(5);
 					}
 					else if (aType.Equals("equity"))
 					{
-						account.F(6);
+						account.SetAccountType(6);
 					}
 					else if (aType.Equals("expense"))
 					{
-						account.F(7);
+						account.SetAccountType(7);
 					}
 					else if (aType.Equals("fixedasset"))
 					{
-						account.F(8);
+						account.SetAccountType(8);
 					}
 					else if (aType.Equals("income"))
 					{
-						account.F(9);
+						account.SetAccountType(9);
 					}
 					else if (aType.Equals("longtermliability"))
 					{
-						account.F(10);
+						account.SetAccountType(10);
 					}
 					else if (aType.Equals("nonposting"))
 					{
 						// The codes are not in alphabetical order: nonposting maps to 16, while
 						// otherasset through otherincome take 11 to 15. The reverse table in
 						// G (the outputs) must use the same pairs.
-						account.F(16);
+						account.SetAccountType(16);
 					}
 					else if (aType.Equals("otherasset"))
 					{
-						account.F(11);
+						account.SetAccountType(11);
 					}
 					else if (aType.Equals("othercurrentasset"))
 					{
-						account.F(12);
+						account.SetAccountType(12);
 					}
 					else if (aType.Equals("othercurrentliability"))
 					{
-						account.F(13);
+						account.SetAccountType(13);
 					}
 					else if (aType.Equals("otherexpense"))
 					{
-						account.F(14);
+						account.SetAccountType(14);
 					}
 					else if (aType.Equals("otherincome"))
 					{
-						account.F(15);
+						account.SetAccountType(15);
 					}
 
 					// A special account type is only sent when a non-empty type was also given,
@@ -184,15 +184,15 @@ namespace rqo240H
 			//#region Get out columns
 			if (cnt == 0 || onlyCols.Contains("BankNumber"))
 			{
-				com.SetValue("bankaccount", account.C());
+				com.SetValue("bankaccount", account.GetBankNumber());
 			}
 			if (cnt == 0 || onlyCols.Contains("ListID"))
 			{
-				com.SetValue("id", account.J());
+				com.SetValue("id", account.GetId());
 			}
 			if (cnt == 0 || onlyCols.Contains("Name"))
 			{
-				com.SetValue("name", account.w());
+				com.SetValue("name", account.GetAccountName());
 			}
 			if (cnt == 0 || onlyCols.Contains("FullName"))
 			{
@@ -200,11 +200,11 @@ namespace rqo240H
 			}
 			if (cnt == 0 || onlyCols.Contains("AccountNumber"))
 			{
-				com.SetValue("number", account.r());
+				com.SetValue("number", account.GetAccountNumber());
 			}
 			if (cnt == 0 || onlyCols.Contains("Desc"))
 			{
-				com.SetValue("description", account.N());
+				com.SetValue("description", account.GetDescription());
 			}
 			if (cnt == 0 || onlyCols.Contains("Sublevel"))
 			{
@@ -214,7 +214,7 @@ namespace rqo240H
 			com.SetValue("editsequence", account.Sk("EditSequence"));
 			if (cnt == 0 || onlyCols.Contains("TotalBalance"))
 			{
-				com.SetValue("balance", account.Q());
+				com.SetValue("balance", account.GetBalance());
 			}
 			if (cnt == 0 || onlyCols.Contains("Balance"))
 			{
@@ -222,14 +222,14 @@ namespace rqo240H
 			}
 			if (cnt == 0 || onlyCols.Contains("IsActive"))
 			{
-				com.SetValue("isactive", string.Concat(account.s()));
+				com.SetValue("isactive", string.Concat(account.GetIsActive()));
 			}
 			if (cnt == 0 || onlyCols.Contains("ParentRef"))
 			{
-				com.SetValue("parentid", account.i());
-				com.SetValue("parentname", account.D());
+				com.SetValue("parentid", account.GetParentId());
+				com.SetValue("parentname", account.GetParentName());
 			}
-			com.SetValue("rss:guid", "QuickBoooks Account: " + account.w());
+			com.SetValue("rss:guid", "QuickBoooks Account: " + account.GetAccountName());
 			// Timestamps are skipped when empty, so these columns can be missing from a row
 			// instead of blank.
 			if ((cnt == 0 || onlyCols.Contains("TimeCreated")) && !TextHelper.IsEmpty(account.Sk("TimeCreated")))
@@ -246,67 +246,67 @@ namespace rqo240H
 			{
 				// Any code outside 1 to 16 is reported as UNSPECIFIED.
 				String aType = "UNSPECIFIED";
-				if (account.b() == 1)
+				if (account.GetAccountType() == 1)
 				{
 					aType = "ACCOUNTSPAYABLE";
 				}
-				else if (account.b() == 2)
+				else if (account.GetAccountType() == 2)
 				{
 					aType = "ACCOUNTSRECEIVABLE";
 				}
-				else if (account.b() == 3)
+				else if (account.GetAccountType() == 3)
 				{
 					aType = "BANK";
 				}
-				else if (account.b() == 4)
+				else if (account.GetAccountType() == 4)
 				{
 					aType = "COSTOFGOODSSOLD";
 				}
-				else if (account.b() == 5)
+				else if (account.GetAccountType() == 5)
 				{
 					aType = "CREDITCARD";
 				}
-				else if (account.b() == 6)
+				else if (account.GetAccountType() == 6)
 				{
 					aType = "EQUITY";
 				}
-				else if (account.b() == 7)
+				else if (account.GetAccountType() == 7)
 				{
 					aType = "EXPENSE";
 				}
-				else if (account.b() == 8)
+				else if (account.GetAccountType() == 8)
 				{
 					aType = "FIXEDASSET";
 				}
-				else if (account.b() == 9)
+				else if (account.GetAccountType() == 9)
 				{
 					aType = "INCOME";
 				}
-				else if (account.b() == 10)
+				else if (account.GetAccountType() == 10)
 				{
 					aType = "LONGTERMLIABILITY";
 				}
-				else if (account.b() == 16)
+				else if (account.GetAccountType() == 16)
 				{
 					aType = "NONPOSTING";
 				}
-				else if (account.b() == 11)
+				else if (account.GetAccountType() == 11)
 				{
 					aType = "OTHERASSET";
 				}
-				else if (account.b() == 12)
+				else if (account.GetAccountType() == 12)
 				{
 					aType = "OTHERCURRENTASSET";
 				}
-				else if (account.b() == 13)
+				else if (account.GetAccountType() == 13)
 				{
 					aType = "OTHERCURRENTLIABILITY";
 				}
-				else if (account.b() == 14)
+				else if (account.GetAccountType() == 14)
 				{
 					aType = "OTHEREXPENSE";
 				}
-				else if (account.b() == 15)
+				else if (account.GetAccountType() == 15)
 				{
 					aType = "OTHERINCOME";
 				}
@@ -351,19 +351,19 @@ namespace rqo240H
 
 		protected internal void SubmitAdd(OperationContext com, AccountWrapper account)
 		{
-			account.p();
+			account.Add();
 			ExchangeSteps.AfterExchange(account, com, null);
 		}
 
 		protected internal void T(OperationContext com, AccountWrapper account)
 		{
-			account.e();
+			account.Delete();
 			ExchangeSteps.AfterExchange(account, com, null);
 		}
 
 		protected internal void V(OperationContext com, AccountWrapper account)
 		{
-			account.u();
+			account.Update();
 			ExchangeSteps.AfterExchange(account, com, null);
 		}
 

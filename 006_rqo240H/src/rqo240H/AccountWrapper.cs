@@ -3,7 +3,7 @@ using System;
 namespace rqo240H {
 	/// <summary>
 	/// The Account wrapper (entity QbAccount) bound to an operation context, in the form of the other wrappers: ComponentException
-	/// from the entity becomes ComponentWrapperException. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
+	/// from the entity becomes ComponentWrapperException. Getters and setters of the account's fields, add (p), update (Update), delete (Delete), get by
 	/// ID (b) or full name (r), and the ComponentWrapper members.
 	/// </summary>
 	internal class AccountWrapper : AccountEvents, ComponentWrapper, IDisposable {
@@ -25,11 +25,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String C() {
+		public String GetBankNumber() {
 			return client.GetBankNumber();
 		}
 
-		public void w(String value) {
+		public void SetBankNumber(String value) {
 			try {
 				client.SetBankNumber(value);
 			} catch (ComponentException ex) {
@@ -37,15 +37,15 @@ namespace rqo240H {
 			}
 		}
 
-		public String J() {
+		public String GetId() {
 			return client.GetId();
 		}
 
-		public String w() {
+		public String GetAccountName() {
 			return client.GetAccountName();
 		}
 
-		public void V(String value) {
+		public void SetAccountName(String value) {
 			try {
 				client.SetAccountName(value);
 			} catch (ComponentException ex) {
@@ -53,11 +53,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String r() {
+		public String GetAccountNumber() {
 			return client.GetAccountNumber();
 		}
 
-		public void Q(String value) {
+		public void SetAccountNumber(String value) {
 			try {
 				client.SetAccountNumber(value);
 			} catch (ComponentException ex) {
@@ -65,11 +65,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String N() {
+		public String GetDescription() {
 			return client.GetDescription();
 		}
 
-		public void M(String value) {
+		public void SetDescription(String value) {
 			try {
 				client.SetDescription(value);
 			} catch (ComponentException ex) {
@@ -77,11 +77,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String i() {
+		public String GetParentId() {
 			return client.GetParentId();
 		}
 
-		public void T(String value) {
+		public void SetParentId(String value) {
 			try {
 				client.SetParentId(value);
 			} catch (ComponentException ex) {
@@ -89,11 +89,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String D() {
+		public String GetParentName() {
 			return client.GetParentName();
 		}
 
-		public void p(String value) {
+		public void SetParentName(String value) {
 			try {
 				client.SetParentName(value);
 			} catch (ComponentException ex) {
@@ -101,15 +101,15 @@ namespace rqo240H {
 			}
 		}
 
-		public String Q() {
+		public String GetBalance() {
 			return client.GetBalance();
 		}
 
-		public bool s() {
+		public bool GetIsActive() {
 			return client.GetIsActive();
 		}
 
-		public void y(bool value) {
+		public void SetIsActive(bool value) {
 			try {
 				client.SetIsActive(value);
 			} catch (ComponentException ex) {
@@ -117,11 +117,11 @@ namespace rqo240H {
 			}
 		}
 
-		public Int32 b() {
+		public Int32 GetAccountType() {
 			return client.GetAccountType();
 		}
 
-		public void F(Int32 value) {
+		public void SetAccountType(Int32 value) {
 			try {
 				client.SetAccountType(value);
 			} catch (ComponentException ex) {
@@ -129,7 +129,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void A(String value) {
+		public void SetOpeningBalance(String value) {
 			try {
 				client.SetOpeningBalance(value);
 			} catch (ComponentException ex) {
@@ -137,7 +137,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void J(String value) {
+		public void SetOpeningBalanceDate(String value) {
 			try {
 				client.SetOpeningBalanceDate(value);
 			} catch (ComponentException ex) {
@@ -145,7 +145,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void p() {
+		public void Add() {
 			try {
 				client.Add();
 			} catch (ComponentException ex) {
@@ -153,7 +153,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void u() {
+		public void Update() {
 			try {
 				client.Update();
 			} catch (ComponentException ex) {
@@ -161,7 +161,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void e() {
+		public void Delete() {
 			try {
 				client.WG();
 			} catch (ComponentException ex) {
@@ -169,7 +169,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void b(String id) {
+		public void GetById(String id) {
 			try {
 				client.Get(id);
 			} catch (ComponentException ex) {
@@ -177,7 +177,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void r(String fullName) {
+		public void GetByName(String fullName) {
 			try {
 				client.GetByName(fullName);
 			} catch (ComponentException ex) {

@@ -852,22 +852,22 @@ namespace rqo240H {
     }
 
     protected internal void oQ(OperationContext item, CustomerWrapper request, string id) {
-      request.lD(id);
+      request.GetById(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oV(OperationContext item, CustomerWrapper request, string id) {
-      request.lb(id);
+      request.GetByName(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oF(OperationContext item, AccountWrapper request, string id) {
-      request.b(id);
+      request.GetById(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oL(OperationContext item, AccountWrapper request, string id) {
-      request.r(id);
+      request.GetByName(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 

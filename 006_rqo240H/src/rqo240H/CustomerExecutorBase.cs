@@ -122,10 +122,10 @@ namespace rqo240H {
 				request.SetValue("lastname", customer.GetLastName());
 			}
 			if (all || columns.Contains("BillAddress")) {
-				WriteAddress(request, "billing", customer.b());
+				WriteAddress(request, "billing", customer.GetBillAddress());
 			}
 			if (all || columns.Contains("ShipAddress")) {
-				WriteAddress(request, "shipping", customer.PJ());
+				WriteAddress(request, "shipping", customer.GetShipAddress());
 			}
 			if (all || columns.Contains("Phone")) {
 				request.SetValue("phone", customer.GetPhone());

@@ -33,11 +33,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String b() {
+		public String GetBillAddress() {
 			return client.GetBillAddress();
 		}
 
-		public void b(String value) {
+		public void SetBillAddress(String value) {
 			try {
 				client.SetBillAddress(value);
 			} catch (ComponentException ex) {
@@ -45,11 +45,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String PJ() {
+		public String GetShipAddress() {
 			return client.GetShipAddress();
 		}
 
-		public void ll(String value) {
+		public void SetShipAddress(String value) {
 			try {
 				client.SetShipAddress(value);
 			} catch (ComponentException ex) {
@@ -225,7 +225,7 @@ namespace rqo240H {
 			return client.GetConnectionString();
 		}
 
-		public void lD(String id) {
+		public void GetById(String id) {
 			try {
 				client.Get(id);
 			} catch (ComponentException ex) {
@@ -233,7 +233,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void lb(String fullName) {
+		public void GetByName(String fullName) {
 			try {
 				client.GetByName(fullName);
 			} catch (ComponentException ex) {

@@ -60,8 +60,8 @@ item.T(customerId);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
 } finally {this.LogRequest(input,null,customer.Hq());}this.LogResponse(input,"CustomerQuery",customer.HX());
-billingAddress=customer.b();
-shippingAddress=customer.PJ();
+billingAddress=customer.GetBillAddress();
+shippingAddress=customer.GetShipAddress();
 } else {
 billingAddress=item.l();
 shippingAddress=item.be();

@@ -40,8 +40,8 @@ this.V(input,item);
 this.s(input,item);
 this.b(input,item);
 this.p(input,item);
-item.b(this.BuildAddress(input,"billing",item.b()));
-item.ll(this.BuildAddress(input,"shipping",item.PJ()));
+item.SetBillAddress(this.BuildAddress(input,"billing",item.GetBillAddress()));
+item.SetShipAddress(this.BuildAddress(input,"shipping",item.GetShipAddress()));
 this.LogRequest(input,"CustomerMod",null);
 try {
 this.O(input,item);

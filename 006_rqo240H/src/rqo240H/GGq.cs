@@ -71,7 +71,7 @@ namespace rqo240H
             isGreater = request.GetInput("newname") == null;
             if (!isGreater)
             {
-                record.y(request.GetInput("newname"));
+                record.SetName(request.GetInput("newname"));
             }
             this.T(request, record);
             // do the modification

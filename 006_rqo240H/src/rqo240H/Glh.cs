@@ -124,7 +124,7 @@ ItemWrapper row=new ItemWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
+if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.GetLineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 Ij(context,row,rowCount+"");
@@ -156,7 +156,7 @@ ItemWrapper row=new ItemWrapper(context);
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
+if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.GetLineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 Ij(context,row,rowCount+"");

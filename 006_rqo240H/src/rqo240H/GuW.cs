@@ -89,8 +89,8 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
         }
 
         LogResponse(request, "CustomerQuery", customer.HX());
-        billing = customer.b();
-        shipping = customer.PJ();
+        billing = customer.GetBillAddress();
+        shipping = customer.GetShipAddress();
     }
     else
     {

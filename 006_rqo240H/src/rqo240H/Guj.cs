@@ -106,8 +106,8 @@ namespace rqo240H
                     LogRequest(request, null, customer.Hq());
                 }
                 LogResponse(request, "CustomerQuery", customer.HX());
-                billing = customer.b();
-                shipping = customer.PJ();
+                billing = customer.GetBillAddress();
+                shipping = customer.GetShipAddress();
             }
             else
             {

@@ -24,7 +24,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void y(String value) {
+		public void SetName(String value) {
 			try {
 				client.SetName(value);
 			} catch (ComponentException ex) {
@@ -32,7 +32,7 @@ namespace rqo240H {
 			}
 		}
 
-		public int u() {
+		public int GetLineCount() {
 			return client.GetLineCount();
 		}
 

@@ -29,8 +29,8 @@ namespace rqo240H {
             s(request, customer);
             b(request, customer);
             p(request, customer);
-            customer.b(this.BuildAddress(request, "billing", ""));
-            customer.ll(this.BuildAddress(request, "shipping", ""));
+            customer.SetBillAddress(this.BuildAddress(request, "billing", ""));
+            customer.SetShipAddress(this.BuildAddress(request, "shipping", ""));
             // For a batch request the message is marked with Sd(1) before it is built, so the
             // request text can be cut out later.
             check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");

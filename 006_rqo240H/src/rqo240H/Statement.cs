@@ -69,8 +69,8 @@ namespace rqo240H {
 
 				// Billing and shipping addresses come from the customer query result, so the
 				// lookup above must run first.
-				rq.C(this.BuildAddress(Arguments, "billing", customerRq.b()));
-				rq.Cd(this.BuildAddress(Arguments, "shipping", customerRq.PJ()));
+				rq.C(this.BuildAddress(Arguments, "billing", customerRq.GetBillAddress()));
+				rq.Cd(this.BuildAddress(Arguments, "shipping", customerRq.GetShipAddress()));
 				
 				this.F(Arguments, rq);
 				r(Arguments, rq);

@@ -46,8 +46,8 @@ namespace rqo240H {
                 LogRequest(context, null, customerQuery.Hq());
             }
             LogResponse(context, "CustomerQuery", customerQuery.HX());
-            creditMemo.y(BuildAddress(context, "billing", customerQuery.b()));
-            creditMemo.Ne(BuildAddress(context, "shipping", customerQuery.PJ()));
+            creditMemo.y(BuildAddress(context, "billing", customerQuery.GetBillAddress()));
+            creditMemo.Ne(BuildAddress(context, "shipping", customerQuery.GetShipAddress()));
             l(context, creditMemo);
             G(context, creditMemo);
             if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {

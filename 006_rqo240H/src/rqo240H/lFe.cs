@@ -68,8 +68,8 @@ namespace rqo240H
 
 			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
 
-			invoice.u(this.BuildAddress(request, "billing", customerQuery.b()));
-			invoice.lT(this.BuildAddress(request, "shipping", customerQuery.PJ()));
+			invoice.u(this.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
+			invoice.lT(this.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
 
 			if(!TextHelper.IsEmpty(request.GetInput("template"))){
 				invoice.lc(request.GetInput("template"));

@@ -85,14 +85,14 @@ namespace rqo240H {
 
       this.LogResponse(pi, "CustomerQuery", customerQuery.HX());
 
-      oRows.l(this.BuildAddress(pi, "billing", customerQuery.b()));
+      oRows.l(this.BuildAddress(pi, "billing", customerQuery.GetBillAddress()));
       // Shipping address is copied only when the version reported by the customer query is none of
       // the listed regional versions and parses to 7 or more; for example "CA3.0" or "6.0" skips
       // it, "13.0" keeps it.
       if (!((customerQuery.PC().Equals("CA2.0")) || (customerQuery.PC().Equals("CA3.0")) || (customerQuery.PC().Equals("UK2.0")) || (customerQuery.PC().Equals("UK3.0"))
         || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (TextHelper.ToDouble(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
       {
-        oRows.Sk("ShippingAddress=" + this.BuildAddress(pi, "shipping", customerQuery.PJ()));
+        oRows.Sk("ShippingAddress=" + this.BuildAddress(pi, "shipping", customerQuery.GetShipAddress()));
       }
 
       this.A(pi, oRows);

@@ -66,8 +66,8 @@ namespace rqo240H
 				this.LogRequest(request, null, customerQuery.Hq());
 			}
 			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
-			salesOrder.r(base.BuildAddress(request, "billing", customerQuery.b()));
-			salesOrder.et(base.BuildAddress(request, "shipping", customerQuery.PJ()));
+			salesOrder.r(base.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
+			salesOrder.et(base.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
 			this.u(request, salesOrder);
 			this.T(request, salesOrder);
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))

@@ -17,7 +17,7 @@ namespace EvdeFen.ODBCU {
     protected internal void Initialize(OperationContext Row, ItemWrapper qbWriter) {
       int type = TextHelper.IndexOf(Types, Row.GetInput("type"));
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
-      qbWriter.y(Row.GetInput("name"));
+      qbWriter.SetName(Row.GetInput("name"));
       if (!TextHelper.IsEmpty(Row.GetInput("isactive"))) {
         qbWriter.SetIsActive(InputParser.ToBoolean(Row.GetInput("isactive")));
       }

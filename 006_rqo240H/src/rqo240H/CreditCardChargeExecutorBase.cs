@@ -93,8 +93,8 @@ namespace rqo240H {
 			context.SetValue("accountname", charge.Sk("AccountName"));
 			context.SetValue("accountid", charge.Sk("AccountId"));
 			context.SetValue("amount", charge.Sk("Amount"));
-			context.SetValue("itemcount", string.Concat(charge.x()));
-			context.SetValue("expenseitemcount", string.Concat(charge.K()));
+			context.SetValue("itemcount", string.Concat(charge.ItemLineCount()));
+			context.SetValue("expenseitemcount", string.Concat(charge.ExpenseLineCount()));
 			WriteCustomFields(context, charge.HX());
 			WriteRecord(context, charge.HX());
 			Lines(context, charge.HX());

@@ -31,11 +31,11 @@ namespace rqo240H {
 			}
 		}
 
-		public int x() {
+		public int ItemLineCount() {
 			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
-		public int K() {
+		public int ExpenseLineCount() {
 			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 

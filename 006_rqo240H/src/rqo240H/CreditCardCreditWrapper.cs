@@ -19,11 +19,11 @@ namespace rqo240H {
 		}
 
 		public int b() {
-			return x();
+			return ItemLineCount();
 		}
 
 		public int p() {
-			return K();
+			return ExpenseLineCount();
 		}
 	}
 }

@@ -87,7 +87,7 @@ namespace rqo240H {
 			context.SetValue("customerid", memo.Sk("CustomerId"));
 			context.SetValue("totalamount", memo.Sk("TotalAmount"));
 			context.SetValue("creditremaining", memo.Sk("CreditRemaining"));
-			context.SetValue("itemcount", string.Concat(memo.ww()));
+			context.SetValue("itemcount", string.Concat(memo.LineCount()));
 			WriteCustomFields(context, memo.HX());
 			WriteRecord(context, memo.HX());
 			Lines(context, memo.HX());

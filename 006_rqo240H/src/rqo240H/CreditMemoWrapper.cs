@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// <summary>
 	/// The CreditMemo wrapper (entity CreditMemo) bound to an operation context, in the form of the other wrappers
 	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; O/C set the customer by ID/full name, y/Ne the billing/shipping
-	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
+	/// address (qbXML fragments), SetIncludeLineItems(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
 	/// </summary>
 	internal class CreditMemoWrapper : ComponentWrapper, IDisposable {
@@ -27,7 +27,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void O(string value) {
+		public void SetCustomerId(string value) {
 			try {
 				client.s(value);
 			} catch (ComponentException ex) {
@@ -35,7 +35,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void C(string value) {
+		public void SetCustomerName(string value) {
 			try {
 				client.p(value);
 			} catch (ComponentException ex) {
@@ -43,7 +43,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void y(string value) {
+		public void SetBillAddress(string value) {
 			try {
 				((SalesTxnBase)client).G(value);
 			} catch (ComponentException ex) {
@@ -51,7 +51,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void Ne(string value) {
+		public void SetShipAddress(string value) {
 			try {
 				client.K(value);
 			} catch (ComponentException ex) {
@@ -59,15 +59,15 @@ namespace rqo240H {
 			}
 		}
 
-		public void e(bool value) {
+		public void SetIncludeLineItems(bool value) {
 			client.J(value);
 		}
 
-		public int ww() {
+		public int LineCount() {
 			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
-		public int wm() {
+		public int LinkedTxnCount() {
 			return client.linkedTxns.GetItems().Count;
 		}
 

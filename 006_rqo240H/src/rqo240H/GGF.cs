@@ -52,10 +52,10 @@ try {
 flag=TextHelper.IsEmpty(customerName);
 if(!flag) {
 this.oV(input,customer,customerName);
-item.h(customerName);
+item.SetCustomerName(customerName);
 } else {
 this.oQ(input,customer,customerId);
-item.T(customerId);
+item.SetCustomerId(customerId);
 }
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
@@ -63,20 +63,20 @@ throw new OperationFailedException(ex);
 billingAddress=customer.GetBillAddress();
 shippingAddress=customer.GetShipAddress();
 } else {
-billingAddress=item.l();
-shippingAddress=item.be();
+billingAddress=item.GetBillAddress();
+shippingAddress=item.GetShipAddress();
 }
 flag=TextHelper.IsEmpty(input.GetInput("template"));
 if(!flag) {
-item.lc(input.GetInput("template"));
+item.SetTemplateName(input.GetInput("template"));
 }
 System.Globalization.CultureInfo culture=CultureInfo.CurrentCulture;
 flag=TextHelper.IsEmpty(input.GetInput("rcculture"));
 if(!flag) {
 culture=OperationBase.GetCulture(input.GetInput("rcculture"));
 }
-item.u(this.BuildAddress(input,"billing",billingAddress));
-item.lT(this.BuildAddress(input,"shipping",shippingAddress));
+item.SetBillAddress(this.BuildAddress(input,"billing",billingAddress));
+item.SetShipAddress(this.BuildAddress(input,"shipping",shippingAddress));
 this.l(input,item);
 this.G(input,item);
 this.LogRequest(input,"InvoiceMod",null);

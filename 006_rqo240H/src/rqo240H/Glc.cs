@@ -118,7 +118,7 @@ InvoiceWrapper row=new InvoiceWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.bH()>0)||(outputItem.Equals("linkedtxn")&&row.bp()>0)){
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.LineCount()>0)||(outputItem.Equals("linkedtxn")&&row.LinkedTxnCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 l(context,row,rowCount+"", retElements,culture);
@@ -150,7 +150,7 @@ InvoiceWrapper row=new InvoiceWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.bH()>0)||(outputItem.Equals("linkedtxn")&&row.bp()>0)){
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.LineCount()>0)||(outputItem.Equals("linkedtxn")&&row.LinkedTxnCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 l(context,row,rowCount+"", retElements,culture);

@@ -126,7 +126,7 @@ namespace rqo240H
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
 							rsMetaData.RestartRow(null);							
-							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
+							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.LineCount()>0) || (outputItem.Equals("linkedtxn") && rrRow.LinkedTxnCount()>0)))
 							{
 								iEnteredRows++;						
 								if (iMaxResults==iEnteredRows || rrMD4.M()==0)
@@ -180,7 +180,7 @@ namespace rqo240H
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
 									rsMetaData.RestartRow(null);							
-									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
+									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.LineCount()>0) || (outputItem.Equals("linkedtxn") && rrRow.LinkedTxnCount()>0)))
 									{
 										iEnteredRows++;				
 										if (iMaxResults==iEnteredRows || rrMD4.M()==0)

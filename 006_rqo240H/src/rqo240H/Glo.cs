@@ -144,7 +144,7 @@ namespace rqo240H {
                         charge.Sk("EnforceMaxLength=False");
                         charge.SB(query.K(i));
                         c.RestartRow(null);
-                        flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
+                        flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.ItemLineCount() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.ExpenseLineCount() > 0));
                         if (!flag) {
                             rowCount++;
                             flag = maxResults == rowCount || query.M() == 0;
@@ -185,7 +185,7 @@ namespace rqo240H {
                                 charge.Sk("EnforceMaxLength=False");
                                 charge.SB(query.K(i));
                                 c.RestartRow(null);
-                                flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
+                                flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.ItemLineCount() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.ExpenseLineCount() > 0));
                                 if (!flag) {
                                     rowCount++;
                                     flag = maxResults == rowCount || query.M() == 0;

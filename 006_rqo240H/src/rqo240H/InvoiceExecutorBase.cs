@@ -34,7 +34,7 @@ namespace rqo240H {
 
 		protected internal void G(OperationContext request, InvoiceWrapper invoice) {
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
-				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.bH(), i => invoice.Line(i) == null ? null : ((QbRefAggregateField) invoice.Line(i)).GetLineId(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).SetLineId(value));
+				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.LineCount(), i => invoice.Line(i) == null ? null : ((QbRefAggregateField) invoice.Line(i)).GetLineId(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).SetLineId(value));
 				if (at < 0) {
 					continue;
 				}
@@ -107,7 +107,7 @@ namespace rqo240H {
 			request.SetValue("subtotal", Amount(invoice.GetSubtotal(), culture));
 			request.SetValue("balanceremaining", Amount(invoice.GetBalanceRemaining(), culture));
 			request.SetValue("ispaid", invoice.GetIsPaid() ? "true" : "false");
-			for (int n = 0; n < invoice.bH(); n++) {
+			for (int n = 0; n < invoice.LineCount(); n++) {
 				InvoiceLine line = invoice.Line(n);
 				if (line == null) {
 					continue;

@@ -33,43 +33,43 @@ namespace rqo240H {
 			}
 		}
 
-		public void h(String value) {
+		public void SetCustomerName(String value) {
 			((SalesTxnBase) client).L.SetFullName(value);
 		}
 
-		public void T(String value) {
+		public void SetCustomerId(String value) {
 			((SalesTxnBase) client).L.SetListId(value);
 		}
 
-		public String l() {
+		public String GetBillAddress() {
 			return client.billAddress.h();
 		}
 
-		public void u(String value) {
+		public void SetBillAddress(String value) {
 			client.billAddress.z(value);
 		}
 
-		public String be() {
+		public String GetShipAddress() {
 			return client.shipAddress.h();
 		}
 
-		public void lT(String value) {
+		public void SetShipAddress(String value) {
 			client.shipAddress.z(value);
 		}
 
-		public void lc(String value) {
+		public void SetTemplateName(String value) {
 			client.gI(value);
 		}
 
-		public void e(bool value) {
+		public void SetIncludeLineItems(bool value) {
 			client.J(value);
 		}
 
-		public int bH() {
+		public int LineCount() {
 			return client.UfP() == null ? 0 : client.UfP().Count;
 		}
 
-		public int bp() {
+		public int LinkedTxnCount() {
 			return client.G() == null ? 0 : client.G().Count;
 		}
 

@@ -35,10 +35,10 @@ namespace rqo240H {
             try {
                 if (!TextHelper.IsEmpty(customerName)) {
                     oV(context, customerQuery, customerName);
-                    creditMemo.C(customerName);
+                    creditMemo.SetCustomerName(customerName);
                 } else {
                     oQ(context, customerQuery, customerId);
-                    creditMemo.O(customerId);
+                    creditMemo.SetCustomerId(customerId);
                 }
             } catch (Exception E) {
                 throw new OperationFailedException(E);
@@ -46,8 +46,8 @@ namespace rqo240H {
                 LogRequest(context, null, customerQuery.Hq());
             }
             LogResponse(context, "CustomerQuery", customerQuery.HX());
-            creditMemo.y(BuildAddress(context, "billing", customerQuery.GetBillAddress()));
-            creditMemo.Ne(BuildAddress(context, "shipping", customerQuery.GetShipAddress()));
+            creditMemo.SetBillAddress(BuildAddress(context, "billing", customerQuery.GetBillAddress()));
+            creditMemo.SetShipAddress(BuildAddress(context, "shipping", customerQuery.GetShipAddress()));
             l(context, creditMemo);
             G(context, creditMemo);
             if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {

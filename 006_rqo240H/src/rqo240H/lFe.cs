@@ -51,10 +51,10 @@ namespace rqo240H
 			try {
 				if(this.IsGiven(customerName)){
 					oV(request, customerQuery, customerName);
-					invoice.h(customerName);
+					invoice.SetCustomerName(customerName);
 				} else {
 					oQ(request, customerQuery, customerId);
-					invoice.T(customerId);
+					invoice.SetCustomerId(customerId);
 				}
 				
 
@@ -68,11 +68,11 @@ namespace rqo240H
 
 			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
 
-			invoice.u(this.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
-			invoice.lT(this.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
+			invoice.SetBillAddress(this.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
+			invoice.SetShipAddress(this.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
 
 			if(!TextHelper.IsEmpty(request.GetInput("template"))){
-				invoice.lc(request.GetInput("template"));
+				invoice.SetTemplateName(request.GetInput("template"));
 			}
 			
 			base.l(request, invoice);

@@ -9,7 +9,7 @@ namespace rqo240H
 		{
 			CreditMemoWrapper component = new CreditMemoWrapper(context);
 			component.Sk("WarningCodes=500");
-			component.e(true);
+			component.SetIncludeLineItems(true);
 			this.RunQuery(context, component);
 		}
 

@@ -16,7 +16,7 @@ namespace rqo240H
 			{
 				culture = OperationBase.GetCulture(context.GetInput("rcculture"));
 			}
-			component.e(true);
+			component.SetIncludeLineItems(true);
 			RunQuery(context, component, culture);
 		}
 

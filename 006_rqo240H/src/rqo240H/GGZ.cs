@@ -66,12 +66,12 @@ namespace rqo240H
 
             LogResponse(request, "PurchaseOrderQuery", record.HX());
 
-            for (k = 0; k < record.N(); k++)
+            for (k = 0; k < record.LineCount(); k++)
             {
-                isGreater = !record.eA(k).Contains("%");
+                isGreater = !record.GetLineRatePercent(k).Contains("%");
                 if (!isGreater)
                 {
-                    record.y(k);
+                    record.RemoveLine(k);
                     k--;
                 }
             }
@@ -88,12 +88,12 @@ namespace rqo240H
                     if (!isGreater)
                     {
                         oS(request, vendor, vendorName);
-                        record.bA(vendorName);
+                        record.SetVendorName(vendorName);
                     }
                     else
                     {
                         ow(request, vendor, vendorId);
-                        record.bw(vendorId);
+                        record.SetVendorId(vendorId);
                     }
                 }
                 catch (Exception e)
@@ -107,21 +107,21 @@ namespace rqo240H
                 LogResponse(request, "VendorQuery", vendor.HX());
 
             }
-            record.bO(this.BuildAddress(request, "vendor", ""));
+            record.SetVendorAddress(this.BuildAddress(request, "vendor", ""));
             this.x(request, record, "update");
             b(request, record);
             h(request, record);
             LogRequest(request, "PurchaseOrderMod", null);
             try
             {
-                isGreater = record.N() > 1;
+                isGreater = record.LineCount() > 1;
                 if (isGreater)
                 {
-                    for (k = 0; k < record.N(); k++)
+                    for (k = 0; k < record.LineCount(); k++)
                     {
                         isGreater = !TextHelper.IsEmpty(request.GetInput("ismanuallyclosed"));
                         if (!isGreater)
-                            record.RG(k, 0);
+                            record.SetLineManuallyClosed(k, 0);
                     }
                 }
                 C(request, record);

@@ -167,9 +167,9 @@ namespace rqo240H {
           /// Add the row to the memory structure, but only according to outputitem
           /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
           bool include=outputItem.Equals("transaction")
-            || (outputItem.Equals("lineitem") && bill.h() > 0)
-            || (outputItem.Equals("expenseitem") && bill.y() > 0)
-            || (outputItem.Equals("linkedtxn") && bill.z() > 0) ;
+            || (outputItem.Equals("lineitem") && bill.ItemLineCount() > 0)
+            || (outputItem.Equals("expenseitem") && bill.ExpenseLineCount() > 0)
+            || (outputItem.Equals("linkedtxn") && bill.LinkedTxnCount() > 0) ;
 
           skip=!include ;
           if (!skip) {
@@ -234,9 +234,9 @@ namespace rqo240H {
               /// Add the row to the memory structure, but only according to outputitem
               /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
               bool include=outputItem.Equals("transaction")
-                || (outputItem.Equals("lineitem") && bill.h() > 0)
-                || (outputItem.Equals("expenseitem") && bill.y() > 0)
-                || (outputItem.Equals("linkedtxn") && bill.z() > 0) ;
+                || (outputItem.Equals("lineitem") && bill.ItemLineCount() > 0)
+                || (outputItem.Equals("expenseitem") && bill.ExpenseLineCount() > 0)
+                || (outputItem.Equals("linkedtxn") && bill.LinkedTxnCount() > 0) ;
 
               skip=!include ;
               if (!skip) {

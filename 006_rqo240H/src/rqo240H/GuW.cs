@@ -71,12 +71,12 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
             if (!isGreater)
             {
                 oV(request, customer, customerName);
-                record.h(customerName);
+                record.SetCustomerName(customerName);
             }
             else
             {
                 oQ(request, customer, customerId);
-                record.e(customerId);
+                record.SetCustomerId(customerId);
             }
         }
         catch (Exception e)
@@ -94,11 +94,11 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     }
     else
     {
-        billing = record.y();
-        shipping = record.Dl();
+        billing = record.GetBillAddress();
+        shipping = record.GetShipAddress();
     }
-    record.r(this.BuildAddress(request, "billing", billing));
-    record.et(this.BuildAddress(request, "shipping", shipping));
+    record.SetBillAddress(this.BuildAddress(request, "billing", billing));
+    record.SetShipAddress(this.BuildAddress(request, "shipping", shipping));
     u(request, record);
     this.T(request, record);
     LogRequest(request, "SalesOrderMod", null);

@@ -85,7 +85,7 @@ namespace rqo240H
                     if (!isGreater)
                     {
                         oV(request, customer, customerName);
-                        record.s(customerName);
+                        record.SetCustomerName(customerName);
                     }
                     else
                     {
@@ -93,7 +93,7 @@ namespace rqo240H
                         if (!isGreater)
                         {
                             oQ(request, customer, customerId);
-                            record.h(customerId);
+                            record.SetCustomerId(customerId);
                         }
                     }
                 }
@@ -111,11 +111,11 @@ namespace rqo240H
             }
             else
             {
-                billing = record.F();
-                shipping = record.AW();
+                billing = record.GetBillAddress();
+                shipping = record.GetShipAddress();
             }
-            record.C(this.BuildAddress(request, "billing", billing));
-            record.Cd(this.BuildAddress(request, "shipping", shipping));
+            record.SetBillAddress(this.BuildAddress(request, "billing", billing));
+            record.SetShipAddress(this.BuildAddress(request, "shipping", shipping));
             this.F(request, record);
             r(request, record);
             LogRequest(request, "SalesReceiptMod", null);

@@ -90,7 +90,7 @@ namespace rqo240H {
 			context.SetValue("vendorid", order.Sk("VendorId"));
 			context.SetValue("totalamount", order.Sk("TotalAmount"));
 			context.SetValue("isfullyreceived", order.Sk("IsFullyReceived"));
-			context.SetValue("itemcount", string.Concat(order.N()));
+			context.SetValue("itemcount", string.Concat(order.LineCount()));
 			WriteCustomFields(context, order.HX());
 			WriteRecord(context, order.HX());
 			Lines(context, order.HX());

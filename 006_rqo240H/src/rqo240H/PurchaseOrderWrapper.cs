@@ -5,8 +5,8 @@ namespace rqo240H {
 	/// <summary>
 	/// The PurchaseOrder wrapper (entity PurchaseOrder) bound to an operation context, in the form of the other wrappers
 	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; bA/bw set the vendor by full name/ID, bO the vendor address (a
-	/// qbXML fragment), ShipAddress the ship-to address; N counts the lines, eA(k) is the rate percent of line k,
-	/// y(k) removes it, b(true) asks for the lines, RG(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
+	/// qbXML fragment), ShipAddress the ship-to address; N counts the lines, GetLineRatePercent(k) is the rate percent of line k,
+	/// RemoveLine(k) removes it, SetIncludeLineItems(true) asks for the lines, SetLineManuallyClosed(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
 	/// through ItemLines; Add, Get, Update, Delete send.
 	/// </summary>
 	internal class PurchaseOrderWrapper : ComponentWrapper, IDisposable {
@@ -28,7 +28,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void bA(string value) {
+		public void SetVendorName(string value) {
 			try {
 				client.SetVendorName(value);
 			} catch (ComponentException ex) {
@@ -36,7 +36,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void bw(string value) {
+		public void SetVendorId(string value) {
 			try {
 				client.SetVendorId(value);
 			} catch (ComponentException ex) {
@@ -44,7 +44,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void bO(string value) {
+		public void SetVendorAddress(string value) {
 			try {
 				client.qV(value);
 			} catch (ComponentException ex) {
@@ -60,23 +60,23 @@ namespace rqo240H {
 			}
 		}
 
-		public void b(bool value) {
+		public void SetIncludeLineItems(bool value) {
 			client.J(value);
 		}
 
-		public int N() {
+		public int LineCount() {
 			return client.UfP().Count;
 		}
 
-		public string eA(int index) {
+		public string GetLineRatePercent(int index) {
 			return ((PricedItemLine)client.UfP()[index]).ratePercent.GetValue();
 		}
 
-		public void y(int index) {
+		public void RemoveLine(int index) {
 			client.UfP().RemoveAt(index);
 		}
 
-		public void RG(int index, int state) {
+		public void SetLineManuallyClosed(int index, int state) {
 			QbFieldGroup line = (QbFieldGroup)client.UfP()[index];
 			for (int i = 0; i < line.fieldCount; i++) {
 				if (line.o[i].oM().Equals("IsManuallyClosed")) {

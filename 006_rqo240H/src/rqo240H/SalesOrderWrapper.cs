@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// <summary>
 	/// The SalesOrder wrapper (entity SalesOrder) bound to an operation context, in the form of the other wrappers
 	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; e/h set the customer by ID/full name, r/et the billing/shipping
-	/// address (qbXML fragments, read back by y/Dl), V(true) asks for the lines; other fields go through Sk
+	/// address (qbXML fragments, read back by y/Dl), SetIncludeLineItems(true) asks for the lines; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
 	internal class SalesOrderWrapper : ComponentWrapper, IDisposable {
@@ -27,7 +27,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void e(string value) {
+		public void SetCustomerId(string value) {
 			try {
 				client.s(value);
 			} catch (ComponentException ex) {
@@ -35,7 +35,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void h(string value) {
+		public void SetCustomerName(string value) {
 			try {
 				client.p(value);
 			} catch (ComponentException ex) {
@@ -43,11 +43,11 @@ namespace rqo240H {
 			}
 		}
 
-		public string y() {
+		public string GetBillAddress() {
 			return client.D();
 		}
 
-		public void r(string value) {
+		public void SetBillAddress(string value) {
 			try {
 				client.G(value);
 			} catch (ComponentException ex) {
@@ -55,11 +55,11 @@ namespace rqo240H {
 			}
 		}
 
-		public string Dl() {
+		public string GetShipAddress() {
 			return ((SalesTxnBase)client).e();
 		}
 
-		public void et(string value) {
+		public void SetShipAddress(string value) {
 			try {
 				client.K(value);
 			} catch (ComponentException ex) {
@@ -67,7 +67,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void V(bool value) {
+		public void SetIncludeLineItems(bool value) {
 			client.J(value);
 		}
 

@@ -27,7 +27,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void h(string value) {
+		public void SetCustomerId(string value) {
 			try {
 				client.s(value);
 			} catch (ComponentException ex) {
@@ -35,7 +35,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void s(string value) {
+		public void SetCustomerName(string value) {
 			try {
 				((SalesTxnBase)client).p(value);
 			} catch (ComponentException ex) {
@@ -43,11 +43,11 @@ namespace rqo240H {
 			}
 		}
 
-		public string F() {
+		public string GetBillAddress() {
 			return client.D();
 		}
 
-		public void C(string value) {
+		public void SetBillAddress(string value) {
 			try {
 				client.G(value);
 			} catch (ComponentException ex) {
@@ -55,11 +55,11 @@ namespace rqo240H {
 			}
 		}
 
-		public string AW() {
+		public string GetShipAddress() {
 			return client.e();
 		}
 
-		public void Cd(string value) {
+		public void SetShipAddress(string value) {
 			try {
 				client.K(value);
 			} catch (ComponentException ex) {

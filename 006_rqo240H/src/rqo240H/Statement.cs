@@ -49,11 +49,11 @@ namespace rqo240H {
 					// fails. Only one of the two ends up on the receipt.
 					if(!TextHelper.IsEmpty(customerName)) {
 						oV(Arguments, customerRq, customerName);
-						rq.s(customerName);
+						rq.SetCustomerName(customerName);
 					}
 					else if(!TextHelper.IsEmpty(customerId)) {
 						oQ(Arguments, customerRq, customerId);
-						rq.h(customerId);
+						rq.SetCustomerId(customerId);
 					}
 				}
 				catch(Exception ex) {
@@ -69,8 +69,8 @@ namespace rqo240H {
 
 				// Billing and shipping addresses come from the customer query result, so the
 				// lookup above must run first.
-				rq.C(this.BuildAddress(Arguments, "billing", customerRq.GetBillAddress()));
-				rq.Cd(this.BuildAddress(Arguments, "shipping", customerRq.GetShipAddress()));
+				rq.SetBillAddress(this.BuildAddress(Arguments, "billing", customerRq.GetBillAddress()));
+				rq.SetShipAddress(this.BuildAddress(Arguments, "shipping", customerRq.GetShipAddress()));
 				
 				this.F(Arguments, rq);
 				r(Arguments, rq);

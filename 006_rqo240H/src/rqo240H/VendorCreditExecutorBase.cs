@@ -91,8 +91,8 @@ namespace rqo240H {
 			context.SetValue("vendorname", credit.Sk("VendorName"));
 			context.SetValue("vendorid", credit.Sk("VendorId"));
 			context.SetValue("creditamount", credit.Sk("Amount"));
-			context.SetValue("itemcount", string.Concat(credit.h()));
-			context.SetValue("expenseitemcount", string.Concat(credit.y()));
+			context.SetValue("itemcount", string.Concat(credit.ItemLineCount()));
+			context.SetValue("expenseitemcount", string.Concat(credit.ExpenseLineCount()));
 			WriteCustomFields(context, credit.HX());
 			WriteRecord(context, credit.HX());
 			Lines(context, credit.HX());

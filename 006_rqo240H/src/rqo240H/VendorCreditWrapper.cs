@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// <summary>
 	/// The VendorCredit wrapper (entity VendorCredit) bound to an operation context, in the form of the other
 	/// wrappers (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through
-	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, AA(true)
+	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, SetIncludeLineItems(true)
 	/// asks for the lines; Add, Get, Update, Delete send.
 	/// </summary>
 	internal class VendorCreditWrapper : ComponentWrapper, IDisposable {
@@ -27,19 +27,19 @@ namespace rqo240H {
 			}
 		}
 
-		public void AA(bool value) {
+		public void SetIncludeLineItems(bool value) {
 			client.J(value);
 		}
 
-		public int h() {
+		public int ItemLineCount() {
 			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
-		public int y() {
+		public int ExpenseLineCount() {
 			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 
-		public int z() {
+		public int LinkedTxnCount() {
 			return client.linkedTxns.GetItems().Count;
 		}
 

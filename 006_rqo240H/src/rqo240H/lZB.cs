@@ -18,7 +18,7 @@ internal class lZB: SalesOrderExecutorBase, Operation
       SalesOrderWrapper request = new SalesOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
-      request.V(true);
+      request.SetIncludeLineItems(true);
       ExecuteRead(query, request);
    }
    #endregion " mU() "

@@ -19,7 +19,7 @@ internal class lZc: VendorCreditExecutorBase, Operation
       VendorCreditWrapper request = new VendorCreditWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
-      request.AA(true);
+      request.SetIncludeLineItems(true);
       ExecuteRead(query, request);
    }
    #endregion " mU() "

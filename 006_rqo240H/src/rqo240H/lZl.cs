@@ -18,7 +18,7 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
       PurchaseOrderWrapper request = new PurchaseOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
-      request.b(true);
+      request.SetIncludeLineItems(true);
       ExecuteRead(query, request);
    }
    #endregion " mU() "

@@ -47,12 +47,12 @@ namespace rqo240H
 				if (TextHelper.IsEmpty(customerName))
 				{
 					this.oQ(request, customerQuery, customerId);
-					salesOrder.e(customerId);
+					salesOrder.SetCustomerId(customerId);
 				}
 				else
 				{
 					this.oV(request, customerQuery, customerName);
-					salesOrder.h(customerName);
+					salesOrder.SetCustomerName(customerName);
 				}
 			}
 			catch (Exception ex)
@@ -66,8 +66,8 @@ namespace rqo240H
 				this.LogRequest(request, null, customerQuery.Hq());
 			}
 			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
-			salesOrder.r(base.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
-			salesOrder.et(base.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
+			salesOrder.SetBillAddress(base.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
+			salesOrder.SetShipAddress(base.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
 			this.u(request, salesOrder);
 			this.T(request, salesOrder);
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))

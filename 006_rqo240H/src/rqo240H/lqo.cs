@@ -43,11 +43,11 @@ namespace rqo240H {
             try {
                 if (((!TextHelper.IsEmpty(name)))) {
                     this.oS(c, p, name);
-                    t.bA(name);
+                    t.SetVendorName(name);
                 } else {
                     // Lookup the vendor
                     this.ow(c, p, id);
-                    t.bw(id);
+                    t.SetVendorId(id);
                 }
             } catch (System.Exception ex) {
                 throw new OperationFailedException(ex);
@@ -60,7 +60,7 @@ namespace rqo240H {
             LogResponse(c, "VendorQuery", p.HX());
             // The vendor reference from the lookup response is copied onto the order before the
             // order fields are filled in.
-            t.bO(BuildAddress(c, "vendor", p.x()));
+            t.SetVendorAddress(BuildAddress(c, "vendor", p.x()));
             this.x(c, t, "add");
             b(c, t);
             h(c, t);

@@ -85,18 +85,18 @@ namespace rqo240H {
             // any becomes 1 only when Hg() is not 0 and is not an update on a payment that has no
             // existing lines. In every other case it stays 0 and the lines are rebuilt.
             if (!(EditMode() == 0)) {
-                any = EditMode() == 1 && jobj.K() == 0 ? 0 : 1;
+                any = EditMode() == 1 && jobj.AppliedToTxnCount() == 0 ? 0 : 1;
             }
             //store origin
             if (any == 1) {
                 // A snapshot of the existing ref ids is taken before any edits, so deleteabsentlines
                 // can tell which original lines were not named.
-                i = new System.String[jobj.K()];
-                for (int z = 0; z < jobj.K(); z++)
-                    i[z] = jobj.r(z);
+                i = new System.String[jobj.AppliedToTxnCount()];
+                for (int z = 0; z < jobj.AppliedToTxnCount(); z++)
+                    i[z] = jobj.GetAppliedToTxnId(z);
             }else if (any == 0) {
                 // In add mode any existing lines are dropped, so only the input lines remain.
-                jobj.u();
+                jobj.ClearAppliedToTxns();
             }
             System.String details = "";
             for (int z = 0; z < u; z++) {
@@ -116,8 +116,8 @@ namespace rqo240H {
                     }
                     if (appliedtobehavior.ToUpper().Equals("ADD")) {
                         // ADD appends a line at the end, so index is the count before the append.
-                        index = jobj.K();
-                        jobj.p();
+                        index = jobj.AppliedToTxnCount();
+                        jobj.AddAppliedToTxn();
                     } else {
                         // For UPDATE and DELETE the ref id is noted, and deleteabsentlines later
                         // uses this list to decide which lines were mentioned. A line is matched
@@ -125,21 +125,21 @@ namespace rqo240H {
                         // appended at the end.
                         details = details + appliedtorefid + ",";
                         int u2 = 0;
-                        for (; u2 < jobj.K(); u2++) {
-                            if (System.String.Equals(jobj.r(u2), appliedtorefid)) {
+                        for (; u2 < jobj.AppliedToTxnCount(); u2++) {
+                            if (System.String.Equals(jobj.GetAppliedToTxnId(u2), appliedtorefid)) {
                                 index = u2;
                                 break;
                             }
                         }
-                        if (u2 == jobj.K()) {
+                        if (u2 == jobj.AppliedToTxnCount()) {
                             index = u2;
-                            jobj.p();
+                            jobj.AddAppliedToTxn();
                         }
                     }
                     // DELETE removes the line that was matched, or the one just appended, and then
                     // skips setting its fields.
                     if (appliedtobehavior.ToUpper().Equals("DELETE")) {
-                        jobj.N(index);
+                        jobj.RemoveAppliedToTxn(index);
                         continue;
                     }
                 } else if (any == 0) {
@@ -148,29 +148,29 @@ namespace rqo240H {
                     if (!TextHelper.IsEmpty(c.GetInput("autoapply")) && !c.GetInput("autoapply").Equals("Custom")) {
                         throw CodedErrors.Create("500", "AutoApply must be set to Custom if ApplyTo level details are specified when inserting a ReceivePayment!");
                     }
-                    jobj.p();
+                    jobj.AddAppliedToTxn();
                 }
                 if (this.IsGiven(appliedtorefid)) {
-                    jobj.A(index, appliedtorefid);
+                    jobj.SetAppliedToTxnId(index, appliedtorefid);
                 }
                 if (this.IsGiven(appliedtocreditappliedamount)) {
                     // Amounts go through OperationBase.TrimDecimals with a precision of 2 before they are set.
-                    jobj.M(index, OperationBase.TrimDecimals(appliedtocreditappliedamount, 2));
+                    jobj.SetAppliedToTxnCreditMemoAppliedAmount(index, OperationBase.TrimDecimals(appliedtocreditappliedamount, 2));
                 }
                 if (this.IsGiven(appliedtocreditmemoid)) {
-                    jobj.V(index, appliedtocreditmemoid);
+                    jobj.SetAppliedToTxnCreditMemoId(index, appliedtocreditmemoid);
                 }
                 if (this.IsGiven(appliedtodiscountaccountid)) {
-                    jobj.N(index, appliedtodiscountaccountid);
+                    jobj.SetAppliedToTxnDiscountAccountId(index, appliedtodiscountaccountid);
                 }
                 if (this.IsGiven(appliedtodiscountaccountname)) {
-                    jobj.y(index, appliedtodiscountaccountname);
+                    jobj.SetAppliedToTxnDiscountAccountName(index, appliedtodiscountaccountname);
                 }
                 if (this.IsGiven(appliedtodiscountamount)) {
-                    jobj.e(index, OperationBase.TrimDecimals(appliedtodiscountamount, 2));
+                    jobj.SetAppliedToTxnDiscountAmount(index, OperationBase.TrimDecimals(appliedtodiscountamount, 2));
                 }
                 if (this.IsGiven(appliedtopaymentamount)) {
-                    jobj.C(index, OperationBase.TrimDecimals(appliedtopaymentamount, 2));
+                    jobj.SetAppliedToTxnPaymentAmount(index, OperationBase.TrimDecimals(appliedtopaymentamount, 2));
                 }
             }
             // With deleteabsentlines containing receivepaymentlineitems, every original line whose
@@ -185,9 +185,9 @@ namespace rqo240H {
                         System.String s = i[i1];
                         if (details.IndexOf(s) == -1) {
                             int u2 = 0;
-                            for (; u2 < jobj.K(); u2++) {
-                                if (s.Equals(jobj.r(u2))) {
-                                    jobj.N(u2);
+                            for (; u2 < jobj.AppliedToTxnCount(); u2++) {
+                                if (s.Equals(jobj.GetAppliedToTxnId(u2))) {
+                                    jobj.RemoveAppliedToTxn(u2);
                                     break;
                                 }
                             }
@@ -196,7 +196,7 @@ namespace rqo240H {
                 }
             }
             // An update may not leave a payment that had lines with none at all.
-            if (EditMode() == 1 && jobj.K() == 0 && i != null && i.Length > 0) {
+            if (EditMode() == 1 && jobj.AppliedToTxnCount() == 0 && i != null && i.Length > 0) {
                 throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
             }
 
@@ -204,15 +204,15 @@ namespace rqo240H {
         protected internal void K(OperationContext c, ReceivePaymentWrapper jobj) {
             System.String v = c.GetInput("customername");
             if (this.IsGiven(v)) {
-                jobj.PM(v);
+                jobj.SetCustomerName(v);
             }
             System.String w = c.GetInput("customerid");
             if (this.IsGiven(w)) {
-                jobj.u(w);
+                jobj.SetCustomerId(w);
             }
             System.String formattedAmount = c.GetInput("amount");
             if (this.IsGiven(formattedAmount)) {
-                jobj.M(OperationBase.TrimDecimals(formattedAmount, 2));
+                jobj.SetTotalAmount(OperationBase.TrimDecimals(formattedAmount, 2));
             }
             System.String autoapply = c.GetInput("autoapply");
             if (!TextHelper.IsEmpty(autoapply)) {
@@ -220,22 +220,22 @@ namespace rqo240H {
                 // 1, Custom 3. Any other value is ignored. A maps the codes back to names in the
                 // same way.
                 if (autoapply.Equals("ExistingTransactions")) {
-                    jobj.T(2);
+                    jobj.SetAutoApply(2);
                 }
                 else {
                     if (autoapply.Equals("FutureTransactions")) {
-                        jobj.T(1);
+                        jobj.SetAutoApply(1);
                     }
                     else {
                         if (autoapply.Equals("Custom")) {
-                            jobj.T(3);
+                            jobj.SetAutoApply(3);
                         }
                     }
                 }
             }
             System.String ar_acc_id = c.GetInput("accountsreceivableid");
             if (this.IsGiven(ar_acc_id)) {
-                jobj.K(ar_acc_id);
+                jobj.SetArAccountId(ar_acc_id);
             }
 
             // This reads the input accountsreceivablename, as the schema lists, and falls back
@@ -245,35 +245,35 @@ namespace rqo240H {
                 ar_acc_name = c.GetInput("accountsreceivable");
             }
             if (this.IsGiven(ar_acc_name)) {
-                jobj.D(ar_acc_name);
+                jobj.SetArAccountName(ar_acc_name);
             }
             System.String dt_acc_id = c.GetInput("deposittoaccountid");
             if (this.IsGiven(dt_acc_id)) {
-                jobj.PN(dt_acc_id);
+                jobj.SetDepositToAccountId(dt_acc_id);
             }
             System.String dt_acc_name = c.GetInput("deposittoaccountname");
             if (this.IsGiven(dt_acc_name)) {
-                jobj.Py(dt_acc_name);
+                jobj.SetDepositToAccountName(dt_acc_name);
             }
             System.String memo = c.GetInput("memo");
             if (this.IsGiven(memo)) {
-                jobj.PO(memo);
+                jobj.SetMemo(memo);
             }
             System.String referencenumber = c.GetInput("referencenumber");
             if (this.IsGiven(referencenumber)) {
-                jobj.PC(referencenumber);
+                jobj.SetRefNumber(referencenumber);
             }
             System.String paymentmethodname = c.GetInput("paymentmethodname");
             if (this.IsGiven(paymentmethodname)) {
-                jobj.PQ(paymentmethodname);
+                jobj.SetPaymentMethodName(paymentmethodname);
             }
             System.String paymentmethodid = c.GetInput("paymentmethodid");
             if (this.IsGiven(paymentmethodid)) {
-                jobj.Pb(paymentmethodid);
+                jobj.SetPaymentMethodId(paymentmethodid);
             }
             System.String txndate = c.GetInput("date");
             if (this.IsGiven(txndate)) {
-                jobj.Pi(OperationBase.FormatDate(txndate));
+                jobj.SetTxnDate(OperationBase.FormatDate(txndate));
             }
 
             // Lineitem is an optional input property o add or override lineitems.
@@ -290,7 +290,7 @@ namespace rqo240H {
             int v = c.InputCount("customfield_name");
             bool add = false;
             jobj.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-            System.String txnId = jobj.uu();
+            System.String txnId = jobj.GetTxnId();
             if (v > 0) {
                 this.r(c, jobj, txnId);
             }
@@ -299,7 +299,7 @@ namespace rqo240H {
                 if (!TextHelper.IsEmpty(name)) {
                     System.String value = c.GetInputAt("customfield_value", i);
                     value = ((value != null)) ? value : "";
-                    jobj.b(name, value);
+                    jobj.SetCustomField(name, value);
                     add = true;
                 }
             }
@@ -340,22 +340,22 @@ namespace rqo240H {
         private void A(OperationContext c, ReceivePaymentWrapper jobj, SimpleList<System.String> vs) {
             int size = vs.Size();
             if (size == 0 || vs.Contains("TxnID")) {
-                c.SetValue("id", jobj.uu());
+                c.SetValue("id", jobj.GetTxnId());
             }
             if (size == 0 || vs.Contains("RefNumber")) {
-                c.SetValue("referencenumber", jobj.ut());
+                c.SetValue("referencenumber", jobj.GetRefNumber());
             }
             if (size == 0 || vs.Contains("UnusedPayment")) {
-                c.SetValue("unusedpayment", jobj.uW());
+                c.SetValue("unusedpayment", jobj.GetUnusedPayment());
             }
             if (size == 0 || vs.Contains("TotalAmount")) {
-                c.SetValue("amount", jobj.i());
+                c.SetValue("amount", jobj.GetTotalAmount());
             }
             if (size == 0 || vs.Contains("TxnNumber")) {
                 c.SetValue("txnnumber", jobj.Sk("TransactionNumber"));
             }
             if (size == 0 || vs.Contains("Memo")) {
-                c.SetValue("memo", jobj.b());
+                c.SetValue("memo", jobj.GetMemo());
             }
             if (jobj.V() == 2) {
                 c.SetValue("autoapply", "ExistingTransactions");
@@ -370,20 +370,20 @@ namespace rqo240H {
                 }
             }
             if (size == 0 || vs.Contains("ARAccountRef")) {
-                c.SetValue("accountsreceivablename", jobj.C());
-                c.SetValue("accountsreceivableid", jobj.N());
+                c.SetValue("accountsreceivablename", jobj.GetArAccountName());
+                c.SetValue("accountsreceivableid", jobj.GetArAccountId());
             }
             if (size == 0 || vs.Contains("CustomerRef")) {
-                c.SetValue("customername", jobj.r());
-                c.SetValue("customerid", jobj.F());
+                c.SetValue("customername", jobj.GetCustomerName());
+                c.SetValue("customerid", jobj.GetCustomerId());
             }
             if (size == 0 || vs.Contains("DepositToAccountRef")) {
-                c.SetValue("deposittoaccountname", jobj.l());
-                c.SetValue("deposittoaccountid", jobj.D());
+                c.SetValue("deposittoaccountname", jobj.GetDepositToAccountName());
+                c.SetValue("deposittoaccountid", jobj.GetDepositToAccountId());
             }
             if (size == 0 || vs.Contains("PaymentMethodRef")) {
-                c.SetValue("paymentmethodname", jobj.ui());
-                c.SetValue("paymentmethodid", jobj.z());
+                c.SetValue("paymentmethodname", jobj.GetPaymentMethodName());
+                c.SetValue("paymentmethodid", jobj.GetPaymentMethodId());
             }
             if ((size == 0 || vs.Contains("ExchangeRate")) && !TextHelper.IsEmpty(jobj.Sk("ExchangeRate"))) {
                 c.SetValue("exchangerate", jobj.Sk("ExchangeRate"));
@@ -397,8 +397,8 @@ namespace rqo240H {
             if ((size == 0 || vs.Contains("TimeModified")) && !TextHelper.IsEmpty(jobj.Sk("TimeModified"))) {
                 c.SetValue("timemodified", jobj.Sk("TimeModified"));
             }
-            if ((size == 0 || vs.Contains("TxnDate")) && !TextHelper.IsEmpty(jobj.um())) {
-                c.SetValue("date", jobj.um());
+            if ((size == 0 || vs.Contains("TxnDate")) && !TextHelper.IsEmpty(jobj.GetTxnDate())) {
+                c.SetValue("date", jobj.GetTxnDate());
             }
 
             this.WriteCustomFields(c, jobj.HX());
@@ -410,7 +410,7 @@ namespace rqo240H {
         /// </summary>
         private void e(OperationContext c, ReceivePaymentWrapper jobj, bool b, System.String output, SimpleList<System.String> key) {
             int size = -1;
-            int count = jobj.K();
+            int count = jobj.AppliedToTxnCount();
 
             for (int i = 0; i < count; i++) {
                 if (b) {
@@ -419,30 +419,30 @@ namespace rqo240H {
                 else {
                     size++;
                 }
-                if (!(TextHelper.IsEmpty(jobj.y(i)))) {
-                    c.SetValueAt("appliedtoamount", jobj.y(i), size);
+                if (!(TextHelper.IsEmpty(jobj.GetAppliedToTxnAmount(i)))) {
+                    c.SetValueAt("appliedtoamount", jobj.GetAppliedToTxnAmount(i), size);
                 }
-                if (!(TextHelper.IsEmpty(jobj.O(i)))) {
-                    c.SetValueAt("appliedtobalanceremaining", jobj.O(i), size);
+                if (!(TextHelper.IsEmpty(jobj.GetAppliedToTxnBalanceRemaining(i)))) {
+                    c.SetValueAt("appliedtobalanceremaining", jobj.GetAppliedToTxnBalanceRemaining(i), size);
                 }
-                if (!(TextHelper.IsEmpty(jobj.b(i)))) {
-                    c.SetValueAt("appliedtocreditappliedamount", jobj.b(i), size);
+                if (!(TextHelper.IsEmpty(jobj.GetAppliedToTxnCreditMemoAppliedAmount(i)))) {
+                    c.SetValueAt("appliedtocreditappliedamount", jobj.GetAppliedToTxnCreditMemoAppliedAmount(i), size);
                 }
-                c.SetValueAt("appliedtocreditmemoid", jobj.Q(i), size);
-                c.SetValueAt("appliedtodiscountaccountid", jobj.C(i), size);
-                c.SetValueAt("appliedtodiscountaccountname", jobj.i(i), size);
-                if (!(TextHelper.IsEmpty(jobj.e(i)))) {
-                    c.SetValueAt("appliedtodiscountamount", jobj.e(i), size);
+                c.SetValueAt("appliedtocreditmemoid", jobj.GetAppliedToTxnCreditMemoId(i), size);
+                c.SetValueAt("appliedtodiscountaccountid", jobj.GetAppliedToTxnDiscountAccountId(i), size);
+                c.SetValueAt("appliedtodiscountaccountname", jobj.GetAppliedToTxnDiscountAccountName(i), size);
+                if (!(TextHelper.IsEmpty(jobj.GetAppliedToTxnDiscountAmount(i)))) {
+                    c.SetValueAt("appliedtodiscountamount", jobj.GetAppliedToTxnDiscountAmount(i), size);
                 }
-                if (!(TextHelper.IsEmpty(jobj.V(i)))) {
-                    c.SetValueAt("appliedtopaymentamount", jobj.V(i), size);
+                if (!(TextHelper.IsEmpty(jobj.GetAppliedToTxnPaymentAmount(i)))) {
+                    c.SetValueAt("appliedtopaymentamount", jobj.GetAppliedToTxnPaymentAmount(i), size);
                 }
-                c.SetValueAt("appliedtorefid", jobj.r(i), size);
-                c.SetValueAt("appliedtoreferencenumber", jobj.J(i), size);
-                if (!(TextHelper.IsEmpty(jobj.F(i)))) {
-                    c.SetValueAt("appliedtotxndate", jobj.F(i), size);
+                c.SetValueAt("appliedtorefid", jobj.GetAppliedToTxnId(i), size);
+                c.SetValueAt("appliedtoreferencenumber", jobj.GetAppliedToTxnRefNumber(i), size);
+                if (!(TextHelper.IsEmpty(jobj.GetAppliedToTxnDate(i)))) {
+                    c.SetValueAt("appliedtotxndate", jobj.GetAppliedToTxnDate(i), size);
                 }
-                c.SetValueAt("appliedtotxntype", jobj.l(i), size);
+                c.SetValueAt("appliedtotxntype", jobj.GetAppliedToTxnType(i), size);
                 if (b) {
                     this.A(c, jobj, key);
                     c.SetValue("rows@next", output);
@@ -451,19 +451,19 @@ namespace rqo240H {
             }
         }
         protected internal void O(OperationContext c, ReceivePaymentWrapper jobj) {
-            jobj.ua();
+            jobj.Add();
             ExchangeSteps.AfterExchange(jobj, c, null);
         }
         protected internal void r(OperationContext c, ReceivePaymentWrapper jobj, System.String u) {
-            jobj.Pe(u);
+            jobj.Get(u);
             ExchangeSteps.AfterExchange(jobj, c, null);
         }
         protected internal void G(OperationContext c, ReceivePaymentWrapper jobj) {
-            jobj.uj();
+            jobj.Delete();
             ExchangeSteps.AfterExchange(jobj, c, null);
         }
         protected internal void w(OperationContext c, ReceivePaymentWrapper jobj) {
-            jobj.uE();
+            jobj.Update();
             ExchangeSteps.AfterExchange(jobj, c, null);
         }
         

@@ -27,59 +27,59 @@ namespace rqo240H {
 
 		// The payment.
 
-		public String uu() {
+		public String GetTxnId() {
 			return client.GetTxnId();
 		}
 
-		public String ut() {
+		public String GetRefNumber() {
 			return client.M();
 		}
 
-		public String uW() {
+		public String GetUnusedPayment() {
 			return client.GetUnusedPayment();
 		}
 
-		public String i() {
+		public String GetTotalAmount() {
 			return client.GetTotalAmount();
 		}
 
-		public String b() {
+		public String GetMemo() {
 			return client.G();
 		}
 
-		public String C() {
+		public String GetArAccountName() {
 			return client.GetArAccountName();
 		}
 
-		public String N() {
+		public String GetArAccountId() {
 			return client.GetArAccountId();
 		}
 
-		public String r() {
+		public String GetCustomerName() {
 			return client.GetCustomerName();
 		}
 
-		public String F() {
+		public String GetCustomerId() {
 			return client.GetCustomerId();
 		}
 
-		public String l() {
+		public String GetDepositToAccountName() {
 			return client.GetDepositToAccountName();
 		}
 
-		public String D() {
+		public String GetDepositToAccountId() {
 			return client.GetDepositToAccountId();
 		}
 
-		public String ui() {
+		public String GetPaymentMethodName() {
 			return client.GetPaymentMethodName();
 		}
 
-		public String z() {
+		public String GetPaymentMethodId() {
 			return client.GetPaymentMethodId();
 		}
 
-		public String um() {
+		public String GetTxnDate() {
 			return client.GetTxnDate();
 		}
 
@@ -87,7 +87,7 @@ namespace rqo240H {
 			return client.i();
 		}
 
-		public void PM(String value) {
+		public void SetCustomerName(String value) {
 			try {
 				client.SetCustomerName(value);
 			} catch (ComponentException ex) {
@@ -95,7 +95,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void u(String value) {
+		public void SetCustomerId(String value) {
 			try {
 				client.SetCustomerId(value);
 			} catch (ComponentException ex) {
@@ -103,7 +103,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void M(String value) {
+		public void SetTotalAmount(String value) {
 			try {
 				client.SetTotalAmount(value);
 			} catch (ComponentException ex) {
@@ -111,7 +111,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void K(String value) {
+		public void SetArAccountId(String value) {
 			try {
 				client.SetArAccountId(value);
 			} catch (ComponentException ex) {
@@ -119,7 +119,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void D(String value) {
+		public void SetArAccountName(String value) {
 			try {
 				client.SetArAccountName(value);
 			} catch (ComponentException ex) {
@@ -127,7 +127,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void PN(String value) {
+		public void SetDepositToAccountId(String value) {
 			try {
 				client.SetDepositToAccountId(value);
 			} catch (ComponentException ex) {
@@ -135,7 +135,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void Py(String value) {
+		public void SetDepositToAccountName(String value) {
 			try {
 				client.SetDepositToAccountName(value);
 			} catch (ComponentException ex) {
@@ -143,7 +143,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void PO(String value) {
+		public void SetMemo(String value) {
 			try {
 				client.i(value);
 			} catch (ComponentException ex) {
@@ -151,7 +151,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void PC(String value) {
+		public void SetRefNumber(String value) {
 			try {
 				client.SetRefNumber(value);
 			} catch (ComponentException ex) {
@@ -159,7 +159,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void PQ(String value) {
+		public void SetPaymentMethodName(String value) {
 			try {
 				client.SetPaymentMethodName(value);
 			} catch (ComponentException ex) {
@@ -167,7 +167,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void Pb(String value) {
+		public void SetPaymentMethodId(String value) {
 			try {
 				client.u(value);
 			} catch (ComponentException ex) {
@@ -175,7 +175,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void Pi(String value) {
+		public void SetTxnDate(String value) {
 			try {
 				client.b(value);
 			} catch (ComponentException ex) {
@@ -183,7 +183,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void T(Int32 value) {
+		public void SetAutoApply(Int32 value) {
 			try {
 				client.w(value);
 			} catch (ComponentException ex) {
@@ -193,71 +193,71 @@ namespace rqo240H {
 
 		// The applied-to lines: K counts, p adds, N(index) removes, u removes all.
 
-		public Int32 K() {
+		public Int32 AppliedToTxnCount() {
 			return client.iW().Count;
 		}
 
-		public void p() {
+		public void AddAppliedToTxn() {
 			client.iW().Add(new AppliedToTxn());
 		}
 
-		public void N(Int32 index) {
+		public void RemoveAppliedToTxn(Int32 index) {
 			client.iW().RemoveAt(index);
 		}
 
-		public void u() {
+		public void ClearAppliedToTxns() {
 			client.iW().Clear();
 		}
 
-		public String y(Int32 index) {
+		public String GetAppliedToTxnAmount(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetAmount();
 		}
 
-		public String O(Int32 index) {
+		public String GetAppliedToTxnBalanceRemaining(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetBalanceRemaining();
 		}
 
-		public String b(Int32 index) {
+		public String GetAppliedToTxnCreditMemoAppliedAmount(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetCreditMemoAppliedAmount();
 		}
 
-		public String Q(Int32 index) {
+		public String GetAppliedToTxnCreditMemoId(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetCreditMemoId();
 		}
 
-		public String C(Int32 index) {
+		public String GetAppliedToTxnDiscountAccountId(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).s();
 		}
 
-		public String i(Int32 index) {
+		public String GetAppliedToTxnDiscountAccountName(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).l();
 		}
 
-		public String e(Int32 index) {
+		public String GetAppliedToTxnDiscountAmount(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetDiscountAmount();
 		}
 
-		public String V(Int32 index) {
+		public String GetAppliedToTxnPaymentAmount(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetPaymentAmount();
 		}
 
-		public String r(Int32 index) {
+		public String GetAppliedToTxnId(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetTxnId();
 		}
 
-		public String J(Int32 index) {
+		public String GetAppliedToTxnRefNumber(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetRefNumber();
 		}
 
-		public String F(Int32 index) {
+		public String GetAppliedToTxnDate(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetTxnDate();
 		}
 
-		public String l(Int32 index) {
+		public String GetAppliedToTxnType(Int32 index) {
 			return ((AppliedToTxn) client.iW()[index]).GetTxnType();
 		}
 
-		public void A(Int32 index, String value) {
+		public void SetAppliedToTxnId(Int32 index, String value) {
 			try {
 				((AppliedToTxn) client.iW()[index]).SetTxnId(value);
 			} catch (ComponentException ex) {
@@ -265,7 +265,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void M(Int32 index, String value) {
+		public void SetAppliedToTxnCreditMemoAppliedAmount(Int32 index, String value) {
 			try {
 				((AppliedToTxn) client.iW()[index]).SetCreditMemoAppliedAmount(value);
 			} catch (ComponentException ex) {
@@ -273,7 +273,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void V(Int32 index, String value) {
+		public void SetAppliedToTxnCreditMemoId(Int32 index, String value) {
 			try {
 				((AppliedToTxn) client.iW()[index]).SetCreditMemoId(value);
 			} catch (ComponentException ex) {
@@ -281,7 +281,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void N(Int32 index, String value) {
+		public void SetAppliedToTxnDiscountAccountId(Int32 index, String value) {
 			try {
 				((AppliedToTxn) client.iW()[index]).p(value);
 			} catch (ComponentException ex) {
@@ -289,7 +289,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void y(Int32 index, String value) {
+		public void SetAppliedToTxnDiscountAccountName(Int32 index, String value) {
 			try {
 				((AppliedToTxn) client.iW()[index]).s(value);
 			} catch (ComponentException ex) {
@@ -297,7 +297,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void e(Int32 index, String value) {
+		public void SetAppliedToTxnDiscountAmount(Int32 index, String value) {
 			try {
 				((AppliedToTxn) client.iW()[index]).SetDiscountAmount(value);
 			} catch (ComponentException ex) {
@@ -305,7 +305,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void C(Int32 index, String value) {
+		public void SetAppliedToTxnPaymentAmount(Int32 index, String value) {
 			try {
 				((AppliedToTxn) client.iW()[index]).SetPaymentAmount(value);
 			} catch (ComponentException ex) {
@@ -315,7 +315,7 @@ namespace rqo240H {
 
 		// A custom field (DataExt) of the payment.
 
-		public void b(String name, String value) {
+		public void SetCustomField(String name, String value) {
 			try {
 				client.SetCustomField(name, value);
 			} catch (ComponentException ex) {
@@ -323,9 +323,9 @@ namespace rqo240H {
 			}
 		}
 
-		// Add (ua), get by ID (Pe), update (uE), delete (uj).
+		// Add (Add), get by ID (Get), update (Update), delete (Delete).
 
-		public void ua() {
+		public void Add() {
 			try {
 				client.Add();
 			} catch (ComponentException ex) {
@@ -333,7 +333,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void Pe(String id) {
+		public void Get(String id) {
 			try {
 				client.Get(id);
 			} catch (ComponentException ex) {
@@ -341,7 +341,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void uE() {
+		public void Update() {
 			try {
 				client.Update();
 			} catch (ComponentException ex) {
@@ -349,7 +349,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void uj() {
+		public void Delete() {
 			try {
 				client.WG();
 			} catch (ComponentException ex) {

@@ -57,7 +57,7 @@ namespace rqo240H
         public void Run(OperationContext request)
         {
             BillPaymentWrapper client = new BillPaymentWrapper(request);
-            client.pn(1);
+            client.SetPaymentMethod(1);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }

@@ -57,15 +57,15 @@ namespace rqo240H {
 
 				// The snapshot is taken before any line is added or removed. It is used to prune
 				// absent lines later.
-				existingRefIds = new string[icRequest.s()];
+				existingRefIds = new string[icRequest.AppliedToTxnCount()];
 				i = 0;
-				while (i < icRequest.s()) {
-					existingRefIds[i] = icRequest.J(i);
+				while (i < icRequest.AppliedToTxnCount()) {
+					existingRefIds[i] = icRequest.GetAppliedToTxnId(i);
 					i++;
 				}
 			}
 			else if (EditMode() == 0) {
-				icRequest.i();
+				icRequest.ClearAppliedToTxns();
 			}
 
 			updatedRefIds = "";
@@ -95,8 +95,8 @@ namespace rqo240H {
 
 
 					if (behavior.ToUpper().Equals("ADD")) {
-						icRequest.u();
-						lineIndex = icRequest.s() - 1;
+						icRequest.AddAppliedToTxn();
+						lineIndex = icRequest.AppliedToTxnCount() - 1;
 					}
 					else
 					{
@@ -105,8 +105,8 @@ namespace rqo240H {
 						// lines to keep.
 						updatedRefIds = updatedRefIds + refId + ",";
 						existingIndex = 0;
-						while (existingIndex < icRequest.s()) {
-							if (string.Equals(refId, icRequest.J(existingIndex))) {
+						while (existingIndex < icRequest.AppliedToTxnCount()) {
+							if (string.Equals(refId, icRequest.GetAppliedToTxnId(existingIndex))) {
 								lineIndex = existingIndex;
 								break;
 							}
@@ -114,13 +114,13 @@ namespace rqo240H {
 						}
 						// The loop ran to the end without a match, so the ref id is not on the
 						// existing payment. Updating or deleting it is refused.
-						if (existingIndex == icRequest.s()) {
+						if (existingIndex == icRequest.AppliedToTxnCount()) {
 
 							throw CodedErrors.Create("500", "The appliedto item of refid {0} can not be found.", refId);
 						}
 					}
 					if (behavior.ToUpper().Equals("DELETE")) {
-						icRequest.C(lineIndex);
+						icRequest.RemoveAppliedToTxn(lineIndex);
 						// A deleted line takes no field values, so the rest of the loop body is
 						// skipped.
 						continue;
@@ -128,13 +128,13 @@ namespace rqo240H {
 				}
 				else if (EditMode() == 0) {
 					//add request
-					icRequest.u();
+					icRequest.AddAppliedToTxn();
 				}
 
 
 				///*** Apply To Ref ID
 				if (IsGiven(refId))  {
-					icRequest.J(lineIndex, refId);
+					icRequest.SetAppliedToTxnId(lineIndex, refId);
 				}
 
 
@@ -143,32 +143,32 @@ namespace rqo240H {
 					// Amounts pass through cT with 2, keeping the two decimal places used for
 					// currency, for example 10.5 becomes 10.50. The same applies to discount and
 					// amount below.
-					icRequest.p(lineIndex, TrimDecimals(creditAmount, 2));
+					icRequest.SetAppliedToTxnCreditMemoAppliedAmount(lineIndex, TrimDecimals(creditAmount, 2));
 				}
 
 				///*** Apply To Credit Memo ID
 				if (IsGiven(creditMemoId))  {
-					icRequest.y(lineIndex, creditMemoId);
+					icRequest.SetAppliedToTxnCreditMemoId(lineIndex, creditMemoId);
 				}
 
 				///*** Apply To Discount Account ID
 				if (IsGiven(discountAccountId))  {
-					icRequest.x(lineIndex, discountAccountId);
+					icRequest.SetAppliedToTxnDiscountAccountId(lineIndex, discountAccountId);
 				}
 
 				///*** Apply To Discount Account Name
 				if (IsGiven(discountAccountName))  {
-					icRequest.l(lineIndex, discountAccountName);
+					icRequest.SetAppliedToTxnDiscountAccountName(lineIndex, discountAccountName);
 				}
 
 				///*** Apply To Discount Amount
 				if (IsGiven(discountAmount))  {
-					icRequest.r(lineIndex, TrimDecimals(discountAmount, 2));
+					icRequest.SetAppliedToTxnDiscountAmount(lineIndex, TrimDecimals(discountAmount, 2));
 				}
 
 				///*** Apply To Amount
 				if (IsGiven(amount))  {
-					icRequest.Q(lineIndex, TrimDecimals(amount, 2));
+					icRequest.SetAppliedToTxnPaymentAmount(lineIndex, TrimDecimals(amount, 2));
 				}
 			}
 
@@ -183,11 +183,11 @@ namespace rqo240H {
 						for (i = 0; i < existingRefIds.Length; i++) {
 							existingRefId = existingRefIds[i];
 							if ((updatedRefIds.IndexOf(existingRefId) == -1)) {
-								for (lineIndex = 0; lineIndex < icRequest.s(); lineIndex++) {
+								for (lineIndex = 0; lineIndex < icRequest.AppliedToTxnCount(); lineIndex++) {
 									// The request is searched again instead of using the snapshot
 									// index, because earlier deletions may have moved lines.
-									if (existingRefId.Equals(icRequest.J(lineIndex))) {
-										icRequest.C(lineIndex);
+									if (existingRefId.Equals(icRequest.GetAppliedToTxnId(lineIndex))) {
+										icRequest.RemoveAppliedToTxn(lineIndex);
 										break;
 									}
 								}
@@ -206,48 +206,48 @@ namespace rqo240H {
 			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
 			///*** Accounts Payable ID
 			if (IsGiven(accountsPayableId))  {
-				icRequest.T(accountsPayableId);
+				icRequest.SetApAccountId(accountsPayableId);
 			}
 			///*** Accounts Payable
 			accountsPayable = domQuery.GetInput("accountspayable");
 			if (IsGiven(accountsPayable))  {
-				icRequest.p(accountsPayable);
+				icRequest.SetApAccountName(accountsPayable);
 			}
 
 			///*** Bank Account ID
 			bankAccountId = domQuery.GetInput("bankaccountid");
 			if (IsGiven(bankAccountId))  {
-				icRequest.pp(bankAccountId);
+				icRequest.SetBankAccountId(bankAccountId);
 			}
 			///*** Bank Account Name
 			bankAccountName = domQuery.GetInput("bankaccountname");
 			if (IsGiven(bankAccountName))  {
-				icRequest.pC(bankAccountName);
+				icRequest.SetBankAccountName(bankAccountName);
 			}
 			///*** Credit Card ID
 			creditCardId = domQuery.GetInput("creditcardid");
 			if (IsGiven(creditCardId))  {
-				icRequest.pA(creditCardId);
+				icRequest.SetCreditCardAccountId(creditCardId);
 			}
 			///*** Credit Card Name
 			creditCardName = domQuery.GetInput("creditcardname");
 			if (IsGiven(creditCardName))  {
-				icRequest.pm(creditCardName);
+				icRequest.SetCreditCardAccountName(creditCardName);
 			}
 			///*** Memo
 			memo = domQuery.GetInput("memo");
 			if (IsGiven(memo))  {
-				icRequest.pq(memo);
+				icRequest.SetMemo(memo);
 			}
 			///*** Payee ID
 			payeeId = domQuery.GetInput("payeeid");
 			if (IsGiven(payeeId))  {
-				icRequest.ph(payeeId);
+				icRequest.SetPayeeId(payeeId);
 			}
 			///*** Payee Name
 			payeeName = domQuery.GetInput("payeename");
 			if (IsGiven(payeeName))  {
-				icRequest.pO(payeeName);
+				icRequest.SetPayeeName(payeeName);
 			}
 			///*** Payment Method ID
 
@@ -256,10 +256,10 @@ namespace rqo240H {
 				// Payment method codes: 0 is check and 1 is credit card. Any other text leaves the
 				// method unset.
 				if (paymentMethod.ToLower().Equals("check"))  {
-					icRequest.pn(0);
+					icRequest.SetPaymentMethod(0);
 				}
 				else if (paymentMethod.ToLower().Equals("creditcard"))  {
-					icRequest.pn(1);
+					icRequest.SetPaymentMethod(1);
 				}
 			}
 			///*** To Be Printed
@@ -267,23 +267,23 @@ namespace rqo240H {
 			isToBePrinted = domQuery.GetInput("istobeprinted");
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
-			if (icRequest.z() == 0 && TextHelper.ToBoolean(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
+			if (icRequest.GetPaymentMethod() == 0 && TextHelper.ToBoolean(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
 				throw CodedErrors.Create("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
 			}
 
 			// A reference number takes precedence. The to-be-printed flag is sent only when no
 			// reference number is given.
 			if (!TextHelper.IsEmpty(referenceNumber)) {
-				icRequest.pk(referenceNumber);
+				icRequest.SetRefNumber(referenceNumber);
 			}
 			else {
-				icRequest.pD(TextHelper.ToBoolean(isToBePrinted, false));
+				icRequest.SetIsToBePrinted(TextHelper.ToBoolean(isToBePrinted, false));
 			}
 
 			///*** Date
 			date = domQuery.GetInput("date");
 			if (IsGiven(date))  {
-				icRequest.pE(OperationBase.FormatDate(date));
+				icRequest.SetTxnDate(OperationBase.FormatDate(date));
 			}
 			///*** Exchange Rate
 			exchangeRate = domQuery.GetInput("exchangerate");
@@ -357,11 +357,11 @@ namespace rqo240H {
 			// An empty outputFields list means every field is written. A non-empty list limits the
 			// output to the fields it names.
 			if (fieldCount == 0 || outputFields.Contains("TxnID") ) {
-				domQuery.SetValue("id", icRequest.gL());
+				domQuery.SetValue("id", icRequest.GetTxnId());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("RefNumber") ) {
-				domQuery.SetValue("referencenumber", icRequest.gg());
+				domQuery.SetValue("referencenumber", icRequest.GetRefNumber());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("TxnNumber") ) {
@@ -370,55 +370,55 @@ namespace rqo240H {
 
 
 			if (fieldCount == 0 || outputFields.Contains("BillAddress") ) {
-				WriteAddress(domQuery, "", icRequest.N());
+				WriteAddress(domQuery, "", icRequest.GetAddress());
 			}
 
 			// When all fields are requested, amount is written even if it is empty. When it is
 			// named explicitly, it is written only if it has a value. ExchangeRate and
 			// AmountInHomeCurrency follow the same rule.
-			if (fieldCount == 0 || (outputFields.Contains("Amount") && !TextHelper.IsEmpty(icRequest.x()))) {
-				domQuery.SetValue("amount", icRequest.x());
+			if (fieldCount == 0 || (outputFields.Contains("Amount") && !TextHelper.IsEmpty(icRequest.GetAmount()))) {
+				domQuery.SetValue("amount", icRequest.GetAmount());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("Memo") ) {
-				domQuery.SetValue("memo", icRequest.w());
+				domQuery.SetValue("memo", icRequest.GetMemo());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("APAccountRef") ) {
-				domQuery.SetValue("accountspayableid", icRequest.K());
-				domQuery.SetValue("accountspayable", icRequest.V());
+				domQuery.SetValue("accountspayableid", icRequest.GetApAccountId());
+				domQuery.SetValue("accountspayable", icRequest.GetApAccountName());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("BankAccountRef") ) {
-				domQuery.SetValue("bankaccountid", icRequest.h());
-				domQuery.SetValue("bankaccountname", icRequest.F());
+				domQuery.SetValue("bankaccountid", icRequest.GetBankAccountId());
+				domQuery.SetValue("bankaccountname", icRequest.GetBankAccountName());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("CreditCardAccountRef") ) {
-				domQuery.SetValue("creditcardid", icRequest.b());
-				domQuery.SetValue("creditcardname", icRequest.T());
+				domQuery.SetValue("creditcardid", icRequest.GetCreditCardAccountId());
+				domQuery.SetValue("creditcardname", icRequest.GetCreditCardAccountName());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("PayeeEntityRef") ) {
-				domQuery.SetValue("payeeid", icRequest.y());
-				domQuery.SetValue("payeename", icRequest.C());
+				domQuery.SetValue("payeeid", icRequest.GetPayeeId());
+				domQuery.SetValue("payeename", icRequest.GetPayeeName());
 			}
 
 			// These two are written whatever outputFields holds.
-			domQuery.SetValue("istobeprinted", icRequest.D() ? "true" : "false");
+			domQuery.SetValue("istobeprinted", icRequest.IsToBePrinted() ? "true" : "false");
 
 
-			if (icRequest.z() == 0) {
+			if (icRequest.GetPaymentMethod() == 0) {
 				// Check
 				domQuery.SetValue("paymentmethod", "Check");
 			}
-			else if (icRequest.z() == 1) {
+			else if (icRequest.GetPaymentMethod() == 1) {
 				// CC
 				domQuery.SetValue("paymentmethod", "CreditCard");
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !TextHelper.IsEmpty(icRequest.gN())) {
-				domQuery.SetValue("date", icRequest.gN());
+			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !TextHelper.IsEmpty(icRequest.GetTxnDate())) {
+				domQuery.SetValue("date", icRequest.GetTxnDate());
 			}
 
 			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !TextHelper.IsEmpty(icRequest.Sk("TimeCreated"))) {
@@ -439,7 +439,7 @@ namespace rqo240H {
 		
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
-			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.ToBoolean(domQuery.GetInput("IncludeLineItems"), false) && icRequest.s() > 0) {
+			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.ToBoolean(domQuery.GetInput("IncludeLineItems"), false) && icRequest.AppliedToTxnCount() > 0) {
 				domQuery.SetValue("AppliedToAggregate", ExtractElements(icRequest.HX(), "AppliedToTxnRet"));
 			}
 
@@ -451,7 +451,7 @@ namespace rqo240H {
 			// the row stays 0, and each line is flushed with SY before the next one.
 			int row = -1;
 
-			for (int i = 0; i < icRequest.s(); i++) {
+			for (int i = 0; i < icRequest.AppliedToTxnCount(); i++) {
 				if (eachLine) {
 					row = 0; // output current
 				}
@@ -459,35 +459,35 @@ namespace rqo240H {
 					row++;
 				}
 
-				if (!TextHelper.IsEmpty(icRequest.A(i))) {
-					domQuery.SetValueAt("appliedtoamount", icRequest.A(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnPaymentAmount(i))) {
+					domQuery.SetValueAt("appliedtoamount", icRequest.GetAppliedToTxnPaymentAmount(i), row);
 				}
 
-				if (!TextHelper.IsEmpty(icRequest.D(i))) {
-					domQuery.SetValueAt("appliedtobalanceremaining", icRequest.D(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnBalanceRemaining(i))) {
+					domQuery.SetValueAt("appliedtobalanceremaining", icRequest.GetAppliedToTxnBalanceRemaining(i), row);
 				}
 
-				if (!TextHelper.IsEmpty(icRequest.h(i))) {
-					domQuery.SetValueAt("appliedtocreditamount", icRequest.h(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnCreditMemoAppliedAmount(i))) {
+					domQuery.SetValueAt("appliedtocreditamount", icRequest.GetAppliedToTxnCreditMemoAppliedAmount(i), row);
 				}
 
 				// These values are written even when empty, so every row has the column.
-				domQuery.SetValueAt("appliedtocreditmemoid", icRequest.O(i), row);
-				domQuery.SetValueAt("appliedtodiscountaccountid", icRequest.r(i), row);
-				domQuery.SetValueAt("appliedtodiscountaccountname", icRequest.G(i), row);
+				domQuery.SetValueAt("appliedtocreditmemoid", icRequest.GetAppliedToTxnCreditMemoId(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountid", icRequest.GetAppliedToTxnDiscountAccountId(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountname", icRequest.GetAppliedToTxnDiscountAccountName(i), row);
 
-				if (!TextHelper.IsEmpty(icRequest.F(i))) {
-					domQuery.SetValueAt("appliedtodiscountamount", icRequest.F(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnDiscountAmount(i))) {
+					domQuery.SetValueAt("appliedtodiscountamount", icRequest.GetAppliedToTxnDiscountAmount(i), row);
 				}
 
-				domQuery.SetValueAt("appliedtorefid", icRequest.J(i), row);
-				domQuery.SetValueAt("appliedtoreferencenumber", icRequest.y(i), row);
+				domQuery.SetValueAt("appliedtorefid", icRequest.GetAppliedToTxnId(i), row);
+				domQuery.SetValueAt("appliedtoreferencenumber", icRequest.GetAppliedToTxnRefNumber(i), row);
 
-				if (!TextHelper.IsEmpty(icRequest.l(i))) {
-					domQuery.SetValueAt("appliedtotxndate", icRequest.l(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnDate(i))) {
+					domQuery.SetValueAt("appliedtotxndate", icRequest.GetAppliedToTxnDate(i), row);
 				}
 
-				domQuery.SetValueAt("appliedtotxntype", icRequest.pT(i), row);
+				domQuery.SetValueAt("appliedtotxntype", icRequest.GetAppliedToTxnType(i), row);
 
 				if (eachLine) {
 					// In per-line mode each row also carries the payment header, so the header is
@@ -514,7 +514,7 @@ namespace rqo240H {
 			// the custom field step needs.
 			icRequest.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 
-			string id = icRequest.gL();
+			string id = icRequest.GetTxnId();
 
 			// The payment is queried by id before any custom field is set, and again after them
 			// only when at least one named field was set.
@@ -529,7 +529,7 @@ namespace rqo240H {
 				if (!TextHelper.IsEmpty(name)) {
 					string value = domQuery.GetInputAt("customfield_value", i);
 					value = (value != null ? value : "");
-					icRequest.G(name, value);
+					icRequest.SetCustomField(name, value);
 					hasCustomFields = true;
 				}
 			}
@@ -541,23 +541,23 @@ namespace rqo240H {
 		}
 
 		protected internal void T(OperationContext domQuery, BillPaymentWrapper icRequest) {
-			icRequest.gj();
+			icRequest.Add();
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 		}
 		protected internal void Q(OperationContext domQuery, BillPaymentWrapper icRequest, string id) {
-			icRequest.pv(id);
+			icRequest.Get(id);
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 		}
 		protected internal void F(OperationContext domQuery, BillPaymentWrapper icRequest) {
-			icRequest.gx();
+			icRequest.Delete();
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 
 		}
 
 		protected internal void M(OperationContext domQuery, BillPaymentWrapper icRequest) {
-			icRequest.go();
+			icRequest.Update();
 			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 		}

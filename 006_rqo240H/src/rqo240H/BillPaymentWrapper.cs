@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// The bill payment wrapper (entity BillPayment, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
 	/// operation context, in the form of CustomerWrapper: ComponentException from the entity becomes ComponentWrapperException. Header fields (AP, bank and credit card
 	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (AppliedToTxn), and the
-	/// add (gj), delete (gx), update (go) and get by ID (pv).
+	/// add (Add), delete (Delete), update (Update) and get by ID (Get).
 	/// </summary>
 	internal class BillPaymentWrapper : BillPaymentEvents, ComponentWrapper, IDisposable {
 
@@ -30,43 +30,43 @@ namespace rqo240H {
 			return (AppliedToTxn) client.WT()[index];
 		}
 
-		public void T(String value) { client.i(value); }
+		public void SetApAccountId(String value) { client.i(value); }
 
-		public void p(String value) { client.J(value); }
+		public void SetApAccountName(String value) { client.J(value); }
 
-		public String K() { return client.u(); }
+		public String GetApAccountId() { return client.u(); }
 
-		public String V() { return client.T(); }
+		public String GetApAccountName() { return client.T(); }
 
-		public void pp(String value) { client.T(value); }
+		public void SetBankAccountId(String value) { client.T(value); }
 
-		public void pC(String value) { client.p(value); }
+		public void SetBankAccountName(String value) { client.p(value); }
 
-		public String h() { return client.V(); }
+		public String GetBankAccountId() { return client.V(); }
 
-		public String F() { return client.i(); }
+		public String GetBankAccountName() { return client.i(); }
 
-		public void pA(String value) { client.u(value); }
+		public void SetCreditCardAccountId(String value) { client.u(value); }
 
-		public void pm(String value) { client.e(value); }
+		public void SetCreditCardAccountName(String value) { client.e(value); }
 
-		public String b() { return client.h(); }
+		public String GetCreditCardAccountId() { return client.h(); }
 
-		public String T() { return client.y(); }
+		public String GetCreditCardAccountName() { return client.y(); }
 
-		public void pq(String value) { client.SetMemo(value); }
+		public void SetMemo(String value) { client.SetMemo(value); }
 
-		public String w() { return client.GetMemo(); }
+		public String GetMemo() { return client.GetMemo(); }
 
-		public void ph(String value) { client.y(value); }
+		public void SetPayeeId(String value) { client.y(value); }
 
-		public void pO(String value) { client.V(value); }
+		public void SetPayeeName(String value) { client.V(value); }
 
-		public String y() { return client.D(); }
+		public String GetPayeeId() { return client.D(); }
 
-		public String C() { return client.F(); }
+		public String GetPayeeName() { return client.F(); }
 
-		public void pn(int method) {
+		public void SetPaymentMethod(int method) {
 			try {
 				client.gi(method);
 			} catch (ComponentException ex) {
@@ -74,71 +74,71 @@ namespace rqo240H {
 			}
 		}
 
-		public int z() { return client.l(); }
+		public int GetPaymentMethod() { return client.l(); }
 
-		public void pk(String value) { client.D(value); }
+		public void SetRefNumber(String value) { client.D(value); }
 
-		public String gg() { return client.M(); }
+		public String GetRefNumber() { return client.M(); }
 
-		public void pD(bool value) { client.r(value); }
+		public void SetIsToBePrinted(bool value) { client.r(value); }
 
-		public bool D() { return client.IsToBePrinted(); }
+		public bool IsToBePrinted() { return client.IsToBePrinted(); }
 
-		public void pE(String value) { client.SetTxnDate(value); }
+		public void SetTxnDate(String value) { client.SetTxnDate(value); }
 
-		public String gN() { return client.GetTxnDate(); }
+		public String GetTxnDate() { return client.GetTxnDate(); }
 
-		public String x() { return client.GetAmount(); }
+		public String GetAmount() { return client.GetAmount(); }
 
-		public String gL() { return client.GetTxnId(); }
+		public String GetTxnId() { return client.GetTxnId(); }
 
-		public String N() { return client.WG(); }
+		public String GetAddress() { return client.WG(); }
 
-		public int s() { return client.WT() == null ? 0 : client.WT().Count; }
+		public int AppliedToTxnCount() { return client.WT() == null ? 0 : client.WT().Count; }
 
-		public void i() { client.WT().Clear(); }
+		public void ClearAppliedToTxns() { client.WT().Clear(); }
 
-		public void u() { client.WT().Add(new AppliedToTxn()); }
+		public void AddAppliedToTxn() { client.WT().Add(new AppliedToTxn()); }
 
-		public void C(int index) { client.WT().RemoveAt(index); }
+		public void RemoveAppliedToTxn(int index) { client.WT().RemoveAt(index); }
 
-		public String J(int index) { return Line(index).GetTxnId(); }
+		public String GetAppliedToTxnId(int index) { return Line(index).GetTxnId(); }
 
-		public void J(int index, String value) { Line(index).SetTxnId(value); }
+		public void SetAppliedToTxnId(int index, String value) { Line(index).SetTxnId(value); }
 
-		public String h(int index) { return Line(index).GetCreditMemoAppliedAmount(); }
+		public String GetAppliedToTxnCreditMemoAppliedAmount(int index) { return Line(index).GetCreditMemoAppliedAmount(); }
 
-		public void p(int index, String value) { Line(index).SetCreditMemoAppliedAmount(value); }
+		public void SetAppliedToTxnCreditMemoAppliedAmount(int index, String value) { Line(index).SetCreditMemoAppliedAmount(value); }
 
-		public String O(int index) { return Line(index).GetCreditMemoId(); }
+		public String GetAppliedToTxnCreditMemoId(int index) { return Line(index).GetCreditMemoId(); }
 
-		public void y(int index, String value) { Line(index).SetCreditMemoId(value); }
+		public void SetAppliedToTxnCreditMemoId(int index, String value) { Line(index).SetCreditMemoId(value); }
 
-		public String r(int index) { return Line(index).s(); }
+		public String GetAppliedToTxnDiscountAccountId(int index) { return Line(index).s(); }
 
-		public void x(int index, String value) { Line(index).p(value); }
+		public void SetAppliedToTxnDiscountAccountId(int index, String value) { Line(index).p(value); }
 
-		public String G(int index) { return Line(index).l(); }
+		public String GetAppliedToTxnDiscountAccountName(int index) { return Line(index).l(); }
 
-		public void l(int index, String value) { Line(index).s(value); }
+		public void SetAppliedToTxnDiscountAccountName(int index, String value) { Line(index).s(value); }
 
-		public String F(int index) { return Line(index).GetDiscountAmount(); }
+		public String GetAppliedToTxnDiscountAmount(int index) { return Line(index).GetDiscountAmount(); }
 
-		public void r(int index, String value) { Line(index).SetDiscountAmount(value); }
+		public void SetAppliedToTxnDiscountAmount(int index, String value) { Line(index).SetDiscountAmount(value); }
 
-		public void Q(int index, String value) { Line(index).SetPaymentAmount(value); }
+		public void SetAppliedToTxnPaymentAmount(int index, String value) { Line(index).SetPaymentAmount(value); }
 
-		public String A(int index) { return Line(index).GetPaymentAmount(); }
+		public String GetAppliedToTxnPaymentAmount(int index) { return Line(index).GetPaymentAmount(); }
 
-		public String D(int index) { return Line(index).GetBalanceRemaining(); }
+		public String GetAppliedToTxnBalanceRemaining(int index) { return Line(index).GetBalanceRemaining(); }
 
-		public String y(int index) { return Line(index).GetRefNumber(); }
+		public String GetAppliedToTxnRefNumber(int index) { return Line(index).GetRefNumber(); }
 
-		public String l(int index) { return Line(index).GetTxnDate(); }
+		public String GetAppliedToTxnDate(int index) { return Line(index).GetTxnDate(); }
 
-		public String pT(int index) { return Line(index).GetTxnType(); }
+		public String GetAppliedToTxnType(int index) { return Line(index).GetTxnType(); }
 
-		public void G(String name, String value) {
+		public void SetCustomField(String name, String value) {
 			try {
 				client.SetCustomField(name, value);
 			} catch (ComponentException ex) {
@@ -146,7 +146,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void gj() {
+		public void Add() {
 			try {
 				client.Add();
 			} catch (ComponentException ex) {
@@ -154,7 +154,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void gx() {
+		public void Delete() {
 			try {
 				((QbxmlComponent) client).WG();
 			} catch (ComponentException ex) {
@@ -162,7 +162,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void go() {
+		public void Update() {
 			try {
 				client.Update();
 			} catch (ComponentException ex) {
@@ -170,7 +170,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void pv(String id) {
+		public void Get(String id) {
 			try {
 				client.Get(id);
 			} catch (ComponentException ex) {

@@ -22,7 +22,7 @@ namespace rqo240H
 			// pn(0) is set before the id check and applies to both steps below.
 			// DeleteBillPaymentCreditCard uses the same request type and calls, but with pn(1) and
 			// a different lookup step name.
-			request.pn(0);
+			request.SetPaymentMethod(0);
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});

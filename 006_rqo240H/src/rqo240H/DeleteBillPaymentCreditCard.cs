@@ -21,7 +21,7 @@ namespace rqo240H
 		private void InvokeNonBatch(OperationContext context, BillPaymentWrapper request) {
 			// The flow matches DeleteBillPayment except for pn(1) and the lookup step name. The
 			// error message still names "BillPayment".
-			request.pn(1);
+			request.SetPaymentMethod(1);
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});

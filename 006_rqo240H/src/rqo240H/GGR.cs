@@ -14,7 +14,7 @@ BillPaymentWrapper item=new BillPaymentWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
-item.pn(1);
+item.SetPaymentMethod(1);
 this.UpdateCreditCardPayment(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);

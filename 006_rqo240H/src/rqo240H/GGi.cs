@@ -14,7 +14,7 @@ BillPaymentWrapper item=new BillPaymentWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
-item.pn(1);
+item.SetPaymentMethod(1);
 this.UpdateCheckPayment(input,item);
 } catch(System.Exception ex) {
 throw new OperationFailedException(ex);
@@ -27,7 +27,7 @@ return result;
 private void UpdateCheckPayment(OperationContext input,BillPaymentWrapper item) {
 string setting=input.GetInput("qbxmlversion");
 this.RequireVersion(setting,6.0);
-item.pn(0);
+item.SetPaymentMethod(0);
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {

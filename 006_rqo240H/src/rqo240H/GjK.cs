@@ -116,7 +116,7 @@ namespace rqo240H {
                         payment.Sk("EnforceMaxLength=False");
                         payment.SB(query.K(i));
                         c.RestartRow(null);
-                        flag = !outputItem.Equals("transaction") && (!outputItem.Equals("applyto") || !(payment.s() > 0));
+                        flag = !outputItem.Equals("transaction") && (!outputItem.Equals("applyto") || !(payment.AppliedToTxnCount() > 0));
                         if (!flag) {
                             rowCount++;
                             flag = maxResults == rowCount || query.M() == 0;
@@ -157,7 +157,7 @@ namespace rqo240H {
                                 payment.Sk("EnforceMaxLength=False");
                                 payment.SB(query.K(i));
                                 c.RestartRow(null);
-                                flag = !outputItem.Equals("transaction") && (!outputItem.Equals("applyto") || !(payment.s() > 0));
+                                flag = !outputItem.Equals("transaction") && (!outputItem.Equals("applyto") || !(payment.AppliedToTxnCount() > 0));
                                 if (!flag) {
                                     rowCount++;
                                     flag = maxResults == rowCount || query.M() == 0;

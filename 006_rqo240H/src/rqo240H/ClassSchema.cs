@@ -883,8 +883,8 @@ namespace rqo240H {
 
     protected internal void cL(OperationContext item, CompanyWrapper request) {
       if(!TextHelper.EqualsIgnoreCase(item.GetInput("provideroperation"), "reckonaccountshostedadoops")) {
-        if(request.l() == 0) {
-          request.Ar();
+        if(request.GetRequestMode() == 0) {
+          request.Query();
         }
         ExchangeSteps.AfterExchange(request, item, null);
       }

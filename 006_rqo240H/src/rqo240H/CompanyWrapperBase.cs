@@ -54,67 +54,67 @@ namespace rqo240H
 			}
 		}
 
-		public string F()
+		public string GetAddress()
 		{
 			string result = component.w();
 			return result;
 		}
 
-		public string A()
+		public string GetCompanyName()
 		{
 			string result = component.Q();
 			return result;
 		}
 
-		public string r()
+		public string GetCompanyType()
 		{
 			string result = component.oV();
 			return result;
 		}
 
-		public string C()
+		public string GetEin()
 		{
 			string result = component.oQ();
 			return result;
 		}
 
-		public string b()
+		public string GetEmail()
 		{
 			string result = component.T();
 			return result;
 		}
 
-		public string e()
+		public string GetFax()
 		{
 			string result = component.J();
 			return result;
 		}
 
-		public string x()
+		public string GetFirstMonthFiscalYear()
 		{
 			string result = component.r();
 			return result;
 		}
 
-		public string p()
+		public string GetFirstMonthIncomeTaxYear()
 		{
 			string result = component.b();
 			return result;
 		}
 
-		public string s()
+		public string GetLegalAddress()
 		{
 			string result = component.M();
 			return result;
 		}
 
-		public string G()
+		public string GetLegalCompanyName()
 		{
 			string result = component.F();
 			return result;
 		}
 
-		public string D()
+		public string GetPhone()
 		{
 			string result = component.A();
 			return result;
@@ -141,7 +141,7 @@ namespace rqo240H
 			return result;
 		}
 
-		public int l()
+		public int GetRequestMode()
 		{
 			int result = ((QbxmlComponent)component).GetRequestMode();
 			return result;
@@ -193,49 +193,49 @@ namespace rqo240H
 		/// This class never adds, removes or clears entries in the Company list. index must lie within
 		/// 0..i()-1 for the three accessors below.
 		/// </summary>
-		public int i()
+		public int SubscribedServiceCount()
 		{
 			int count = component.oM().Count;
 			return count;
 		}
 
-		public string l(int index)
+		public string GetServiceDomain(int index)
 		{
 			string result = ((SubscribedService)component.oM()[index]).GetDomain();
 			return result;
 		}
 
-		public string G(int index)
+		public string GetServiceName(int index)
 		{
 			string result = ((SubscribedService)component.oM()[index]).GetName();
 			return result;
 		}
 
-		public string u(int index)
+		public string GetServiceStatus(int index)
 		{
 			string result = ((SubscribedService)component.oM()[index]).GetStatus();
 			return result;
 		}
 
-		public string u()
+		public string GetShipAddress()
 		{
 			string result = component.y();
 			return result;
 		}
 
-		public string M()
+		public string GetSsn()
 		{
 			string result = component.oF();
 			return result;
 		}
 
-		public string AF()
+		public string GetTaxForm()
 		{
 			string result = component.ow();
 			return result;
 		}
 
-		public string AA()
+		public string GetWebsite()
 		{
 			string result = component.p();
 			return result;
@@ -252,7 +252,7 @@ namespace rqo240H
 			}
 		}
 
-		public void Ar()
+		public void Query()
 		{
 			try
 			{

@@ -37,28 +37,28 @@ namespace rqo240H
 				LogRequest(context, null, company.Hq());
 			}
 			LogResponse(context, "CompanyQuery", company.HX());
-			WriteAddress(context, "", company.F());
-			context.SetValue("name", company.A());
-			context.SetValue("type", company.r());
-			context.SetValue("ein", company.C());
-			context.SetValue("email", company.b());
-			context.SetValue("fax", company.e());
-			context.SetValue("firstmonthfiscal", company.x());
-			context.SetValue("firsmonthtax", company.p());
-			WriteAddress(context, "legal", company.s());
-			context.SetValue("legalname", company.G());
-			context.SetValue("phone", company.D());
+			WriteAddress(context, "", company.GetAddress());
+			context.SetValue("name", company.GetCompanyName());
+			context.SetValue("type", company.GetCompanyType());
+			context.SetValue("ein", company.GetEin());
+			context.SetValue("email", company.GetEmail());
+			context.SetValue("fax", company.GetFax());
+			context.SetValue("firstmonthfiscal", company.GetFirstMonthFiscalYear());
+			context.SetValue("firsmonthtax", company.GetFirstMonthIncomeTaxYear());
+			WriteAddress(context, "legal", company.GetLegalAddress());
+			context.SetValue("legalname", company.GetLegalCompanyName());
+			context.SetValue("phone", company.GetPhone());
 			context.SetValue("openedcompanyfile", company.Sk("QBOpenCompanyFile"));
-			for (int index = 0; index < company.i(); index++)
+			for (int index = 0; index < company.SubscribedServiceCount(); index++)
 			{
-				context.SetValueAt("services_domain", company.l(index), index);
-				context.SetValueAt("services_status", company.u(index), index);
-				context.SetValueAt("services_name", company.G(index), index);
+				context.SetValueAt("services_domain", company.GetServiceDomain(index), index);
+				context.SetValueAt("services_status", company.GetServiceStatus(index), index);
+				context.SetValueAt("services_name", company.GetServiceName(index), index);
 			}
-			WriteAddress(context, "shipping", company.u());
-			context.SetValue("ssn", company.M());
-			context.SetValue("taxform", company.AF());
-			context.SetValue("website", company.AA());
+			WriteAddress(context, "shipping", company.GetShipAddress());
+			context.SetValue("ssn", company.GetSsn());
+			context.SetValue("taxform", company.GetTaxForm());
+			context.SetValue("website", company.GetWebsite());
 			context.EndRow();
 		}
 

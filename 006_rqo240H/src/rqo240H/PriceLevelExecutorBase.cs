@@ -27,7 +27,7 @@ namespace rqo240H
         string text;
         if (row.GetInput("name") != null)
         {
-          priceLevel.b(row.GetInput("name"));
+          priceLevel.SetName(row.GetInput("name"));
         }
         if (row.GetInput("priceleveltype") != null)
         {
@@ -36,7 +36,7 @@ namespace rqo240H
           // 2, the same codes N turns back into text.
           if (text.Equals("fixedpercentage"))
           {
-            priceLevel.T(1);
+            priceLevel.SetPriceLevelType(1);
           }
           else
           {
@@ -47,18 +47,18 @@ namespace rqo240H
                   "PriceLevelType", "FixedPercentage, PerItem"
                 });
             }
-            priceLevel.T(2);
+            priceLevel.SetPriceLevelType(2);
           }
         }
         // isactive is applied only when it has a value, so an empty cell leaves the flag unset
         // rather than false.
         if (!TextHelper.IsEmpty(row.GetInput("isactive")))
         {
-          priceLevel.K(InputParser.ToBoolean(row.GetInput("isactive")));
+          priceLevel.SetActive(InputParser.ToBoolean(row.GetInput("isactive")));
         }
         if (row.GetInput("pricelevelfixedpercentage") != null)
         {
-          priceLevel.N(OperationBase.TrimDecimals(row.GetInput("pricelevelfixedpercentage"), 5));
+          priceLevel.SetFixedPercentage(OperationBase.TrimDecimals(row.GetInput("pricelevelfixedpercentage"), 5));
         }
         if (row.GetInput("pricelevelperitemret_currencyref_fullname") != null)
         {
@@ -111,12 +111,12 @@ namespace rqo240H
         string text4 = row.GetInputAt("pricelevelperitemret_custompricepercent", i);
         string action = "ADD";
         // Defaults to Q(), the slot just past the last entry, so a new item is appended.
-        int num2 = priceLevel.Q();
-        for (int j = 0; j < priceLevel.Q(); j++)
+        int num2 = priceLevel.ItemCount();
+        for (int j = 0; j < priceLevel.ItemCount(); j++)
         {
           // An existing entry matches by list id or full name, ignoring case. The first match
           // wins.
-          if ((text != null && priceLevel.V(j).ToLower().Equals(text.ToLower())) || (text2 != null && priceLevel.C(j).ToLower().Equals(text2.ToLower())))
+          if ((text != null && priceLevel.GetItemId(j).ToLower().Equals(text.ToLower())) || (text2 != null && priceLevel.GetItemName(j).ToLower().Equals(text2.ToLower())))
           {
             num2 = j;
             action = "UPDATE";
@@ -129,7 +129,7 @@ namespace rqo240H
         {
           if (action.ToUpper().Equals("ADD"))
           {
-            priceLevel.u();
+            priceLevel.AddItem();
           }
           else
           {
@@ -137,11 +137,11 @@ namespace rqo240H
             {
               if (text2 == null)
               {
-                text2 = priceLevel.C(num2);
+                text2 = priceLevel.GetItemName(num2);
               }
               if (text == null)
               {
-                text = priceLevel.V(num2);
+                text = priceLevel.GetItemId(num2);
               }
             }
           }
@@ -150,26 +150,26 @@ namespace rqo240H
         {
           if (this.EditMode() == 0)
           {
-            priceLevel.u();
+            priceLevel.AddItem();
           }
         }
         // An id of "-1" is never written, so the entry keeps whatever id it already had.
         if (text != null && text != "-1")
         {
-          priceLevel.i(num2, text);
+          priceLevel.SetItemId(num2, text);
         }
         if (text2 != null)
         {
-          priceLevel.s(num2, text2);
+          priceLevel.SetItemName(num2, text2);
         }
         // Empty price cells are skipped, so they never overwrite a stored price with nothing.
         if (!TextHelper.IsEmpty(text3))
         {
-          priceLevel.M(num2, OperationBase.TrimDecimals(text3, 5));
+          priceLevel.SetItemCustomPrice(num2, OperationBase.TrimDecimals(text3, 5));
         }
         if (!TextHelper.IsEmpty(text4))
         {
-          priceLevel.w(num2, OperationBase.TrimDecimals(text4, 5));
+          priceLevel.SetItemCustomPricePercent(num2, OperationBase.TrimDecimals(text4, 5));
         }
       }
     }
@@ -190,7 +190,7 @@ namespace rqo240H
       string text2 = row.GetInput("outputitem");
       if (!TextHelper.IsEmpty(text2) && text2.Equals("lineitem"))
       {
-        if (priceLevel.Q() > 0)
+        if (priceLevel.ItemCount() > 0)
         {
           this.T(row, priceLevel, true, text, columns);
         }
@@ -212,15 +212,15 @@ namespace rqo240H
       int num = columns.Size();
       if (num == 0 || columns.Contains("ListID"))
       {
-        row.SetValue("id", priceLevel.p());
+        row.SetValue("id", priceLevel.GetId());
       }
       if (num == 0 || columns.Contains("Name"))
       {
-        row.SetValue("name", priceLevel.b());
+        row.SetValue("name", priceLevel.GetName());
       }
       if (num == 0 || columns.Contains("IsActive"))
       {
-        row.SetValue("isactive", priceLevel.A() + "");
+        row.SetValue("isactive", priceLevel.IsActive() + "");
       }
       if (num == 0 || columns.Contains("EditSequence"))
       {
@@ -228,9 +228,9 @@ namespace rqo240H
       }
       // When the list is empty the percentage is written even if it is blank. When the list names
       // it, it is written only if it is non-empty.
-      if (num == 0 || (columns.Contains("PriceLevelFixedPercentage") && !TextHelper.IsEmpty(priceLevel.s())))
+      if (num == 0 || (columns.Contains("PriceLevelFixedPercentage") && !TextHelper.IsEmpty(priceLevel.GetFixedPercentage())))
       {
-        row.SetValue("pricelevelfixedpercentage", priceLevel.s());
+        row.SetValue("pricelevelfixedpercentage", priceLevel.GetFixedPercentage());
       }
       if (num == 0 || columns.Contains("CurrencyRef"))
       {
@@ -249,7 +249,7 @@ namespace rqo240H
         row.SetValue("timemodified", priceLevel.Sk("TimeModified"));
       }
       // Codes 1 and 2 mirror the ones set in b. Any other value leaves priceleveltype unset.
-      int num2 = priceLevel.V();
+      int num2 = priceLevel.GetPriceLevelType();
       if (num2 == 1)
       {
         row.SetValue("priceleveltype", "FixedPercentage");
@@ -270,7 +270,7 @@ namespace rqo240H
     private void T(OperationContext row, PriceLevelWrapper priceLevel, bool flag, string text, SimpleList<string> columns)
     {
       int num = -1;
-      for (int i = 0; i < priceLevel.Q(); i++)
+      for (int i = 0; i < priceLevel.ItemCount(); i++)
       {
         if (flag)
         {
@@ -280,14 +280,14 @@ namespace rqo240H
         {
           num++;
         }
-        row.SetValueAt("pricelevelperitemret_itemref_listId", priceLevel.V(i), num);
-        row.SetValueAt("pricelevelperitemret_itemref_fullname", priceLevel.C(i), num);
+        row.SetValueAt("pricelevelperitemret_itemref_listId", priceLevel.GetItemId(i), num);
+        row.SetValueAt("pricelevelperitemret_itemref_fullname", priceLevel.GetItemName(i), num);
         // An empty custom price is not written, but the percent is always copied.
-        if (!TextHelper.IsEmpty(priceLevel.A(i)))
+        if (!TextHelper.IsEmpty(priceLevel.GetItemCustomPrice(i)))
         {
-          row.SetValueAt("pricelevelperitemret_customprice", priceLevel.A(i), num);
+          row.SetValueAt("pricelevelperitemret_customprice", priceLevel.GetItemCustomPrice(i), num);
         }
-        row.SetValueAt("pricelevelperitemret_custompricepercent", priceLevel.G(i), num);
+        row.SetValueAt("pricelevelperitemret_custompricepercent", priceLevel.GetItemCustomPricePercent(i), num);
         if (flag)
         {
           N(row, priceLevel, columns);
@@ -298,31 +298,31 @@ namespace rqo240H
 
     protected internal void F(OperationContext row, PriceLevelWrapper priceLevel)
     {
-      priceLevel.M();
+      priceLevel.Add();
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void y(OperationContext row, PriceLevelWrapper priceLevel, string value)
     {
-      priceLevel.y(value);
+      priceLevel.Get(value);
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void O(OperationContext row, PriceLevelWrapper priceLevel, string value)
     {
-      priceLevel.z(value);
+      priceLevel.GetByName(value);
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void e(OperationContext row, PriceLevelWrapper priceLevel)
     {
-      priceLevel.w();
+      priceLevel.Delete();
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 
     protected internal void C(OperationContext row, PriceLevelWrapper priceLevel)
     {
-      priceLevel.z();
+      priceLevel.Update();
       ExchangeSteps.AfterExchange(priceLevel, row, null);
     }
 

@@ -34,11 +34,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String s() {
+		public String GetFixedPercentage() {
 			return client.GetFixedPercentage();
 		}
 
-		public void N(String value) {
+		public void SetFixedPercentage(String value) {
 			try {
 				client.A(value);
 			} catch (ComponentException ex) {
@@ -46,11 +46,11 @@ namespace rqo240H {
 			}
 		}
 
-		public bool A() {
+		public bool IsActive() {
 			return client.IsActive();
 		}
 
-		public void K(bool value) {
+		public void SetActive(bool value) {
 			try {
 				client.SetActive(value);
 			} catch (ComponentException ex) {
@@ -58,19 +58,19 @@ namespace rqo240H {
 			}
 		}
 
-		public void u() {
+		public void AddItem() {
 			client.UfH().Add(new PriceLevelPerItem());
 		}
 
-		public Int32 Q() {
+		public Int32 ItemCount() {
 			return client.UfH().Count;
 		}
 
-		public String A(Int32 index) {
+		public String GetItemCustomPrice(Int32 index) {
 			return ((PriceLevelPerItem)(client.UfH()[index])).GetCustomPrice();
 		}
 
-		public void M(Int32 index, String value) {
+		public void SetItemCustomPrice(Int32 index, String value) {
 			try {
 				((PriceLevelPerItem)(client.UfH()[index])).p(value);
 			} catch (ComponentException ex) {
@@ -78,11 +78,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String G(Int32 index) {
+		public String GetItemCustomPricePercent(Int32 index) {
 			return ((PriceLevelPerItem)(client.UfH()[index])).GetCustomPricePercent();
 		}
 
-		public void w(Int32 index, String value) {
+		public void SetItemCustomPricePercent(Int32 index, String value) {
 			try {
 				((PriceLevelPerItem)(client.UfH()[index])).s(value);
 			} catch (ComponentException ex) {
@@ -90,11 +90,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String V(Int32 index) {
+		public String GetItemId(Int32 index) {
 			return ((PriceLevelPerItem)(client.UfH()[index])).GetItemId();
 		}
 
-		public void i(Int32 index, String value) {
+		public void SetItemId(Int32 index, String value) {
 			try {
 				((PriceLevelPerItem)(client.UfH()[index])).SetItemId(value);
 			} catch (ComponentException ex) {
@@ -102,11 +102,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String C(Int32 index) {
+		public String GetItemName(Int32 index) {
 			return ((PriceLevelPerItem)(client.UfH()[index])).i();
 		}
 
-		public void s(Int32 index, String value) {
+		public void SetItemName(Int32 index, String value) {
 			try {
 				((PriceLevelPerItem)(client.UfH()[index])).SetItemName(value);
 			} catch (ComponentException ex) {
@@ -114,11 +114,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String b() {
+		public String GetName() {
 			return client.GetName();
 		}
 
-		public void b(String value) {
+		public void SetName(String value) {
 			try {
 				client.SetName(value);
 			} catch (ComponentException ex) {
@@ -126,11 +126,11 @@ namespace rqo240H {
 			}
 		}
 
-		public Int32 V() {
+		public Int32 GetPriceLevelType() {
 			return client.GetPriceLevelType();
 		}
 
-		public void T(Int32 value) {
+		public void SetPriceLevelType(Int32 value) {
 			try {
 				client.M(value);
 			} catch (ComponentException ex) {
@@ -178,11 +178,11 @@ namespace rqo240H {
 			}
 		}
 
-		public String p() {
+		public String GetId() {
 			return client.GetId();
 		}
 
-		public void M() {
+		public void Add() {
 			try {
 				client.Add();
 			} catch (ComponentException ex) {
@@ -198,7 +198,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void w() {
+		public void Delete() {
 			try {
 				client.WG();
 			} catch (ComponentException ex) {
@@ -206,7 +206,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void y(String value) {
+		public void Get(String value) {
 			try {
 				client.Get(value);
 			} catch (ComponentException ex) {
@@ -214,7 +214,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void z(String value) {
+		public void GetByName(String value) {
 			try {
 				client.GetByName(value);
 			} catch (ComponentException ex) {
@@ -222,7 +222,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void z() {
+		public void Update() {
 			try {
 				client.Update();
 			} catch (ComponentException ex) {

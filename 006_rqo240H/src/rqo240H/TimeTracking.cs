@@ -14,28 +14,28 @@ namespace rqo240H {
 				string stat = Arguments.GetInput("billablestatus").ToLower();
 
 				if(stat.Equals("empty")) {
-					rq.l(0);
+					rq.SetBillableStatus(0);
 				}
 				else if(stat.Equals("billable")) {
-					rq.l(1);
+					rq.SetBillableStatus(1);
 				}
 				else if(stat.Equals("notbillable")) {
-					rq.l(2);
+					rq.SetBillableStatus(2);
 				}
 				else if(stat.Equals("hasbeenbilled")) {
-					rq.l(3);
+					rq.SetBillableStatus(3);
 				}
 				else if(stat.Equals("bsempty")) {
-					rq.l(0);
+					rq.SetBillableStatus(0);
 				}
 				else if(stat.Equals("bsbillable")) {
-					rq.l(1);
+					rq.SetBillableStatus(1);
 				}
 				else if(stat.Equals("bsnotbillable")) {
-					rq.l(2);
+					rq.SetBillableStatus(2);
 				}
 				else if(stat.Equals("bshasbeenbilled")) {
-					rq.l(3);
+					rq.SetBillableStatus(3);
 				}
 				else {
 					// Any other status text stops the procedure before further fields are set.
@@ -44,29 +44,29 @@ namespace rqo240H {
 			}
 
 			if(this.IsGiven(Arguments.GetInput("customername"))) {
-				rq.u(Arguments.GetInput("customername"));
+				rq.SetCustomerName(Arguments.GetInput("customername"));
 			}
 
 			// The key is spelled customerId here, in InputParams and in WriteFields. Changing one
 			// spelling means changing all of them.
 			if(this.IsGiven(Arguments.GetInput("customerId"))) {
-				rq.G(Arguments.GetInput("customerId"));
+				rq.SetCustomerId(Arguments.GetInput("customerId"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("duration"))) {
-				rq.T(Arguments.GetInput("duration"));
+				rq.SetDuration(Arguments.GetInput("duration"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("employeeid"))) {
-				rq.V(Arguments.GetInput("employeeid"));
+				rq.SetEntityId(Arguments.GetInput("employeeid"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("employeename"))) {
-				rq.i(Arguments.GetInput("employeename"));
+				rq.SetEntityName(Arguments.GetInput("employeename"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("notes"))) {
-				rq.h(Arguments.GetInput("notes"));
+				rq.SetNotes(Arguments.GetInput("notes"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("class"))) {
@@ -80,24 +80,24 @@ namespace rqo240H {
 			}
 
 			if(this.IsGiven(Arguments.GetInput("payrollwageitemid"))) {
-				rq.y(Arguments.GetInput("payrollwageitemid"));
+				rq.SetPayrollItemWageId(Arguments.GetInput("payrollwageitemid"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("payrollwageitemname"))) {
-				rq.x(Arguments.GetInput("payrollwageitemname"));
+				rq.SetPayrollItemWageName(Arguments.GetInput("payrollwageitemname"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("serviceitemid"))) {
-				rq.e(Arguments.GetInput("serviceitemid"));
+				rq.SetServiceItemId(Arguments.GetInput("serviceitemid"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("serviceitemname"))) {
-				rq.D(Arguments.GetInput("serviceitemname"));
+				rq.SetServiceItemName(Arguments.GetInput("serviceitemname"));
 			}
 
 			if(this.IsGiven(Arguments.GetInput("date"))) {
 				// The date is converted by OperationBase.FormatDate before being set.
-				rq.F(OperationBase.FormatDate(Arguments.GetInput("date")));
+				rq.SetTxnDate(OperationBase.FormatDate(Arguments.GetInput("date")));
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace rqo240H {
           	// Only TxnID, EditSequence and DataExtRet are asked back. The id read next keys the
           	// custom-field requests.
           	rq.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-			string TxnID = rq.V();
+			string TxnID = rq.GetTxnId();
 			// One request is sent before staging when any custom field names exist, and another
 			// after the loop only when a non-empty name was staged.
 			if(count > 0) {
@@ -124,7 +124,7 @@ namespace rqo240H {
       				string DataExtValue = Arguments.GetInputAt("customfield_value", i);
       				// A null value becomes an empty string, so the named field is still written.
       				DataExtValue = (DataExtValue == null) ? "" : DataExtValue;
-      				rq.V(DataExtName, DataExtValue);
+      				rq.SetCustomField(DataExtName, DataExtValue);
       				AddOrUp = true;
     			}
   			}
@@ -153,7 +153,7 @@ namespace rqo240H {
 						if(!fieldOption) {
 				// Only codes 0 to 3 are mapped back to names. Any other code leaves billablestatus
 				// unset.
-				switch(rs.i()) {
+				switch(rs.GetBillableStatus()) {
 					case 0:
 						Arguments.SetValue("billablestatus", "Empty");
 					break;
@@ -172,14 +172,14 @@ namespace rqo240H {
 							fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
 						if(!fieldOption) {
 				// The customer id is written under customerId, matching the key T (set fields) reads.
-				Arguments.SetValue("customerId", rs.J());
-				Arguments.SetValue("customername", rs.T());
+				Arguments.SetValue("customerId", rs.GetCustomerId());
+				Arguments.SetValue("customername", rs.GetCustomerName());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EntityRef");
 						if(!fieldOption) {
-				Arguments.SetValue("employeename", rs.e());
-				Arguments.SetValue("employeeid", rs.u());
+				Arguments.SetValue("employeename", rs.GetEntityName());
+				Arguments.SetValue("employeeid", rs.GetEntityId());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
@@ -190,34 +190,34 @@ namespace rqo240H {
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("PayrollItemWageRef");
 						if(!fieldOption) {
-				Arguments.SetValue("payrollwageitemname", rs.y());
-				Arguments.SetValue("payrollwageitemid", rs.N());
+				Arguments.SetValue("payrollwageitemname", rs.GetPayrollItemWageName());
+				Arguments.SetValue("payrollwageitemid", rs.GetPayrollItemWageId());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemServiceRef");
 						if(!fieldOption) {
-				Arguments.SetValue("serviceitemname", rs.z());
-				Arguments.SetValue("serviceitemid", rs.D());
+				Arguments.SetValue("serviceitemname", rs.GetServiceItemName());
+				Arguments.SetValue("serviceitemid", rs.GetServiceItemId());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Duration");
 						if(!fieldOption) {
-				Arguments.SetValue("duration", rs.p());
+				Arguments.SetValue("duration", rs.GetDuration());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Notes");
 						if(!fieldOption) {
-				Arguments.SetValue("notes", rs.r());
+				Arguments.SetValue("notes", rs.GetNotes());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
 						if(!fieldOption) {
-				Arguments.SetValue("id", rs.V());
+				Arguments.SetValue("id", rs.GetTxnId());
 					}
 
-				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate") || TextHelper.IsEmpty(rs.gi());
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate") || TextHelper.IsEmpty(rs.GetTxnDate());
 						if(!fieldOption) {
-				Arguments.SetValue("date", rs.gi());
+				Arguments.SetValue("date", rs.GetTxnDate());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated") || TextHelper.IsEmpty(rs.Sk("TimeCreated"));
@@ -247,7 +247,7 @@ namespace rqo240H {
 			// The send helpers each prepare the request for their own kind of call before ExchangeSteps.AfterExchange:
 			// gg for the main send, M with the transaction id for custom fields, and gS and gc for
 			// the secondary and tertiary requests.
-			rq.gg();
+			rq.Add();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
@@ -255,21 +255,21 @@ namespace rqo240H {
 		/// <param name="rq"> The request to send.</param>
 		/// <param name="txnId"> The transaction identifier.</param>
 		protected internal void A(OperationContext Arguments, TimeTrackingWrapper rq, string txnId) {
-			rq.M(txnId);
+			rq.Get(txnId);
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void D(OperationContext Arguments, TimeTrackingWrapper rq) {
-			rq.gS();
+			rq.Delete();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void h(OperationContext Arguments, TimeTrackingWrapper rq) {
-			rq.gc();
+			rq.Update();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 

@@ -17,99 +17,99 @@ this.component.Dispose();
 this.component=null;
 }
 }
-public int i() {
+public int GetBillableStatus() {
 int result=this.component.T();
 return result;
 }
-public void l(int value) {
+public void SetBillableStatus(int value) {
 try {
 this.component.aD(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string J() {
+public string GetCustomerId() {
 string result=this.component.x();
 return result;
 }
-public void G(string value) {
+public void SetCustomerId(string value) {
 try {
 this.component.SetCustomerId(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string T() {
+public string GetCustomerName() {
 string result=this.component.GetCustomerName();
 return result;
 }
-public void u(string value) {
+public void SetCustomerName(string value) {
 try {
 this.component.i(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string p() {
+public string GetDuration() {
 string result=this.component.F();
 return result;
 }
-public void T(string value) {
+public void SetDuration(string value) {
 try {
 this.component.K(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string u() {
+public string GetEntityId() {
 string result=this.component.y();
 return result;
 }
-public void V(string value) {
+public void SetEntityId(string value) {
 try {
 this.component.SetEntityId(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string e() {
+public string GetEntityName() {
 string result=this.component.GetEntityName();
 return result;
 }
-public void i(string value) {
+public void SetEntityName(string value) {
 try {
 this.component.M(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string r() {
+public string GetNotes() {
 string result=this.component.N();
 return result;
 }
-public void h(string value) {
+public void SetNotes(string value) {
 try {
 this.component.SetNotes(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string N() {
+public string GetPayrollItemWageId() {
 string result=this.component.u();
 return result;
 }
-public void y(string value) {
+public void SetPayrollItemWageId(string value) {
 try {
 this.component.F(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string y() {
+public string GetPayrollItemWageName() {
 string result=this.component.D();
 return result;
 }
-public void x(string value) {
+public void SetPayrollItemWageName(string value) {
 try {
 this.component.SetPayrollItemWageName(value);
 } catch(ComponentException ex) {
@@ -152,44 +152,44 @@ this.component.SetQbxmlVersion(value);
 throw new ComponentWrapperException(ex);
 }
 }
-public string V() {
+public string GetTxnId() {
 string result=this.component.G();
 return result;
 }
-public string D() {
+public string GetServiceItemId() {
 string result=this.component.i();
 return result;
 }
-public void e(string value) {
+public void SetServiceItemId(string value) {
 try {
 this.component.G(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string z() {
+public string GetServiceItemName() {
 string result=this.component.V();
 return result;
 }
-public void D(string value) {
+public void SetServiceItemName(string value) {
 try {
 this.component.T(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public string gi() {
+public string GetTxnDate() {
 string result=this.component.GetTxnDate();
 return result;
 }
-public void F(string value) {
+public void SetTxnDate(string value) {
 try {
 this.component.D(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public void gg() {
+public void Add() {
 try {
 this.component.Add();
 } catch(ComponentException ex) {
@@ -203,28 +203,28 @@ return this.component.Config(value);
 throw new ComponentWrapperException(ex);
 }
 }
-public void gS() {
+public void Delete() {
 try {
 this.component.WG();
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public void M(string value) {
+public void Get(string value) {
 try {
 this.component.Get(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public void V(string name,string value) {
+public void SetCustomField(string name,string value) {
 try {
 this.component.SetCustomField(name,value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
-public void gc() {
+public void Update() {
 try {
 this.component.Update();
 } catch(ComponentException ex) {

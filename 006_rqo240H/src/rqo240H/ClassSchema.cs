@@ -872,12 +872,12 @@ namespace rqo240H {
     }
 
     protected internal void ow(OperationContext item, VendorWrapper request, string id) {
-      request.ge(id);
+      request.Get(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 
     protected internal void oS(OperationContext item, VendorWrapper request, string id) {
-      request.gX(id);
+      request.GetByName(id);
       ExchangeSteps.AfterExchange(request, item, null);
     }
 

@@ -8,39 +8,39 @@ namespace rqo240H {
 
 		protected internal void Q(OperationContext request, VendorWrapper vendor) {
 			if (request.GetInput("name") != null) {
-				vendor.i(request.GetInput("name"));
+				vendor.SetName(request.GetInput("name"));
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				vendor.D(InputParser.ToBoolean(request.GetInput("isactive")));
+				vendor.SetActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			if (request.GetInput("companyname") != null) {
-				vendor.J(request.GetInput("companyname"));
+				vendor.SetCompanyName(request.GetInput("companyname"));
 			}
 			if (request.GetInput("firstname") != null) {
-				vendor.T(request.GetInput("firstname"));
+				vendor.SetFirstName(request.GetInput("firstname"));
 			}
 			if (request.GetInput("lastname") != null) {
-				vendor.p(request.GetInput("lastname"));
+				vendor.SetLastName(request.GetInput("lastname"));
 			}
-			vendor.gg(BuildAddress(request, "address", vendor.HT()));
+			vendor.SetAddress(BuildAddress(request, "address", vendor.GetAddress()));
 			if (request.GetInput("phone") != null) {
-				vendor.u(request.GetInput("phone"));
+				vendor.SetPhone(request.GetInput("phone"));
 			}
 			if (request.GetInput("email") != null) {
-				vendor.y(request.GetInput("email"));
+				vendor.SetEmail(request.GetInput("email"));
 			}
 			if (request.GetInput("accountnumber") != null) {
-				vendor.z(request.GetInput("accountnumber"));
+				vendor.SetAccountNumber(request.GetInput("accountnumber"));
 			}
 		}
 
 		protected internal void O(OperationContext request, VendorWrapper vendor) {
-			vendor.HM();
+			vendor.Update();
 			ExchangeSteps.AfterExchange(vendor, request, null);
 		}
 
 		protected internal void e(OperationContext request, VendorWrapper vendor) {
-			vendor.Hb();
+			vendor.Delete();
 			ExchangeSteps.AfterExchange(vendor, request, null);
 		}
 
@@ -50,7 +50,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the vendor QuickBooks returned; one it answered with no match (no ID) writes no row.</summary>
 		protected internal void y(OperationContext request, VendorWrapper vendor) {
-			if (TextHelper.IsEmpty(vendor.Hx())) return;
+			if (TextHelper.IsEmpty(vendor.GetId())) return;
 			i(request, vendor, new SimpleList<string>());
 		}
 
@@ -61,37 +61,37 @@ namespace rqo240H {
 		protected internal void i(OperationContext request, VendorWrapper vendor, SimpleList<string> columns) {
 			bool all = columns.Size() == 0;
 			if (all || columns.Contains("ListID")) {
-				request.SetValue("id", vendor.Hx());
+				request.SetValue("id", vendor.GetId());
 			}
 			if (all || columns.Contains("Name")) {
-				request.SetValue("name", vendor.T());
+				request.SetValue("name", vendor.GetName());
 			}
 			if (all || columns.Contains("IsActive")) {
-				request.SetValue("isactive", vendor.M() ? "true" : "false");
+				request.SetValue("isactive", vendor.IsActive() ? "true" : "false");
 			}
 			if (all || columns.Contains("CompanyName")) {
-				request.SetValue("companyname", vendor.x());
+				request.SetValue("companyname", vendor.GetCompanyName());
 			}
 			if (all || columns.Contains("FirstName")) {
-				request.SetValue("firstname", vendor.F());
+				request.SetValue("firstname", vendor.GetFirstName());
 			}
 			if (all || columns.Contains("LastName")) {
-				request.SetValue("lastname", vendor.r());
+				request.SetValue("lastname", vendor.GetLastName());
 			}
 			if (all || columns.Contains("Phone")) {
-				request.SetValue("phone", vendor.e());
+				request.SetValue("phone", vendor.GetPhone());
 			}
 			if (all || columns.Contains("Email")) {
-				request.SetValue("email", vendor.b());
+				request.SetValue("email", vendor.GetEmail());
 			}
 			if (all || columns.Contains("Balance")) {
-				request.SetValue("balance", vendor.p());
+				request.SetValue("balance", vendor.GetBalance());
 			}
 			if (all || columns.Contains("VendorAddress")) {
-				WriteAddress(request, "address", vendor.HT());
+				WriteAddress(request, "address", vendor.GetAddress());
 			}
 			if (all || columns.Contains("AccountNumber")) {
-				request.SetValue("accountnumber", vendor.A());
+				request.SetValue("accountnumber", vendor.GetAccountNumber());
 			}
 			WriteRecord(request, vendor.HX());
 			request.EndRow();

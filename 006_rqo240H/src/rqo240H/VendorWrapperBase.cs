@@ -64,13 +64,13 @@ namespace rqo240H
             }
         }
 
-        public string T()
+        public string GetName()
         {
             string temp = this.inner.GetName();
             return temp;
         }
 
-        public void i(string val)
+        public void SetName(string val)
         {
             try
             {
@@ -83,13 +83,13 @@ namespace rqo240H
 
         }
 
-        public string x()
+        public string GetCompanyName()
         {
             string temp = this.inner.GetCompanyName();
             return temp;
         }
 
-        public void J(string val)
+        public void SetCompanyName(string val)
         {
             try
             {
@@ -102,13 +102,13 @@ namespace rqo240H
 
         }
 
-        public string F()
+        public string GetFirstName()
         {
             string temp = this.inner.e();
             return temp;
         }
 
-        public void T(string val)
+        public void SetFirstName(string val)
         {
             try
             {
@@ -121,13 +121,13 @@ namespace rqo240H
 
         }
 
-        public string r()
+        public string GetLastName()
         {
             string temp = this.inner.D();
             return temp;
         }
 
-        public void p(string val)
+        public void SetLastName(string val)
         {
             try
             {
@@ -140,19 +140,19 @@ namespace rqo240H
 
         }
 
-        public string p()
+        public string GetBalance()
         {
             string temp = this.inner.GetBalance();
             return temp;
         }
 
-        public string e()
+        public string GetPhone()
         {
             string temp = this.inner.GetPhone();
             return temp;
         }
 
-        public void u(string val)
+        public void SetPhone(string val)
         {
             try
             {
@@ -165,13 +165,13 @@ namespace rqo240H
 
         }
 
-        public string u()
+        public string GetFax()
         {
             string temp = this.inner.u();
             return temp;
         }
 
-        public void e(string val)
+        public void SetFax(string val)
         {
             try
             {
@@ -184,13 +184,13 @@ namespace rqo240H
 
         }
 
-        public string y()
+        public string GetCreditLimit()
         {
             string temp = this.inner.GetCreditLimit();
             return temp;
         }
 
-        public void r(string val)
+        public void SetCreditLimit(string val)
         {
             try
             {
@@ -203,13 +203,13 @@ namespace rqo240H
 
         }
 
-        public bool K()
+        public bool GetEligibleFor1099()
         {
             bool temp = this.inner.GetEligibleFor1099();
             return temp;
         }
 
-        public void N(bool val)
+        public void SetEligibleFor1099(bool val)
         {
             try
             {
@@ -222,13 +222,13 @@ namespace rqo240H
 
         }
 
-        public string b()
+        public string GetEmail()
         {
             string temp = this.inner.GetEmail();
             return temp;
         }
 
-        public void y(string val)
+        public void SetEmail(string val)
         {
             try
             {
@@ -241,13 +241,13 @@ namespace rqo240H
 
         }
 
-        public string l()
+        public string GetContact()
         {
             string temp = this.inner.GetContact();
             return temp;
         }
 
-        public void V(string val)
+        public void SetContact(string val)
         {
             try
             {
@@ -260,13 +260,13 @@ namespace rqo240H
 
         }
 
-        public bool M()
+        public bool IsActive()
         {
             bool temp = this.inner.T();
             return temp;
         }
 
-        public void D(bool val)
+        public void SetActive(bool val)
         {
             try
             {
@@ -279,13 +279,13 @@ namespace rqo240H
 
         }
 
-        public string A()
+        public string GetAccountNumber()
         {
             string temp = this.inner.r();
             return temp;
         }
 
-        public void z(string val)
+        public void SetAccountNumber(string val)
         {
             try
             {
@@ -298,13 +298,13 @@ namespace rqo240H
 
         }
 
-        public string z()
+        public string GetNotes()
         {
             string temp = this.inner.GetNotes();
             return temp;
         }
 
-        public void gi(string val)
+        public void SetNotes(string val)
         {
             try
             {
@@ -317,13 +317,13 @@ namespace rqo240H
 
         }
 
-        public string HT()
+        public string GetAddress()
         {
             string temp = this.inner.V();
             return temp;
         }
 
-        public void gg(string val)
+        public void SetAddress(string val)
         {
             try
             {
@@ -400,19 +400,19 @@ namespace rqo240H
 
         }
 
-        public string Hx()
+        public string GetId()
         {
             string temp = this.inner.i();
             return temp;
         }
 
-        public string HF()
+        public string GetAltPhone()
         {
             string temp = this.inner.GetAltPhone();
             return temp;
         }
 
-        public void gS(string val)
+        public void SetAltPhone(string val)
         {
             try
             {
@@ -425,13 +425,13 @@ namespace rqo240H
 
         }
 
-        public string Hr()
+        public string GetNameOnCheck()
         {
             string temp = this.inner.GetNameOnCheck();
             return temp;
         }
 
-        public void gc(string val)
+        public void SetNameOnCheck(string val)
         {
             try
             {
@@ -444,13 +444,13 @@ namespace rqo240H
 
         }
 
-        public string Hp()
+        public string GetTermsName()
         {
             string temp = this.inner.gy();
             return temp;
         }
 
-        public void gJ(string val)
+        public void SetTermsName(string val)
         {
             try
             {
@@ -463,13 +463,13 @@ namespace rqo240H
 
         }
 
-        public string He()
+        public string GetVendorTypeName()
         {
             string temp = this.inner.J();
             return temp;
         }
 
-        public void gT(string val)
+        public void SetVendorTypeName(string val)
         {
             try
             {
@@ -482,13 +482,13 @@ namespace rqo240H
 
         }
 
-        public string Hu()
+        public string GetTaxIdent()
         {
             string temp = this.inner.GetTaxIdent();
             return temp;
         }
 
-        public void gp(string val)
+        public void SetTaxIdent(string val)
         {
             try
             {
@@ -501,13 +501,13 @@ namespace rqo240H
 
         }
 
-        public string Hy()
+        public string GetAltContact()
         {
             string temp = this.inner.GetAltContact();
             return temp;
         }
 
-        public void gu(string val)
+        public void SetAltContact(string val)
         {
             try
             {
@@ -520,7 +520,7 @@ namespace rqo240H
 
         }
 
-        public void HK()
+        public void Add()
         {
             try
             {
@@ -546,7 +546,7 @@ namespace rqo240H
 
         }
 
-        public void Hb()
+        public void Delete()
         {
             try
             {
@@ -559,7 +559,7 @@ namespace rqo240H
 
         }
 
-        public void ge(string val)
+        public void Get(string val)
         {
             try
             {
@@ -572,7 +572,7 @@ namespace rqo240H
 
         }
 
-        public void gX(string val)
+        public void GetByName(string val)
         {
             try
             {
@@ -585,7 +585,7 @@ namespace rqo240H
 
         }
 
-        public void Hl()
+        public void Reset()
         {
             try
             {
@@ -597,7 +597,7 @@ namespace rqo240H
             }
 
         }
-        public void T(string path, string val)
+        public void SetCustomField(string path, string val)
         {
             try
             {
@@ -610,7 +610,7 @@ namespace rqo240H
 
         }
 
-        public void HM()
+        public void Update()
         {
             try
             {

@@ -60,7 +60,7 @@ namespace rqo240H {
             LogResponse(c, "VendorQuery", p.HX());
             // The vendor reference from the lookup response is copied onto the order before the
             // order fields are filled in.
-            t.SetVendorAddress(BuildAddress(c, "vendor", p.x()));
+            t.SetVendorAddress(BuildAddress(c, "vendor", p.GetCompanyName()));
             this.x(c, t, "add");
             b(c, t);
             h(c, t);

@@ -82,12 +82,12 @@ namespace rqo240H {
     }
   }
 
-  public string l() {
+  public string GetAmount() {
     string result=component.GetAmount() ;
     return result ;
   }
 
-  public void K(string value) {
+  public void SetAmount(string value) {
     try {
       component.e(value) ;
     } catch (ComponentException ex) {
@@ -95,12 +95,12 @@ namespace rqo240H {
     }
   }
 
-  public string G() {
+  public string GetArAccountId() {
     string result=component.GetArAccountId() ;
     return result ;
   }
 
-  public void G(string value) {
+  public void SetArAccountId(string value) {
     try {
       component.SetArAccountId(value) ;
     } catch (ComponentException ex) {
@@ -108,12 +108,12 @@ namespace rqo240H {
     }
   }
 
-  public string u() {
+  public string GetArAccountName() {
     string result=component.GetArAccountName() ;
     return result ;
   }
 
-  public void s(string value) {
+  public void SetArAccountName(string value) {
     try {
       component.SetArAccountName(value) ;
     } catch (ComponentException ex) {
@@ -121,17 +121,17 @@ namespace rqo240H {
     }
   }
 
-  public string T() {
+  public string GetBalanceRemaining() {
     string result=component.GetBalanceRemaining() ;
     return result ;
   }
 
-  public string V() {
+  public string GetBilledDate() {
     string result=component.GetBilledDate() ;
     return result ;
   }
 
-  public void D(string value) {
+  public void SetBilledDate(string value) {
     try {
       component.SetBilledDate(value) ;
     } catch (ComponentException ex) {
@@ -139,12 +139,12 @@ namespace rqo240H {
     }
   }
 
-  public string i() {
+  public string GetClassId() {
     string result=component.J() ;
     return result ;
   }
 
-  public void V(string value) {
+  public void SetClassId(string value) {
     try {
       component.SetClassId(value) ;
     } catch (ComponentException ex) {
@@ -152,12 +152,12 @@ namespace rqo240H {
     }
   }
 
-  public string h() {
+  public string GetClassName() {
     string result=component.GetClassName() ;
     return result ;
   }
 
-  public void p(string value) {
+  public void SetClassName(string value) {
     try {
       component.SetClassName(value) ;
     } catch (ComponentException ex) {
@@ -165,12 +165,12 @@ namespace rqo240H {
     }
   }
 
-  public string y() {
+  public string GetCustomerId() {
     string result=component.GetCustomerId() ;
     return result ;
   }
 
-  public void l(string value) {
+  public void SetCustomerId(string value) {
     try {
       component.SetCustomerId(value) ;
     } catch (ComponentException ex) {
@@ -178,12 +178,12 @@ namespace rqo240H {
     }
   }
 
-  public string x() {
+  public string GetCustomerName() {
     string result=component.GetCustomerName() ;
     return result ;
   }
 
-  public void u(string value) {
+  public void SetCustomerName(string value) {
     try {
       component.SetCustomerName(value) ;
     } catch (ComponentException ex) {
@@ -191,12 +191,12 @@ namespace rqo240H {
     }
   }
 
-  public string e() {
+  public string GetDesc() {
     string result=component.GetDesc() ;
     return result ;
   }
 
-  public void b(string value) {
+  public void SetDesc(string value) {
     try {
       component.SetDesc(value) ;
     } catch (ComponentException ex) {
@@ -204,12 +204,12 @@ namespace rqo240H {
     }
   }
 
-  public string D() {
+  public string GetDueDate() {
     string result=component.GetDueDate() ;
     return result ;
   }
 
-  public void x(string value) {
+  public void SetDueDate(string value) {
     try {
       component.SetDueDate(value) ;
     } catch (ComponentException ex) {
@@ -217,17 +217,17 @@ namespace rqo240H {
     }
   }
 
-  public bool F() {
+  public bool IsPaid() {
     bool result=component.IsPaid() ;
     return result ;
   }
 
-  public string M() {
+  public string GetItemId() {
     string result=component.GetItemId() ;
     return result ;
   }
 
-  public void y(string value) {
+  public void SetItemId(string value) {
     try {
       component.SetItemId(value) ;
     } catch (ComponentException ex) {
@@ -235,12 +235,12 @@ namespace rqo240H {
     }
   }
 
-  public string K() {
+  public string GetItemName() {
     string result=component.GetItemName() ;
     return result ;
   }
 
-  public void RK(string value) {
+  public void SetItemName(string value) {
     try {
       component.SetItemName(value) ;
     } catch (ComponentException ex) {
@@ -248,7 +248,7 @@ namespace rqo240H {
     }
   }
 
-  public int Wl() {
+  public int LinkedTxnCount() {
     int result=component.mp().Count ;
     return result ;
   }
@@ -295,12 +295,12 @@ namespace rqo240H {
     }
   }
 
-  public string WG() {
+  public string GetQuantity() {
     string result=component.GetQuantity() ;
     return result ;
   }
 
-  public void RG(string value) {
+  public void SetQuantity(string value) {
     try {
       component.pn(value) ;
     } catch (ComponentException ex) {
@@ -308,12 +308,12 @@ namespace rqo240H {
     }
   }
 
-  public string Wu() {
+  public string GetRate() {
     string result=component.GetRate() ;
     return result ;
   }
 
-  public void Rs(string value) {
+  public void SetRate(string value) {
     try {
       component.pp(value) ;
     } catch (ComponentException ex) {
@@ -321,17 +321,17 @@ namespace rqo240H {
     }
   }
 
-  public string WT() {
+  public string GetTxnId() {
     string result=component.GetTxnId() ;
     return result ;
   }
 
-  public string WV() {
+  public string GetRefNumber() {
     string result=component.GetRefNumber() ;
     return result ;
   }
 
-  public void RD(string value) {
+  public void SetRefNumber(string value) {
     try {
       component.SetRefNumber(value) ;
     } catch (ComponentException ex) {
@@ -339,12 +339,12 @@ namespace rqo240H {
     }
   }
 
-  public string Wi() {
+  public string GetTxnDate() {
     string result=component.GetTxnDate() ;
     return result ;
   }
 
-  public void RV(string value) {
+  public void SetTxnDate(string value) {
     try {
       component.SetTxnDate(value) ;
     } catch (ComponentException ex) {
@@ -352,7 +352,7 @@ namespace rqo240H {
     }
   }
 
-  public void Wh() {
+  public void Add() {
     try {
       component.Add() ;
     } catch (ComponentException ex) {
@@ -368,7 +368,7 @@ namespace rqo240H {
     }
   }
 
-  public void Wy() {
+  public void Delete() {
     try {
       component.WG() ;
     } catch (ComponentException ex) {
@@ -376,7 +376,7 @@ namespace rqo240H {
     }
   }
 
-  public void Rp(string value) {
+  public void Get(string value) {
     try {
       component.Get(value) ;
     } catch (ComponentException ex) {
@@ -384,7 +384,7 @@ namespace rqo240H {
     }
   }
 
-  public void l(string name,string value) {
+  public void SetCustomField(string name,string value) {
     try {
       component.SetCustomField(name,value) ;
     } catch (ComponentException ex) {
@@ -392,7 +392,7 @@ namespace rqo240H {
     }
   }
 
-  public void Wx() {
+  public void Update() {
     try {
       component.Update() ;
     } catch (ComponentException ex) {

@@ -22,37 +22,37 @@ namespace rqo240H {
 			// string is still passed on.
 			try {
 				if(Arguments.GetInput("referencenumber") != null) {
-					rq.RD(Arguments.GetInput("referencenumber"));
+					rq.SetRefNumber(Arguments.GetInput("referencenumber"));
 				}
 
 				if(Arguments.GetInput("customername") != null) {
-					rq.u(Arguments.GetInput("customername"));
+					rq.SetCustomerName(Arguments.GetInput("customername"));
 				}
 
 				if(Arguments.GetInput("customerid") != null) {
-					rq.l(Arguments.GetInput("customerid"));
+					rq.SetCustomerId(Arguments.GetInput("customerid"));
 				}
 
 				if(Arguments.GetInput("date") != null) {
-					rq.RV(OperationBase.FormatDate(Arguments.GetInput("date")));
+					rq.SetTxnDate(OperationBase.FormatDate(Arguments.GetInput("date")));
 				}
 
 				if(Arguments.GetInput("itemname") != null) {
-					rq.RK(Arguments.GetInput("itemname"));
+					rq.SetItemName(Arguments.GetInput("itemname"));
 				}
 
 				if(Arguments.GetInput("itemid") != null) {
-					rq.y(Arguments.GetInput("itemid"));
+					rq.SetItemId(Arguments.GetInput("itemid"));
 				}
 
 				if(Arguments.GetInput("quantity") != null) {
 					// Quantity and rate are converted with 5 as the second argument of cT, and
 					// amount with 2.
-					rq.RG(OperationBase.TrimDecimals(Arguments.GetInput("quantity"), 5));
+					rq.SetQuantity(OperationBase.TrimDecimals(Arguments.GetInput("quantity"), 5));
 				}
 
 				if(Arguments.GetInput("customerid") != null) {
-					rq.l(Arguments.GetInput("customerid"));
+					rq.SetCustomerId(Arguments.GetInput("customerid"));
 				}
 
 				if(Arguments.GetInput("unitofmeasure") != null) {
@@ -61,39 +61,39 @@ namespace rqo240H {
 				}
 
 				if(Arguments.GetInput("rate") != null) {
-					rq.Rs(OperationBase.TrimDecimals(Arguments.GetInput("rate"), 5));
+					rq.SetRate(OperationBase.TrimDecimals(Arguments.GetInput("rate"), 5));
 				}
 
 				if(Arguments.GetInput("amount") != null) {
-					rq.K(OperationBase.TrimDecimals(Arguments.GetInput("amount"), 2));
+					rq.SetAmount(OperationBase.TrimDecimals(Arguments.GetInput("amount"), 2));
 				}
 
 				if(Arguments.GetInput("description") != null) {
-					rq.b(Arguments.GetInput("description"));
+					rq.SetDesc(Arguments.GetInput("description"));
 				}
 
 				if(Arguments.GetInput("accountsreceivable") != null) {
-					rq.s(Arguments.GetInput("accountsreceivable"));
+					rq.SetArAccountName(Arguments.GetInput("accountsreceivable"));
 				}
 
 				if(Arguments.GetInput("accountsreceivableid") != null) {
-					rq.G(Arguments.GetInput("accountsreceivableid"));
+					rq.SetArAccountId(Arguments.GetInput("accountsreceivableid"));
 				}
 
 				if(Arguments.GetInput("class") != null) {
-					rq.p(Arguments.GetInput("class"));
+					rq.SetClassName(Arguments.GetInput("class"));
 				}
 
 				if(Arguments.GetInput("classid") != null) {
-					rq.V(Arguments.GetInput("classid"));
+					rq.SetClassId(Arguments.GetInput("classid"));
 				}
 
 				if(Arguments.GetInput("billeddate") != null) {
-					rq.D(Arguments.GetInput("billeddate"));
+					rq.SetBilledDate(Arguments.GetInput("billeddate"));
 				}
 
 				if(Arguments.GetInput("duedate") != null) {
-					rq.x(Arguments.GetInput("duedate"));
+					rq.SetDueDate(Arguments.GetInput("duedate"));
 				}
 			}
 			catch(Exception ex) {
@@ -114,7 +114,7 @@ namespace rqo240H {
 			// Only TxnID, EditSequence and DataExtRet are asked back. The transaction id taken
 			// next feeds the custom-field requests.
 			rq.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-			string TxnID = rq.WT();
+			string TxnID = rq.GetTxnId();
 			// When custom field names are supplied, one request keyed by the transaction id is
 			// sent before the fields are staged. A second request is sent after the loop only if
 			// at least one non-empty name was staged.
@@ -132,7 +132,7 @@ namespace rqo240H {
 					// A missing value becomes an empty string, so the named field is still
 					// written.
 					DataExtValue = DataExtValue == null ? "" : DataExtValue;
-					rq.l(DataExtName, DataExtValue);
+					rq.SetCustomField(DataExtName, DataExtValue);
 					AddOrUp = true;
 				}
 			}
@@ -188,7 +188,7 @@ namespace rqo240H {
 						// field below.
 						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
 						if(!fieldOption) {
-				Arguments.SetValue("id", rs.WT());
+				Arguments.SetValue("id", rs.GetTxnId());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnNumber");
@@ -198,31 +198,31 @@ namespace rqo240H {
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("RefNumber");
 						if(!fieldOption) {
-				Arguments.SetValue("referencenumber", rs.WV());
+				Arguments.SetValue("referencenumber", rs.GetRefNumber());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
 						if(!fieldOption) {
-				Arguments.SetValue("customerid", rs.y());
-				Arguments.SetValue("customername", rs.x());
+				Arguments.SetValue("customerid", rs.GetCustomerId());
+				Arguments.SetValue("customername", rs.GetCustomerName());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate");
 						if(!fieldOption) {
-				Arguments.SetValue("date", rs.Wi());
+				Arguments.SetValue("date", rs.GetTxnDate());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemRef");
 						if(!fieldOption) {
-				Arguments.SetValue("itemid", rs.M());
-				Arguments.SetValue("itemname", rs.K());
+				Arguments.SetValue("itemid", rs.GetItemId());
+				Arguments.SetValue("itemname", rs.GetItemName());
 				}
 
 			// With a selection list present, quantity is also left out when its response value
 			// fails the TextHelper.IsEmpty check. Rate, amount and balance follow the same rule.
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || TextHelper.IsEmpty(rs.WG()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || TextHelper.IsEmpty(rs.GetQuantity()));
 						if(!fieldOption) {
-				Arguments.SetValue("quantity", rs.WG());
+				Arguments.SetValue("quantity", rs.GetQuantity());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("UnitOfMeasure");
@@ -230,52 +230,52 @@ namespace rqo240H {
 				Arguments.SetValue("unitofmeasure", rs.Sk("UnitOfMeasure"));
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || TextHelper.IsEmpty(rs.Wu()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || TextHelper.IsEmpty(rs.GetRate()));
 						if(!fieldOption) {
-				Arguments.SetValue("rate", rs.Wu());
+				Arguments.SetValue("rate", rs.GetRate());
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || TextHelper.IsEmpty(rs.l()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || TextHelper.IsEmpty(rs.GetAmount()));
 						if(!fieldOption) {
-				Arguments.SetValue("amount", rs.l());
+				Arguments.SetValue("amount", rs.GetAmount());
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || TextHelper.IsEmpty(rs.T()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || TextHelper.IsEmpty(rs.GetBalanceRemaining()));
 						if(!fieldOption) {
-				Arguments.SetValue("balance", rs.T());
+				Arguments.SetValue("balance", rs.GetBalanceRemaining());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Desc");
 						if(!fieldOption) {
-				Arguments.SetValue("description", rs.e());
+				Arguments.SetValue("description", rs.GetDesc());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ARAccountRef");
 						if(!fieldOption) {
-				Arguments.SetValue("accountsreceivableid", rs.G());
-				Arguments.SetValue("accountsreceivable", rs.u());
+				Arguments.SetValue("accountsreceivableid", rs.GetArAccountId());
+				Arguments.SetValue("accountsreceivable", rs.GetArAccountName());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
 						if(!fieldOption) {
-				Arguments.SetValue("classid", rs.i());
-				Arguments.SetValue("class", rs.h());
+				Arguments.SetValue("classid", rs.GetClassId());
+				Arguments.SetValue("class", rs.GetClassName());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BilledDate");
 						if(!fieldOption) {
-				Arguments.SetValue("billeddate", rs.V());
+				Arguments.SetValue("billeddate", rs.GetBilledDate());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("DueDate");
 						if(!fieldOption) {
-				Arguments.SetValue("duedate", rs.D());
+				Arguments.SetValue("duedate", rs.GetDueDate());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("IsPaid");
 						if(!fieldOption) {
 				// Concatenating the bool with "" turns it into its text form, "True" or "False".
-				Arguments.SetValue("ispaid", rs.F() + "");
+				Arguments.SetValue("ispaid", rs.IsPaid() + "");
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
@@ -305,7 +305,7 @@ namespace rqo240H {
 			// Each send helper first prepares the request for its own kind of call and then hands
 			// it to ExchangeSteps.AfterExchange: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
 			// and Wx for the update (M).
-			rq.Wh();
+			rq.Add();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
@@ -313,21 +313,21 @@ namespace rqo240H {
 		/// <param name="rq"> The request to send.</param>
 		/// <param name="txnId"> The transaction identifier.</param>
 		protected internal void i(OperationContext Arguments, ChargeWrapper rq, string txnId) {
-			rq.Rp(txnId);
+			rq.Get(txnId);
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void l(OperationContext Arguments, ChargeWrapper rq) {
-			rq.Wy();
+			rq.Delete();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 				 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		protected internal void M(OperationContext Arguments, ChargeWrapper rq) {
-			rq.Wx();
+			rq.Update();
 			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 

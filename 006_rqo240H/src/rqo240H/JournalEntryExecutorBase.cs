@@ -34,25 +34,25 @@ namespace rqo240H
 			{
 				if (paramExecuteInfo.GetInput("referencenumber") != null)
 				{
-					paramObject.vx(paramExecuteInfo.GetInput("referencenumber"));
+					paramObject.SetRefNumber(paramExecuteInfo.GetInput("referencenumber"));
 				}
 				if (paramExecuteInfo.GetInput("date") != null)
 				{
-					paramObject.vl(FormatDate(paramExecuteInfo.GetInput("date")));
+					paramObject.SetTxnDate(FormatDate(paramExecuteInfo.GetInput("date")));
 				}
 				if (paramExecuteInfo.GetInput("adjustment") != null)
 				{
 					if (paramExecuteInfo.GetInput("adjustment").Equals("NotSet"))
 					{
-						paramObject.p(0);
+						paramObject.SetIsAdjustment(0);
 					}
 					else if (paramExecuteInfo.GetInput("adjustment").Equals("IsAdjustment"))
 					{
-						paramObject.p(1);
+						paramObject.SetIsAdjustment(1);
 					}
 					else if (paramExecuteInfo.GetInput("adjustment").Equals("IsNotAdjustment"))
 					{
-						paramObject.p(2);
+						paramObject.SetIsAdjustment(2);
 					}
 				}
 				if (paramExecuteInfo.GetInput("ishomecurrencyadjustment") != null)
@@ -90,7 +90,7 @@ namespace rqo240H
 			int itemLineCounter = 0;
 			int rowSize = 0;
 			int[] rowIndexArray = null;
-			int originalLineCount = paramObject.e();
+			int originalLineCount = paramObject.LineCount();
 		
 			// Check the amount of the firstdebitXXX and firstcreditXXX.
 			bool behave;
@@ -119,18 +119,18 @@ namespace rqo240H
 			    { 
 					int addedRowIdx = -1;
 					int deletedRowIdx = -1;
-			        for (int i = 0; i < paramObject.e(); i++) 
+			        for (int i = 0; i < paramObject.LineCount(); i++) 
 			        { 
 			            if (deletedRowIdx > -1 && addedRowIdx > -1) 
 			            { 
 			                break; 
 			            }
-			            behave = (paramObject.w(i) == 0 && deletedRowIdx == -1);
+			            behave = (paramObject.GetLineType(i) == 0 && deletedRowIdx == -1);
 			            if (behave) 
 			            { 
 			                deletedRowIdx = i;
 			            }
-			            else if (paramObject.w(i) == 1 && addedRowIdx == -1) 
+			            else if (paramObject.GetLineType(i) == 1 && addedRowIdx == -1) 
 			            { 
 			                addedRowIdx = i;
 			            }
@@ -139,34 +139,34 @@ namespace rqo240H
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineaccount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.b(addedRowIdx,paramExecuteInfo.GetInput("lineaccount"));
+						paramObject.SetLineAccountName(addedRowIdx,paramExecuteInfo.GetInput("lineaccount"));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineamount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(addedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("lineamount"),2));
+						paramObject.SetLineAmount(addedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("lineamount"),2));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("linememo")) && (addedRowIdx > -1);
 					if (behave) 
 					{				
-						paramObject.u(addedRowIdx,paramExecuteInfo.GetInput("linememo"));
+						paramObject.SetLineMemo(addedRowIdx,paramExecuteInfo.GetInput("linememo"));
 					}
 
 			        // the first deleted
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.b(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitaccount"));
+						paramObject.SetLineAccountName(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitaccount"));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(deletedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
+						paramObject.SetLineAmount(deletedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo")) && (deletedRowIdx > -1);
 					if (behave) 
 					{				
-						paramObject.u(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitmemo"));
+						paramObject.SetLineMemo(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitmemo"));
 					}
 			    }
 			    else 
@@ -174,10 +174,10 @@ namespace rqo240H
 			        
 					// here is the code when this table has lineitems.
 					rowIndexArray = new int[rowSize];
-					oringinalLineIDs = new String[paramObject.e()];
-					for (int i = 0; i < paramObject.e(); i++) 
+					oringinalLineIDs = new String[paramObject.LineCount()];
+					for (int i = 0; i < paramObject.LineCount(); i++) 
 					{ 
-						oringinalLineIDs[i] = paramObject.b(i);
+						oringinalLineIDs[i] = paramObject.GetLineId(i);
 					}
 					for (int i = 0; i < rowSize; i++) 
 					{ 
@@ -229,59 +229,59 @@ namespace rqo240H
 			        behave = (rowSize == 0 && !noLine);
 			        if (behave) 
 			        { 
-						paramObject.A();
-						paramObject.A();
-						paramObject.D(0,1); // linetype
-						paramObject.D(1,0); // linetype
+						paramObject.AddLine();
+						paramObject.AddLine();
+						paramObject.SetLineType(0,1); // linetype
+						paramObject.SetLineType(1,0); // linetype
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditaccount"));
 						if (!behave) 
 						{
-							paramObject.b(0,paramExecuteInfo.GetInput("firstcreditaccount"));
+							paramObject.SetLineAccountName(0,paramExecuteInfo.GetInput("firstcreditaccount"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditmemo"));
 						if (!behave) 
 						{				
-							paramObject.u(0,paramExecuteInfo.GetInput("firstcreditmemo"));
+							paramObject.SetLineMemo(0,paramExecuteInfo.GetInput("firstcreditmemo"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityid"));				
 						if (!behave) 
 						{								
-							paramObject.i(0,paramExecuteInfo.GetInput("firstcreditentityid"));
+							paramObject.SetLineEntityId(0,paramExecuteInfo.GetInput("firstcreditentityid"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityname"));
 						if (!behave) 
 						{				
-							paramObject.N(0,paramExecuteInfo.GetInput("firstcreditentityname"));
+							paramObject.SetLineEntityName(0,paramExecuteInfo.GetInput("firstcreditentityname"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditamount"));
 						if (!behave) 
 						{
-							paramObject.p(0,TrimDecimals(paramExecuteInfo.GetInput("firstcreditamount"),2));
+							paramObject.SetLineAmount(0,TrimDecimals(paramExecuteInfo.GetInput("firstcreditamount"),2));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount"));
 						if (!behave) 
 						{
-							paramObject.b(1,paramExecuteInfo.GetInput("firstdebitaccount"));
+							paramObject.SetLineAccountName(1,paramExecuteInfo.GetInput("firstdebitaccount"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo"));
 						if (!behave) 
 						{				
-							paramObject.u(1,paramExecuteInfo.GetInput("firstdebitmemo"));
+							paramObject.SetLineMemo(1,paramExecuteInfo.GetInput("firstdebitmemo"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityid"));
 						if (!behave) 
 						{
-							paramObject.i(1,paramExecuteInfo.GetInput("firstdebitentityid"));
+							paramObject.SetLineEntityId(1,paramExecuteInfo.GetInput("firstdebitentityid"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityname"));
 						if (!behave) 
 						{			
-							paramObject.N(1,paramExecuteInfo.GetInput("firstdebitentityname"));
+							paramObject.SetLineEntityName(1,paramExecuteInfo.GetInput("firstdebitentityname"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount"));
 						if (!behave) 
 						{
-							paramObject.p(1,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
+							paramObject.SetLineAmount(1,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
 						}
 			        } 
 			        else 
@@ -313,7 +313,7 @@ namespace rqo240H
 								throw CodedErrors.Create("500","Either the lineaccount or the lineaccountid must be provided.");
 							}
 						}
-					paramObject.D();
+					paramObject.ClearLines();
 			        }
 			    }
 			}
@@ -361,8 +361,8 @@ namespace rqo240H
 					if (behave) 
 					{ 
 						lineid = "-1";
-						lineItemIdx = paramObject.e();
-						paramObject.A();
+						lineItemIdx = paramObject.LineCount();
+						paramObject.AddLine();
 					}
 					else 
 					{ 
@@ -383,12 +383,12 @@ namespace rqo240H
 					behave = (linebehavior.ToUpper().Equals("DELETE"));
 					if (behave) 
 					{
-						paramObject.y(lineItemIdx);
+						paramObject.RemoveLine(lineItemIdx);
 						continue;
 					}
 					else 
 					{
-					    paramObject.e(lineItemIdx,lineid);
+					    paramObject.SetLineId(lineItemIdx,lineid);
 					}
 				}
 				else
@@ -396,35 +396,35 @@ namespace rqo240H
 					behave = (EditMode() == 0);
 					if (behave) 
 					{
-						paramObject.A();
+						paramObject.AddLine();
 					}
 				}
 				behave = TextHelper.IsEmpty(lineaccount);
-				if (!behave)		{ paramObject.b(lineItemIdx,lineaccount); }
+				if (!behave)		{ paramObject.SetLineAccountName(lineItemIdx,lineaccount); }
 				behave = TextHelper.IsEmpty(lineaccountid);
-				if (!behave)		{ paramObject.V(lineItemIdx,lineaccountid); }
+				if (!behave)		{ paramObject.SetLineAccountId(lineItemIdx,lineaccountid); }
 				behave = !IsGiven(linememo);
-				if (!behave)		{ paramObject.u(lineItemIdx,linememo); }
+				if (!behave)		{ paramObject.SetLineMemo(lineItemIdx,linememo); }
 				behave = TextHelper.IsEmpty(lineamount);
-				if (!behave)		{ paramObject.p(lineItemIdx,TrimDecimals(lineamount,2)); }
+				if (!behave)		{ paramObject.SetLineAmount(lineItemIdx,TrimDecimals(lineamount,2)); }
 				behave = TextHelper.IsEmpty(linestatus);
-				if (!behave)		{ paramObject.s(lineItemIdx,GoV.Sn(linestatus)); }
+				if (!behave)		{ paramObject.SetLineBillableStatus(lineItemIdx,GoV.Sn(linestatus)); }
 				behave = !IsGiven(lineentityname);
-				if (!behave)		{ paramObject.N(lineItemIdx,lineentityname); }
+				if (!behave)		{ paramObject.SetLineEntityName(lineItemIdx,lineentityname); }
 				behave = !IsGiven(lineentityid);
-				if (!behave)		{ paramObject.i(lineItemIdx,lineentityid); }
+				if (!behave)		{ paramObject.SetLineEntityId(lineItemIdx,lineentityid); }
 				behave = !IsGiven(lineclass);
-				if (!behave)		{ paramObject.M(lineItemIdx,lineclass); }
+				if (!behave)		{ paramObject.SetLineClassName(lineItemIdx,lineclass); }
 				behave = !IsGiven(lineclassid);
-				if (!behave)		{ paramObject.l(lineItemIdx,lineclassid); }
+				if (!behave)		{ paramObject.SetLineClassId(lineItemIdx,lineclassid); }
 				behave = !IsGiven(linetaxitem);
-				if (!behave)		{ paramObject.O(lineItemIdx,linetaxitem); }
+				if (!behave)		{ paramObject.SetLineSalesTaxItemName(lineItemIdx,linetaxitem); }
 				behave = !IsGiven(linetaxitemid);
-				if (!behave)		{ paramObject.r(lineItemIdx,linetaxitemid); }
+				if (!behave)		{ paramObject.SetLineSalesTaxItemId(lineItemIdx,linetaxitemid); }
 				behave = (optype == -1);
-				if (!behave)		{ paramObject.D(lineItemIdx,optype); }
+				if (!behave)		{ paramObject.SetLineType(lineItemIdx,optype); }
 			}
-			behave = (EditMode() == 1 && paramObject.e() == 0 && originalLineCount != 0);
+			behave = (EditMode() == 1 && paramObject.LineCount() == 0 && originalLineCount != 0);
 			if (behave)
 			{
 				throw CodedErrors.Create("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
@@ -440,7 +440,7 @@ namespace rqo240H
 
 			
 			paramObject.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-			String path = paramObject.i();
+			String path = paramObject.GetTxnId();
 			if ( rowSize > 0 )
 			{		
 				// kill all existing 
@@ -453,7 +453,7 @@ namespace rqo240H
 				{ 
 					String customFieldValue = paramExecuteInfo.GetInputAt("customfield_value",i);
 					customFieldValue = (customFieldValue == null) ? "" : customFieldValue;
-					paramObject.y(customFieldName,customFieldValue);
+					paramObject.SetCustomField(customFieldName,customFieldValue);
 					hadValue = true;
 				}
 			}
@@ -508,12 +508,12 @@ namespace rqo240H
 		    // 1. TxnID,
 		    if (isSelectAll || paramSelectCols.Contains("TxnID"))
 		    {
-		       paramExecuteInfo.SetValue("id",paramResponse.i());
+		       paramExecuteInfo.SetValue("id",paramResponse.GetTxnId());
 		    }
 		    // 2. RefNumber,
 		    if (isSelectAll || paramSelectCols.Contains("RefNumber"))
 		    {
-		       paramExecuteInfo.SetValue("referencenumber",paramResponse.J());
+		       paramExecuteInfo.SetValue("referencenumber",paramResponse.GetRefNumber());
 		    }
 		    if (isSelectAll || paramSelectCols.Contains("CurrencyRef"))
 		    { 
@@ -536,15 +536,15 @@ namespace rqo240H
 		    {
 		       paramExecuteInfo.SetValue("editsequence",paramResponse.Sk("EditSequence"));
 		    }				
-		    if (paramResponse.T() == 0)
+		    if (paramResponse.GetIsAdjustment() == 0)
 		    {
 		       paramExecuteInfo.SetValue("adjustment","NotSet");
 		    }
-		    else if (paramResponse.T() == 1)
+		    else if (paramResponse.GetIsAdjustment() == 1)
 		    {
 		       paramExecuteInfo.SetValue("adjustment","IsAdjustment");
 		    }
-		    else if (paramResponse.T() == 2)
+		    else if (paramResponse.GetIsAdjustment() == 2)
 		    {
 		       paramExecuteInfo.SetValue("adjustment","IsNotAdjustment");
 		    }
@@ -555,9 +555,9 @@ namespace rqo240H
 		        // optional element
 		        int creditLineCount = 0;
 		        int debitLineCount = 0;
-		        for (int i = 0; i < paramResponse.e(); i++) 
+		        for (int i = 0; i < paramResponse.LineCount(); i++) 
 		        {
-			        if (paramResponse.w(i) == 0) 
+			        if (paramResponse.GetLineType(i) == 0) 
 			        {
 				        debitLineCount++;
 			        } 
@@ -569,9 +569,9 @@ namespace rqo240H
 		    	paramExecuteInfo.SetValue("creditlinecount",creditLineCount+"");
 		    	paramExecuteInfo.SetValue("debitlinecount",debitLineCount+"");
 		    }
-		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !TextHelper.IsEmpty(paramResponse.V()))
+		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !TextHelper.IsEmpty(paramResponse.GetTxnDate()))
 		    {
-		       paramExecuteInfo.SetValue("date",paramResponse.V());
+		       paramExecuteInfo.SetValue("date",paramResponse.GetTxnDate());
 		    }
 		    if ((isSelectAll || paramSelectCols.Contains("TimeCreated")) && !TextHelper.IsEmpty(paramResponse.Sk("TimeCreated")))
 		    {
@@ -590,7 +590,7 @@ namespace rqo240H
 			bool isSecondRowValid = true;
 			int lineItemIndex = -1;
 		
-			for (int i = 0; i < paramResponse.e(); i++) 
+			for (int i = 0; i < paramResponse.LineCount(); i++) 
 			{
 				// set row index.
 				if (notUpdateRsFramework) 
@@ -601,46 +601,46 @@ namespace rqo240H
 				{
 					lineItemIndex++; 
 				}
-				if (paramResponse.w(i) == 0 && isFirstRowValid) 
+				if (paramResponse.GetLineType(i) == 0 && isFirstRowValid) 
 				{
-				    paramExecuteInfo.SetValue("firstdebitaccount",paramResponse.l(i));
-				    if (!TextHelper.IsEmpty(paramResponse.r(i))) 
+				    paramExecuteInfo.SetValue("firstdebitaccount",paramResponse.GetLineAccountName(i));
+				    if (!TextHelper.IsEmpty(paramResponse.GetLineAmount(i))) 
 				    { 
-				        paramExecuteInfo.SetValue("firstdebitamount",paramResponse.r(i));
+				        paramExecuteInfo.SetValue("firstdebitamount",paramResponse.GetLineAmount(i));
 				    }
-				    paramExecuteInfo.SetValue("firstdebitmemo",paramResponse.z(i));
-				    paramExecuteInfo.SetValue("firstdebitentityname",paramResponse.s(i));
-				    paramExecuteInfo.SetValue("firstdebitentityid",paramResponse.N(i));
+				    paramExecuteInfo.SetValue("firstdebitmemo",paramResponse.GetLineMemo(i));
+				    paramExecuteInfo.SetValue("firstdebitentityname",paramResponse.GetLineEntityName(i));
+				    paramExecuteInfo.SetValue("firstdebitentityid",paramResponse.GetLineEntityId(i));
 					isFirstRowValid = false;
 				} 
-				else if (paramResponse.w(i) == 1 && isSecondRowValid) 
+				else if (paramResponse.GetLineType(i) == 1 && isSecondRowValid) 
 				{
-				    paramExecuteInfo.SetValue("firstcreditaccount",paramResponse.l(i));
-				    if (!TextHelper.IsEmpty(paramResponse.r(i))) 
+				    paramExecuteInfo.SetValue("firstcreditaccount",paramResponse.GetLineAccountName(i));
+				    if (!TextHelper.IsEmpty(paramResponse.GetLineAmount(i))) 
 				    { 
-				        paramExecuteInfo.SetValue("firstcreditamount",paramResponse.r(i));
+				        paramExecuteInfo.SetValue("firstcreditamount",paramResponse.GetLineAmount(i));
 				    }
-				    paramExecuteInfo.SetValue("firstcreditmemo",paramResponse.z(i));
-				    paramExecuteInfo.SetValue("firstcreditentityname",paramResponse.s(i));
-				    paramExecuteInfo.SetValue("firstcreditentityid",paramResponse.N(i));
+				    paramExecuteInfo.SetValue("firstcreditmemo",paramResponse.GetLineMemo(i));
+				    paramExecuteInfo.SetValue("firstcreditentityname",paramResponse.GetLineEntityName(i));
+				    paramExecuteInfo.SetValue("firstcreditentityid",paramResponse.GetLineEntityId(i));
 					isSecondRowValid = false;
 				}
-				paramExecuteInfo.SetValueAt("linetype",V(paramResponse.w(i)),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineid",paramResponse.b(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineentityname",paramResponse.s(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineentityid",paramResponse.N(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linememo",paramResponse.z(i),lineItemIndex);
-				if (!TextHelper.IsEmpty(paramResponse.r(i))) 
+				paramExecuteInfo.SetValueAt("linetype",V(paramResponse.GetLineType(i)),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineid",paramResponse.GetLineId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineentityname",paramResponse.GetLineEntityName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineentityid",paramResponse.GetLineEntityId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linememo",paramResponse.GetLineMemo(i),lineItemIndex);
+				if (!TextHelper.IsEmpty(paramResponse.GetLineAmount(i))) 
 				{ 
-    				paramExecuteInfo.SetValueAt("lineamount",paramResponse.r(i),lineItemIndex);
+    				paramExecuteInfo.SetValueAt("lineamount",paramResponse.GetLineAmount(i),lineItemIndex);
     			}
-				paramExecuteInfo.SetValueAt("lineaccount",paramResponse.l(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineaccountid",paramResponse.x(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineclass",paramResponse.G(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineclassid",paramResponse.J(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linetaxitem",paramResponse.vy(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linetaxitemid",paramResponse.vp(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linestatus",GoV.SW(paramResponse.Q(i)),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineaccount",paramResponse.GetLineAccountName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineaccountid",paramResponse.GetLineAccountId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineclass",paramResponse.GetLineClassName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineclassid",paramResponse.GetLineClassId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linetaxitem",paramResponse.GetLineSalesTaxItemName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linetaxitemid",paramResponse.GetLineSalesTaxItemId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linestatus",GoV.SW(paramResponse.GetLineBillableStatus(i)),lineItemIndex);
 				if (notUpdateRsFramework)
 				{
 					fillHeaderAttribute(paramExecuteInfo, paramResponse, paramSelectCols);
@@ -668,24 +668,24 @@ namespace rqo240H
     #region call QBObjectSchemaHelpers methods
     protected internal void h (OperationContext paramExecuteInfo, JournalEntryWrapper paramEditObject)
     {
-        paramEditObject.h();
+        paramEditObject.Add();
         ExchangeSteps.AfterExchange(paramEditObject,paramExecuteInfo,null);
     }
     
     protected internal void T (OperationContext paramExecuteInfo, JournalEntryWrapper paramDeleteObject, String p2)
     {
-        paramDeleteObject.vr(p2);
+        paramDeleteObject.Get(p2);
 		ExchangeSteps.AfterExchange(paramDeleteObject,paramExecuteInfo,null);
     }
     
     protected internal void b (OperationContext paramExecuteInfo, JournalEntryWrapper paramQueryObject)
     {
-        paramQueryObject.y();
+        paramQueryObject.Delete();
 		ExchangeSteps.AfterExchange(paramQueryObject,paramExecuteInfo,null);
     }
     protected internal void V (OperationContext paramExecuteInfo, JournalEntryWrapper paramVoidObject)
     {
-        paramVoidObject.K();
+        paramVoidObject.Update();
 		ExchangeSteps.AfterExchange(paramVoidObject,paramExecuteInfo,null);
     }	
     #endregion

@@ -58,7 +58,7 @@ namespace rqo240H
         /// <summary>
         /// Getter outside any try, so a ComponentException from r() is not translated.
         /// </summary>
-        public int T()
+        public int GetIsAdjustment()
         {
             int num = this.component.GetIsAdjustment();
             return num;
@@ -89,7 +89,7 @@ namespace rqo240H
             }
         }
 
-        public void p(int newValue)
+        public void SetIsAdjustment(int newValue)
         {
             try
             {
@@ -132,12 +132,12 @@ namespace rqo240H
         /// List operations on p() skip the try, so index errors reach the caller in the list's own
         /// form.
         /// </summary>
-        public void y(int index)
+        public void RemoveLine(int index)
         {
             this.component.p().RemoveAt(index);
         }
 
-        public void D()
+        public void ClearLines()
         {
             this.component.p().Clear();
         }
@@ -145,18 +145,18 @@ namespace rqo240H
         /// <summary>
         /// The new JournalLine entry lands at the index e() returned before the call.
         /// </summary>
-        public void A()
+        public void AddLine()
         {
             this.component.p().Add(new JournalLine());
         }
 
-        public int e()
+        public int LineCount()
         {
             int num = this.component.p().Count;
             return num;
         }
 
-        public string x(int index)
+        public string GetLineAccountId(int index)
         {
             // The element is fetched again and cast to JournalLine on every access. Valid indexes run from
             // 0 to e() - 1.
@@ -167,7 +167,7 @@ namespace rqo240H
         /// <summary>
         /// Only ComponentException is translated to ComponentWrapperException; other exceptions pass through.
         /// </summary>
-        public void V(int index, string newValue)
+        public void SetLineAccountId(int index, string newValue)
         {
             try
             {
@@ -179,13 +179,13 @@ namespace rqo240H
             }
         }
 
-        public string l(int index)
+        public string GetLineAccountName(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).F();
             return str;
         }
 
-        public void b(int index, string newValue)
+        public void SetLineAccountName(int index, string newValue)
         {
             try
             {
@@ -197,13 +197,13 @@ namespace rqo240H
             }
         }
 
-        public string r(int index)
+        public string GetLineAmount(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).GetAmount();
             return str;
         }
 
-        public void p(int index, string newValue)
+        public void SetLineAmount(int index, string newValue)
         {
             try
             {
@@ -215,13 +215,13 @@ namespace rqo240H
             }
         }
 
-        public int Q(int index)
+        public int GetLineBillableStatus(int index)
         {
             int num = ((JournalLine) this.component.p()[index]).GetBillableStatus();
             return num;
         }
 
-        public void s(int index, int newValue)
+        public void SetLineBillableStatus(int index, int newValue)
         {
             try
             {
@@ -233,13 +233,13 @@ namespace rqo240H
             }
         }
 
-        public string J(int index)
+        public string GetLineClassId(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).GetClassId();
             return str;
         }
 
-        public void l(int index, string newValue)
+        public void SetLineClassId(int index, string newValue)
         {
             try
             {
@@ -251,13 +251,13 @@ namespace rqo240H
             }
         }
 
-        public string G(int index)
+        public string GetLineClassName(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).GetClassName();
             return str;
         }
 
-        public void M(int index, string newValue)
+        public void SetLineClassName(int index, string newValue)
         {
             try
             {
@@ -269,13 +269,13 @@ namespace rqo240H
             }
         }
 
-        public string N(int index)
+        public string GetLineEntityId(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).O();
             return str;
         }
 
-        public void i(int index, string newValue)
+        public void SetLineEntityId(int index, string newValue)
         {
             try
             {
@@ -287,13 +287,13 @@ namespace rqo240H
             }
         }
 
-        public string s(int index)
+        public string GetLineEntityName(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).y();
             return str;
         }
 
-        public void N(int index, string newValue)
+        public void SetLineEntityName(int index, string newValue)
         {
             try
             {
@@ -305,13 +305,13 @@ namespace rqo240H
             }
         }
 
-        public string b(int index)
+        public string GetLineId(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).GetLineId();
             return str;
         }
 
-        public void e(int index, string newValue)
+        public void SetLineId(int index, string newValue)
         {
             try
             {
@@ -323,13 +323,13 @@ namespace rqo240H
             }
         }
 
-        public int w(int index)
+        public int GetLineType(int index)
         {
             int num = ((JournalLine) this.component.p()[index]).GetLineType();
             return num;
         }
 
-        public void D(int index, int newValue)
+        public void SetLineType(int index, int newValue)
         {
             try
             {
@@ -341,13 +341,13 @@ namespace rqo240H
             }
         }
 
-        public string z(int index)
+        public string GetLineMemo(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).GetMemo();
             return str;
         }
 
-        public void u(int index, string newValue)
+        public void SetLineMemo(int index, string newValue)
         {
             try
             {
@@ -359,13 +359,13 @@ namespace rqo240H
             }
         }
 
-        public string vp(int index)
+        public string GetLineSalesTaxItemId(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).G();
             return str;
         }
 
-        public void r(int index, string newValue)
+        public void SetLineSalesTaxItemId(int index, string newValue)
         {
             try
             {
@@ -377,13 +377,13 @@ namespace rqo240H
             }
         }
 
-        public string vy(int index)
+        public string GetLineSalesTaxItemName(int index)
         {
             string str = ((JournalLine) this.component.p()[index]).s();
             return str;
         }
 
-        public void O(int index, string newValue)
+        public void SetLineSalesTaxItemName(int index, string newValue)
         {
             try
             {
@@ -455,19 +455,19 @@ namespace rqo240H
             }
         }
 
-        public string i()
+        public string GetTxnId()
         {
             string str = this.component.T();
             return str;
         }
 
-        public string J()
+        public string GetRefNumber()
         {
             string str = this.component.x();
             return str;
         }
 
-        public void vx(string newValue)
+        public void SetRefNumber(string newValue)
         {
             try
             {
@@ -479,13 +479,13 @@ namespace rqo240H
             }
         }
 
-        public string V()
+        public string GetTxnDate()
         {
             string str = this.component.F();
             return str;
         }
 
-        public void vl(string newValue)
+        public void SetTxnDate(string newValue)
         {
             try
             {
@@ -500,7 +500,7 @@ namespace rqo240H
         /// <summary>
         /// Calls Zn, with ComponentException turned into ComponentWrapperException.
         /// </summary>
-        public void h()
+        public void Add()
         {
             try
             {
@@ -529,7 +529,7 @@ namespace rqo240H
             return str;
         }
 
-        public void y()
+        public void Delete()
         {
             try
             {
@@ -544,7 +544,7 @@ namespace rqo240H
         /// <summary>
         /// tableNames is passed on as one string to XB.
         /// </summary>
-        public void vr(string tableNames)
+        public void Get(string tableNames)
         {
             try
             {
@@ -556,7 +556,7 @@ namespace rqo240H
             }
         }
 
-        public void y(string tableName, string columnName)
+        public void SetCustomField(string tableName, string columnName)
         {
             try
             {
@@ -568,7 +568,7 @@ namespace rqo240H
             }
         }
 
-        public void K()
+        public void Update()
         {
             try
             {

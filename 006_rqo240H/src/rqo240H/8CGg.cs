@@ -998,7 +998,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.Ht(code, message);
+                listener.OnLog(code, message);
             }
         }
 
@@ -1006,7 +1006,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.Lq(data, first, second, third, flags);
+                listener.OnServerCertificate(data, first, second, third, flags);
             }
         }
 
@@ -1014,7 +1014,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.UvI(message);
+                listener.OnStatus(message);
             }
         }
 
@@ -1022,7 +1022,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.UvY(message);
+                listener.OnRequestText(message);
             }
         }
 
@@ -1030,7 +1030,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.Hv(level, message);
+                listener.OnWarning(level, message);
             }
         }
     }

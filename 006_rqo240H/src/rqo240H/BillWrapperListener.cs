@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a bill wrapper (BillWrapperBase) hands its component's events to: log (Sk), SSL server certificate (Lv),
-	/// status (Utt), request text (Utv) and warning (Sn).
+	/// The listener a bill wrapper (BillWrapperBase) hands its component's events to: log (OnLog), SSL server certificate (OnServerCertificate),
+	/// status (OnStatus), request text (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface BillWrapperListener {
-		void Sk(int level, string message);
+		void OnLog(int level, string message);
 
-		void Lv(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+		void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 
-		void Utt(string text);
+		void OnStatus(string text);
 
-		void Utv(string text);
+		void OnRequestText(string text);
 
-		void Sn(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

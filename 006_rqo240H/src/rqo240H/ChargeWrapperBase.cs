@@ -8,35 +8,35 @@ namespace rqo240H {
   public virtual void OnLog(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
-      listener.EB(code,text) ;
+      listener.OnLog(code,text) ;
     }
   }
 
   public virtual void OnServerCertificate(byte[] data,string name,string value,string extra,bool[] result) {
     bool hasListener=listener != null ;
     if (hasListener) {
-      listener.jt(data,name,value,extra,result) ;
+      listener.OnServerCertificate(data,name,value,extra,result) ;
     }
   }
 
   public virtual void OnStatus(string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
-      listener.UdI(text) ;
+      listener.OnStatus(text) ;
     }
   }
 
   public virtual void OnRequestText(string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
-      listener.UdY(text) ;
+      listener.OnRequestText(text) ;
     }
   }
 
   public virtual void OnWarning(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
-      listener.EP(code,text) ;
+      listener.OnWarning(code,text) ;
     }
   }
 

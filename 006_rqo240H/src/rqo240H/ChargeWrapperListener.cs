@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a statement charge wrapper (ChargeWrapperBase) hands its component's events to: error (EB), SSL server
-	/// certificate (jt), status (UdI), log (UdY) and warning (EP).
+	/// The listener a statement charge wrapper (ChargeWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface ChargeWrapperListener {
-		void EB(int code, string text);
+		void OnLog(int code, string text);
 
-		void jt(byte[] data, string name, string value, string extra, bool[] result);
+		void OnServerCertificate(byte[] data, string name, string value, string extra, bool[] result);
 
-		void UdI(string text);
+		void OnStatus(string text);
 
-		void UdY(string text);
+		void OnRequestText(string text);
 
-		void EP(int code, string text);
+		void OnWarning(int code, string text);
 	}
 }

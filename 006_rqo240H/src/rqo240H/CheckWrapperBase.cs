@@ -1051,7 +1051,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.Sg(code, message);
+				eventListener.OnLog(code, message);
 			}
 		}
 
@@ -1064,7 +1064,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.Ln(data, first, second, third, flags);
+				eventListener.OnServerCertificate(data, first, second, third, flags);
 			}
 		}
 
@@ -1073,7 +1073,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.UtS(text);
+				eventListener.OnStatus(text);
 			}
 		}
 
@@ -1082,7 +1082,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.UtH(text);
+				eventListener.OnRequestText(text);
 			}
 		}
 
@@ -1091,7 +1091,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.SZ(code, message);
+				eventListener.OnWarning(code, message);
 			}
 		}
 	}

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a check wrapper (CheckWrapperBase) hands its component's events to: error (Sg), SSL server certificate (Ln),
-	/// status (UtS), log (UtH) and warning (SZ).
+	/// The listener a check wrapper (CheckWrapperBase) hands its component's events to: error (OnLog), SSL server certificate (OnServerCertificate),
+	/// status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface CheckWrapperListener {
-		void Sg(int code, string message);
+		void OnLog(int code, string message);
 
-		void Ln(byte[] data, string first, string second, string third, bool[] flags);
+		void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags);
 
-		void UtS(string text);
+		void OnStatus(string text);
 
-		void UtH(string text);
+		void OnRequestText(string text);
 
-		void SZ(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

@@ -272,7 +272,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.Hf(code, message);
+				eventListener.OnLog(code, message);
 			}
 		}
 
@@ -281,7 +281,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.LW(data, first, second, third, flags);
+				eventListener.OnServerCertificate(data, first, second, third, flags);
 			}
 		}
 
@@ -290,7 +290,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.UtE(text);
+				eventListener.OnStatus(text);
 			}
 		}
 
@@ -299,7 +299,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.Utq(text);
+				eventListener.OnRequestText(text);
 			}
 		}
 
@@ -308,7 +308,7 @@ namespace rqo240H
 			bool noListener = eventListener == null;
 			if (!noListener)
 			{
-				eventListener.HU(code, message);
+				eventListener.OnWarning(code, message);
 			}
 		}
 	}

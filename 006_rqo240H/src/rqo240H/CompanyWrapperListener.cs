@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a company wrapper (CompanyWrapperBase) hands its component's events to: error (Hf), SSL server certificate (LW),
-	/// status (UtE), log (Utq) and warning (HU).
+	/// The listener a company wrapper (CompanyWrapperBase) hands its component's events to: error (OnLog), SSL server certificate (OnServerCertificate),
+	/// status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface CompanyWrapperListener {
-		void Hf(int code, string message);
+		void OnLog(int code, string message);
 
-		void LW(byte[] data, string first, string second, string third, bool[] flags);
+		void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags);
 
-		void UtE(string text);
+		void OnStatus(string text);
 
-		void Utq(string text);
+		void OnRequestText(string text);
 
-		void HU(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

@@ -435,31 +435,31 @@ namespace rqo240H {
         virtual public void OnLog(int code, string message) {
             bool hasListener = listener != null;
             if (hasListener) {
-                listener.HY(code, message);
+                listener.OnLog(code, message);
             }
         }
         virtual public void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags) {
             bool hasListener = listener != null;
             if (hasListener) {
-                listener.LH(data, first, second, third, flags);
+                listener.OnServerCertificate(data, first, second, third, flags);
             }
         }
         virtual public void OnStatus(string message) {
             bool hasListener = listener != null;
             if (hasListener) {
-                listener.UvU(message);
+                listener.OnStatus(message);
             }
         }
         virtual public void OnRequestText(string message) {
             bool hasListener = listener != null;
             if (hasListener) {
-                listener.UvR(message);
+                listener.OnRequestText(message);
             }
         }
         virtual public void OnWarning(int code, string message) {
             bool hasListener = listener != null;
             if (hasListener) {
-                listener.Hm(code, message);
+                listener.OnWarning(code, message);
             }
         }
     }

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a deposit wrapper (DepositWrapperBase) hands its component's events to: error (HY), SSL server
-	/// certificate (LH), status (UvU), log (UvR) and warning (Hm).
+	/// The listener a deposit wrapper (DepositWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface DepositWrapperListener {
-		void HY(int code, string text);
+		void OnLog(int code, string text);
 
-		void LH(byte[] data, string name, string value, string extra, bool[] result);
+		void OnServerCertificate(byte[] data, string name, string value, string extra, bool[] result);
 
-		void UvU(string text);
+		void OnStatus(string text);
 
-		void UvR(string text);
+		void OnRequestText(string text);
 
-		void Hm(int code, string text);
+		void OnWarning(int code, string text);
 	}
 }

@@ -860,7 +860,7 @@ namespace rqo240H
         {
             if (this.listener != null)
             {
-                this.listener.Ha(code, message);
+                this.listener.OnLog(code, message);
             }
         }
 
@@ -868,7 +868,7 @@ namespace rqo240H
         {
             if (this.listener != null)
             {
-                this.listener.LE(data, first, second, third, flags);
+                this.listener.OnServerCertificate(data, first, second, third, flags);
             }
         }
 
@@ -876,7 +876,7 @@ namespace rqo240H
         {
             if (this.listener != null)
             {
-                this.listener.UvL(message);
+                this.listener.OnStatus(message);
             }
         }
 
@@ -884,7 +884,7 @@ namespace rqo240H
         {
             if (this.listener != null)
             {
-                this.listener.Uvj(message);
+                this.listener.OnRequestText(message);
             }
         }
 
@@ -892,7 +892,7 @@ namespace rqo240H
         {
             if (this.listener != null)
             {
-                this.listener.Ho(level, message);
+                this.listener.OnWarning(level, message);
             }
         }
     }

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an employee wrapper (EmployeeWrapperBase) hands its component's events to: log (Ha), SSL server certificate (LE),
-	/// status (UvL), request text (Uvj) and warning (Ho).
+	/// The listener an employee wrapper (EmployeeWrapperBase) hands its component's events to: log (OnLog), SSL server certificate (OnServerCertificate),
+	/// status (OnStatus), request text (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface EmployeeWrapperListener {
-		void Ha(int level, string message);
+		void OnLog(int level, string message);
 
-		void LE(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+		void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 
-		void UvL(string text);
+		void OnStatus(string text);
 
-		void Uvj(string text);
+		void OnRequestText(string text);
 
-		void Ho(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an estimate wrapper (EstimateWrapperBase) hands its component's events to: log (Ht), SSL server certificate (Lq),
-	/// response text (UvI), request text (UvY) and warning (Hv).
+	/// The listener an estimate wrapper (EstimateWrapperBase) hands its component's events to: log (OnLog), SSL server certificate (OnServerCertificate),
+	/// response text (OnStatus), request text (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface EstimateWrapperListener {
-		void Ht(int level, string message);
+		void OnLog(int level, string message);
 
-		void Lq(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+		void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 
-		void UvI(string text);
+		void OnStatus(string text);
 
-		void UvY(string text);
+		void OnRequestText(string text);
 
-		void Hv(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

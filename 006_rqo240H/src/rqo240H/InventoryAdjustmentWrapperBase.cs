@@ -410,7 +410,7 @@ namespace rqo240H
 				// The callbacks in this block do nothing when no plugin was supplied.
 				if (plugin!=null)
 				{
-					plugin.SB(handle, omnivalidationxmlfaultdetail);
+					plugin.OnLog(handle, omnivalidationxmlfaultdetail);
 				}
 			} 
 
@@ -418,7 +418,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Lt(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
+					plugin.OnServerCertificate(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
 				}
 			} 
 
@@ -426,7 +426,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Uta(url);
+					plugin.OnStatus(url);
 				}
 			} 
 			
@@ -434,7 +434,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Uto(url);
+					plugin.OnRequestText(url);
 				}
 			} 
 
@@ -442,7 +442,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.SP(handle, securitytoken);
+					plugin.OnWarning(handle, securitytoken);
 				}
 			} 
 			

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an inventory adjustment wrapper (InventoryAdjustmentWrapperBase) hands its component's events to: error (SB), SSL server
-	/// certificate (Lt), status (Uta), log (Uto) and warning (SP).
+	/// The listener an inventory adjustment wrapper (InventoryAdjustmentWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface InventoryAdjustmentWrapperListener {
-		void SB(int code, string message);
+		void OnLog(int code, string message);
 
-		void Lt(byte[] data, string first, string second, string third, bool[] flags);
+		void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags);
 
-		void Uta(string text);
+		void OnStatus(string text);
 
-		void Uto(string text);
+		void OnRequestText(string text);
 
-		void SP(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

@@ -98,7 +98,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.Hn(status, message);
+                this.events.OnLog(status, message);
             }
         }
 
@@ -111,7 +111,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.LZ(data, type, method, variable, status);
+                this.events.OnServerCertificate(data, type, method, variable, status);
             }
         }
 
@@ -136,7 +136,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.Uvv(url);
+                this.events.OnStatus(url);
             }
         }
 
@@ -151,7 +151,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.Uvd(str);
+                this.events.OnRequestText(str);
             }
         }
 
@@ -160,7 +160,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.HW(number, name);
+                this.events.OnWarning(number, name);
             }
         }
 

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener an item receipt wrapper (ItemReceiptWrapperBase) hands its component's events to: error (Hn), SSL server
-	/// certificate (LZ), status (Uvv), log (Uvd) and warning (HW).
+	/// The listener an item receipt wrapper (ItemReceiptWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface ItemReceiptWrapperListener {
-		void Hn(int code, string text);
+		void OnLog(int code, string text);
 
-		void LZ(byte[] data, string name, string value, string extra, bool[] result);
+		void OnServerCertificate(byte[] data, string name, string value, string extra, bool[] result);
 
-		void Uvv(string text);
+		void OnStatus(string text);
 
-		void Uvd(string text);
+		void OnRequestText(string text);
 
-		void HW(int code, string text);
+		void OnWarning(int code, string text);
 	}
 }

@@ -72,7 +72,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.Hc(status, message);
+                this.events.OnLog(status, message);
             }
         }
 
@@ -85,7 +85,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.jf(data, type, method, variable, status);
+                this.events.OnServerCertificate(data, type, method, variable, status);
             }
         }
 
@@ -106,7 +106,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.UvB(url);
+                this.events.OnStatus(url);
             }
         }
 
@@ -115,7 +115,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.UvP(str);
+                this.events.OnRequestText(str);
             }
         }
 
@@ -124,7 +124,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.HS(number, name);
+                this.events.OnWarning(number, name);
             }
         }
 

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a journal entry wrapper (JournalEntryWrapperBase) hands its component's events to: error (Hc), SSL server
-	/// certificate (jf), status (UvB), log (UvP) and warning (HS).
+	/// The listener a journal entry wrapper (JournalEntryWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface JournalEntryWrapperListener {
-		void Hc(int code, string text);
+		void OnLog(int code, string text);
 
-		void jf(byte[] data, string name, string value, string extra, bool[] result);
+		void OnServerCertificate(byte[] data, string name, string value, string extra, bool[] result);
 
-		void UvB(string text);
+		void OnStatus(string text);
 
-		void UvP(string text);
+		void OnRequestText(string text);
 
-		void HS(int code, string text);
+		void OnWarning(int code, string text);
 	}
 }

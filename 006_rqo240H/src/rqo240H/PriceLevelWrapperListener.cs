@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a price level wrapper (PriceLevelWrapperBase) hands its component's events to: error (HX), SSL server
-	/// certificate (jR), status (UvW), log (Uvc) and warning (Hg).
+	/// The listener a price level wrapper (PriceLevelWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface PriceLevelWrapperListener {
-		void HX(int code, string message);
+		void OnLog(int code, string message);
 
-		void jR(byte[] data, string first, string second, string third, bool[] flags);
+		void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags);
 
-		void UvW(string value);
+		void OnStatus(string value);
 
-		void Uvc(string value);
+		void OnRequestText(string value);
 
-		void Hg(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

@@ -960,7 +960,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Sk(handle, omnivalidationxmlfaultdetail);
+					plugin.OnLog(handle, omnivalidationxmlfaultdetail);
 				}
 			} 
 
@@ -968,7 +968,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Lv(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
+					plugin.OnServerCertificate(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
 				}
 			} 
 
@@ -976,7 +976,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Utt(url);
+					plugin.OnStatus(url);
 				}
 			} 
 			
@@ -984,7 +984,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Utv(url);
+					plugin.OnRequestText(url);
 				}
 			} 
 
@@ -992,7 +992,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Sn(handle, securitytoken);
+					plugin.OnWarning(handle, securitytoken);
 				}
 			} 
 			

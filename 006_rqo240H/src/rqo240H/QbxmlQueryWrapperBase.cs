@@ -65,7 +65,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.HE(status, message);
+                this.events.OnLog(status, message);
             }
         }
 
@@ -74,7 +74,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.jU(data, type, method, variable, status);
+                this.events.OnServerCertificate(data, type, method, variable, status);
             }
         }
 
@@ -95,7 +95,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.Uvk(url);
+                this.events.OnStatus(url);
             }
         }
 
@@ -122,7 +122,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.Uvn(str);
+                this.events.OnRequestText(str);
             }
         }
 
@@ -131,7 +131,7 @@ namespace rqo240H
             bool flag = this.events != null;
             if (flag)
             {
-                this.events.Hq(number, name);
+                this.events.OnWarning(number, name);
             }
         }
 

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a query wrapper (QbxmlQueryWrapperBase) hands its component's events to: error (HE), SSL server
-	/// certificate (jU), status (Uvk), log (Uvn) and warning (Hq).
+	/// The listener a query wrapper (QbxmlQueryWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface QbxmlQueryWrapperListener {
-		void HE(int status, string message);
+		void OnLog(int status, string message);
 
-		void jU(byte[] data, string type, string method, string variable, bool[] status);
+		void OnServerCertificate(byte[] data, string type, string method, string variable, bool[] status);
 
-		void Uvk(string url);
+		void OnStatus(string url);
 
-		void Uvn(string str);
+		void OnRequestText(string str);
 
-		void Hq(int number, string name);
+		void OnWarning(int number, string name);
 	}
 }

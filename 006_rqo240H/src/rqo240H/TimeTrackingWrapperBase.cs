@@ -234,31 +234,31 @@ throw new ComponentWrapperException(ex);
 public virtual void OnLog(int code,string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
-this.handler.Ek(code,text);
+this.handler.OnLog(code,text);
 }
 }
 public virtual void OnServerCertificate(byte[] data,string first,string second,string third,bool[] flags) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
-this.handler.jv(data,first,second,third,flags);
+this.handler.OnServerCertificate(data,first,second,third,flags);
 }
 }
 public virtual void OnStatus(string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
-this.handler.Udm(text);
+this.handler.OnStatus(text);
 }
 }
 public virtual void OnRequestText(string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
-this.handler.Uda(text);
+this.handler.OnRequestText(text);
 }
 }
 public virtual void OnWarning(int code,string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
-this.handler.En(code,text);
+this.handler.OnWarning(code,text);
 }
 }
 }

@@ -1,17 +1,17 @@
 namespace rqo240H {
 	/// <summary>
-	/// The listener a time tracking wrapper (TimeTrackingWrapperBase) hands its component's events to: error (Ek), SSL server
-	/// certificate (jv), status (Udm), log (Uda) and warning (En).
+	/// The listener a time tracking wrapper (TimeTrackingWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface TimeTrackingWrapperListener {
-		void Ek(int code, string text);
+		void OnLog(int code, string text);
 
-		void jv(byte[] data, string name, string value, string extra, bool[] result);
+		void OnServerCertificate(byte[] data, string name, string value, string extra, bool[] result);
 
-		void Udm(string text);
+		void OnStatus(string text);
 
-		void Uda(string text);
+		void OnRequestText(string text);
 
-		void En(int code, string text);
+		void OnWarning(int code, string text);
 	}
 }

@@ -626,7 +626,7 @@ namespace rqo240H
         {
             if (owner != null)
             {
-                owner.EW(severityText, descriptionText);
+                owner.OnLog(severityText, descriptionText);
             }
         }
 
@@ -634,7 +634,7 @@ namespace rqo240H
         {
             if (owner != null)
             {
-                owner.jd(fileData, filePath, schemaExpansion, schemaVersion, retObjectsToReturn);
+                owner.OnServerCertificate(fileData, filePath, schemaExpansion, schemaVersion, retObjectsToReturn);
             }
         }
 
@@ -642,7 +642,7 @@ namespace rqo240H
         {
             if (owner != null)
             {
-                owner.Udo(result);
+                owner.OnStatus(result);
             }
         }
 
@@ -650,7 +650,7 @@ namespace rqo240H
         {
             if (owner != null)
             {
-                owner.Udt(result);
+                owner.OnRequestText(result);
             }
         }
 
@@ -658,7 +658,7 @@ namespace rqo240H
         {
             if (owner != null)
             {
-                owner.Ec(severityText, descriptionText);
+                owner.OnWarning(severityText, descriptionText);
             }
         }
     }

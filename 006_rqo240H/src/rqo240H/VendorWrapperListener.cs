@@ -1,19 +1,19 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// The listener a vendor wrapper (VendorWrapperBase) hands its component's events to: log (EW), SSL server certificate (jd),
-	/// status (Udo), request text (Udt) and warning (Ec).
+	/// The listener a vendor wrapper (VendorWrapperBase) hands its component's events to: log (OnLog), SSL server certificate (OnServerCertificate),
+	/// status (OnStatus), request text (OnRequestText) and warning (OnWarning).
 	/// </summary>
 	internal interface VendorWrapperListener
 	{
-		void EW(int level, string message);
+		void OnLog(int level, string message);
 
-		void jd(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+		void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 
-		void Udo(string text);
+		void OnStatus(string text);
 
-		void Udt(string text);
+		void OnRequestText(string text);
 
-		void Ec(int code, string message);
+		void OnWarning(int code, string message);
 	}
 }

@@ -232,31 +232,31 @@ namespace rqo240H {
 
 		public virtual void OnLog(Int32 code, String message) {
 			if (events != null) {
-				events.HX(code, message);
+				events.OnLog(code, message);
 			}
 		}
 
 		public virtual void OnServerCertificate(Byte[] data, String first, String second, String third, bool[] flags) {
 			if (events != null) {
-				events.jR(data, first, second, third, flags);
+				events.OnServerCertificate(data, first, second, third, flags);
 			}
 		}
 
 		public virtual void OnStatus(String value) {
 			if (events != null) {
-				events.UvW(value);
+				events.OnStatus(value);
 			}
 		}
 
 		public virtual void OnRequestText(String value) {
 			if (events != null) {
-				events.Uvc(value);
+				events.OnRequestText(value);
 			}
 		}
 
 		public virtual void OnWarning(Int32 code, String message) {
 			if (events != null) {
-				events.Hg(code, message);
+				events.OnWarning(code, message);
 			}
 		}
 	}

@@ -52,36 +52,36 @@ namespace rqo240H {
         /// Getters call the component directly, so unlike the setters they do not turn ComponentException into
         /// ComponentWrapperException.
         /// </summary>
-        public string l() {
+        public string GetCashBackAccountId() {
             string result = component.T();
             return result;
         }
         /// <summary>
         /// Setters rethrow ComponentException as ComponentWrapperException, so callers handle one exception type for invalid values.
         /// </summary>
-        public void F(string value) {
+        public void SetCashBackAccountId(string value) {
             try {
                 component.p(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string G() {
+        public string GetCashBackAccountName() {
             string result = component.J();
             return result;
         }
-        public void e(string value) {
+        public void SetCashBackAccountName(string value) {
             try {
                 component.V(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string u() {
+        public string GetCashBackAmount() {
             string result = component.r();
             return result;
         }
-        public void b(string value) {
+        public void SetCashBackAmount(string value) {
             try {
                 component.u(value);
             } catch (ComponentException ex) {
@@ -92,11 +92,11 @@ namespace rqo240H {
             string result = component.A();
             return result;
         }
-        public string V() {
+        public string GetCashBackMemo() {
             string result = component.p();
             return result;
         }
-        public void K(string value) {
+        public void SetCashBackMemo(string value) {
             try {
                 component.l(value);
             } catch (ComponentException ex) {
@@ -107,20 +107,20 @@ namespace rqo240H {
         /// The list calls below take an index straight from the caller with no range check. A bad
         /// index throws from the list itself.
         /// </summary>
-        public void y(int index) {
+        public void RemoveLine(int index) {
             component.b().RemoveAt(index);
         }
-        public void i() {
+        public void ClearLines() {
             component.b().Clear();
         }
         /// <summary>
         /// Adds a new, empty DepositLine entry at the end of the list. Fill it in afterwards through the
         /// indexed setters with index y() - 1.
         /// </summary>
-        public void h() {
+        public void AddLine() {
             component.b().Add(new DepositLine());
         }
-        public int y() {
+        public int LineCount() {
             int count = component.b().Count;
             return count;
         }
@@ -128,88 +128,88 @@ namespace rqo240H {
         /// The indexed accessors cast each entry to DepositLine. An entry of another type throws
         /// InvalidCastException.
         /// </summary>
-        public string O(int index) {
+        public string GetLineAccountId(int index) {
             string result = ((DepositLine)component.b()[index]).O();
             return result;
         }
-        public void K(int index, string value) {
+        public void SetLineAccountId(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).x(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string w(int index) {
+        public string GetLineAccountName(int index) {
             string result = ((DepositLine)component.b()[index]).T();
             return result;
         }
-        public void G(int index, string value) {
+        public void SetLineAccountName(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).l(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string A(int index) {
+        public string GetLineAmount(int index) {
             string result = ((DepositLine)component.b()[index]).GetAmount();
             return result;
         }
-        public void s(int index, string value) {
+        public void SetLineAmount(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).SetAmount(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string h(int index) {
+        public string GetLineCheckNumber(int index) {
             string result = ((DepositLine)component.b()[index]).GetCheckNumber();
             return result;
         }
-        public void D(int index, string value) {
+        public void SetLineCheckNumber(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).SetCheckNumber(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string G(int index) {
+        public string GetLineClassId(int index) {
             string result = ((DepositLine)component.b()[index]).GetClassId();
             return result;
         }
-        public void V(int index, string value) {
+        public void SetLineClassId(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).N(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string s(int index) {
+        public string GetLineClassName(int index) {
             string result = ((DepositLine)component.b()[index]).GetClassName();
             return result;
         }
-        public void p(int index, string value) {
+        public void SetLineClassName(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).s(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string eF(int index) {
+        public string GetLineEntityId(int index) {
             string result = ((DepositLine)component.b()[index]).x();
             return result;
         }
-        public void l(int index, string value) {
+        public void SetLineEntityId(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).p(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string ee(int index) {
+        public string GetLineEntityName(int index) {
             string result = ((DepositLine)component.b()[index]).i();
             return result;
         }
-        public void u(int index, string value) {
+        public void SetLineEntityName(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).y(value);
             } catch (ComponentException ex) {
@@ -220,103 +220,103 @@ namespace rqo240H {
         /// This pair casts the entry to QbRefAggregateField instead of DepositLine, so an entry must be a QbRefAggregateField for these two
         /// calls to work.
         /// </summary>
-        public string eb(int index) {
+        public string GetLineId(int index) {
             string result = ((QbRefAggregateField)component.b()[index]).GetLineId();
             return result;
         }
-        public void b(int index, string value) {
+        public void SetLineId(int index, string value) {
             try {
                 ((QbRefAggregateField)component.b()[index]).SetLineId(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string eK(int index) {
+        public string GetLineMemo(int index) {
             string result = ((DepositLine)component.b()[index]).G();
             return result;
         }
-        public void x(int index, string value) {
+        public void SetLineMemo(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).SetMemo(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string ey(int index) {
+        public string GetLinePaymentTxnId(int index) {
             string result = ((DepositLine)component.b()[index]).GetPaymentTxnId();
             return result;
         }
-        public void y(int index, string value) {
+        public void SetLinePaymentTxnId(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).SetPaymentTxnId(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string ec(int index) {
+        public string GetLinePaymentTxnLineId(int index) {
             string result = ((DepositLine)component.b()[index]).GetPaymentTxnLineId();
             return result;
         }
-        public void RK(int index, string value) {
+        public void SetLinePaymentTxnLineId(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).SetPaymentTxnLineId(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string eq(int index) {
+        public string GetLinePaymentMethodId(int index) {
             string result = ((DepositLine)component.b()[index]).F();
             return result;
         }
-        public void RG(int index, string value) {
+        public void SetLinePaymentMethodId(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).J(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string et(int index) {
+        public string GetLinePaymentMethodName(int index) {
             string result = ((DepositLine)component.b()[index]).K();
             return result;
         }
-        public void Rs(int index, string value) {
+        public void SetLinePaymentMethodName(int index, string value) {
             try {
                 ((DepositLine)component.b()[index]).G(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string eO(int index) {
+        public string GetLineRefTxnId(int index) {
             string result = ((DepositLine)component.b()[index]).GetRefTxnId();
             return result;
         }
-        public string x() {
+        public string GetDepositToAccountId() {
             string result = component.y();
             return result;
         }
-        public void ew(string value) {
+        public void SetDepositToAccountId(string value) {
             try {
                 component.D(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string e() {
+        public string GetDepositToAccountName() {
             string result = component.M();
             return result;
         }
-        public void eL(string value) {
+        public void SetDepositToAccountName(string value) {
             try {
                 component.SetDepositToAccountName(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string D() {
+        public string GetMemo() {
             string result = component.GetMemo();
             return result;
         }
-        public void eA(string value) {
+        public void SetMemo(string value) {
             try {
                 component.G(value);
             } catch (ComponentException ex) {
@@ -362,26 +362,26 @@ namespace rqo240H {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public string F() {
+        public string GetTxnId() {
             string result = component.V();
             return result;
         }
-        public string M() {
+        public string GetDepositTotal() {
             string result = component.GetDepositTotal();
             return result;
         }
-        public string K() {
+        public string GetTxnDate() {
             string result = component.F();
             return result;
         }
-        public void ed(string value) {
+        public void SetTxnDate(string value) {
             try {
                 component.K(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public void Wl() {
+        public void Add() {
             try {
                 component.Add();
             } catch (ComponentException ex) {
@@ -400,28 +400,28 @@ namespace rqo240H {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public void WG() {
+        public void Delete() {
             try {
                 component.WG();
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public void eU(string value) {
+        public void Get(string value) {
             try {
                 component.Get(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public void RD(string name, string value) {
+        public void SetCustomField(string name, string value) {
             try {
                 component.SetCustomField(name, value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
-        public void Wu() {
+        public void Update() {
             try {
                 component.Update();
             } catch (ComponentException ex) {

@@ -51,36 +51,36 @@ namespace rqo240H {
         protected internal void h(OperationContext request, DepositWrapper deposit) {
             string cashBackAccount = request.GetInput("cashbackaccount");
             if (this.IsGiven(cashBackAccount)) {
-                deposit.e(cashBackAccount);
+                deposit.SetCashBackAccountName(cashBackAccount);
             }
             string cashBackAccountId = request.GetInput("cashbackaccountid");
             if (this.IsGiven(cashBackAccountId)) {
-                deposit.F(cashBackAccountId);
+                deposit.SetCashBackAccountId(cashBackAccountId);
             }
             string cashBackAmount = request.GetInput("cashbackamount");
             if (this.IsGiven(cashBackAmount)) {
                 // Amounts pass through cT with 2, so they are sent with two decimal places.
-                deposit.b(OperationBase.TrimDecimals(cashBackAmount, 2));
+                deposit.SetCashBackAmount(OperationBase.TrimDecimals(cashBackAmount, 2));
             }
             string cashBackMemo = request.GetInput("cashbackmemo");
             if (this.IsGiven(cashBackMemo)) {
-                deposit.K(cashBackMemo);
+                deposit.SetCashBackMemo(cashBackMemo);
             }
             string depositToAccount = request.GetInput("deposittoaccount");
             if (this.IsGiven(depositToAccount)) {
-                deposit.eL(depositToAccount);
+                deposit.SetDepositToAccountName(depositToAccount);
             }
             string depositToAccountId = request.GetInput("deposittoaccountid");
             if (this.IsGiven(depositToAccountId)) {
-                deposit.ew(depositToAccountId);
+                deposit.SetDepositToAccountId(depositToAccountId);
             }
             string memo = request.GetInput("memo");
             if (this.IsGiven(memo)) {
-                deposit.eA(memo);
+                deposit.SetMemo(memo);
             }
             string date = request.GetInput("date");
             if (this.IsGiven(date)) {
-                deposit.ed(OperationBase.FormatDate(date));
+                deposit.SetTxnDate(OperationBase.FormatDate(date));
             }
             string currencyName = request.GetInput("currencyname");
             if (this.IsGiven(currencyName)) {
@@ -107,13 +107,13 @@ namespace rqo240H {
             int itemCount = 0;
             // Line count before any change, used at the end to tell an emptied transaction from
             // one that never had lines.
-            int originalCount = deposit.y();
+            int originalCount = deposit.LineCount();
             if (EditMode() == 1) {
                 // Snapshot of the current line ids, used to tell which ids existed before this
                 // call. Positions are looked up in the live list.
-                existingLineIds = new string[deposit.y()];
-                for (int i = 0; i < deposit.y(); i++) {
-                    existingLineIds[i] = deposit.eb(i);
+                existingLineIds = new string[deposit.LineCount()];
+                for (int i = 0; i < deposit.LineCount(); i++) {
+                    existingLineIds[i] = deposit.GetLineId(i);
                 }
                 // In mode 1, one line is processed per item_behavior value, so every line to touch
                 // needs a behavior.
@@ -130,7 +130,7 @@ namespace rqo240H {
                     }
                 }
                 // Existing lines are cleared so mode 0 always starts from an empty list.
-                deposit.i();
+                deposit.ClearLines();
             }
             string updatedLineIds = "";
             for (int i = 0; i < itemCount; i++) {
@@ -161,8 +161,8 @@ namespace rqo240H {
                     if (behavior.ToUpper().Equals("ADD")) {
                         // New lines get line id -1 and go at the end of the list.
                         lineId = "-1";
-                        index = deposit.y();
-                        deposit.h();
+                        index = deposit.LineCount();
+                        deposit.AddLine();
                     } else {
                         if (!TextHelper.IsEmpty(lineId)) {
                             // Every id named by an update or delete is remembered, so
@@ -182,8 +182,8 @@ namespace rqo240H {
                                     lineId
                                 });
                             }
-                            for (int k = 0; k < deposit.y(); k++) {
-                                if (lineId.Equals(deposit.eb(k))) {
+                            for (int k = 0; k < deposit.LineCount(); k++) {
+                                if (lineId.Equals(deposit.GetLineId(k))) {
                                     index = k;
                                     break;
                                 }
@@ -197,54 +197,54 @@ namespace rqo240H {
                     if (behavior.ToUpper().Equals("DELETE")) {
                         // Removing a line shifts later positions, so index is taken from the
                         // live list by line id.
-                        deposit.y(index);
+                        deposit.RemoveLine(index);
                         continue;
                     } else {
-                        deposit.b(index, lineId);
+                        deposit.SetLineId(index, lineId);
                     }
                 } else if (EditMode() == 0) {
-                    deposit.h();
+                    deposit.AddLine();
                 }
                 // Empty per-line inputs are skipped, so an update keeps the line's current values
                 // for those fields.
                 if (!TextHelper.IsEmpty(account)) {
-                    deposit.G(index, account);
+                    deposit.SetLineAccountName(index, account);
                 }
                 if (!TextHelper.IsEmpty(accountId)) {
-                    deposit.K(index, accountId);
+                    deposit.SetLineAccountId(index, accountId);
                 }
                 if (!TextHelper.IsEmpty(amount)) {
-                    deposit.s(index, OperationBase.TrimDecimals(amount, 2));
+                    deposit.SetLineAmount(index, OperationBase.TrimDecimals(amount, 2));
                 }
                 if (!TextHelper.IsEmpty(entityName)) {
-                    deposit.u(index, entityName);
+                    deposit.SetLineEntityName(index, entityName);
                 }
                 if (!TextHelper.IsEmpty(entityId)) {
-                    deposit.l(index, entityId);
+                    deposit.SetLineEntityId(index, entityId);
                 }
                 if (this.IsGiven(checkNumber)) {
-                    deposit.D(index, checkNumber);
+                    deposit.SetLineCheckNumber(index, checkNumber);
                 }
                 if (this.IsGiven(itemClass)) {
-                    deposit.p(index, itemClass);
+                    deposit.SetLineClassName(index, itemClass);
                 }
                 if (this.IsGiven(itemClassId)) {
-                    deposit.V(index, itemClassId);
+                    deposit.SetLineClassId(index, itemClassId);
                 }
                 if (this.IsGiven(memo)) {
-                    deposit.x(index, memo);
+                    deposit.SetLineMemo(index, memo);
                 }
                 if (this.IsGiven(paymentId)) {
-                    deposit.y(index, paymentId);
+                    deposit.SetLinePaymentTxnId(index, paymentId);
                 }
                 if (this.IsGiven(paymentLineId)) {
-                    deposit.RK(index, paymentLineId);
+                    deposit.SetLinePaymentTxnLineId(index, paymentLineId);
                 }
                 if (this.IsGiven(paymentMethod)) {
-                    deposit.Rs(index, paymentMethod);
+                    deposit.SetLinePaymentMethodName(index, paymentMethod);
                 }
                 if (this.IsGiven(paymentMethodId)) {
-                    deposit.RG(index, paymentMethodId);
+                    deposit.SetLinePaymentMethodId(index, paymentMethodId);
                 }
             }
             // With deleteabsentlines containing depositlineitems, every earlier line not named in
@@ -260,9 +260,9 @@ namespace rqo240H {
                             int j;
                             // Searches the live list by id, because the snapshot positions no
                             // longer hold after removals.
-                            for (j = 0; j < deposit.y(); j++) {
-                                if (existingLineId.Equals(deposit.eb(j))) {
-                                    deposit.y(j);
+                            for (j = 0; j < deposit.LineCount(); j++) {
+                                if (existingLineId.Equals(deposit.GetLineId(j))) {
+                                    deposit.RemoveLine(j);
                                     break;
                                 }
                             }
@@ -272,7 +272,7 @@ namespace rqo240H {
             }
             // An update may not leave zero lines. A deposit that had no lines to begin with is
             // exempt.
-            if (EditMode() == 1 && deposit.y() == 0 && originalCount != 0) {
+            if (EditMode() == 1 && deposit.LineCount() == 0 && originalCount != 0) {
                 throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
             }
         }
@@ -303,32 +303,32 @@ namespace rqo240H {
             // An empty elements list means all fields. Otherwise only the fields whose return
             // element was requested are written.
             if (elements.Size() == 0 || elements.Contains("CashBackInfoRet")) {
-                request.SetValue("cashbackaccount", deposit.G());
-                request.SetValue("cashbackaccountid", deposit.l());
-                if (!TextHelper.IsEmpty(deposit.u())) {
-                    request.SetValue("cashbackamount", deposit.u());
+                request.SetValue("cashbackaccount", deposit.GetCashBackAccountName());
+                request.SetValue("cashbackaccountid", deposit.GetCashBackAccountId());
+                if (!TextHelper.IsEmpty(deposit.GetCashBackAmount())) {
+                    request.SetValue("cashbackamount", deposit.GetCashBackAmount());
                 }
                 request.SetValue("cashbackid", deposit.T());
-                request.SetValue("cashbackmemo", deposit.V());
+                request.SetValue("cashbackmemo", deposit.GetCashBackMemo());
             }
             if (elements.Size() == 0 || elements.Contains("DepositToAccountRef")) {
-                request.SetValue("deposittoaccountid", deposit.x());
-                request.SetValue("deposittoaccount", deposit.e());
+                request.SetValue("deposittoaccountid", deposit.GetDepositToAccountId());
+                request.SetValue("deposittoaccount", deposit.GetDepositToAccountName());
             }
             if (elements.Size() == 0 || elements.Contains("CurrencyRef")) {
                 request.SetValue("currencyid", deposit.Sk("CurrencyId"));
                 request.SetValue("currencyname", deposit.Sk("CurrencyName"));
             }
             if (elements.Size() == 0 || elements.Contains("TxnID")) {
-                request.SetValue("id", deposit.F());
+                request.SetValue("id", deposit.GetTxnId());
             }
             if (elements.Size() == 0 || elements.Contains("Memo")) {
-                request.SetValue("memo", deposit.D());
+                request.SetValue("memo", deposit.GetMemo());
             }
             // The && binds before the ||, so with no element filter totaldeposit is written even
             // when empty. Only the filtered case checks for a value.
-            if (elements.Size() == 0 || elements.Contains("DepositTotal") && !TextHelper.IsEmpty(deposit.M())) {
-                request.SetValue("totaldeposit", deposit.M());
+            if (elements.Size() == 0 || elements.Contains("DepositTotal") && !TextHelper.IsEmpty(deposit.GetDepositTotal())) {
+                request.SetValue("totaldeposit", deposit.GetDepositTotal());
             }
             if (elements.Size() == 0 || elements.Contains("TxnNumber")) {
                 request.SetValue("txnnumber", deposit.Sk("TransactionNumber"));
@@ -337,10 +337,10 @@ namespace rqo240H {
                 request.SetValue("exchangerate", deposit.Sk("ExchangeRate") ?? "");
             }
             if (elements.Size() == 0 || elements.Contains("DepositLineRet")) {
-                request.SetValue("itemcount", string.Concat(deposit.y()));
+                request.SetValue("itemcount", string.Concat(deposit.LineCount()));
             }
-            if ((elements.Size() == 0 || elements.Contains("TxnDate")) && !TextHelper.IsEmpty(deposit.K())) {
-                request.SetValue("date", deposit.K());
+            if ((elements.Size() == 0 || elements.Contains("TxnDate")) && !TextHelper.IsEmpty(deposit.GetTxnDate())) {
+                request.SetValue("date", deposit.GetTxnDate());
             }
             if ((elements.Size() == 0 || elements.Contains("TimeCreated")) && !TextHelper.IsEmpty(deposit.Sk("TimeCreated"))) {
                 request.SetValue("timecreated", deposit.Sk("TimeCreated"));
@@ -349,7 +349,7 @@ namespace rqo240H {
                 request.SetValue("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
-            if ((elements.Size() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
+            if ((elements.Size() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.LineCount() > 0) {
                 request.SetValue("ItemAggregate", ExtractElements(deposit.HX(), "DepositLineRet"));
             }
             this.WriteCustomFields(request, deposit.HX());
@@ -360,29 +360,29 @@ namespace rqo240H {
         /// </summary>
         private void WriteLineItems(OperationContext request, DepositWrapper deposit, bool rowPerLineItem, string rowsNext, SimpleList<string> elements) {
             int outputIndex = 0;
-            for (int i = 0; i < deposit.y(); i++) {
+            for (int i = 0; i < deposit.LineCount(); i++) {
                 if (rowPerLineItem) {
                     outputIndex = 0;
                 } else {
                     outputIndex++;
                 }
-                request.SetValueAt("itemaccount", deposit.w(i), outputIndex);
-                request.SetValueAt("itemaccountid", deposit.O(i), outputIndex);
-                request.SetValueAt("itemlineid", deposit.eb(i), outputIndex);
-                if (!TextHelper.IsEmpty(deposit.A(i))) {
-                    request.SetValueAt("itemamount", deposit.A(i), outputIndex);
+                request.SetValueAt("itemaccount", deposit.GetLineAccountName(i), outputIndex);
+                request.SetValueAt("itemaccountid", deposit.GetLineAccountId(i), outputIndex);
+                request.SetValueAt("itemlineid", deposit.GetLineId(i), outputIndex);
+                if (!TextHelper.IsEmpty(deposit.GetLineAmount(i))) {
+                    request.SetValueAt("itemamount", deposit.GetLineAmount(i), outputIndex);
                 }
-                request.SetValueAt("itemchecknumber", deposit.h(i), outputIndex);
-                request.SetValueAt("itemclass", deposit.s(i), outputIndex);
-                request.SetValueAt("itemclassid", deposit.G(i), outputIndex);
-                request.SetValueAt("itementityname", deposit.ee(i), outputIndex);
-                request.SetValueAt("itementityid", deposit.eF(i), outputIndex);
-                request.SetValueAt("itemmemo", deposit.eK(i), outputIndex);
-                request.SetValueAt("itempaymentid", deposit.ey(i), outputIndex);
-                request.SetValueAt("itempaymentlineid", deposit.ec(i), outputIndex);
-                request.SetValueAt("itempaymentmethod", deposit.et(i), outputIndex);
-                request.SetValueAt("itempaymentmethodid", deposit.eq(i), outputIndex);
-                request.SetValueAt("itemrefid", deposit.eO(i), outputIndex);
+                request.SetValueAt("itemchecknumber", deposit.GetLineCheckNumber(i), outputIndex);
+                request.SetValueAt("itemclass", deposit.GetLineClassName(i), outputIndex);
+                request.SetValueAt("itemclassid", deposit.GetLineClassId(i), outputIndex);
+                request.SetValueAt("itementityname", deposit.GetLineEntityName(i), outputIndex);
+                request.SetValueAt("itementityid", deposit.GetLineEntityId(i), outputIndex);
+                request.SetValueAt("itemmemo", deposit.GetLineMemo(i), outputIndex);
+                request.SetValueAt("itempaymentid", deposit.GetLinePaymentTxnId(i), outputIndex);
+                request.SetValueAt("itempaymentlineid", deposit.GetLinePaymentTxnLineId(i), outputIndex);
+                request.SetValueAt("itempaymentmethod", deposit.GetLinePaymentMethodName(i), outputIndex);
+                request.SetValueAt("itempaymentmethodid", deposit.GetLinePaymentMethodId(i), outputIndex);
+                request.SetValueAt("itemrefid", deposit.GetLineRefTxnId(i), outputIndex);
                 request.SetValueAt("itemtxntype", deposit.Sk(string.Concat("TxnType[", i, "]")), outputIndex);
                 if (rowPerLineItem) {
                     WriteDepositFields(request, deposit, elements);
@@ -401,7 +401,7 @@ namespace rqo240H {
             // Limits the read reply to the ID, edit sequence and custom data needed for the
             // update.
             deposit.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-            string txnId = deposit.F();
+            string txnId = deposit.GetTxnId();
             if (count > 0) {
                 u(request, deposit, txnId);
             }
@@ -411,7 +411,7 @@ namespace rqo240H {
                     string value = request.GetInputAt("customfield_value", i);
                     // A missing value is sent as an empty string so the field is still set.
                     value = value != null ? value : "";
-                    deposit.RD(name, value);
+                    deposit.SetCustomField(name, value);
                     changed = true;
                 }
             }
@@ -424,19 +424,19 @@ namespace rqo240H {
         /// it.
         /// </summary>
         protected internal void ExecuteAdd(OperationContext request, DepositWrapper deposit) {
-            deposit.Wl();
+            deposit.Add();
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
         protected internal void u(OperationContext request, DepositWrapper deposit, string id) {
-            deposit.eU(id);
+            deposit.Get(id);
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
         protected internal void C(OperationContext request, DepositWrapper deposit) {
-            deposit.Wu();
+            deposit.Update();
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
         protected internal void K(OperationContext request, DepositWrapper deposit) {
-            deposit.WG();
+            deposit.Delete();
             ExchangeSteps.AfterExchange(deposit, request, null);
         }
         public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + OperationBase.CustomFieldOutputs;

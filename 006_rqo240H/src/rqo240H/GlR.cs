@@ -113,7 +113,7 @@ InventoryAdjustmentWrapper row=new InventoryAdjustmentWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.LineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 h(context,row,rowCount+"", retElements);
@@ -145,7 +145,7 @@ InventoryAdjustmentWrapper row=new InventoryAdjustmentWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.LineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 h(context,row,rowCount+"", retElements);

@@ -65,38 +65,38 @@ namespace rqo240H {
             bool e = pi.GetInput("referencenumber") == null;
             if (!e)
             {
-              oRows.WG(pi.GetInput("referencenumber"));
+              oRows.SetRefNumber(pi.GetInput("referencenumber"));
             }
 
             e = pi.GetInput("class") == null;
             if (!e)
             {
-              oRows.F(pi.GetInput("class"));
+              oRows.SetClassName(pi.GetInput("class"));
             }
 
 
             e = pi.GetInput("classid") == null;
             if (!e)
             {
-              oRows.D(pi.GetInput("classid"));
+              oRows.SetClassId(pi.GetInput("classid"));
             }
 
             e = pi.GetInput("customername") == null;
             if (!e)
             {
-              oRows.K(pi.GetInput("customername"));
+              oRows.SetCustomerName(pi.GetInput("customername"));
             }
 
             e = pi.GetInput("customerid") == null;
             if (!e)
             {
-              oRows.M(pi.GetInput("customerid"));
+              oRows.SetCustomerId(pi.GetInput("customerid"));
             }
 
             e = pi.GetInput("memo") == null;
             if (!e)
             {
-              oRows.Wl(pi.GetInput("memo"));
+              oRows.SetMemo(pi.GetInput("memo"));
             }
 
             e = pi.GetInput("inventorysite") == null;
@@ -115,7 +115,7 @@ namespace rqo240H {
             if (!e)
             {
               // The date passes through OperationBase.FormatDate before it is set on the request.
-              oRows.Wu(OperationBase.FormatDate(pi.GetInput("date")));
+              oRows.SetTxnDate(OperationBase.FormatDate(pi.GetInput("date")));
             }
         }
 
@@ -131,14 +131,14 @@ namespace rqo240H {
             int numItems = 0;
             // The starting line count is kept so that mode 1 can reject a result that removes
             // every line of a transaction that had lines.
-            int orgCount = oRows.O();
+            int orgCount = oRows.LineCount();
             if(EditMode() == 1)
             {
               // Snapshot of the existing line ids, taken before any add; each delete below removes
               // its id here too, so the indexes keep matching the lines.
-              itemlineids = new String[oRows.O()];
-              for(int j = 0 ; j < oRows.O() ; j++){ 
-                    itemlineids[j] = oRows.i(j);
+              itemlineids = new String[oRows.LineCount()];
+              for(int j = 0 ; j < oRows.LineCount() ; j++){ 
+                    itemlineids[j] = oRows.GetLineId(j);
               }
             }
             
@@ -163,7 +163,7 @@ namespace rqo240H {
                         }
                     }
                     // Clears any existing lines so that add mode starts with an empty list.
-                    oRows.x();
+                    oRows.ClearLines();
             }
             SimpleList<string> oIterKeys = new SimpleList<string>();
             String updalineids = "";
@@ -200,8 +200,8 @@ namespace rqo240H {
                     if (itmbhvr.ToUpper().Equals("ADD"))
                     {
                         itmlnid = "-1";
-                        lineIndex = oRows.O();
-                        oRows.i();
+                        lineIndex = oRows.LineCount();
+                        oRows.AddLine();
                     }
                     else
                     {
@@ -234,7 +234,7 @@ namespace rqo240H {
                     {
                         // Deleting shifts later lines down, so the snapshot is shifted the same
                         // way to keep its indexes matching the current lines.
-                        oRows.u(lineIndex);
+                        oRows.RemoveLine(lineIndex);
                         Array.Copy(itemlineids, lineIndex + 1, itemlineids, lineIndex, itemlineids.Length - lineIndex - 1);
                         Array.Resize(ref itemlineids, itemlineids.Length - 1);
                         continue;
@@ -245,47 +245,47 @@ namespace rqo240H {
                         // that line is not cleared by an omitted input.
                         if (itmnme == null)
                         {
-                            itmnme = oRows.V(lineIndex);
+                            itmnme = oRows.GetLineItemName(lineIndex);
                         }
                         if (itmid == null)
                         {
-                            itmid = oRows.T(lineIndex);
+                            itmid = oRows.GetLineItemId(lineIndex);
                         }
                     }
 
-                    oRows.i(lineIndex, itmlnid);
+                    oRows.SetLineId(lineIndex, itmlnid);
 
                 }
                 else if (EditMode() == 0)
                 {
-                    oRows.i();
+                    oRows.AddLine();
                 }
 
                 if (!TextHelper.IsEmpty(itmnquty))
                 {
                     // Quantities are formatted with 5 decimal places and money values with 2.
-                    oRows.s(lineIndex, OperationBase.TrimDecimals(itmnquty, 5));
+                    oRows.SetLineNewQuantity(lineIndex, OperationBase.TrimDecimals(itmnquty, 5));
                 }
                 if (this.IsGiven(itmnvlue))
                 {
-                    oRows.p(lineIndex, OperationBase.TrimDecimals(itmnvlue, 2));
+                    oRows.SetLineNewValue(lineIndex, OperationBase.TrimDecimals(itmnvlue, 2));
                 }
                 if (this.IsGiven(itmid))
                 {
-                    oRows.M(lineIndex, itmid);
+                    oRows.SetLineItemId(lineIndex, itmid);
                 }
                 if (this.IsGiven(itmnme))
                 {
-                    oRows.w(lineIndex, itmnme);
+                    oRows.SetLineItemName(lineIndex, itmnme);
                 }
 
                 if (this.IsGiven(itmquty))
                 {
-                    oRows.K(lineIndex, OperationBase.TrimDecimals(itmquty, 5));
+                    oRows.SetLineQuantityDifference(lineIndex, OperationBase.TrimDecimals(itmquty, 5));
                 }
                 if (this.IsGiven(itmvlue))
                 {
-                    oRows.G(lineIndex, OperationBase.TrimDecimals(itmvlue, 2));
+                    oRows.SetLineValueDifference(lineIndex, OperationBase.TrimDecimals(itmvlue, 2));
                 }
                 // A lot number takes priority; the serial number is used only when no lot number
                 // is given.
@@ -329,9 +329,9 @@ namespace rqo240H {
                       for(int i = 0 ; i< itemlineids.Length ; i++ ){
                         string itm = itemlineids[i];
                         if(updalineids.IndexOf(itm) == -1){
-                          for(int j =0 ; j< oRows.O() ; j++){
-                            if(itm.Equals(oRows.i(j))){
-                              oRows.u(j);
+                          for(int j =0 ; j< oRows.LineCount() ; j++){
+                            if(itm.Equals(oRows.GetLineId(j))){
+                              oRows.RemoveLine(j);
                               break;
                             }
                           }
@@ -342,7 +342,7 @@ namespace rqo240H {
     
                 // A transaction that had lines must keep at least one; use a transaction delete to
                 // remove the whole record.
-                if((EditMode() == 1) && oRows.O() == 0 && orgCount != 0)
+                if((EditMode() == 1) && oRows.LineCount() == 0 && orgCount != 0)
                 {
                   throw CodedErrors.Create("500",
                                           "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id."
@@ -359,35 +359,35 @@ namespace rqo240H {
         {
           int setSize = oSet.Size();
           if (setSize == 0  || oSet.Contains("TxnID")){
-            pi.SetValue("id", oRows.z());}
+            pi.SetValue("id", oRows.GetTxnId());}
           
           if (setSize == 0  || oSet.Contains("RefNumber"))
           {
-            pi.SetValue("referencenumber", oRows.aD());
+            pi.SetValue("referencenumber", oRows.GetRefNumber());
           }
           if (setSize == 0  || oSet.Contains("AccountRef"))
           {
-            pi.SetValue("accountid", oRows.D());
-            pi.SetValue("account", oRows.M());
+            pi.SetValue("accountid", oRows.GetAccountId());
+            pi.SetValue("account", oRows.GetAccountName());
           }
           if (setSize == 0  || oSet.Contains("ClassRef"))
           {
-            pi.SetValue("classid", oRows.T());
-            pi.SetValue("class", oRows.G());
+            pi.SetValue("classid", oRows.GetClassId());
+            pi.SetValue("class", oRows.GetClassName());
           }
           if (setSize == 0  || oSet.Contains("CustomerRef"))
           {
-            pi.SetValue("customerid", oRows.Q());
-            pi.SetValue("customername", oRows.F());
+            pi.SetValue("customerid", oRows.GetCustomerId());
+            pi.SetValue("customername", oRows.GetCustomerName());
           }
           if(setSize == 0 || oSet.Contains("Memo")){
-            pi.SetValue("memo", oRows.K());
+            pi.SetValue("memo", oRows.GetMemo());
           }
           // Date, time created and time modified are written only when they have a value, so empty
           // values are not output.
-          if ((setSize == 0  || oSet.Contains("TxnDate")) && !TextHelper.IsEmpty( oRows.aM()))
+          if ((setSize == 0  || oSet.Contains("TxnDate")) && !TextHelper.IsEmpty( oRows.GetTxnDate()))
           {
-            pi.SetValue("date", oRows.aM());
+            pi.SetValue("date", oRows.GetTxnDate());
           }
           if (setSize == 0  || oSet.Contains("InventorySiteRef"))
           {
@@ -408,12 +408,12 @@ namespace rqo240H {
           }
           if (setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet"))
           {
-            int temp = oRows.O();
+            int temp = oRows.LineCount();
             pi.SetValue("itemcount", "" + temp);
           }
           // Line details are added as one aggregate only when IncludeLineItems is true and at
           // least one line exists.
-          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.ToBoolean(pi.GetInput("IncludeLineItems"), false) && oRows.O() > 0)
+          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.ToBoolean(pi.GetInput("IncludeLineItems"), false) && oRows.LineCount() > 0)
           {
               pi.SetValue("ItemAggregate", this.ExtractElements(oRows.HX(), "InventoryAdjustmentLineRet"));
           }
@@ -425,7 +425,7 @@ namespace rqo240H {
         private void y(OperationContext pi, InventoryAdjustmentWrapper oRows, bool perLine, string nextRow, SimpleList<string> fieldSet) {
 
           int index = -1;
-          for (int iter = 0; iter < oRows.O(); iter++)
+          for (int iter = 0; iter < oRows.LineCount(); iter++)
           {
           if (perLine)
           {
@@ -435,24 +435,24 @@ namespace rqo240H {
           {
             index ++;
           }
-            pi.SetValueAt("itemid", oRows.T(iter), index);
-            pi.SetValueAt("itemname", oRows.V(iter), index);
-            pi.SetValueAt("itemlineid", oRows.i(iter), index);
-            if (!TextHelper.IsEmpty(oRows.h(iter)))
+            pi.SetValueAt("itemid", oRows.GetLineItemId(iter), index);
+            pi.SetValueAt("itemname", oRows.GetLineItemName(iter), index);
+            pi.SetValueAt("itemlineid", oRows.GetLineId(iter), index);
+            if (!TextHelper.IsEmpty(oRows.GetLineNewQuantity(iter)))
             {
-              pi.SetValueAt("itemnewquantity", oRows.h(iter), index);
+              pi.SetValueAt("itemnewquantity", oRows.GetLineNewQuantity(iter), index);
             }
             if (!TextHelper.IsEmpty(oRows.y(iter)))
             {
               pi.SetValueAt("itemnewvalue", oRows.y(iter), index);
             }
-            if (!TextHelper.IsEmpty(oRows.x(iter)))
+            if (!TextHelper.IsEmpty(oRows.GetLineQuantityDifference(iter)))
             {
-              pi.SetValueAt("itemquantitydiff", oRows.x(iter), index);
+              pi.SetValueAt("itemquantitydiff", oRows.GetLineQuantityDifference(iter), index);
             }
-            if (!TextHelper.IsEmpty(oRows.e(iter)))
+            if (!TextHelper.IsEmpty(oRows.GetLineValueDifference(iter)))
             {
-              pi.SetValueAt("itemvaluediff", oRows.e(iter), index);
+              pi.SetValueAt("itemvaluediff", oRows.GetLineValueDifference(iter), index);
             }
             pi.SetValueAt("itemlotnumber", oRows.Sk("Adjustments[" + iter + "].LotNumber"), index);
             pi.SetValueAt("itemserialnumber", oRows.Sk("Adjustments[" + iter + "].SerialNumber"), index);
@@ -513,17 +513,17 @@ namespace rqo240H {
         /// Each of these sets the operation on the request and then sends it through ExchangeSteps.AfterExchange.
         /// </summary>
         protected internal void C(OperationContext pi, InventoryAdjustmentWrapper oRows) {
-            oRows.ax();
+            oRows.Add();
             ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
         protected internal void N(OperationContext pi, InventoryAdjustmentWrapper oRows, string value) {
-            oRows.WT(value);
+            oRows.Get(value);
             ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
         protected internal void b(OperationContext pi, InventoryAdjustmentWrapper oRows) {
-            oRows.ai();
+            oRows.Delete();
             ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 

@@ -49,7 +49,7 @@ namespace rqo240H
 				}			
 			} 
 
-            public String D()
+            public String GetAccountId()
 			{
 			    String retobj = bodvobj.M();
 			    return retobj;            	
@@ -64,7 +64,7 @@ namespace rqo240H
                 }        
             }
 
-            public String M()
+            public String GetAccountName()
 			{
 			    String retobj = bodvobj.b();
 			    return retobj;            	
@@ -79,37 +79,37 @@ namespace rqo240H
                 }        
             }
 
-            public void u(Int32 row)
+            public void RemoveLine(Int32 row)
             {
                 // The row index must be within the current item count. Otherwise the list indexer
                 // throws.
                 bodvobj.T().RemoveAt(row);
             }
 
-            public void x()
+            public void ClearLines()
             {
                  bodvobj.T().Clear();
             }
 
-            public void i()
+            public void AddLine()
             { 
                 // i() appends a blank row, so callers add a row before setting fields on it at
-                // index O() - 1.
+                // index LineCount() - 1.
                 bodvobj.T().Add(new InventoryAdjustmentLine());
             }             
 
-            public Int32 O() {
+            public Int32 LineCount() {
 				Int32 size = bodvobj.T().Count;
 				return size;
 			}
 
-            public String T(Int32 row)
+            public String GetLineItemId(Int32 row)
             {
                 String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).A();
                 return retobj;
             }
 
-            public void M(Int32 row, String param)
+            public void SetLineItemId(Int32 row, String param)
             {
                 try {
                     ((InventoryAdjustmentLine) bodvobj.T()[row]).gL(param);
@@ -118,13 +118,13 @@ namespace rqo240H
                 }
             }
 
-            public String V(Int32 row)
+            public String GetLineItemName(Int32 row)
             {
                 String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).x();
                 return retobj;
             }
 
-            public void w(Int32 row, String param)
+            public void SetLineItemName(Int32 row, String param)
             {
                 try {
                     ((InventoryAdjustmentLine) bodvobj.T()[row]).gj(param);
@@ -133,13 +133,13 @@ namespace rqo240H
                 }
             }
 
-            public String i(Int32 row)
+            public String GetLineId(Int32 row)
             {
                 String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetLineId();
                 return retobj;
             }
 
-            public void i(Int32 row, String param)
+            public void SetLineId(Int32 row, String param)
             {
                 try {
                     ((InventoryAdjustmentLine) bodvobj.T()[row]).SetLineId(param);
@@ -148,13 +148,13 @@ namespace rqo240H
                 }
             }
 
-            public String h(Int32 row)
+            public String GetLineNewQuantity(Int32 row)
             {
                 String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetNewQuantity();
                 return retobj;
             }
 
-            public void s(Int32 row, String param)
+            public void SetLineNewQuantity(Int32 row, String param)
             {
                 try {
                     ((InventoryAdjustmentLine) bodvobj.T()[row]).gP(param);
@@ -169,7 +169,7 @@ namespace rqo240H
                 return retobj;
             }
 
-            public void p(Int32 row, String param)
+            public void SetLineNewValue(Int32 row, String param)
             {
                 try {
                     ((InventoryAdjustmentLine) bodvobj.T()[row]).gB(param);
@@ -178,13 +178,13 @@ namespace rqo240H
                 }
             }
 
-            public String x(Int32 row)
+            public String GetLineQuantityDifference(Int32 row)
             {
                 String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetQuantityDifference();
                 return retobj;
             }
 
-            public void K(Int32 row, String param)
+            public void SetLineQuantityDifference(Int32 row, String param)
             {
                 try {
                     ((InventoryAdjustmentLine) bodvobj.T()[row]).gd(param);
@@ -193,13 +193,13 @@ namespace rqo240H
                 }
             }
 
-            public String e(Int32 row)
+            public String GetLineValueDifference(Int32 row)
             {
                 String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetValueDifference();
                 return retobj;
             }
 
-            public void G(Int32 row, String param)
+            public void SetLineValueDifference(Int32 row, String param)
             {
                 try {
                     ((InventoryAdjustmentLine) bodvobj.T()[row]).gv(param);
@@ -208,13 +208,13 @@ namespace rqo240H
                 }
             }
 
-            public String T()
+            public String GetClassId()
 			{
 			    String retobj = bodvobj.GetClassId();
 			    return retobj;            	
 			}
 
-             public void D(String param) 
+             public void SetClassId(String param) 
             {
                 try {
                     bodvobj.SetClassId(param);
@@ -223,13 +223,13 @@ namespace rqo240H
                 }        
             }
 
-            public String G()
+            public String GetClassName()
 			{
 			    String retobj = bodvobj.GetClassName();
 			    return retobj;            	
 			}
 
-             public void F(String param) 
+             public void SetClassName(String param) 
             {
                 try {
                     bodvobj.s(param);
@@ -238,13 +238,13 @@ namespace rqo240H
                 }        
             }
 
-            public String Q()
+            public String GetCustomerId()
 			{
 			    String retobj = bodvobj.J();
 			    return retobj;            	
 			}
 
-             public void M(String param) 
+             public void SetCustomerId(String param) 
             {
                 try {
                     bodvobj.l(param);
@@ -253,13 +253,13 @@ namespace rqo240H
                 }        
             }
 
-            public String F()
+            public String GetCustomerName()
 			{
 			    String retobj = bodvobj.K();
 			    return retobj;            	
 			}
 
-             public void K(String param) 
+             public void SetCustomerName(String param) 
             {
                 try {
                     bodvobj.Q(param);
@@ -268,13 +268,13 @@ namespace rqo240H
                 }        
             }
 
-            public String K()
+            public String GetMemo()
 			{
 			    String retobj = bodvobj.GetMemo();
 			    return retobj;            	
 			}
 
-             public void Wl(String param) 
+             public void SetMemo(String param) 
             {
                 try {
                     bodvobj.w(param);
@@ -326,17 +326,17 @@ namespace rqo240H
 				}
 			}
 
-			public String z() {
+			public String GetTxnId() {
 				String retobj = bodvobj.i();
 				return retobj;
 			}
 
-			public String aD() {
+			public String GetRefNumber() {
 				String retobj = bodvobj.GetRefNumber();
 				return retobj;
 			}
 
-			public void WG(String param) {
+			public void SetRefNumber(String param) {
 				try {
 					bodvobj.F(param);
 				} catch (ComponentException e) {
@@ -344,12 +344,12 @@ namespace rqo240H
 				}
 			}
 
-			public String aM() {
+			public String GetTxnDate() {
 				String retobj = bodvobj.GetTxnDate();
 				return retobj;
 			}
 
-			public void Wu(String param) {
+			public void SetTxnDate(String param) {
 				try {
 					bodvobj.V(param);
 				} catch (ComponentException e) {
@@ -357,7 +357,7 @@ namespace rqo240H
 				}
 			}
 
-			public void ax()
+			public void Add()
 			{
 				try
 				{ 
@@ -381,7 +381,7 @@ namespace rqo240H
 				}
 			} 
 	
-			public void ai()
+			public void Delete()
 			{
 				try
 				{
@@ -393,7 +393,7 @@ namespace rqo240H
 				}
 			} 
 
-			public void WT(String field)
+			public void Get(String field)
 			{
 				try
 				{

@@ -17,53 +17,53 @@ namespace rqo240H {
 				lastName = space == -1 ? name.Trim() : name.Trim().Substring(space + 1);
 			}
 			if (firstName != null) {
-				employee.T(firstName);
+				employee.SetFirstName(firstName);
 			}
 			if (lastName != null) {
-				employee.D(lastName);
+				employee.SetLastName(lastName);
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				employee.M(InputParser.ToBoolean(request.GetInput("isactive")));
+				employee.SetActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			if (request.GetInput("phone") != null) {
-				employee.A(request.GetInput("phone"));
+				employee.SetPhone(request.GetInput("phone"));
 			}
 			if (request.GetInput("email") != null) {
-				employee.y(request.GetInput("email"));
+				employee.SetEmail(request.GetInput("email"));
 			}
 			if (request.Inputs().FindNames("address*").Length > 0) {
 				employee.w(BuildAddress(request, "address", employee.gi()));
 			}
 			if (request.GetInput("accountnumber") != null) {
-				employee.z(request.GetInput("accountnumber"));
+				employee.SetAccountNumber(request.GetInput("accountnumber"));
 			}
 			if (request.GetInput("notes") != null) {
-				employee.TP(request.GetInput("notes"));
+				employee.SetNotes(request.GetInput("notes"));
 			}
 		}
 
 		protected internal void b(OperationContext request, EmployeeWrapper employee) {
-			employee.gV();
+			employee.Add();
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void C(OperationContext request, EmployeeWrapper employee) {
-			employee.gz();
+			employee.Update();
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void Q(OperationContext request, EmployeeWrapper employee) {
-			employee.gD();
+			employee.Delete();
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void IY(OperationContext request, EmployeeWrapper employee, string id) {
-			employee.Tb(id);
+			employee.Get(id);
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
 		protected internal void Im(OperationContext request, EmployeeWrapper employee, string name) {
-			employee.Tl(name);
+			employee.GetByName(name);
 			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
@@ -72,17 +72,17 @@ namespace rqo240H {
 		}
 
 		protected internal void O(OperationContext request, EmployeeWrapper employee) {
-			request.SetValue("id", employee.gp());
-			request.SetValue("name", employee.gT());
-			request.SetValue("fullname", employee.gT());
-			request.SetValue("isactive", employee.z() ? "true" : "false");
-			request.SetValue("firstname", employee.i());
-			request.SetValue("lastname", employee.J());
-			request.SetValue("phone", employee.T());
-			request.SetValue("email", employee.r());
+			request.SetValue("id", employee.GetId());
+			request.SetValue("name", employee.GetName());
+			request.SetValue("fullname", employee.GetName());
+			request.SetValue("isactive", employee.IsActive() ? "true" : "false");
+			request.SetValue("firstname", employee.GetFirstName());
+			request.SetValue("lastname", employee.GetLastName());
+			request.SetValue("phone", employee.GetPhone());
+			request.SetValue("email", employee.GetEmail());
 			WriteAddress(request, "address", employee.gi());
-			request.SetValue("accountnumber", employee.gc());
-			request.SetValue("notes", employee.gJ());
+			request.SetValue("accountnumber", employee.GetAccountNumber());
+			request.SetValue("notes", employee.GetNotes());
 			request.EndRow();
 		}
 	}

@@ -55,13 +55,13 @@ namespace rqo240H
             }
         }
 
-        public string i()
+        public string GetFirstName()
         {
             string result = component.GetFirstName();
             return result;
         }
 
-        public void T(string value)
+        public void SetFirstName(string value)
         {
             try
             {
@@ -73,13 +73,13 @@ namespace rqo240H
             }
         }
 
-        public string J()
+        public string GetLastName()
         {
             string result = component.y();
             return result;
         }
 
-        public void D(string value)
+        public void SetLastName(string value)
         {
             try
             {
@@ -91,13 +91,13 @@ namespace rqo240H
             }
         }
 
-        public string T()
+        public string GetPhone()
         {
             string result = component.GetPhone();
             return result;
         }
 
-        public void A(string value)
+        public void SetPhone(string value)
         {
             try
             {
@@ -202,13 +202,13 @@ namespace rqo240H
             }
         }
 
-        public string r()
+        public string GetEmail()
         {
             string result = component.GetEmail();
             return result;
         }
 
-        public void y(string value)
+        public void SetEmail(string value)
         {
             try
             {
@@ -220,13 +220,13 @@ namespace rqo240H
             }
         }
 
-        public string N()
+        public string GetMobile()
         {
             string result = component.GetMobile();
             return result;
         }
 
-        public void K(string value)
+        public void SetMobile(string value)
         {
             try
             {
@@ -244,7 +244,7 @@ namespace rqo240H
             return result;
         }
 
-        public void Q(int value)
+        public void SetGender(int value)
         {
             try
             {
@@ -256,13 +256,13 @@ namespace rqo240H
             }
         }
 
-        public int V()
+        public int GetEmployeeType()
         {
             int result = component.GetEmployeeType();
             return result;
         }
 
-        public void b(int value)
+        public void SetEmployeeType(int value)
         {
             try
             {
@@ -274,13 +274,13 @@ namespace rqo240H
             }
         }
 
-        public string D()
+        public string GetHiredDate()
         {
             string result = component.GetHiredDate();
             return result;
         }
 
-        public void l(string value)
+        public void SetHiredDate(string value)
         {
             try
             {
@@ -292,13 +292,13 @@ namespace rqo240H
             }
         }
 
-        public bool z()
+        public bool IsActive()
         {
             bool result = component.IsActive();
             return result;
         }
 
-        public void M(bool value)
+        public void SetActive(bool value)
         {
             try
             {
@@ -346,13 +346,13 @@ namespace rqo240H
             }
         }
 
-        public string gS()
+        public string GetSsn()
         {
             string result = component.GetSsn();
             return result;
         }
 
-        public void N(string value)
+        public void SetSsn(string value)
         {
             try
             {
@@ -364,13 +364,13 @@ namespace rqo240H
             }
         }
 
-        public string gc()
+        public string GetAccountNumber()
         {
             string result = component.GetAccountNumber();
             return result;
         }
 
-        public void z(string value)
+        public void SetAccountNumber(string value)
         {
             try
             {
@@ -382,13 +382,13 @@ namespace rqo240H
             }
         }
 
-        public string gJ()
+        public string GetNotes()
         {
             string result = component.GetNotes();
             return result;
         }
 
-        public void TP(string value)
+        public void SetNotes(string value)
         {
             try
             {
@@ -460,19 +460,19 @@ namespace rqo240H
             }
         }
 
-        public string gT()
+        public string GetName()
         {
             string result = component.V();
             return result;
         }
 
-        public string gp()
+        public string GetId()
         {
             string result = component.GetId();
             return result;
         }
 
-        public void TT(string value)
+        public void SetSalutation(string value)
         {
             try
             {
@@ -616,7 +616,7 @@ namespace rqo240H
             return result;
         }
 
-        public void TJ(string value)
+        public void SetPrintAs(string value)
         {
             try
             {
@@ -772,7 +772,7 @@ namespace rqo240H
             }
         }
 
-        public void gV()
+        public void Add()
         {
             try
             {
@@ -796,7 +796,7 @@ namespace rqo240H
             }
         }
 
-        public void gD()
+        public void Delete()
         {
             try
             {
@@ -808,7 +808,7 @@ namespace rqo240H
             }
         }
 
-        public void Tb(string value)
+        public void Get(string value)
         {
             try
             {
@@ -820,7 +820,7 @@ namespace rqo240H
             }
         }
 
-        public void Tl(string value)
+        public void GetByName(string value)
         {
             try
             {
@@ -832,7 +832,7 @@ namespace rqo240H
             }
         }
 
-        public void b(string name, string value)
+        public void SetCustomField(string name, string value)
         {
             try
             {
@@ -844,7 +844,7 @@ namespace rqo240H
             }
         }
 
-        public void gz()
+        public void Update()
         {
             try
             {

@@ -726,8 +726,8 @@ namespace rqo240H {
     }
 
     protected internal void ce(OperationContext item, QbxmlQueryWrapper query) {
-      if(TextHelper.IsEmpty(item.GetInput("writetofile")) && query.T() == 0) {
-        query.V();
+      if(TextHelper.IsEmpty(item.GetInput("writetofile")) && query.GetMode() == 0) {
+        query.OpenConnection();
       }
     }
 
@@ -785,8 +785,8 @@ namespace rqo240H {
           if(queriesById.ContainsKey(id)) {
             queriesById.Remove(id);
           }
-          if(queriesById.Size() == 0 && query.T() == 0) {
-            query.C();
+          if(queriesById.Size() == 0 && query.GetMode() == 0) {
+            query.CloseConnection();
           }
         }
       } catch(System.Exception) {
@@ -842,12 +842,12 @@ namespace rqo240H {
     }
 
     protected internal void cN(QbxmlQueryWrapper query, OperationContext item) {
-      query.y();
+      query.SearchNext();
       ExchangeSteps.AfterExchange(query, item, null);
     }
 
     protected internal void cB(OperationContext item, QbxmlQueryWrapper query) {
-      query.N();
+      query.Search();
       ExchangeSteps.AfterExchange(query, item, null);
     }
 

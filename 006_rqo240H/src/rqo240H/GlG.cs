@@ -62,7 +62,7 @@ namespace rqo240H
 						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=ParseNumber(rrMD4.F());
+				double dfmdver=ParseNumber(rrMD4.GetQbxmlVersion());
 				if (dfmdver<5)
 				{
 					iPageSize=0;

@@ -183,7 +183,7 @@ namespace rqo240H
             return str;
         }
 
-        public int T()
+        public int GetMode()
         {
             int num = this.component.GetMode();
             return num;
@@ -222,7 +222,7 @@ namespace rqo240H
         /// <summary>
         /// The cast binds to QbxmlSession's mO, which need not be the member HX() reaches through QbxmlQuery.
         /// </summary>
-        public string F()
+        public string GetQbxmlVersion()
         {
             string str = ((QbxmlSession) this.component).GetQbxmlVersion();
             return str;
@@ -669,7 +669,7 @@ namespace rqo240H
         /// <summary>
         /// The call binds through the QbxmlSession view.
         /// </summary>
-        public void C()
+        public void CloseConnection()
         {
             try
             {
@@ -699,7 +699,7 @@ namespace rqo240H
         /// y() and V() both call Lr, but V() binds through QbxmlSession, so the two need not reach the same
         /// member.
         /// </summary>
-        public void y()
+        public void SearchNext()
         {
             try
             {
@@ -711,7 +711,7 @@ namespace rqo240H
             }
         }
 
-        public void V()
+        public void OpenConnection()
         {
             try
             {
@@ -726,7 +726,7 @@ namespace rqo240H
         /// <summary>
         /// Calls me, with ComponentException turned into ComponentWrapperException.
         /// </summary>
-        public void N()
+        public void Search()
         {
             try
             {

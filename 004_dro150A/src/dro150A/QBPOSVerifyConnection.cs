@@ -9,18 +9,18 @@ internal class QBPOSVerifyConnection : QBPOSConnectionManager, Operation {
 
 	public string mj() {
 
-		lVn sb = new lVn();
-		sb.cP("<rsb:info" + 
+		TextAppender sb = new TextAppender();
+		sb.Append("<rsb:info" + 
                             "                            " + 
                             "desc='Test and verify the QuickBooks connection.'>");
-		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
-		sb.cP("<input name='qbposxmlversion'        " + 
+		sb.Append(QBPOSOperationLogger.NamespaceDeclaration);
+		sb.Append("<input name='qbposxmlversion'        " + 
                             "desc='The version of QBPOSXML used in the outgoing message.' />");
-		sb.cP("<input name='conn'                   " + 
+		sb.Append("<input name='conn'                   " + 
                             "desc='The connection property.' />");
-		sb.cP("<output name='success'               " + 
+		sb.Append("<output name='success'               " + 
                             "desc='Whether test success or not.'/>");
-		sb.cP("</rsb:info>");
+		sb.Append("</rsb:info>");
 		return sb.ToString();
 
 	}
@@ -42,19 +42,19 @@ internal class QBPOSVerifyConnection : QBPOSConnectionManager, Operation {
 			// gives the same message.
 			if (exMsg.IndexOf("Connection timed out: connect") >= 0 
                         || exMsg.IndexOf("Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time") >= 0) {
-				throw new iG("Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.");
+				throw new OperationFailedException("Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.");
 			}
 
 			if (exMsg.IndexOf("Connection refused: connect") >= 0 
                         || exMsg.IndexOf("Connection failed: No connection could be made because the target machine actively refused it") >= 0) {
-				throw new iG("Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.");
+				throw new OperationFailedException("Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.");
 			}
 
 			if (exMsg.IndexOf("401 Authorization Required") >= 0) {
-				throw new iG("Authorization failed. Please specify the correct User and Password.");
+				throw new OperationFailedException("Authorization failed. Please specify the correct User and Password.");
 			}
 
-			throw new iG(ex);
+			throw new OperationFailedException(ex);
 
 		} finally {
 

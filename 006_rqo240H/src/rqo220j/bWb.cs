@@ -34,7 +34,7 @@ namespace rqo220j
 			SqlRequestBuilder query = this.NewRequestBuilder(context);
 			query.ReadSelect(parsedStatement.Statement(), operationInput);
 			string selectMode = query.CountModeName();
-			Wii<string> countColumns = new Wii<string>();
+			WalkableList<string> countColumns = new WalkableList<string>();
 			string includeRetElements = query.SelectColumns();
 			string id = query.RecordId();
 			childTableList = query.ChildTableList();
@@ -107,7 +107,7 @@ namespace rqo220j
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
 						args[0] = this.objectType;
-						throw CodedErrors.F(code, message, args);
+						throw CodedErrors.Create(code, message, args);
 					}
 					operationInput.Set("querytype", context.GetInput("querytype"));
 				}
@@ -140,7 +140,7 @@ namespace rqo220j
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
 						args[0] = this.objectType;
-						throw CodedErrors.F(code, message, args);
+						throw CodedErrors.Create(code, message, args);
 					}
 					operationInput.Set("querytype", context.GetInput("querytype"));
 					operationInput.Set("objecttype", context.GetInput("listtype"));
@@ -311,7 +311,7 @@ namespace rqo220j
 				object[] errorArgs = new object[2];
 				errorArgs[0] = "ObjectType";
 				errorArgs[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction";
-				throw CodedErrors.F(errorCode, errorMessage, errorArgs);
+				throw CodedErrors.Create(errorCode, errorMessage, errorArgs);
 			}
 			string queryId = (string)context.GetObject("queryid");
 			if (!ExecutorBase.openQueries.ContainsKey(queryId))
@@ -333,7 +333,7 @@ namespace rqo220j
 			}
 			else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
 			{
-				if (childTableList.h() < 1)
+				if (childTableList.Size() < 1)
 				{
 					WriteRecords();
 				}

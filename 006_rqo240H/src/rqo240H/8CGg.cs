@@ -2,20 +2,20 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPj : lPW, QbxmlSessionEvents, TransportEvents, IDisposable
+    internal class EstimateWrapperBase : EstimateEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        public lPj() : this(null)
+        public EstimateWrapperBase() : this(null)
         {
         }
 
-        public lPj(BMK owner) : this(owner, null)
+        public EstimateWrapperBase(EstimateWrapperListener owner) : this(owner, null)
         {
         }
 
         private Estimate component = null;
-        private BMK listener = null;
+        private EstimateWrapperListener listener = null;
 
-        public lPj(BMK owner, object source)
+        public EstimateWrapperBase(EstimateWrapperListener owner, object source)
         {
             listener = owner;
             try
@@ -426,7 +426,7 @@ namespace rqo240H
 
         public string Wh(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).h();
+            string value = ((EstimateLine)component.UfP()[index]).GetOther1();
             return value;
         }
 
@@ -434,7 +434,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).y(value);
+                ((EstimateLine)component.UfP()[index]).SetOther1(value);
             }
             catch (ComponentException ex)
             {
@@ -444,7 +444,7 @@ namespace rqo240H
 
         public string Wy(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).y();
+            string value = ((EstimateLine)component.UfP()[index]).GetOther2();
             return value;
         }
 
@@ -452,7 +452,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).A(value);
+                ((EstimateLine)component.UfP()[index]).SetOther2(value);
             }
             catch (ComponentException ex)
             {
@@ -504,7 +504,7 @@ namespace rqo240H
 
         public string We(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).i();
+            string value = ((EstimateLine)component.UfP()[index]).GetRate();
             return value;
         }
 
@@ -512,7 +512,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).Xg(value);
+                ((EstimateLine)component.UfP()[index]).SetRate(value);
             }
             catch (ComponentException ex)
             {
@@ -522,7 +522,7 @@ namespace rqo240H
 
         public string WD(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).b();
+            string value = ((EstimateLine)component.UfP()[index]).GetRatePercent();
             return value;
         }
 
@@ -530,7 +530,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).XZ(value);
+                ((EstimateLine)component.UfP()[index]).SetRatePercent(value);
             }
             catch (ComponentException ex)
             {
@@ -540,7 +540,7 @@ namespace rqo240H
 
         public string WF(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).M();
+            string value = ((EstimateLine)component.UfP()[index]).GetServiceDate();
             return value;
         }
 
@@ -548,7 +548,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).D(value);
+                ((EstimateLine)component.UfP()[index]).SetServiceDate(value);
             }
             catch (ComponentException ex)
             {
@@ -998,7 +998,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.Ht(code, message);
+                listener.OnLog(code, message);
             }
         }
 
@@ -1006,7 +1006,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.Lq(data, first, second, third, flags);
+                listener.OnServerCertificate(data, first, second, third, flags);
             }
         }
 
@@ -1014,7 +1014,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.UvI(message);
+                listener.OnStatus(message);
             }
         }
 
@@ -1022,7 +1022,7 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.UvY(message);
+                listener.OnRequestText(message);
             }
         }
 
@@ -1030,20 +1030,20 @@ namespace rqo240H
         {
             if (listener != null)
             {
-                listener.Hv(level, message);
+                listener.OnWarning(level, message);
             }
         }
     }
 
-    internal class lPl : lPj, ComponentWrapper
+    internal class EstimateWrapper : EstimateWrapperBase, ComponentWrapper
     {
-        public lPl() : base()
+        public EstimateWrapper() : base()
         {
         }
 
-        public lPl(OperationContext request)
+        public EstimateWrapper(OperationContext request)
         {
-            lSy.cU(request, this);
+            OperationBase.ApplyConnectionSettings(request, this);
         }
     }
 }

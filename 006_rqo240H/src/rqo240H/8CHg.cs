@@ -13,35 +13,35 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lqZ client = new lqZ(request);
+            BillPaymentWrapper client = new BillPaymentWrapper(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
 
-        private void Retrieve(OperationContext request, lqZ client)
+        private void Retrieve(OperationContext request, BillPaymentWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
-            r(request, "BillPaymentCheckQuery", null);
+            LogRequest(request, "BillPaymentCheckQuery", null);
             try
             {
                 Q(request, client, id);
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "BillPaymentCheckQuery", null);
+            LogResponse(request, "BillPaymentCheckQuery", null);
             A(request, client, "Get BillPayment Success.");
         }
     }
@@ -56,36 +56,36 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lqZ client = new lqZ(request);
-            client.pn(1);
+            BillPaymentWrapper client = new BillPaymentWrapper(request);
+            client.SetPaymentMethod(1);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
 
-        private void Retrieve(OperationContext request, lqZ client)
+        private void Retrieve(OperationContext request, BillPaymentWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "BillPayment");
             }
 
-            r(request, "BillPaymentCreditCardQuery", null);
+            LogRequest(request, "BillPaymentCreditCardQuery", null);
             try
             {
                 Q(request, client, id);
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "BillPaymentCreditCardQuery", null);
+            LogResponse(request, "BillPaymentCreditCardQuery", null);
             A(request, client, "Get BillPayment Success.");
         }
     }

@@ -11,7 +11,7 @@ namespace rqo240H
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
 		public void Run(OperationContext com)
 		{
-			lSh account = new lSh(com);
+			AccountWrapper account = new AccountWrapper(com);
 
 			// Call the Insert stuff
 			try
@@ -20,7 +20,7 @@ namespace rqo240H
 			}
 			catch (Exception e)
 			{
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -36,12 +36,12 @@ namespace rqo240H
 
 
 
-		private void AddAccount(OperationContext com, lSh account)
+		private void AddAccount(OperationContext com, AccountWrapper account)
 		{
 			if (TextHelper.IsEmpty(com.GetInput("name")))
 			{
 				//#region Mandatory Fields
-				throw CodedErrors.F("500", "Account name is missing.");
+				throw CodedErrors.Create("500", "Account name is missing.");
 			}
 			l(com, account);
 
@@ -49,7 +49,7 @@ namespace rqo240H
 			{
 				account.Sd(1);
 			}
-			r(com, "AccountAdd", null);
+			LogRequest(com, "AccountAdd", null);
 
 			//#region Submit unless WriteToFile was specified
 			if (TextHelper.IsEmpty(com.GetInput("writetofile")))
@@ -60,14 +60,14 @@ namespace rqo240H
 				}
 				catch (Exception e)
 				{
-					throw new iG(e);
+					throw new OperationFailedException(e);
 				}
 				finally
 				{
 					// The request is logged whether or not the submit succeeded.
-					r(com, null, account.Hq());
+					LogRequest(com, null, account.Hq());
 				}
-				b(com, "AccountAdd", null);
+				LogResponse(com, "AccountAdd", null);
 				// Batch mode returns the AccountAddRq fragment for later combining, so no account
 				// columns are written.
 				if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
@@ -87,14 +87,14 @@ namespace rqo240H
 			{
 				// With writetofile set, nothing is sent and the full request text goes to cc.
 				account.Sk("FullRequest=True");
-				cc(com, account.Hq());
+				WriteRequestToFile(com, account.Hq());
 			}
 			//#endregion
 		}
 		/// <summary>
 		/// 0 marks this executor as an add.
 		/// </summary>
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int resultCode =  0;
 			return resultCode;
 		}

@@ -77,7 +77,7 @@ namespace rqo240H {
     }
 
     private bool columnForm;
-    private lVj columns;
+    private LookupTable columns;
 
     /// <summary>Marks the bag as a row given by a column map and a value list.</summary>
     public void SetColumnForm(bool value) {
@@ -85,12 +85,12 @@ namespace rqo240H {
     }
 
     /// <summary>The column map: name to index in the value list.</summary>
-    public void SetColumnMap(lVj map) {
+    public void SetColumnMap(LookupTable map) {
       columns = map;
     }
 
     /// <summary>Sets each column of the map to its value in the list.</summary>
-    public void SetColumnValues(lTF list) {
+    public void SetColumnValues(ObjectList list) {
       foreach (System.Collections.DictionaryEntry entry in columns) {
         int index = (int)entry.Value;
         Set((string)entry.Key, index < list.Count ? (string)list[index] : null);

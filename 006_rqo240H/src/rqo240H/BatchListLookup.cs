@@ -6,7 +6,7 @@ namespace rqo240H
         /// This type runs the lookups for list records by ID or full name in batches and gathers
         /// the returned records by key.
         /// </summary>
-        internal class BatchListLookup : lSy, Operation, GP
+        internal class BatchListLookup : OperationBase, Operation, GP
         {
 			private String lookupQueryContainer = "";
 			private String lookupPkeyName = "";
@@ -20,13 +20,13 @@ namespace rqo240H
 				// missing list record is expected for some keys.
 				workrequest.Sk("WarningCodes=500");
 				
-				gJh xParamMap = qB.xn(handlemap);
-				lVj colmap = (lVj) qB.eO(xParamMap , "lookupcolumns");
+				SharedParameters xParamMap = qB.GetSharedParameters(handlemap);
+				LookupTable colmap = (LookupTable) qB.GetParameter(xParamMap , "lookupcolumns");
 				
 				// The XML and qbxml processing-instruction header is built once and put in front
 				// of every packet that is enqueued.
-				lVn sbuilder = new lVn("<?xml version=\"1.0\" ?>\r\n" + "<?qbxml version=\"");
-				sbuilder.cP(workrequest.y()).cP("\"?>\r\n");				
+				TextAppender sbuilder = new TextAppender("<?xml version=\"1.0\" ?>\r\n" + "<?qbxml version=\"");
+				sbuilder.Append(workrequest.y()).Append("\"?>\r\n");				
 				XmlPathBuilder _obj = createSBXmlRqDecoration();
 
 				// query for each
@@ -47,7 +47,7 @@ namespace rqo240H
 			        // Each lookup column value has the form "container;kind", and kind "id"
 			        // selects ListID. For example, "Vendor;id" for key K adds
 			        // /QBXML/QBXMLMsgsRq/VendorQueryRq/ListID[0] = K.
-			        string[] _objarr = TextHelper.Split((String) colmap.D(pkey), ";");
+			        string[] _objarr = TextHelper.Split((String) colmap.Get(pkey), ";");
 			        // The index inlimit numbers the query elements within the current packet, from
 			        // 0 up to batchsize - 1.
 			        _obj.Set("/QBXML/QBXMLMsgsRq/" + _objarr[0] + "QueryRq/" + (TextHelper.EqualsIgnoreCase("id", _objarr[1]) ? "ListID" : "FullName") + "[" + inlimit + "]", pkey);
@@ -72,8 +72,8 @@ namespace rqo240H
 		        }
 				// The lookupcolumns entry is set to null so the columns are not queried again. The
 				// lookup results in m are then published under lookupresponse.
-				qB.x(xParamMap, "lookupcolumns", null);
-				qB.x(xParamMap, "lookupresponse", m);
+				qB.SetParameter(xParamMap, "lookupcolumns", null);
+				qB.SetParameter(xParamMap, "lookupresponse", lookupResponses);
 			}
 
 			private XmlPathBuilder createSBXmlRqDecoration()
@@ -91,13 +91,13 @@ namespace rqo240H
 		        Bo wSvcClient = new Bo(gEnv);
 		        wSvcClient.r(this);
         		
-		        lVj outParamMego = new lVj();
+		        LookupTable outParamMego = new LookupTable();
 		        // This maps each returned record to the "response" output. {0} is replaced with
 		        // the current container, for example /QBXML/QBXMLMsgsRs/VendorQueryRs/VendorRet.
-		        outParamMego.y(TextHelper.Format("/QBXML/QBXMLMsgsRs/{0}QueryRs/{0}Ret", lookupQueryContainer), "response");
+		        outParamMego.Put(TextHelper.Format("/QBXML/QBXMLMsgsRs/{0}QueryRs/{0}Ret", lookupQueryContainer), "response");
 		        wSvcClient.x(outParamMego);
 		        
-		        wSvcClient.T(this.T(gEnv, sb_xml, gWorkRequest), "/QBXML");	
+		        wSvcClient.T(this.SendRaw(gEnv, sb_xml, gWorkRequest), "/QBXML");	
 	        }
 
 			public void Uc(OperationContext handlemap)
@@ -111,14 +111,14 @@ namespace rqo240H
 					// The key is the text between the opening and closing key tags. The +2 skips
 					// the "<" and ">" characters, so for ListID the start is IndexOf("<ListID>") +
 					// 8. If a response lacks the tag, the offsets are invalid.
-					string pkey = lVc.i(_val, _val.IndexOf("<" + lookupPkeyName + ">") + lookupPkeyName.Length + 2, _val.IndexOf("</" + lookupPkeyName + ">"));					
+					string pkey = StringParts.Between(_val, _val.IndexOf("<" + lookupPkeyName + ">") + lookupPkeyName.Length + 2, _val.IndexOf("</" + lookupPkeyName + ">"));					
 					// Results are keyed by the extracted ListID or FullName, so a duplicate key
 					// keeps whichever record y stores last.
-					m.y(pkey, _val);
+					lookupResponses.Put(pkey, _val);
 				}
 			}
 
-			public void US(Wii<AttributeBag> resp)
+			public void US(WalkableList<AttributeBag> resp)
 			{
 				//It is appropriate to access the worker's actual destination http response here.
 			}
@@ -138,11 +138,11 @@ namespace rqo240H
         internal class lqS : uZ
         {
 			private OperationContext handlemap = null;
-			private Tul attributes = null;
+			private PathXmlReader attributes = null;
 			private String currentPath = "";
 			private bool includeInfoMessages = false;
 
-			public lqS(OperationContext handlemap, Tul attributes)
+			public lqS(OperationContext handlemap, PathXmlReader attributes)
 			{
 				this.handlemap = handlemap;
 				this.attributes = attributes;
@@ -173,7 +173,7 @@ namespace rqo240H
 			{
 				// On each element end, the last path segment is removed. This keeps currentPath
 				// matched to the nesting of elements.
-				currentPath = lVc.i(currentPath, 0, currentPath.LastIndexOf('/'));
+				currentPath = StringParts.Between(currentPath, 0, currentPath.LastIndexOf('/'));
 			}
 
 			public void RR(String value) {}
@@ -199,15 +199,15 @@ namespace rqo240H
 					String requestId = null;
 					String statusMessage = null;
 					String statusCode = null;
-					for (int attrpos = 0; attrpos < attributes.G(); attrpos++) {
-						if (attributes.i(attrpos).Equals("statusSeverity")) {
-							severity = attributes.x(attrpos);
-						} else if (attributes.i(attrpos).Equals("requestID")) {
-							requestId = attributes.x(attrpos);
-						} else if (attributes.i(attrpos).Equals("statusMessage")) {
-							statusMessage = attributes.x(attrpos);
-						} else if (attributes.i(attrpos).Equals("statusCode")) {
-							statusCode = attributes.x(attrpos);
+					for (int attrpos = 0; attrpos < attributes.AttributeCount(); attrpos++) {
+						if (attributes.AttributeName(attrpos).Equals("statusSeverity")) {
+							severity = attributes.AttributeValue(attrpos);
+						} else if (attributes.AttributeName(attrpos).Equals("requestID")) {
+							requestId = attributes.AttributeValue(attrpos);
+						} else if (attributes.AttributeName(attrpos).Equals("statusMessage")) {
+							statusMessage = attributes.AttributeValue(attrpos);
+						} else if (attributes.AttributeName(attrpos).Equals("statusCode")) {
+							statusCode = attributes.AttributeValue(attrpos);
 						}
 					}
 					// No row is written when severity fails TextHelper.IsEmpty's test, or when severity is Info

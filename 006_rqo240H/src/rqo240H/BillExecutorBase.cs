@@ -3,30 +3,30 @@ namespace rqo240H {
 	/// The base of the Bill operations (add, get, update, delete): F copies the inputs to the bill (vendor, AP account,
 	/// date, due date, reference number, memo, terms, the item lines itemname#/itemid#/itemdescription#/itemquantity#/
 	/// itemcost#/itemamount# and the expense lines expenseaccount#/expenseaccountid#/expenseamount#/expensememo#; only
-	/// inputs that are given; each line added, or changed or removed by item_behavior#/expensebehavior# as lSy.LineAt
+	/// inputs that are given; each line added, or changed or removed by item_behavior#/expensebehavior# as OperationBase.LineAt
 	/// reads them), O/A/w send the add/update/delete, G gets one by ID, K writes the custom fields of the response, y
-	/// writes the bill as a row (with its lines as lSy.Lines writes them).
+	/// writes the bill as a row (with its lines as OperationBase.Lines writes them).
 	/// </summary>
-	internal class BillExecutorBase : lSy {
+	internal class BillExecutorBase : OperationBase {
 
-		protected internal void F(OperationContext request, lqM bill) {
-			if (w(request.GetInput("vendorname"))) {
+		protected internal void F(OperationContext request, BillWrapper bill) {
+			if (IsGiven(request.GetInput("vendorname"))) {
 				bill.aQ(request.GetInput("vendorname"));
 			}
-			if (w(request.GetInput("vendorid"))) {
+			if (IsGiven(request.GetInput("vendorid"))) {
 				bill.aJ(request.GetInput("vendorid"));
 			}
-			if (w(request.GetInput("apaccountname"))) {
+			if (IsGiven(request.GetInput("apaccountname"))) {
 				bill.M(request.GetInput("apaccountname"));
 			}
-			if (w(request.GetInput("apaccountid"))) {
+			if (IsGiven(request.GetInput("apaccountid"))) {
 				bill.i(request.GetInput("apaccountid"));
 			}
-			if (w(request.GetInput("date"))) {
-				bill.ab(y(request.GetInput("date")));
+			if (IsGiven(request.GetInput("date"))) {
+				bill.ab(FormatDate(request.GetInput("date")));
 			}
-			if (w(request.GetInput("duedate"))) {
-				bill.e(y(request.GetInput("duedate")));
+			if (IsGiven(request.GetInput("duedate"))) {
+				bill.e(FormatDate(request.GetInput("duedate")));
 			}
 			if (request.GetInput("referencenumber") != null) {
 				bill.ae(request.GetInput("referencenumber"));
@@ -34,7 +34,7 @@ namespace rqo240H {
 			if (request.GetInput("memo") != null) {
 				bill.aM(request.GetInput("memo"));
 			}
-			if (w(request.GetInput("terms"))) {
+			if (IsGiven(request.GetInput("terms"))) {
 				bill.ah(request.GetInput("terms"));
 			}
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
@@ -42,22 +42,22 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					bill.go(line, request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
+				if (IsGiven(request.GetInputAt("itemid", n))) {
 					bill.gr(line, request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					bill.ge(line, request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					bill.gN(line, request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemcost", n))) {
+				if (IsGiven(request.GetInputAt("itemcost", n))) {
 					bill.gT(line, request.GetInputAt("itemcost", n));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
 					bill.gg(line, request.GetInputAt("itemamount", n));
 				}
 			}
@@ -66,50 +66,50 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("expenseaccount", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccount", n))) {
 					bill.J(line, request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.GetInputAt("expenseaccountid", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccountid", n))) {
 					bill.i(line, request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.GetInputAt("expenseamount", n))) {
+				if (IsGiven(request.GetInputAt("expenseamount", n))) {
 					bill.T(line, request.GetInputAt("expenseamount", n));
 				}
-				if (w(request.GetInputAt("expensememo", n))) {
+				if (IsGiven(request.GetInputAt("expensememo", n))) {
 					bill.V(line, request.GetInputAt("expensememo", n));
 				}
 			}
 		}
 
-		protected internal void O(OperationContext request, lqM bill) {
+		protected internal void O(OperationContext request, BillWrapper bill) {
 			bill.Dc();
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void A(OperationContext request, lqM bill) {
+		protected internal void A(OperationContext request, BillWrapper bill) {
 			bill.Dn();
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void w(OperationContext request, lqM bill) {
+		protected internal void w(OperationContext request, BillWrapper bill) {
 			bill.DQ();
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void G(OperationContext request, lqM bill, string id) {
+		protected internal void G(OperationContext request, BillWrapper bill, string id) {
 			bill.ap(id);
-			lay.Ij(bill, request, null);
+			ExchangeSteps.AfterExchange(bill, request, null);
 		}
 
-		protected internal void K(OperationContext request, lqM bill) {
-			F(request, bill.HX());
+		protected internal void K(OperationContext request, BillWrapper bill) {
+			WriteCustomFields(request, bill.HX());
 		}
 
 		/// <summary>
 		/// Writes the bill as one row, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#,
 		/// expenseamount#, expensememo#; a bill QuickBooks answered with no match (no ID) writes no row.
 		/// </summary>
-		protected internal void y(OperationContext request, lqM bill) {
+		protected internal void y(OperationContext request, BillWrapper bill) {
 			if (TextHelper.IsEmpty(bill.Dy())) return;
 			request.SetValue("id", bill.Dy());
 			request.SetValue("referencenumber", bill.DH());

@@ -2,7 +2,7 @@ using System;
 
 
 namespace rqo240H {
-	internal class lSF : lSy {
+	internal class lSF : OperationBase {
 		protected internal virtual string F() {
 
 			return "" +
@@ -17,7 +17,7 @@ namespace rqo240H {
 			"<input name='appliedtoamount#'                desc='The payment amount to be applied.' />" +
 
 			(
-				Hg() == 1
+				EditMode() == 1
 				? "<input name=appliedto_behavior#  desc='The behavior for the appliedto. This is required for updating appliedto. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>"
 				: ""
 			) +
@@ -41,7 +41,7 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void h(OperationContext domQuery, lqZ icRequest) {
+		protected internal void h(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			string[] existingRefIds = null;
 			int lineCount = domQuery.InputCount("appliedtorefid");
@@ -53,19 +53,19 @@ namespace rqo240H {
 			// In update mode (Hg() == 1), the ref ids already on the request are copied first, so
 			// absent lines can be pruned later. In add mode
 			// (Hg() == 0), the existing lines are cleared, so only the given lines are sent.
-			if (Hg() == 1) {
+			if (EditMode() == 1) {
 
 				// The snapshot is taken before any line is added or removed. It is used to prune
 				// absent lines later.
-				existingRefIds = new string[icRequest.s()];
+				existingRefIds = new string[icRequest.AppliedToTxnCount()];
 				i = 0;
-				while (i < icRequest.s()) {
-					existingRefIds[i] = icRequest.J(i);
+				while (i < icRequest.AppliedToTxnCount()) {
+					existingRefIds[i] = icRequest.GetAppliedToTxnId(i);
 					i++;
 				}
 			}
-			else if (Hg() == 0) {
-				icRequest.i();
+			else if (EditMode() == 0) {
+				icRequest.ClearAppliedToTxns();
 			}
 
 			updatedRefIds = "";
@@ -84,19 +84,19 @@ namespace rqo240H {
 				// it with the position of the matching existing line.
 				lineIndex = i;
 
-				if (Hg() == 1) {
+				if (EditMode() == 1) {
 
 					// In update mode every line must name its behavior. An empty value stops the
 					// whole request with a 500 error.
 					if (TextHelper.IsEmpty(behavior)) {
 					
-						throw CodedErrors.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
+						throw CodedErrors.Create("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
 					}
 
 
 					if (behavior.ToUpper().Equals("ADD")) {
-						icRequest.u();
-						lineIndex = icRequest.s() - 1;
+						icRequest.AddAppliedToTxn();
+						lineIndex = icRequest.AppliedToTxnCount() - 1;
 					}
 					else
 					{
@@ -105,8 +105,8 @@ namespace rqo240H {
 						// lines to keep.
 						updatedRefIds = updatedRefIds + refId + ",";
 						existingIndex = 0;
-						while (existingIndex < icRequest.s()) {
-							if (string.Equals(refId, icRequest.J(existingIndex))) {
+						while (existingIndex < icRequest.AppliedToTxnCount()) {
+							if (string.Equals(refId, icRequest.GetAppliedToTxnId(existingIndex))) {
 								lineIndex = existingIndex;
 								break;
 							}
@@ -114,65 +114,65 @@ namespace rqo240H {
 						}
 						// The loop ran to the end without a match, so the ref id is not on the
 						// existing payment. Updating or deleting it is refused.
-						if (existingIndex == icRequest.s()) {
+						if (existingIndex == icRequest.AppliedToTxnCount()) {
 
-							throw CodedErrors.F("500", "The appliedto item of refid {0} can not be found.", refId);
+							throw CodedErrors.Create("500", "The appliedto item of refid {0} can not be found.", refId);
 						}
 					}
 					if (behavior.ToUpper().Equals("DELETE")) {
-						icRequest.C(lineIndex);
+						icRequest.RemoveAppliedToTxn(lineIndex);
 						// A deleted line takes no field values, so the rest of the loop body is
 						// skipped.
 						continue;
 					}
 				}
-				else if (Hg() == 0) {
+				else if (EditMode() == 0) {
 					//add request
-					icRequest.u();
+					icRequest.AddAppliedToTxn();
 				}
 
 
 				///*** Apply To Ref ID
-				if (w(refId))  {
-					icRequest.J(lineIndex, refId);
+				if (IsGiven(refId))  {
+					icRequest.SetAppliedToTxnId(lineIndex, refId);
 				}
 
 
 				///*** Apply To Credit Amount
-				if (w(creditAmount))  {
+				if (IsGiven(creditAmount))  {
 					// Amounts pass through cT with 2, keeping the two decimal places used for
 					// currency, for example 10.5 becomes 10.50. The same applies to discount and
 					// amount below.
-					icRequest.p(lineIndex, cT(creditAmount, 2));
+					icRequest.SetAppliedToTxnCreditMemoAppliedAmount(lineIndex, TrimDecimals(creditAmount, 2));
 				}
 
 				///*** Apply To Credit Memo ID
-				if (w(creditMemoId))  {
-					icRequest.y(lineIndex, creditMemoId);
+				if (IsGiven(creditMemoId))  {
+					icRequest.SetAppliedToTxnCreditMemoId(lineIndex, creditMemoId);
 				}
 
 				///*** Apply To Discount Account ID
-				if (w(discountAccountId))  {
-					icRequest.x(lineIndex, discountAccountId);
+				if (IsGiven(discountAccountId))  {
+					icRequest.SetAppliedToTxnDiscountAccountId(lineIndex, discountAccountId);
 				}
 
 				///*** Apply To Discount Account Name
-				if (w(discountAccountName))  {
-					icRequest.l(lineIndex, discountAccountName);
+				if (IsGiven(discountAccountName))  {
+					icRequest.SetAppliedToTxnDiscountAccountName(lineIndex, discountAccountName);
 				}
 
 				///*** Apply To Discount Amount
-				if (w(discountAmount))  {
-					icRequest.r(lineIndex, cT(discountAmount, 2));
+				if (IsGiven(discountAmount))  {
+					icRequest.SetAppliedToTxnDiscountAmount(lineIndex, TrimDecimals(discountAmount, 2));
 				}
 
 				///*** Apply To Amount
-				if (w(amount))  {
-					icRequest.Q(lineIndex, cT(amount, 2));
+				if (IsGiven(amount))  {
+					icRequest.SetAppliedToTxnPaymentAmount(lineIndex, TrimDecimals(amount, 2));
 				}
 			}
 
-			if (Hg() == 1) {
+			if (EditMode() == 1) {
 				// Pruning happens only in update mode and only when "deleteabsentlines" names a
 				// check or credit card applied-to list. Existing lines whose ref id was not listed
 				// are then removed.
@@ -183,11 +183,11 @@ namespace rqo240H {
 						for (i = 0; i < existingRefIds.Length; i++) {
 							existingRefId = existingRefIds[i];
 							if ((updatedRefIds.IndexOf(existingRefId) == -1)) {
-								for (lineIndex = 0; lineIndex < icRequest.s(); lineIndex++) {
+								for (lineIndex = 0; lineIndex < icRequest.AppliedToTxnCount(); lineIndex++) {
 									// The request is searched again instead of using the snapshot
 									// index, because earlier deletions may have moved lines.
-									if (existingRefId.Equals(icRequest.J(lineIndex))) {
-										icRequest.C(lineIndex);
+									if (existingRefId.Equals(icRequest.GetAppliedToTxnId(lineIndex))) {
+										icRequest.RemoveAppliedToTxn(lineIndex);
 										break;
 									}
 								}
@@ -200,66 +200,66 @@ namespace rqo240H {
 
 
 
-		protected internal void s(OperationContext domQuery, lqZ icRequest, string paymentMethod) {
+		protected internal void s(OperationContext domQuery, BillPaymentWrapper icRequest, string paymentMethod) {
 
 			string accountsPayableId = domQuery.GetInput("accountspayableid");
 			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
 			///*** Accounts Payable ID
-			if (w(accountsPayableId))  {
-				icRequest.T(accountsPayableId);
+			if (IsGiven(accountsPayableId))  {
+				icRequest.SetApAccountId(accountsPayableId);
 			}
 			///*** Accounts Payable
 			accountsPayable = domQuery.GetInput("accountspayable");
-			if (w(accountsPayable))  {
-				icRequest.p(accountsPayable);
+			if (IsGiven(accountsPayable))  {
+				icRequest.SetApAccountName(accountsPayable);
 			}
 
 			///*** Bank Account ID
 			bankAccountId = domQuery.GetInput("bankaccountid");
-			if (w(bankAccountId))  {
-				icRequest.pp(bankAccountId);
+			if (IsGiven(bankAccountId))  {
+				icRequest.SetBankAccountId(bankAccountId);
 			}
 			///*** Bank Account Name
 			bankAccountName = domQuery.GetInput("bankaccountname");
-			if (w(bankAccountName))  {
-				icRequest.pC(bankAccountName);
+			if (IsGiven(bankAccountName))  {
+				icRequest.SetBankAccountName(bankAccountName);
 			}
 			///*** Credit Card ID
 			creditCardId = domQuery.GetInput("creditcardid");
-			if (w(creditCardId))  {
-				icRequest.pA(creditCardId);
+			if (IsGiven(creditCardId))  {
+				icRequest.SetCreditCardAccountId(creditCardId);
 			}
 			///*** Credit Card Name
 			creditCardName = domQuery.GetInput("creditcardname");
-			if (w(creditCardName))  {
-				icRequest.pm(creditCardName);
+			if (IsGiven(creditCardName))  {
+				icRequest.SetCreditCardAccountName(creditCardName);
 			}
 			///*** Memo
 			memo = domQuery.GetInput("memo");
-			if (w(memo))  {
-				icRequest.pq(memo);
+			if (IsGiven(memo))  {
+				icRequest.SetMemo(memo);
 			}
 			///*** Payee ID
 			payeeId = domQuery.GetInput("payeeid");
-			if (w(payeeId))  {
-				icRequest.ph(payeeId);
+			if (IsGiven(payeeId))  {
+				icRequest.SetPayeeId(payeeId);
 			}
 			///*** Payee Name
 			payeeName = domQuery.GetInput("payeename");
-			if (w(payeeName))  {
-				icRequest.pO(payeeName);
+			if (IsGiven(payeeName))  {
+				icRequest.SetPayeeName(payeeName);
 			}
 			///*** Payment Method ID
 
 
-			if (w(paymentMethod))  {
+			if (IsGiven(paymentMethod))  {
 				// Payment method codes: 0 is check and 1 is credit card. Any other text leaves the
 				// method unset.
 				if (paymentMethod.ToLower().Equals("check"))  {
-					icRequest.pn(0);
+					icRequest.SetPaymentMethod(0);
 				}
 				else if (paymentMethod.ToLower().Equals("creditcard"))  {
-					icRequest.pn(1);
+					icRequest.SetPaymentMethod(1);
 				}
 			}
 			///*** To Be Printed
@@ -267,27 +267,27 @@ namespace rqo240H {
 			isToBePrinted = domQuery.GetInput("istobeprinted");
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
-			if (icRequest.z() == 0 && TextHelper.ToBoolean(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
-				throw CodedErrors.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
+			if (icRequest.GetPaymentMethod() == 0 && TextHelper.ToBoolean(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
+				throw CodedErrors.Create("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
 			}
 
 			// A reference number takes precedence. The to-be-printed flag is sent only when no
 			// reference number is given.
 			if (!TextHelper.IsEmpty(referenceNumber)) {
-				icRequest.pk(referenceNumber);
+				icRequest.SetRefNumber(referenceNumber);
 			}
 			else {
-				icRequest.pD(TextHelper.ToBoolean(isToBePrinted, false));
+				icRequest.SetIsToBePrinted(TextHelper.ToBoolean(isToBePrinted, false));
 			}
 
 			///*** Date
 			date = domQuery.GetInput("date");
-			if (w(date))  {
-				icRequest.pE(lSy.y(date));
+			if (IsGiven(date))  {
+				icRequest.SetTxnDate(OperationBase.FormatDate(date));
 			}
 			///*** Exchange Rate
 			exchangeRate = domQuery.GetInput("exchangerate");
-			if (w(exchangeRate))  {
+			if (IsGiven(exchangeRate))  {
 				icRequest.Sk("ExchangeRate=" + exchangeRate);
 			}
 			// The applied-to lines are built last, after all header fields are on the request.
@@ -300,13 +300,13 @@ namespace rqo240H {
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
 		/// <param name="attr"></param>
-		protected internal void A(OperationContext domQuery, lqZ icRequest, string attr) {
+		protected internal void A(OperationContext domQuery, BillPaymentWrapper icRequest, string attr) {
 
-			D(domQuery, icRequest, attr, new lTq<string>());
+			D(domQuery, icRequest, attr, new SimpleList<string>());
 
 		}
 
-		protected internal void D(OperationContext domQuery, lqZ icRequest, string attr, lTq<string> outputFields) {
+		protected internal void D(OperationContext domQuery, BillPaymentWrapper icRequest, string attr, SimpleList<string> outputFields) {
 			this.F(domQuery, icRequest, attr, "", outputFields);
 		}
 
@@ -322,9 +322,9 @@ namespace rqo240H {
 		/// <param name="attr"></param>
 		/// <param name="rowsNext"></param>
 		/// <param name="outputFields"></param>
-		protected internal void F(OperationContext domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
+		protected internal void F(OperationContext domQuery, BillPaymentWrapper icRequest, string attr, string rowsNext, SimpleList<string> outputFields) {
 			// The raw response is recorded before any rows are written.
-			b(domQuery, null, icRequest.HX());
+			LogResponse(domQuery, null, icRequest.HX());
 
 			djn = true;
 
@@ -350,18 +350,18 @@ namespace rqo240H {
 
 
 
-		private void WritePaymentFields(OperationContext domQuery, lqZ icRequest, lTq<string> outputFields) {
+		private void WritePaymentFields(OperationContext domQuery, BillPaymentWrapper icRequest, SimpleList<string> outputFields) {
 
-			int fieldCount = outputFields.i();
+			int fieldCount = outputFields.Size();
 
 			// An empty outputFields list means every field is written. A non-empty list limits the
 			// output to the fields it names.
 			if (fieldCount == 0 || outputFields.Contains("TxnID") ) {
-				domQuery.SetValue("id", icRequest.gL());
+				domQuery.SetValue("id", icRequest.GetTxnId());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("RefNumber") ) {
-				domQuery.SetValue("referencenumber", icRequest.gg());
+				domQuery.SetValue("referencenumber", icRequest.GetRefNumber());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("TxnNumber") ) {
@@ -370,55 +370,55 @@ namespace rqo240H {
 
 
 			if (fieldCount == 0 || outputFields.Contains("BillAddress") ) {
-				Q(domQuery, "", icRequest.N());
+				WriteAddress(domQuery, "", icRequest.GetAddress());
 			}
 
 			// When all fields are requested, amount is written even if it is empty. When it is
 			// named explicitly, it is written only if it has a value. ExchangeRate and
 			// AmountInHomeCurrency follow the same rule.
-			if (fieldCount == 0 || (outputFields.Contains("Amount") && !TextHelper.IsEmpty(icRequest.x()))) {
-				domQuery.SetValue("amount", icRequest.x());
+			if (fieldCount == 0 || (outputFields.Contains("Amount") && !TextHelper.IsEmpty(icRequest.GetAmount()))) {
+				domQuery.SetValue("amount", icRequest.GetAmount());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("Memo") ) {
-				domQuery.SetValue("memo", icRequest.w());
+				domQuery.SetValue("memo", icRequest.GetMemo());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("APAccountRef") ) {
-				domQuery.SetValue("accountspayableid", icRequest.K());
-				domQuery.SetValue("accountspayable", icRequest.V());
+				domQuery.SetValue("accountspayableid", icRequest.GetApAccountId());
+				domQuery.SetValue("accountspayable", icRequest.GetApAccountName());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("BankAccountRef") ) {
-				domQuery.SetValue("bankaccountid", icRequest.h());
-				domQuery.SetValue("bankaccountname", icRequest.F());
+				domQuery.SetValue("bankaccountid", icRequest.GetBankAccountId());
+				domQuery.SetValue("bankaccountname", icRequest.GetBankAccountName());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("CreditCardAccountRef") ) {
-				domQuery.SetValue("creditcardid", icRequest.b());
-				domQuery.SetValue("creditcardname", icRequest.T());
+				domQuery.SetValue("creditcardid", icRequest.GetCreditCardAccountId());
+				domQuery.SetValue("creditcardname", icRequest.GetCreditCardAccountName());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("PayeeEntityRef") ) {
-				domQuery.SetValue("payeeid", icRequest.y());
-				domQuery.SetValue("payeename", icRequest.C());
+				domQuery.SetValue("payeeid", icRequest.GetPayeeId());
+				domQuery.SetValue("payeename", icRequest.GetPayeeName());
 			}
 
 			// These two are written whatever outputFields holds.
-			domQuery.SetValue("istobeprinted", icRequest.D() ? "true" : "false");
+			domQuery.SetValue("istobeprinted", icRequest.IsToBePrinted() ? "true" : "false");
 
 
-			if (icRequest.z() == 0) {
+			if (icRequest.GetPaymentMethod() == 0) {
 				// Check
 				domQuery.SetValue("paymentmethod", "Check");
 			}
-			else if (icRequest.z() == 1) {
+			else if (icRequest.GetPaymentMethod() == 1) {
 				// CC
 				domQuery.SetValue("paymentmethod", "CreditCard");
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !TextHelper.IsEmpty(icRequest.gN())) {
-				domQuery.SetValue("date", icRequest.gN());
+			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !TextHelper.IsEmpty(icRequest.GetTxnDate())) {
+				domQuery.SetValue("date", icRequest.GetTxnDate());
 			}
 
 			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !TextHelper.IsEmpty(icRequest.Sk("TimeCreated"))) {
@@ -439,19 +439,19 @@ namespace rqo240H {
 		
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
-			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.ToBoolean(domQuery.GetInput("IncludeLineItems"), false) && icRequest.s() > 0) {
-				domQuery.SetValue("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
+			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.ToBoolean(domQuery.GetInput("IncludeLineItems"), false) && icRequest.AppliedToTxnCount() > 0) {
+				domQuery.SetValue("AppliedToAggregate", ExtractElements(icRequest.HX(), "AppliedToTxnRet"));
 			}
 
-			F(domQuery, icRequest.HX());
+			WriteCustomFields(domQuery, icRequest.HX());
 		}
 
-		private void WriteAppliedToLines(OperationContext domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
+		private void WriteAppliedToLines(OperationContext domQuery, BillPaymentWrapper icRequest, bool eachLine, string attr, SimpleList<string> outputFields) {
 			// Starts at -1, so the first increment in combined mode gives row 0. In per-line mode
 			// the row stays 0, and each line is flushed with SY before the next one.
 			int row = -1;
 
-			for (int i = 0; i < icRequest.s(); i++) {
+			for (int i = 0; i < icRequest.AppliedToTxnCount(); i++) {
 				if (eachLine) {
 					row = 0; // output current
 				}
@@ -459,35 +459,35 @@ namespace rqo240H {
 					row++;
 				}
 
-				if (!TextHelper.IsEmpty(icRequest.A(i))) {
-					domQuery.SetValueAt("appliedtoamount", icRequest.A(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnPaymentAmount(i))) {
+					domQuery.SetValueAt("appliedtoamount", icRequest.GetAppliedToTxnPaymentAmount(i), row);
 				}
 
-				if (!TextHelper.IsEmpty(icRequest.D(i))) {
-					domQuery.SetValueAt("appliedtobalanceremaining", icRequest.D(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnBalanceRemaining(i))) {
+					domQuery.SetValueAt("appliedtobalanceremaining", icRequest.GetAppliedToTxnBalanceRemaining(i), row);
 				}
 
-				if (!TextHelper.IsEmpty(icRequest.h(i))) {
-					domQuery.SetValueAt("appliedtocreditamount", icRequest.h(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnCreditMemoAppliedAmount(i))) {
+					domQuery.SetValueAt("appliedtocreditamount", icRequest.GetAppliedToTxnCreditMemoAppliedAmount(i), row);
 				}
 
 				// These values are written even when empty, so every row has the column.
-				domQuery.SetValueAt("appliedtocreditmemoid", icRequest.O(i), row);
-				domQuery.SetValueAt("appliedtodiscountaccountid", icRequest.r(i), row);
-				domQuery.SetValueAt("appliedtodiscountaccountname", icRequest.G(i), row);
+				domQuery.SetValueAt("appliedtocreditmemoid", icRequest.GetAppliedToTxnCreditMemoId(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountid", icRequest.GetAppliedToTxnDiscountAccountId(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountname", icRequest.GetAppliedToTxnDiscountAccountName(i), row);
 
-				if (!TextHelper.IsEmpty(icRequest.F(i))) {
-					domQuery.SetValueAt("appliedtodiscountamount", icRequest.F(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnDiscountAmount(i))) {
+					domQuery.SetValueAt("appliedtodiscountamount", icRequest.GetAppliedToTxnDiscountAmount(i), row);
 				}
 
-				domQuery.SetValueAt("appliedtorefid", icRequest.J(i), row);
-				domQuery.SetValueAt("appliedtoreferencenumber", icRequest.y(i), row);
+				domQuery.SetValueAt("appliedtorefid", icRequest.GetAppliedToTxnId(i), row);
+				domQuery.SetValueAt("appliedtoreferencenumber", icRequest.GetAppliedToTxnRefNumber(i), row);
 
-				if (!TextHelper.IsEmpty(icRequest.l(i))) {
-					domQuery.SetValueAt("appliedtotxndate", icRequest.l(i), row);
+				if (!TextHelper.IsEmpty(icRequest.GetAppliedToTxnDate(i))) {
+					domQuery.SetValueAt("appliedtotxndate", icRequest.GetAppliedToTxnDate(i), row);
 				}
 
-				domQuery.SetValueAt("appliedtotxntype", icRequest.pT(i), row);
+				domQuery.SetValueAt("appliedtotxntype", icRequest.GetAppliedToTxnType(i), row);
 
 				if (eachLine) {
 					// In per-line mode each row also carries the payment header, so the header is
@@ -504,7 +504,7 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void x(OperationContext domQuery, lqZ icRequest) {
+		protected internal void x(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			int fieldCount = domQuery.InputCount("customfield_name");
 			bool hasCustomFields = false;
@@ -514,7 +514,7 @@ namespace rqo240H {
 			// the custom field step needs.
 			icRequest.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 
-			string id = icRequest.gL();
+			string id = icRequest.GetTxnId();
 
 			// The payment is queried by id before any custom field is set, and again after them
 			// only when at least one named field was set.
@@ -529,7 +529,7 @@ namespace rqo240H {
 				if (!TextHelper.IsEmpty(name)) {
 					string value = domQuery.GetInputAt("customfield_value", i);
 					value = (value != null ? value : "");
-					icRequest.G(name, value);
+					icRequest.SetCustomField(name, value);
 					hasCustomFields = true;
 				}
 			}
@@ -540,25 +540,25 @@ namespace rqo240H {
 
 		}
 
-		protected internal void T(OperationContext domQuery, lqZ icRequest) {
-			icRequest.gj();
-			lay.Ij(icRequest, domQuery, null);
+		protected internal void T(OperationContext domQuery, BillPaymentWrapper icRequest) {
+			icRequest.Add();
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 		}
-		protected internal void Q(OperationContext domQuery, lqZ icRequest, string id) {
-			icRequest.pv(id);
-			lay.Ij(icRequest, domQuery, null);
+		protected internal void Q(OperationContext domQuery, BillPaymentWrapper icRequest, string id) {
+			icRequest.Get(id);
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 		}
-		protected internal void F(OperationContext domQuery, lqZ icRequest) {
-			icRequest.gx();
-			lay.Ij(icRequest, domQuery, null);
+		protected internal void F(OperationContext domQuery, BillPaymentWrapper icRequest) {
+			icRequest.Delete();
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 
 		}
 
-		protected internal void M(OperationContext domQuery, lqZ icRequest) {
-			icRequest.go();
-			lay.Ij(icRequest, domQuery, null);
+		protected internal void M(OperationContext domQuery, BillPaymentWrapper icRequest) {
+			icRequest.Update();
+			ExchangeSteps.AfterExchange(icRequest, domQuery, null);
 
 		}
 
@@ -566,7 +566,7 @@ namespace rqo240H {
 		/// <summary>
 		/// The output schema for bill payments. Fields ending in # repeat once per applied-to line.
 		/// </summary>
-		public static string i = lSy.w("", "BillPayment") +
+		public static string i = OperationBase.AddressOutputs("", "BillPayment") +
 								"<output name='amount'                          desc='The amount of the payment received from the Customer.' />" +
 								"<output name='accountspayableid'               desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
 								"<output name='accountspayable'                 desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
@@ -595,7 +595,7 @@ namespace rqo240H {
 								"<output name='date'                            desc='The date of the transaction.'/>" +
 								"<output name='timecreated'                     desc='The time the invoice was created.'/>" +
 								"<output name='timemodified'                    desc='The time the invoice was modified.'/>" +
-								lSy.djs;
+								OperationBase.CustomFieldOutputs;
 	}
 }
 
@@ -615,7 +615,7 @@ namespace rqo240H {
 		#region ~ GetResults - Generate ResultSet
 		public void Run(OperationContext domQuery) {
 
-			lqZ icRequest = new lqZ(domQuery);
+			BillPaymentWrapper icRequest = new BillPaymentWrapper(domQuery);
 
 			try {
 				//Build QBXML for Query
@@ -623,7 +623,7 @@ namespace rqo240H {
 
 
 			} catch (Exception e) {
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -635,7 +635,7 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCheckPayment(OperationContext domQuery, lqZ icRequest) {
+		private void AddCheckPayment(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			s(domQuery, icRequest, "check");
 
@@ -645,7 +645,7 @@ namespace rqo240H {
 			}
 
 	
-			r(domQuery, "BillPaymentCheckAdd", null);
+			LogRequest(domQuery, "BillPaymentCheckAdd", null);
 
 			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
@@ -653,20 +653,20 @@ namespace rqo240H {
 						T(domQuery, icRequest);
 
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					}
 				} finally {
-					r(domQuery, null, icRequest.Hq());
+					LogRequest(domQuery, null, icRequest.Hq());
 				}
 
-				b(domQuery, "BillPaymentCheckAdd", null);
+				LogResponse(domQuery, "BillPaymentCheckAdd", null);
 				// Custom fields are applied after the add has run, because they need the new
 				// transaction id returned by it.
 				x(domQuery, icRequest);
 
 				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
-					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+					batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
 					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
 					domQuery.EndRow();
 				}
@@ -678,7 +678,7 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
-				cc(domQuery, icRequest.Hq());
+				WriteRequestToFile(domQuery, icRequest.Hq());
 			}
 
 		}
@@ -687,7 +687,7 @@ namespace rqo240H {
 		/// Check and credit card payments are add-only, so h clears existing lines and never reads
 		/// appliedto_behavior.
 		/// </summary>
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int returnValue = 0;
 			return returnValue;
 		}
@@ -704,14 +704,14 @@ namespace rqo240H {
 		#region ~ GetResults - Generate ResultSet
 		public void Run(OperationContext domQuery) {
 
-			lqZ icRequest = new lqZ(domQuery);
+			BillPaymentWrapper icRequest = new BillPaymentWrapper(domQuery);
 
 			try {
 				//Build QBXML for Query
 				AddCreditCardPayment(domQuery, icRequest);
 
 			} catch (Exception e) {
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -723,7 +723,7 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCreditCardPayment(OperationContext domQuery, lqZ icRequest) {
+		private void AddCreditCardPayment(OperationContext domQuery, BillPaymentWrapper icRequest) {
 
 			s(domQuery, icRequest, "creditcard");
 
@@ -732,7 +732,7 @@ namespace rqo240H {
 			}
 
 	
-			r(domQuery, "BillPaymentCreditCardAdd", null);
+			LogRequest(domQuery, "BillPaymentCreditCardAdd", null);
 
 			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
@@ -740,19 +740,19 @@ namespace rqo240H {
 						T(domQuery, icRequest);
 
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					}
 				} finally {
-					r(domQuery, null, icRequest.Hq());
+					LogRequest(domQuery, null, icRequest.Hq());
 				}
 
-				b(domQuery, "BillPaymentCreditCardAdd", null);
+				LogResponse(domQuery, "BillPaymentCreditCardAdd", null);
 				x(domQuery, icRequest);
 
 				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					// Same cut as the check request, starting at the credit card add tag.
-					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+					batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
 					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
 					domQuery.EndRow();
 				}
@@ -764,11 +764,11 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
-				cc(domQuery, icRequest.Hq());
+				WriteRequestToFile(domQuery, icRequest.Hq());
 			}
 
 		}
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int returnValue = 0;
 			return returnValue;
 		}

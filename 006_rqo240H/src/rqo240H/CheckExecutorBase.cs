@@ -4,27 +4,27 @@ namespace rqo240H {
 	/// account, date, reference number, memo, address, to-be-printed, the item lines itemname#/itemid#/
 	/// itemdescription#/itemquantity#/itemcost#/itemamount# and the expense lines expenseaccount#/expenseaccountid#/
 	/// expenseamount#/expensememo#; only inputs that are given; each line added, or changed or removed by
-	/// item_behavior#/expensebehavior# as lSy.LineAt reads them), V/u/i send the add/update/delete, D gets one by ID,
-	/// x writes the custom fields of the response, K/b write the check as a row (with its lines as lSy.Lines writes
+	/// item_behavior#/expensebehavior# as OperationBase.LineAt reads them), V/u/i send the add/update/delete, D gets one by ID,
+	/// x writes the custom fields of the response, K/b write the check as a row (with its lines as OperationBase.Lines writes
 	/// them).
 	/// </summary>
-	internal class CheckExecutorBase : lSy {
+	internal class CheckExecutorBase : OperationBase {
 
-		protected internal void N(OperationContext request, lMu check) {
-			if (w(request.GetInput("payeename"))) {
+		protected internal void N(OperationContext request, CheckWrapper check) {
+			if (IsGiven(request.GetInput("payeename"))) {
 				check.ss(request.GetInput("payeename"));
 			}
-			if (w(request.GetInput("payeeid"))) {
+			if (IsGiven(request.GetInput("payeeid"))) {
 				check.sp(request.GetInput("payeeid"));
 			}
-			if (w(request.GetInput("accountname"))) {
+			if (IsGiven(request.GetInput("accountname"))) {
 				check.s(request.GetInput("accountname"));
 			}
-			if (w(request.GetInput("accountid"))) {
+			if (IsGiven(request.GetInput("accountid"))) {
 				check.p(request.GetInput("accountid"));
 			}
-			if (w(request.GetInput("date"))) {
-				check.sX(y(request.GetInput("date")));
+			if (IsGiven(request.GetInput("date"))) {
+				check.sX(FormatDate(request.GetInput("date")));
 			}
 			if (request.GetInput("referencenumber") != null) {
 				check.sH(request.GetInput("referencenumber"));
@@ -33,32 +33,32 @@ namespace rqo240H {
 				check.sn(request.GetInput("memo"));
 			}
 			if (request.Inputs().FindNames("address*").Length > 0) {
-				check.r(F(request, "address", check.i()));
+				check.r(BuildAddress(request, "address", check.i()));
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("istobeprinted"))) {
-				check.pX(GuD.b(request.GetInput("istobeprinted")));
+				check.pX(InputParser.ToBoolean(request.GetInput("istobeprinted")));
 			}
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int line = LineAt(request, "item_behavior", "itemlineid", n, check.D(), check.pL, check.pr, check.s, check.en);
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					check.eU(line, request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
+				if (IsGiven(request.GetInputAt("itemid", n))) {
 					check.ed(line, request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					check.ew(line, request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					check.eP(line, request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemcost", n))) {
+				if (IsGiven(request.GetInputAt("itemcost", n))) {
 					check.eq(line, request.GetInputAt("itemcost", n));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
 					check.eb(line, request.GetInputAt("itemamount", n));
 				}
 			}
@@ -67,47 +67,47 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.GetInputAt("expenseaccount", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccount", n))) {
 					check.e(line, request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.GetInputAt("expenseaccountid", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccountid", n))) {
 					check.F(line, request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.GetInputAt("expenseamount", n))) {
+				if (IsGiven(request.GetInputAt("expenseamount", n))) {
 					check.b(line, request.GetInputAt("expenseamount", n));
 				}
-				if (w(request.GetInputAt("expensememo", n))) {
+				if (IsGiven(request.GetInputAt("expensememo", n))) {
 					check.G(line, request.GetInputAt("expensememo", n));
 				}
 			}
 		}
 
-		protected internal void V(OperationContext request, lMu check) {
+		protected internal void V(OperationContext request, CheckWrapper check) {
 			check.aQ();
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void u(OperationContext request, lMu check) {
+		protected internal void u(OperationContext request, CheckWrapper check) {
 			check.ap();
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void i(OperationContext request, lMu check) {
+		protected internal void i(OperationContext request, CheckWrapper check) {
 			check.aV();
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void D(OperationContext request, lMu check, string id) {
+		protected internal void D(OperationContext request, CheckWrapper check, string id) {
 			check.sr(id);
-			lay.Ij(check, request, null);
+			ExchangeSteps.AfterExchange(check, request, null);
 		}
 
-		protected internal void x(OperationContext request, lMu check) {
-			F(request, check.HX());
+		protected internal void x(OperationContext request, CheckWrapper check) {
+			WriteCustomFields(request, check.HX());
 		}
 
-		protected internal void K(OperationContext request, lMu check) {
-			b(request, check, "", new lTq<string>());
+		protected internal void K(OperationContext request, CheckWrapper check) {
+			b(request, check, "", new SimpleList<string>());
 		}
 
 		/// <summary>
@@ -115,7 +115,7 @@ namespace rqo240H {
 		/// itemdescription#, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#, expenseamount#,
 		/// expensememo#. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void b(OperationContext request, lMu check, string next, lTq<string> columns) {
+		protected internal void b(OperationContext request, CheckWrapper check, string next, SimpleList<string> columns) {
 			request.SetValue("id", check.ai());
 			request.SetValue("referencenumber", check.al());
 			request.SetValue("date", check.aw());

@@ -6,14 +6,14 @@ using System.Xml;
 using System.Xml.Linq;
 
 namespace rqo240H {
-	internal partial class lSy {
+	internal partial class OperationBase {
 		/// <summary>Writes the lines of a record into the row being written (Lines(AttributeBag, string)).</summary>
 		protected internal static void Lines(OperationContext context, string xml) {
 			Lines(context.CurrentRow(), xml);
 		}
 
 		/// <summary>
-		/// Writes the lines of a record into a row, named as p(OperationContext, Tul, string) names the lines of a record it reads
+		/// Writes the lines of a record into a row, named as p(OperationContext, PathXmlReader, string) names the lines of a record it reads
 		/// (SearchExecutorBase): the values of an element's first line under Element_…, of its line n under Element[n]_…, each line's
 		/// XML under ElementAgg. The lines are the elements p takes as lines and the repeated aggregates p reads as
 		/// one: AppliedToTxnRet, a customer's ShipToAddress, AdditionalNotesRet and ContactsRet, an item group's
@@ -70,7 +70,7 @@ namespace rqo240H {
 			string action = (request.GetInputAt(behavior, n) ?? "").ToUpper();
 			if (!action.Equals("UPDATE") && !action.Equals("DELETE")) {
 				add();
-				if (Hg() == 1) {
+				if (EditMode() == 1) {
 					setId(count, "-1");
 				}
 				return count;
@@ -81,11 +81,11 @@ namespace rqo240H {
 				at--;
 			}
 			if (at < 0) {
-				throw CodedErrors.F("500", "The line item of lineid {0} can not be found.", new object[] { line });
+				throw CodedErrors.Create("500", "The line item of lineid {0} can not be found.", new object[] { line });
 			}
 			if (action.Equals("DELETE")) {
 				if (count == 1) {
-					throw CodedErrors.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
+					throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
 				}
 				remove(at);
 				return -1;
@@ -110,25 +110,25 @@ namespace rqo240H {
 					continue;
 				}
 				ItemLine line = (ItemLine) lines[at];
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					line.itemRef.SetFullName(request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
+				if (IsGiven(request.GetInputAt("itemid", n))) {
 					line.itemRef.SetListId(request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					line.desc.ChangeValue(request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					line.quantity.ChangeValue(request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemrate", n)) && line is GqG) {
-					((GqG) line).rate.ChangeValue(Amount(request.GetInputAt("itemrate", n)));
+				if (IsGiven(request.GetInputAt("itemrate", n)) && line is PricedItemLine) {
+					((PricedItemLine) line).rate.ChangeValue(Amount(request.GetInputAt("itemrate", n)));
 				}
-				if (w(request.GetInputAt("itemcost", n))) {
+				if (IsGiven(request.GetInputAt("itemcost", n))) {
 					line.cost.ChangeValue(Amount(request.GetInputAt("itemcost", n)));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
 					line.amount.ChangeValue(Amount(request.GetInputAt("itemamount", n)));
 				}
 			}
@@ -145,16 +145,16 @@ namespace rqo240H {
 					continue;
 				}
 				ExpenseLine line = (ExpenseLine) lines[at];
-				if (w(request.GetInputAt("expenseaccount", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccount", n))) {
 					line.b(request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.GetInputAt("expenseaccountid", n))) {
+				if (IsGiven(request.GetInputAt("expenseaccountid", n))) {
 					line.V(request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.GetInputAt("expenseamount", n))) {
+				if (IsGiven(request.GetInputAt("expenseamount", n))) {
 					line.SetAmount(Amount(request.GetInputAt("expenseamount", n)));
 				}
-				if (w(request.GetInputAt("expensememo", n))) {
+				if (IsGiven(request.GetInputAt("expensememo", n))) {
 					line.s(request.GetInputAt("expensememo", n));
 				}
 			}
@@ -162,7 +162,7 @@ namespace rqo240H {
 
 		/// <summary>An amount given as two decimals (cT); an empty one as it is.</summary>
 		private static string Amount(string value) {
-			return TextHelper.IsEmpty(value) ? value : cT(value, 2);
+			return TextHelper.IsEmpty(value) ? value : TrimDecimals(value, 2);
 		}
 	}
 }

@@ -3,16 +3,16 @@ using System.Globalization;
 
 namespace rqo240H {
 
-  internal partial class lSy {
+  internal partial class OperationBase {
 
-    protected internal string T(string name, string value) {
+    protected internal string ElementXml(string name, string value) {
       if(TextHelper.IsEmpty(value)) {
         return "";
       }
       return "<" + name + ">" + value + "</" + name + ">";
     }
 
-    protected internal string T(string name, int value) {
+    protected internal string ElementXml(string name, int value) {
       return "<" + name + ">" + value + "</" + name + ">";
     }
 
@@ -20,7 +20,7 @@ namespace rqo240H {
       return "<" + name + ">" + first + second + "</" + name + ">";
     }
 
-    protected internal double Q(string value) {
+    protected internal double ParseNumber(string value) {
       if(value == null || value.Equals("")) {
         return -1;
       }
@@ -29,7 +29,7 @@ namespace rqo240H {
       return result;
     }
 
-    protected internal void Q(OperationContext item, string prefix, string xml) {
+    protected internal void WriteAddress(OperationContext item, string prefix, string xml) {
       try {
         string full = "";
         string line1 = "";
@@ -37,7 +37,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr1>", start);
           if(end != -1) {
-            line1 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line1 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = line1;
           }
         }
@@ -46,7 +46,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr2>", start);
           if(end != -1) {
-            line2 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line2 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + (full.Equals("") ? "" : ", ") + line2;
           }
         }
@@ -55,7 +55,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr3>", start);
           if(end != -1) {
-            line3 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line3 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + "\r\n" + line3;
           }
         }
@@ -64,7 +64,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr4>", start);
           if(end != -1) {
-            line4 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line4 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + "\r\n" + line4;
           }
         }
@@ -73,7 +73,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr5>", start);
           if(end != -1) {
-            line5 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            line5 = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + "\r\n" + line5;
           }
         }
@@ -82,7 +82,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</City>", start);
           if(end != -1) {
-            city = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
+            city = TextHelper.XmlUnescape(StringParts.Between(xml, start + 6, end));
             full = full + "\r\n" + city;
           }
         }
@@ -91,7 +91,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</State>", start);
           if(end != -1) {
-            state = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
+            state = TextHelper.XmlUnescape(StringParts.Between(xml, start + 7, end));
             full = full + (city.Equals("") ? "\r\n" : ", ") + state;
           }
         }
@@ -100,7 +100,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</PostalCode>", start);
           if(end != -1) {
-            postalCode = TextHelper.XmlUnescape(lVc.i(xml, start + 12, end));
+            postalCode = TextHelper.XmlUnescape(StringParts.Between(xml, start + 12, end));
             full = full + " " + postalCode;
           }
         }
@@ -109,7 +109,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Country>", start);
           if(end != -1) {
-            country = TextHelper.XmlUnescape(lVc.i(xml, start + 9, end));
+            country = TextHelper.XmlUnescape(StringParts.Between(xml, start + 9, end));
             full = full + " " + country;
           }
         }
@@ -118,7 +118,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Note>", start);
           if(end != -1) {
-            note = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
+            note = TextHelper.XmlUnescape(StringParts.Between(xml, start + 6, end));
             full = full + " " + note;
           }
         }
@@ -134,11 +134,11 @@ namespace rqo240H {
         item.SetValue(prefix + "country", country);
         item.SetValue(prefix + "note", note);
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
-    protected internal string F(OperationContext item, string prefix, string defaultAddress) {
+    protected internal string BuildAddress(OperationContext item, string prefix, string defaultAddress) {
       bool useDefault = TextHelper.ToBoolean(item.GetInput("useDefaultAddress"), true);
       bool hasFields = false;
       if(item.Inputs().FindNames(prefix + "*").Length > 0) {
@@ -182,15 +182,15 @@ namespace rqo240H {
         }
         return address.l();
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
-    protected internal static string w(string prefix, string entity) {
-      return w(prefix, entity, "");
+    protected internal static string AddressOutputs(string prefix, string entity) {
+      return AddressOutputs(prefix, entity, "");
     }
 
-    protected internal static string w(string prefix, string entity, string kind) {
+    protected internal static string AddressOutputs(string prefix, string entity, string kind) {
       return "<output name=" + prefix + "address       desc='The full " + kind + "address of the " + entity
         + ".'/><output name=" + prefix + "line1         desc='First line of the " + kind + "address for the " + entity
         + ".'/><output name=" + prefix + "line2         desc='Second line of the " + kind + "address for the " + entity
@@ -224,10 +224,10 @@ namespace rqo240H {
     }
 
     protected internal string BuildDataExt(OperationContext item, string name, int index) {
-      lTq<string[]> fields = ParseNameValuePairs(item.GetInputAt(name, index), name, "CustomField");
-      lVn result = new lVn();
+      SimpleList<string[]> fields = ParseNameValuePairs(item.GetInputAt(name, index), name, "CustomField");
+      TextAppender result = new TextAppender();
       foreach(string[] field in fields) {
-        result.cP(string.Format("<DataExt><OwnerID>0</OwnerID><DataExtName>{0}</DataExtName><DataExtValue>{1}</DataExtValue></DataExt>", field[0], field[1]));
+        result.Append(string.Format("<DataExt><OwnerID>0</OwnerID><DataExtName>{0}</DataExtName><DataExtValue>{1}</DataExtValue></DataExt>", field[0], field[1]));
       }
       return result.ToString();
     }
@@ -244,7 +244,7 @@ namespace rqo240H {
       int start = xml.IndexOf("<DataExtRet>", from);
       int end = xml.LastIndexOf("</DataExtRet>");
       if(start != -1 && end != -1) {
-        return FormatCustomFields(lVc.i(xml, start, end + 13), mode);
+        return FormatCustomFields(StringParts.Between(xml, start, end + 13), mode);
       }
       return "";
     }
@@ -253,35 +253,35 @@ namespace rqo240H {
       if(mode == null) {
         mode = "";
       }
-      lVn result = new lVn();
+      TextAppender result = new TextAppender();
       xml = "<Item>" + xml + "</Item>";
-      Tul reader = new Tul();
-      reader.WT(xml);
-      reader.K("/Item");
-      if(reader.s() > 0) {
-        int count = reader.s();
+      PathXmlReader reader = new PathXmlReader();
+      reader.Load(xml);
+      reader.MoveTo("/Item");
+      if(reader.ChildCount() > 0) {
+        int count = reader.ChildCount();
         for(int n = 1; n <= count; n++) {
-          reader.K("/Item/DataExtRet[" + n + "]/DataExtName");
-          string name = reader.x();
-          reader.K("/Item/DataExtRet[" + n + "]/DataExtValue");
-          string value = reader.x();
-          if(lVc.s(mode, "JSON")) {
+          reader.MoveTo("/Item/DataExtRet[" + n + "]/DataExtName");
+          string name = reader.Text();
+          reader.MoveTo("/Item/DataExtRet[" + n + "]/DataExtValue");
+          string value = reader.Text();
+          if(StringParts.EqualsIgnoreCase(mode, "JSON")) {
             if(n > 1) {
-              result.cP(", ");
+              result.Append(", ");
             }
-            result.cP(string.Format("{0}:{1}", TextHelper.EscapeListSeparators(name), TextHelper.EscapeListSeparators(value)));
+            result.Append(string.Format("{0}:{1}", TextHelper.EscapeListSeparators(name), TextHelper.EscapeListSeparators(value)));
           } else {
-            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(TextHelper.XmlEscape(value)).cP("</Value></CustomField>");
+            result.Append("<CustomField><Name>").Append(name).Append("</Name><Value>").Append(TextHelper.XmlEscape(value)).Append("</Value></CustomField>");
           }
         }
       }
-      if(lVc.s(mode, "JSON")) {
+      if(StringParts.EqualsIgnoreCase(mode, "JSON")) {
         return "{" + result.ToString() + "}";
       }
       return result.ToString();
     }
 
-    protected internal void F(OperationContext item, string xml) {
+    protected internal void WriteCustomFields(OperationContext item, string xml) {
       int index = 0;
       int from = 0;
       int lineRet = xml.LastIndexOf("LineRet>");
@@ -292,7 +292,7 @@ namespace rqo240H {
       int start = xml.IndexOf("<DataExtRet>", from);
       int end = xml.IndexOf("</DataExtRet>", from);
       while(start != -1 && end != -1) {
-        string block = lVc.i(xml, start, end + 13);
+        string block = StringParts.Between(xml, start, end + 13);
         int nameStart = block.IndexOf("<DataExtName>");
         int nameEnd = -1;
         if(nameStart != -1) {
@@ -304,8 +304,8 @@ namespace rqo240H {
           valueEnd = block.IndexOf("</DataExtValue>", valueStart);
         }
         if(nameEnd != -1 && valueEnd != -1) {
-          string name = TextHelper.XmlUnescape(lVc.i(block, nameStart + 13, nameEnd));
-          string value = TextHelper.XmlUnescape(lVc.i(block, valueStart + 14, valueEnd));
+          string name = TextHelper.XmlUnescape(StringParts.Between(block, nameStart + 13, nameEnd));
+          string value = TextHelper.XmlUnescape(StringParts.Between(block, valueStart + 14, valueEnd));
           item.SetValueAt("customfield_name", name, index);
           item.SetValueAt("customfield_value", value, index);
           index++;
@@ -315,31 +315,31 @@ namespace rqo240H {
       }
     }
 
-    protected internal lTq<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
-      lTq<string[]> pairs = new lTq<string[]>();
+    protected internal SimpleList<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
+      SimpleList<string[]> pairs = new SimpleList<string[]>();
       if(!TextHelper.IsEmpty(xml)) {
-        Tul reader = new Tul();
-        reader.WT("<Item>" + xml + "</Item>");
-        reader.K("/Item");
-        int count = reader.s();
+        PathXmlReader reader = new PathXmlReader();
+        reader.Load("<Item>" + xml + "</Item>");
+        reader.MoveTo("/Item");
+        int count = reader.ChildCount();
         try {
           for(int n = 1; n < count + 1; n++) {
             string[] pair = new string[2];
-            reader.K("/Item/" + element + "[" + n + "]/Name");
-            pair[0] = reader.x();
+            reader.MoveTo("/Item/" + element + "[" + n + "]/Name");
+            pair[0] = reader.Text();
             if(TextHelper.IsEmpty(pair[0])) {
               continue;
             }
             pair[0] = TextHelper.XmlUnescape(pair[0]);
-            reader.K("/Item/" + element + "[" + n + "]/Value");
-            pair[1] = reader.x();
+            reader.MoveTo("/Item/" + element + "[" + n + "]/Value");
+            pair[1] = reader.Text();
             if(!TextHelper.IsEmpty(pair[1])) {
               pair[1] = TextHelper.XmlUnescape(pair[1]);
             }
             pairs.Add(pair);
           }
         } catch(System.Exception) {
-          throw CodedErrors.F("500", "The {0} input has an invalid format.", new object[] { inputName });
+          throw CodedErrors.Create("500", "The {0} input has an invalid format.", new object[] { inputName });
         }
       }
       return pairs;
@@ -362,22 +362,22 @@ namespace rqo240H {
     protected internal string SendRaw(OperationContext item, string request, string connection) {
       RawRequestWrapper client = new RawRequestWrapper(item);
       client.Sv(connection);
-      return T(item, request, client);
+      return SendRaw(item, request, client);
     }
 
-    protected internal string T(OperationContext item, string request, RawRequestWrapper client) {
+    protected internal string SendRaw(OperationContext item, string request, RawRequestWrapper client) {
       string response = null;
       if(client.T() == 0) {
         response = client.p(request);
       }
-      lay.Ij(client, item, request);
+      ExchangeSteps.AfterExchange(client, item, request);
       if(client.T() == 1) {
         response = client.HX();
       }
       return response;
     }
 
-    protected internal void V(OperationContext item, Goo query, string fromModified, string toModified, string maxResults) {
+    protected internal void ApplyListFilters(OperationContext item, QbxmlQueryWrapper query, string fromModified, string toModified, string maxResults) {
       try {
         query.h(true);
         if(!TextHelper.IsEmpty(fromModified)) {
@@ -401,7 +401,7 @@ namespace rqo240H {
           } else if(matchType.Equals("CONTAINS")) {
             query.xU(name);
           } else {
-            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
         string activeStatus = item.GetInput("activestatus");
@@ -424,17 +424,17 @@ namespace rqo240H {
         }
         if(!TextHelper.IsEmpty(maxResults)) {
           try {
-            query.F((int) GuD.r(maxResults));
+            query.F((int) InputParser.ToNumber(maxResults));
           } catch(System.Exception) {
-            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
-    protected internal void o(OperationContext item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
+    protected internal void ApplyTransactionFilters(OperationContext item, QbxmlQueryWrapper query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
       try {
         string connection = item.GetInput("");
         query.SP(connection);
@@ -466,7 +466,7 @@ namespace rqo240H {
           } else if(matchType.Equals("EXACT")) {
             query.xg(refNumber);
           } else {
-            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
         if(!TextHelper.IsEmpty(filter1)) {
@@ -495,89 +495,89 @@ namespace rqo240H {
         }
         if(!TextHelper.IsEmpty(maxResults)) {
           try {
-            query.F((int) GuD.r(maxResults));
+            query.F((int) InputParser.ToNumber(maxResults));
           } catch(System.Exception) {
-            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
-    protected internal string mJ(OperationContext item, int maxReturned) {
-      lVn filter = new lVn();
+    protected internal string BuildTransactionFilters(OperationContext item, int maxReturned) {
+      TextAppender filter = new TextAppender();
       try {
-        filter.cP(T("MaxReturned", maxReturned));
+        filter.Append(ElementXml("MaxReturned", maxReturned));
         string refNumber = item.GetInput("referencenumber");
         if(!TextHelper.IsEmpty(refNumber)) {
           string matchType = item.GetInput("referencenumbermatchtype");
           if(!TextHelper.IsEmpty(matchType)) {
             matchType = matchType.ToUpper();
             if(matchType.Equals("EXACT")) {
-              filter.cP(T("RefNumberCaseSensitive", refNumber));
+              filter.Append(ElementXml("RefNumberCaseSensitive", refNumber));
             } else if(matchType.Equals("STARTSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "StartsWith"), T("RefNumber", refNumber)));
+              filter.Append(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "StartsWith"), ElementXml("RefNumber", refNumber)));
             } else if(matchType.Equals("ENDSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "EndsWith"), T("RefNumber", refNumber)));
+              filter.Append(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "EndsWith"), ElementXml("RefNumber", refNumber)));
             } else if(matchType.Equals("CONTAINS")) {
-              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "Contains"), T("RefNumber", refNumber)));
+              filter.Append(Wrap("RefNumberFilter", ElementXml("MatchCriterion", "Contains"), ElementXml("RefNumber", refNumber)));
             } else {
-              throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+              throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
             }
           }
         }
-        string fromModified = mr(item, item.GetInput("startmodifieddate"));
-        string toModified = mr(item, item.GetInput("endmodifieddate"));
+        string fromModified = FormatDateTime(item, item.GetInput("startmodifieddate"));
+        string toModified = FormatDateTime(item, item.GetInput("endmodifieddate"));
         if(!TextHelper.IsEmpty(fromModified) && !TextHelper.IsEmpty(toModified)) {
-          filter.cP(Wrap("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified), T("ToModifiedDate", toModified)));
+          filter.Append(Wrap("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified), ElementXml("ToModifiedDate", toModified)));
         } else if(!TextHelper.IsEmpty(fromModified)) {
-          filter.cP(T("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified)));
+          filter.Append(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("FromModifiedDate", fromModified)));
         } else if(!TextHelper.IsEmpty(toModified)) {
-          filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
+          filter.Append(ElementXml("TransactionModifiedDateRangeFilter", ElementXml("ToModifiedDate", toModified)));
         }
-        string date = y(item.GetInput("date"));
-        string fromDate = TextHelper.IsEmpty(date) ? y(item.GetInput("starttxndate")) : date;
-        string toDate = TextHelper.IsEmpty(date) ? y(item.GetInput("endtxndate")) : date;
+        string date = FormatDate(item.GetInput("date"));
+        string fromDate = TextHelper.IsEmpty(date) ? FormatDate(item.GetInput("starttxndate")) : date;
+        string toDate = TextHelper.IsEmpty(date) ? FormatDate(item.GetInput("endtxndate")) : date;
         if(!TextHelper.IsEmpty(fromDate) && !TextHelper.IsEmpty(toDate)) {
-          filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
+          filter.Append(Wrap("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate), ElementXml("ToTxnDate", toDate)));
         } else if(!TextHelper.IsEmpty(fromDate)) {
-          filter.cP(T("TransactionDateRangeFilter", T("FromTxnDate", fromDate)));
+          filter.Append(ElementXml("TransactionDateRangeFilter", ElementXml("FromTxnDate", fromDate)));
         } else if(!TextHelper.IsEmpty(toDate)) {
-          filter.cP(T("TransactionDateRangeFilter", T("ToTxnDate", toDate)));
+          filter.Append(ElementXml("TransactionDateRangeFilter", ElementXml("ToTxnDate", toDate)));
         }
-        filter.cP(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
-        filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
-        filter.cP(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
-        filter.cP(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
+        filter.Append(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
+        filter.Append(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
+        filter.Append(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
+        filter.Append(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
         if(!TextHelper.IsEmpty(item.GetInput("txntype"))) {
           string[] types = TextHelper.Split(item.GetInput("txntype"), ",");
-          lVn typeFilter = new lVn();
+          TextAppender typeFilter = new TextAppender();
           for(int n = 0; n < types.Length; n++) {
-            typeFilter.cP(T("TxnTypeFilter", types[n]));
+            typeFilter.Append(ElementXml("TxnTypeFilter", types[n]));
           }
-          filter.cP(T("TransactionTypeFilter", typeFilter.ToString()));
+          filter.Append(ElementXml("TransactionTypeFilter", typeFilter.ToString()));
         }
         string detailLevel = item.GetInput("detaillevel");
         if(!TextHelper.IsEmpty(detailLevel)) {
-          filter.cP(T("TransactionDetailLevelFilter", detailLevel));
+          filter.Append(ElementXml("TransactionDetailLevelFilter", detailLevel));
         }
         string postingStatus = item.GetInput("postingstatus");
         if(!TextHelper.IsEmpty(postingStatus)) {
-          filter.cP(T("TransactionPostingStatusFilter", postingStatus));
+          filter.Append(ElementXml("TransactionPostingStatusFilter", postingStatus));
         }
         string paidStatus = item.GetInput("paidstatus");
         if(!TextHelper.IsEmpty(paidStatus)) {
           if(paidStatus.ToUpper().Equals("ALL")) {
-            filter.cP(T("TransactionPaidStatusFilter", "Either"));
+            filter.Append(ElementXml("TransactionPaidStatusFilter", "Either"));
           } else if(paidStatus.ToUpper().Equals("PAID")) {
-            filter.cP(T("TransactionPaidStatusFilter", "Closed"));
+            filter.Append(ElementXml("TransactionPaidStatusFilter", "Closed"));
           } else if(paidStatus.ToUpper().Equals("UNPAID")) {
-            filter.cP(T("TransactionPaidStatusFilter", "Open"));
+            filter.Append(ElementXml("TransactionPaidStatusFilter", "Open"));
           }
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
       return filter.ToString();
     }
@@ -586,41 +586,41 @@ namespace rqo240H {
       string name = item.GetInput(nameKey.ToLower());
       string id = item.GetInput(idKey.ToLower());
       if(!TextHelper.IsEmpty(id)) {
-        return T(filterName, T("ListID", id));
+        return ElementXml(filterName, ElementXml("ListID", id));
       }
       if(!TextHelper.IsEmpty(name)) {
-        return T(filterName, T("FullName", name));
+        return ElementXml(filterName, ElementXml("FullName", name));
       }
       return "";
     }
 
-    protected internal void p(OperationContext item, Tul reader, string path) {
-      reader.K(path);
-      for(int n = 0; n < reader.s(); n++) {
-        string element = reader.e(n);
+    protected internal void WriteElements(OperationContext item, PathXmlReader reader, string path) {
+      reader.MoveTo(path);
+      for(int n = 0; n < reader.ChildCount(); n++) {
+        string element = reader.ChildName(n);
         if(element.Equals("LinkedTxn") || element.EndsWith("LineRet") || element.Equals("JournalDebitLine") || element.Equals("JournalCreditLine")
             || element.Equals("RelatedUnit") || element.Equals("DefaultUnit") || element.Equals("PriceLevelPerItemRet") || element.Equals("RateHistory")) {
-          reader.K(path + "/[" + (n + 1) + "]");
+          reader.MoveTo(path + "/[" + (n + 1) + "]");
           if(element.Equals("LineRet")) {
-            item.SetValue("LineAggregateAgg#", reader.b());
+            item.SetValue("LineAggregateAgg#", reader.OuterXml());
           } else {
-            item.SetValue(element + "Agg#", reader.b());
+            item.SetValue(element + "Agg#", reader.OuterXml());
           }
-          p(item, reader, path + "/[" + (n + 1) + "]/");
-          reader.K(path);
-        } else if(!TextHelper.IsEmpty(reader.M(n))) {
-          if(lVc.p(path, 1).IndexOf("/") > -1) {
-            string prefix = TextHelper.ReplaceAll(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
-            item.SetValue(prefix + "_" + reader.e(n) + "#", reader.M(n));
+          WriteElements(item, reader, path + "/[" + (n + 1) + "]/");
+          reader.MoveTo(path);
+        } else if(!TextHelper.IsEmpty(reader.ChildText(n))) {
+          if(StringParts.From(path, 1).IndexOf("/") > -1) {
+            string prefix = TextHelper.ReplaceAll(reader.CurrentPath().Substring(reader.CurrentPath().Substring(1).IndexOf("/") + 2), "/", "_");
+            item.SetValue(prefix + "_" + reader.ChildName(n) + "#", reader.ChildText(n));
           } else {
-            item.SetValue(reader.e(n) + "#", reader.M(n));
+            item.SetValue(reader.ChildName(n) + "#", reader.ChildText(n));
           }
         } else {
-          p(item, reader, path + "/" + reader.e(n));
+          WriteElements(item, reader, path + "/" + reader.ChildName(n));
         }
       }
-      if(path.IndexOf("/" + reader.D()) > 0) {
-        reader.K("..");
+      if(path.IndexOf("/" + reader.ElementName()) > 0) {
+        reader.MoveTo("..");
       }
     }
 
@@ -629,44 +629,44 @@ namespace rqo240H {
       if(TextHelper.IsEmpty(xml)) {
         return;
       }
-      Tul reader = new Tul();
-      reader.G(true);
-      reader.WT(xml);
-      reader.K("/");
-      p(item, reader, "/" + reader.D());
+      PathXmlReader reader = new PathXmlReader();
+      reader.KeepDocument(true);
+      reader.Load(xml);
+      reader.MoveTo("/");
+      WriteElements(item, reader, "/" + reader.ElementName());
     }
 
-    protected internal virtual int Hg() {
+    protected internal virtual int EditMode() {
       return -1;
     }
 
-    internal bool w(string value) {
-      return Hg() == 1 ? value != null : value != null && !value.Equals("");
+    internal bool IsGiven(string value) {
+      return EditMode() == 1 ? value != null : value != null && !value.Equals("");
     }
 
-    protected internal void mV(string version, double minimum) {
-      if(Q(version) < minimum) {
-        throw CodedErrors.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
+    protected internal void RequireVersion(string version, double minimum) {
+      if(ParseNumber(version) < minimum) {
+        throw CodedErrors.Create("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
       }
     }
 
-    protected internal static string y(string value) {
-      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
+    protected internal static string FormatDate(string value) {
+      return TextHelper.IsEmpty(value) ? "" : DateValue.Parse(value, false, true).Format("yyyy-MM-dd");
     }
 
-    protected internal string A(string value) {
-      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("");
+    protected internal string FormatDateTime(string value) {
+      return TextHelper.IsEmpty(value) ? "" : DateValue.Parse(value, false, true).Format("");
     }
 
-    protected internal string mr(OperationContext item, string value) {
-      return A(value);
+    protected internal string FormatDateTime(OperationContext item, string value) {
+      return FormatDateTime(value);
     }
 
-    protected internal static string cT(string value, int digits) {
+    protected internal static string TrimDecimals(string value, int digits) {
       if(!TextHelper.IsEmpty(value)) {
         int point = value.IndexOf('.');
         if(point > -1 && value.Length > point + digits + 1) {
-          value = lVc.i(value, 0, point + digits + 1);
+          value = StringParts.Between(value, 0, point + digits + 1);
         } else if(point == -1) {
           value += ".00";
         }
@@ -678,60 +678,60 @@ namespace rqo240H {
       return string.Format("{0:0.00}", amount);
     }
 
-    protected internal void cc(OperationContext item, string xml) {
+    protected internal void WriteRequestToFile(OperationContext item, string xml) {
       string file = item.GetInput("writetofile");
       if(!TextHelper.IsEmpty(file)) {
-        Woi.T(item, file, xml, 2, true);
-        ((OperationConnection) item.GetObject("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
+        TextFiles.Write(item, file, xml, 2, true);
+        ((OperationConnection) item.GetObject("connection")).GetLog().Write(3, LogCategory.File, xml, new object[0]);
         item.EndRowWithMessage("writetofile", "The request XML aggregate is saved to " + file);
       }
     }
 
-    protected internal void ca(OperationContext item, Goo query) {
-      r(item, item.GetInput("entityname") + "Query", query.Sk("SearchAggregate"));
+    protected internal void LogQueryRequest(OperationContext item, QbxmlQueryWrapper query) {
+      LogRequest(item, item.GetInput("entityname") + "Query", query.Sk("SearchAggregate"));
     }
 
-    protected internal void r(OperationContext item, string name, string xml) {
-      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
+    protected internal void LogRequest(OperationContext item, string name, string xml) {
+      ConnectionLog log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         if(!TextHelper.IsEmpty(name)) {
-          log.t(2, Vc.k.RW(connectionId), " {0}Rq", new object[] { name });
+          log.Write(2, LogCategory.Request.ForConnection(connectionId), " {0}Rq", new object[] { name });
         }
         if(!TextHelper.IsEmpty(xml)) {
-          log.t(3, Vc.k.RW(connectionId), xml, new object[0]);
+          log.Write(3, LogCategory.Request.ForConnection(connectionId), xml, new object[0]);
         }
       }
     }
 
-    protected internal void b(OperationContext item, string name, string xml) {
-      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
+    protected internal void LogResponse(OperationContext item, string name, string xml) {
+      ConnectionLog log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         if(!TextHelper.IsEmpty(name)) {
-          log.t(2, Vc.f.RW(connectionId), "{0}Rs", new object[] { name });
+          log.Write(2, LogCategory.Response.ForConnection(connectionId), "{0}Rs", new object[] { name });
         }
         if(!TextHelper.IsEmpty(xml)) {
-          log.t(3, Vc.f.RW(connectionId), xml, new object[0]);
+          log.Write(3, LogCategory.Response.ForConnection(connectionId), xml, new object[0]);
         }
       }
     }
 
-    protected internal void x(OperationContext item, string message) {
-      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
+    protected internal void LogMessage(OperationContext item, string message) {
+      ConnectionLog log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
-        log.t(3, Vc.g.RW(connectionId), message, new object[0]);
+        log.Write(3, LogCategory.Info.ForConnection(connectionId), message, new object[0]);
       }
     }
 
-    protected internal void ce(OperationContext item, Goo query) {
-      if(TextHelper.IsEmpty(item.GetInput("writetofile")) && query.T() == 0) {
-        query.V();
+    protected internal void ce(OperationContext item, QbxmlQueryWrapper query) {
+      if(TextHelper.IsEmpty(item.GetInput("writetofile")) && query.GetMode() == 0) {
+        query.OpenConnection();
       }
     }
 
-    public static void cU(OperationContext item, ComponentWrapper client) {
+    public static void ApplyConnectionSettings(OperationContext item, ComponentWrapper client) {
       client.Sk("EnforceMaxLength=False");
       client.Sk("IgnoreQBOEWarnings=True");
       client.Sk("AuthFlags=15");
@@ -743,7 +743,7 @@ namespace rqo240H {
       if(!TextHelper.IsEmpty(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
-      // The version input is qbxmlversion (djp); with no version the session keeps its own (QbxmlSession.k).
+      // The version input is qbxmlversion (QbxmlVersionInput); with no version the session keeps its own (QbxmlSession.k).
       if(!TextHelper.IsEmpty(item.GetInput("qbxmlversion"))) {
         client.SP(item.GetInput("qbxmlversion"));
       }
@@ -764,36 +764,36 @@ namespace rqo240H {
           client.Sk("SSLAcceptServerCert=" + serverCert);
         }
       } catch(System.Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
-    protected internal void cw(OperationContext item, Goo query) {
-      on(item, query, "");
+    protected internal void CloseQuery(OperationContext item, QbxmlQueryWrapper query) {
+      CloseQuery(item, query, "");
     }
 
-    protected internal void on(OperationContext item, Goo query, string id) {
+    protected internal void CloseQuery(OperationContext item, QbxmlQueryWrapper query, string id) {
       bool writingToFile = !TextHelper.IsEmpty(item.GetInput("writetofile"));
       try {
         if(!writingToFile) {
           if(query.M() > 0) {
-            x(item, "Closed query " + id);
+            LogMessage(item, "Closed query " + id);
             query.Sk("StopIterator=True");
             cN(query, item);
           }
-          x(item, "Closed connection " + id);
-          if(q.ContainsKey(id)) {
-            q.Remove(id);
+          LogMessage(item, "Closed connection " + id);
+          if(queriesById.ContainsKey(id)) {
+            queriesById.Remove(id);
           }
-          if(q.A() == 0 && query.T() == 0) {
-            query.C();
+          if(queriesById.Size() == 0 && query.GetMode() == 0) {
+            query.CloseConnection();
           }
         }
       } catch(System.Exception) {
       }
     }
 
-    protected internal static void cp(string list, lTq<string> values) {
+    protected internal static void AddCommaSeparated(string list, SimpleList<string> values) {
       if(!TextHelper.IsEmpty(list)) {
         foreach(string value in TextHelper.Split(list, ',')) {
           values.Add(value);
@@ -801,7 +801,7 @@ namespace rqo240H {
       }
     }
 
-    public static CultureInfo e(string name) {
+    public static CultureInfo GetCulture(string name) {
       CultureInfo invariant = CultureInfo.InvariantCulture;
       if(TextHelper.IsEmpty(name)) {
         return invariant;
@@ -812,135 +812,135 @@ namespace rqo240H {
       return CultureInfo.GetCultureInfo(name);
     }
 
-    protected internal string cH(string xml, string element) {
-      lVn result = new lVn();
+    protected internal string ExtractElements(string xml, string element) {
+      TextAppender result = new TextAppender();
       while(TextHelper.Contains(xml, "<" + element + ">", true)) {
         int start = xml.IndexOf("<" + element + ">");
         int end = xml.IndexOf("</" + element + ">") + element.Length + 3;
-        result.jZ(xml, start, end);
+        result.Append(xml, start, end);
         if(end < xml.Length) {
-          xml = lVc.i(xml, end, xml.Length - 1);
+          xml = StringParts.Between(xml, end, xml.Length - 1);
         } else {
           xml = "";
         }
       }
-      return result.l() > 0 ? result.ToString() : "";
+      return result.Length() > 0 ? result.ToString() : "";
     }
 
-    public static void cy(ComponentWrapper client, OperationContext item) {
-      oo(client, null, item);
+    public static void StubTraffic(ComponentWrapper client, OperationContext item) {
+      StubTraffic(client, null, item);
     }
 
-    public static void oo(ComponentWrapper client, string ticket, OperationContext item) {
-      GoW session = new GoW(item);
-      if(session.F()) {
-        session.e(TextHelper.OrFallback(ticket, client.Hq()), client.HX());
-      } else if(session.O()) {
-        session.V(TextHelper.OrFallback(ticket, client.Hq()));
-        client.SB(session.K());
+    public static void StubTraffic(ComponentWrapper client, string ticket, OperationContext item) {
+      TrafficStub session = new TrafficStub(item);
+      if(session.IsRecording()) {
+        session.Record(TextHelper.OrFallback(ticket, client.Hq()), client.HX());
+      } else if(session.IsReplaying()) {
+        session.Replay(TextHelper.OrFallback(ticket, client.Hq()));
+        client.SB(session.GetResponse());
       }
     }
 
-    protected internal void cN(Goo query, OperationContext item) {
-      query.y();
-      lay.Ij(query, item, null);
+    protected internal void cN(QbxmlQueryWrapper query, OperationContext item) {
+      query.SearchNext();
+      ExchangeSteps.AfterExchange(query, item, null);
     }
 
-    protected internal void cB(OperationContext item, Goo query) {
-      query.N();
-      lay.Ij(query, item, null);
+    protected internal void cB(OperationContext item, QbxmlQueryWrapper query) {
+      query.Search();
+      ExchangeSteps.AfterExchange(query, item, null);
     }
 
-    protected internal void oQ(OperationContext item, lMS request, string id) {
-      request.lD(id);
-      lay.Ij(request, item, null);
+    protected internal void oQ(OperationContext item, CustomerWrapper request, string id) {
+      request.GetById(id);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oV(OperationContext item, lMS request, string id) {
-      request.lb(id);
-      lay.Ij(request, item, null);
+    protected internal void oV(OperationContext item, CustomerWrapper request, string id) {
+      request.GetByName(id);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oF(OperationContext item, lSh request, string id) {
-      request.b(id);
-      lay.Ij(request, item, null);
+    protected internal void oF(OperationContext item, AccountWrapper request, string id) {
+      request.GetById(id);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oL(OperationContext item, lSh request, string id) {
-      request.r(id);
-      lay.Ij(request, item, null);
+    protected internal void oL(OperationContext item, AccountWrapper request, string id) {
+      request.GetByName(id);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void ow(OperationContext item, Gui request, string id) {
-      request.ge(id);
-      lay.Ij(request, item, null);
+    protected internal void ow(OperationContext item, VendorWrapper request, string id) {
+      request.Get(id);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void oS(OperationContext item, Gui request, string id) {
-      request.gX(id);
-      lay.Ij(request, item, null);
+    protected internal void oS(OperationContext item, VendorWrapper request, string id) {
+      request.GetByName(id);
+      ExchangeSteps.AfterExchange(request, item, null);
     }
 
-    protected internal void cL(OperationContext item, lMR request) {
+    protected internal void cL(OperationContext item, CompanyWrapper request) {
       if(!TextHelper.EqualsIgnoreCase(item.GetInput("provideroperation"), "reckonaccountshostedadoops")) {
-        if(request.l() == 0) {
-          request.Ar();
+        if(request.GetRequestMode() == 0) {
+          request.Query();
         }
-        lay.Ij(request, item, null);
+        ExchangeSteps.AfterExchange(request, item, null);
       }
     }
-    public void oM(ComponentWrapper client, OperationContext item, string key) {
+    public void UseLookupResponse(ComponentWrapper client, OperationContext item, string key) {
       if(!TextHelper.IsEmpty(key)) {
-        m = (lVj) qB.eO(qB.xn(item), "lookupresponse");
-        if(m.ContainsKey(key)) {
+        lookupResponses = (LookupTable) qB.GetParameter(qB.GetSharedParameters(item), "lookupresponse");
+        if(lookupResponses.ContainsKey(key)) {
           client.Sd(1);
-          client.SB((string) m.D(key));
+          client.SB((string) lookupResponses.Get(key));
         }
       }
     }
 
     public bool djn = false;
-    protected internal lVj m = new lVj();
-    public lSy() {
+    protected internal LookupTable lookupResponses = new LookupTable();
+    public OperationBase() {
     }
-    protected internal static lVj q = new lVj();
+    protected internal static LookupTable queriesById = new LookupTable();
 
-    public static string djo = " <input name=conn              desc='Connection String consisting of various QuickBooks connection properties for connecting to a QuickBooks instance. If QuickBooks is not running locally, a URL must be specified (i.e. URL=\"http://myserver\"). If opening a QuickBooks file locally and QuickBooks is not already open, a company file must be specified. Example:  CompanyFile=\"C:\\mycompanyfile.qbw\". Other possible values to provide are ApplicationName, User, Password, DelayAfterClose. If using QuickBooks Online Edition: QBOEConnectionTicket, QBOESessionTicket, QBOELogin. ' source='qb_conn'/>";
-    public static string djp = " <input name=qbxmlversion      desc='The version of QBXML used. It is recommended that you set the QBXMLVersion property to correspond to the version of QuickBooks you are interacting with. The default value is 6.0.'  def='6.0' />";
-    public static string H = "<input name=logfile desc='Specifies a file where the request and response XML is logged.'/><input name=verbosity    desc='An integer describing the level of logging detail to use.'/>";
-    public static string djq = "<input name=writetofile desc='Specifies a file where the send raw XML aggregate saved.' />";
-    public static string j = "<input name=uselastsession desc='Set to True to use last QuickBooks online session ticket. Once you get an \"Invalid ticket\" exception, please set this to False to update new session ticket, then you can set this back to True to use the new session. This only works for QuickBooks Online.' values='True,False' default='False' />";
-    public static string f = djo + djp + H +j;
-    protected internal static lVj sharedLookups = new lVj();
-    public static string s = "<input name=job_status              desc='The current status of the job.'/><input name=job_startdate           desc='The start date of the job.'/><input name=job_projectedenddate    desc='The expected end date for the job.'/><input name=job_enddate             desc='The actual end date for the job.'/><input name=job_description         desc='A description of the job.'/>";
-    public static string l = "<input name=creditcard_address        desc='The address associated with the "
+    public static string ConnectionInput = " <input name=conn              desc='Connection String consisting of various QuickBooks connection properties for connecting to a QuickBooks instance. If QuickBooks is not running locally, a URL must be specified (i.e. URL=\"http://myserver\"). If opening a QuickBooks file locally and QuickBooks is not already open, a company file must be specified. Example:  CompanyFile=\"C:\\mycompanyfile.qbw\". Other possible values to provide are ApplicationName, User, Password, DelayAfterClose. If using QuickBooks Online Edition: QBOEConnectionTicket, QBOESessionTicket, QBOELogin. ' source='qb_conn'/>";
+    public static string QbxmlVersionInput = " <input name=qbxmlversion      desc='The version of QBXML used. It is recommended that you set the QBXMLVersion property to correspond to the version of QuickBooks you are interacting with. The default value is 6.0.'  def='6.0' />";
+    public static string LogInputs = "<input name=logfile desc='Specifies a file where the request and response XML is logged.'/><input name=verbosity    desc='An integer describing the level of logging detail to use.'/>";
+    public static string WriteToFileInput = "<input name=writetofile desc='Specifies a file where the send raw XML aggregate saved.' />";
+    public static string UseLastSessionInput = "<input name=uselastsession desc='Set to True to use last QuickBooks online session ticket. Once you get an \"Invalid ticket\" exception, please set this to False to update new session ticket, then you can set this back to True to use the new session. This only works for QuickBooks Online.' values='True,False' default='False' />";
+    public static string ConnectionInputs = ConnectionInput + QbxmlVersionInput + LogInputs +UseLastSessionInput;
+    protected internal static LookupTable sharedLookups = new LookupTable();
+    public static string JobInputs = "<input name=job_status              desc='The current status of the job.'/><input name=job_startdate           desc='The start date of the job.'/><input name=job_projectedenddate    desc='The expected end date for the job.'/><input name=job_enddate             desc='The actual end date for the job.'/><input name=job_description         desc='A description of the job.'/>";
+    public static string CreditCardInputs = "<input name=creditcard_address        desc='The address associated with the "
         + "CreditCard.'/><input name=creditcard_expmonth       desc='The expiration month associated with the "
         + "CreditCard.'/><input name=creditcard_expyear        desc='The expiration year associated with the "
         + "CreditCard.'/><input name=creditcard_nameoncard     desc='The name as it appears on the customer's "
         + "CreditCard.'/><input name=creditcard_number         desc='The credit card number on file for this "
         + "customer.'/><input name=creditcard_postalcode     desc='The postal code associated with the Address "
         + "and Number on file for this customer.'/>";
-    public static string X = "<input name=customfield_name#         desc='The name of a custom field, which has "
+    public static string CustomFieldInputs = "<input name=customfield_name#         desc='The name of a custom field, which has "
         + "been defined by the user from within the QuickBooks UI.'/><input name=customfield_value#        "
         + "desc='The value of a custom field.'/>";
-    public static string djs = "<output name=customfield_name#        desc='The name of a custom field.'/><output "
+    public static string CustomFieldOutputs = "<output name=customfield_name#        desc='The name of a custom field.'/><output "
         + "name=customfield_value#       desc='The value of a custom field.'/>";
-    public static string g = "<output name=itemcustomfields#       desc='The qb aggregate of a item custom field.'/>";
-    public static string k = "<output name=expensecustomfield#       desc='The qb aggregate of an expense custom field.'/>";
-    public static string a = "<output name=creditcard_address        desc='The address associated with the "
+    public static string ItemCustomFieldOutputs = "<output name=itemcustomfields#       desc='The qb aggregate of a item custom field.'/>";
+    public static string ExpenseCustomFieldOutputs = "<output name=expensecustomfield#       desc='The qb aggregate of an expense custom field.'/>";
+    public static string CreditCardOutputs = "<output name=creditcard_address        desc='The address associated with the "
         + "CreditCard.'/><output name=creditcard_expmonth       desc='The expiration month associated with the "
         + "CreditCard.'/><output name=creditcard_expyear        desc='The expiration year associated with the "
         + "CreditCard.'/><output name=creditcard_nameoncard     desc='The name as it appears on the customer's "
         + "CreditCard.'/><output name=creditcard_number         desc='The credit card number on file for this "
         + "customer.'/><output name=creditcard_postalcode     desc='The postal code associated with the Address "
         + "and Number on file for this customer.'/>";
-    public static string W = "<output name=job_status             desc='The current status of the job.'/>"
+    public static string JobOutputs = "<output name=job_status             desc='The current status of the job.'/>"
         + "<output name=job_startdate          desc='The start date of the job.'/><output name=job_projectedenddate   "
         + "desc='The expected end date for the job.'/><output name=job_enddate            desc='The actual end "
         + "date for the job.'/><output name=job_description        desc='A description of the job.'/><output "
         + "name=job_typeid             desc='A job type reference Id.'/><output name=job_typename           "
         + "desc='The name of the job type.'/>";
-    public static string i = "<output name=transactionid#                   desc='ID of a linked "
+    public static string LinkedTransactionOutputs = "<output name=transactionid#                   desc='ID of a linked "
         + "transaction.'/><output name=transactiontype#                 desc='Type of a linked transaction.'/>"
         + "<output name=transactionreferencenumber#            desc='Reference number of a linked transaction.'/>"
         + "<output name=transactionlinktype#             desc='Indicates the nature of a link between the "

@@ -4,21 +4,21 @@ namespace rqo240H {
 	/// DeleteCreditCardCharge, and the CreditCardCharges table): V sets the fields, C adds, M gets by id or
 	/// deletes, p updates or writes a row, G sets custom fields, b writes the row.
 	/// </summary>
-	internal class CreditCardChargeExecutorBase : lSy {
+	internal class CreditCardChargeExecutorBase : OperationBase {
 
 		/// <summary>
 		/// Header inputs (accountname/accountid, payeename/payeeid, date, referencenumber, memo), the item lines
 		/// (itemname#/itemid#, itemquantity#, itemcost#, itemamount#, itemdescription#) and the expense lines
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
-		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
+		/// item_behavior#/expensebehavior# (OperationBase.ItemLines, ExpenseLines).
 		/// </summary>
-		protected internal void V(OperationContext context, lMj charge) {
+		protected internal void V(OperationContext context, CreditCardChargeWrapper charge) {
 			SetField(context, charge, "accountname", "AccountName");
 			SetField(context, charge, "accountid", "AccountId");
 			SetField(context, charge, "payeename", "PayeeName");
 			SetField(context, charge, "payeeid", "PayeeId");
-			if (w(context.GetInput("date"))) {
-				charge.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+			if (IsGiven(context.GetInput("date"))) {
+				charge.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, charge, "referencenumber", "RefNumber");
 			SetField(context, charge, "memo", "Memo");
@@ -26,34 +26,34 @@ namespace rqo240H {
 			ExpenseLines(context, charge.ExpenseLines());
 		}
 
-		private void SetField(OperationContext context, lMj charge, string input, string field) {
-			if (w(context.GetInput(input))) {
+		private void SetField(OperationContext context, CreditCardChargeWrapper charge, string input, string field) {
+			if (IsGiven(context.GetInput(input))) {
 				charge.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 
-		protected internal void C(OperationContext context, lMj charge) {
+		protected internal void C(OperationContext context, CreditCardChargeWrapper charge) {
 			charge.Add();
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
-		protected internal void M(OperationContext context, lMj charge, string id) {
+		protected internal void M(OperationContext context, CreditCardChargeWrapper charge, string id) {
 			charge.Get(id);
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
-		protected internal void p(OperationContext context, lMj charge) {
+		protected internal void p(OperationContext context, CreditCardChargeWrapper charge) {
 			charge.Update();
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
-		protected internal void M(OperationContext context, lMj charge) {
+		protected internal void M(OperationContext context, CreditCardChargeWrapper charge) {
 			charge.Delete();
-			lay.Ij(charge, context, null);
+			ExchangeSteps.AfterExchange(charge, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the charge QuickBooks returned.</summary>
-		protected internal void G(OperationContext context, lMj charge) {
+		protected internal void G(OperationContext context, CreditCardChargeWrapper charge) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			charge.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -74,13 +74,13 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(OperationContext context, lMj charge) {
-			p(context, charge, "", new lTq<string>());
+		protected internal void b(OperationContext context, CreditCardChargeWrapper charge) {
+			p(context, charge, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the charge as one row (the CreditCardCharges columns and its custom fields).</summary>
-		protected internal void p(OperationContext context, lMj charge, string rowsNext, lTq<string> elements) {
-			b(context, null, charge.HX());
+		protected internal void p(OperationContext context, CreditCardChargeWrapper charge, string rowsNext, SimpleList<string> elements) {
+			LogResponse(context, null, charge.HX());
 			context.SetValue("id", charge.Sk("Id"));
 			context.SetValue("editsequence", charge.Sk("EditSequence"));
 			context.SetValue("timecreated", charge.Sk("TimeCreated"));
@@ -93,9 +93,9 @@ namespace rqo240H {
 			context.SetValue("accountname", charge.Sk("AccountName"));
 			context.SetValue("accountid", charge.Sk("AccountId"));
 			context.SetValue("amount", charge.Sk("Amount"));
-			context.SetValue("itemcount", string.Concat(charge.x()));
-			context.SetValue("expenseitemcount", string.Concat(charge.K()));
-			F(context, charge.HX());
+			context.SetValue("itemcount", string.Concat(charge.ItemLineCount()));
+			context.SetValue("expenseitemcount", string.Concat(charge.ExpenseLineCount()));
+			WriteCustomFields(context, charge.HX());
 			WriteRecord(context, charge.HX());
 			Lines(context, charge.HX());
 			context.SetValue("rows@next", rowsNext);

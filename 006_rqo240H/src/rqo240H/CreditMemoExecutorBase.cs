@@ -4,51 +4,51 @@ namespace rqo240H {
 	/// and the CreditMemos table): l sets the header fields or writes a row, G sets the lines, u gets by id or sets
 	/// custom fields, V adds, h updates, i deletes, T writes the row.
 	/// </summary>
-	internal class CreditMemoExecutorBase : lSy {
+	internal class CreditMemoExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
-		protected internal void l(OperationContext context, lMe memo) {
-			if (w(context.GetInput("referencenumber"))) {
+		protected internal void l(OperationContext context, CreditMemoWrapper memo) {
+			if (IsGiven(context.GetInput("referencenumber"))) {
 				memo.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
-			if (w(context.GetInput("date"))) {
-				memo.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+			if (IsGiven(context.GetInput("date"))) {
+				memo.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
-			if (w(context.GetInput("memo"))) {
+			if (IsGiven(context.GetInput("memo"))) {
 				memo.Sk("Memo=" + context.GetInput("memo"));
 			}
 		}
 
 		/// <summary>
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
-		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
+		/// added, or changed or removed by item_behavior# (OperationBase.ItemLines).
 		/// </summary>
-		protected internal void G(OperationContext context, lMe memo) {
+		protected internal void G(OperationContext context, CreditMemoWrapper memo) {
 			ItemLines(context, memo.ItemLines(), () => new CreditMemoLine());
 		}
 
-		protected internal void V(OperationContext context, lMe memo) {
+		protected internal void V(OperationContext context, CreditMemoWrapper memo) {
 			memo.Add();
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
-		protected internal void u(OperationContext context, lMe memo, string id) {
+		protected internal void u(OperationContext context, CreditMemoWrapper memo, string id) {
 			memo.Get(id);
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
-		protected internal void h(OperationContext context, lMe memo) {
+		protected internal void h(OperationContext context, CreditMemoWrapper memo) {
 			memo.Update();
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
-		protected internal void i(OperationContext context, lMe memo) {
+		protected internal void i(OperationContext context, CreditMemoWrapper memo) {
 			memo.Delete();
-			lay.Ij(memo, context, null);
+			ExchangeSteps.AfterExchange(memo, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit memo QuickBooks returned.</summary>
-		protected internal void u(OperationContext context, lMe memo) {
+		protected internal void u(OperationContext context, CreditMemoWrapper memo) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			memo.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -69,13 +69,13 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void T(OperationContext context, lMe memo) {
-			l(context, memo, "", new lTq<string>());
+		protected internal void T(OperationContext context, CreditMemoWrapper memo) {
+			l(context, memo, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the memo as one row (the CreditMemos columns and its custom fields).</summary>
-		protected internal void l(OperationContext context, lMe memo, string rowsNext, lTq<string> elements) {
-			b(context, null, memo.HX());
+		protected internal void l(OperationContext context, CreditMemoWrapper memo, string rowsNext, SimpleList<string> elements) {
+			LogResponse(context, null, memo.HX());
 			context.SetValue("id", memo.Sk("Id"));
 			context.SetValue("editsequence", memo.Sk("EditSequence"));
 			context.SetValue("timecreated", memo.Sk("TimeCreated"));
@@ -87,8 +87,8 @@ namespace rqo240H {
 			context.SetValue("customerid", memo.Sk("CustomerId"));
 			context.SetValue("totalamount", memo.Sk("TotalAmount"));
 			context.SetValue("creditremaining", memo.Sk("CreditRemaining"));
-			context.SetValue("itemcount", string.Concat(memo.ww()));
-			F(context, memo.HX());
+			context.SetValue("itemcount", string.Concat(memo.LineCount()));
+			WriteCustomFields(context, memo.HX());
 			WriteRecord(context, memo.HX());
 			Lines(context, memo.HX());
 			context.SetValue("rows@next", rowsNext);

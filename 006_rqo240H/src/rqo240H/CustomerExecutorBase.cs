@@ -4,24 +4,24 @@ namespace rqo240H {
 	/// customer (name and parent, person and company, phone and e-mail, notes; only inputs that are given),
 	/// u/O/r send the add/update/delete, i sends the customfields input as DataExt requests, e/w write the customer as a row.
 	/// </summary>
-	internal class CustomerExecutorBase : lSy {
+	internal class CustomerExecutorBase : OperationBase {
 
-		protected internal void V(OperationContext request, lMS customer) {
+		protected internal void V(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("name") != null) {
 				customer.SetName(request.GetInput("name"));
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				customer.SetIsActive(GuD.b(request.GetInput("isactive")));
+				customer.SetIsActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
-			if (w(request.GetInput("parentname"))) {
+			if (IsGiven(request.GetInput("parentname"))) {
 				customer.SetParentName(request.GetInput("parentname"));
 			}
-			if (w(request.GetInput("parentid"))) {
+			if (IsGiven(request.GetInput("parentid"))) {
 				customer.SetParentId(request.GetInput("parentid"));
 			}
 		}
 
-		protected internal void s(OperationContext request, lMS customer) {
+		protected internal void s(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("companyname") != null) {
 				customer.SetCompanyName(request.GetInput("companyname"));
 			}
@@ -33,7 +33,7 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(OperationContext request, lMS customer) {
+		protected internal void b(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("phone") != null) {
 				customer.SetPhone(request.GetInput("phone"));
 			}
@@ -42,51 +42,51 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void p(OperationContext request, lMS customer) {
+		protected internal void p(OperationContext request, CustomerWrapper customer) {
 			if (request.GetInput("notes") != null) {
 				customer.SetNotes(request.GetInput("notes"));
 			}
 		}
 
-		protected internal void u(OperationContext request, lMS customer) {
+		protected internal void u(OperationContext request, CustomerWrapper customer) {
 			customer.Add();
-			lay.Ij(customer, request, null);
+			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
-		protected internal void O(OperationContext request, lMS customer) {
+		protected internal void O(OperationContext request, CustomerWrapper customer) {
 			customer.Update();
-			lay.Ij(customer, request, null);
+			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
-		protected internal void r(OperationContext request, lMS customer) {
+		protected internal void r(OperationContext request, CustomerWrapper customer) {
 			customer.Delete();
-			lay.Ij(customer, request, null);
+			ExchangeSteps.AfterExchange(customer, request, null);
 		}
 
 		/// <summary>The customfields input (CustomField elements of Name and Value) as DataExt requests on the customer.</summary>
-		protected internal void i(OperationContext request, lMS customer) {
-			lTq<string[]> fields = ParseNameValuePairs(request.GetInput("customfields"), "CustomFields", "CustomField");
-			for (int n = 0; n < fields.i(); n++) {
-				string[] field = fields.K(n);
-				string action = Hg() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";
+		protected internal void i(OperationContext request, CustomerWrapper customer) {
+			SimpleList<string[]> fields = ParseNameValuePairs(request.GetInput("customfields"), "CustomFields", "CustomField");
+			for (int n = 0; n < fields.Size(); n++) {
+				string[] field = fields.Get(n);
+				string action = EditMode() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";
 				string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", customer.GetQBXMLVersion(), BuildDataExtRequest(action, false, "Customer", customer.GetId(), "", field[0], field[1]));
-				r(request, "DataExt" + action, xml);
-				b(request, "DataExt" + action, SendRaw(request, xml, customer.GetConnectionString()));
+				LogRequest(request, "DataExt" + action, xml);
+				LogResponse(request, "DataExt" + action, SendRaw(request, xml, customer.GetConnectionString()));
 			}
 		}
 
 		/// <summary>Writes the customer a get returned; a get QuickBooks answered with no match (no ID) writes no row.</summary>
-		protected internal void e(OperationContext request, lMS customer) {
+		protected internal void e(OperationContext request, CustomerWrapper customer) {
 			if (TextHelper.IsEmpty(customer.GetId())) return;
-			w(request, customer, "", new lTq<string>());
+			w(request, customer, "", new SimpleList<string>());
 		}
 
 		/// <summary>
 		/// Writes the customer as one row; an empty column list writes every column, else only those named (by their
 		/// qbXML names). A non-empty next gives rows@next (the row to continue a paged search from).
 		/// </summary>
-		protected internal void w(OperationContext request, lMS customer, string next, lTq<string> columns) {
-			bool all = columns.i() == 0;
+		protected internal void w(OperationContext request, CustomerWrapper customer, string next, SimpleList<string> columns) {
+			bool all = columns.Size() == 0;
 			if (all || columns.Contains("ListID")) {
 				request.SetValue("id", customer.GetId());
 			}
@@ -122,10 +122,10 @@ namespace rqo240H {
 				request.SetValue("lastname", customer.GetLastName());
 			}
 			if (all || columns.Contains("BillAddress")) {
-				Q(request, "billing", customer.b());
+				WriteAddress(request, "billing", customer.GetBillAddress());
 			}
 			if (all || columns.Contains("ShipAddress")) {
-				Q(request, "shipping", customer.PJ());
+				WriteAddress(request, "shipping", customer.GetShipAddress());
 			}
 			if (all || columns.Contains("Phone")) {
 				request.SetValue("phone", customer.GetPhone());

@@ -4,12 +4,12 @@ namespace rqo240H
 {		internal class DeleteAccount : AccountExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lSh request = new lSh(context);
+			AccountWrapper request = new AccountWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -23,33 +23,33 @@ namespace rqo240H
 		/// bracketed by r with the step name before, r with request.Hq() in finally, and b with
 		/// request.HX() only when the call returned.
 		/// </summary>
-		private void InvokeNonBatch(OperationContext context, lSh request) {
+		private void InvokeNonBatch(OperationContext context, AccountWrapper request) {
 			string id = context.GetInput("id");
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
 			}
-			r(context, "AccountQuery", null);
+			LogRequest(context, "AccountQuery", null);
 			try {
 				oF(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "AccountQuery", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "AccountQuery", request.HX());
 			// Account, Customer, Employee and Item use the "ListDel" step name. The transaction
 			// commands use "TxnDel".
-			r(context, "ListDel", null);
+			LogRequest(context, "ListDel", null);
 			try {
 				T(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "ListDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "ListDel", request.HX());
 			// id and success are written only after both steps returned. A caller therefore never
 			// sees success "true" after a failed lookup or delete.
 			context.SetValue("id", id);

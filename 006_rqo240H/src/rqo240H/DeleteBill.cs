@@ -4,12 +4,12 @@ namespace rqo240H
 {		internal class DeleteBill : BillExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lqM request = new lqM(context);
+			BillWrapper request = new BillWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -18,29 +18,29 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lqM request) {
+		private void InvokeNonBatch(OperationContext context, BillWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Bill"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Bill"});
 			}
-			r(context, "BillQuery", null);
+			LogRequest(context, "BillQuery", null);
 			try {
 				G(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "BillQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "BillQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				w(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -4,12 +4,12 @@ namespace rqo240H
 {		internal class DeleteCheck : CheckExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMu request = new lMu(context);
+			CheckWrapper request = new CheckWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -18,29 +18,29 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMu request) {
+		private void InvokeNonBatch(OperationContext context, CheckWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});
 			}
-			r(context, "CheckQuery", null);
+			LogRequest(context, "CheckQuery", null);
 			try {
 				D(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "CheckQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "CheckQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				i(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, "Check Delete Request:", request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, "Check Delete Request:", request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -4,12 +4,12 @@ namespace rqo240H
 {		internal class DeleteCreditCardCharge : CreditCardChargeExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMj request = new lMj(context);
+			CreditCardChargeWrapper request = new CreditCardChargeWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -18,29 +18,29 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMj request) {
+		private void InvokeNonBatch(OperationContext context, CreditCardChargeWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});
 			}
-			r(context, "CreditCardChargeQuery", null);
+			LogRequest(context, "CreditCardChargeQuery", null);
 			try {
 				M(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "CreditCardChargeQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "CreditCardChargeQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				M(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

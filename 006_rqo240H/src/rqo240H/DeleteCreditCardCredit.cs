@@ -4,12 +4,12 @@ namespace rqo240H
 {		internal class DeleteCreditCardCredit : CreditCardCreditExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMy request = new lMy(context);
+			CreditCardCreditWrapper request = new CreditCardCreditWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -18,31 +18,31 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMy request) {
+		private void InvokeNonBatch(OperationContext context, CreditCardCreditWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});
 			}
-			r(context, "CreditCardCreditQuery", null);
+			LogRequest(context, "CreditCardCreditQuery", null);
 			try {
 				w(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "CreditCardCreditQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "CreditCardCreditQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				// base.F binds to the F inherited from CreditCardCreditExecutorBase, even if this class later declares its
 				// own F.
 				base.F(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

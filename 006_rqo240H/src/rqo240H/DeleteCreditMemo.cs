@@ -4,12 +4,12 @@ namespace rqo240H
 {		internal class DeleteCreditMemo : CreditMemoExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lMe request = new lMe(context);
+			CreditMemoWrapper request = new CreditMemoWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -18,29 +18,29 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lMe request) {
+		private void InvokeNonBatch(OperationContext context, CreditMemoWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditMemo"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditMemo"});
 			}
-			r(context, "CreditMemoQuery", null);
+			LogRequest(context, "CreditMemoQuery", null);
 			try {
 				u(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "CreditMemoQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "CreditMemoQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				i(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -17,7 +17,7 @@ namespace rqo240H
 				}
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -32,11 +32,11 @@ namespace rqo240H
 		private void InvokeNonBatch(OperationContext context, RawRequestWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "The id must be specified.", new object[0]);
+				throw CodedErrors.Create("500", "The id must be specified.", new object[0]);
 			}
 			// Step names come from the request. If M() returns "Invoice", this step is
 			// "InvoiceQuery", and the delete step joins O() with "Del" the same way.
-			r(context, request.M() + "Query", null);
+			LogRequest(context, request.M() + "Query", null);
 			// The lookup must return before the delete call is reached, and if it throws, the
 			// delete call never runs. The finally records request.Hq() even on failure. G after
 			// the block runs only on success.
@@ -44,18 +44,18 @@ namespace rqo240H
 				V(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
+			finally{ LogRequest(context, null, request.Hq()); }
 			G(context, request, false, "Query");
-			r(context, request.O() + "Del", null);
+			LogRequest(context, request.O() + "Del", null);
 			try {
 				u(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
+			finally{ LogRequest(context, null, request.Hq()); }
 			G(context, request, false, "Del");
 		}
 		

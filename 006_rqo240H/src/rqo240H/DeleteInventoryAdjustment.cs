@@ -4,12 +4,12 @@ namespace rqo240H
 {		internal class DeleteInventoryAdjustment : InventoryAdjustmentExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
-			lqD request = new lqD(context);
+			InventoryAdjustmentWrapper request = new InventoryAdjustmentWrapper(context);
 			try {
 				InvokeNonBatch(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
 		}
 		
@@ -18,29 +18,29 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, lqD request) {
+		private void InvokeNonBatch(OperationContext context, InventoryAdjustmentWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"InventoryAdjustment"});
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to delete.", new object[]{"InventoryAdjustment"});
 			}
-			r(context, "InventoryAdjustmentQuery", null);
+			LogRequest(context, "InventoryAdjustmentQuery", null);
 			try {
 				N(context, request, id);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "InventoryAdjustmentQuery", request.HX());
-			r(context, "TxnDel", null);
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "InventoryAdjustmentQuery", request.HX());
+			LogRequest(context, "TxnDel", null);
 			try {
 				b(context, request);
 			}
 			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
+				throw new rqo240H.OperationFailedException(ex);
 			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
+			finally{ LogRequest(context, null, request.Hq()); }
+			LogResponse(context, "TxnDel", request.HX());
 			context.SetValue("id", id);
 			context.SetValue("success", "true");
 			context.EndRow();

@@ -4,7 +4,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The Employee list entity (qbXML EmployeeAdd/EmployeeMod/EmployeeQuery, ListDel): the fields the employee wrapper
-	/// lKZ reads and writes, in qbXML order (name parts, address, print-as, phones, e-mail, employee type, gender,
+	/// EmployeeWrapperBase reads and writes, in qbXML order (name parts, address, print-as, phones, e-mail, employee type, gender,
 	/// hired date, account number, notes, SSN and the payroll info: pay period, earnings lines (GMD), time data use,
 	/// sick (VQ) and vacation (VL) hours).
 	/// </summary>
@@ -59,9 +59,9 @@ namespace rqo240H
 
 		public Employee(object owner, object parent) : base(parent)
 		{
-			if (owner is lKP)
+			if (owner is EmployeeEvents)
 			{
-				events = (lKP) owner;
+				events = (EmployeeEvents) owner;
 			}
 			BuildFields();
 		}

@@ -5,84 +5,84 @@ namespace rqo240H {
 	/// account number, notes; only inputs that are given), b/C/Q send the add/update/delete, IY/Im get one by ID/full
 	/// name, y writes the custom fields of the response, O writes the employee as a row.
 	/// </summary>
-	internal class EmployeeExecutorBase : lSy {
+	internal class EmployeeExecutorBase : OperationBase {
 
-		protected internal void N(OperationContext request, lPo employee) {
+		protected internal void N(OperationContext request, EmployeeWrapper employee) {
 			string firstName = request.GetInput("firstname");
 			string lastName = request.GetInput("lastname");
 			string name = request.GetInput("name");
-			if (firstName == null && lastName == null && Hg() == 0 && !TextHelper.IsEmpty(name)) {
+			if (firstName == null && lastName == null && EditMode() == 0 && !TextHelper.IsEmpty(name)) {
 				int space = name.Trim().LastIndexOf(' ');
 				firstName = space == -1 ? null : name.Trim().Substring(0, space);
 				lastName = space == -1 ? name.Trim() : name.Trim().Substring(space + 1);
 			}
 			if (firstName != null) {
-				employee.T(firstName);
+				employee.SetFirstName(firstName);
 			}
 			if (lastName != null) {
-				employee.D(lastName);
+				employee.SetLastName(lastName);
 			}
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				employee.M(GuD.b(request.GetInput("isactive")));
+				employee.SetActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			if (request.GetInput("phone") != null) {
-				employee.A(request.GetInput("phone"));
+				employee.SetPhone(request.GetInput("phone"));
 			}
 			if (request.GetInput("email") != null) {
-				employee.y(request.GetInput("email"));
+				employee.SetEmail(request.GetInput("email"));
 			}
 			if (request.Inputs().FindNames("address*").Length > 0) {
-				employee.w(F(request, "address", employee.gi()));
+				employee.w(BuildAddress(request, "address", employee.gi()));
 			}
 			if (request.GetInput("accountnumber") != null) {
-				employee.z(request.GetInput("accountnumber"));
+				employee.SetAccountNumber(request.GetInput("accountnumber"));
 			}
 			if (request.GetInput("notes") != null) {
-				employee.TP(request.GetInput("notes"));
+				employee.SetNotes(request.GetInput("notes"));
 			}
 		}
 
-		protected internal void b(OperationContext request, lPo employee) {
-			employee.gV();
-			lay.Ij(employee, request, null);
+		protected internal void b(OperationContext request, EmployeeWrapper employee) {
+			employee.Add();
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void C(OperationContext request, lPo employee) {
-			employee.gz();
-			lay.Ij(employee, request, null);
+		protected internal void C(OperationContext request, EmployeeWrapper employee) {
+			employee.Update();
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void Q(OperationContext request, lPo employee) {
-			employee.gD();
-			lay.Ij(employee, request, null);
+		protected internal void Q(OperationContext request, EmployeeWrapper employee) {
+			employee.Delete();
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void IY(OperationContext request, lPo employee, string id) {
-			employee.Tb(id);
-			lay.Ij(employee, request, null);
+		protected internal void IY(OperationContext request, EmployeeWrapper employee, string id) {
+			employee.Get(id);
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void Im(OperationContext request, lPo employee, string name) {
-			employee.Tl(name);
-			lay.Ij(employee, request, null);
+		protected internal void Im(OperationContext request, EmployeeWrapper employee, string name) {
+			employee.GetByName(name);
+			ExchangeSteps.AfterExchange(employee, request, null);
 		}
 
-		protected internal void y(OperationContext request, lPo employee) {
-			F(request, employee.HX());
+		protected internal void y(OperationContext request, EmployeeWrapper employee) {
+			WriteCustomFields(request, employee.HX());
 		}
 
-		protected internal void O(OperationContext request, lPo employee) {
-			request.SetValue("id", employee.gp());
-			request.SetValue("name", employee.gT());
-			request.SetValue("fullname", employee.gT());
-			request.SetValue("isactive", employee.z() ? "true" : "false");
-			request.SetValue("firstname", employee.i());
-			request.SetValue("lastname", employee.J());
-			request.SetValue("phone", employee.T());
-			request.SetValue("email", employee.r());
-			Q(request, "address", employee.gi());
-			request.SetValue("accountnumber", employee.gc());
-			request.SetValue("notes", employee.gJ());
+		protected internal void O(OperationContext request, EmployeeWrapper employee) {
+			request.SetValue("id", employee.GetId());
+			request.SetValue("name", employee.GetName());
+			request.SetValue("fullname", employee.GetName());
+			request.SetValue("isactive", employee.IsActive() ? "true" : "false");
+			request.SetValue("firstname", employee.GetFirstName());
+			request.SetValue("lastname", employee.GetLastName());
+			request.SetValue("phone", employee.GetPhone());
+			request.SetValue("email", employee.GetEmail());
+			WriteAddress(request, "address", employee.gi());
+			request.SetValue("accountnumber", employee.GetAccountNumber());
+			request.SetValue("notes", employee.GetNotes());
 			request.EndRow();
 		}
 	}

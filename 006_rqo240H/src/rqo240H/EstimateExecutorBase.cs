@@ -4,35 +4,35 @@ namespace rqo240H {
 	/// Estimates table, in the form of CreditMemoExecutorBase): A sets the header fields, x the lines, b adds, N gets by id, s updates,
 	/// M deletes, y sets custom fields, G and i write the row.
 	/// </summary>
-	internal class EstimateExecutorBase : lSy {
+	internal class EstimateExecutorBase : OperationBase {
 
 		/// <summary>The inputs referencenumber, date, duedate, memo, ponumber and isactive.</summary>
-		protected internal void A(OperationContext context, lPl estimate) {
-			if (w(context.GetInput("referencenumber"))) {
+		protected internal void A(OperationContext context, EstimateWrapper estimate) {
+			if (IsGiven(context.GetInput("referencenumber"))) {
 				estimate.je(context.GetInput("referencenumber"));
 			}
-			if (w(context.GetInput("date"))) {
-				estimate.lj(lSy.y(context.GetInput("date")));
+			if (IsGiven(context.GetInput("date"))) {
+				estimate.lj(OperationBase.FormatDate(context.GetInput("date")));
 			}
-			if (w(context.GetInput("duedate"))) {
-				estimate.i(lSy.y(context.GetInput("duedate")));
+			if (IsGiven(context.GetInput("duedate"))) {
+				estimate.i(OperationBase.FormatDate(context.GetInput("duedate")));
 			}
-			if (w(context.GetInput("memo"))) {
+			if (IsGiven(context.GetInput("memo"))) {
 				estimate.jy(context.GetInput("memo"));
 			}
-			if (w(context.GetInput("ponumber"))) {
+			if (IsGiven(context.GetInput("ponumber"))) {
 				estimate.jx(context.GetInput("ponumber"));
 			}
-			if (w(context.GetInput("isactive"))) {
+			if (IsGiven(context.GetInput("isactive"))) {
 				estimate.h(TextHelper.EqualsIgnoreCase(context.GetInput("isactive"), "true"));
 			}
 		}
 
 		/// <summary>
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
-		/// added, or changed or removed by item_behavior# (lSy.LineAt).
+		/// added, or changed or removed by item_behavior# (OperationBase.LineAt).
 		/// </summary>
-		protected internal void x(OperationContext context, lPl estimate) {
+		protected internal void x(OperationContext context, EstimateWrapper estimate) {
 			for (int i = 0; i < LineCount(context, "itemname", "itemid", "item_behavior"); i++) {
 				int line = LineAt(context, "item_behavior", "itemlineid", i, estimate.Q(), estimate.WT, estimate.y, estimate.K, estimate.y);
 				if (line < 0) {
@@ -47,34 +47,34 @@ namespace rqo240H {
 				if (!TextHelper.IsEmpty(name)) estimate.G(line, name);
 				if (!TextHelper.IsEmpty(id)) estimate.i(line, id);
 				if (!TextHelper.IsEmpty(quantity)) estimate.Ao(line, quantity);
-				if (!TextHelper.IsEmpty(rate)) estimate.AS(line, lSy.cT(rate, 2));
-				if (!TextHelper.IsEmpty(amount)) estimate.A(line, lSy.cT(amount, 2));
+				if (!TextHelper.IsEmpty(rate)) estimate.AS(line, OperationBase.TrimDecimals(rate, 2));
+				if (!TextHelper.IsEmpty(amount)) estimate.A(line, OperationBase.TrimDecimals(amount, 2));
 				if (!TextHelper.IsEmpty(description)) estimate.h(line, description);
 			}
 		}
 
-		protected internal void b(OperationContext context, lPl estimate) {
+		protected internal void b(OperationContext context, EstimateWrapper estimate) {
 			estimate.TJ();
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
-		protected internal void N(OperationContext context, lPl estimate, string id) {
+		protected internal void N(OperationContext context, EstimateWrapper estimate, string id) {
 			estimate.ll(id);
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
-		protected internal void s(OperationContext context, lPl estimate) {
+		protected internal void s(OperationContext context, EstimateWrapper estimate) {
 			estimate.Th();
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
-		protected internal void M(OperationContext context, lPl estimate) {
+		protected internal void M(OperationContext context, EstimateWrapper estimate) {
 			estimate.TV();
-			lay.Ij(estimate, context, null);
+			ExchangeSteps.AfterExchange(estimate, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the estimate QuickBooks returned.</summary>
-		protected internal void y(OperationContext context, lPl estimate) {
+		protected internal void y(OperationContext context, EstimateWrapper estimate) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			estimate.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -95,13 +95,13 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void G(OperationContext context, lPl estimate) {
-			i(context, estimate, "", new lTq<string>());
+		protected internal void G(OperationContext context, EstimateWrapper estimate) {
+			i(context, estimate, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the estimate as one row (the Estimates columns and its custom fields).</summary>
-		protected internal void i(OperationContext context, lPl estimate, string rowsNext, lTq<string> elements) {
-			b(context, null, estimate.HX());
+		protected internal void i(OperationContext context, EstimateWrapper estimate, string rowsNext, SimpleList<string> elements) {
+			LogResponse(context, null, estimate.HX());
 			context.SetValue("id", estimate.N());
 			context.SetValue("editsequence", estimate.Sk("EditSequence"));
 			context.SetValue("timecreated", estimate.Sk("TimeCreated"));
@@ -117,7 +117,7 @@ namespace rqo240H {
 			context.SetValue("totalamount", estimate.T());
 			context.SetValue("isactive", estimate.h() ? "true" : "false");
 			context.SetValue("itemcount", string.Concat(estimate.Q()));
-			F(context, estimate.HX());
+			WriteCustomFields(context, estimate.HX());
 			WriteRecord(context, estimate.HX());
 			Lines(context, estimate.HX());
 			context.SetValue("rows@next", rowsNext);

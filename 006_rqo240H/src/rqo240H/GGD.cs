@@ -6,47 +6,47 @@ using System.Management;
 namespace rqo240H {
 internal class GGD : EmployeeExecutorBase,Operation {
 public void Run(OperationContext input) {
-lPo item=new lPo(input);
+EmployeeWrapper item=new EmployeeWrapper(input);
 try {
 this.UpdateEmployee(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
 string result="";
 return result;
 }
-private void UpdateEmployee(OperationContext input,lPo item) {
+private void UpdateEmployee(OperationContext input,EmployeeWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Employee"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"EmployeeQuery",null);
+this.LogRequest(input,"EmployeeQuery",null);
 try {
 this.IY(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"EmployeeQuery",item.HX());
 this.N(input,item);
-this.r(input,"EmployeeMod",null);
+this.LogRequest(input,"EmployeeMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeMod",null);
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"EmployeeMod",null);
 this.y(input,item);
 this.O(input,item);
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }

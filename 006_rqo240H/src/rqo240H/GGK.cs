@@ -7,14 +7,14 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lZK record = new lZK(request);
+            JournalEntryWrapper record = new JournalEntryWrapper(request);
             try
             {
                 UpdateJournalEntry(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -30,12 +30,12 @@ namespace rqo240H
 
         #endregion
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateJournalEntry(OperationContext request, lZK record)
+        private void UpdateJournalEntry(OperationContext request, JournalEntryWrapper record)
         {
             string id;
             bool isGreater;
@@ -49,42 +49,42 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "JournalEntryQuery", null);
+            LogRequest(request, "JournalEntryQuery", null);
             try
             {
                 this.T(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "JournalEntryQuery", record.HX());
+            LogResponse(request, "JournalEntryQuery", record.HX());
 
             this.F(request, record);
             A(request, record);
-            r(request, "JournalEntryMod", null);
+            LogRequest(request, "JournalEntryMod", null);
             try
             {
                 V(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "JournalEntryMod", null);
+            LogResponse(request, "JournalEntryMod", null);
 
             p(request, record);
             D(request, record);

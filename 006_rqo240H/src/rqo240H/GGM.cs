@@ -4,7 +4,7 @@ namespace rqo240H
     class GGM : ItemReceiptExecutorBase, Operation
     {
         // this call is used to modify an existing ItemReceipt in the company file.
-        private void UpdateItemReceipt(OperationContext request, lZF record)
+        private void UpdateItemReceipt(OperationContext request, ItemReceiptWrapper record)
         {
             string id;
             bool isGreater;
@@ -18,41 +18,41 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemReceiptQuery", null);
+            LogRequest(request, "ItemReceiptQuery", null);
             try
             {
                 b(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemReceiptQuery", record.HX());
+            LogResponse(request, "ItemReceiptQuery", record.HX());
 
             this.M(request, record);
-            r(request, "ItemReceiptMod", null);
+            LogRequest(request, "ItemReceiptMod", null);
             try
             {
                 b(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemReceiptMod", null);
+            LogResponse(request, "ItemReceiptMod", null);
 
             s(request, record);
             p(request, record);
@@ -60,14 +60,14 @@ namespace rqo240H
 
     public void Run(OperationContext request) 
     { 
-        lZF record = new lZF(request);
+        ItemReceiptWrapper record = new ItemReceiptWrapper(request);
         try 
         { 
             UpdateItemReceipt(request, record); 
         }
         catch (Exception e)
         {
-            throw new iG(e);
+            throw new OperationFailedException(e);
         }
     }
 
@@ -82,7 +82,7 @@ namespace rqo240H
 
     #endregion
 
-    protected internal override int Hg() 
+    protected internal override int EditMode() 
     { 
         int pagenum = 1; 
         return pagenum; 

@@ -8,16 +8,16 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            GoG record = new GoG(request);
+            PriceLevelWrapper record = new PriceLevelWrapper(request);
             try
             {
                 string value = request.GetInput("qbxmlversion");
-                mV(value, 4d);
+                RequireVersion(value, 4d);
                 UpdatePriceLevel(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -33,13 +33,13 @@ namespace rqo240H
 
         #endregion
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;
         }
 
-        private void UpdatePriceLevel(OperationContext request, GoG record)
+        private void UpdatePriceLevel(OperationContext request, PriceLevelWrapper record)
         {
             string id;
             bool isGreater;
@@ -53,41 +53,41 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PriceLevelQuery", null);
+            LogRequest(request, "PriceLevelQuery", null);
             try
             {
                 y(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PriceLevelQuery", record.HX());
+            LogResponse(request, "PriceLevelQuery", record.HX());
             b(request, record);
             this.i(request, record);
-            r(request, "PriceLevelMod", null);
+            LogRequest(request, "PriceLevelMod", null);
             try
             {
                 C(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PriceLevelMod", null);
+            LogResponse(request, "PriceLevelMod", null);
 
             this.M(request, record, "");
         }

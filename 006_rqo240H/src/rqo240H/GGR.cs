@@ -10,46 +10,46 @@ string result="";
 return result;
 }
 public void Run(OperationContext input) {
-lqZ item=new lqZ(input);
+BillPaymentWrapper item=new BillPaymentWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
-item.pn(1);
+this.RequireVersion(setting,6.0);
+item.SetPaymentMethod(1);
 this.UpdateCreditCardPayment(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardPayment(OperationContext input,lqZ item) {
+private void UpdateCreditCardPayment(OperationContext input,BillPaymentWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"BillPaymentCreditCardQuery",null);
+this.LogRequest(input,"BillPaymentCreditCardQuery",null);
 try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillPaymentCreditCardQuery",item.HX());
 this.s(input,item,"credit");
-this.r(input,"BillPaymentCreditCardMod",null);
+this.LogRequest(input,"BillPaymentCreditCardMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillPaymentCreditCardMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");
 }

@@ -6,24 +6,24 @@ using System.Management;
 namespace rqo240H {
 internal class GGT : AccountExecutorBase,Operation {
 public void Run(OperationContext input) {
-lSh item=new lSh(input);
+AccountWrapper item=new AccountWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
+this.RequireVersion(setting,6.0);
 this.UpdateAccount(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
 string result="";
 return result;
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateAccount(OperationContext input,lSh item) {
+private void UpdateAccount(OperationContext input,AccountWrapper item) {
 bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
@@ -34,21 +34,21 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Account"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
-this.r(input,"AccountQuery",null);
+this.LogRequest(input,"AccountQuery",null);
 try {
 this.oF(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"AccountQuery",item.HX());
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"AccountQuery",item.HX());
 this.l(input,item);
-this.r(input,"AccountMod",null);
+this.LogRequest(input,"AccountMod",null);
 try {
 this.V(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"AccountMod",null);
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"AccountMod",null);
 this.G(input,item);
 }
 }

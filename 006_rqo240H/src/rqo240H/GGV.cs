@@ -6,47 +6,47 @@ using System.Management;
 namespace rqo240H {
 internal class GGV : BillExecutorBase,Operation {
 public void Run(OperationContext input) {
-lqM item=new lqM(input);
+BillWrapper item=new BillWrapper(input);
 try {
 this.UpdateBill(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
 string result="";
 return result;
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateBill(OperationContext input,lqM item) {
+private void UpdateBill(OperationContext input,BillWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Bill"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"BillQuery",null);
+this.LogRequest(input,"BillQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillQuery",item.HX());
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillQuery",item.HX());
 this.F(input,item);
-this.r(input,"BillMod",null);
+this.LogRequest(input,"BillMod",null);
 try {
 this.A(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"BillMod",null);
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"BillMod",null);
 this.K(input,item);
 this.y(input,item);
 }

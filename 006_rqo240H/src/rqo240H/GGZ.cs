@@ -15,7 +15,7 @@ namespace rqo240H
                     }
                     catch (Exception e)
                     {
-                        throw new iG(e);
+                        throw new OperationFailedException(e);
                     }
                 }
 
@@ -34,7 +34,7 @@ namespace rqo240H
         private void UpdatePurchaseOrder(OperationContext request, PurchaseOrderWrapper record)
         {
             #region Begin
-            Gui vendor = new Gui(request);
+            VendorWrapper vendor = new VendorWrapper(request);
             int k;
             string id, vendorId, vendorName;
             bool isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
@@ -47,31 +47,31 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PurchaseOrderQuery", null);
+            LogRequest(request, "PurchaseOrderQuery", null);
             try
             {
                 b(request, record, id);
             }
             catch (Exception t)
             {
-                throw new iG(t);
+                throw new OperationFailedException(t);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PurchaseOrderQuery", record.HX());
+            LogResponse(request, "PurchaseOrderQuery", record.HX());
 
-            for (k = 0; k < record.N(); k++)
+            for (k = 0; k < record.LineCount(); k++)
             {
-                isGreater = !record.eA(k).Contains("%");
+                isGreater = !record.GetLineRatePercent(k).Contains("%");
                 if (!isGreater)
                 {
-                    record.y(k);
+                    record.RemoveLine(k);
                     k--;
                 }
             }
@@ -81,61 +81,61 @@ namespace rqo240H
            
             if (!isGreater)
             {
-                r(request, "VendorQuery", null);
+                LogRequest(request, "VendorQuery", null);
                 try
                 {
                     isGreater = TextHelper.IsEmpty(vendorName);
                     if (!isGreater)
                     {
                         oS(request, vendor, vendorName);
-                        record.bA(vendorName);
+                        record.SetVendorName(vendorName);
                     }
                     else
                     {
                         ow(request, vendor, vendorId);
-                        record.bw(vendorId);
+                        record.SetVendorId(vendorId);
                     }
                 }
                 catch (Exception e)
                 {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 }
                 finally
                 {
-                    r(request, null, vendor.Hq());
+                    LogRequest(request, null, vendor.Hq());
                 }
-                b(request, "VendorQuery", vendor.HX());
+                LogResponse(request, "VendorQuery", vendor.HX());
 
             }
-            record.bO(this.F(request, "vendor", ""));
+            record.SetVendorAddress(this.BuildAddress(request, "vendor", ""));
             this.x(request, record, "update");
             b(request, record);
             h(request, record);
-            r(request, "PurchaseOrderMod", null);
+            LogRequest(request, "PurchaseOrderMod", null);
             try
             {
-                isGreater = record.N() > 1;
+                isGreater = record.LineCount() > 1;
                 if (isGreater)
                 {
-                    for (k = 0; k < record.N(); k++)
+                    for (k = 0; k < record.LineCount(); k++)
                     {
                         isGreater = !TextHelper.IsEmpty(request.GetInput("ismanuallyclosed"));
                         if (!isGreater)
-                            record.RG(k, 0);
+                            record.SetLineManuallyClosed(k, 0);
                     }
                 }
                 C(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "PurchaseOrderMod", null);
+            LogResponse(request, "PurchaseOrderMod", null);
 
             this.x(request, record);
             e(request, record);
@@ -144,7 +144,7 @@ namespace rqo240H
         }
 
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;

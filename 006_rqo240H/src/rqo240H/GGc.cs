@@ -6,49 +6,49 @@ using System.Management;
 namespace rqo240H {
 internal class GGc : CheckExecutorBase,Operation {
 public void Run(OperationContext input) {
-lMu item=new lMu(input);
+CheckWrapper item=new CheckWrapper(input);
 try {
 string setting=input.GetInput("qbxmlversion");
-this.mV(setting,6.0);
+this.RequireVersion(setting,6.0);
 this.UpdateCheck(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
+throw new OperationFailedException(ex);
 }
 }
 public string mj() {
 string result="";
 return result;
 }
-protected internal override int Hg() {
+protected internal override int EditMode() {
 int result=1;
 return result;
 }
-private void UpdateCheck(OperationContext input,lMu item) {
+private void UpdateCheck(OperationContext input,CheckWrapper item) {
 string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Check"};
-throw CodedErrors.F(code,message,args);
+throw CodedErrors.Create(code,message,args);
 }
 flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-this.r(input,"CheckQuery",null);
+this.LogRequest(input,"CheckQuery",null);
 try {
 this.D(input,item,id);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CheckQuery",item.HX());
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CheckQuery",item.HX());
 this.N(input,item);
-this.r(input,"CheckMod",null);
+this.LogRequest(input,"CheckMod",null);
 try {
 this.u(input,item);
 } catch(System.Exception ex) {
-throw new iG(ex);
-} finally {this.r(input,null,item.Hq());}this.b(input,"CheckMod",null);
+throw new OperationFailedException(ex);
+} finally {this.LogRequest(input,null,item.Hq());}this.LogResponse(input,"CheckMod",null);
 this.x(input,item);
 this.K(input,item);
 }

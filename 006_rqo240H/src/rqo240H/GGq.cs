@@ -7,14 +7,14 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            lZD record = new lZD(request);
+            ItemWrapper record = new ItemWrapper(request);
             try
             {
                 UpdateItem(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -29,14 +29,14 @@ namespace rqo240H
         }
 
         #endregion
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;
         }
 
         // this call is used to modify an existing item in the company file.
-        private void UpdateItem(OperationContext request, lZD record)
+        private void UpdateItem(OperationContext request, ItemWrapper record)
         {
             string id;
             bool isGreater;
@@ -50,46 +50,46 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemQuery", null);
+            LogRequest(request, "ItemQuery", null);
             try
             {
                 II(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemQuery", record.HX());
+            LogResponse(request, "ItemQuery", record.HX());
             isGreater = request.GetInput("newname") == null;
             if (!isGreater)
             {
-                record.y(request.GetInput("newname"));
+                record.SetName(request.GetInput("newname"));
             }
             this.T(request, record);
             // do the modification
-            r(request, "ItemMod", null);
+            LogRequest(request, "ItemMod", null);
             try
             {
                 u(request, record);
             }
             catch (Exception t)
             {
-                throw new iG(t);
+                throw new OperationFailedException(t);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ItemMod", null);
+            LogResponse(request, "ItemMod", null);
 
             this.x(request, record);
             this.F(request, record);

@@ -14,7 +14,7 @@ namespace rqo240H
 		}
 		public void Run(OperationContext rsMetaData)
 		{
-			Goo rrMD4=new Goo(rsMetaData);
+			QbxmlQueryWrapper rrMD4=new QbxmlQueryWrapper(rsMetaData);
 			try 
 			{
 				rrMD4.Sk("WarningCodes=500");
@@ -28,18 +28,18 @@ namespace rqo240H
 				{
 					try
 					{
-						maxResultsLimit=(int)GuD.r(maxResults);
+						maxResultsLimit=(int)InputParser.ToNumber(maxResults);
 					}
 					catch(System.Exception e)
 					{
-						throw new iG("A non-integral value was specified for MaxResults, which must be an integer.");
+						throw new OperationFailedException("A non-integral value was specified for MaxResults, which must be an integer.");
 					}
 				}
 				rrMD4.F(maxResultsLimit);
 				// Set the Modified Qualifiers
 				rrMD4.M(34);
-				string sStartModifiedDate=A(rsMetaData.GetInput("startmodifieddate"));
-				string sEndModifiedDate=A(rsMetaData.GetInput("endmodifieddate"));
+				string sStartModifiedDate=FormatDateTime(rsMetaData.GetInput("startmodifieddate"));
+				string sEndModifiedDate=FormatDateTime(rsMetaData.GetInput("endmodifieddate"));
 				if (!TextHelper.IsEmpty(sStartModifiedDate))
 				{
 					rrMD4.Sk("TransactionDateStart="+sStartModifiedDate);
@@ -54,15 +54,15 @@ namespace rqo240H
 				{
 					try
 					{
-						iPageSize=(int)GuD.r(pageSize);
+						iPageSize=(int)InputParser.ToNumber(pageSize);
 					}
 					catch (System.Exception e)
 					{
 						
-						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=Q(rrMD4.F());
+				double dfmdver=ParseNumber(rrMD4.GetQbxmlVersion());
 				if (dfmdver<5)
 				{
 					iPageSize=0;
@@ -78,7 +78,7 @@ namespace rqo240H
                 string delType = rsMetaData.GetInput("deltype");
                 if (TextHelper.IsEmpty(delType))
                 {
-                    throw new iG("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
+                    throw new OperationFailedException("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
                 }
                 if (delType.ToLower().Equals("item"))
                 {
@@ -95,17 +95,17 @@ namespace rqo240H
 			}
 			finally
 			{
-				this.cw(rsMetaData,rrMD4);
+				this.CloseQuery(rsMetaData,rrMD4);
 			}
       		
 		}
-        private void processQuery(OperationContext rsMetaData, Goo rrMD4, String delType, int iPageSize)
+        private void processQuery(OperationContext rsMetaData, QbxmlQueryWrapper rrMD4, String delType, int iPageSize)
         {
             int iEnteredRows = 0;
             rrMD4.Sk("DeletionType=" + delType);
-            this.ca(rsMetaData, rrMD4);
+            this.LogQueryRequest(rsMetaData, rrMD4);
             this.cB(rsMetaData, rrMD4);
-            b(rsMetaData, rsMetaData.GetInput("entityname") + "Query", null);
+            LogResponse(rsMetaData, rsMetaData.GetInput("entityname") + "Query", null);
             int i = 0;
             while (i < rrMD4.K())
             {

@@ -9,13 +9,13 @@ namespace rqo240H {
     string nextRow=rows.GetInput("rows@next") ;
     string connectionGuid=rows.GetInput("connectionguid") ;
     System.Exception failure=null ;
-    Goo query=new Goo(rows) ;
+    QbxmlQueryWrapper query=new QbxmlQueryWrapper(rows) ;
     query.Sk("WarningCodes=500") ;
     string retElements=rows.GetInput("includeretelements") ;
-    lTq<string> retElementList=new lTq<string>() ;
-    lSy.cp(retElements,retElementList) ;
+    SimpleList<string> retElementList=new SimpleList<string>() ;
+    OperationBase.AddCommaSeparated(retElements,retElementList) ;
     int maxResults, pageSize ;
-    Gui handler ;
+    VendorWrapper handler ;
 
     try {
       /// Get the max results set by the user
@@ -28,13 +28,13 @@ namespace rqo240H {
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
         try {
-          pageSize=(int)GuD.r(pageSizeText) ;
+          pageSize=(int)InputParser.ToNumber(pageSizeText) ;
         } catch (System.Exception) {
-          throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+          throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
         }
       }
 
-      double versionNumber=Q(version) ;
+      double versionNumber=ParseNumber(version) ;
       skip=!(versionNumber < 5) ;
       if (!skip) {
         /// Do not attempt paging as query will fail
@@ -45,7 +45,7 @@ namespace rqo240H {
       if (!skip) {
         skip=TextHelper.IsEmpty(maxResultsText) ;
         if (!skip) {
-          maxResults=(int)GuD.r(maxResultsText) ;
+          maxResults=(int)InputParser.ToNumber(maxResultsText) ;
         }
         /// Page only if max rows is unlimited or larger than the page size
         skip=maxResults > 0 && !(maxResults > pageSize) ;
@@ -55,23 +55,23 @@ namespace rqo240H {
       }
 
       bool newQuery=true ;
-      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid) ;
       if (!skip) {
         /// Next Page clicked - continue the stored query
         newQuery=false ;
       } else {
         skip=TextHelper.IsEmpty(nextRow) ;
         if (!skip) {
-          throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
+          throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.") ;
         }
-        skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        skip=TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid) ;
         if (!skip) {
-          throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
+          throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.") ;
         }
       }
       skip=!newQuery ;
       if (!skip) {
-        handler=new Gui(rows) ;
+        handler=new VendorWrapper(rows) ;
         string nameMatchType=TextHelper.OrFallback(rows.GetInput("namematchtype"),"") ;
         handler.Sk("WarningCodes=500") ;
         /// An exact name match looks the vendor up by its full name
@@ -80,20 +80,20 @@ namespace rqo240H {
           string name=rows.GetInput("name") ;
           skip=!TextHelper.IsEmpty(name) ;
           if (!skip) {
-            throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
+            throw CodedErrors.Create("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
           }
           /// Call an API to get vendor by its fullname
           try {
             oS(rows,handler,name) ;
           } finally {
-            r(rows,"Vendor Get Request:",handler.Hq()) ;
+            LogRequest(rows,"Vendor Get Request:",handler.Hq()) ;
           }
           this.i(rows,handler,retElementList) ;
           return ;
         }
 
         /// Register the query with the connection manager
-        lSy.q.y(connectionGuid,query) ;
+        OperationBase.queriesById.Put(connectionGuid,query) ;
 
         /// Grab custom fields
         ce(rows,query) ;
@@ -102,15 +102,15 @@ namespace rqo240H {
         query.M(1) ;
 
         /// Use Query methods to set the relevant search arguments.
-        string startDate=A(rows.GetInput("startdate")) ;
-        string endDate=A(rows.GetInput("enddate")) ;
+        string startDate=FormatDateTime(rows.GetInput("startdate")) ;
+        string endDate=FormatDateTime(rows.GetInput("enddate")) ;
         skip=TextHelper.IsEmpty(rows.GetInput("startmodifieddate")) ;
         if (!skip) {
-          startDate=A(rows.GetInput("startmodifieddate")) ;
+          startDate=FormatDateTime(rows.GetInput("startmodifieddate")) ;
         }
         skip=TextHelper.IsEmpty(rows.GetInput("endmodifieddate")) ;
         if (!skip) {
-          endDate=A(rows.GetInput("endmodifieddate")) ;
+          endDate=FormatDateTime(rows.GetInput("endmodifieddate")) ;
         }
 
         /// Table specific...
@@ -135,7 +135,7 @@ namespace rqo240H {
         }
 
         // Set the rest of the search critera
-        V(rows,query,startDate,endDate,maxResultsText) ;
+        ApplyListFilters(rows,query,startDate,endDate,maxResultsText) ;
 
         skip=pageSize <= 0 ;
         if (!skip) {
@@ -146,13 +146,13 @@ namespace rqo240H {
           }
         }
 
-        this.ca(rows,query) ;
+        this.LogQueryRequest(rows,query) ;
 
         /// Perform the query to retrieve the first page of results...
         this.cB(rows,query) ;
 
         /// Loop for each row in the results collection and place it into the buffer.
-        b(rows,rows.GetInput("entityname") + "Query",null) ;
+        LogResponse(rows,rows.GetInput("entityname") + "Query",null) ;
         /// Start the counter at '0' to start with the first element in the list.
         for (int index=0 ; index < query.K() ; index++) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -162,7 +162,7 @@ namespace rqo240H {
           }
 
           /// Create a QBFCHandler instance.
-          handler=new Gui() ;
+          handler=new VendorWrapper() ;
           handler.Sk("EnforceMaxLength=False") ;
 
           // Set the xml...
@@ -185,18 +185,18 @@ namespace rqo240H {
         skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
         if (!skip) {
           /// No more pages - release the query
-          on(rows,query,connectionGuid) ;
+          CloseQuery(rows,query,connectionGuid) ;
         }
       } else {
         /// Recall the paging query...
         /// No new query - get the stored data handle from the list of queries...
-        query=(Goo)lSy.q.D(connectionGuid) ;
+        query=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid) ;
         skip=pageSize <= 0 || !(query.M() > 0) ;
         if (!skip) {
           skip=maxResults <= 0 || rowCount < maxResults ;
           if (!skip) {
             /// Max rows for the table have been met - kill data properly to release memory
-            on(rows,query,connectionGuid) ;
+            CloseQuery(rows,query,connectionGuid) ;
           } else {
             /// Move the cursor to the next row of the obect to retrieve...
             string nextRowText=rows.GetInput("rows@next") ;
@@ -213,7 +213,7 @@ namespace rqo240H {
               }
 
               /// Create a handler instance.
-              handler=new Gui() ;
+              handler=new VendorWrapper() ;
               handler.Sk("EnforceMaxLength=False") ;
 
               // Set the xml...
@@ -236,12 +236,12 @@ namespace rqo240H {
             skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
             if (!skip) {
               /// No more pages - release the query
-              on(rows,query,connectionGuid) ;
+              CloseQuery(rows,query,connectionGuid) ;
             }
           }
         } else {
           /// No paging or recordset zero record count => kill recordset...
-          on(rows,query,connectionGuid) ;
+          CloseQuery(rows,query,connectionGuid) ;
         }
       }
     } catch (System.Exception ex) {
@@ -252,9 +252,9 @@ namespace rqo240H {
       if (failure != null) {
         /// Do bahaviour to shut down master recordset properly, sometimes there was rows left open if excptions happened
         /// Fixed this to prevent error the next time the query is executed
-        on(rows,query,connectionGuid) ;
+        CloseQuery(rows,query,connectionGuid) ;
         /// Rethrow
-        throw new iG(TextHelper.ErrorMessage(failure)) ;
+        throw new OperationFailedException(TextHelper.ErrorMessage(failure)) ;
       }
     }
   }

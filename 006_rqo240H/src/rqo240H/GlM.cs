@@ -2,12 +2,12 @@ using System;
 using System.Data.Common;
 
 namespace rqo240H {
-  internal class GlM:lSy, Operation {
+  internal class GlM:OperationBase, Operation {
   public void Run(OperationContext rows) {
     RawRequestWrapper client=new RawRequestWrapper(rows) ;
     client.Sk("WarningCodes=500") ;
     string version=rows.GetInput("qbxmlversion") ;
-    mV(version,4.0) ;
+    RequireVersion(version,4.0) ;
 
     /// Build qbXML query
     /// QBXML-Version Prolog
@@ -24,15 +24,15 @@ namespace rqo240H {
       bool isEmpty=TextHelper.IsEmpty(id) ;
       /// If Txn ID is not null add it to filter
       if (!isEmpty) {
-        request+=this.T("TxnID",id) ;
+        request+=this.ElementXml("TxnID",id) ;
       } else {
         /// Otherwise return all transactions filtered by max results
         int maxResults=0 ;
         isEmpty=TextHelper.IsEmpty(rows.GetInput("maxresults")) ;
         if (!isEmpty) {
-          maxResults=(int)GuD.r(rows.GetInput("maxresults")) ;
+          maxResults=(int)InputParser.ToNumber(rows.GetInput("maxresults")) ;
         }
-        request+=mJ(rows,maxResults) ;
+        request+=BuildTransactionFilters(rows,maxResults) ;
       }
       /// Close End Point
       request+="</TransactionQueryRq>" ;
@@ -41,7 +41,7 @@ namespace rqo240H {
       /// Close QBXML element
       request+="</QBXML>" ;
     } catch (System.Exception ex) {
-      throw new iG(ex) ;
+      throw new OperationFailedException(ex) ;
     }
     /// Call API
     string response=this.T(rows,client,request) ;
@@ -55,7 +55,7 @@ namespace rqo240H {
     if (!skip) {
       response=client.p(request) ;
     }
-    lay.Ij(client,rows,request) ;
+    ExchangeSteps.AfterExchange(client,rows,request) ;
     skip=!(client.T() == 1) ;
     if (!skip) {
       response=client.HX() ;

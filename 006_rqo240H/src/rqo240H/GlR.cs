@@ -12,10 +12,10 @@ string nextRow=context.GetInput("rows@next");
 string connectionId=context.GetInput("connectionguid");
 string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "transaction");
 System.Exception error=null;
-Goo request = new Goo (context); request.Sk("WarningCodes=500");
+QbxmlQueryWrapper request = new QbxmlQueryWrapper (context); request.Sk("WarningCodes=500");
 string includeRetElements=context.GetInput("includeretelements");
-lTq<string> retElements=new lTq<string>();
-lSy.cp(includeRetElements,retElements);
+SimpleList<string> retElements=new SimpleList<string>();
+OperationBase.AddCommaSeparated(includeRetElements,retElements);
 try{
 int maxResults=0;
 int pageSize = 0;
@@ -24,60 +24,60 @@ string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
-pageSize=(int)GuD.r(pageSizeText);
+pageSize=(int)InputParser.ToNumber(pageSizeText);
 }catch(System.Exception){
-throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
-double version=Q(versionText);
+double version=ParseNumber(versionText);
 if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
 if(!TextHelper.IsEmpty(maxResultsText)){
-maxResults=(int)GuD.r(maxResultsText);
+maxResults=(int)InputParser.ToNumber(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
 request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
-throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+if(!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
+throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
-lSy.q.y(connectionId,request);
+OperationBase.queriesById.Put(connectionId,request);
 ce(context,request);request.M(21);
 string referenceNumber=context.GetInput("referencenumber");
 string customerName=context.GetInput("customername");
 string customerId=context.GetInput("customerid");
 string account=context.GetInput("account");
 string accountId=context.GetInput("accountid");
-string startDate=lSy.y(context.GetInput("startdate"));
-string endDate=lSy.y(context.GetInput("enddate"));
+string startDate=OperationBase.FormatDate(context.GetInput("startdate"));
+string endDate=OperationBase.FormatDate(context.GetInput("enddate"));
 if(!TextHelper.IsEmpty(context.GetInput("starttxndate"))){
-startDate=lSy.y(context.GetInput("starttxndate"));
+startDate=OperationBase.FormatDate(context.GetInput("starttxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("endtxndate"))){
-endDate=lSy.y(context.GetInput("endtxndate"));
+endDate=OperationBase.FormatDate(context.GetInput("endtxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
-startDate=lSy.y(context.GetInput("date"));
-endDate=lSy.y(context.GetInput("date"));
+startDate=OperationBase.FormatDate(context.GetInput("date"));
+endDate=OperationBase.FormatDate(context.GetInput("date"));
 }
-string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
-string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
+string startModifiedDate=FormatDateTime(context,context.GetInput("startmodifieddate"));
+string endModifiedDate=FormatDateTime(context,context.GetInput("endmodifieddate"));
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
-this.o(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+this.ApplyTransactionFilters(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
 string paidStatus=context.GetInput("paidstatus").ToLower();
 if(paidStatus.Equals("all")){
 request.xy(1);
@@ -101,19 +101,19 @@ if(maxResults>0&&maxResults<=pageSize){
 request.F(pageSize);
 }
 }
-this.ca(context,request);
+this.LogQueryRequest(context,request);
 this.cB(context,request);
-b(context,context.GetInput("entityname")+"Query",null);
+LogResponse(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lqD row=new lqD();
+InventoryAdjustmentWrapper row=new InventoryAdjustmentWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.LineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 h(context,row,rowCount+"", retElements);
@@ -126,13 +126,13 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)lSy.q.D(connectionId);
+request=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }else{
 string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
@@ -141,11 +141,11 @@ for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lqD row=new lqD();
+InventoryAdjustmentWrapper row=new InventoryAdjustmentWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.LineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 h(context,row,rowCount+"", retElements);
@@ -158,19 +158,19 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }else{
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }catch(OperationException exception){
 error=exception;
 }finally{
 if(error!=null){
-on(context,request,connectionId);
-throw new iG(TextHelper.ErrorMessage(error));
+CloseQuery(context,request,connectionId);
+throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }
 }

@@ -13,11 +13,11 @@ namespace rqo240H
 			string connectionGuid=rsMetaData.GetInput("connectionguid");
 			string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"transaction");
 			System.Exception caughtError=null;
-			Goo rrMD4=new Goo(rsMetaData);
+			QbxmlQueryWrapper rrMD4=new QbxmlQueryWrapper(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
-			lTq<string> listIncludeRetElements = new lTq<string>();
-			lSy.cp(includeRetElements,listIncludeRetElements);			
+			SimpleList<string> listIncludeRetElements = new SimpleList<string>();
+			OperationBase.AddCommaSeparated(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
@@ -29,14 +29,14 @@ namespace rqo240H
 				{
 					try
 					{
-						iPageSize=(int)GuD.r(pageSize);
+						iPageSize=(int)InputParser.ToNumber(pageSize);
 					}
 					catch (System.Exception e)
 					{	
-						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=Q(sFromModifiedDate);
+				double dfmdver=ParseNumber(sFromModifiedDate);
 				if (dfmdver<5)
 				{
 					iPageSize=0;
@@ -45,7 +45,7 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(maxResults))
 					{
-						iMaxResults=(int)GuD.r(maxResults);
+						iMaxResults=(int)InputParser.ToNumber(maxResults);
 					}
 					if (iMaxResults<=0 || iMaxResults>iPageSize)
 					{
@@ -53,7 +53,7 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
@@ -61,16 +61,16 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(rowsNext))
 					{
-						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 					{
-						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				if (bExecute)
 				{	
-					lSy.q.y(connectionGuid,rrMD4);
+					OperationBase.queriesById.Put(connectionGuid,rrMD4);
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(10);
@@ -79,29 +79,29 @@ namespace rqo240H
 						string payeeid=rsMetaData.GetInput("payeeid");
 						string accountname=rsMetaData.GetInput("accountname");
 						string accountid=rsMetaData.GetInput("accountid");
-						string dStartDate=lSy.y(rsMetaData.GetInput("startdate"));
-						string dEndDate=lSy.y(rsMetaData.GetInput("enddate"));
+						string dStartDate=OperationBase.FormatDate(rsMetaData.GetInput("startdate"));
+						string dEndDate=OperationBase.FormatDate(rsMetaData.GetInput("enddate"));
 						if (!TextHelper.IsEmpty(rsMetaData.GetInput("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.GetInput("starttxndate"));
+							dStartDate=OperationBase.FormatDate(rsMetaData.GetInput("starttxndate"));
 						}
 						if (!TextHelper.IsEmpty(rsMetaData.GetInput("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.GetInput("endtxndate"));
+							dEndDate=OperationBase.FormatDate(rsMetaData.GetInput("endtxndate"));
 						}
 					    if (!TextHelper.IsEmpty(rsMetaData.GetInput("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
-						    dStartDate = lSy.y(rsMetaData.GetInput("date"));
-						    dEndDate   = lSy.y(rsMetaData.GetInput("date"));
+						    dStartDate = OperationBase.FormatDate(rsMetaData.GetInput("date"));
+						    dEndDate   = OperationBase.FormatDate(rsMetaData.GetInput("date"));
 					    }
-						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
-						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
+						string startModifiedDate=FormatDateTime(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
+						string endModifiedDate=FormatDateTime(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
 					    // Set include RetElements
 					    if (!TextHelper.IsEmpty(includeRetElements))
 					    {
 						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					    }
-					    this . o(rsMetaData,rrMD4,referencenumber,payeename,payeeid,accountname,accountid,dStartDate,dEndDate,startModifiedDate,
+					    this . ApplyTransactionFilters(rsMetaData,rrMD4,referencenumber,payeename,payeeid,accountname,accountid,dStartDate,dEndDate,startModifiedDate,
 						endModifiedDate,maxResults);
 						rrMD4.x(false);			
 						// Take a look at IsPaid/PaidStatus - PaidStatus normal, IsPaid is backwards compatible
@@ -144,9 +144,9 @@ namespace rqo240H
 							   rrMD4.F(iPageSize);
 							}
 						}
-						this.ca(rsMetaData,rrMD4);
+						this.LogQueryRequest(rsMetaData,rrMD4);
 						this.cB(rsMetaData,rrMD4);
-						b(rsMetaData,"CreditCardCreditQuery",null);
+						LogResponse(rsMetaData,"CreditCardCreditQuery",null);
 						int i=0;
 						while (i< rrMD4.K())
 						{
@@ -154,7 +154,7 @@ namespace rqo240H
 							{
 								break;
 							}
-							lMy rrRow=new lMy();
+							CreditCardCreditWrapper rrRow=new CreditCardCreditWrapper();
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
 							rsMetaData.RestartRow(null);							
@@ -182,18 +182,18 @@ namespace rqo240H
 						}
 						if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 						{
-							on(rsMetaData,rrMD4,connectionGuid);						
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 						}
 				}
 				else
 				{
-						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						rrMD4=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
 							{	
 								// If we've entered all max results, close this query
-								on(rsMetaData,rrMD4,connectionGuid);
+								CloseQuery(rsMetaData,rrMD4,connectionGuid);
 							}
 							else
 							{
@@ -208,7 +208,7 @@ namespace rqo240H
 									{
 										break;
 									}
-									lMy rrRow=new lMy();
+									CreditCardCreditWrapper rrRow=new CreditCardCreditWrapper();
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
 									rsMetaData.RestartRow(null);							
@@ -236,13 +236,13 @@ namespace rqo240H
 								}
 								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 								{
-									on(rsMetaData,rrMD4,connectionGuid);						
+									CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 								}								
 							}
 						}
 						else
 						{
-							on(rsMetaData,rrMD4,connectionGuid);
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);
 						}
 				}			
 			}
@@ -254,8 +254,8 @@ namespace rqo240H
 			{
 				if (caughtError!=null)
 				{
-					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(TextHelper.ErrorMessage(caughtError));
+					CloseQuery(rsMetaData,rrMD4,connectionGuid);
+					throw new OperationFailedException(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

@@ -12,7 +12,7 @@ string nextRow=context.GetInput("rows@next");
 string connectionId=context.GetInput("connectionguid");
 string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "entity");
 System.Exception error=null;
-Goo request = new Goo (context); request.Sk("WarningCodes=500");
+QbxmlQueryWrapper request = new QbxmlQueryWrapper (context); request.Sk("WarningCodes=500");
 try{
 int maxResults=0;
 int pageSize = 0;
@@ -21,66 +21,66 @@ string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
-pageSize=(int)GuD.r(pageSizeText);
+pageSize=(int)InputParser.ToNumber(pageSizeText);
 }catch(System.Exception){
-throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
-double version=Q(versionText);
+double version=ParseNumber(versionText);
 if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
 if(!TextHelper.IsEmpty(maxResultsText)){
-maxResults=(int)GuD.r(maxResultsText);
+maxResults=(int)InputParser.ToNumber(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
 request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
-throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+if(!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
+throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
 string nameMatchType=TextHelper.OrFallback(context.GetInput("namematchtype"), "");
 if(nameMatchType.Equals("EXACT")){
-lZD getRequest = new lZD(context);
+ItemWrapper getRequest = new ItemWrapper(context);
 getRequest.Sk("WarningCodes=500");
 string name=context.GetInput("name");
 if (TextHelper.IsEmpty(name)){
-throw CodedErrors.F("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
+throw CodedErrors.Create("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
 }
 try{
 IY(context,getRequest,name);
 }finally{
-r(context,"Item Get Request:", getRequest.Hq());
+LogRequest(context,"Item Get Request:", getRequest.Hq());
 }
 this.F(context, getRequest);
 return;
 }
-lSy.q.y(connectionId,request);
+OperationBase.queriesById.Put(connectionId,request);
 ce(context,request);request.M(18);
-string startModifiedDate=mr(context,context.GetInput("startdate"));
-string endModifiedDate=mr(context,context.GetInput("enddate"));
+string startModifiedDate=FormatDateTime(context,context.GetInput("startdate"));
+string endModifiedDate=FormatDateTime(context,context.GetInput("enddate"));
 if(!TextHelper.IsEmpty(context.GetInput("startmodifieddate"))){
-startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
+startModifiedDate=FormatDateTime(context,context.GetInput("startmodifieddate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("endmodifieddate"))){
-endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
+endModifiedDate=FormatDateTime(context,context.GetInput("endmodifieddate"));
 }
 string includeRetElements=context.GetInput("includeretelements");
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
-V(context, request, startModifiedDate, endModifiedDate, maxResultsText);
+ApplyListFilters(context, request, startModifiedDate, endModifiedDate, maxResultsText);
 string itemType=TextHelper.OrFallback(context.GetInput("type"), "all").ToLower();
 if(itemType.Equals("all")){
 request.xh(0);
@@ -112,19 +112,19 @@ if(maxResults>0&&maxResults<=pageSize){
 request.F(pageSize);
 }
 }
-this.ca(context,request);
+this.LogQueryRequest(context,request);
 this.cB(context,request);
-b(context,context.GetInput("entityname")+"Query",null);
+LogResponse(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lZD row=new lZD();
+ItemWrapper row=new ItemWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
+if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.GetLineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 Ij(context,row,rowCount+"");
@@ -137,13 +137,13 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)lSy.q.D(connectionId);
+request=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }else{
 string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
@@ -152,11 +152,11 @@ for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lZD row=new lZD(context);
+ItemWrapper row=new ItemWrapper(context);
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
-if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
+if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.GetLineCount()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
 Ij(context,row,rowCount+"");
@@ -169,17 +169,17 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }else{
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
-on(context,request,connectionId);
-throw new iG(TextHelper.ErrorMessage(error));
+CloseQuery(context,request,connectionId);
+throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }
 }

@@ -12,7 +12,7 @@ string nextRow=context.GetInput("rows@next");
 string connectionId=context.GetInput("connectionguid");
 string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "transaction");
 System.Exception error=null;
-Goo request = new Goo (context); request.Sk("WarningCodes=500");
+QbxmlQueryWrapper request = new QbxmlQueryWrapper (context); request.Sk("WarningCodes=500");
 try{
 int maxResults=0;
 int pageSize = 0;
@@ -21,82 +21,82 @@ string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
-pageSize=(int)GuD.r(pageSizeText);
+pageSize=(int)InputParser.ToNumber(pageSizeText);
 }catch(System.Exception){
-throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
-double version=Q(versionText);
+double version=ParseNumber(versionText);
 if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
 if(!TextHelper.IsEmpty(maxResultsText)){
-maxResults=(int)GuD.r(maxResultsText);
+maxResults=(int)InputParser.ToNumber(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
 request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
 if(!TextHelper.IsEmpty(nextRow)){
-throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+if(!TextHelper.IsEmpty(connectionId)&&OperationBase.queriesById.ContainsKey(connectionId)){
+throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
-lSy.q.y(connectionId,request);
+OperationBase.queriesById.Put(connectionId,request);
 ce(context,request);request.M(13);
 string referenceNumber=context.GetInput("referencenumber");
 string customerName=context.GetInput("customername");
 string customerId=context.GetInput("customerid");
-string startDate=lSy.y(context.GetInput("startdate"));
-string endDate=lSy.y(context.GetInput("enddate"));
+string startDate=OperationBase.FormatDate(context.GetInput("startdate"));
+string endDate=OperationBase.FormatDate(context.GetInput("enddate"));
 if(!TextHelper.IsEmpty(context.GetInput("starttxndate"))){
-startDate=lSy.y(context.GetInput("starttxndate"));
+startDate=OperationBase.FormatDate(context.GetInput("starttxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("endtxndate"))){
-endDate=lSy.y(context.GetInput("endtxndate"));
+endDate=OperationBase.FormatDate(context.GetInput("endtxndate"));
 }
 if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
-startDate=lSy.y(context.GetInput("date"));
-endDate=lSy.y(context.GetInput("date"));
+startDate=OperationBase.FormatDate(context.GetInput("date"));
+endDate=OperationBase.FormatDate(context.GetInput("date"));
 }
-string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
-string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
+string startModifiedDate=FormatDateTime(context,context.GetInput("startmodifieddate"));
+string endModifiedDate=FormatDateTime(context,context.GetInput("endmodifieddate"));
 string includeRetElements=context.GetInput("includeretelements");
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
-this.o(context, request, referenceNumber, customerName, customerId, "", "", startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+this.ApplyTransactionFilters(context, request, referenceNumber, customerName, customerId, "", "", startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
 if(pageSize>0){
 if(maxResults>0&&maxResults<=pageSize){
 request.F(pageSize);
 }
 }
-this.ca(context,request);
+this.LogQueryRequest(context,request);
 this.cB(context,request);
-b(context,context.GetInput("entityname")+"Query",null);
+LogResponse(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lPl row=new lPl();
+EstimateWrapper row=new EstimateWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.Q()>0)||(outputItem.Equals("linkedtxn")&&row.b()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
-i(context,row,rowCount+"", new lTq<string>());
+i(context,row,rowCount+"", new SimpleList<string>());
 }else{
-i(context,row,"", new lTq<string>());
+i(context,row,"", new SimpleList<string>());
 }
 }else if (request.M()>0){
 context.SetValue("rows@next",Convert.ToString(rowCount));
@@ -104,13 +104,13 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }else{
-request=(Goo)lSy.q.D(connectionId);
+request=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionId);
 if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }else{
 string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
@@ -119,14 +119,14 @@ for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
 break;
 }
-lPl row=new lPl();
+EstimateWrapper row=new EstimateWrapper();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
 context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.Q()>0)||(outputItem.Equals("linkedtxn")&&row.b()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
-i(context,row,rowCount+"", new lTq<string>());
+i(context,row,rowCount+"", new SimpleList<string>());
 }else{
 this.G(context,row);
 }
@@ -136,17 +136,17 @@ context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }else{
-on(context,request,connectionId);
+CloseQuery(context,request,connectionId);
 }
 }
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
-on(context,request,connectionId);
-throw new iG(TextHelper.ErrorMessage(error));
+CloseQuery(context,request,connectionId);
+throw new OperationFailedException(TextHelper.ErrorMessage(error));
 }
 }
 }

@@ -12,11 +12,11 @@ namespace rqo240H
 			string rowsNext=rsMetaData.GetInput("rows@next");
 			string connectionGuid=rsMetaData.GetInput("connectionguid");
 			System.Exception caughtError=null;
-			Goo rrMD4=new Goo(rsMetaData);
+			QbxmlQueryWrapper rrMD4=new QbxmlQueryWrapper(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
 			string includeRetElements = rsMetaData.GetInput("includeretelements");
-			lTq<string> listIncludeRetElements = new lTq<string>();
-			lSy.cp(includeRetElements,listIncludeRetElements);			
+			SimpleList<string> listIncludeRetElements = new SimpleList<string>();
+			OperationBase.AddCommaSeparated(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
@@ -28,14 +28,14 @@ namespace rqo240H
 				{
 					try
 					{
-						iPageSize=(int)GuD.r(pageSize);
+						iPageSize=(int)InputParser.ToNumber(pageSize);
 					}
 					catch (System.Exception ex)
 					{	
-						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.Create("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
-				double dfmdver=Q(sFromModifiedDate);
+				double dfmdver=ParseNumber(sFromModifiedDate);
 				if (dfmdver<5)
 				{
 					iPageSize=0;
@@ -44,7 +44,7 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(maxResults))
 					{
-						iMaxResults=(int)GuD.r(maxResults);
+						iMaxResults=(int)InputParser.ToNumber(maxResults);
 					}
 					if (iMaxResults<=0 || iMaxResults>iPageSize)
 					{
@@ -52,7 +52,7 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
@@ -60,18 +60,18 @@ namespace rqo240H
 				{
 					if (!TextHelper.IsEmpty(rowsNext))
 					{
-						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.Create("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && OperationBase.queriesById.ContainsKey(connectionGuid))
 					{
-						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.Create("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
-				bool includeJobs=GuD.b(rsMetaData.GetInput("includeJobs"));
+				bool includeJobs=InputParser.ToBoolean(rsMetaData.GetInput("includeJobs"));
 				if (bExecute)
 				{
 					string tpmt=TextHelper.OrFallback(rsMetaData.GetInput("namematchtype"),"");
-					lMS rrMD5=new lMS(rsMetaData);
+					CustomerWrapper rrMD5=new CustomerWrapper(rsMetaData);
 					// Set warning codes
 					rrMD5.Sk("WarningCodes=500");
 					rrMD5.SP(rsMetaData.GetInput(""));
@@ -80,7 +80,7 @@ namespace rqo240H
 						string entityFullName=rsMetaData.GetInput("name");
 						if (TextHelper.IsEmpty(entityFullName))
 						{
-							throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
+							throw CodedErrors.Create("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
 						}
 						try
 						{
@@ -88,12 +88,12 @@ namespace rqo240H
 						}
 						finally
 						{
-							r(rsMetaData,"Customer Get Request:",rrMD5.Hq());
+							LogRequest(rsMetaData,"Customer Get Request:",rrMD5.Hq());
 						}	
 						e(rsMetaData,rrMD5);
 						return;
 					}
-					lSy.q.y(connectionGuid,rrMD4);
+					OperationBase.queriesById.Put(connectionGuid,rrMD4);
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(12);
@@ -102,15 +102,15 @@ namespace rqo240H
 					{
 						rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					}
-					string dStartDate=A(rsMetaData.GetInput("startdate"));
-					string dEndDate=A(rsMetaData.GetInput("enddate"));
+					string dStartDate=FormatDateTime(rsMetaData.GetInput("startdate"));
+					string dEndDate=FormatDateTime(rsMetaData.GetInput("enddate"));
 					if (!TextHelper.IsEmpty(rsMetaData.GetInput("startmodifieddate")))
 					{
-						dStartDate=A(rsMetaData.GetInput("startmodifieddate"));
+						dStartDate=FormatDateTime(rsMetaData.GetInput("startmodifieddate"));
 					}
 					if (!TextHelper.IsEmpty(rsMetaData.GetInput("endmodifieddate")))
 					{
-						dEndDate=A(rsMetaData.GetInput("endmodifieddate"));
+						dEndDate=FormatDateTime(rsMetaData.GetInput("endmodifieddate"));
 					}
 					string smint=rsMetaData.GetInput("minbalance");
 					string smaxt=rsMetaData.GetInput("maxbalance");
@@ -127,7 +127,7 @@ namespace rqo240H
 					{
 						rrMD4.xB(smint);
 					}
-					V(rsMetaData,rrMD4,dStartDate,dEndDate,maxResults);
+					ApplyListFilters(rsMetaData,rrMD4,dStartDate,dEndDate,maxResults);
 					// Although we're paging, we might not have reached our MaxResults yet
 					if (iPageSize>0)
 					{
@@ -136,9 +136,9 @@ namespace rqo240H
 						   rrMD4.F(iPageSize);
 						}
 					}
-					this.ca(rsMetaData,rrMD4);
+					this.LogQueryRequest(rsMetaData,rrMD4);
 					this.cB(rsMetaData,rrMD4);
-					b(rsMetaData,"CustomerQuery",null);
+					LogResponse(rsMetaData,"CustomerQuery",null);
 					string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"entity");
 					int i=0;
 					while (i< rrMD4.K())
@@ -147,7 +147,7 @@ namespace rqo240H
 						{
 							break;
 						}
-						lMS rrRow=new lMS();
+						CustomerWrapper rrRow=new CustomerWrapper();
 						rrRow.SP(rsMetaData.GetInput(""));
 						rrRow.Sk("EnforceMaxLength=False");
 						rrRow.SB(rrMD4.K(i));
@@ -181,18 +181,18 @@ namespace rqo240H
 					}
 					if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 					{
-						on(rsMetaData,rrMD4,connectionGuid);						
+						CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 					}
 				}
 				else
 				{
-						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						rrMD4=(QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid);							
 						if (iPageSize>0 && rrMD4.M()>0)
 						{
 							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
 							{	
 								// If we've entered all max results, close this query
-								on(rsMetaData,rrMD4,connectionGuid);
+								CloseQuery(rsMetaData,rrMD4,connectionGuid);
 							}
 							else
 							{
@@ -207,7 +207,7 @@ namespace rqo240H
 									{
 										break;
 									}
-									lMS rrRow=new lMS();
+									CustomerWrapper rrRow=new CustomerWrapper();
 									rrRow.SP(rsMetaData.GetInput(""));
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
@@ -242,13 +242,13 @@ namespace rqo240H
 								}
 								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
 								{
-									on(rsMetaData,rrMD4,connectionGuid);						
+									CloseQuery(rsMetaData,rrMD4,connectionGuid);						
 								}								
 							}
 						}
 						else
 						{
-							on(rsMetaData,rrMD4,connectionGuid);
+							CloseQuery(rsMetaData,rrMD4,connectionGuid);
 						}
 				}			
 			}
@@ -260,8 +260,8 @@ namespace rqo240H
 			{
 				if (caughtError!=null)
 				{
-					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(TextHelper.ErrorMessage(caughtError));
+					CloseQuery(rsMetaData,rrMD4,connectionGuid);
+					throw new OperationFailedException(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

@@ -11,11 +11,11 @@ namespace rqo240H {
             string connectionGuid = c.GetInput("connectionguid");
             string outputItem = TextHelper.OrFallback(c.GetInput("outputitem"), "transaction");
             Exception error = null;
-            Goo query = new Goo(c);
+            QbxmlQueryWrapper query = new QbxmlQueryWrapper(c);
             query.Sk("WarningCodes=500");
             string includeRetElements = c.GetInput("includeretelements");
-            lTq<string> retElements = new lTq<string>();
-            lSy.cp(includeRetElements, retElements);
+            SimpleList<string> retElements = new SimpleList<string>();
+            OperationBase.AddCommaSeparated(includeRetElements, retElements);
             try {
                 int maxResults = 0;
                 int pageSize = 0;
@@ -25,13 +25,13 @@ namespace rqo240H {
                 bool flag = TextHelper.IsEmpty(pageSizeText);
                 if (!flag) {
                     try {
-                        pageSize = (int)GuD.r(pageSizeText);
+                        pageSize = (int)InputParser.ToNumber(pageSizeText);
                     } catch (Exception) {
-                        throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+                        throw CodedErrors.Create("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
                     }
                 }
                 double min;
-                min = Q(versionText);
+                min = ParseNumber(versionText);
                 flag = !(min < 5);
                 if (!flag) {
                     pageSize = 0;
@@ -40,7 +40,7 @@ namespace rqo240H {
                 if (!flag) {
                     flag = TextHelper.IsEmpty(maxResultsText);
                     if (!flag) {
-                        maxResults = (int)GuD.r(maxResultsText);
+                        maxResults = (int)InputParser.ToNumber(maxResultsText);
                     }
                     flag = maxResults > 0 && !(maxResults > pageSize);
                     if (!flag) {
@@ -48,22 +48,22 @@ namespace rqo240H {
                     }
                 }
                 bool newQuery = true;
-                flag = TextHelper.IsEmpty(nextRows) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                flag = TextHelper.IsEmpty(nextRows) || TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid);
                 if (!flag) {
                     newQuery = false;
                 } else {
                     flag = TextHelper.IsEmpty(nextRows);
                     if (!flag) {
-                        throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+                        throw CodedErrors.Create("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
                     }
-                    flag = TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                    flag = TextHelper.IsEmpty(connectionGuid) || !OperationBase.queriesById.ContainsKey(connectionGuid);
                     if (!flag) {
-                        throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+                        throw CodedErrors.Create("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
                     }
                 }
                 flag = !newQuery;
                 if (!flag) {
-                    lSy.q.y(connectionGuid, query);
+                    OperationBase.queriesById.Put(connectionGuid, query);
                     ce(c, query);
                     query.M(11);
                     string referenceNumber = c.GetInput("referencenumber");
@@ -71,28 +71,28 @@ namespace rqo240H {
                     string payeeId = c.GetInput("payeeid");
                     string accountName = c.GetInput("accountname");
                     string accountId = c.GetInput("accountid");
-                    string startDate = lSy.y(c.GetInput("startdate"));
-                    string endDate = lSy.y(c.GetInput("enddate"));
+                    string startDate = OperationBase.FormatDate(c.GetInput("startdate"));
+                    string endDate = OperationBase.FormatDate(c.GetInput("enddate"));
                     flag = TextHelper.IsEmpty(c.GetInput("starttxndate"));
                     if (!flag) {
-                        startDate = lSy.y(c.GetInput("starttxndate"));
+                        startDate = OperationBase.FormatDate(c.GetInput("starttxndate"));
                     }
                     flag = TextHelper.IsEmpty(c.GetInput("endtxndate"));
                     if (!flag) {
-                        endDate = lSy.y(c.GetInput("endtxndate"));
+                        endDate = OperationBase.FormatDate(c.GetInput("endtxndate"));
                     }
                     flag = TextHelper.IsEmpty(c.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
                     if (!flag) {
-                        startDate = lSy.y(c.GetInput("date"));
-                        endDate = lSy.y(c.GetInput("date"));
+                        startDate = OperationBase.FormatDate(c.GetInput("date"));
+                        endDate = OperationBase.FormatDate(c.GetInput("date"));
                     }
-                    string startModifiedDate = mr(c, c.GetInput("startmodifieddate"));
-                    string endModifiedDate = mr(c, c.GetInput("endmodifieddate"));
+                    string startModifiedDate = FormatDateTime(c, c.GetInput("startmodifieddate"));
+                    string endModifiedDate = FormatDateTime(c, c.GetInput("endmodifieddate"));
                     flag = TextHelper.IsEmpty(includeRetElements);
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
                     }
-                    this.o(c, query, referenceNumber, payeeName, payeeId, accountName, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+                    this.ApplyTransactionFilters(c, query, referenceNumber, payeeName, payeeId, accountName, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
                     query.x(false);
                     string paidStatus = c.GetInput("paidstatus").ToLower();
                     query.xy(0);
@@ -132,19 +132,19 @@ namespace rqo240H {
                             query.F(pageSize);
                         }
                     }
-                    this.ca(c, query);
+                    this.LogQueryRequest(c, query);
                     this.cB(c, query);
-                    b(c, "CreditCardChargeQuery", null);
+                    LogResponse(c, "CreditCardChargeQuery", null);
                     for (int i = 0; i < query.K(); i++) {
                         flag = maxResults <= 0 || rowCount < maxResults;
                         if (!flag) {
                             break;
                         }
-                        lMj charge = new lMj();
+                        CreditCardChargeWrapper charge = new CreditCardChargeWrapper();
                         charge.Sk("EnforceMaxLength=False");
                         charge.SB(query.K(i));
                         c.RestartRow(null);
-                        flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
+                        flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.ItemLineCount() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.ExpenseLineCount() > 0));
                         if (!flag) {
                             rowCount++;
                             flag = maxResults == rowCount || query.M() == 0;
@@ -163,15 +163,15 @@ namespace rqo240H {
                     }
                     flag = (maxResults != rowCount || maxResults == 0) && query.M() != 0;
                     if (!flag) {
-                        on(c, query, connectionGuid);
+                        CloseQuery(c, query, connectionGuid);
                     }
                 } else {
-                    query = (Goo)lSy.q.D(connectionGuid);
+                    query = (QbxmlQueryWrapper)OperationBase.queriesById.Get(connectionGuid);
                     flag = pageSize <= 0 || !(query.M() > 0);
                     if (!flag) {
                         flag = maxResults <= 0 || rowCount < maxResults;
                         if (!flag) {
-                            on(c, query, connectionGuid);
+                            CloseQuery(c, query, connectionGuid);
                         } else {
                             string nextRowsText = c.GetInput("rows@next");
                             rowCount = int.Parse(nextRowsText);
@@ -181,11 +181,11 @@ namespace rqo240H {
                                 if (!flag) {
                                     break;
                                 }
-                                lMj charge = new lMj();
+                                CreditCardChargeWrapper charge = new CreditCardChargeWrapper();
                                 charge.Sk("EnforceMaxLength=False");
                                 charge.SB(query.K(i));
                                 c.RestartRow(null);
-                                flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
+                                flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.ItemLineCount() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.ExpenseLineCount() > 0));
                                 if (!flag) {
                                     rowCount++;
                                     flag = maxResults == rowCount || query.M() == 0;
@@ -204,11 +204,11 @@ namespace rqo240H {
                             }
                             flag = (maxResults != rowCount || maxResults == 0) && query.M() != 0;
                             if (!flag) {
-                                on(c, query, connectionGuid);
+                                CloseQuery(c, query, connectionGuid);
                             }
                         }
                     } else {
-                        on(c, query, connectionGuid);
+                        CloseQuery(c, query, connectionGuid);
                     }
                 }
             } catch (Exception e) {
@@ -216,8 +216,8 @@ namespace rqo240H {
             } finally {
                 bool succeeded = error == null;
                 if (!succeeded) {
-                    on(c, query, connectionGuid);
-                    throw new iG(TextHelper.ErrorMessage(error));
+                    CloseQuery(c, query, connectionGuid);
+                    throw new OperationFailedException(TextHelper.ErrorMessage(error));
                 }
             }
         }

@@ -14,7 +14,7 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -27,7 +27,7 @@ namespace rqo240H
         #endregion
 
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;
@@ -45,41 +45,41 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorCreditQuery", null);
+            LogRequest(request, "VendorCreditQuery", null);
             try
             {
                 this.x(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorCreditQuery", record.HX());
+            LogResponse(request, "VendorCreditQuery", record.HX());
 
             this.G(request, record);
-            r(request, "VendorCreditMod", null);
+            LogRequest(request, "VendorCreditMod", null);
             try
             {
                 h(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorCreditMod", null);
+            LogResponse(request, "VendorCreditMod", null);
 
             A(request, record);
             C(request, record);

@@ -7,14 +7,14 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            GGu record = new GGu(request);
+            TimeTrackingWrapper record = new TimeTrackingWrapper(request);
             try
             {
                 UpdateTimeTracking(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -25,12 +25,12 @@ namespace rqo240H
         }
 
         #endregion
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateTimeTracking(OperationContext request, GGu record)
+        private void UpdateTimeTracking(OperationContext request, TimeTrackingWrapper record)
         {
             string id = request.GetInput("id");
             bool isGreater;
@@ -42,41 +42,41 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "TimeTracking" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "TimeTracking" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "TimeTrackingQuery", null);
+            LogRequest(request, "TimeTrackingQuery", null);
             try
             {
                 A(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "TimeTrackingQuery", record.HX());
+            LogResponse(request, "TimeTrackingQuery", record.HX());
 
             this.T(request, record);
-            r(request, "TimeTrackingMod", null);
+            LogRequest(request, "TimeTrackingMod", null);
             try
             {
                 h(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "TimeTrackingMod", null);
+            LogResponse(request, "TimeTrackingMod", null);
 
             p(request, record);
             C(request, record);

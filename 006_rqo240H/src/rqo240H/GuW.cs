@@ -13,7 +13,7 @@ public void Run(OperationContext request)
     }
     catch (Exception e)
     {
-        throw new iG(e);
+        throw new OperationFailedException(e);
     }
 }
 
@@ -27,7 +27,7 @@ public string mj()
 
 private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record)
 {
-    lMS customer = new lMS(request);
+    CustomerWrapper customer = new CustomerWrapper(request);
     string billing, shipping, id;
     string customerName, customerId;
     bool isGreater;
@@ -41,87 +41,87 @@ private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record
     isGreater = !TextHelper.IsEmpty(id);
     if (!isGreater)
     {
-        throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
+        throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
     }
     // process the query response to get the list id and edit sequence.
-    r(request, "SalesOrderQuery", null);
+    LogRequest(request, "SalesOrderQuery", null);
     try
     {
         u(request, record, id);
     }
     catch (Exception t)
     {
-        throw new iG(t);
+        throw new OperationFailedException(t);
     }
     finally
     {
-        r(request, null, record.Hq());
+        LogRequest(request, null, record.Hq());
     }
 
-    b(request, "SalesOrderQuery", record.HX());
+    LogResponse(request, "SalesOrderQuery", record.HX());
     customerName = request.GetInput("customername");
     customerId = request.GetInput("customerid");
     isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
     if (!isGreater)
     {
-        r(request, "CustomerQuery", null);
+        LogRequest(request, "CustomerQuery", null);
         try
         {
             isGreater = TextHelper.IsEmpty(customerName);
             if (!isGreater)
             {
                 oV(request, customer, customerName);
-                record.h(customerName);
+                record.SetCustomerName(customerName);
             }
             else
             {
                 oQ(request, customer, customerId);
-                record.e(customerId);
+                record.SetCustomerId(customerId);
             }
         }
         catch (Exception e)
         {
-            throw new iG(e);
+            throw new OperationFailedException(e);
         }
         finally
         {
-            r(request, null, customer.Hq());
+            LogRequest(request, null, customer.Hq());
         }
 
-        b(request, "CustomerQuery", customer.HX());
-        billing = customer.b();
-        shipping = customer.PJ();
+        LogResponse(request, "CustomerQuery", customer.HX());
+        billing = customer.GetBillAddress();
+        shipping = customer.GetShipAddress();
     }
     else
     {
-        billing = record.y();
-        shipping = record.Dl();
+        billing = record.GetBillAddress();
+        shipping = record.GetShipAddress();
     }
-    record.r(this.F(request, "billing", billing));
-    record.et(this.F(request, "shipping", shipping));
+    record.SetBillAddress(this.BuildAddress(request, "billing", billing));
+    record.SetShipAddress(this.BuildAddress(request, "shipping", shipping));
     u(request, record);
     this.T(request, record);
-    r(request, "SalesOrderMod", null);
+    LogRequest(request, "SalesOrderMod", null);
     try
     {
         h(request, record);
     }
     catch (Exception e)
     {
-        throw new iG(e);
+        throw new OperationFailedException(e);
     }
     finally
     {
-        r(request, null, record.Hq());
+        LogRequest(request, null, record.Hq());
     }
 
-    b(request, "SalesOrderMod", null);
+    LogResponse(request, "SalesOrderMod", null);
 
     l(request, record);
     this.G(request, record);
 }
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;

@@ -15,13 +15,13 @@ namespace rqo240H
                     UpdateSalesReceipt(request, record);
                 else
                 {
-                    throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                    throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
                 }
               
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -32,7 +32,7 @@ namespace rqo240H
         }
 
         #endregion
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;
@@ -41,7 +41,7 @@ namespace rqo240H
         private void UpdateSalesReceipt(OperationContext request, SalesReceiptWrapper record)
         {
             #region Begin
-            lMS customer = new lMS(request);
+            CustomerWrapper customer = new CustomerWrapper(request);
             string billing, shipping, id;
             string customerName, customerId;
             bool isGreater;
@@ -55,37 +55,37 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "SalesReceiptQuery", null);
+            LogRequest(request, "SalesReceiptQuery", null);
             try
             {
                 this.F(request, record, id);
             }
             catch (Exception t)
             {
-                throw new iG(t);
+                throw new OperationFailedException(t);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "SalesReceiptQuery", record.HX());
+            LogResponse(request, "SalesReceiptQuery", record.HX());
             customerName = request.GetInput("customername");
             customerId = request.GetInput("customerid");
             isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
             if (!isGreater)
             {
-                r(request, "CustomerQuery", null);
+                LogRequest(request, "CustomerQuery", null);
                 try
                 {
                     isGreater = TextHelper.IsEmpty(customerName);
                     if (!isGreater)
                     {
                         oV(request, customer, customerName);
-                        record.s(customerName);
+                        record.SetCustomerName(customerName);
                     }
                     else
                     {
@@ -93,46 +93,46 @@ namespace rqo240H
                         if (!isGreater)
                         {
                             oQ(request, customer, customerId);
-                            record.h(customerId);
+                            record.SetCustomerId(customerId);
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 }
                 finally
                 {
-                    r(request, null, customer.Hq());
+                    LogRequest(request, null, customer.Hq());
                 }
-                b(request, "CustomerQuery", customer.HX());
-                billing = customer.b();
-                shipping = customer.PJ();
+                LogResponse(request, "CustomerQuery", customer.HX());
+                billing = customer.GetBillAddress();
+                shipping = customer.GetShipAddress();
             }
             else
             {
-                billing = record.F();
-                shipping = record.AW();
+                billing = record.GetBillAddress();
+                shipping = record.GetShipAddress();
             }
-            record.C(this.F(request, "billing", billing));
-            record.Cd(this.F(request, "shipping", shipping));
+            record.SetBillAddress(this.BuildAddress(request, "billing", billing));
+            record.SetShipAddress(this.BuildAddress(request, "shipping", shipping));
             this.F(request, record);
             r(request, record);
-            r(request, "SalesReceiptMod", null);
+            LogRequest(request, "SalesReceiptMod", null);
             try
             {
                 u(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "SalesReceiptMod", null);
+            LogResponse(request, "SalesReceiptMod", null);
 
             this.T(request, record);
             this.x(request, record);

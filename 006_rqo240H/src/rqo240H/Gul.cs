@@ -7,14 +7,14 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            GGW record = new GGW(request);
+            ChargeWrapper record = new ChargeWrapper(request);
             try
             {
                 UpdateStatementCharge(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -30,7 +30,7 @@ namespace rqo240H
 
         #endregion
 
-        private void UpdateStatementCharge(OperationContext request, GGW record)
+        private void UpdateStatementCharge(OperationContext request, ChargeWrapper record)
         {
             string id = request.GetInput("id");
             bool isGreater;
@@ -42,46 +42,46 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ChargeQuery", null);
+            LogRequest(request, "ChargeQuery", null);
             try
             {
                 this.i(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ChargeQuery", record.HX());
+            LogResponse(request, "ChargeQuery", record.HX());
 
             V(request, record);
-            r(request, "ChargeMod", null);
+            LogRequest(request, "ChargeMod", null);
             try
             {
                 this.M(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "ChargeMod", null);
+            LogResponse(request, "ChargeMod", null);
 
             b(request, record);
             p(request, record);
         }
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;

@@ -7,14 +7,14 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            Gui record = new Gui(request);
+            VendorWrapper record = new VendorWrapper(request);
             try
             {
                 UpdateVendor(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
 
@@ -25,12 +25,12 @@ namespace rqo240H
         }
 
         #endregion
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateVendor(OperationContext request, Gui record)
+        private void UpdateVendor(OperationContext request, VendorWrapper record)
         {
             string id = request.GetInput("id");
             bool isGreater;
@@ -42,41 +42,41 @@ namespace rqo240H
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Vendor" });
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to update.", new object[] { "Vendor" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorQuery", null);
+            LogRequest(request, "VendorQuery", null);
             try
             {
                 ow(request, record, id);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorQuery", record.HX());
+            LogResponse(request, "VendorQuery", record.HX());
 
             Q(request, record);
-            r(request, "VendorMod", null);
+            LogRequest(request, "VendorMod", null);
             try
             {
                 O(request, record);
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
-                r(request, null, record.Hq());
+                LogRequest(request, null, record.Hq());
             }
 
-            b(request, "VendorMod", null);
+            LogResponse(request, "VendorMod", null);
 
             w(request, record);
             y(request, record);

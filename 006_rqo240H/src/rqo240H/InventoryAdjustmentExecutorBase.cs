@@ -4,7 +4,7 @@ namespace rqo240H {
     using System.Resources;
     using System.Web;
 
-    internal class InventoryAdjustmentExecutorBase : lSy {
+    internal class InventoryAdjustmentExecutorBase : OperationBase {
     public static string t = "<input name=referencenumber          desc='The transaction reference number.'/>" +
         "<input name=account                  desc='The name of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +
         "<input name=accountid                desc='The id of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +
@@ -61,42 +61,42 @@ namespace rqo240H {
         /// Copies header fields into the request. Only fields that are null are skipped, so an
         /// empty string is still set and sent.
         /// </summary>
-        protected internal void F(OperationContext pi, lqD oRows) {
+        protected internal void F(OperationContext pi, InventoryAdjustmentWrapper oRows) {
             bool e = pi.GetInput("referencenumber") == null;
             if (!e)
             {
-              oRows.WG(pi.GetInput("referencenumber"));
+              oRows.SetRefNumber(pi.GetInput("referencenumber"));
             }
 
             e = pi.GetInput("class") == null;
             if (!e)
             {
-              oRows.F(pi.GetInput("class"));
+              oRows.SetClassName(pi.GetInput("class"));
             }
 
 
             e = pi.GetInput("classid") == null;
             if (!e)
             {
-              oRows.D(pi.GetInput("classid"));
+              oRows.SetClassId(pi.GetInput("classid"));
             }
 
             e = pi.GetInput("customername") == null;
             if (!e)
             {
-              oRows.K(pi.GetInput("customername"));
+              oRows.SetCustomerName(pi.GetInput("customername"));
             }
 
             e = pi.GetInput("customerid") == null;
             if (!e)
             {
-              oRows.M(pi.GetInput("customerid"));
+              oRows.SetCustomerId(pi.GetInput("customerid"));
             }
 
             e = pi.GetInput("memo") == null;
             if (!e)
             {
-              oRows.Wl(pi.GetInput("memo"));
+              oRows.SetMemo(pi.GetInput("memo"));
             }
 
             e = pi.GetInput("inventorysite") == null;
@@ -114,8 +114,8 @@ namespace rqo240H {
             e = pi.GetInput("date") == null;
             if (!e)
             {
-              // The date passes through lSy.y before it is set on the request.
-              oRows.Wu(lSy.y(pi.GetInput("date")));
+              // The date passes through OperationBase.FormatDate before it is set on the request.
+              oRows.SetTxnDate(OperationBase.FormatDate(pi.GetInput("date")));
             }
         }
 
@@ -124,30 +124,30 @@ namespace rqo240H {
         /// Fills adjustment lines from the item# inputs. Hg() selects the mode: 0 builds new lines
         /// from scratch, 1 edits the lines already on oRows according to item_behavior.
         /// </summary>
-        protected internal void A(OperationContext pi, lqD oRows)
+        protected internal void A(OperationContext pi, InventoryAdjustmentWrapper oRows)
         {
 
             String[] itemlineids = null;
             int numItems = 0;
             // The starting line count is kept so that mode 1 can reject a result that removes
             // every line of a transaction that had lines.
-            int orgCount = oRows.O();
-            if(Hg() == 1)
+            int orgCount = oRows.LineCount();
+            if(EditMode() == 1)
             {
               // Snapshot of the existing line ids, taken before any add; each delete below removes
               // its id here too, so the indexes keep matching the lines.
-              itemlineids = new String[oRows.O()];
-              for(int j = 0 ; j < oRows.O() ; j++){ 
-                    itemlineids[j] = oRows.i(j);
+              itemlineids = new String[oRows.LineCount()];
+              for(int j = 0 ; j < oRows.LineCount() ; j++){ 
+                    itemlineids[j] = oRows.GetLineId(j);
               }
             }
             
-            if (Hg() == 1)
+            if (EditMode() == 1)
             {
               // In update mode the number of rows comes from the item_behavior input.
               numItems = pi.InputCount("item_behavior");
             }
-            else if (Hg() == 0)
+            else if (EditMode() == 0)
             {
                     AttributeBag macros = pi.Inputs();
                     string[] items = macros.FindNames("item*");
@@ -163,9 +163,9 @@ namespace rqo240H {
                         }
                     }
                     // Clears any existing lines so that add mode starts with an empty list.
-                    oRows.x();
+                    oRows.ClearLines();
             }
-            lTq<string> oIterKeys = new lTq<string>();
+            SimpleList<string> oIterKeys = new SimpleList<string>();
             String updalineids = "";
             for (int i = 0; i < numItems; i++)
             {
@@ -189,19 +189,19 @@ namespace rqo240H {
                 // In add mode the line index equals the input row; update mode may point it at an
                 // appended or existing line instead.
                 int lineIndex = i; 
-                if (Hg() == 1)
+                if (EditMode() == 1)
                 {
                     if (TextHelper.IsEmpty(itmbhvr))
                     {
-                        throw CodedErrors.F("500", "The {0} must be specified for " +
+                        throw CodedErrors.Create("500", "The {0} must be specified for " +
               "Update items.", new object[1] { "item_behavior" });
                     }
                     // A new line gets line id -1 and is appended at the current end of the list.
                     if (itmbhvr.ToUpper().Equals("ADD"))
                     {
                         itmlnid = "-1";
-                        lineIndex = oRows.O();
-                        oRows.i();
+                        lineIndex = oRows.LineCount();
+                        oRows.AddLine();
                     }
                     else
                     {
@@ -221,12 +221,12 @@ namespace rqo240H {
                           }
                           if (j == itemlineids.Length)
                           {
-                            throw CodedErrors.F("500", "The line item of lineid {0} can not be found.", new object[1] { itmlnid });
+                            throw CodedErrors.Create("500", "The line item of lineid {0} can not be found.", new object[1] { itmlnid });
                           }
                         }
                         else
                         {
-                            throw CodedErrors.F("500", "The {0} must be specified for " +
+                            throw CodedErrors.Create("500", "The {0} must be specified for " +
                           "update or delete line items.", new object[1] { "itemlineid" });
                         }
                     }
@@ -234,7 +234,7 @@ namespace rqo240H {
                     {
                         // Deleting shifts later lines down, so the snapshot is shifted the same
                         // way to keep its indexes matching the current lines.
-                        oRows.u(lineIndex);
+                        oRows.RemoveLine(lineIndex);
                         Array.Copy(itemlineids, lineIndex + 1, itemlineids, lineIndex, itemlineids.Length - lineIndex - 1);
                         Array.Resize(ref itemlineids, itemlineids.Length - 1);
                         continue;
@@ -245,59 +245,59 @@ namespace rqo240H {
                         // that line is not cleared by an omitted input.
                         if (itmnme == null)
                         {
-                            itmnme = oRows.V(lineIndex);
+                            itmnme = oRows.GetLineItemName(lineIndex);
                         }
                         if (itmid == null)
                         {
-                            itmid = oRows.T(lineIndex);
+                            itmid = oRows.GetLineItemId(lineIndex);
                         }
                     }
 
-                    oRows.i(lineIndex, itmlnid);
+                    oRows.SetLineId(lineIndex, itmlnid);
 
                 }
-                else if (Hg() == 0)
+                else if (EditMode() == 0)
                 {
-                    oRows.i();
+                    oRows.AddLine();
                 }
 
                 if (!TextHelper.IsEmpty(itmnquty))
                 {
                     // Quantities are formatted with 5 decimal places and money values with 2.
-                    oRows.s(lineIndex, lSy.cT(itmnquty, 5));
+                    oRows.SetLineNewQuantity(lineIndex, OperationBase.TrimDecimals(itmnquty, 5));
                 }
-                if (this.w(itmnvlue))
+                if (this.IsGiven(itmnvlue))
                 {
-                    oRows.p(lineIndex, lSy.cT(itmnvlue, 2));
+                    oRows.SetLineNewValue(lineIndex, OperationBase.TrimDecimals(itmnvlue, 2));
                 }
-                if (this.w(itmid))
+                if (this.IsGiven(itmid))
                 {
-                    oRows.M(lineIndex, itmid);
+                    oRows.SetLineItemId(lineIndex, itmid);
                 }
-                if (this.w(itmnme))
+                if (this.IsGiven(itmnme))
                 {
-                    oRows.w(lineIndex, itmnme);
+                    oRows.SetLineItemName(lineIndex, itmnme);
                 }
 
-                if (this.w(itmquty))
+                if (this.IsGiven(itmquty))
                 {
-                    oRows.K(lineIndex, lSy.cT(itmquty, 5));
+                    oRows.SetLineQuantityDifference(lineIndex, OperationBase.TrimDecimals(itmquty, 5));
                 }
-                if (this.w(itmvlue))
+                if (this.IsGiven(itmvlue))
                 {
-                    oRows.G(lineIndex, lSy.cT(itmvlue, 2));
+                    oRows.SetLineValueDifference(lineIndex, OperationBase.TrimDecimals(itmvlue, 2));
                 }
                 // A lot number takes priority; the serial number is used only when no lot number
                 // is given.
-                if (this.w(itmln))
+                if (this.IsGiven(itmln))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].LotNumber=" + itmln);
                 }
-                else if (this.w(itmserno))
+                else if (this.IsGiven(itmserno))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].SerialNumber=" + itmserno);
                     // Added or removed is applied only in add mode; any other value is ignored.
-                    if (this.w(itmsnaor) && Hg() == 0)
+                    if (this.IsGiven(itmsnaor) && EditMode() == 0)
                     {
                         if (itmsnaor.Equals("Added"))
                         {
@@ -309,16 +309,16 @@ namespace rqo240H {
                         }
                     }
                 }
-                if (this.w(itmlcid))
+                if (this.IsGiven(itmlcid))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].InventorySiteLocationId=" + itmlcid);
                 }
-                if (this.w(itmlname))
+                if (this.IsGiven(itmlname))
                 {
                     oRows.Sk("Adjustments[" + lineIndex + "].InventorySiteLocationName =" + itmlname);
                 }
             }
-            if (Hg() == 1)
+            if (EditMode() == 1)
             {
                 // deleteabsentlines containing "invoicelineitems" removes every original line
                 // whose id was not named in the input. The check is a substring match on a comma
@@ -329,9 +329,9 @@ namespace rqo240H {
                       for(int i = 0 ; i< itemlineids.Length ; i++ ){
                         string itm = itemlineids[i];
                         if(updalineids.IndexOf(itm) == -1){
-                          for(int j =0 ; j< oRows.O() ; j++){
-                            if(itm.Equals(oRows.i(j))){
-                              oRows.u(j);
+                          for(int j =0 ; j< oRows.LineCount() ; j++){
+                            if(itm.Equals(oRows.GetLineId(j))){
+                              oRows.RemoveLine(j);
                               break;
                             }
                           }
@@ -342,9 +342,9 @@ namespace rqo240H {
     
                 // A transaction that had lines must keep at least one; use a transaction delete to
                 // remove the whole record.
-                if((Hg() == 1) && oRows.O() == 0 && orgCount != 0)
+                if((EditMode() == 1) && oRows.LineCount() == 0 && orgCount != 0)
                 {
-                  throw CodedErrors.F("500",
+                  throw CodedErrors.Create("500",
                                           "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id."
                                           );
                 }
@@ -355,39 +355,39 @@ namespace rqo240H {
         /// Copies the saved record's header fields to the output. An empty oSet means all fields;
         /// otherwise only the qbXML element names it contains are written.
         /// </summary>
-        private void M(OperationContext pi, lqD oRows, lTq<string> oSet)
+        private void M(OperationContext pi, InventoryAdjustmentWrapper oRows, SimpleList<string> oSet)
         {
-          int setSize = oSet.i();
+          int setSize = oSet.Size();
           if (setSize == 0  || oSet.Contains("TxnID")){
-            pi.SetValue("id", oRows.z());}
+            pi.SetValue("id", oRows.GetTxnId());}
           
           if (setSize == 0  || oSet.Contains("RefNumber"))
           {
-            pi.SetValue("referencenumber", oRows.aD());
+            pi.SetValue("referencenumber", oRows.GetRefNumber());
           }
           if (setSize == 0  || oSet.Contains("AccountRef"))
           {
-            pi.SetValue("accountid", oRows.D());
-            pi.SetValue("account", oRows.M());
+            pi.SetValue("accountid", oRows.GetAccountId());
+            pi.SetValue("account", oRows.GetAccountName());
           }
           if (setSize == 0  || oSet.Contains("ClassRef"))
           {
-            pi.SetValue("classid", oRows.T());
-            pi.SetValue("class", oRows.G());
+            pi.SetValue("classid", oRows.GetClassId());
+            pi.SetValue("class", oRows.GetClassName());
           }
           if (setSize == 0  || oSet.Contains("CustomerRef"))
           {
-            pi.SetValue("customerid", oRows.Q());
-            pi.SetValue("customername", oRows.F());
+            pi.SetValue("customerid", oRows.GetCustomerId());
+            pi.SetValue("customername", oRows.GetCustomerName());
           }
           if(setSize == 0 || oSet.Contains("Memo")){
-            pi.SetValue("memo", oRows.K());
+            pi.SetValue("memo", oRows.GetMemo());
           }
           // Date, time created and time modified are written only when they have a value, so empty
           // values are not output.
-          if ((setSize == 0  || oSet.Contains("TxnDate")) && !TextHelper.IsEmpty( oRows.aM()))
+          if ((setSize == 0  || oSet.Contains("TxnDate")) && !TextHelper.IsEmpty( oRows.GetTxnDate()))
           {
-            pi.SetValue("date", oRows.aM());
+            pi.SetValue("date", oRows.GetTxnDate());
           }
           if (setSize == 0  || oSet.Contains("InventorySiteRef"))
           {
@@ -408,24 +408,24 @@ namespace rqo240H {
           }
           if (setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet"))
           {
-            int temp = oRows.O();
+            int temp = oRows.LineCount();
             pi.SetValue("itemcount", "" + temp);
           }
           // Line details are added as one aggregate only when IncludeLineItems is true and at
           // least one line exists.
-          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.ToBoolean(pi.GetInput("IncludeLineItems"), false) && oRows.O() > 0)
+          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.ToBoolean(pi.GetInput("IncludeLineItems"), false) && oRows.LineCount() > 0)
           {
-              pi.SetValue("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
+              pi.SetValue("ItemAggregate", this.ExtractElements(oRows.HX(), "InventoryAdjustmentLineRet"));
           }
         }
         /// <summary>
         /// Writes line fields. With perLine each line becomes its own output row at index 0 along
         /// with the header; otherwise all lines go into one row at indexes 0, 1, 2 and so on.
         /// </summary>
-        private void y(OperationContext pi, lqD oRows, bool perLine, string nextRow, lTq<string> fieldSet) {
+        private void y(OperationContext pi, InventoryAdjustmentWrapper oRows, bool perLine, string nextRow, SimpleList<string> fieldSet) {
 
           int index = -1;
-          for (int iter = 0; iter < oRows.O(); iter++)
+          for (int iter = 0; iter < oRows.LineCount(); iter++)
           {
           if (perLine)
           {
@@ -435,24 +435,24 @@ namespace rqo240H {
           {
             index ++;
           }
-            pi.SetValueAt("itemid", oRows.T(iter), index);
-            pi.SetValueAt("itemname", oRows.V(iter), index);
-            pi.SetValueAt("itemlineid", oRows.i(iter), index);
-            if (!TextHelper.IsEmpty(oRows.h(iter)))
+            pi.SetValueAt("itemid", oRows.GetLineItemId(iter), index);
+            pi.SetValueAt("itemname", oRows.GetLineItemName(iter), index);
+            pi.SetValueAt("itemlineid", oRows.GetLineId(iter), index);
+            if (!TextHelper.IsEmpty(oRows.GetLineNewQuantity(iter)))
             {
-              pi.SetValueAt("itemnewquantity", oRows.h(iter), index);
+              pi.SetValueAt("itemnewquantity", oRows.GetLineNewQuantity(iter), index);
             }
             if (!TextHelper.IsEmpty(oRows.y(iter)))
             {
               pi.SetValueAt("itemnewvalue", oRows.y(iter), index);
             }
-            if (!TextHelper.IsEmpty(oRows.x(iter)))
+            if (!TextHelper.IsEmpty(oRows.GetLineQuantityDifference(iter)))
             {
-              pi.SetValueAt("itemquantitydiff", oRows.x(iter), index);
+              pi.SetValueAt("itemquantitydiff", oRows.GetLineQuantityDifference(iter), index);
             }
-            if (!TextHelper.IsEmpty(oRows.e(iter)))
+            if (!TextHelper.IsEmpty(oRows.GetLineValueDifference(iter)))
             {
-              pi.SetValueAt("itemvaluediff", oRows.e(iter), index);
+              pi.SetValueAt("itemvaluediff", oRows.GetLineValueDifference(iter), index);
             }
             pi.SetValueAt("itemlotnumber", oRows.Sk("Adjustments[" + iter + "].LotNumber"), index);
             pi.SetValueAt("itemserialnumber", oRows.Sk("Adjustments[" + iter + "].SerialNumber"), index);
@@ -471,11 +471,11 @@ namespace rqo240H {
           }
         }
 
-        protected internal void r(OperationContext pi, lqD oRows) {
-            this.V(pi, oRows,new lTq<string>());
+        protected internal void r(OperationContext pi, InventoryAdjustmentWrapper oRows) {
+            this.V(pi, oRows,new SimpleList<string>());
         }
 
-        protected internal void V(OperationContext pi, lqD oRows, lTq<string> fieldSet) {
+        protected internal void V(OperationContext pi, InventoryAdjustmentWrapper oRows, SimpleList<string> fieldSet) {
             this.h(pi, oRows, "", fieldSet);
         }
 
@@ -483,11 +483,11 @@ namespace rqo240H {
       /// outputitem=lineitem gives one row per line; any other value gives one row that holds the
       /// header and every line.
       /// </summary>
-      protected internal void h(OperationContext pi, lqD oRows, string nextRow, lTq<string> fieldSet)
+      protected internal void h(OperationContext pi, InventoryAdjustmentWrapper oRows, string nextRow, SimpleList<string> fieldSet)
       {
             try
             {
-              this.b(pi, null, oRows.HX());
+              this.LogResponse(pi, null, oRows.HX());
 
               string v = pi.GetInput("outputitem");
               if (!TextHelper.IsEmpty(v) && v.Equals("lineitem")) {
@@ -504,32 +504,32 @@ namespace rqo240H {
             }
             catch(Exception e)
             {
-              throw new iG(e);
+              throw new OperationFailedException(e);
             }
 
         }
 
         /// <summary>
-        /// Each of these sets the operation on the request and then sends it through lay.Ij.
+        /// Each of these sets the operation on the request and then sends it through ExchangeSteps.AfterExchange.
         /// </summary>
-        protected internal void C(OperationContext pi, lqD oRows) {
-            oRows.ax();
-            lay.Ij(oRows, pi, null);
+        protected internal void C(OperationContext pi, InventoryAdjustmentWrapper oRows) {
+            oRows.Add();
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
-        protected internal void N(OperationContext pi, lqD oRows, string value) {
-            oRows.WT(value);
-            lay.Ij(oRows, pi, null);
+        protected internal void N(OperationContext pi, InventoryAdjustmentWrapper oRows, string value) {
+            oRows.Get(value);
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
-        protected internal void b(OperationContext pi, lqD oRows) {
-            oRows.ai();
-            lay.Ij(oRows, pi, null);
+        protected internal void b(OperationContext pi, InventoryAdjustmentWrapper oRows) {
+            oRows.Delete();
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
-        protected internal void e(OperationContext pi, lqD oRows) {
+        protected internal void e(OperationContext pi, InventoryAdjustmentWrapper oRows) {
             oRows.Sk("UpdateAdjustInventory");
-            lay.Ij(oRows, pi, null);
+            ExchangeSteps.AfterExchange(oRows, pi, null);
         }
 
 

@@ -5,21 +5,21 @@ namespace rqo240H {
 	/// The base of the Invoice operations (add, get, search, update, delete): l copies the header inputs to the invoice
 	/// and G its line inputs (itemname#/itemid#, itemdescription#, itemquantity#, itemrate#, itemamount#; only inputs
 	/// that are given; by item_behavior#: UPDATE changes, DELETE removes the line itemlineid# names, another adds a
-	/// line, on a change (Hg() 1) a new one, TxnLineID -1, as lSy.LineAt reads them), T/i/V send the add/update/
+	/// line, on a change (Hg() 1) a new one, TxnLineID -1, as OperationBase.LineAt reads them), T/i/V send the add/update/
 	/// delete, G(id) gets one, u writes the custom fields of the response, l(culture) writes the invoice as a row (its
-	/// lines and linked transactions also as lSy.Lines writes them).
+	/// lines and linked transactions also as OperationBase.Lines writes them).
 	/// </summary>
-	internal class InvoiceExecutorBase : lSy {
+	internal class InvoiceExecutorBase : OperationBase {
 
-		protected internal void l(OperationContext request, lZx invoice) {
+		protected internal void l(OperationContext request, InvoiceWrapper invoice) {
 			if (request.GetInput("referencenumber") != null) {
 				invoice.SetRefNumber(request.GetInput("referencenumber"));
 			}
-			if (w(request.GetInput("date"))) {
-				invoice.SetDate(y(request.GetInput("date")));
+			if (IsGiven(request.GetInput("date"))) {
+				invoice.SetDate(FormatDate(request.GetInput("date")));
 			}
-			if (w(request.GetInput("duedate"))) {
-				invoice.SetDueDate(y(request.GetInput("duedate")));
+			if (IsGiven(request.GetInput("duedate"))) {
+				invoice.SetDueDate(FormatDate(request.GetInput("duedate")));
 			}
 			if (request.GetInput("memo") != null) {
 				invoice.SetMemo(request.GetInput("memo"));
@@ -27,72 +27,72 @@ namespace rqo240H {
 			if (request.GetInput("ponumber") != null) {
 				invoice.SetPONumber(request.GetInput("ponumber"));
 			}
-			if (w(request.GetInput("terms"))) {
+			if (IsGiven(request.GetInput("terms"))) {
 				invoice.SetTerms(request.GetInput("terms"));
 			}
 		}
 
-		protected internal void G(OperationContext request, lZx invoice) {
+		protected internal void G(OperationContext request, InvoiceWrapper invoice) {
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
-				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.bH(), i => invoice.Line(i) == null ? null : ((QbRefAggregateField) invoice.Line(i)).GetLineId(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).SetLineId(value));
+				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.LineCount(), i => invoice.Line(i) == null ? null : ((QbRefAggregateField) invoice.Line(i)).GetLineId(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).SetLineId(value));
 				if (at < 0) {
 					continue;
 				}
 				InvoiceLine line = invoice.Line(at);
-				if (w(request.GetInputAt("itemname", n))) {
+				if (IsGiven(request.GetInputAt("itemname", n))) {
 					line.F(request.GetInputAt("itemname", n));
 				}
-				if (w(request.GetInputAt("itemid", n))) {
-					line.A(request.GetInputAt("itemid", n));
+				if (IsGiven(request.GetInputAt("itemid", n))) {
+					line.SetOther2(request.GetInputAt("itemid", n));
 				}
-				if (w(request.GetInputAt("itemdescription", n))) {
+				if (IsGiven(request.GetInputAt("itemdescription", n))) {
 					line.h(request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.GetInputAt("itemquantity", n))) {
+				if (IsGiven(request.GetInputAt("itemquantity", n))) {
 					line.b(request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.GetInputAt("itemrate", n))) {
-					line.Xg(request.GetInputAt("itemrate", n));
+				if (IsGiven(request.GetInputAt("itemrate", n))) {
+					line.SetRate(request.GetInputAt("itemrate", n));
 				}
-				if (w(request.GetInputAt("itemamount", n))) {
-					line.y(request.GetInputAt("itemamount", n));
+				if (IsGiven(request.GetInputAt("itemamount", n))) {
+					line.SetOther1(request.GetInputAt("itemamount", n));
 				}
 			}
 		}
 
-		protected internal void G(OperationContext request, lZx invoice, string id) {
+		protected internal void G(OperationContext request, InvoiceWrapper invoice, string id) {
 			invoice.GetById(id);
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void T(OperationContext request, lZx invoice) {
+		protected internal void T(OperationContext request, InvoiceWrapper invoice) {
 			invoice.Add();
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void i(OperationContext request, lZx invoice) {
+		protected internal void i(OperationContext request, InvoiceWrapper invoice) {
 			invoice.Update();
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void V(OperationContext request, lZx invoice) {
+		protected internal void V(OperationContext request, InvoiceWrapper invoice) {
 			invoice.Delete();
-			lay.Ij(invoice, request, null);
+			ExchangeSteps.AfterExchange(invoice, request, null);
 		}
 
-		protected internal void u(OperationContext request, lZx invoice) {
-			F(request, invoice.HX());
+		protected internal void u(OperationContext request, InvoiceWrapper invoice) {
+			WriteCustomFields(request, invoice.HX());
 		}
 
-		protected internal void l(OperationContext request, lZx invoice, CultureInfo culture) {
-			l(request, invoice, "", new lTq<string>(), culture);
+		protected internal void l(OperationContext request, InvoiceWrapper invoice, CultureInfo culture) {
+			l(request, invoice, "", new SimpleList<string>(), culture);
 		}
 
 		/// <summary>
 		/// Writes the invoice as one row, its lines as itemlineid#, itemname#, itemid#, itemdescription#, itemquantity#,
 		/// itemrate#, itemamount#; amounts in the culture given. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void l(OperationContext request, lZx invoice, string next, lTq<string> columns, CultureInfo culture) {
+		protected internal void l(OperationContext request, InvoiceWrapper invoice, string next, SimpleList<string> columns, CultureInfo culture) {
 			request.SetValue("id", invoice.GetId());
 			request.SetValue("editsequence", invoice.GetEditSequence());
 			request.SetValue("timecreated", invoice.GetTimeCreated());
@@ -107,7 +107,7 @@ namespace rqo240H {
 			request.SetValue("subtotal", Amount(invoice.GetSubtotal(), culture));
 			request.SetValue("balanceremaining", Amount(invoice.GetBalanceRemaining(), culture));
 			request.SetValue("ispaid", invoice.GetIsPaid() ? "true" : "false");
-			for (int n = 0; n < invoice.bH(); n++) {
+			for (int n = 0; n < invoice.LineCount(); n++) {
 				InvoiceLine line = invoice.Line(n);
 				if (line == null) {
 					continue;
@@ -117,7 +117,7 @@ namespace rqo240H {
 				request.SetValueAt("itemid", line.GetItemId(), n);
 				request.SetValueAt("itemdescription", line.A(), n);
 				request.SetValueAt("itemquantity", ((ItemLine) line).y(), n);
-				request.SetValueAt("itemrate", line.i(), n);
+				request.SetValueAt("itemrate", line.GetRate(), n);
 				request.SetValueAt("itemamount", Amount(line.Q(), culture), n);
 			}
 			Lines(request, invoice.HX());

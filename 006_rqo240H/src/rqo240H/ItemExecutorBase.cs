@@ -4,21 +4,21 @@ namespace rqo240H {
 	/// inputs to the item (only inputs that are given; description, price and accountname as its SalesOrPurchaseMod),
 	/// u/e send the update/delete, x writes the custom fields of the response, F/Ij write the item as a row.
 	/// </summary>
-	internal class ItemExecutorBase : lSy {
+	internal class ItemExecutorBase : OperationBase {
 
-		protected internal void II(OperationContext request, lZD item, string id) {
+		protected internal void II(OperationContext request, ItemWrapper item, string id) {
 			item.GetById(id);
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void IY(OperationContext request, lZD item, string name) {
+		protected internal void IY(OperationContext request, ItemWrapper item, string name) {
 			item.GetByName(name);
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void T(OperationContext request, lZD item) {
+		protected internal void T(OperationContext request, ItemWrapper item) {
 			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
-				item.SetIsActive(GuD.b(request.GetInput("isactive")));
+				item.SetIsActive(InputParser.ToBoolean(request.GetInput("isactive")));
 			}
 			string description = request.GetInput("description");
 			string price = request.GetInput("price");
@@ -38,21 +38,21 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void u(OperationContext request, lZD item) {
+		protected internal void u(OperationContext request, ItemWrapper item) {
 			item.Update();
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void e(OperationContext request, lZD item) {
+		protected internal void e(OperationContext request, ItemWrapper item) {
 			item.Delete();
-			lay.Ij(item, request, null);
+			ExchangeSteps.AfterExchange(item, request, null);
 		}
 
-		protected internal void x(OperationContext request, lZD item) {
-			F(request, item.HX());
+		protected internal void x(OperationContext request, ItemWrapper item) {
+			WriteCustomFields(request, item.HX());
 		}
 
-		protected internal void F(OperationContext request, lZD item) {
+		protected internal void F(OperationContext request, ItemWrapper item) {
 			Ij(request, item, "");
 		}
 
@@ -60,7 +60,7 @@ namespace rqo240H {
 		/// Writes the item as one row (description, price and account from SalesOrPurchase, else from the sales
 		/// fields of an inventory item) with its lines as Lines writes them; a non-empty next gives rows@next.
 		/// </summary>
-		protected internal void Ij(OperationContext request, lZD item, string next) {
+		protected internal void Ij(OperationContext request, ItemWrapper item, string next) {
 			request.SetValue("id", item.GetId());
 			request.SetValue("editsequence", item.GetEditSequence());
 			request.SetValue("timecreated", item.GetTimeCreated());

@@ -6,10 +6,10 @@ namespace rqo240H
 	/// <summary>
 	/// JournalEntry related.
 	/// </summary>
-	internal class JournalEntryExecutorBase : lSy
+	internal class JournalEntryExecutorBase : OperationBase
 	{
 		#region GJX Schema related
-		public static String t = "<output name=id                         desc='The journal entry ID.'/><output name=referencenumber          desc='The reference number of the journal entry.'/><output name=date                     desc='The transaction date.'/><output name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.'/><output name=debitlinecount           desc='Number of debit lines.'/><output name=creditlinecount          desc='Number of credit lines.'/><output name=lineid#                  desc='Line Id of a credit line or debit line.'/><output name=linetype#                desc='Type of line. Credit or Debit.'/><output name=lineaccount#             desc='Account name of a credit line or debit line.'/><output name=lineaccountid#           desc='Account id of a credit line or debit line.'/><output name=lineamount#              desc='Amount of a credit line or debit line.'/><output name=lineentityname#          desc='Entity name of a credit line or debit line.'/><output name=lineentityid#            desc='Entity id of a credit line or debit line.'/><output name=linememo#                desc='Memo for a credit line or debit line.'/><output name=lineclass#               desc='Class name of a credit line or debit line.'/><output name=lineclassid#             desc='Class id of a credit line or debit line.'/><output name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linestatus#              desc='Billing status of a credit line or debit line.'/><output name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><output name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><output name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><output name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><output name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><output name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><output name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><output name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/><output name=timecreated              desc='The time the JournalEntry was created.'/><output name=timemodified             desc='The time the JournalEntry was modified.'/><output name=currencyname             desc='The name of the type of currency being used.'/><output name=currencyid               desc='The unique id of the type of currency being used.'/><output name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><output name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' /><output name=txnnumber                desc='The transaction number.'/><output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>" + lSy.djs;
+		public static String t = "<output name=id                         desc='The journal entry ID.'/><output name=referencenumber          desc='The reference number of the journal entry.'/><output name=date                     desc='The transaction date.'/><output name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.'/><output name=debitlinecount           desc='Number of debit lines.'/><output name=creditlinecount          desc='Number of credit lines.'/><output name=lineid#                  desc='Line Id of a credit line or debit line.'/><output name=linetype#                desc='Type of line. Credit or Debit.'/><output name=lineaccount#             desc='Account name of a credit line or debit line.'/><output name=lineaccountid#           desc='Account id of a credit line or debit line.'/><output name=lineamount#              desc='Amount of a credit line or debit line.'/><output name=lineentityname#          desc='Entity name of a credit line or debit line.'/><output name=lineentityid#            desc='Entity id of a credit line or debit line.'/><output name=linememo#                desc='Memo for a credit line or debit line.'/><output name=lineclass#               desc='Class name of a credit line or debit line.'/><output name=lineclassid#             desc='Class id of a credit line or debit line.'/><output name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linestatus#              desc='Billing status of a credit line or debit line.'/><output name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><output name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><output name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><output name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><output name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><output name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><output name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><output name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/><output name=timecreated              desc='The time the JournalEntry was created.'/><output name=timemodified             desc='The time the JournalEntry was modified.'/><output name=currencyname             desc='The name of the type of currency being used.'/><output name=currencyid               desc='The unique id of the type of currency being used.'/><output name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><output name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' /><output name=txnnumber                desc='The transaction number.'/><output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>" + OperationBase.CustomFieldOutputs;
 
 		 // Schema for journalentry.
 		 protected internal virtual String i() 
@@ -17,9 +17,9 @@ namespace rqo240H
 		     string s;
 		     string[] strArray = new string[5];
 		     strArray[0] = "<input name=date                desc='The transaction date.'/><input name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.' values='NotSet,IsAdjustment,IsNotAdjustment'/><input name=referencenumber          desc='Reference number.'/><input name=currencyname             desc='The name of the type of currency being used.'/><input name=currencyid               desc='The unique id of the type of currency being used.'/><input name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><input name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' />";
-		     strArray[1] = (Hg() == 1) ? "<input name=lineid#            desc='Line Id of a credit line. This lineId can be used to update this item.'/>" : "";
+		     strArray[1] = (EditMode() == 1) ? "<input name=lineid#            desc='Line Id of a credit line. This lineId can be used to update this item.'/>" : "";
 		     strArray[2] = "<input name=linetype#                desc='Type of line. Credit or Debit.' values='Credit,Debit' /><input name=lineaccount#             desc='Account name of a credit line or debit line. This must exist in QuickBooks (in Chart of Accounts).'/><input name=lineaccountid#           desc='Account id of a credit line or debit line. This must exist in QuickBooks (in Chart of Accounts).'/><input name=lineamount#              desc='Amount of a credit line or debit line. Total amount of the Debit lines should be equal to the total amount of the Credit lines. Enter in the form of dollars and cents (i.e. 1.00).' /><input name=lineentityname#          desc='Entity name of a credit line or debit line. This must exist in QuickBooks.'/><input name=lineentityid#            desc='Entity id of a credit line or debit line. This must exist in QuickBooks.'/><input name=linememo#                desc='Memo for a credit line or debit line.'/><input name=lineclass#               desc='Class name of a credit line or debit line.'/><input name=lineclassid#             desc='Class id of a credit line or debit line.'/><input name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><input name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/>";
-		     strArray[3] = (Hg() == 1) ? "<input name=linebehavior#          desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>" : "";
+		     strArray[3] = (EditMode() == 1) ? "<input name=linebehavior#          desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>" : "";
 		     strArray[4] = "<input name=linestatus#              desc='Billing status of a credit line or debit line.' values='EMPTY,BILLABLE,NOTBILLABLE,HASBEENBILLED' /><input name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><input name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><input name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><input name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><input name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><input name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><input name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><input name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><input name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><input name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/>";
 		     s = String.Concat(strArray);
 		    return s;
@@ -28,31 +28,31 @@ namespace rqo240H
 		//
 		//	fill Non-Line items in the REQUEST from the values in SQL statement.
 		//
-		protected internal void F(OperationContext paramExecuteInfo, lZK paramObject)
+		protected internal void F(OperationContext paramExecuteInfo, JournalEntryWrapper paramObject)
 		{
 			try
 			{
 				if (paramExecuteInfo.GetInput("referencenumber") != null)
 				{
-					paramObject.vx(paramExecuteInfo.GetInput("referencenumber"));
+					paramObject.SetRefNumber(paramExecuteInfo.GetInput("referencenumber"));
 				}
 				if (paramExecuteInfo.GetInput("date") != null)
 				{
-					paramObject.vl(y(paramExecuteInfo.GetInput("date")));
+					paramObject.SetTxnDate(FormatDate(paramExecuteInfo.GetInput("date")));
 				}
 				if (paramExecuteInfo.GetInput("adjustment") != null)
 				{
 					if (paramExecuteInfo.GetInput("adjustment").Equals("NotSet"))
 					{
-						paramObject.p(0);
+						paramObject.SetIsAdjustment(0);
 					}
 					else if (paramExecuteInfo.GetInput("adjustment").Equals("IsAdjustment"))
 					{
-						paramObject.p(1);
+						paramObject.SetIsAdjustment(1);
 					}
 					else if (paramExecuteInfo.GetInput("adjustment").Equals("IsNotAdjustment"))
 					{
-						paramObject.p(2);
+						paramObject.SetIsAdjustment(2);
 					}
 				}
 				if (paramExecuteInfo.GetInput("ishomecurrencyadjustment") != null)
@@ -77,20 +77,20 @@ namespace rqo240H
 			}
 			catch (Exception exception)
 			{
-				throw new iG (exception);
+				throw new OperationFailedException (exception);
 			}
 		}
 		
 		//
 		//	check and fill Line items in the REQUEST from the values in SQL statement.
 		//
-		protected internal void A(OperationContext paramExecuteInfo, lZK paramObject)
+		protected internal void A(OperationContext paramExecuteInfo, JournalEntryWrapper paramObject)
 		{
 			String[] oringinalLineIDs = null;
 			int itemLineCounter = 0;
 			int rowSize = 0;
 			int[] rowIndexArray = null;
-			int originalLineCount = paramObject.e();
+			int originalLineCount = paramObject.LineCount();
 		
 			// Check the amount of the firstdebitXXX and firstcreditXXX.
 			bool behave;
@@ -107,10 +107,10 @@ namespace rqo240H
 			behave = paramExecuteInfo.InputCount("linebehavior") <= 0 || noLine;
 			if (!behave) 
 			{
-						throw CodedErrors.F("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
+						throw CodedErrors.Create("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
 			}
 
-			if (Hg() == 1) 
+			if (EditMode() == 1) 
 			{ 
 			    // Update or Add mode
 			    rowSize = paramExecuteInfo.InputCount("linebehavior");
@@ -119,18 +119,18 @@ namespace rqo240H
 			    { 
 					int addedRowIdx = -1;
 					int deletedRowIdx = -1;
-			        for (int i = 0; i < paramObject.e(); i++) 
+			        for (int i = 0; i < paramObject.LineCount(); i++) 
 			        { 
 			            if (deletedRowIdx > -1 && addedRowIdx > -1) 
 			            { 
 			                break; 
 			            }
-			            behave = (paramObject.w(i) == 0 && deletedRowIdx == -1);
+			            behave = (paramObject.GetLineType(i) == 0 && deletedRowIdx == -1);
 			            if (behave) 
 			            { 
 			                deletedRowIdx = i;
 			            }
-			            else if (paramObject.w(i) == 1 && addedRowIdx == -1) 
+			            else if (paramObject.GetLineType(i) == 1 && addedRowIdx == -1) 
 			            { 
 			                addedRowIdx = i;
 			            }
@@ -139,34 +139,34 @@ namespace rqo240H
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineaccount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.b(addedRowIdx,paramExecuteInfo.GetInput("lineaccount"));
+						paramObject.SetLineAccountName(addedRowIdx,paramExecuteInfo.GetInput("lineaccount"));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineamount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(addedRowIdx,cT(paramExecuteInfo.GetInput("lineamount"),2));
+						paramObject.SetLineAmount(addedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("lineamount"),2));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("linememo")) && (addedRowIdx > -1);
 					if (behave) 
 					{				
-						paramObject.u(addedRowIdx,paramExecuteInfo.GetInput("linememo"));
+						paramObject.SetLineMemo(addedRowIdx,paramExecuteInfo.GetInput("linememo"));
 					}
 
 			        // the first deleted
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.b(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitaccount"));
+						paramObject.SetLineAccountName(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitaccount"));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(deletedRowIdx,cT(paramExecuteInfo.GetInput("firstdebitamount"),2));
+						paramObject.SetLineAmount(deletedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
 					}
 					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo")) && (deletedRowIdx > -1);
 					if (behave) 
 					{				
-						paramObject.u(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitmemo"));
+						paramObject.SetLineMemo(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitmemo"));
 					}
 			    }
 			    else 
@@ -174,10 +174,10 @@ namespace rqo240H
 			        
 					// here is the code when this table has lineitems.
 					rowIndexArray = new int[rowSize];
-					oringinalLineIDs = new String[paramObject.e()];
-					for (int i = 0; i < paramObject.e(); i++) 
+					oringinalLineIDs = new String[paramObject.LineCount()];
+					for (int i = 0; i < paramObject.LineCount(); i++) 
 					{ 
-						oringinalLineIDs[i] = paramObject.b(i);
+						oringinalLineIDs[i] = paramObject.GetLineId(i);
 					}
 					for (int i = 0; i < rowSize; i++) 
 					{ 
@@ -188,7 +188,7 @@ namespace rqo240H
 							behave = TextHelper.IsEmpty(linetype);
 							if (behave)
 							{ 
-								throw CodedErrors.F("500","The linetype must be specified to add line items.");
+								throw CodedErrors.Create("500","The linetype must be specified to add line items.");
 							} 
 							rowIndexArray[itemLineCounter++] = i;
 						}
@@ -198,7 +198,7 @@ namespace rqo240H
 							behave = TextHelper.IsEmpty(lineid);
 							if (behave) 
 							{ 
-								throw CodedErrors.F("500","The {0} must be specified for update or delete line items.","lineid");
+								throw CodedErrors.Create("500","The {0} must be specified for update or delete line items.","lineid");
 							}
 							for(int searchIndex = 0; searchIndex < oringinalLineIDs.Length; searchIndex++) 
 							{ 
@@ -212,7 +212,7 @@ namespace rqo240H
 							behave = !(lineid.Equals(""));
 							if (behave) 
 							{
-							    throw CodedErrors.F("500","The line item of lineid {0} can not be found.",lineid);
+							    throw CodedErrors.Create("500","The line item of lineid {0} can not be found.",lineid);
 							}
 						}
 					}
@@ -221,7 +221,7 @@ namespace rqo240H
 			else 
 			{ 
 			    // only insert mode
-			    behave = (Hg() == 0); 
+			    behave = (EditMode() == 0); 
 			    if (behave) 
 			    { 
 			        rowSize = paramExecuteInfo.InputCount("linetype");
@@ -229,59 +229,59 @@ namespace rqo240H
 			        behave = (rowSize == 0 && !noLine);
 			        if (behave) 
 			        { 
-						paramObject.A();
-						paramObject.A();
-						paramObject.D(0,1); // linetype
-						paramObject.D(1,0); // linetype
+						paramObject.AddLine();
+						paramObject.AddLine();
+						paramObject.SetLineType(0,1); // linetype
+						paramObject.SetLineType(1,0); // linetype
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditaccount"));
 						if (!behave) 
 						{
-							paramObject.b(0,paramExecuteInfo.GetInput("firstcreditaccount"));
+							paramObject.SetLineAccountName(0,paramExecuteInfo.GetInput("firstcreditaccount"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditmemo"));
 						if (!behave) 
 						{				
-							paramObject.u(0,paramExecuteInfo.GetInput("firstcreditmemo"));
+							paramObject.SetLineMemo(0,paramExecuteInfo.GetInput("firstcreditmemo"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityid"));				
 						if (!behave) 
 						{								
-							paramObject.i(0,paramExecuteInfo.GetInput("firstcreditentityid"));
+							paramObject.SetLineEntityId(0,paramExecuteInfo.GetInput("firstcreditentityid"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityname"));
 						if (!behave) 
 						{				
-							paramObject.N(0,paramExecuteInfo.GetInput("firstcreditentityname"));
+							paramObject.SetLineEntityName(0,paramExecuteInfo.GetInput("firstcreditentityname"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditamount"));
 						if (!behave) 
 						{
-							paramObject.p(0,cT(paramExecuteInfo.GetInput("firstcreditamount"),2));
+							paramObject.SetLineAmount(0,TrimDecimals(paramExecuteInfo.GetInput("firstcreditamount"),2));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount"));
 						if (!behave) 
 						{
-							paramObject.b(1,paramExecuteInfo.GetInput("firstdebitaccount"));
+							paramObject.SetLineAccountName(1,paramExecuteInfo.GetInput("firstdebitaccount"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo"));
 						if (!behave) 
 						{				
-							paramObject.u(1,paramExecuteInfo.GetInput("firstdebitmemo"));
+							paramObject.SetLineMemo(1,paramExecuteInfo.GetInput("firstdebitmemo"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityid"));
 						if (!behave) 
 						{
-							paramObject.i(1,paramExecuteInfo.GetInput("firstdebitentityid"));
+							paramObject.SetLineEntityId(1,paramExecuteInfo.GetInput("firstdebitentityid"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityname"));
 						if (!behave) 
 						{			
-							paramObject.N(1,paramExecuteInfo.GetInput("firstdebitentityname"));
+							paramObject.SetLineEntityName(1,paramExecuteInfo.GetInput("firstdebitentityname"));
 						}
 						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount"));
 						if (!behave) 
 						{
-							paramObject.p(1,cT(paramExecuteInfo.GetInput("firstdebitamount"),2));
+							paramObject.SetLineAmount(1,TrimDecimals(paramExecuteInfo.GetInput("firstdebitamount"),2));
 						}
 			        } 
 			        else 
@@ -290,12 +290,12 @@ namespace rqo240H
         			    behave = noLine;
 			            if (!behave) 
 			            { 
-							throw CodedErrors.F("500","Unable to support the insert. Please specify either the ItemAggregate column or the First* columns, but not both.");
+							throw CodedErrors.Create("500","Unable to support the insert. Please specify either the ItemAggregate column or the First* columns, but not both.");
 			            }
 						behave = !(rowSize == 0);
 						if (!behave) 
 						{ 
-							throw CodedErrors.F("500","The line items must be specified.");
+							throw CodedErrors.Create("500","The line items must be specified.");
 						}
 						rowIndexArray = new int[rowSize];
 						for (int i = 0; i < rowSize; i++) 
@@ -304,16 +304,16 @@ namespace rqo240H
 							behave = TextHelper.IsEmpty(linetype);
 							if (behave) 
 							{ 
-								throw CodedErrors.F("500","The linetype must be specified to add line items.");
+								throw CodedErrors.Create("500","The linetype must be specified to add line items.");
 							}
 							rowIndexArray[itemLineCounter++] = i;
 							behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInputAt("lineaccount",i)) || !TextHelper.IsEmpty(paramExecuteInfo.GetInputAt("lineaccountid",i));
 							if (!behave) 
 							{
-								throw CodedErrors.F("500","Either the lineaccount or the lineaccountid must be provided.");
+								throw CodedErrors.Create("500","Either the lineaccount or the lineaccountid must be provided.");
 							}
 						}
-					paramObject.D();
+					paramObject.ClearLines();
 			        }
 			    }
 			}
@@ -336,7 +336,7 @@ namespace rqo240H
 				}
 				else
 				{
-					if (Hg() == 1)
+					if (EditMode() == 1)
 					{
 						optype = -1;
 					}
@@ -355,14 +355,14 @@ namespace rqo240H
 				String linebehavior = paramExecuteInfo.GetInputAt("linebehavior",rowIndexArray[i]);
 				
 				int lineItemIdx = i;
-				if (Hg() == 1) 
+				if (EditMode() == 1) 
 				{ 
 					behave = (linebehavior.ToUpper().Equals("ADD"));
 					if (behave) 
 					{ 
 						lineid = "-1";
-						lineItemIdx = paramObject.e();
-						paramObject.A();
+						lineItemIdx = paramObject.LineCount();
+						paramObject.AddLine();
 					}
 					else 
 					{ 
@@ -383,55 +383,55 @@ namespace rqo240H
 					behave = (linebehavior.ToUpper().Equals("DELETE"));
 					if (behave) 
 					{
-						paramObject.y(lineItemIdx);
+						paramObject.RemoveLine(lineItemIdx);
 						continue;
 					}
 					else 
 					{
-					    paramObject.e(lineItemIdx,lineid);
+					    paramObject.SetLineId(lineItemIdx,lineid);
 					}
 				}
 				else
 				{
-					behave = (Hg() == 0);
+					behave = (EditMode() == 0);
 					if (behave) 
 					{
-						paramObject.A();
+						paramObject.AddLine();
 					}
 				}
 				behave = TextHelper.IsEmpty(lineaccount);
-				if (!behave)		{ paramObject.b(lineItemIdx,lineaccount); }
+				if (!behave)		{ paramObject.SetLineAccountName(lineItemIdx,lineaccount); }
 				behave = TextHelper.IsEmpty(lineaccountid);
-				if (!behave)		{ paramObject.V(lineItemIdx,lineaccountid); }
-				behave = !w(linememo);
-				if (!behave)		{ paramObject.u(lineItemIdx,linememo); }
+				if (!behave)		{ paramObject.SetLineAccountId(lineItemIdx,lineaccountid); }
+				behave = !IsGiven(linememo);
+				if (!behave)		{ paramObject.SetLineMemo(lineItemIdx,linememo); }
 				behave = TextHelper.IsEmpty(lineamount);
-				if (!behave)		{ paramObject.p(lineItemIdx,cT(lineamount,2)); }
+				if (!behave)		{ paramObject.SetLineAmount(lineItemIdx,TrimDecimals(lineamount,2)); }
 				behave = TextHelper.IsEmpty(linestatus);
-				if (!behave)		{ paramObject.s(lineItemIdx,GoV.Sn(linestatus)); }
-				behave = !w(lineentityname);
-				if (!behave)		{ paramObject.N(lineItemIdx,lineentityname); }
-				behave = !w(lineentityid);
-				if (!behave)		{ paramObject.i(lineItemIdx,lineentityid); }
-				behave = !w(lineclass);
-				if (!behave)		{ paramObject.M(lineItemIdx,lineclass); }
-				behave = !w(lineclassid);
-				if (!behave)		{ paramObject.l(lineItemIdx,lineclassid); }
-				behave = !w(linetaxitem);
-				if (!behave)		{ paramObject.O(lineItemIdx,linetaxitem); }
-				behave = !w(linetaxitemid);
-				if (!behave)		{ paramObject.r(lineItemIdx,linetaxitemid); }
+				if (!behave)		{ paramObject.SetLineBillableStatus(lineItemIdx,GoV.Sn(linestatus)); }
+				behave = !IsGiven(lineentityname);
+				if (!behave)		{ paramObject.SetLineEntityName(lineItemIdx,lineentityname); }
+				behave = !IsGiven(lineentityid);
+				if (!behave)		{ paramObject.SetLineEntityId(lineItemIdx,lineentityid); }
+				behave = !IsGiven(lineclass);
+				if (!behave)		{ paramObject.SetLineClassName(lineItemIdx,lineclass); }
+				behave = !IsGiven(lineclassid);
+				if (!behave)		{ paramObject.SetLineClassId(lineItemIdx,lineclassid); }
+				behave = !IsGiven(linetaxitem);
+				if (!behave)		{ paramObject.SetLineSalesTaxItemName(lineItemIdx,linetaxitem); }
+				behave = !IsGiven(linetaxitemid);
+				if (!behave)		{ paramObject.SetLineSalesTaxItemId(lineItemIdx,linetaxitemid); }
 				behave = (optype == -1);
-				if (!behave)		{ paramObject.D(lineItemIdx,optype); }
+				if (!behave)		{ paramObject.SetLineType(lineItemIdx,optype); }
 			}
-			behave = (Hg() == 1 && paramObject.e() == 0 && originalLineCount != 0);
+			behave = (EditMode() == 1 && paramObject.LineCount() == 0 && originalLineCount != 0);
 			if (behave)
 			{
-				throw CodedErrors.F("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
+				throw CodedErrors.Create("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
 			}
 		}
 		
-		protected internal void p (OperationContext paramExecuteInfo, lZK paramObject)
+		protected internal void p (OperationContext paramExecuteInfo, JournalEntryWrapper paramObject)
 		{
 			// Constructs the "Name" elements in the request
 			//
@@ -440,7 +440,7 @@ namespace rqo240H
 
 			
 			paramObject.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-			String path = paramObject.i();
+			String path = paramObject.GetTxnId();
 			if ( rowSize > 0 )
 			{		
 				// kill all existing 
@@ -453,7 +453,7 @@ namespace rqo240H
 				{ 
 					String customFieldValue = paramExecuteInfo.GetInputAt("customfield_value",i);
 					customFieldValue = (customFieldValue == null) ? "" : customFieldValue;
-					paramObject.y(customFieldName,customFieldValue);
+					paramObject.SetCustomField(customFieldName,customFieldValue);
 					hadValue = true;
 				}
 			}
@@ -465,22 +465,22 @@ namespace rqo240H
 		#endregion GJX
 
     #region fill
-    protected internal void D(OperationContext paramExecuteInfo, lZK paramResponse) 
+    protected internal void D(OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse) 
     { 
-        h(paramExecuteInfo, paramResponse, new lTq<String>());
+        h(paramExecuteInfo, paramResponse, new SimpleList<String>());
     }
 
-    protected internal void h (OperationContext paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols) 
+    protected internal void h (OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, SimpleList<String> paramSelectCols) 
     { 
         D(paramExecuteInfo, paramResponse, "", paramSelectCols);
     }
 
-    protected internal void D (OperationContext paramExecuteInfo, lZK paramResponse, String nextPath, lTq<String> paramSelectCols) 
+    protected internal void D (OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, String nextPath, SimpleList<String> paramSelectCols) 
 	{
 		try
 		{
             // add a pseudo row for header info.
-			b(paramExecuteInfo,null,paramResponse.HX());			
+			LogResponse(paramExecuteInfo,null,paramResponse.HX());			
 			String outputItem = paramExecuteInfo.GetInput("outputitem");
 			if (TextHelper.IsEmpty(outputItem) || (!outputItem.Equals("lineitem")))
 			{			
@@ -497,23 +497,23 @@ namespace rqo240H
 		}
 		catch(Exception exception)
 		{
-			throw new iG (exception);
+			throw new OperationFailedException (exception);
 		}
 	}
 	
-	    private void fillHeaderAttribute(OperationContext paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols)
+	    private void fillHeaderAttribute(OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, SimpleList<String> paramSelectCols)
 		{
 		    // fill non-line items
-		    bool isSelectAll = paramSelectCols.i() == 0;
+		    bool isSelectAll = paramSelectCols.Size() == 0;
 		    // 1. TxnID,
 		    if (isSelectAll || paramSelectCols.Contains("TxnID"))
 		    {
-		       paramExecuteInfo.SetValue("id",paramResponse.i());
+		       paramExecuteInfo.SetValue("id",paramResponse.GetTxnId());
 		    }
 		    // 2. RefNumber,
 		    if (isSelectAll || paramSelectCols.Contains("RefNumber"))
 		    {
-		       paramExecuteInfo.SetValue("referencenumber",paramResponse.J());
+		       paramExecuteInfo.SetValue("referencenumber",paramResponse.GetRefNumber());
 		    }
 		    if (isSelectAll || paramSelectCols.Contains("CurrencyRef"))
 		    { 
@@ -536,15 +536,15 @@ namespace rqo240H
 		    {
 		       paramExecuteInfo.SetValue("editsequence",paramResponse.Sk("EditSequence"));
 		    }				
-		    if (paramResponse.T() == 0)
+		    if (paramResponse.GetIsAdjustment() == 0)
 		    {
 		       paramExecuteInfo.SetValue("adjustment","NotSet");
 		    }
-		    else if (paramResponse.T() == 1)
+		    else if (paramResponse.GetIsAdjustment() == 1)
 		    {
 		       paramExecuteInfo.SetValue("adjustment","IsAdjustment");
 		    }
-		    else if (paramResponse.T() == 2)
+		    else if (paramResponse.GetIsAdjustment() == 2)
 		    {
 		       paramExecuteInfo.SetValue("adjustment","IsNotAdjustment");
 		    }
@@ -555,9 +555,9 @@ namespace rqo240H
 		        // optional element
 		        int creditLineCount = 0;
 		        int debitLineCount = 0;
-		        for (int i = 0; i < paramResponse.e(); i++) 
+		        for (int i = 0; i < paramResponse.LineCount(); i++) 
 		        {
-			        if (paramResponse.w(i) == 0) 
+			        if (paramResponse.GetLineType(i) == 0) 
 			        {
 				        debitLineCount++;
 			        } 
@@ -569,9 +569,9 @@ namespace rqo240H
 		    	paramExecuteInfo.SetValue("creditlinecount",creditLineCount+"");
 		    	paramExecuteInfo.SetValue("debitlinecount",debitLineCount+"");
 		    }
-		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !TextHelper.IsEmpty(paramResponse.V()))
+		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !TextHelper.IsEmpty(paramResponse.GetTxnDate()))
 		    {
-		       paramExecuteInfo.SetValue("date",paramResponse.V());
+		       paramExecuteInfo.SetValue("date",paramResponse.GetTxnDate());
 		    }
 		    if ((isSelectAll || paramSelectCols.Contains("TimeCreated")) && !TextHelper.IsEmpty(paramResponse.Sk("TimeCreated")))
 		    {
@@ -581,16 +581,16 @@ namespace rqo240H
 		    {
 		       paramExecuteInfo.SetValue("timemodified",paramResponse.Sk("TimeModified"));
 		    }
-		    F(paramExecuteInfo, paramResponse.HX());
+		    WriteCustomFields(paramExecuteInfo, paramResponse.HX());
 		}
 		
-	    private void fill(OperationContext paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, lTq<String> paramSelectCols)
+	    private void fill(OperationContext paramExecuteInfo, JournalEntryWrapper paramResponse, bool notUpdateRsFramework, String nextPath, SimpleList<String> paramSelectCols)
 		{ 
 			bool isFirstRowValid = true;
 			bool isSecondRowValid = true;
 			int lineItemIndex = -1;
 		
-			for (int i = 0; i < paramResponse.e(); i++) 
+			for (int i = 0; i < paramResponse.LineCount(); i++) 
 			{
 				// set row index.
 				if (notUpdateRsFramework) 
@@ -601,46 +601,46 @@ namespace rqo240H
 				{
 					lineItemIndex++; 
 				}
-				if (paramResponse.w(i) == 0 && isFirstRowValid) 
+				if (paramResponse.GetLineType(i) == 0 && isFirstRowValid) 
 				{
-				    paramExecuteInfo.SetValue("firstdebitaccount",paramResponse.l(i));
-				    if (!TextHelper.IsEmpty(paramResponse.r(i))) 
+				    paramExecuteInfo.SetValue("firstdebitaccount",paramResponse.GetLineAccountName(i));
+				    if (!TextHelper.IsEmpty(paramResponse.GetLineAmount(i))) 
 				    { 
-				        paramExecuteInfo.SetValue("firstdebitamount",paramResponse.r(i));
+				        paramExecuteInfo.SetValue("firstdebitamount",paramResponse.GetLineAmount(i));
 				    }
-				    paramExecuteInfo.SetValue("firstdebitmemo",paramResponse.z(i));
-				    paramExecuteInfo.SetValue("firstdebitentityname",paramResponse.s(i));
-				    paramExecuteInfo.SetValue("firstdebitentityid",paramResponse.N(i));
+				    paramExecuteInfo.SetValue("firstdebitmemo",paramResponse.GetLineMemo(i));
+				    paramExecuteInfo.SetValue("firstdebitentityname",paramResponse.GetLineEntityName(i));
+				    paramExecuteInfo.SetValue("firstdebitentityid",paramResponse.GetLineEntityId(i));
 					isFirstRowValid = false;
 				} 
-				else if (paramResponse.w(i) == 1 && isSecondRowValid) 
+				else if (paramResponse.GetLineType(i) == 1 && isSecondRowValid) 
 				{
-				    paramExecuteInfo.SetValue("firstcreditaccount",paramResponse.l(i));
-				    if (!TextHelper.IsEmpty(paramResponse.r(i))) 
+				    paramExecuteInfo.SetValue("firstcreditaccount",paramResponse.GetLineAccountName(i));
+				    if (!TextHelper.IsEmpty(paramResponse.GetLineAmount(i))) 
 				    { 
-				        paramExecuteInfo.SetValue("firstcreditamount",paramResponse.r(i));
+				        paramExecuteInfo.SetValue("firstcreditamount",paramResponse.GetLineAmount(i));
 				    }
-				    paramExecuteInfo.SetValue("firstcreditmemo",paramResponse.z(i));
-				    paramExecuteInfo.SetValue("firstcreditentityname",paramResponse.s(i));
-				    paramExecuteInfo.SetValue("firstcreditentityid",paramResponse.N(i));
+				    paramExecuteInfo.SetValue("firstcreditmemo",paramResponse.GetLineMemo(i));
+				    paramExecuteInfo.SetValue("firstcreditentityname",paramResponse.GetLineEntityName(i));
+				    paramExecuteInfo.SetValue("firstcreditentityid",paramResponse.GetLineEntityId(i));
 					isSecondRowValid = false;
 				}
-				paramExecuteInfo.SetValueAt("linetype",V(paramResponse.w(i)),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineid",paramResponse.b(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineentityname",paramResponse.s(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineentityid",paramResponse.N(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linememo",paramResponse.z(i),lineItemIndex);
-				if (!TextHelper.IsEmpty(paramResponse.r(i))) 
+				paramExecuteInfo.SetValueAt("linetype",V(paramResponse.GetLineType(i)),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineid",paramResponse.GetLineId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineentityname",paramResponse.GetLineEntityName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineentityid",paramResponse.GetLineEntityId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linememo",paramResponse.GetLineMemo(i),lineItemIndex);
+				if (!TextHelper.IsEmpty(paramResponse.GetLineAmount(i))) 
 				{ 
-    				paramExecuteInfo.SetValueAt("lineamount",paramResponse.r(i),lineItemIndex);
+    				paramExecuteInfo.SetValueAt("lineamount",paramResponse.GetLineAmount(i),lineItemIndex);
     			}
-				paramExecuteInfo.SetValueAt("lineaccount",paramResponse.l(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineaccountid",paramResponse.x(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineclass",paramResponse.G(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("lineclassid",paramResponse.J(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linetaxitem",paramResponse.vy(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linetaxitemid",paramResponse.vp(i),lineItemIndex);
-				paramExecuteInfo.SetValueAt("linestatus",GoV.SW(paramResponse.Q(i)),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineaccount",paramResponse.GetLineAccountName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineaccountid",paramResponse.GetLineAccountId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineclass",paramResponse.GetLineClassName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineclassid",paramResponse.GetLineClassId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linetaxitem",paramResponse.GetLineSalesTaxItemName(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linetaxitemid",paramResponse.GetLineSalesTaxItemId(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linestatus",GoV.SW(paramResponse.GetLineBillableStatus(i)),lineItemIndex);
 				if (notUpdateRsFramework)
 				{
 					fillHeaderAttribute(paramExecuteInfo, paramResponse, paramSelectCols);
@@ -666,27 +666,27 @@ namespace rqo240H
     #endregion
 
     #region call QBObjectSchemaHelpers methods
-    protected internal void h (OperationContext paramExecuteInfo, lZK paramEditObject)
+    protected internal void h (OperationContext paramExecuteInfo, JournalEntryWrapper paramEditObject)
     {
-        paramEditObject.h();
-        lay.Ij(paramEditObject,paramExecuteInfo,null);
+        paramEditObject.Add();
+        ExchangeSteps.AfterExchange(paramEditObject,paramExecuteInfo,null);
     }
     
-    protected internal void T (OperationContext paramExecuteInfo, lZK paramDeleteObject, String p2)
+    protected internal void T (OperationContext paramExecuteInfo, JournalEntryWrapper paramDeleteObject, String p2)
     {
-        paramDeleteObject.vr(p2);
-		lay.Ij(paramDeleteObject,paramExecuteInfo,null);
+        paramDeleteObject.Get(p2);
+		ExchangeSteps.AfterExchange(paramDeleteObject,paramExecuteInfo,null);
     }
     
-    protected internal void b (OperationContext paramExecuteInfo, lZK paramQueryObject)
+    protected internal void b (OperationContext paramExecuteInfo, JournalEntryWrapper paramQueryObject)
     {
-        paramQueryObject.y();
-		lay.Ij(paramQueryObject,paramExecuteInfo,null);
+        paramQueryObject.Delete();
+		ExchangeSteps.AfterExchange(paramQueryObject,paramExecuteInfo,null);
     }
-    protected internal void V (OperationContext paramExecuteInfo, lZK paramVoidObject)
+    protected internal void V (OperationContext paramExecuteInfo, JournalEntryWrapper paramVoidObject)
     {
-        paramVoidObject.K();
-		lay.Ij(paramVoidObject,paramExecuteInfo,null);
+        paramVoidObject.Update();
+		ExchangeSteps.AfterExchange(paramVoidObject,paramExecuteInfo,null);
     }	
     #endregion
 	}

@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Generic executor that either sends caller-supplied qbXML or builds a request from property,
 	/// propertyvalue and propertytype lists. Hg in the subclass selects add (0) or mod (1) naming.
 	/// </summary>
-	internal class ObjectExecutorBase : lSy
+	internal class ObjectExecutorBase : OperationBase
 	{
 
 		protected internal OperationContext command = null;
@@ -36,7 +36,7 @@ namespace rqo240H
 			}
 			if (rawResponce != null && !rawResponce.Equals(""))
 			{
-				r(command, qbResult.M() + "Query", rawResponce);
+				LogRequest(command, qbResult.M() + "Query", rawResponce);
 				ExecuteRequest(command, qbResult, rawResponce);
 				G(command, qbResult, TextHelper.ToBoolean(command.GetInput("OutputRawResponse"), false), aggregateType);
 				return true;
@@ -54,7 +54,7 @@ namespace rqo240H
 			{
 				qbResult.p(rawResponce);
 			}
-			lay.Ij(qbResult, com, rawResponce);
+			ExchangeSteps.AfterExchange(qbResult, com, rawResponce);
 		}
 
 		/// <summary>
@@ -70,10 +70,10 @@ namespace rqo240H
 			//#region Validate that property count and propertyvalue count match
 			if (propCount != propValCount)
 			{
-				throw CodedErrors.F("500", "The count of property and propertyvalue doesn't match!");
+				throw CodedErrors.Create("500", "The count of property and propertyvalue doesn't match!");
 			}
 			//#endregion
-			lVl xmlRoot = new lVl();
+			RequestNode xmlRoot = new RequestNode();
 			xmlRoot.Add("Root");
 			for (int i = 0; i < propCount; i++)
 			{
@@ -86,7 +86,7 @@ namespace rqo240H
 				}
 				//#endregion
 				//#region Replace 'Ret" at the end of currProp with 'Add'/'Mod'
-				if (Hg() == 0)
+				if (EditMode() == 0)
 				{
 					//#region Add
 					if (TextHelper.IsEmpty(currPropVal))
@@ -111,7 +111,7 @@ namespace rqo240H
 				}
 				else
 				{
-					if (Hg() == 1)
+					if (EditMode() == 1)
 					{
 						//#region Mod
 						if (currProp.StartsWith("PriceLevelPerItem"))
@@ -152,7 +152,7 @@ namespace rqo240H
 					//#region Fix the date
 					try
 					{
-						val = Ty.h(val, false, true).RB("yyyy-MM-dd");
+						val = DateValue.Parse(val, false, true).Format("yyyy-MM-dd");
 					}
 					catch (Exception)
 					{
@@ -164,7 +164,7 @@ namespace rqo240H
 			{
 				if (proptype.ToUpper().Equals("DOUBLE"))
 				{
-					val = lSy.cT(val, 5);
+					val = OperationBase.TrimDecimals(val, 5);
 				}
 				else
 				{
@@ -198,7 +198,7 @@ namespace rqo240H
 							{
 								val = val.Substring(sIdx + prop.Length + 2, eIdx - (sIdx + prop.Length + 2));
 							}
-							if (Hg() == 0)
+							if (EditMode() == 0)
 							{
 								//#region Add
 								val = val.Replace("Ret>", "Add>");
@@ -206,7 +206,7 @@ namespace rqo240H
 							}
 							else
 							{
-								if (Hg() == 1)
+								if (EditMode() == 1)
 								{
 									//#region Mod
 									val = val.Replace("Ret>", "Mod>");
@@ -227,10 +227,10 @@ namespace rqo240H
 		/// request on qbResult, keyed by the child name without any "#" suffix. Depth 1 writes no
 		/// tags of its own, so only depth 2 and deeper emit elements.
 		/// </summary>
-		private string BuildXml(RawRequestWrapper qbResult, lVl aNode, int depth)
+		private string BuildXml(RawRequestWrapper qbResult, RequestNode aNode, int depth)
 		{
-			lVn sb = new lVn();
-			String currObjStr = (String)aNode.i(0);
+			TextAppender sb = new TextAppender();
+			String currObjStr = (String)aNode.Get(0);
 			int dIdx = currObjStr.IndexOf("#");
 			if (dIdx > 0)
 			{
@@ -238,29 +238,29 @@ namespace rqo240H
 			}
 			if (depth > 1)
 			{
-				sb.cP("<");
-				sb.cP(currObjStr);
-				sb.cP(">");
+				sb.Append("<");
+				sb.Append(currObjStr);
+				sb.Append(">");
 			}
-			for (int i = 1; i < aNode.s(); i++)
+			for (int i = 1; i < aNode.Size(); i++)
 			{
 				if (depth == 0)
 				{
 					// The buffer is reset for each top-level child so that each entry holds only
 					// its own XML.
-					sb = new lVn();
+					sb = new TextAppender();
 				}
-				if (aNode.i(i) is lVl)
+				if (aNode.Get(i) is RequestNode)
 				{
-					sb.cP(BuildXml(qbResult, (lVl)aNode.i(i), depth + 1));
+					sb.Append(BuildXml(qbResult, (RequestNode)aNode.Get(i), depth + 1));
 				}
 				else
 				{
-					sb.cP(aNode.i(i));
+					sb.Append(aNode.Get(i));
 				}
 				if (depth == 0)
 				{
-					String qbResObjStr = (String)((lVl)aNode.i(i)).i(0);
+					String qbResObjStr = (String)((RequestNode)aNode.Get(i)).Get(0);
 					dIdx = qbResObjStr.IndexOf("#");
 					if (dIdx > 0)
 					{
@@ -271,9 +271,9 @@ namespace rqo240H
 			}
 			if (depth > 1)
 			{
-				sb.cP("</");
-				sb.cP(currObjStr);
-				sb.cP(">");
+				sb.Append("</");
+				sb.Append(currObjStr);
+				sb.Append(">");
 			}
 			return sb.ToString();
 		}
@@ -283,18 +283,18 @@ namespace rqo240H
 		/// reused, so shared prefixes merge. A new "#"-suffixed key is placed after the last
 		/// sibling with the same base, keeping repeated elements together.
 		/// </summary>
-		private void AddNode(lVl laNode, String[] parts, int idx, String value)
+		private void AddNode(RequestNode laNode, String[] parts, int idx, String value)
 		{
 			string key = parts[idx];
-			lVl currNode;
+			RequestNode currNode;
 			int currLevel = FindLastNode(laNode, key);
 			if (currLevel > 0)
 			{
-				currNode = (lVl)laNode.i(currLevel);
+				currNode = (RequestNode)laNode.Get(currLevel);
 			}
 			else
 			{
-				currNode = new lVl();
+				currNode = new RequestNode();
 				currNode.Add(key);
 				//#region Check if there is a '#' character in this key, then re-calc index
 				int hashPos = key.IndexOf("#");
@@ -313,7 +313,7 @@ namespace rqo240H
 					//#region Check if there are any items in current laNode, and replace
 					if (currLevel > 1)
 					{
-						laNode.p(currLevel, currNode);
+						laNode.Set(currLevel, currNode);
 					}
 					else
 					{
@@ -326,7 +326,7 @@ namespace rqo240H
 				//#region Check if there are any items in current laNode, and replace
 				if (currLevel > 1)
 				{
-					laNode.p(currLevel, currNode);
+					laNode.Set(currLevel, currNode);
 				}
 				else
 				{
@@ -337,7 +337,7 @@ namespace rqo240H
 			AddNode(currNode, parts, idx + 1, value);
 		}
 
-		private int FindLastNode(lVl qNode, String key)
+		private int FindLastNode(RequestNode qNode, String key)
 		{
 			///<Summary>Find the last occurrence of the specified key</Summary>
 			///<Param name='qNode'>The current XML Node</Param>
@@ -346,14 +346,14 @@ namespace rqo240H
 			int nodeIdx = 0;
 			// Position 0 holds the node name, so the search stops before it; 0 therefore means not
 			// found.
-			for (int i = qNode.s() - 1; i > 0; i--)
+			for (int i = qNode.Size() - 1; i > 0; i--)
 			{
-				if (qNode.i(i) is lVl)
+				if (qNode.Get(i) is RequestNode)
 				{
-					lVl iNode = (lVl)qNode.i(i);
-					if (iNode.s() > 0)
+					RequestNode iNode = (RequestNode)qNode.Get(i);
+					if (iNode.Size() > 0)
 					{
-						String name = (String)iNode.i(0);
+						String name = (String)iNode.Get(0);
 						if ((key.EndsWith("#") && name.StartsWith(key)) || name.Equals(key))
 						{
 							nodeIdx = i;
@@ -367,7 +367,7 @@ namespace rqo240H
 
 		protected internal void G(OperationContext com, RawRequestWrapper qbResult, bool outputRawResponse, string aggregateType)
 		{
-			b(com, qbResult.O() + aggregateType, qbResult.HX());
+			LogResponse(com, qbResult.O() + aggregateType, qbResult.HX());
 			if (outputRawResponse)
 			{
 				com.SetValue("RawXMLResponse", qbResult.HX());
@@ -379,24 +379,24 @@ namespace rqo240H
 				// one row per non-empty aggregate.
 				if (!TextHelper.IsEmpty(aggregateType) && aggregateType.Equals("Batch"))
 				{
-					Tul responseNode = new Tul();
-					responseNode.G(false);
-					responseNode.l(new lqS(com, responseNode));
-					responseNode.WT(qbResult.HX());
+					PathXmlReader responseNode = new PathXmlReader();
+					responseNode.KeepDocument(false);
+					responseNode.SetHandler(new lqS(com, responseNode));
+					responseNode.Load(qbResult.HX());
 				}
 				else
 				{
-					Tul responseNode = new Tul();
-					responseNode.G(true);
-					responseNode.WG("CacheContent=true");
+					PathXmlReader responseNode = new PathXmlReader();
+					responseNode.KeepDocument(true);
+					responseNode.Config("CacheContent=true");
 					for (int i = 0; i < qbResult.b(); i++)
 					{
 						if (!TextHelper.IsEmpty(qbResult.u(i)))
 						{
 							//#region Write aggregates
-							responseNode.WT(qbResult.u(i));
-							responseNode.K("/");
-							p(com, responseNode, "/" + responseNode.D());
+							responseNode.Load(qbResult.u(i));
+							responseNode.MoveTo("/");
+							WriteElements(com, responseNode, "/" + responseNode.ElementName());
 							com.EndRow();
 							//#endregion
 						}
@@ -413,12 +413,12 @@ namespace rqo240H
 			string requestXml = "";
 			if (!TextHelper.IsEmpty(file))
 			{
-				requestXml = Woi.K(com, file, 2);
+				requestXml = TextFiles.Read(com, file, 2);
 			}
 			else if (stream)
 			{
-				ljh tmpStream = (ljh)com.GetObject("stream:Content");
-				requestXml = Woi.h(tmpStream, null);
+				OperationStream tmpStream = (OperationStream)com.GetObject("stream:Content");
+				requestXml = TextFiles.ReadStream(tmpStream, null);
 			}
 			if (!TextHelper.IsEmpty(com.GetInput("continueOnError")))
 			{
@@ -466,25 +466,25 @@ namespace rqo240H
 		protected internal void SubmitAdd(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.w();
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 
 		protected internal void u(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.l();
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 
 		protected internal void V(OperationContext com, RawRequestWrapper qbResult, string id)
 		{
 			qbResult.b(id);
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 
 		protected internal void T(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.s();
-			lay.Ij(qbResult, com, null);
+			ExchangeSteps.AfterExchange(qbResult, com, null);
 		}
 	}
 }

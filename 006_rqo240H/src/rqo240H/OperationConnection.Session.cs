@@ -42,14 +42,14 @@ namespace rqo240H
 					return;
 				}
 			}
-			throw CodedErrors.F("500", "The ProviderPermissions setting does not allow " + operation + ".");
+			throw CodedErrors.Create("500", "The ProviderPermissions setting does not allow " + operation + ".");
 		}
 	}
 
 	internal static partial class qB
 	{
 		/// <summary>The connection's Other setting ("name=value;name=value") goes into the request attributes.</summary>
-		public static void e(AttributeBag attributes, OperationConnection connection)
+		public static void ApplyOtherSetting(AttributeBag attributes, OperationConnection connection)
 		{
 			string other = connection.GetSetting("Other");
 			if (TextHelper.IsEmpty(other))

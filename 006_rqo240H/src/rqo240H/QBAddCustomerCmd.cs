@@ -5,39 +5,39 @@ namespace rqo240H {
     /// </summary>
     internal class QBAddCustomerCmd : CustomerExecutorBase, Operation {
         public void Run(OperationContext request) {
-            lMS customer = new lMS(request);
+            CustomerWrapper customer = new CustomerWrapper(request);
             customer.ce(null);
             try {
                 this.AddCustomer(request, customer);
             } catch (System.Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
         public string mj() {
             string description = "";
             return description;
         }
-        private void AddCustomer(OperationContext request, lMS customer) {
+        private void AddCustomer(OperationContext request, CustomerWrapper customer) {
             string batchRequest;
             // A customer name is required; an empty or missing name fails before any field is
             // mapped.
             bool check = !TextHelper.IsEmpty(request.GetInput("name"));
             if (!check) {
-                throw CodedErrors.F("500", "Customer name is missing.", new object[0]);
+                throw CodedErrors.Create("500", "Customer name is missing.", new object[0]);
             }
             V(request, customer);
             s(request, customer);
             b(request, customer);
             p(request, customer);
-            customer.b(this.F(request, "billing", ""));
-            customer.ll(this.F(request, "shipping", ""));
+            customer.SetBillAddress(this.BuildAddress(request, "billing", ""));
+            customer.SetShipAddress(this.BuildAddress(request, "shipping", ""));
             // For a batch request the message is marked with Sd(1) before it is built, so the
             // request text can be cut out later.
             check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
             if (!check) {
                 customer.Sd(1);
             }
-            r(request, "CustomerAdd", null);
+            LogRequest(request, "CustomerAdd", null);
             // If writetofile is empty the request is sent; otherwise it is only serialized with
             // FullRequest=True and handed to cc.
             check = !TextHelper.IsEmpty(request.GetInput("writetofile"));
@@ -46,20 +46,20 @@ namespace rqo240H {
                     try {
                         u(request, customer);
                     } catch (System.Exception ex) {
-                        throw new iG(ex);
+                        throw new OperationFailedException(ex);
                     }
                 } finally {
                     // In finally, so the request text is recorded even when the add throws.
-                    r(request, null, customer.Hq());
+                    LogRequest(request, null, customer.Hq());
                 }
-                b(request, "CustomerAdd", null);
+                LogResponse(request, "CustomerAdd", null);
                 this.i(request, customer);
                 check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (!check) {
                     batchRequest = customer.Hq();
                     // Keeps only the text from <CustomerAddRq> up to </QBXMLMsgsRq>, so several
                     // adds can be joined into one batch aggregate.
-                    batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<CustomerAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+                    batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<CustomerAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
                     request.SetValue("QBBatchRequestAggregate", batchRequest);
                     request.EndRow();
                 } else {
@@ -67,10 +67,10 @@ namespace rqo240H {
                 }
             } else {
                 customer.Sk("FullRequest=True");
-                cc(request, customer.Hq());
+                WriteRequestToFile(request, customer.Hq());
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int mode = 0;
             return mode;
         }

@@ -4,39 +4,39 @@ namespace rqo240H {
     /// </summary>
     internal class QBAddDepositCmd : DepositExecutorBase, Operation {
         public void Run(OperationContext request) {
-            lKK deposit = new lKK(request);
+            DepositWrapper deposit = new DepositWrapper(request);
             try {
                 this.AddDeposit(request, deposit);
             } catch (System.Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
         public string mj() {
             string description = "";
             return description;
         }
-        private void AddDeposit(OperationContext request, lKK deposit) {
+        private void AddDeposit(OperationContext request, DepositWrapper deposit) {
             h(request, deposit);
             if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")) {
                 deposit.Sd(1);
             }
-            r(request, "DepositAdd", null);
+            LogRequest(request, "DepositAdd", null);
             // This branch order is the reverse of the customer command: a non-empty writetofile
             // writes the request to a file, and an empty one sends it.
             if (!TextHelper.IsEmpty(request.GetInput("writetofile"))) {
                 deposit.Sk("FullRequest=True");
-                cc(request, deposit.Hq());
+                WriteRequestToFile(request, deposit.Hq());
             } else {
                 try {
                     try {
                         this.ExecuteAdd(request, deposit);
                     } catch (System.Exception ex) {
-                        throw new iG(ex);
+                        throw new OperationFailedException(ex);
                     }
                 } finally {
-                    r(request, null, deposit.Hq());
+                    LogRequest(request, null, deposit.Hq());
                 }
-                b(request, "DepositAdd", null);
+                LogResponse(request, "DepositAdd", null);
                 // Custom fields need the new transaction id, so they are set only after the add
                 // succeeds.
                 this.F(request, deposit);
@@ -44,7 +44,7 @@ namespace rqo240H {
                     string batchRequest = deposit.Hq();
                     // Cuts from <DepositAddRq> up to </QBXMLMsgsRq> so the request can be merged
                     // into a batch.
-                    batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<DepositAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+                    batchRequest = StringParts.Between(batchRequest, batchRequest.IndexOf("<DepositAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
                     request.SetValue("QBBatchRequestAggregate", batchRequest);
                     request.EndRow();
                 } else {
@@ -52,7 +52,7 @@ namespace rqo240H {
                 }
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int mode = 0;
             return mode;
         }

@@ -3,7 +3,7 @@ namespace rqo240H {
     /// Shared base for deposit commands. Hg() picks the mode: 0 builds all line items fresh, 1
     /// edits the existing lines by line id.
     /// </summary>
-    internal class DepositExecutorBase : lSy {
+    internal class DepositExecutorBase : OperationBase {
         protected internal virtual string GetInputDescription() {
             string inputs = "<input name=cashbackaccount           \t  desc='Account reference to the bank or credit card company.'/>";
             inputs += "<input name=cashbackaccountid           \t   desc='Account reference to the bank or credit card company.'/>";
@@ -36,10 +36,10 @@ namespace rqo240H {
             inputs += "<input name=itempaymentlineid#     \t\t\tdesc='The PaymentTxnLineId for this deposit line item.' />";
             inputs += "<input name=itempaymentmethod#         \tdesc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".' />";
             inputs += "<input name=itempaymentmethodid#     \t\tdesc='The payment method (funding source) for this deposit line item.' />";
-            if (Hg() == 1) {
+            if (EditMode() == 1) {
                 inputs += "<input name=item_behavior#    desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>";
             }
-            if (Hg() == 1) {
+            if (EditMode() == 1) {
                 inputs = inputs + "<input name=itemlineid#      desc='The line id of the item. This lineId used to update this item.' />";
             }
             return inputs;
@@ -48,52 +48,52 @@ namespace rqo240H {
         /// Each header input is copied only when w accepts it, so an absent input leaves the
         /// deposit field unset rather than cleared.
         /// </summary>
-        protected internal void h(OperationContext request, lKK deposit) {
+        protected internal void h(OperationContext request, DepositWrapper deposit) {
             string cashBackAccount = request.GetInput("cashbackaccount");
-            if (this.w(cashBackAccount)) {
-                deposit.e(cashBackAccount);
+            if (this.IsGiven(cashBackAccount)) {
+                deposit.SetCashBackAccountName(cashBackAccount);
             }
             string cashBackAccountId = request.GetInput("cashbackaccountid");
-            if (this.w(cashBackAccountId)) {
-                deposit.F(cashBackAccountId);
+            if (this.IsGiven(cashBackAccountId)) {
+                deposit.SetCashBackAccountId(cashBackAccountId);
             }
             string cashBackAmount = request.GetInput("cashbackamount");
-            if (this.w(cashBackAmount)) {
+            if (this.IsGiven(cashBackAmount)) {
                 // Amounts pass through cT with 2, so they are sent with two decimal places.
-                deposit.b(lSy.cT(cashBackAmount, 2));
+                deposit.SetCashBackAmount(OperationBase.TrimDecimals(cashBackAmount, 2));
             }
             string cashBackMemo = request.GetInput("cashbackmemo");
-            if (this.w(cashBackMemo)) {
-                deposit.K(cashBackMemo);
+            if (this.IsGiven(cashBackMemo)) {
+                deposit.SetCashBackMemo(cashBackMemo);
             }
             string depositToAccount = request.GetInput("deposittoaccount");
-            if (this.w(depositToAccount)) {
-                deposit.eL(depositToAccount);
+            if (this.IsGiven(depositToAccount)) {
+                deposit.SetDepositToAccountName(depositToAccount);
             }
             string depositToAccountId = request.GetInput("deposittoaccountid");
-            if (this.w(depositToAccountId)) {
-                deposit.ew(depositToAccountId);
+            if (this.IsGiven(depositToAccountId)) {
+                deposit.SetDepositToAccountId(depositToAccountId);
             }
             string memo = request.GetInput("memo");
-            if (this.w(memo)) {
-                deposit.eA(memo);
+            if (this.IsGiven(memo)) {
+                deposit.SetMemo(memo);
             }
             string date = request.GetInput("date");
-            if (this.w(date)) {
-                deposit.ed(lSy.y(date));
+            if (this.IsGiven(date)) {
+                deposit.SetTxnDate(OperationBase.FormatDate(date));
             }
             string currencyName = request.GetInput("currencyname");
-            if (this.w(currencyName)) {
+            if (this.IsGiven(currencyName)) {
                 // Currency and exchange rate are passed as Name=value strings through Sk rather
                 // than through dedicated setters.
                 deposit.Sk("CurrencyName=" + currencyName);
             }
             string currencyId = request.GetInput("currencyid");
-            if (this.w(currencyId)) {
+            if (this.IsGiven(currencyId)) {
                 deposit.Sk("CurrencyId=" + currencyId);
             }
             string exchangeRate = request.GetInput("exchangerate");
-            if (this.w(exchangeRate)) {
+            if (this.IsGiven(exchangeRate)) {
                 deposit.Sk("ExchangeRate=" + exchangeRate);
             }
             // Line items are set after the header fields.
@@ -102,23 +102,23 @@ namespace rqo240H {
         /// <summary>
         /// Builds or edits the deposit's line items from the numbered item inputs.
         /// </summary>
-        private void SetLineItems(OperationContext request, lKK deposit) {
+        private void SetLineItems(OperationContext request, DepositWrapper deposit) {
             string[] existingLineIds = null;
             int itemCount = 0;
             // Line count before any change, used at the end to tell an emptied transaction from
             // one that never had lines.
-            int originalCount = deposit.y();
-            if (Hg() == 1) {
+            int originalCount = deposit.LineCount();
+            if (EditMode() == 1) {
                 // Snapshot of the current line ids, used to tell which ids existed before this
                 // call. Positions are looked up in the live list.
-                existingLineIds = new string[deposit.y()];
-                for (int i = 0; i < deposit.y(); i++) {
-                    existingLineIds[i] = deposit.eb(i);
+                existingLineIds = new string[deposit.LineCount()];
+                for (int i = 0; i < deposit.LineCount(); i++) {
+                    existingLineIds[i] = deposit.GetLineId(i);
                 }
                 // In mode 1, one line is processed per item_behavior value, so every line to touch
                 // needs a behavior.
                 itemCount = request.InputCount("item_behavior");
-            } else if (Hg() == 0) {
+            } else if (EditMode() == 0) {
                 AttributeBag inputs = request.Inputs();
                 // In mode 0 the line count is the largest count among all item* inputs, so a line
                 // given only one field still gets a line.
@@ -130,7 +130,7 @@ namespace rqo240H {
                     }
                 }
                 // Existing lines are cleared so mode 0 always starts from an empty list.
-                deposit.i();
+                deposit.ClearLines();
             }
             string updatedLineIds = "";
             for (int i = 0; i < itemCount; i++) {
@@ -152,17 +152,17 @@ namespace rqo240H {
                 // By default, input i writes to line i. Mode 1 moves this to the matching or new
                 // line.
                 int index = i;
-                if (Hg() == 1) {
+                if (EditMode() == 1) {
                     if (TextHelper.IsEmpty(behavior)) {
-                        throw CodedErrors.F("500", "The {0} must be specified for Update items.", new object[] {
+                        throw CodedErrors.Create("500", "The {0} must be specified for Update items.", new object[] {
                             "item_behavior"
                         });
                     }
                     if (behavior.ToUpper().Equals("ADD")) {
                         // New lines get line id -1 and go at the end of the list.
                         lineId = "-1";
-                        index = deposit.y();
-                        deposit.h();
+                        index = deposit.LineCount();
+                        deposit.AddLine();
                     } else {
                         if (!TextHelper.IsEmpty(lineId)) {
                             // Every id named by an update or delete is remembered, so
@@ -178,18 +178,18 @@ namespace rqo240H {
                             // The loop ran to the end, so the id is not one of the lines that
                             // existed before this call.
                             if (j == existingLineIds.Length) {
-                                throw CodedErrors.F("500", "The line item of lineid {0} can not be found.", new object[] {
+                                throw CodedErrors.Create("500", "The line item of lineid {0} can not be found.", new object[] {
                                     lineId
                                 });
                             }
-                            for (int k = 0; k < deposit.y(); k++) {
-                                if (lineId.Equals(deposit.eb(k))) {
+                            for (int k = 0; k < deposit.LineCount(); k++) {
+                                if (lineId.Equals(deposit.GetLineId(k))) {
                                     index = k;
                                     break;
                                 }
                             }
                         } else {
-                            throw CodedErrors.F("500", "The {0} must be specified for update or delete line items.", new object[] {
+                            throw CodedErrors.Create("500", "The {0} must be specified for update or delete line items.", new object[] {
                                 "itemlineid"
                             });
                         }
@@ -197,59 +197,59 @@ namespace rqo240H {
                     if (behavior.ToUpper().Equals("DELETE")) {
                         // Removing a line shifts later positions, so index is taken from the
                         // live list by line id.
-                        deposit.y(index);
+                        deposit.RemoveLine(index);
                         continue;
                     } else {
-                        deposit.b(index, lineId);
+                        deposit.SetLineId(index, lineId);
                     }
-                } else if (Hg() == 0) {
-                    deposit.h();
+                } else if (EditMode() == 0) {
+                    deposit.AddLine();
                 }
                 // Empty per-line inputs are skipped, so an update keeps the line's current values
                 // for those fields.
                 if (!TextHelper.IsEmpty(account)) {
-                    deposit.G(index, account);
+                    deposit.SetLineAccountName(index, account);
                 }
                 if (!TextHelper.IsEmpty(accountId)) {
-                    deposit.K(index, accountId);
+                    deposit.SetLineAccountId(index, accountId);
                 }
                 if (!TextHelper.IsEmpty(amount)) {
-                    deposit.s(index, lSy.cT(amount, 2));
+                    deposit.SetLineAmount(index, OperationBase.TrimDecimals(amount, 2));
                 }
                 if (!TextHelper.IsEmpty(entityName)) {
-                    deposit.u(index, entityName);
+                    deposit.SetLineEntityName(index, entityName);
                 }
                 if (!TextHelper.IsEmpty(entityId)) {
-                    deposit.l(index, entityId);
+                    deposit.SetLineEntityId(index, entityId);
                 }
-                if (this.w(checkNumber)) {
-                    deposit.D(index, checkNumber);
+                if (this.IsGiven(checkNumber)) {
+                    deposit.SetLineCheckNumber(index, checkNumber);
                 }
-                if (this.w(itemClass)) {
-                    deposit.p(index, itemClass);
+                if (this.IsGiven(itemClass)) {
+                    deposit.SetLineClassName(index, itemClass);
                 }
-                if (this.w(itemClassId)) {
-                    deposit.V(index, itemClassId);
+                if (this.IsGiven(itemClassId)) {
+                    deposit.SetLineClassId(index, itemClassId);
                 }
-                if (this.w(memo)) {
-                    deposit.x(index, memo);
+                if (this.IsGiven(memo)) {
+                    deposit.SetLineMemo(index, memo);
                 }
-                if (this.w(paymentId)) {
-                    deposit.y(index, paymentId);
+                if (this.IsGiven(paymentId)) {
+                    deposit.SetLinePaymentTxnId(index, paymentId);
                 }
-                if (this.w(paymentLineId)) {
-                    deposit.RK(index, paymentLineId);
+                if (this.IsGiven(paymentLineId)) {
+                    deposit.SetLinePaymentTxnLineId(index, paymentLineId);
                 }
-                if (this.w(paymentMethod)) {
-                    deposit.Rs(index, paymentMethod);
+                if (this.IsGiven(paymentMethod)) {
+                    deposit.SetLinePaymentMethodName(index, paymentMethod);
                 }
-                if (this.w(paymentMethodId)) {
-                    deposit.RG(index, paymentMethodId);
+                if (this.IsGiven(paymentMethodId)) {
+                    deposit.SetLinePaymentMethodId(index, paymentMethodId);
                 }
             }
             // With deleteabsentlines containing depositlineitems, every earlier line not named in
             // this request is removed.
-            if (Hg() == 1 && !TextHelper.IsEmpty(request.GetInput("deleteabsentlines"))) {
+            if (EditMode() == 1 && !TextHelper.IsEmpty(request.GetInput("deleteabsentlines"))) {
                 string deleteAbsentLines = request.GetInput("deleteabsentlines").ToLower();
                 if (deleteAbsentLines.Contains("depositlineitems")) {
                     for (int i = 0; i < existingLineIds.Length; i++) {
@@ -260,9 +260,9 @@ namespace rqo240H {
                             int j;
                             // Searches the live list by id, because the snapshot positions no
                             // longer hold after removals.
-                            for (j = 0; j < deposit.y(); j++) {
-                                if (existingLineId.Equals(deposit.eb(j))) {
-                                    deposit.y(j);
+                            for (j = 0; j < deposit.LineCount(); j++) {
+                                if (existingLineId.Equals(deposit.GetLineId(j))) {
+                                    deposit.RemoveLine(j);
                                     break;
                                 }
                             }
@@ -272,22 +272,22 @@ namespace rqo240H {
             }
             // An update may not leave zero lines. A deposit that had no lines to begin with is
             // exempt.
-            if (Hg() == 1 && deposit.y() == 0 && originalCount != 0) {
-                throw CodedErrors.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
+            if (EditMode() == 1 && deposit.LineCount() == 0 && originalCount != 0) {
+                throw CodedErrors.Create("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
             }
         }
-        protected internal void T(OperationContext request, lKK deposit) {
-            OutputDeposit(request, deposit, new lTq<string>());
+        protected internal void T(OperationContext request, DepositWrapper deposit) {
+            OutputDeposit(request, deposit, new SimpleList<string>());
         }
-        protected internal void OutputDeposit(OperationContext request, lKK deposit, lTq<string> elements) {
+        protected internal void OutputDeposit(OperationContext request, DepositWrapper deposit, SimpleList<string> elements) {
             OutputDeposit(request, deposit, "", elements);
         }
         /// <summary>
         /// With outputitem=lineitem, one row is written per line item, each repeating the header
         /// fields. Otherwise one row holds the header and all lines numbered.
         /// </summary>
-        protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, lTq<string> elements) {
-            b(request, null, deposit.HX());
+        protected internal void OutputDeposit(OperationContext request, DepositWrapper deposit, string rowsNext, SimpleList<string> elements) {
+            LogResponse(request, null, deposit.HX());
             string outputItem = request.GetInput("outputitem");
             if (TextHelper.IsEmpty(outputItem) || !outputItem.Equals("lineitem")) {
                 WriteDepositFields(request, deposit, elements);
@@ -299,90 +299,90 @@ namespace rqo240H {
                 this.WriteLineItems(request, deposit, true, rowsNext, elements);
             }
         }
-        private void WriteDepositFields(OperationContext request, lKK deposit, lTq<string> elements) {
+        private void WriteDepositFields(OperationContext request, DepositWrapper deposit, SimpleList<string> elements) {
             // An empty elements list means all fields. Otherwise only the fields whose return
             // element was requested are written.
-            if (elements.i() == 0 || elements.Contains("CashBackInfoRet")) {
-                request.SetValue("cashbackaccount", deposit.G());
-                request.SetValue("cashbackaccountid", deposit.l());
-                if (!TextHelper.IsEmpty(deposit.u())) {
-                    request.SetValue("cashbackamount", deposit.u());
+            if (elements.Size() == 0 || elements.Contains("CashBackInfoRet")) {
+                request.SetValue("cashbackaccount", deposit.GetCashBackAccountName());
+                request.SetValue("cashbackaccountid", deposit.GetCashBackAccountId());
+                if (!TextHelper.IsEmpty(deposit.GetCashBackAmount())) {
+                    request.SetValue("cashbackamount", deposit.GetCashBackAmount());
                 }
                 request.SetValue("cashbackid", deposit.T());
-                request.SetValue("cashbackmemo", deposit.V());
+                request.SetValue("cashbackmemo", deposit.GetCashBackMemo());
             }
-            if (elements.i() == 0 || elements.Contains("DepositToAccountRef")) {
-                request.SetValue("deposittoaccountid", deposit.x());
-                request.SetValue("deposittoaccount", deposit.e());
+            if (elements.Size() == 0 || elements.Contains("DepositToAccountRef")) {
+                request.SetValue("deposittoaccountid", deposit.GetDepositToAccountId());
+                request.SetValue("deposittoaccount", deposit.GetDepositToAccountName());
             }
-            if (elements.i() == 0 || elements.Contains("CurrencyRef")) {
+            if (elements.Size() == 0 || elements.Contains("CurrencyRef")) {
                 request.SetValue("currencyid", deposit.Sk("CurrencyId"));
                 request.SetValue("currencyname", deposit.Sk("CurrencyName"));
             }
-            if (elements.i() == 0 || elements.Contains("TxnID")) {
-                request.SetValue("id", deposit.F());
+            if (elements.Size() == 0 || elements.Contains("TxnID")) {
+                request.SetValue("id", deposit.GetTxnId());
             }
-            if (elements.i() == 0 || elements.Contains("Memo")) {
-                request.SetValue("memo", deposit.D());
+            if (elements.Size() == 0 || elements.Contains("Memo")) {
+                request.SetValue("memo", deposit.GetMemo());
             }
             // The && binds before the ||, so with no element filter totaldeposit is written even
             // when empty. Only the filtered case checks for a value.
-            if (elements.i() == 0 || elements.Contains("DepositTotal") && !TextHelper.IsEmpty(deposit.M())) {
-                request.SetValue("totaldeposit", deposit.M());
+            if (elements.Size() == 0 || elements.Contains("DepositTotal") && !TextHelper.IsEmpty(deposit.GetDepositTotal())) {
+                request.SetValue("totaldeposit", deposit.GetDepositTotal());
             }
-            if (elements.i() == 0 || elements.Contains("TxnNumber")) {
+            if (elements.Size() == 0 || elements.Contains("TxnNumber")) {
                 request.SetValue("txnnumber", deposit.Sk("TransactionNumber"));
             }
-            if (elements.i() == 0 || elements.Contains("ExchangeRate") && !TextHelper.IsEmpty(deposit.Sk("ExchangeRate"))) {
+            if (elements.Size() == 0 || elements.Contains("ExchangeRate") && !TextHelper.IsEmpty(deposit.Sk("ExchangeRate"))) {
                 request.SetValue("exchangerate", deposit.Sk("ExchangeRate") ?? "");
             }
-            if (elements.i() == 0 || elements.Contains("DepositLineRet")) {
-                request.SetValue("itemcount", string.Concat(deposit.y()));
+            if (elements.Size() == 0 || elements.Contains("DepositLineRet")) {
+                request.SetValue("itemcount", string.Concat(deposit.LineCount()));
             }
-            if ((elements.i() == 0 || elements.Contains("TxnDate")) && !TextHelper.IsEmpty(deposit.K())) {
-                request.SetValue("date", deposit.K());
+            if ((elements.Size() == 0 || elements.Contains("TxnDate")) && !TextHelper.IsEmpty(deposit.GetTxnDate())) {
+                request.SetValue("date", deposit.GetTxnDate());
             }
-            if ((elements.i() == 0 || elements.Contains("TimeCreated")) && !TextHelper.IsEmpty(deposit.Sk("TimeCreated"))) {
+            if ((elements.Size() == 0 || elements.Contains("TimeCreated")) && !TextHelper.IsEmpty(deposit.Sk("TimeCreated"))) {
                 request.SetValue("timecreated", deposit.Sk("TimeCreated"));
             }
-            if ((elements.i() == 0 || elements.Contains("TimeModified")) && !TextHelper.IsEmpty(deposit.Sk("TimeModified"))) {
+            if ((elements.Size() == 0 || elements.Contains("TimeModified")) && !TextHelper.IsEmpty(deposit.Sk("TimeModified"))) {
                 request.SetValue("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
-            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
-                request.SetValue("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
+            if ((elements.Size() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.LineCount() > 0) {
+                request.SetValue("ItemAggregate", ExtractElements(deposit.HX(), "DepositLineRet"));
             }
-            this.F(request, deposit.HX());
+            this.WriteCustomFields(request, deposit.HX());
         }
         /// <summary>
         /// In single-row mode outputIndex counts 1, 2, 3 across lines. In row-per-line mode it
         /// stays 0, so every row uses unnumbered columns.
         /// </summary>
-        private void WriteLineItems(OperationContext request, lKK deposit, bool rowPerLineItem, string rowsNext, lTq<string> elements) {
+        private void WriteLineItems(OperationContext request, DepositWrapper deposit, bool rowPerLineItem, string rowsNext, SimpleList<string> elements) {
             int outputIndex = 0;
-            for (int i = 0; i < deposit.y(); i++) {
+            for (int i = 0; i < deposit.LineCount(); i++) {
                 if (rowPerLineItem) {
                     outputIndex = 0;
                 } else {
                     outputIndex++;
                 }
-                request.SetValueAt("itemaccount", deposit.w(i), outputIndex);
-                request.SetValueAt("itemaccountid", deposit.O(i), outputIndex);
-                request.SetValueAt("itemlineid", deposit.eb(i), outputIndex);
-                if (!TextHelper.IsEmpty(deposit.A(i))) {
-                    request.SetValueAt("itemamount", deposit.A(i), outputIndex);
+                request.SetValueAt("itemaccount", deposit.GetLineAccountName(i), outputIndex);
+                request.SetValueAt("itemaccountid", deposit.GetLineAccountId(i), outputIndex);
+                request.SetValueAt("itemlineid", deposit.GetLineId(i), outputIndex);
+                if (!TextHelper.IsEmpty(deposit.GetLineAmount(i))) {
+                    request.SetValueAt("itemamount", deposit.GetLineAmount(i), outputIndex);
                 }
-                request.SetValueAt("itemchecknumber", deposit.h(i), outputIndex);
-                request.SetValueAt("itemclass", deposit.s(i), outputIndex);
-                request.SetValueAt("itemclassid", deposit.G(i), outputIndex);
-                request.SetValueAt("itementityname", deposit.ee(i), outputIndex);
-                request.SetValueAt("itementityid", deposit.eF(i), outputIndex);
-                request.SetValueAt("itemmemo", deposit.eK(i), outputIndex);
-                request.SetValueAt("itempaymentid", deposit.ey(i), outputIndex);
-                request.SetValueAt("itempaymentlineid", deposit.ec(i), outputIndex);
-                request.SetValueAt("itempaymentmethod", deposit.et(i), outputIndex);
-                request.SetValueAt("itempaymentmethodid", deposit.eq(i), outputIndex);
-                request.SetValueAt("itemrefid", deposit.eO(i), outputIndex);
+                request.SetValueAt("itemchecknumber", deposit.GetLineCheckNumber(i), outputIndex);
+                request.SetValueAt("itemclass", deposit.GetLineClassName(i), outputIndex);
+                request.SetValueAt("itemclassid", deposit.GetLineClassId(i), outputIndex);
+                request.SetValueAt("itementityname", deposit.GetLineEntityName(i), outputIndex);
+                request.SetValueAt("itementityid", deposit.GetLineEntityId(i), outputIndex);
+                request.SetValueAt("itemmemo", deposit.GetLineMemo(i), outputIndex);
+                request.SetValueAt("itempaymentid", deposit.GetLinePaymentTxnId(i), outputIndex);
+                request.SetValueAt("itempaymentlineid", deposit.GetLinePaymentTxnLineId(i), outputIndex);
+                request.SetValueAt("itempaymentmethod", deposit.GetLinePaymentMethodName(i), outputIndex);
+                request.SetValueAt("itempaymentmethodid", deposit.GetLinePaymentMethodId(i), outputIndex);
+                request.SetValueAt("itemrefid", deposit.GetLineRefTxnId(i), outputIndex);
                 request.SetValueAt("itemtxntype", deposit.Sk(string.Concat("TxnType[", i, "]")), outputIndex);
                 if (rowPerLineItem) {
                     WriteDepositFields(request, deposit, elements);
@@ -395,13 +395,13 @@ namespace rqo240H {
         /// Writes custom fields after the deposit exists. It reads the record first, then reads it
         /// again after setting values, so the output reflects what was stored.
         /// </summary>
-        protected internal void F(OperationContext request, lKK deposit) {
+        protected internal void F(OperationContext request, DepositWrapper deposit) {
             int count = request.InputCount("customfield_name");
             bool changed = false;
             // Limits the read reply to the ID, edit sequence and custom data needed for the
             // update.
             deposit.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-            string txnId = deposit.F();
+            string txnId = deposit.GetTxnId();
             if (count > 0) {
                 u(request, deposit, txnId);
             }
@@ -411,7 +411,7 @@ namespace rqo240H {
                     string value = request.GetInputAt("customfield_value", i);
                     // A missing value is sent as an empty string so the field is still set.
                     value = value != null ? value : "";
-                    deposit.RD(name, value);
+                    deposit.SetCustomField(name, value);
                     changed = true;
                 }
             }
@@ -423,23 +423,23 @@ namespace rqo240H {
         /// Each Execute method sets the request type on the deposit before the shared call sends
         /// it.
         /// </summary>
-        protected internal void ExecuteAdd(OperationContext request, lKK deposit) {
-            deposit.Wl();
-            lay.Ij(deposit, request, null);
+        protected internal void ExecuteAdd(OperationContext request, DepositWrapper deposit) {
+            deposit.Add();
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        protected internal void u(OperationContext request, lKK deposit, string id) {
-            deposit.eU(id);
-            lay.Ij(deposit, request, null);
+        protected internal void u(OperationContext request, DepositWrapper deposit, string id) {
+            deposit.Get(id);
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        protected internal void C(OperationContext request, lKK deposit) {
-            deposit.Wu();
-            lay.Ij(deposit, request, null);
+        protected internal void C(OperationContext request, DepositWrapper deposit) {
+            deposit.Update();
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        protected internal void K(OperationContext request, lKK deposit) {
-            deposit.WG();
-            lay.Ij(deposit, request, null);
+        protected internal void K(OperationContext request, DepositWrapper deposit) {
+            deposit.Delete();
+            ExchangeSteps.AfterExchange(deposit, request, null);
         }
-        public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + lSy.djs;
+        public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + OperationBase.CustomFieldOutputs;
         public static readonly string LineItemOutputDescription = "<output name=itemcount                     desc='The count of line items.'/>" + "<output name=itemaccount#                  desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemaccountid#                desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemamount#                   desc='The total amount of this deposit line item. This should be a positive number.'/>" + "<output name=itemchecknumber#              desc='The check number for this deposit line item.'/>" + "<output name=itemclass#                    desc='Specifies the class of the deposit line item.'/>" + "<output name=itemclassid#                  desc='Specifies the class of the deposit line item.'/>" + "<output name=itementityname#               desc='An entity name for this deposit line item.'/>" + "<output name=itementityid#                 desc='An entity name for this deposit line item.'/>" + "<output name=itemmemo#                     desc='A memo for this deposit line.'/>" + "<output name=itempaymentid#                desc='The PaymentTxnId for this deposit line item.'/>" + "<output name=itempaymentlineid#            desc='The PaymentTxnLineId for this deposit line item.'/>" + "<output name=itempaymentmethod#            desc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".'/>" + "<output name=itempaymentmethodid#          desc='The payment method (funding source) for this deposit line item.'/>" + "<output name=itemlineid#                   desc='The line id of the item. This lineId can be used to update this item.'/>" + "<output name=itemrefid#                    desc='Identification number of the transaction associated with this deposit line.'/>" + "<output name=itemtxntype#                  desc='Type of a linked transaction.'/>";
     }
 }

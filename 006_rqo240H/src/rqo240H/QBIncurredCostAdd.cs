@@ -15,16 +15,16 @@ namespace rqo240H
         /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
         /// ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class lqq : lqF, QbxmlSessionEvents, TransportEvents, IDisposable
+        internal class BillWrapperBase : BillEvents, QbxmlSessionEvents, TransportEvents, IDisposable
         {
-            public lqq() : this(null) {}
+            public BillWrapperBase() : this(null) {}
 
-            public lqq(BMo pluginif) : this(pluginif, null) {}
+            public BillWrapperBase(BillWrapperListener pluginif) : this(pluginif, null) {}
 
             private Bill byzvobj = null;
-            private BMo plugin = null; 
+            private BillWrapperListener plugin = null; 
 
-            public lqq(BMo pluginif, Object parent)
+            public BillWrapperBase(BillWrapperListener pluginif, Object parent)
 			{
 				plugin = pluginif;
 				try {
@@ -960,7 +960,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Sk(handle, omnivalidationxmlfaultdetail);
+					plugin.OnLog(handle, omnivalidationxmlfaultdetail);
 				}
 			} 
 
@@ -968,7 +968,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Lv(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
+					plugin.OnServerCertificate(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
 				}
 			} 
 
@@ -976,7 +976,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Utt(url);
+					plugin.OnStatus(url);
 				}
 			} 
 			
@@ -984,7 +984,7 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Utv(url);
+					plugin.OnRequestText(url);
 				}
 			} 
 
@@ -992,23 +992,23 @@ namespace rqo240H
 			{
 				if (plugin!=null)
 				{
-					plugin.Sn(handle, securitytoken);
+					plugin.OnWarning(handle, securitytoken);
 				}
 			} 
 			
         }      
 
-        internal class lqM : lqq, ComponentWrapper
+        internal class BillWrapper : BillWrapperBase, ComponentWrapper
         {
-            public lqM() : base() {}
+            public BillWrapper() : base() {}
 
             /// <summary>
-            /// This constructor passes the new instance to lSy.cU together with the handle map, in
+            /// This constructor passes the new instance to OperationBase.ApplyConnectionSettings together with the handle map, in
             /// the same way as the vendor-credit subclass.
             /// </summary>
-            public lqM(OperationContext handlemap) : base()
+            public BillWrapper(OperationContext handlemap) : base()
             {
-                lSy.cU(handlemap,this);
+                OperationBase.ApplyConnectionSettings(handlemap,this);
             }
         }
 

@@ -18,7 +18,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public bool IsRegionalVersion()
     {
-        // This holds for every prefix that makes i() true, and also for "CA".
+        // This holds for every prefix that makes IsUkOrAustraliaVersion() true, and also for "CA".
         bool result = qbxmlVersion.StartsWith("CA", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("OZ", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("AU", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("UK", System.StringComparison.Ordinal);
         return  result?true:false;
     }
@@ -108,7 +108,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
     
     
     /// <summary>
-    /// Gives the element name that GetAddStart(), G(), u(), T(), IsObjectElement() and x() wrap around the request body
+    /// Gives the element name that GetAddStart(), GetAddEnd(), GetModStart(), GetModEnd(), IsObjectElement() and Export() wrap around the request body
     /// and the export content.
     /// </summary>
     internal abstract System.String GetObjectName();
@@ -128,7 +128,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
     /// <summary>
     /// Opening tags for an add request. If GetObjectName() returns "X", the result is
-    /// "&lt;XAddRq&gt;&lt;XAdd&gt;", and G() returns the matching "&lt;/XAdd&gt;&lt;/XAddRq&gt;".
+    /// "&lt;XAddRq&gt;&lt;XAdd&gt;", and GetAddEnd() returns the matching "&lt;/XAdd&gt;&lt;/XAddRq&gt;".
     /// </summary>
     internal System.String GetAddStart()
     {
@@ -158,7 +158,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
 	/// <summary>
 	/// Opening tags for a modify request. If GetObjectName() returns "X", the result is
-	/// "&lt;XModRq&gt;&lt;XMod&gt;", and T() gives the matching close.
+	/// "&lt;XModRq&gt;&lt;XMod&gt;", and GetModEnd() gives the matching close.
 	/// </summary>
 	internal System.String GetModStart()
     {
@@ -192,14 +192,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// "Name" or "Id" suffix is stripped and the base field is looked up, so "CustomerName" gives
 	/// the field "Customer" with kind NameField. A negative index means no field was found.
 	/// </summary>
-	private GPl FindField(System.String name)
+	private FieldMatch FindField(System.String name)
 	{
 		int index = FindFieldIndex(name);
         int kind;
-        GPl result;
+        FieldMatch result;
 		if (index >= 0)
 		{
-			result = new GPl(index, PlainField);
+			result = new FieldMatch(index, PlainField);
 		}
 		else
 		{
@@ -214,7 +214,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				kind = IdField;
                 index = FindFieldIndex(StringHelpers.Slice(name, 0, name.Length - 2));
 			}
-			result = new GPl(index, kind);
+			result = new FieldMatch(index, kind);
 		}
 		return result;
 	}
@@ -354,7 +354,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
 	/// <summary>
 	/// Full request layout: prolog from p(), opening tags, body, closing tags, then the trailer
-	/// from base.D(). h() later strips the message set wrapper by looking for that same trailer.
+	/// from base.D(). StripMessageSet() later strips the message set wrapper by looking for that same trailer.
 	/// </summary>
 	protected internal virtual System.String BuildRequest(int operation, System.String start, System.String end)
 	{
@@ -398,7 +398,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <returns> xml document</returns>
 	public virtual System.String Export()
 	{
-		// h() reports this flag, so fields can see during BuildRequestBody() that the body is being built for
+		// IsExporting() reports this flag, so fields can see during BuildRequestBody() that the body is being built for
 		// export.
 		isExporting = true;
 		// With an Id set, the export carries the edit fields (7). Without one it carries the add
@@ -423,7 +423,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		content = content + openTag + body + closeTag;
         
         // The MIC covers only the content, meaning the sender elements and the object element, and
-        // not the prolog or the root tag. T() recomputes it over exactly this span, so the content
+        // not the prolog or the root tag. Import() recomputes it over exactly this span, so the content
         // must not be changed after it is computed.
         int mic = MessageIntegrityCode.Compute(content);
         System.String document;
@@ -498,7 +498,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			
 			int exportStart = document.IndexOf("<AcctSync-Export", System.StringComparison.Ordinal);
 			// Searching from exportStart + 1 skips the root tag's own '<', so this finds the first
-			// child element. The span from here to the closing root tag is what x() hashed.
+			// child element. The span from here to the closing root tag is what Export() hashed.
 			int contentStart = document.IndexOf("<", exportStart + 1, System.StringComparison.Ordinal);
 			int exportEnd = document.IndexOf("</AcctSync-Export>", System.StringComparison.Ordinal);
 			
@@ -593,7 +593,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
     
 	/// <summary>
-	/// Adds one DataExtRet entry to the custom field lists O and customFieldValues. It needs both a DataExtName
+	/// Adds one DataExtRet entry to the custom field lists customFieldNames and customFieldValues. It needs both a DataExtName
 	/// and a DataExtValue element, and otherwise error 901 is raised.
 	/// </summary>
 	public void AddCustomFieldEntry(System.String dataExt)
@@ -627,7 +627,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
 	/// <summary>
 	/// Spreads the children of the first response element over the fields. Anything that matches no
-	/// field and is not a line element goes into L and N, and every DataExtRet is added to O and
+	/// field and is not a line element goes into unmatchedNames and unmatchedValues, and every DataExtRet is added to customFieldNames and
 	/// customFieldValues.
 	/// </summary>
 	protected internal void ReadFields(ExpandedXmlStreamParser parser, bool importing)
@@ -705,7 +705,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
 	
 	/// <summary>Parses through the xml response object, setting all component fields accordingly. Nested
-	/// elements are handled via the Xo override.</summary>
+	/// elements are handled via the ParseOtherElements override.</summary>
 	/// <param name="response">String of xml to be parsed.</param>
 	/// <param name="importing">True if the parsing is during an import operation.</param>
 	protected internal virtual void ParseResponse(System.String response, bool importing)
@@ -761,7 +761,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     return result;
 				}
 				// For codes that hM() accepts, the error becomes a warning through M() and "" is
-				// returned, so y() skips parsing the response.
+				// returned, so SendAndParse() skips parsing the response.
 				if (this.IsWarningCode(statusCode))
 				{
 					ReportWarning(statusCode, error.GetErrorMessage());
@@ -795,7 +795,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			base.T("\n\n*** DEBUGGING INFO --- Outgoing To QB: \n" + request);
 		}
 
-        // When the prolog option is off, B records the request with its message set wrapper
+        // When the prolog option is off, lastRequest records the request with its message set wrapper
         // stripped.
         lastRequest = request;
 
@@ -803,7 +803,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 			lastRequest = StripMessageSet(lastRequest);
 		}
-		// In async mode nothing is sent and nothing is parsed. Only B is left set.
+		// In async mode nothing is sent and nothing is parsed. Only lastRequest is left set.
 		if (requestMode == 1)
 		{
 			// Async
@@ -918,7 +918,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <summary>Sets the request mode.</summary>
 	public void SetRequestMode(int mode)
 	{
-        // Only 0 (sync) and 1 (async) are accepted. H is left unchanged on any other value.
+        // Only 0 (sync) and 1 (async) are accepted. requestMode is left unchanged on any other value.
         bool valid = mode == 1 || mode == 0;
 		if (!valid)
 		{
@@ -1232,7 +1232,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		else
 		{
-		    // An empty value removes the cached entry, so D() then returns "" for it.
+		    // An empty value removes the cached entry, so GetCustomField() then returns "" for it.
 		    if (!value.Equals(""))
 			{
 				customFieldValues.SetAt(value, position);
@@ -1310,7 +1310,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         
         int i;
         System.String appendField, fieldName;
-        GPl field;
+        FieldMatch field;
         ReferenceField specialField;
         System.Exception error;
         System.String customValue;
@@ -1542,28 +1542,28 @@ internal abstract class QbxmlComponent:QbxmlSession {
             field = FindField(fieldName);
             if (setting.IsRead())
             {
-                if (field.q >= 0)
+                if (field.index >= 0)
                 {
                     // SetCustomField() == 1 marks a write-only field, and SetCustomField() == 0 marks a read-only field.
-                    if (fields[field.q].J() == 1)
+                    if (fields[field.index].J() == 1)
                     {
                         throw new QbxmlException(403, "Read access attempted of write only field " + fieldName);
                     }
-                    if (field.i == PlainField)
+                    if (field.kind == PlainField)
                     {
-                        result = fields[field.q].GetText();
+                        result = fields[field.index].GetText();
                         return result;
                     }
                     try
                     {
-                        specialField = (ReferenceField)fields[field.q];
+                        specialField = (ReferenceField)fields[field.index];
                     }
                     catch (System.Exception ex)
                     {
                         error = ex;
                         throw new QbxmlException(999, "Error parsing config name.");
                     }
-                    if (field.i == IdField)
+                    if (field.kind == IdField)
                     {
                         result = specialField.GetListId();
                         return result;
@@ -1589,36 +1589,36 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 result = base.Config(setting);
                 return result;
             }
-            if (field.q >= 0)
+            if (field.index >= 0)
             {
-                if (fields[field.q].J() == 0 && writable)
+                if (fields[field.index].J() == 0 && writable)
                 {
                     message = "Write access attempted of read only field " + fieldName;
                     throw new QbxmlException(402, message);
                 }
                 // The field is flagged as user-set before the value is stored, so BuildRequestBody() treats it
                 // as specified.
-                fields[field.q].SetModified(true);
-                if (field.i == PlainField)
+                fields[field.index].SetModified(true);
+                if (field.kind == PlainField)
                 {
-                    fields[field.q].SetText(setting.GetValue());
+                    fields[field.index].SetText(setting.GetValue());
                 }
                 else 
                 {
                     try
                     {
-                        specialField = (ReferenceField)fields[field.q];
+                        specialField = (ReferenceField)fields[field.index];
                     }
                     catch (System.Exception ex)
                     {
                         error = ex;
                         throw new QbxmlException(999, "Error parsing special field name.");
                     }
-                    if (field.i == IdField)
+                    if (field.kind == IdField)
                     {
                         specialField.SetListId(setting.GetValue());
                     }
-                    else if (field.i == NameField)
+                    else if (field.kind == NameField)
                     {
                         specialField.SetFullName(setting.GetValue());
                     }

@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The SalesReceipt wrapper (entity SalesReceipt) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
+	/// (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
 	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
@@ -17,7 +17,7 @@ namespace rqo240H {
 		}
 
 		public SalesReceiptWrapper(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {
@@ -27,7 +27,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void h(string value) {
+		public void SetCustomerId(string value) {
 			try {
 				client.s(value);
 			} catch (ComponentException ex) {
@@ -35,7 +35,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void s(string value) {
+		public void SetCustomerName(string value) {
 			try {
 				((SalesTxnBase)client).p(value);
 			} catch (ComponentException ex) {
@@ -43,11 +43,11 @@ namespace rqo240H {
 			}
 		}
 
-		public string F() {
+		public string GetBillAddress() {
 			return client.D();
 		}
 
-		public void C(string value) {
+		public void SetBillAddress(string value) {
 			try {
 				client.G(value);
 			} catch (ComponentException ex) {
@@ -55,11 +55,11 @@ namespace rqo240H {
 			}
 		}
 
-		public string AW() {
+		public string GetShipAddress() {
 			return client.e();
 		}
 
-		public void Cd(string value) {
+		public void SetShipAddress(string value) {
 			try {
 				client.K(value);
 			} catch (ComponentException ex) {
@@ -71,7 +71,7 @@ namespace rqo240H {
 			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
-		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		/// <summary>The item lines (OperationBase.ItemLines changes them).</summary>
 		public IList ItemLines() {
 			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
 		}

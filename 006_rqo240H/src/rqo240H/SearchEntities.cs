@@ -6,13 +6,13 @@ namespace rqo240H
 	/// qbSearchEntities: the SELECT of a List or Transaction table with no ID (rqo220j/bWb calls it by this name with
 	/// objecttype, objectname, querytype/specialquerytype and pagesize). Not in the tree; written from that caller and
 	/// from its siblings GlG (search of deleted entities) and lPh (count): the SearchExecutorBase query (with the linked transactions
-	/// when includelinkedtxns is true), one row a returned record (SearchExecutorBase.tv), the further pages of the iterator (lSy.cN).
+	/// when includelinkedtxns is true), one row a returned record (SearchExecutorBase.tv), the further pages of the iterator (OperationBase.cN).
 	/// </summary>
 	internal class SearchEntities : SearchExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{
-			Goo component = new Goo(context);
+			QbxmlQueryWrapper component = new QbxmlQueryWrapper(context);
 			try
 			{
 				component.Sk("WarningCodes=500");
@@ -32,9 +32,9 @@ namespace rqo240H
 					component.F(pageSize);
 				}
 				ce(context, component);
-				ca(context, component);
+				LogQueryRequest(context, component);
 				cB(context, component);
-				b(context, context.GetInput("entityname") + "Query", null);
+				LogResponse(context, context.GetInput("entityname") + "Query", null);
 				do
 				{
 					for (int i = 0; i < component.K(); i++)
@@ -51,11 +51,11 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(TextHelper.ErrorMessage(ex));
+				throw new OperationFailedException(TextHelper.ErrorMessage(ex));
 			}
 			finally
 			{
-				cw(context, component);
+				CloseQuery(context, component);
 			}
 		}
 

@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	using System;
 
-	internal class SearchExecutorBase : lSy
+	internal class SearchExecutorBase : OperationBase
 	{
 		public void WriteRecord(OperationContext context, string xml)
 		{
@@ -11,28 +11,28 @@ namespace rqo240H
 
 		public void i(OperationContext context, string xml, string next, bool parse)
 		{
-			b(context, null, xml);
+			LogResponse(context, null, xml);
 			context.SetValue("xmlentry", xml);
-			Tul parser;
+			PathXmlReader parser;
 			bool flag = !parse;
 			if (!flag)
 			{
-				parser = new Tul();
-				parser.G(true);
-				parser.WT(xml);
-				parser.K("/");
-				this.p(context, parser, "/" + parser.D());
+				parser = new PathXmlReader();
+				parser.KeepDocument(true);
+				parser.Load(xml);
+				parser.MoveTo("/");
+				this.WriteElements(context, parser, "/" + parser.ElementName());
 			}
 			flag = !TextHelper.ToBoolean(context.GetInput("IncludeLineItems"), false) || !(xml.Length > 0);
 			if (!flag)
 			{
-				context.SetValue("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
+				context.SetValue("BuildAssemblyLineAggregate", ExtractElements(xml, "ComponentItemLineRet"));
 			}
 			context.SetValue("rows@next", next);
 			context.EndRow();
 		}
 
-		public static void SetNameFilter(OperationContext context, lZZ component)
+		public static void SetNameFilter(OperationContext context, QbxmlQueryWrapperBase component)
 		{
 			string value = context.GetInput("name");
 			string value2 = context.GetInput("namematch");
@@ -244,7 +244,7 @@ namespace rqo240H
 			return -1;
 		}
 
-		public static void SetSearchFilters(OperationContext context, lZZ component)
+		public static void SetSearchFilters(OperationContext context, QbxmlQueryWrapperBase component)
 		{
 			bool flag = TextHelper.IsEmpty(context.GetInput("includelineitems"));
 			if (!flag)
@@ -359,7 +359,7 @@ namespace rqo240H
 										}
 										catch (Exception)
 										{
-											throw CodedErrors.F("500", "A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: {0}", new object[]
+											throw CodedErrors.Create("500", "A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: {0}", new object[]
 											{
 												value2
 											});
@@ -367,7 +367,7 @@ namespace rqo240H
 									}
 									else
 									{
-										throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[]
+										throw CodedErrors.Create("500", "An unknown matchtype was specified: {0}.", new object[]
 										{
 											text2
 										});
@@ -392,14 +392,14 @@ namespace rqo240H
 					component.Sk("AccountFilter=TransactionAccountFilter");
 				}
 			}
-			string value4 = lSy.y(context.GetInput("endmodifieddate"));
-			string value5 = lSy.y(context.GetInput("startmodifieddate"));
-			string value6 = lSy.y(context.GetInput("starttxndate"));
-			string value7 = lSy.y(context.GetInput("endtxndate"));
+			string value4 = OperationBase.FormatDate(context.GetInput("endmodifieddate"));
+			string value5 = OperationBase.FormatDate(context.GetInput("startmodifieddate"));
+			string value6 = OperationBase.FormatDate(context.GetInput("starttxndate"));
+			string value7 = OperationBase.FormatDate(context.GetInput("endtxndate"));
 			string value8 = context.GetInput("maxtotalbalance");
 			string value9 = context.GetInput("mintotalbalance");
 			string value10 = context.GetInput("specialquerytype");
-			string value11 = lSy.y(context.GetInput("date"));
+			string value11 = OperationBase.FormatDate(context.GetInput("date"));
 			string value12 = context.GetInput("accountid");
 			string value13 = context.GetInput("accountname");
 			flag = TextHelper.EqualsIgnoreCase(value10, "ItemSites");

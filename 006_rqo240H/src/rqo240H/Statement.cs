@@ -13,7 +13,7 @@ namespace rqo240H {
 					this.InternalExecute(Arguments, rq);
 				}
 				catch(Exception ex) {
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 
@@ -29,7 +29,7 @@ namespace rqo240H {
 			/// <param name="rq"> The sales receipt request.</param>
 			private void InternalExecute(OperationContext Arguments, SalesReceiptWrapper rq) {
 
-				lMS customerRq = new lMS(Arguments);
+				CustomerWrapper customerRq = new CustomerWrapper(Arguments);
 				string customerName = Arguments.GetInput("customername");
 				string customerId = Arguments.GetInput("customerid");
 
@@ -40,37 +40,37 @@ namespace rqo240H {
 				if(isBatchRequest) {
 					// This customer step runs only for batch requests, before the customer query
 					// below. It receives the id and the name through TextHelper.OrFallback.
-					oM(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
+					UseLookupResponse(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
 				}
 
-				r(Arguments, "CustomerQuery", null);
+				LogRequest(Arguments, "CustomerQuery", null);
 				try {
 					// A customer name takes precedence: the id is used only when the name check
 					// fails. Only one of the two ends up on the receipt.
 					if(!TextHelper.IsEmpty(customerName)) {
 						oV(Arguments, customerRq, customerName);
-						rq.s(customerName);
+						rq.SetCustomerName(customerName);
 					}
 					else if(!TextHelper.IsEmpty(customerId)) {
 						oQ(Arguments, customerRq, customerId);
-						rq.h(customerId);
+						rq.SetCustomerId(customerId);
 					}
 				}
 				catch(Exception ex) {
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 				finally
 				{
 					// The customer query text is recorded in the finally block, so it is kept
 					// whether the lookup succeeded or threw.
-					r(Arguments, null, customerRq.Hq());
+					LogRequest(Arguments, null, customerRq.Hq());
 				}
-				b(Arguments, "CustomerQuery", customerRq.HX());
+				LogResponse(Arguments, "CustomerQuery", customerRq.HX());
 
 				// Billing and shipping addresses come from the customer query result, so the
 				// lookup above must run first.
-				rq.C(this.F(Arguments, "billing", customerRq.b()));
-				rq.Cd(this.F(Arguments, "shipping", customerRq.PJ()));
+				rq.SetBillAddress(this.BuildAddress(Arguments, "billing", customerRq.GetBillAddress()));
+				rq.SetShipAddress(this.BuildAddress(Arguments, "shipping", customerRq.GetShipAddress()));
 				
 				this.F(Arguments, rq);
 				r(Arguments, rq);
@@ -82,7 +82,7 @@ namespace rqo240H {
 					rq.Sd(1);
 				}
 				
-				r(Arguments, "SalesReceiptAdd", null);
+				LogRequest(Arguments, "SalesReceiptAdd", null);
 
 				// When this check on writetofile holds, the request is sent and its response is
 				// read back. Otherwise the request is only marked FullRequest=True and its text is
@@ -92,14 +92,14 @@ namespace rqo240H {
 						p(Arguments, rq);
 					}
 					catch(Exception ex) {
-						throw new iG(ex);
+						throw new OperationFailedException(ex);
 					}
 					finally
 					{
 						// The sent request text is recorded even when sending fails.
-						r(Arguments, null, rq.Hq());
+						LogRequest(Arguments, null, rq.Hq());
 					}
-					b(Arguments, "SalesReceiptAdd", null);
+					LogResponse(Arguments, "SalesReceiptAdd", null);
 					this.T(Arguments, rq);
 					if(isBatchRequest)
 					{
@@ -110,7 +110,7 @@ namespace rqo240H {
 						// element names the request writes.
 						int startIndex = xml.IndexOf("<SalesReceiptAddRq>");
 						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
-						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+						string parsedAggXml = StringParts.Between(xml, startIndex, endIndex);
 						// In batch mode the caller gets this aggregate text instead of the result
 						// fields that x writes in the non-batch branch.
 						Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);
@@ -123,13 +123,13 @@ namespace rqo240H {
 				}
 				else {
 					rq.Sk("FullRequest=True");
-					cc(Arguments, rq.Hq());
+					WriteRequestToFile(Arguments, rq.Hq());
 				}
 			}
 
 			/// Used to retrieve the number of additional requests that have been added to the request.
 			/// <returns> An integer representing the number of additional requests.</returns>
-			protected internal override int Hg() {
+			protected internal override int EditMode() {
 				// This procedure never adds follow-up requests, so the count is always zero.
 				int Addi = 0;return Addi;
 			}

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	/// The base class for stored procedures accessing statement charge data.
-	internal class StatementChargeExecutorBase : lSy {
+	internal class StatementChargeExecutorBase : OperationBase {
 		#region Request building functions
 
 		/// <returns>A string of metadata.</returns>
@@ -16,43 +16,43 @@ namespace rqo240H {
 			/// Sets the request fields from the stored procedure parameters.
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="rq"> Used for building the request.</param>
-		protected internal void V(OperationContext Arguments, GGW rq) {
+		protected internal void V(OperationContext Arguments, ChargeWrapper rq) {
 
 			// An argument that is absent (null) leaves its request field untouched. An empty
 			// string is still passed on.
 			try {
 				if(Arguments.GetInput("referencenumber") != null) {
-					rq.RD(Arguments.GetInput("referencenumber"));
+					rq.SetRefNumber(Arguments.GetInput("referencenumber"));
 				}
 
 				if(Arguments.GetInput("customername") != null) {
-					rq.u(Arguments.GetInput("customername"));
+					rq.SetCustomerName(Arguments.GetInput("customername"));
 				}
 
 				if(Arguments.GetInput("customerid") != null) {
-					rq.l(Arguments.GetInput("customerid"));
+					rq.SetCustomerId(Arguments.GetInput("customerid"));
 				}
 
 				if(Arguments.GetInput("date") != null) {
-					rq.RV(lSy.y(Arguments.GetInput("date")));
+					rq.SetTxnDate(OperationBase.FormatDate(Arguments.GetInput("date")));
 				}
 
 				if(Arguments.GetInput("itemname") != null) {
-					rq.RK(Arguments.GetInput("itemname"));
+					rq.SetItemName(Arguments.GetInput("itemname"));
 				}
 
 				if(Arguments.GetInput("itemid") != null) {
-					rq.y(Arguments.GetInput("itemid"));
+					rq.SetItemId(Arguments.GetInput("itemid"));
 				}
 
 				if(Arguments.GetInput("quantity") != null) {
 					// Quantity and rate are converted with 5 as the second argument of cT, and
 					// amount with 2.
-					rq.RG(lSy.cT(Arguments.GetInput("quantity"), 5));
+					rq.SetQuantity(OperationBase.TrimDecimals(Arguments.GetInput("quantity"), 5));
 				}
 
 				if(Arguments.GetInput("customerid") != null) {
-					rq.l(Arguments.GetInput("customerid"));
+					rq.SetCustomerId(Arguments.GetInput("customerid"));
 				}
 
 				if(Arguments.GetInput("unitofmeasure") != null) {
@@ -61,52 +61,52 @@ namespace rqo240H {
 				}
 
 				if(Arguments.GetInput("rate") != null) {
-					rq.Rs(lSy.cT(Arguments.GetInput("rate"), 5));
+					rq.SetRate(OperationBase.TrimDecimals(Arguments.GetInput("rate"), 5));
 				}
 
 				if(Arguments.GetInput("amount") != null) {
-					rq.K(lSy.cT(Arguments.GetInput("amount"), 2));
+					rq.SetAmount(OperationBase.TrimDecimals(Arguments.GetInput("amount"), 2));
 				}
 
 				if(Arguments.GetInput("description") != null) {
-					rq.b(Arguments.GetInput("description"));
+					rq.SetDesc(Arguments.GetInput("description"));
 				}
 
 				if(Arguments.GetInput("accountsreceivable") != null) {
-					rq.s(Arguments.GetInput("accountsreceivable"));
+					rq.SetArAccountName(Arguments.GetInput("accountsreceivable"));
 				}
 
 				if(Arguments.GetInput("accountsreceivableid") != null) {
-					rq.G(Arguments.GetInput("accountsreceivableid"));
+					rq.SetArAccountId(Arguments.GetInput("accountsreceivableid"));
 				}
 
 				if(Arguments.GetInput("class") != null) {
-					rq.p(Arguments.GetInput("class"));
+					rq.SetClassName(Arguments.GetInput("class"));
 				}
 
 				if(Arguments.GetInput("classid") != null) {
-					rq.V(Arguments.GetInput("classid"));
+					rq.SetClassId(Arguments.GetInput("classid"));
 				}
 
 				if(Arguments.GetInput("billeddate") != null) {
-					rq.D(Arguments.GetInput("billeddate"));
+					rq.SetBilledDate(Arguments.GetInput("billeddate"));
 				}
 
 				if(Arguments.GetInput("duedate") != null) {
-					rq.x(Arguments.GetInput("duedate"));
+					rq.SetDueDate(Arguments.GetInput("duedate"));
 				}
 			}
 			catch(Exception ex) {
 				// Any failure while copying fields is rethrown wrapped in iG, so callers see one
 				// exception type.
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
 		
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> Used for building the request.</param>
-		protected internal void b(OperationContext Arguments, GGW rq) {
+		protected internal void b(OperationContext Arguments, ChargeWrapper rq) {
 			int count = Arguments.InputCount("customfield_name");
 			
 			bool AddOrUp = false;
@@ -114,7 +114,7 @@ namespace rqo240H {
 			// Only TxnID, EditSequence and DataExtRet are asked back. The transaction id taken
 			// next feeds the custom-field requests.
 			rq.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
-			string TxnID = rq.WT();
+			string TxnID = rq.GetTxnId();
 			// When custom field names are supplied, one request keyed by the transaction id is
 			// sent before the fields are staged. A second request is sent after the loop only if
 			// at least one non-empty name was staged.
@@ -132,7 +132,7 @@ namespace rqo240H {
 					// A missing value becomes an empty string, so the named field is still
 					// written.
 					DataExtValue = DataExtValue == null ? "" : DataExtValue;
-					rq.l(DataExtName, DataExtValue);
+					rq.SetCustomField(DataExtName, DataExtValue);
 					AddOrUp = true;
 				}
 			}
@@ -144,16 +144,16 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
-		protected internal void p(OperationContext Arguments, GGW rq) {
+		protected internal void p(OperationContext Arguments, ChargeWrapper rq) {
 			// An empty selection list means every field is written.
-			this.GetFields(Arguments, rq, new lTq<string>());
+			this.GetFields(Arguments, rq, new SimpleList<string>());
 		}
 
 		/// Retrieves a set of user specified fields from the response.
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(OperationContext Arguments, GGW rq, lTq<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, ChargeWrapper rq, SimpleList<string> fieldsToRetrieve) {
 			this.GetFields(Arguments, rq, "", fieldsToRetrieve);
 		}
 		
@@ -161,7 +161,7 @@ namespace rqo240H {
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="nextRequest">The value returned as the next rows request.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(OperationContext Arguments, GGW rq, string nextRequest, lTq<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, ChargeWrapper rq, string nextRequest, SimpleList<string> fieldsToRetrieve) {
 			try {
 				WriteFields(Arguments, rq, fieldsToRetrieve);
 
@@ -171,24 +171,24 @@ namespace rqo240H {
 
 			}
 			catch(Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rs"> The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
-		protected internal void WriteFields(OperationContext Arguments, GGW rs, lTq<string> fieldsToRetrieve) {
-			int fieldCount = fieldsToRetrieve.i();
+		protected internal void WriteFields(OperationContext Arguments, ChargeWrapper rs, SimpleList<string> fieldsToRetrieve) {
+			int fieldCount = fieldsToRetrieve.Size();
 
-			b(Arguments, null, rs.HX());
+			LogResponse(Arguments, null, rs.HX());
 					bool fieldOption;
 						// With an empty list every output is written. With a non-empty list only
 						// the fields the list names are written. The same rule repeats for each
 						// field below.
 						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
 						if(!fieldOption) {
-				Arguments.SetValue("id", rs.WT());
+				Arguments.SetValue("id", rs.GetTxnId());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnNumber");
@@ -198,31 +198,31 @@ namespace rqo240H {
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("RefNumber");
 						if(!fieldOption) {
-				Arguments.SetValue("referencenumber", rs.WV());
+				Arguments.SetValue("referencenumber", rs.GetRefNumber());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
 						if(!fieldOption) {
-				Arguments.SetValue("customerid", rs.y());
-				Arguments.SetValue("customername", rs.x());
+				Arguments.SetValue("customerid", rs.GetCustomerId());
+				Arguments.SetValue("customername", rs.GetCustomerName());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate");
 						if(!fieldOption) {
-				Arguments.SetValue("date", rs.Wi());
+				Arguments.SetValue("date", rs.GetTxnDate());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemRef");
 						if(!fieldOption) {
-				Arguments.SetValue("itemid", rs.M());
-				Arguments.SetValue("itemname", rs.K());
+				Arguments.SetValue("itemid", rs.GetItemId());
+				Arguments.SetValue("itemname", rs.GetItemName());
 				}
 
 			// With a selection list present, quantity is also left out when its response value
 			// fails the TextHelper.IsEmpty check. Rate, amount and balance follow the same rule.
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || TextHelper.IsEmpty(rs.WG()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || TextHelper.IsEmpty(rs.GetQuantity()));
 						if(!fieldOption) {
-				Arguments.SetValue("quantity", rs.WG());
+				Arguments.SetValue("quantity", rs.GetQuantity());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("UnitOfMeasure");
@@ -230,52 +230,52 @@ namespace rqo240H {
 				Arguments.SetValue("unitofmeasure", rs.Sk("UnitOfMeasure"));
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || TextHelper.IsEmpty(rs.Wu()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || TextHelper.IsEmpty(rs.GetRate()));
 						if(!fieldOption) {
-				Arguments.SetValue("rate", rs.Wu());
+				Arguments.SetValue("rate", rs.GetRate());
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || TextHelper.IsEmpty(rs.l()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || TextHelper.IsEmpty(rs.GetAmount()));
 						if(!fieldOption) {
-				Arguments.SetValue("amount", rs.l());
+				Arguments.SetValue("amount", rs.GetAmount());
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || TextHelper.IsEmpty(rs.T()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || TextHelper.IsEmpty(rs.GetBalanceRemaining()));
 						if(!fieldOption) {
-				Arguments.SetValue("balance", rs.T());
+				Arguments.SetValue("balance", rs.GetBalanceRemaining());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Desc");
 						if(!fieldOption) {
-				Arguments.SetValue("description", rs.e());
+				Arguments.SetValue("description", rs.GetDesc());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ARAccountRef");
 						if(!fieldOption) {
-				Arguments.SetValue("accountsreceivableid", rs.G());
-				Arguments.SetValue("accountsreceivable", rs.u());
+				Arguments.SetValue("accountsreceivableid", rs.GetArAccountId());
+				Arguments.SetValue("accountsreceivable", rs.GetArAccountName());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
 						if(!fieldOption) {
-				Arguments.SetValue("classid", rs.i());
-				Arguments.SetValue("class", rs.h());
+				Arguments.SetValue("classid", rs.GetClassId());
+				Arguments.SetValue("class", rs.GetClassName());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BilledDate");
 						if(!fieldOption) {
-				Arguments.SetValue("billeddate", rs.V());
+				Arguments.SetValue("billeddate", rs.GetBilledDate());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("DueDate");
 						if(!fieldOption) {
-				Arguments.SetValue("duedate", rs.D());
+				Arguments.SetValue("duedate", rs.GetDueDate());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("IsPaid");
 						if(!fieldOption) {
 				// Concatenating the bool with "" turns it into its text form, "True" or "False".
-				Arguments.SetValue("ispaid", rs.F() + "");
+				Arguments.SetValue("ispaid", rs.IsPaid() + "");
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
@@ -295,47 +295,47 @@ namespace rqo240H {
 
 			
 			// Custom field values from the response are written after the fixed fields.
-			this.F(Arguments, rs.HX());
+			this.WriteCustomFields(Arguments, rs.HX());
 		}
 
 		#endregion
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void SendRequest(OperationContext Arguments, GGW rq) {
+		protected internal void SendRequest(OperationContext Arguments, ChargeWrapper rq) {
 			// Each send helper first prepares the request for its own kind of call and then hands
-			// it to lay.Ij: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
+			// it to ExchangeSteps.AfterExchange: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
 			// and Wx for the update (M).
-			rq.Wh();
-			lay.Ij(rq, Arguments, null);
+			rq.Add();
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		/// <param name="txnId"> The transaction identifier.</param>
-		protected internal void i(OperationContext Arguments, GGW rq, string txnId) {
-			rq.Rp(txnId);
-			lay.Ij(rq, Arguments, null);
+		protected internal void i(OperationContext Arguments, ChargeWrapper rq, string txnId) {
+			rq.Get(txnId);
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void l(OperationContext Arguments, GGW rq) {
-			rq.Wy();
-			lay.Ij(rq, Arguments, null);
+		protected internal void l(OperationContext Arguments, ChargeWrapper rq) {
+			rq.Delete();
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 				 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void M(OperationContext Arguments, GGW rq) {
-			rq.Wx();
-			lay.Ij(rq, Arguments, null);
+		protected internal void M(OperationContext Arguments, ChargeWrapper rq) {
+			rq.Update();
+			ExchangeSteps.AfterExchange(rq, Arguments, null);
 		}
 
 		/// <summary>
 		/// Output names here must match the keys written in WriteFields. The list ends with the
-		/// shared outputs from lSy.djs.
+		/// shared outputs from OperationBase.CustomFieldOutputs.
 		/// </summary>
-		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + lSy.djs;
+		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + OperationBase.CustomFieldOutputs;
 	}
 
 
@@ -346,12 +346,12 @@ namespace rqo240H {
 		public void Run(OperationContext Arguments) {
 			// The request is built outside the try block, so a failure while building it is not
 			// wrapped in iG.
-			GGW rq = new GGW(Arguments);
+			ChargeWrapper rq = new ChargeWrapper(Arguments);
 				try {
 					this.InternalExecute(Arguments, rq);
 				}
 				catch(Exception ex) {
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 
@@ -363,7 +363,7 @@ namespace rqo240H {
 
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="requestProcessor"> The statement charge request.</param>
-			private void InternalExecute(OperationContext Arguments, GGW requestProcessor) {
+			private void InternalExecute(OperationContext Arguments, ChargeWrapper requestProcessor) {
 
 				string customerName = Arguments.GetInput("customername");
 				string customerId   = Arguments.GetInput("customerid");
@@ -372,11 +372,11 @@ namespace rqo240H {
 
 				// Each charge needs either a customer name or id, and either an item name or id.
 				// The check runs before any request field is set.
-				if(!w(customerName) && !w(customerId) ) {
-					throw CodedErrors.F("500", "Customer name or id is missing.", new object[0]);
+				if(!IsGiven(customerName) && !IsGiven(customerId) ) {
+					throw CodedErrors.Create("500", "Customer name or id is missing.", new object[0]);
 				}
-				if( !w(itemName) && !w(itemId)) {
-					throw CodedErrors.F("500", "Item name or id is missing.", new object[0]);
+				if( !IsGiven(itemName) && !IsGiven(itemId)) {
+					throw CodedErrors.Create("500", "Item name or id is missing.", new object[0]);
 				}
 				base.V(Arguments, requestProcessor);
 				
@@ -387,21 +387,21 @@ namespace rqo240H {
 					requestProcessor.Sd(1);
 				}					
 				
-				r(Arguments, "ChargeAdd", null);
+				LogRequest(Arguments, "ChargeAdd", null);
 				
 				if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 					try {
 						SendRequest(Arguments, requestProcessor);
 					}
 					catch(Exception ex) {
-						throw new iG(ex);
+						throw new OperationFailedException(ex);
 					}
 					finally
 					{
 						// The request text is recorded whether the send succeeded or not.
-						r(Arguments, null, requestProcessor.Hq());
+						LogRequest(Arguments, null, requestProcessor.Hq());
 					}
-					b(Arguments, "ChargeAdd", null);
+					LogResponse(Arguments, "ChargeAdd", null);
 					// Custom fields are handled after the charge is added, because their requests
 					// need the new transaction id.
 					b(Arguments, requestProcessor);
@@ -413,7 +413,7 @@ namespace rqo240H {
 						// QBXMLMsgsRq tag. A missing marker gives -1 from IndexOf.
 						int startIndex = xml.IndexOf("<ChargeAddRq>");
 						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
-						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+						string parsedAggXml = StringParts.Between(xml, startIndex, endIndex);
 						Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);
 						Arguments.EndRow();
 					}
@@ -426,14 +426,14 @@ namespace rqo240H {
 								// When the writetofile check fails, the charge is not sent. Its
 								// full request text is passed to cc instead.
 								requestProcessor.Sk("FullRequest=True");
-								cc(Arguments, requestProcessor.Hq());
+								WriteRequestToFile(Arguments, requestProcessor.Hq());
 							}
 							
 			}
 
 			/// Used to retrieve the number of additional requests that have been added to the request.
 			/// <returns> An integer representing the number of additional requests.</returns>
-			protected internal override int Hg() {
+			protected internal override int EditMode() {
 				// No follow-up requests are ever added.
 				int addrequest = 0;
 				return addrequest; 

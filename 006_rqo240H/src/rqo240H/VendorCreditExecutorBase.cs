@@ -4,21 +4,21 @@ namespace rqo240H {
 	/// VendorCredits table): G sets the fields, J adds, x gets by id, h updates, b deletes, A sets custom fields,
 	/// C and i write the row.
 	/// </summary>
-	internal class VendorCreditExecutorBase : lSy {
+	internal class VendorCreditExecutorBase : OperationBase {
 
 		/// <summary>
 		/// Header inputs (vendorname/vendorid, accountspayable/accountspayableid, date, referencenumber, memo), the item
 		/// lines (itemname#/itemid#, itemquantity#, itemcost#, itemamount#, itemdescription#) and the expense lines
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
-		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
+		/// item_behavior#/expensebehavior# (OperationBase.ItemLines, ExpenseLines).
 		/// </summary>
 		protected internal void G(OperationContext context, VendorCreditWrapper credit) {
 			SetField(context, credit, "vendorname", "VendorName");
 			SetField(context, credit, "vendorid", "VendorId");
 			SetField(context, credit, "accountspayable", "APAccountName");
 			SetField(context, credit, "accountspayableid", "APAccountId");
-			if (w(context.GetInput("date"))) {
-				credit.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
+			if (IsGiven(context.GetInput("date"))) {
+				credit.Sk("TransactionDate=" + OperationBase.FormatDate(context.GetInput("date")));
 			}
 			SetField(context, credit, "referencenumber", "RefNumber");
 			SetField(context, credit, "memo", "Memo");
@@ -27,29 +27,29 @@ namespace rqo240H {
 		}
 
 		private void SetField(OperationContext context, VendorCreditWrapper credit, string input, string field) {
-			if (w(context.GetInput(input))) {
+			if (IsGiven(context.GetInput(input))) {
 				credit.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 
 		protected internal void J(OperationContext context, VendorCreditWrapper credit) {
 			credit.Add();
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		protected internal void x(OperationContext context, VendorCreditWrapper credit, string id) {
 			credit.Get(id);
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		protected internal void h(OperationContext context, VendorCreditWrapper credit) {
 			credit.Update();
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		protected internal void b(OperationContext context, VendorCreditWrapper credit) {
 			credit.Delete();
-			lay.Ij(credit, context, null);
+			ExchangeSteps.AfterExchange(credit, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit QuickBooks returned.</summary>
@@ -75,12 +75,12 @@ namespace rqo240H {
 		}
 
 		protected internal void C(OperationContext context, VendorCreditWrapper credit) {
-			i(context, credit, "", new lTq<string>());
+			i(context, credit, "", new SimpleList<string>());
 		}
 
 		/// <summary>Writes the credit as one row (the VendorCredits columns and its custom fields).</summary>
-		protected internal void i(OperationContext context, VendorCreditWrapper credit, string rowsNext, lTq<string> elements) {
-			b(context, null, credit.HX());
+		protected internal void i(OperationContext context, VendorCreditWrapper credit, string rowsNext, SimpleList<string> elements) {
+			LogResponse(context, null, credit.HX());
 			context.SetValue("id", credit.Sk("Id"));
 			context.SetValue("editsequence", credit.Sk("EditSequence"));
 			context.SetValue("timecreated", credit.Sk("TimeCreated"));
@@ -91,9 +91,9 @@ namespace rqo240H {
 			context.SetValue("vendorname", credit.Sk("VendorName"));
 			context.SetValue("vendorid", credit.Sk("VendorId"));
 			context.SetValue("creditamount", credit.Sk("Amount"));
-			context.SetValue("itemcount", string.Concat(credit.h()));
-			context.SetValue("expenseitemcount", string.Concat(credit.y()));
-			F(context, credit.HX());
+			context.SetValue("itemcount", string.Concat(credit.ItemLineCount()));
+			context.SetValue("expenseitemcount", string.Concat(credit.ExpenseLineCount()));
+			WriteCustomFields(context, credit.HX());
 			WriteRecord(context, credit.HX());
 			Lines(context, credit.HX());
 			context.SetValue("rows@next", rowsNext);

@@ -4,8 +4,8 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The VendorCredit wrapper (entity VendorCredit) bound to an operation context, in the form of the other
-	/// wrappers (lMS): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through
-	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, AA(true)
+	/// wrappers (CustomerWrapper): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through
+	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, SetIncludeLineItems(true)
 	/// asks for the lines; Add, Get, Update, Delete send.
 	/// </summary>
 	internal class VendorCreditWrapper : ComponentWrapper, IDisposable {
@@ -17,7 +17,7 @@ namespace rqo240H {
 		}
 
 		public VendorCreditWrapper(OperationContext settings) : this() {
-			lSy.cU(settings, this);
+			OperationBase.ApplyConnectionSettings(settings, this);
 		}
 
 		public void Dispose() {
@@ -27,28 +27,28 @@ namespace rqo240H {
 			}
 		}
 
-		public void AA(bool value) {
+		public void SetIncludeLineItems(bool value) {
 			client.J(value);
 		}
 
-		public int h() {
+		public int ItemLineCount() {
 			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
-		public int y() {
+		public int ExpenseLineCount() {
 			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 
-		public int z() {
+		public int LinkedTxnCount() {
 			return client.linkedTxns.GetItems().Count;
 		}
 
-		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		/// <summary>The item lines (OperationBase.ItemLines changes them).</summary>
 		public IList ItemLines() {
 			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
-		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
+		/// <summary>The expense lines (OperationBase.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
 			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems();
 		}

@@ -19,14 +19,14 @@ namespace rqo240H
 
     public void Run(OperationContext row)
     {
-      GoG priceLevel = new GoG(row);
+      PriceLevelWrapper priceLevel = new PriceLevelWrapper(row);
       try
       {
         this.e(row, priceLevel);
       }
       catch (Exception ex)
       {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -40,12 +40,12 @@ namespace rqo240H
     /// A name is required. Header fields are filled before items, and the batch flag is set before
     /// any request is built.
     /// </summary>
-    private void e(OperationContext row, GoG priceLevel)
+    private void e(OperationContext row, PriceLevelWrapper priceLevel)
     {
       string text;
       if (TextHelper.IsEmpty(row.GetInput("name")))
       {
-        throw CodedErrors.F("500", "PriceLevel name is missing.", new object[0]);
+        throw CodedErrors.Create("500", "PriceLevel name is missing.", new object[0]);
       }
       this.b(row, priceLevel);
       this.i(row, priceLevel);
@@ -55,7 +55,7 @@ namespace rqo240H
       }
       // When writetofile is set, FullRequest is set and the whole request goes to cc without
       // being sent.
-      this.r(row, "PriceLevelAdd", null);
+      this.LogRequest(row, "PriceLevelAdd", null);
       if (TextHelper.IsEmpty(row.GetInput("writetofile")))
       {
         try
@@ -64,20 +64,20 @@ namespace rqo240H
         }
         catch (Exception ex)
         {
-          throw new iG(ex);
+          throw new OperationFailedException(ex);
         }
         finally
         {
           // Runs even when F fails, so the request text is still recorded.
-          this.r(row, null, priceLevel.Hq());
+          this.LogRequest(row, null, priceLevel.Hq());
         }
-        this.b(row, "PriceLevelAdd", null);
+        this.LogResponse(row, "PriceLevelAdd", null);
         if (TextHelper.EqualsIgnoreCase(row.GetInput("isBatchRequest"), "true"))
         {
           text = priceLevel.Hq();
           // In batch mode only the part from <PriceLevelAddRq> up to </QBXMLMsgsRq> is kept, so
           // several adds can be joined into one message.
-          text = lVc.i(text, text.IndexOf("<PriceLevelAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+          text = StringParts.Between(text, text.IndexOf("<PriceLevelAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
           row.SetValue("QBBatchRequestAggregate", text);
           row.EndRow();
         }
@@ -89,14 +89,14 @@ namespace rqo240H
       else
       {
         priceLevel.Sk("FullRequest=True");
-        this.cc(row, priceLevel.Hq());
+        this.WriteRequestToFile(row, priceLevel.Hq());
       }
     }
 
     /// <summary>
     /// Mode 0 makes i take the item count from the indexed columns and append every item.
     /// </summary>
-    protected internal override int Hg()
+    protected internal override int EditMode()
     {
       int num = 0;
       return num;

@@ -12,7 +12,7 @@ namespace rqo240H
         /// <param name="c">The request needs to be sent to quickbook server and response needs to be captured.</param>
         public void Run(OperationContext c)
         {
-            lPo requestinfo = new lPo(c);
+            EmployeeWrapper requestinfo = new EmployeeWrapper(c);
             try
             {
                 GenerateAddRequest(c, requestinfo);
@@ -21,7 +21,7 @@ namespace rqo240H
             {
 
                 // Any failure while building is rethrown wrapped in iG.
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
 
@@ -39,7 +39,7 @@ namespace rqo240H
 
         #endregion
 
-        private void GenerateAddRequest(OperationContext request, lPo requestinfo)
+        private void GenerateAddRequest(OperationContext request, EmployeeWrapper requestinfo)
         {
             bool hasErrors;
             string innerStr;
@@ -47,7 +47,7 @@ namespace rqo240H
             hasErrors = !TextHelper.IsEmpty(request.GetInput("name"));
             if (hasErrors == false)
             {
-                throw CodedErrors.F("500", "Employee name is missing.", new object[] { });
+                throw CodedErrors.Create("500", "Employee name is missing.", new object[] { });
             }
 
             base.N(request, requestinfo);
@@ -59,7 +59,7 @@ namespace rqo240H
                 requestinfo.Sd(1);
             }
 
-            r(request, "EmployeeAdd", null);
+            LogRequest(request, "EmployeeAdd", null);
             // Without "writetofile" the request is sent; with it, the whole request is marked as a
             // full request and written to that file.
             hasErrors = !TextHelper.IsEmpty(request.GetInput("writetofile"));
@@ -71,15 +71,15 @@ namespace rqo240H
                 }
                 catch (Exception ex)
                 {
-                    throw new iG(ex);
+                    throw new OperationFailedException(ex);
                 }
                 finally
                 {
                     // Runs even when the write fails, so the request always gets the text built so
                     // far from requestinfo.
-                    r(request, null, requestinfo.Hq());
+                    LogRequest(request, null, requestinfo.Hq());
                 }
-                b(request, "EmployeeAdd", null);
+                LogResponse(request, "EmployeeAdd", null);
                 y(request, requestinfo);
                 hasErrors = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (hasErrors == false)
@@ -88,7 +88,7 @@ namespace rqo240H
                     // On a batch request, only the text from the first "<EmployeeAddRq>" up to
                     // "</QBXMLMsgsRq>" is kept and added to the shared batch aggregate, so the
                     // envelope is not repeated per item.
-                    innerStr = lVc.i(innerStr, innerStr.IndexOf("<EmployeeAddRq>"), innerStr.IndexOf("</QBXMLMsgsRq>"));
+                    innerStr = StringParts.Between(innerStr, innerStr.IndexOf("<EmployeeAddRq>"), innerStr.IndexOf("</QBXMLMsgsRq>"));
                     request.SetValue("QBBatchRequestAggregate", innerStr);
                     // The batch item is finished here; O is not called for batch items.
                     request.EndRow();
@@ -101,7 +101,7 @@ namespace rqo240H
             else
             {
                 requestinfo.Sk("FullRequest=True");
-                this.cc(request, requestinfo.Hq());
+                this.WriteRequestToFile(request, requestinfo.Hq());
             }
 
         }
@@ -109,7 +109,7 @@ namespace rqo240H
         /// <summary>
         /// get no of record could be inserted for Employee
         /// </summary>
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
             int NoOfObjects = 0;
 

@@ -10,7 +10,7 @@ namespace rqo240H
 		
 		public void Run(OperationContext request)
 		{
-			lZx invoice = new lZx(request);
+			InvoiceWrapper invoice = new InvoiceWrapper(request);
 
 			try
 			{
@@ -18,7 +18,7 @@ namespace rqo240H
 
 			} catch (Exception ex)
 			{
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
@@ -32,47 +32,47 @@ namespace rqo240H
 		/// Requires a customer name or id; when both are given, the name is used for the lookup and
 		/// the id is ignored.
 		/// </summary>
-		private void AddInvoice(OperationContext request, lZx invoice)
+		private void AddInvoice(OperationContext request, InvoiceWrapper invoice)
 		{
-			lMS customerQuery = new lMS(request);
+			CustomerWrapper customerQuery = new CustomerWrapper(request);
 			string customerName = request.GetInput("customername");
 			string customerId = request.GetInput("customerid");
 
-			if (!this.w(customerName) && !this.w(customerId)) {
+			if (!this.IsGiven(customerName) && !this.IsGiven(customerId)) {
 				
-				throw CodedErrors.F("500", "Customer name or id is missing.");
+				throw CodedErrors.Create("500", "Customer name or id is missing.");
 			}
 
 			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
-				oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
+				UseLookupResponse(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 
-			this.r(request, "CustomerQuery", null);
+			this.LogRequest(request, "CustomerQuery", null);
 			try {
-				if(this.w(customerName)){
+				if(this.IsGiven(customerName)){
 					oV(request, customerQuery, customerName);
-					invoice.h(customerName);
+					invoice.SetCustomerName(customerName);
 				} else {
 					oQ(request, customerQuery, customerId);
-					invoice.T(customerId);
+					invoice.SetCustomerId(customerId);
 				}
 				
 
 			} catch (Exception ex) {
 
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			} finally {
 				// Runs even when the lookup fails, so the customer query's XML is still recorded.
-				r(request, null, customerQuery.Hq());
+				LogRequest(request, null, customerQuery.Hq());
 			}
 
-			this.b(request, "CustomerQuery", customerQuery.HX());
+			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
 
-			invoice.u(this.F(request, "billing", customerQuery.b()));
-			invoice.lT(this.F(request, "shipping", customerQuery.PJ()));
+			invoice.SetBillAddress(this.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
+			invoice.SetShipAddress(this.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
 
 			if(!TextHelper.IsEmpty(request.GetInput("template"))){
-				invoice.lc(request.GetInput("template"));
+				invoice.SetTemplateName(request.GetInput("template"));
 			}
 			
 			base.l(request, invoice);
@@ -82,14 +82,14 @@ namespace rqo240H
 			// Falls back to the current culture unless rcculture is given.
 			CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture; 
 			if (!TextHelper.IsEmpty(request.GetInput("rcculture"))) {
-				culture = lSy.e(request.GetInput("rcculture"));
+				culture = OperationBase.GetCulture(request.GetInput("rcculture"));
 			}
 			
 			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
 				invoice.Sd(1);
 			}
 			
-			r(request, "InvoiceAdd", null);
+			LogRequest(request, "InvoiceAdd", null);
 			// Only when writetofile is empty is the request actually sent; otherwise the full
 			// request is written out instead.
 			if (TextHelper.IsEmpty(request.GetInput("writetofile")))
@@ -99,13 +99,13 @@ namespace rqo240H
 					this.T(request, invoice);
 				} catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 					
 				} finally {
-					this.r(request, null, invoice.Hq());
+					this.LogRequest(request, null, invoice.Hq());
 				}
 				
-				this.b(request, "InvoiceAdd", null);
+				this.LogResponse(request, "InvoiceAdd", null);
 				
 				u(request, invoice);
 				if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
@@ -113,7 +113,7 @@ namespace rqo240H
 					// Keeps only the text from the opening InvoiceAdd request up to the closing
 					// message-set tag, so just the invoice request itself is added to the batch
 					// aggregate.
-					batchXml = lVc.i(batchXml, batchXml.IndexOf("<InvoiceAddRq>"),batchXml.IndexOf("</QBXMLMsgsRq>"));
+					batchXml = StringParts.Between(batchXml, batchXml.IndexOf("<InvoiceAddRq>"),batchXml.IndexOf("</QBXMLMsgsRq>"));
 					request.SetValue("QBBatchRequestAggregate", batchXml);
 					request.EndRow();
 				} else {
@@ -121,12 +121,12 @@ namespace rqo240H
 				}
 			} else {
 				invoice.Sk("FullRequest=True");
-				cc(request, invoice.Hq());
+				WriteRequestToFile(request, invoice.Hq());
 			}
 			
 		}
 		
-		protected internal override int Hg()
+		protected internal override int EditMode()
 		{
 			int result = 0;
 			return result;

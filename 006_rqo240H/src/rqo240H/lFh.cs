@@ -12,14 +12,14 @@ namespace rqo240H {
     /// <param name="pi">a reference to the row pipeline instance. </param>
     public void Run(OperationContext pi)
     {
-        lPl oRows = new lPl(pi);
+        EstimateWrapper oRows = new EstimateWrapper(pi);
         try
         {
             this.V(pi, oRows);
         }
         catch (Exception e)
         {
-            throw new iG(e);
+            throw new OperationFailedException(e);
         }
     }
 
@@ -35,9 +35,9 @@ namespace rqo240H {
     /// <param name="pi">a pointer to row pipeline instance</param>
     /// <param name="oRows">Request instance where the values needs to
     /// bet set</param>
-    private void V(OperationContext pi, lPl oRows)
+    private void V(OperationContext pi, EstimateWrapper oRows)
     {
-      lMS customerQuery = new lMS(pi);
+      CustomerWrapper customerQuery = new CustomerWrapper(pi);
       string name = pi.GetInput("customername");
       string id = pi.GetInput("customerid");
 
@@ -45,7 +45,7 @@ namespace rqo240H {
       // fail.
       if (TextHelper.IsEmpty(name) && TextHelper.IsEmpty(id))
       {
-        throw CodedErrors.F("500",
+        throw CodedErrors.Create("500",
                           "Customer name or id is missing."
                           );
       }
@@ -53,10 +53,10 @@ namespace rqo240H {
       // key, before the query itself runs.
       if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
       {
-        oM(customerQuery, pi, TextHelper.OrFallback(id, name));
+        UseLookupResponse(customerQuery, pi, TextHelper.OrFallback(id, name));
       }
 
-      this.r(pi, "CustomerQuery", null);
+      this.LogRequest(pi, "CustomerQuery", null);
 
       try
       {
@@ -74,25 +74,25 @@ namespace rqo240H {
       }
       catch (Exception e)
       {
-        throw new iG(e);
+        throw new OperationFailedException(e);
       }
       finally
       {
         // The finally block logs the raw query text even when the lookup throws, so a failed
         // request can still be inspected.
-        this.r(pi, null, customerQuery.Hq());
+        this.LogRequest(pi, null, customerQuery.Hq());
       }
 
-      this.b(pi, "CustomerQuery", customerQuery.HX());
+      this.LogResponse(pi, "CustomerQuery", customerQuery.HX());
 
-      oRows.l(this.F(pi, "billing", customerQuery.b()));
+      oRows.l(this.BuildAddress(pi, "billing", customerQuery.GetBillAddress()));
       // Shipping address is copied only when the version reported by the customer query is none of
       // the listed regional versions and parses to 7 or more; for example "CA3.0" or "6.0" skips
       // it, "13.0" keeps it.
       if (!((customerQuery.PC().Equals("CA2.0")) || (customerQuery.PC().Equals("CA3.0")) || (customerQuery.PC().Equals("UK2.0")) || (customerQuery.PC().Equals("UK3.0"))
         || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (TextHelper.ToDouble(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
       {
-        oRows.Sk("ShippingAddress=" + this.F(pi, "shipping", customerQuery.PJ()));
+        oRows.Sk("ShippingAddress=" + this.BuildAddress(pi, "shipping", customerQuery.GetShipAddress()));
       }
 
       this.A(pi, oRows);
@@ -101,7 +101,7 @@ namespace rqo240H {
       {
         oRows.Sd(1);
       }
-      this.r(pi, "EstimateAdd", null);
+      this.LogRequest(pi, "EstimateAdd", null);
 
       // With writetofile empty the request is sent now; otherwise the full request text goes to cc
       // instead.
@@ -113,14 +113,14 @@ namespace rqo240H {
         }
         catch (Exception e)
         {
-          throw new iG(e);
+          throw new OperationFailedException(e);
         }
         finally
         {
-          this.r(pi, null, oRows.Hq());
+          this.LogRequest(pi, null, oRows.Hq());
         }
 
-        this.b(pi, "EstimateAdd", null);
+        this.LogResponse(pi, "EstimateAdd", null);
 
         this.y(pi, oRows);
         if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
@@ -128,7 +128,7 @@ namespace rqo240H {
           string res = oRows.Hq();
           // For a batch only the slice from the EstimateAddRq element up to the closing messages
           // tag is kept, so the caller can merge it with other requests.
-          res = lVc.i(res, res.IndexOf("<EstimateAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
+          res = StringParts.Between(res, res.IndexOf("<EstimateAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
           pi.SetValue("QBBatchRequestAggregate", res);
           pi.EndRow();
         }
@@ -140,12 +140,12 @@ namespace rqo240H {
       else
       {
         oRows.Sk("FullRequest=True");
-        cc(pi, oRows.Hq());
+        WriteRequestToFile(pi, oRows.Hq());
       }
 
     }
 
-    protected internal override int Hg()
+    protected internal override int EditMode()
     {
       int inventoryadjustmentaggregatesearch = 0;
       return inventoryadjustmentaggregatesearch;

@@ -3,11 +3,11 @@ using System;
 namespace rqo240H {
 	internal class lFj : CreditCardCreditExecutorBase, Operation {
 		public void Run(OperationContext context) {
-			lMy request = new lMy(context);
+			CreditCardCreditWrapper request = new CreditCardCreditWrapper(context);
 			try {
 				this.ProcessRequest(context, request);
 			} catch (Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 
@@ -16,27 +16,27 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void ProcessRequest(OperationContext context, lMy request) {
+		private void ProcessRequest(OperationContext context, CreditCardCreditWrapper request) {
 			this.u(context, request);
 			string requestXml;
 			bool condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");
 			if (!condition) {
 				request.Sd(1);
 			}
-			this.r(context, "CreditCardCreditAdd", null);
+			this.LogRequest(context, "CreditCardCreditAdd", null);
 			condition = !TextHelper.IsEmpty(context.GetInput("writetofile"));
 			if (!condition) {
 				try {
 					try {
 						base.l(context, request);
 					} catch (Exception ex) {
-						throw new iG(ex);
+						throw new OperationFailedException(ex);
 					}
 				} finally {
 					// This runs even when base.l throws, so r always receives the request text.
-					this.r(context, null, request.Hq());
+					this.LogRequest(context, null, request.Hq());
 				}
-				this.b(context, "CreditCardCreditAdd", null);
+				this.LogResponse(context, "CreditCardCreditAdd", null);
 				this.G(context, request);
 				condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");
 				if (!condition) {
@@ -44,7 +44,7 @@ namespace rqo240H {
 					// The offsets run from the opening CreditCardCreditAddRq tag to the closing
 					// QBXMLMsgsRq tag, so only the request element goes into the batch aggregate.
 					// IndexOf returns -1 if a tag is absent.
-					requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditCardCreditAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
+					requestXml = StringParts.Between(requestXml, requestXml.IndexOf("<CreditCardCreditAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
 					context.SetValue("QBBatchRequestAggregate", requestXml);
 					context.EndRow();
 				} else {
@@ -53,11 +53,11 @@ namespace rqo240H {
 			} else {
 				// In write-to-file mode nothing is sent; the full request text goes to cc instead.
 				request.Sk("FullRequest=True");
-				this.cc(context, request.Hq());
+				this.WriteRequestToFile(context, request.Hq());
 			}
 		}
 
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int result = 0;
 			return result;
 		}

@@ -2,11 +2,11 @@ using System;
 namespace rqo240H {
 	internal class lFo : CreditCardChargeExecutorBase, Operation {
 		public void Run(OperationContext context) {
-			lMj request = new lMj(context);
+			CreditCardChargeWrapper request = new CreditCardChargeWrapper(context);
 			try {
 				ExecuteAdd(context, request);
 			} catch (Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 		
@@ -15,36 +15,36 @@ namespace rqo240H {
 			return result;
 		}
 		
-		private void ExecuteAdd(OperationContext context, lMj request) {
+		private void ExecuteAdd(OperationContext context, CreditCardChargeWrapper request) {
 			V(context, request);
 			string text;
 			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				request.Sd(1);
 			}
-			r(context, "CreditCardChargeAdd", null);
+			LogRequest(context, "CreditCardChargeAdd", null);
 			// Unless writetofile is true, the full request text is handed back and nothing is
 			// sent.
 			if (!TextHelper.IsEmpty(context.GetInput("writetofile"))) {
 				request.Sk("FullRequest=True");
-				cc(context, request.Hq());
+				WriteRequestToFile(context, request.Hq());
 				return;
 			}
 			try {
 				C(context, request);
 			} catch (Exception ex) {
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			} finally {
 				// Runs even when sending fails, so the request text is always passed on.
-				r(context, null, request.Hq());
+				LogRequest(context, null, request.Hq());
 			}
-			b(context, "CreditCardChargeAdd", null);
+			LogResponse(context, "CreditCardChargeAdd", null);
 			G(context, request);
 			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				text = request.Hq();
 				// For batches, only the span from the opening CreditCardChargeAddRq tag up to the
 				// closing QBXMLMsgsRq tag is added to the aggregate, so the message wrapper is
 				// left out.
-				text = lVc.i(text, text.IndexOf("<CreditCardChargeAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+				text = StringParts.Between(text, text.IndexOf("<CreditCardChargeAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
 				context.SetValue("QBBatchRequestAggregate", text);
 				context.EndRow();
 				return;
@@ -52,7 +52,7 @@ namespace rqo240H {
 			b(context, request);
 		}
 		
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int result = 0;
 			return result;
 		}

@@ -18,14 +18,14 @@ namespace rqo240H
         /// <param name="pi">a reference to the row pipeline instance. </param>
         public void Run(OperationContext pi)
         {
-          lqD oRows = new lqD(pi);
+          InventoryAdjustmentWrapper oRows = new InventoryAdjustmentWrapper(pi);
           try
           {
               this.u(pi, oRows);
           }
           catch (Exception e)
           {
-              throw new iG(e);
+              throw new OperationFailedException(e);
           }
         }
 
@@ -41,17 +41,17 @@ namespace rqo240H
         /// <param name="pi">a pointer to row pipeline instance</param>
         /// <param name="oRows">Request instance where the values needs to
         /// bet set</param>
-        private void u(OperationContext pi, lqD oRows)
+        private void u(OperationContext pi, InventoryAdjustmentWrapper oRows)
         {
-          lSh accountQuery = new lSh(pi);
+          AccountWrapper accountQuery = new AccountWrapper(pi);
           string name = pi.GetInput("account");
           string id = pi.GetInput("accountid");
 
           // The account is required; either a non-empty name or an id is enough, and the name is
           // used when both are given.
-          if (!this.w(name) && !this.w(id))
+          if (!this.IsGiven(name) && !this.IsGiven(id))
           {
-            throw CodedErrors.F("500",
+            throw CodedErrors.Create("500",
                               "Account name or id is missing."
                               );
           }
@@ -59,14 +59,14 @@ namespace rqo240H
           // name.
           if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
           {
-            oM(accountQuery, pi, TextHelper.OrFallback(id, name));
+            UseLookupResponse(accountQuery, pi, TextHelper.OrFallback(id, name));
           }
 
-            this.r(pi, "AccountQuery", null);
+            this.LogRequest(pi, "AccountQuery", null);
 
             try
             {
-                if (this.w(name))
+                if (this.IsGiven(name))
                 {
                     this.oL(pi, accountQuery, name);
                     oRows.G(name);
@@ -79,15 +79,15 @@ namespace rqo240H
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
             finally
             {
                 // The account query text is logged in the finally block even if the lookup fails.
-                this.r(pi, null, accountQuery.Hq());
+                this.LogRequest(pi, null, accountQuery.Hq());
             }
 
-            this.b(pi, "AccountQuery", accountQuery.HX());
+            this.LogResponse(pi, "AccountQuery", accountQuery.HX());
 
             // Header fields must be set before the lines are built, and both before the batch flag
             // is set.
@@ -97,7 +97,7 @@ namespace rqo240H
           {
             oRows.Sd(1);
           }
-            this.r(pi, "InventoryAdjustmentAdd", null);
+            this.LogRequest(pi, "InventoryAdjustmentAdd", null);
 
           if (TextHelper.IsEmpty(pi.GetInput("writetofile")))
           {
@@ -107,21 +107,21 @@ namespace rqo240H
                 }
                 catch (Exception e)
                 {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 }
                 finally
                 {
-                    this.r(pi, null, oRows.Hq());
+                    this.LogRequest(pi, null, oRows.Hq());
                 }
 
-                this.b(pi,"InventoryAdjustmentAdd",null);
+                this.LogResponse(pi,"InventoryAdjustmentAdd",null);
 
             if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
             {
               string res = oRows.Hq();
               // For a batch, the text from the InventoryAdjustmentAddRq element up to the closing
               // messages tag is kept for the caller to combine with other requests.
-              res = lVc.i(res, res.IndexOf("<InventoryAdjustmentAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
+              res = StringParts.Between(res, res.IndexOf("<InventoryAdjustmentAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
               pi.SetValue("QBBatchRequestAggregate", res);
               pi.EndRow();
             }
@@ -135,11 +135,11 @@ namespace rqo240H
           {
             // With writetofile set, the whole request is written out rather than sent.
             oRows.Sk("FullRequest=True");
-            cc(pi, oRows.Hq());
+            WriteRequestToFile(pi, oRows.Hq());
           }
         }
 
-        protected internal override int Hg()
+        protected internal override int EditMode()
         {
           int inventoryadjustmentaggregatesearch = 0;
           return inventoryadjustmentaggregatesearch;

@@ -7,11 +7,11 @@ namespace rqo240H {
         /// see that one type.
         /// </summary>
         public void Run(OperationContext request) {
-            lZF operation = new lZF(request);
+            ItemReceiptWrapper operation = new ItemReceiptWrapper(request);
             try {
                 DeleteRecord(request, operation);
             } catch (Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
         }
         public string mj() {
@@ -22,7 +22,7 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(OperationContext request, lZF operation) {
+        private void DeleteRecord(OperationContext request, ItemReceiptWrapper operation) {
             string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
             bool hasId = !TextHelper.IsEmpty(id);
@@ -31,26 +31,26 @@ namespace rqo240H {
                 string message = "Please enter the ID of the {0} you want to delete.";
                 object[] args = new object[1];
                 args[0] = "ItemReceipt";
-                throw CodedErrors.F(code, message, args);
+                throw CodedErrors.Create(code, message, args);
             }
-            r(request, "ItemReceiptQuery", null);
+            LogRequest(request, "ItemReceiptQuery", null);
             try {
                 b(request, operation, id);
             } catch (Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "ItemReceiptQuery", operation.HX());
-            r(request, "TxtDel", null);
+            LogResponse(request, "ItemReceiptQuery", operation.HX());
+            LogRequest(request, "TxtDel", null);
             try {
                 this.G(request, operation);
             } catch (Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             } finally {
-                r(request, null, operation.Hq());
+                LogRequest(request, null, operation.Hq());
             }
-            b(request, "TxtDel", operation.HX());
+            LogResponse(request, "TxtDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
             request.SetValue("id", id);
             request.SetValue("success", "true");

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         public void Run(OperationContext request)
         {
-            lqM client = new lqM(request);
+            BillWrapper client = new BillWrapper(request);
             client.Sk("WarningCodes=500");
             client.Mi(true);
             Retrieve(request, client);
@@ -18,30 +18,30 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(OperationContext request, lqM client)
+        private void Retrieve(OperationContext request, BillWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
             }
 
-            r(request, "BillQuery", null);
+            LogRequest(request, "BillQuery", null);
             try
             {
                 this.G(request, client, id);
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "BillQuery", null);
+            LogResponse(request, "BillQuery", null);
             y(request, client);
         }
     }

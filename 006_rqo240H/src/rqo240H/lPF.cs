@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lqD component = new lqD(context);
+			InventoryAdjustmentWrapper component = new InventoryAdjustmentWrapper(context);
 			component.Sk("WarningCodes=500");
 			this.RunQuery(context, component);
 		}
@@ -18,18 +18,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lqD component)
+		private void RunQuery(OperationContext context, InventoryAdjustmentWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"InventoryAdjustment"
 				});
 			}
-			r(context, "InventoryAdjustmentQuery", null);
+			LogRequest(context, "InventoryAdjustmentQuery", null);
 			try
 			{
 				try
@@ -38,14 +38,14 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "InventoryAdjustmentQuery", null);
+			LogResponse(context, "InventoryAdjustmentQuery", null);
 			r(context, component);
 		}
 	}

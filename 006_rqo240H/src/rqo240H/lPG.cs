@@ -23,13 +23,13 @@ namespace rqo240H
                 bool isBatch = TextHelper.EqualsIgnoreCase(this.command.GetInput("isbatchrequest"), "true");
                 if (isBatch)
                 {
-                    lay.Ij(client, request, this.command.GetInput("rawxml"));
+                    ExchangeSteps.AfterExchange(client, request, this.command.GetInput("rawxml"));
                     command.SetValue("RawXMLResponse", client.HX());
                     this.command.EndRow();
                 }
                 else
                 {
-                    throw new iG(ex);
+                    throw new OperationFailedException(ex);
                 }
             }
         }
@@ -46,7 +46,7 @@ namespace rqo240H
             bool hasId = id != null && !id.Equals("");
             if (!hasId)
             {
-                throw CodedErrors.F("500", "The id must be specified.");
+                throw CodedErrors.Create("500", "The id must be specified.");
             }
             bool enabled = TextHelper.ToBoolean(request.GetInput("includelineitems"), false);
             if (enabled)
@@ -59,18 +59,18 @@ namespace rqo240H
                 client.Sk("IncludeLinkedTxns=True");
             }
 
-            r(request, client.M() + "Query", null);
+            LogRequest(request, client.M() + "Query", null);
             try
             {
                 this.V(request, client, id);
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
             this.G(request, client, false, "Query");

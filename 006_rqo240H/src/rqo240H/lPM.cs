@@ -13,7 +13,7 @@ internal class lPM: ItemExecutorBase, Operation
    {
       // The warning code is set on the request before the read, so it applies to the whole item
       // query.
-      lZD request = new lZD(query);
+      ItemWrapper request = new ItemWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -37,7 +37,7 @@ internal class lPM: ItemExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, lZD request)
+   private void ExecuteRead(OperationContext query, ItemWrapper request)
    {
       string id = query.GetInput("id");
       string name = query.GetInput("name");
@@ -47,11 +47,11 @@ internal class lPM: ItemExecutorBase, Operation
       bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.Create("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try. The finally block below then always pairs it with
       // the request's Hq() value, even when the read throws.
-      this.r(query, "ItemQuery", null);
+      this.LogRequest(query, "ItemQuery", null);
       try
       {
          //Execute Read Request
@@ -69,14 +69,14 @@ internal class lPM: ItemExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
-      this.b(query, "ItemQuery", null);
+      this.LogResponse(query, "ItemQuery", null);
       //Handle Responses returned from the PVAPI
       this.F(query, request);
    }

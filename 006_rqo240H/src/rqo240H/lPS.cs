@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lPl component = new lPl(context);
+			EstimateWrapper component = new EstimateWrapper(context);
 			component.Sk("WarningCodes=500");
 			component.Sk("IncludeLinkedTxns=True");
 			this.RunQuery(context, component);
@@ -19,18 +19,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lPl component)
+		private void RunQuery(OperationContext context, EstimateWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"Estimate"
 				});
 			}
-			r(context, "EstimateQuery", null);
+			LogRequest(context, "EstimateQuery", null);
 			try
 			{
 				try
@@ -39,14 +39,14 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "EstimateQuery", null);
+			LogResponse(context, "EstimateQuery", null);
 			this.G(context, component);
 		}
 	}

@@ -7,7 +7,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lMS component = new lMS(context);
+			CustomerWrapper component = new CustomerWrapper(context);
 			component.Sk("WarningCodes=500");
 			RunQuery(context, component);
 		}
@@ -18,16 +18,16 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lMS component)
+		private void RunQuery(OperationContext context, CustomerWrapper component)
 		{
 			string value = context.GetInput("id");
 			string value2 = context.GetInput("name");
 			bool flag = !TextHelper.IsEmpty(value) || !TextHelper.IsEmpty(value2);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);
+				throw CodedErrors.Create("500", "Either id or name must be provided.", new object[0]);
 			}
-			r(context, "CustomerQuery", null);
+			LogRequest(context, "CustomerQuery", null);
 			try
 			{
 				try
@@ -44,14 +44,14 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "CustomerQuery", null);
+			LogResponse(context, "CustomerQuery", null);
 			e(context, component);
 		}
 	}

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         public void Run(OperationContext request)
         {
-            lMu client = new lMu(request);
+            CheckWrapper client = new CheckWrapper(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
@@ -17,30 +17,30 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(OperationContext request, lMu client)
+        private void Retrieve(OperationContext request, CheckWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
-                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
+                throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
             }
 
-            r(request, "CheckQuery", null);
+            LogRequest(request, "CheckQuery", null);
             try
             {
                 D(request, client, id);
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "CheckQuery", null);
+            LogResponse(request, "CheckQuery", null);
             this.K(request, client);
         }
     }

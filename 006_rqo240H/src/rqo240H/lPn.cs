@@ -7,9 +7,9 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lMe component = new lMe(context);
+			CreditMemoWrapper component = new CreditMemoWrapper(context);
 			component.Sk("WarningCodes=500");
-			component.e(true);
+			component.SetIncludeLineItems(true);
 			this.RunQuery(context, component);
 		}
 
@@ -19,18 +19,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lMe component)
+		private void RunQuery(OperationContext context, CreditMemoWrapper component)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"CreditMemo"
 				});
 			}
-			r(context, "CreditMemoQuery", null);
+			LogRequest(context, "CreditMemoQuery", null);
 			try
 			{
 				try
@@ -39,14 +39,14 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "CreditMemoQuery", null);
+			LogResponse(context, "CreditMemoQuery", null);
 			this.T(context, component);
 		}
 	}

@@ -8,15 +8,15 @@ namespace rqo240H
 	{
 		public void Run(OperationContext context)
 		{
-			lZx component = new lZx(context);
+			InvoiceWrapper component = new InvoiceWrapper(context);
 			component.Sk("WarningCodes=500");
 			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 			bool flag = TextHelper.IsEmpty(context.GetInput("rcculture"));
 			if (!flag)
 			{
-				culture = lSy.e(context.GetInput("rcculture"));
+				culture = OperationBase.GetCulture(context.GetInput("rcculture"));
 			}
-			component.e(true);
+			component.SetIncludeLineItems(true);
 			RunQuery(context, component, culture);
 		}
 
@@ -26,18 +26,18 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(OperationContext context, lZx component, System.Globalization.CultureInfo culture)
+		private void RunQuery(OperationContext context, InvoiceWrapper component, System.Globalization.CultureInfo culture)
 		{
 			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
-				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"Invoice"
 				});
 			}
-			r(context, "InvoiceQuery", null);
+			LogRequest(context, "InvoiceQuery", null);
 			try
 			{
 				try
@@ -46,14 +46,14 @@ namespace rqo240H
 				}
 				catch (Exception ex)
 				{
-					throw new iG(ex);
+					throw new OperationFailedException(ex);
 				}
 			}
 			finally
 			{
-				r(context, null, component.Hq());
+				LogRequest(context, null, component.Hq());
 			}
-			b(context, "InvoiceQuery", null);
+			LogResponse(context, "InvoiceQuery", null);
 			l(context, component, culture);
 		}
 	}

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         public void Run(OperationContext request)
         {
-            lSh client = new lSh(request);
+            AccountWrapper client = new AccountWrapper(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
@@ -17,17 +17,17 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(OperationContext request, lSh client)
+        private void Retrieve(OperationContext request, AccountWrapper client)
         {
             string id = request.GetInput("id");
             string name = request.GetInput("name");
             bool hasKey = !TextHelper.IsEmpty(id) || !TextHelper.IsEmpty(name);
             if (!hasKey)
             {
-                throw CodedErrors.F("500", "Either id or name must be provided.");
+                throw CodedErrors.Create("500", "Either id or name must be provided.");
             }
 
-            r(request, "AccountQuery", null);
+            LogRequest(request, "AccountQuery", null);
             try
             {
                 bool idMissing = TextHelper.IsEmpty(id);
@@ -42,14 +42,14 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             }
             finally
             {
-                r(request, null, client.Hq());
+                LogRequest(request, null, client.Hq());
             }
 
-            b(request, "AccountQuery", null);
+            LogResponse(request, "AccountQuery", null);
             this.G(request, client);
         }
     }

@@ -6,7 +6,7 @@ namespace rqo240H {
 
 		public void Run(OperationContext idTable) {
 
-			lqM icRequest = new lqM(idTable);
+			BillWrapper icRequest = new BillWrapper(idTable);
 
 
 			try {
@@ -15,7 +15,7 @@ namespace rqo240H {
 				AddBill(idTable, icRequest);
 
 			} catch (Exception e) {
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -28,7 +28,7 @@ namespace rqo240H {
 		#endregion
 
 
-		private void AddBill(OperationContext idTable, lqM icRequest) {
+		private void AddBill(OperationContext idTable, BillWrapper icRequest) {
 
 			base.F(idTable, icRequest);
 			string aReturn;
@@ -39,7 +39,7 @@ namespace rqo240H {
 				// takes the batched form that is cut apart further down.
 				icRequest.Sd(1);
 			}
-			r(idTable, "BillAdd", null);
+			LogRequest(idTable, "BillAdd", null);
 
 			// When TextHelper.IsEmpty holds for "writetofile", the request is built, sent and its results
 			// returned. Otherwise the full request text is only written out and nothing is sent.
@@ -49,22 +49,22 @@ namespace rqo240H {
 						O(idTable, icRequest);
 
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					}
 				} finally {
 					// Runs in finally, so the request text is handed to r even when O throws.
-					r(idTable, null, icRequest.Hq());
+					LogRequest(idTable, null, icRequest.Hq());
 				}
 
 				//execute request
-				b(idTable, "BillAdd", null);
+				LogResponse(idTable, "BillAdd", null);
 				K(idTable, icRequest);
 				if (TextHelper.EqualsIgnoreCase(idTable.GetInput("isBatchRequest"), "true")) {
 					aReturn = icRequest.Hq();
 					// Keeps only the text from the opening request tag up to, but not including,
 					// the closing messages tag, so the request can be joined into a batch
 					// aggregate. If either tag is missing, IndexOf returns -1.
-					aReturn = lVc.i(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
+					aReturn = StringParts.Between(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
 					idTable.SetValue("QBBatchRequestAggregate", aReturn);
 					idTable.EndRow();
 				}
@@ -75,13 +75,13 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
-				cc(idTable, icRequest.Hq());
+				WriteRequestToFile(idTable, icRequest.Hq());
 			}
 
 
 		}
 
-		protected internal override int Hg() {
+		protected internal override int EditMode() {
 			int nIsFull = 0;
 			return nIsFull;
 		}

@@ -18,7 +18,7 @@ internal class lZB: SalesOrderExecutorBase, Operation
       SalesOrderWrapper request = new SalesOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
-      request.V(true);
+      request.SetIncludeLineItems(true);
       ExecuteRead(query, request);
    }
    #endregion " mU() "
@@ -50,13 +50,13 @@ internal class lZB: SalesOrderExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "SalesOrder" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "SalesOrderQuery", null);
+      this.LogRequest(query, "SalesOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -65,14 +65,14 @@ internal class lZB: SalesOrderExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and response handling follows it.
-      this.b(query, "SalesOrderQuery", null);
+      this.LogResponse(query, "SalesOrderQuery", null);
       //Handle Responses returned from the PVAPI
       this.G(query, request);
    }

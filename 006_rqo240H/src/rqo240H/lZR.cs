@@ -15,7 +15,7 @@ internal class lZR: VendorExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      Gui request = new Gui(query);
+      VendorWrapper request = new VendorWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZR: VendorExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, Gui request)
+   private void ExecuteRead(OperationContext query, VendorWrapper request)
    {
       //Get the query parameters from the connector specification
 
@@ -50,11 +50,11 @@ internal class lZR: VendorExecutorBase, Operation
       bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.Create("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "VendorQuery", null);
+      this.LogRequest(query, "VendorQuery", null);
       try
       {
          //Execute Read Request
@@ -72,14 +72,14 @@ internal class lZR: VendorExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. Response handling follows it.
-      this.b(query, "VendorQuery", null);
+      this.LogResponse(query, "VendorQuery", null);
       //Handle Responses returned from the PVAPI
       this.y(query, request);
    }

@@ -48,13 +48,13 @@ internal class lZT: SalesReceiptExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "SalesReceipts" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "SalesReceiptQuery", null);
+      this.LogRequest(query, "SalesReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -63,14 +63,14 @@ internal class lZT: SalesReceiptExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
-      this.b(query, "SalesReceiptQuery", null);
+      this.LogResponse(query, "SalesReceiptQuery", null);
       //Handle Responses returned from the PVAPI
       this.x(query, request);
    }

@@ -15,7 +15,7 @@ internal class lZV: StatementChargeExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      GGW request = new GGW(query);
+      ChargeWrapper request = new ChargeWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZV: StatementChargeExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GGW request)
+   private void ExecuteRead(OperationContext query, ChargeWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");
@@ -48,13 +48,13 @@ internal class lZV: StatementChargeExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "StatementCharge" });
       }
       // The query label used here is "ChargeQuery", and the closing call below repeats it. The
       // finally block always records the request's Hq() value.
-      this.r(query, "ChargeQuery", null);
+      this.LogRequest(query, "ChargeQuery", null);
       try
       {
          //Execute Read Request
@@ -63,14 +63,14 @@ internal class lZV: StatementChargeExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read, and response handling follows it.
-      this.b(query, "ChargeQuery", null);
+      this.LogResponse(query, "ChargeQuery", null);
       //Handle Responses returned from the PVAPI
       base.p(query, request);
    }

@@ -15,7 +15,7 @@ internal class lZW: JournalEntryExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      lZK request = new lZK(query);
+      JournalEntryWrapper request = new JournalEntryWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZW: JournalEntryExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, lZK request)
+   private void ExecuteRead(OperationContext query, JournalEntryWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");
@@ -48,13 +48,13 @@ internal class lZW: JournalEntryExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "JournalEntry" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block can always pair it with the
       // request's Hq() value.
-      this.r(query, "JournalEntryQuery", null);
+      this.LogRequest(query, "JournalEntryQuery", null);
       try
       {
          //Execute Read Request
@@ -63,14 +63,14 @@ internal class lZW: JournalEntryExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only when the read did not throw. Response handling follows it.
-      this.b(query, "JournalEntryQuery", null);
+      this.LogResponse(query, "JournalEntryQuery", null);
       //Handle Responses returned from the PVAPI
       this.D(query, request);
    }

@@ -19,7 +19,7 @@ internal class lZc: VendorCreditExecutorBase, Operation
       VendorCreditWrapper request = new VendorCreditWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
-      request.AA(true);
+      request.SetIncludeLineItems(true);
       ExecuteRead(query, request);
    }
    #endregion " mU() "
@@ -51,13 +51,13 @@ internal class lZc: VendorCreditExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "VendorCredit" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "VendorCreditQuery", null);
+      this.LogRequest(query, "VendorCreditQuery", null);
       try
       {
          //Execute Read Request
@@ -66,14 +66,14 @@ internal class lZc: VendorCreditExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and responses are handled after it.
-      this.b(query, "VendorCreditQuery", null);
+      this.LogResponse(query, "VendorCreditQuery", null);
       //Handle Responses returned from the PVAPI
       C(query, request);
    }

@@ -16,7 +16,7 @@ internal class lZi: TimeTrackingExecutorBase, Operation
    public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
-      GGu request = new GGu(query);
+      TimeTrackingWrapper request = new TimeTrackingWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -40,7 +40,7 @@ internal class lZi: TimeTrackingExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GGu request)
+   private void ExecuteRead(OperationContext query, TimeTrackingWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");
@@ -49,13 +49,13 @@ internal class lZi: TimeTrackingExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "TimeTracking" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "TimeTrackingQuery", null);
+      this.LogRequest(query, "TimeTrackingQuery", null);
       try
       {
          //Execute Read Request
@@ -64,14 +64,14 @@ internal class lZi: TimeTrackingExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only on success, and responses are handled after it.
-      this.b(query, "TimeTrackingQuery", null);
+      this.LogResponse(query, "TimeTrackingQuery", null);
       //Handle Responses returned from the PVAPI
       C(query, request);
    }

@@ -15,7 +15,7 @@ internal class lZj: PriceLevelExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      GoG request = new GoG(query);
+      PriceLevelWrapper request = new PriceLevelWrapper(query);
       request.Sk("WarningCodes=500");
       this.ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZj: PriceLevelExecutorBase, Operation
 /// </summary>
 ///	<param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GoG request)
+   private void ExecuteRead(OperationContext query, PriceLevelWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");
@@ -50,13 +50,13 @@ internal class lZj: PriceLevelExecutorBase, Operation
       bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "PriceLevel" });
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "PriceLevelQuery", null);
+      this.LogRequest(query, "PriceLevelQuery", null);
       try
       {
          //Execute Read Request
@@ -74,14 +74,14 @@ internal class lZj: PriceLevelExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read. The response step is given an empty message.
-      this.b(query, "PriceLevelQuery", null);
+      this.LogResponse(query, "PriceLevelQuery", null);
       //Handle Responses returned from the PVAPI
       this.M(query, request, "");
    }

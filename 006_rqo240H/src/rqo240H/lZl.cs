@@ -18,7 +18,7 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
       PurchaseOrderWrapper request = new PurchaseOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
-      request.b(true);
+      request.SetIncludeLineItems(true);
       ExecuteRead(query, request);
    }
    #endregion " mU() "
@@ -50,14 +50,14 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "PurchaseOrder" });   //CR# 10386
       }
 
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "PurchaseOrderQuery", null);
+      this.LogRequest(query, "PurchaseOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -66,14 +66,14 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This is reached only on success, and response handling follows it.
-      this.b(query, "PurchaseOrderQuery", null);
+      this.LogResponse(query, "PurchaseOrderQuery", null);
       //Handle Responses returned from the PVAPI
       e(query, request);
    }

@@ -15,7 +15,7 @@ internal class lZo: ItemReceiptExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      lZF request = new lZF(query);
+      ItemReceiptWrapper request = new ItemReceiptWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set on the request before the read, so the read uses it.
       request.p(true);
@@ -41,7 +41,7 @@ internal class lZo: ItemReceiptExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, lZF request)
+   private void ExecuteRead(OperationContext query, ItemReceiptWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");
@@ -50,13 +50,13 @@ internal class lZo: ItemReceiptExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "ItemReceipt" });
       }
       // This opening call comes before the try. The finally block always records the request's
       // Hq() value, even if the read fails.
-      this.r(query, "ItemReceiptQuery", null);
+      this.LogRequest(query, "ItemReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -65,14 +65,14 @@ internal class lZo: ItemReceiptExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         this.r(query, null, request.Hq());
+         this.LogRequest(query, null, request.Hq());
       }
       // This runs only after a successful read, and only then are the responses handled.
-      this.b(query, "ItemReceiptQuery", null);
+      this.LogResponse(query, "ItemReceiptQuery", null);
       //Handle Responses returned from the PVAPI
       this.p(query, request);
    }

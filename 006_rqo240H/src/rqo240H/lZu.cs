@@ -49,13 +49,13 @@ internal class lZu: ReceivePaymentExecutorBase, Operation
       bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
-         throw CodedErrors.F("500",
+         throw CodedErrors.Create("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "ReceivePayment" });   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "ReceivePaymentQuery", null);
+      this.LogRequest(query, "ReceivePaymentQuery", null);
       try
       {
          //Execute Read Request
@@ -64,14 +64,14 @@ internal class lZu: ReceivePaymentExecutorBase, Operation
       }
       catch (System.Exception e)
       {
-         throw new iG(e);
+         throw new OperationFailedException(e);
       }
       finally
       {
-         base.r(query, (string)null, request.Hq());
+         base.LogRequest(query, (string)null, request.Hq());
       }
       // This runs only after a successful read. The response step receives a success message.
-      this.b(query, "ReceivePaymentQuery", null);
+      this.LogResponse(query, "ReceivePaymentQuery", null);
       //Handle Responses returned from the PVAPI
       this.F(query, request, "Get ReceivePayment Success.");
    }

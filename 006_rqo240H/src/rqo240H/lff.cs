@@ -11,14 +11,14 @@ namespace rqo240H
 		#region QBObjectSchemaHelpers impl
 		public void Run(OperationContext c) 
 		{
-			lZF requestObject = new lZF(c);
+			ItemReceiptWrapper requestObject = new ItemReceiptWrapper(c);
 			try
 			{
 				request(c,requestObject);
 			}
 			catch (Exception exception)
 			{
-				throw new iG (exception);
+				throw new OperationFailedException (exception);
 			}				
 		}	
 		public string mj()
@@ -32,7 +32,7 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBItemReceiptAddObject	class contains request data.
-		private void request(OperationContext paramExecuteInfo,lZF paramObject)
+		private void request(OperationContext paramExecuteInfo,ItemReceiptWrapper paramObject)
 		{
             base.M(paramExecuteInfo, paramObject);
 			bool isLogMode;
@@ -43,7 +43,7 @@ namespace rqo240H
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "ItemReceiptAdd", null);
+			LogRequest(paramExecuteInfo, "ItemReceiptAdd", null);
 			
 			// check writeToFile before routing the request.
 			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
@@ -57,13 +57,13 @@ namespace rqo240H
 				}
 				catch(Exception exception)
 				{
-					throw new iG(exception);
+					throw new OperationFailedException(exception);
 				}
 				finally
 				{
-					r(paramExecuteInfo,null,paramObject.Hq());
+					LogRequest(paramExecuteInfo,null,paramObject.Hq());
 				}			
-				b(paramExecuteInfo,"ItemReceiptAdd",null);
+				LogResponse(paramExecuteInfo,"ItemReceiptAdd",null);
 				
 				// set result
 				s(paramExecuteInfo,paramObject);
@@ -73,7 +73,7 @@ namespace rqo240H
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();
-				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<ItemReceiptAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
+				    strQBXML = StringParts.Between(strQBXML,strQBXML.IndexOf("<ItemReceiptAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
 					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
                     paramExecuteInfo.EndRow();
 				}				
@@ -87,10 +87,10 @@ namespace rqo240H
 			{
 				// with request mode
 				paramObject.Sk("FullRequest=True");
-				cc(paramExecuteInfo, paramObject.Hq());
+				WriteRequestToFile(paramExecuteInfo, paramObject.Hq());
 			}	
 		}
-		protected internal override int Hg() 
+		protected internal override int EditMode() 
 		{
 		    int returnValue = 0;
 			return returnValue;

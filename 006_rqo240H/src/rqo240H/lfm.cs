@@ -11,14 +11,14 @@ namespace rqo240H
 		#region QBObjectSchemaHelpers impl
 		public void Run(OperationContext c) 
 		{
-			lZK requestObject = new lZK(c);
+			JournalEntryWrapper requestObject = new JournalEntryWrapper(c);
 			try
 			{
 				request(c,requestObject);
 			}
 			catch (Exception exception)
 			{
-				throw new iG (exception);
+				throw new OperationFailedException (exception);
 			}				
 		}	
 		public string mj()
@@ -32,7 +32,7 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBJournalEntryAddObject	class contains request data.
-		private void request(OperationContext paramExecuteInfo,lZK paramObject)
+		private void request(OperationContext paramExecuteInfo,JournalEntryWrapper paramObject)
 		{
 			// the order of following call is very important.
 			F(paramExecuteInfo, paramObject);
@@ -45,7 +45,7 @@ namespace rqo240H
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "JournalEntryAdd", null);
+			LogRequest(paramExecuteInfo, "JournalEntryAdd", null);
 	
 			// check writeToFile before routing the request.
 			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
@@ -59,13 +59,13 @@ namespace rqo240H
 				}
 				catch(Exception exception)
 				{
-					throw new iG(exception);
+					throw new OperationFailedException(exception);
 				}
 				finally
 				{
-					r(paramExecuteInfo,null,paramObject.Hq());
+					LogRequest(paramExecuteInfo,null,paramObject.Hq());
 				}			
-				b(paramExecuteInfo,"JournalEntryAdd",null);
+				LogResponse(paramExecuteInfo,"JournalEntryAdd",null);
 				
 				// set result
 				p(paramExecuteInfo,paramObject);
@@ -75,7 +75,7 @@ namespace rqo240H
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();
-				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<JournalEntryAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
+				    strQBXML = StringParts.Between(strQBXML,strQBXML.IndexOf("<JournalEntryAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
 					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
                     paramExecuteInfo.EndRow();
 				}				
@@ -89,10 +89,10 @@ namespace rqo240H
 			{
 				// with request mode
 				paramObject.Sk("FullRequest=True");
-				cc(paramExecuteInfo, paramObject.Hq());
+				WriteRequestToFile(paramExecuteInfo, paramObject.Hq());
 			}	
 		}
-		protected internal override int Hg() 
+		protected internal override int EditMode() 
 		{
 		    int returnValue = 0;
 			return returnValue;

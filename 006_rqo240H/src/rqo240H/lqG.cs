@@ -13,7 +13,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 		}
 		public string mj()
@@ -23,23 +23,23 @@ namespace rqo240H
 		}
 		private void AddSalesOrder(OperationContext request, SalesOrderWrapper salesOrder)
 		{
-			lMS customerQuery = new lMS(request);
+			CustomerWrapper customerQuery = new CustomerWrapper(request);
 			string customerName = request.GetInput("customername");
 			string customerId = request.GetInput("customerid");
 			// Fails only when both the customer name and id are empty; if both are given, the name
 			// is used for the lookup below.
 			if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId))
 			{
-				throw CodedErrors.F("500", "Customer name or id is missing.", new object[]
+				throw CodedErrors.Create("500", "Customer name or id is missing.", new object[]
 				{
 
 				});
 			}
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
-				this.oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
+				this.UseLookupResponse(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
-			this.r(request, "CustomerQuery", null);
+			this.LogRequest(request, "CustomerQuery", null);
 			try
 			{
 				// An empty name means the id is used for the customer lookup and as the order's
@@ -47,40 +47,40 @@ namespace rqo240H
 				if (TextHelper.IsEmpty(customerName))
 				{
 					this.oQ(request, customerQuery, customerId);
-					salesOrder.e(customerId);
+					salesOrder.SetCustomerId(customerId);
 				}
 				else
 				{
 					this.oV(request, customerQuery, customerName);
-					salesOrder.h(customerName);
+					salesOrder.SetCustomerName(customerName);
 				}
 			}
 			catch (Exception ex)
 			{
-				throw new iG(ex);
+				throw new OperationFailedException(ex);
 			}
 			finally
 			{
 				// Runs in finally, so the customer query request is passed on even when the lookup
 				// throws.
-				this.r(request, null, customerQuery.Hq());
+				this.LogRequest(request, null, customerQuery.Hq());
 			}
-			this.b(request, "CustomerQuery", customerQuery.HX());
-			salesOrder.r(base.F(request, "billing", customerQuery.b()));
-			salesOrder.et(base.F(request, "shipping", customerQuery.PJ()));
+			this.LogResponse(request, "CustomerQuery", customerQuery.HX());
+			salesOrder.SetBillAddress(base.BuildAddress(request, "billing", customerQuery.GetBillAddress()));
+			salesOrder.SetShipAddress(base.BuildAddress(request, "shipping", customerQuery.GetShipAddress()));
 			this.u(request, salesOrder);
 			this.T(request, salesOrder);
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
 				salesOrder.Sd(1);
 			}
-			this.r(request, "SalesOrderAdd", null);
+			this.LogRequest(request, "SalesOrderAdd", null);
 			// When writetofile is set, the full request is handed to cc and the order is never
 			// sent.
 			if (!TextHelper.IsEmpty(request.GetInput("writetofile")))
 			{
 				salesOrder.Sk("FullRequest=True");
-				this.cc(request, salesOrder.Hq());
+				this.WriteRequestToFile(request, salesOrder.Hq());
 				return;
 			}
 			try
@@ -89,27 +89,27 @@ namespace rqo240H
 			}
 			catch (Exception ex2)
 			{
-				throw new iG(ex2);
+				throw new OperationFailedException(ex2);
 			}
 			finally
 			{
-				this.r(request, null, salesOrder.Hq());
+				this.LogRequest(request, null, salesOrder.Hq());
 			}
-			this.b(request, "SalesOrderAdd", null);
+			this.LogResponse(request, "SalesOrderAdd", null);
 			this.l(request, salesOrder);
 			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
 				string text = salesOrder.Hq();
 				// Keeps the text from the SalesOrderAddRq start tag up to the closing QBXMLMsgsRq
 				// tag, so that fragment can be added to the batch aggregate.
-				text = lVc.i(text, text.IndexOf("<SalesOrderAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+				text = StringParts.Between(text, text.IndexOf("<SalesOrderAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
 				request.SetValue("QBBatchRequestAggregate", text);
 				request.EndRow();
 				return;
 			}
 			this.G(request, salesOrder);
 		}
-		protected internal override int Hg()
+		protected internal override int EditMode()
 		{
 			int result = 0;
 			return result;

@@ -14,7 +14,7 @@ namespace rqo240H {
             try {
                 this.F(c, jobj);
             } catch (System.Exception e) {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
         public string mj() {
@@ -28,18 +28,18 @@ namespace rqo240H {
                 // The batch flag must be set before the request text is produced.
                 jobj.Sd(1);
             }
-            r(c, "ReceivePaymentAdd", null);
+            LogRequest(c, "ReceivePaymentAdd", null);
             if (((
             TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
                     this.O(c, jobj);
                 } catch (System.Exception e) {
-                    throw new iG(e);
+                    throw new OperationFailedException(e);
                 } finally {
-                    r(c, (string)null, jobj.Hq());
+                    LogRequest(c, (string)null, jobj.Hq());
                 }
 
-                b(c, "ReceivePaymentAdd", null);
+                LogResponse(c, "ReceivePaymentAdd", null);
                 // Custom fields are written only after the add succeeds, because C needs the
                 // returned transaction id.
                 this.C(c, jobj);
@@ -48,7 +48,7 @@ namespace rqo240H {
                     System.String s_ = jobj.Hq();
                     // Keeps only the ReceivePaymentAddRq section up to the closing QBXMLMsgsRq
                     // tag, for merging into the batch.
-                    s_ = lVc.i(s_, s_.IndexOf("<ReceivePaymentAddRq>"), s_.IndexOf("</QBXMLMsgsRq>"));
+                    s_ = StringParts.Between(s_, s_.IndexOf("<ReceivePaymentAddRq>"), s_.IndexOf("</QBXMLMsgsRq>"));
                     c.SetValue("QBBatchRequestAggregate", s_);
                     c.EndRow();
                 } else {
@@ -57,10 +57,10 @@ namespace rqo240H {
             } else {
                 // With writetofile set, the full request is handed to cc and nothing is sent.
                 jobj.Sk("FullRequest=True");
-                this.cc(c, jobj.Hq());
+                this.WriteRequestToFile(c, jobj.Hq());
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int ret = 0;
             return ret;
         }

@@ -15,7 +15,7 @@ namespace rqo240H {
                 Q(c, t);
             } catch (System.Exception e) {
                 // Any failure during the build or the send reaches the caller wrapped in iG.
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
         }
         public string mj() {
@@ -25,42 +25,42 @@ namespace rqo240H {
 
         private void Q(OperationContext c, PurchaseOrderWrapper t) {
             // Setup the base message.
-            Gui p = new Gui(c);
+            VendorWrapper p = new VendorWrapper(c);
             string name = c.GetInput("vendorname");
             System.String id = c.GetInput("vendorid");
             // At least one of vendor name or vendor id must be supplied. When both are given, the
             // name wins below.
             if (((
             TextHelper.IsEmpty(name) && TextHelper.IsEmpty(id)))) {
-                throw CodedErrors.F("500", "Vendor name or id is missing.", new object[0]);
+                throw CodedErrors.Create("500", "Vendor name or id is missing.", new object[0]);
             }
             if (((
             TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // Runs only for batch requests, before the vendor query is sent.
-                this.oM(p, c, TextHelper.OrFallback(id, name));
+                this.UseLookupResponse(p, c, TextHelper.OrFallback(id, name));
             }
-            r(c, "VendorQuery", null);
+            LogRequest(c, "VendorQuery", null);
             try {
                 if (((!TextHelper.IsEmpty(name)))) {
                     this.oS(c, p, name);
-                    t.bA(name);
+                    t.SetVendorName(name);
                 } else {
                     // Lookup the vendor
                     this.ow(c, p, id);
-                    t.bw(id);
+                    t.SetVendorId(id);
                 }
             } catch (System.Exception ex) {
-                throw new iG(ex);
+                throw new OperationFailedException(ex);
             } finally {
                 // Runs in the finally block so the raw vendor request text is recorded even when
                 // the query throws.
-                r(c, null, p.Hq());
+                LogRequest(c, null, p.Hq());
             }
             //Check the response
-            b(c, "VendorQuery", p.HX());
+            LogResponse(c, "VendorQuery", p.HX());
             // The vendor reference from the lookup response is copied onto the order before the
             // order fields are filled in.
-            t.bO(F(c, "vendor", p.x()));
+            t.SetVendorAddress(BuildAddress(c, "vendor", p.GetCompanyName()));
             this.x(c, t, "add");
             b(c, t);
             h(c, t);
@@ -69,17 +69,17 @@ namespace rqo240H {
                 // is produced below.
                 t.Sd(1);
             }
-            r(c, "PurchaseOrderAdd", null);
+            LogRequest(c, "PurchaseOrderAdd", null);
             if (((
             TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
                     this.D(c, t);
                 } catch (System.Exception ex) {
-                    throw new iG(ex);
+                    throw new OperationFailedException(ex);
                 } finally {
-                    r(c, null, t.Hq());
+                    LogRequest(c, null, t.Hq());
                 }
-                b(c, "PurchaseOrderAdd", null);
+                LogResponse(c, "PurchaseOrderAdd", null);
                 this.x(c, t);
                 if (((
                 TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
@@ -87,7 +87,7 @@ namespace rqo240H {
                     // In batch mode only the section from the opening PurchaseOrderAddRq tag up to
                     // the closing QBXMLMsgsRq tag is kept, so it can be merged with the other
                     // batched requests.
-                    e_ = lVc.i(e_, e_.IndexOf("<PurchaseOrderAddRq>"), e_.IndexOf("</QBXMLMsgsRq>"));
+                    e_ = StringParts.Between(e_, e_.IndexOf("<PurchaseOrderAddRq>"), e_.IndexOf("</QBXMLMsgsRq>"));
                     c.SetValue("QBBatchRequestAggregate", e_);
                     c.EndRow();
                 } else {
@@ -97,10 +97,10 @@ namespace rqo240H {
                 // When writetofile is set, nothing is sent. The full request text is handed to cc
                 // instead.
                 t.Sk("FullRequest=True");
-                this.cc(c, t.Hq());
+                this.WriteRequestToFile(c, t.Hq());
             }
         }
-        protected internal override int Hg() {
+        protected internal override int EditMode() {
             int ret = 0;
             return ret;
         }

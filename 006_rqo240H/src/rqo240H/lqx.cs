@@ -16,7 +16,7 @@ namespace rqo240H
 				} catch (Exception e) {
 					// Any failure while building rows is rethrown wrapped in iG, so callers only
 					// ever see one exception type from mU.
-					throw new iG(e);
+					throw new OperationFailedException(e);
 				}				
 			}
 	
@@ -40,7 +40,7 @@ namespace rqo240H
 				// This first call passes the request name with a null body, and the call in the
 				// finally block below passes a null name with the built text. The order of these
 				// two calls should be kept.
-				r(handlemap, "VendorCreditAdd", null);
+				LogRequest(handlemap, "VendorCreditAdd", null);
 				
 				// The writetofile setting decides between two paths. The first builds the request
 				// here and either stores or sends it. The other path asks the work request for the
@@ -49,15 +49,15 @@ namespace rqo240H
 					try {
 						J(handlemap, workrequest);
 					} catch (Exception e) {
-						throw new iG(e);
+						throw new OperationFailedException(e);
 					} finally {
 						// This runs in the finally block, so the request text is passed on even
 						// when J throws. The exception is still rethrown wrapped in iG afterwards.
-						r(handlemap, null, workrequest.Hq());
+						LogRequest(handlemap, null, workrequest.Hq());
 					}
 					
 					//FINAL ADD
-					b(handlemap, "VendorCreditAdd", null);
+					LogResponse(handlemap, "VendorCreditAdd", null);
 					// A runs only after the final b call for VendorCreditAdd, so it sees the
 					// complete request.
 					A(handlemap, workrequest);
@@ -68,7 +68,7 @@ namespace rqo240H
 						// "</QBXMLMsgsRq>", so many requests can be joined inside one envelope. If
 						// either tag is missing, IndexOf returns -1 and the slice bounds become
 						// invalid.
-						aggregateRequest = lVc.i(aggregateRequest, aggregateRequest.IndexOf("<VendorCreditAddRq>"), aggregateRequest.IndexOf("</QBXMLMsgsRq>"));
+						aggregateRequest = StringParts.Between(aggregateRequest, aggregateRequest.IndexOf("<VendorCreditAddRq>"), aggregateRequest.IndexOf("</QBXMLMsgsRq>"));
 						// The extracted fragment is stored under QBBatchRequestAggregate and the
 						// row is committed with SY. In batch mode nothing is sent from here.
 						handlemap.SetValue("QBBatchRequestAggregate", aggregateRequest);
@@ -80,11 +80,11 @@ namespace rqo240H
 					// In this branch the work request is asked for the full request text instead
 					// of sending anything.
 					workrequest.Sk("FullRequest=True");
-					cc(handlemap, workrequest.Hq());
+					WriteRequestToFile(handlemap, workrequest.Hq());
 				}
 			}
 
-			protected internal override int Hg()
+			protected internal override int EditMode()
 			{
 				int Hg = 0;																
 				return Hg;

@@ -4,22 +4,22 @@ using rqo240H;
 namespace EvdeFen.ODBCU {
   /// <summary>
   /// The base of ItemAdd (written from its calls, in the form of the other operation bases such as CustomerExecutorBase), over the
-  /// Item wrapper lZD: Initialize copies the inputs to the item (type, name, active flag, and description, price and
+  /// Item wrapper ItemWrapper: Initialize copies the inputs to the item (type, name, active flag, and description, price and
   /// account as SalesOrPurchase; only inputs that are given),
   /// the other members send the add, write its custom fields and write the added item as a row. Request logging is
-  /// lSy's (r, b, cc).
+  /// OperationBase's (r, b, cc).
   /// </summary>
-  internal abstract class AbstractExecute : lSy {
+  internal abstract class AbstractExecute : OperationBase {
     // The item types by the type input (ignoring case) and the element name each gives (Item<name>AddRq).
     private static readonly string[] Types = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "SubTotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
     private static readonly string[] Kinds = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "Subtotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
 
-    protected internal void Initialize(OperationContext Row, lZD qbWriter) {
+    protected internal void Initialize(OperationContext Row, ItemWrapper qbWriter) {
       int type = TextHelper.IndexOf(Types, Row.GetInput("type"));
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
-      qbWriter.y(Row.GetInput("name"));
+      qbWriter.SetName(Row.GetInput("name"));
       if (!TextHelper.IsEmpty(Row.GetInput("isactive"))) {
-        qbWriter.SetIsActive(GuD.b(Row.GetInput("isactive")));
+        qbWriter.SetIsActive(InputParser.ToBoolean(Row.GetInput("isactive")));
       }
       string description = Row.GetInput("description"), price = Row.GetInput("price"), account = Row.GetInput("accountname");
       if (description != null || price != null || account != null) {
@@ -28,23 +28,23 @@ namespace EvdeFen.ODBCU {
       }
     }
 
-    protected internal void StartupSavePassThroughHeader(OperationContext Row, lZD qbWriter) {
+    protected internal void StartupSavePassThroughHeader(OperationContext Row, ItemWrapper qbWriter) {
       qbWriter.Add();
-      lay.Ij(qbWriter, Row, null);
+      ExchangeSteps.AfterExchange(qbWriter, Row, null);
     }
 
     /// <summary>The customfields input (CustomField elements of Name and Value) as DataExtAdd requests on the item.</summary>
-    protected internal void EndAddWrite(OperationContext Row, lZD qbWriter) {
-      lTq<string[]> fields = ParseNameValuePairs(Row.GetInput("customfields"), "CustomFields", "CustomField");
-      for (int n = 0; n < fields.i(); n++) {
-        string[] field = fields.K(n);
+    protected internal void EndAddWrite(OperationContext Row, ItemWrapper qbWriter) {
+      SimpleList<string[]> fields = ParseNameValuePairs(Row.GetInput("customfields"), "CustomFields", "CustomField");
+      for (int n = 0; n < fields.Size(); n++) {
+        string[] field = fields.Get(n);
         string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", qbWriter.GetQBXMLVersion(), BuildDataExtRequest("Add", false, "Item", qbWriter.GetId(), "", field[0], field[1]));
-        r(Row, "DataExtAdd", xml);
-        b(Row, "DataExtAdd", SendRaw(Row, xml, qbWriter.GetConnectionString()));
+        LogRequest(Row, "DataExtAdd", xml);
+        LogResponse(Row, "DataExtAdd", SendRaw(Row, xml, qbWriter.GetConnectionString()));
       }
     }
 
-    protected internal void SavePassthroughResults(OperationContext Row, lZD qbWriter) {
+    protected internal void SavePassthroughResults(OperationContext Row, ItemWrapper qbWriter) {
       Row.SetValue("id", qbWriter.GetId());
       Row.SetValue("name", qbWriter.GetName());
       Row.SetValue("fullname", qbWriter.GetFullName());

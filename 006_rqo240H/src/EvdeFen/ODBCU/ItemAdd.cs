@@ -4,12 +4,12 @@ using rqo240H;
 namespace EvdeFen.ODBCU {
   class ItemAdd : AbstractExecute, Operation {
     public void Run(OperationContext Row){
-      lZD qbWriter = new lZD(Row);
+      ItemWrapper qbWriter = new ItemWrapper(Row);
       try {
         InternalExecute(Row, qbWriter);  
       }
       catch (Exception ex) {
-        throw new iG(ex);
+        throw new OperationFailedException(ex);
       }
     }
 
@@ -21,11 +21,11 @@ namespace EvdeFen.ODBCU {
       return Value;
     }
 
-    private void InternalExecute(OperationContext Row, lZD qbWriter) {
+    private void InternalExecute(OperationContext Row, ItemWrapper qbWriter) {
       // A missing name fails here with code "500", before any writer setup or request state is
       // touched.
       if (TextHelper.IsEmpty(Row.GetInput("name"))) {
-        throw CodedErrors.F("500", "Item name is missing.");
+        throw CodedErrors.Create("500", "Item name is missing.");
       }
 
       Initialize(Row, qbWriter);
@@ -36,7 +36,7 @@ namespace EvdeFen.ODBCU {
         qbWriter.Sd(1);  
       }
 
-      r(Row, "ItemAdd", null);
+      LogRequest(Row, "ItemAdd", null);
 
       // Without "writetofile" the request is sent (or batched); with it, the full request is saved to that file.
       if (TextHelper.IsEmpty(Row.GetInput("writetofile"))) {
@@ -44,15 +44,15 @@ namespace EvdeFen.ODBCU {
           StartupSavePassThroughHeader(Row, qbWriter);
         }
         catch (Exception ex) {
-          throw new iG(ex);
+          throw new OperationFailedException(ex);
         }
         finally {
           // Runs even when the header fails, so the request is always re-set with whatever the
           // writer holds before the exception propagates.
-          r(Row, null, qbWriter.Hq());
+          LogRequest(Row, null, qbWriter.Hq());
         }
 
-        b(Row, "ItemAdd", null);
+        LogResponse(Row, "ItemAdd", null);
       
         EndAddWrite(Row, qbWriter);
       
@@ -62,31 +62,31 @@ namespace EvdeFen.ODBCU {
             // In batch mode only the slice from this type's request element up to the closing
             // messages tag is kept, so it can be joined into a shared aggregate; the start marker
             // must match the request name the writer emits for this type.
-            result = lVc.i(result, result.IndexOf("<ItemGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Inventory")) {
-            result = lVc.i(result, result.IndexOf("<ItemInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "InventoryAssembly")) {
-            result = lVc.i(result, result.IndexOf("<ItemInventoryAssemblyAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
+            result = StringParts.Between(result, result.IndexOf("<ItemInventoryAssemblyAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "NonInventory")) {
-            result = lVc.i(result, result.IndexOf("<ItemNonInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemNonInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "OtherCharge")) {
-            result = lVc.i(result, result.IndexOf("<ItemOtherChargeAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemOtherChargeAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SubTotal")) {
-            result = lVc.i(result, result.IndexOf("<ItemSubtotalAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
+            result = StringParts.Between(result, result.IndexOf("<ItemSubtotalAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Payment")) {
-            result = lVc.i(result, result.IndexOf("<ItemPaymentAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemPaymentAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SalesTax")) {
-            result = lVc.i(result, result.IndexOf("<ItemSalesTaxAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemSalesTaxAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SalesTaxGroup")) {
-            result = lVc.i(result, result.IndexOf("<ItemSalesTaxGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemSalesTaxGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Discount")) {
-            result = lVc.i(result, result.IndexOf("<ItemDiscountAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemDiscountAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "FixedAsset")) {
-            result = lVc.i(result, result.IndexOf("<ItemFixedAssetAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemFixedAssetAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Receipt")) {
-            result = lVc.i(result, result.IndexOf("<ItemReceiptAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemReceiptAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else {
-            result = lVc.i(result, result.IndexOf("<ItemServiceAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
+            result = StringParts.Between(result, result.IndexOf("<ItemServiceAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           }
 
           Row.SetValue("QBBatchRequestAggregate", result);
@@ -98,14 +98,14 @@ namespace EvdeFen.ODBCU {
       } else {
         // save the full request to the writetofile file
         qbWriter.Sk("FullRequest=True");
-        cc(Row, qbWriter.Hq());
+        WriteRequestToFile(Row, qbWriter.Hq());
       }
     }
 
     /// <summary>
     /// No result columns are produced by an add.
     /// </summary>
-    protected internal override int Hg() {
+    protected internal override int EditMode() {
       int Columns = 0;
       return Columns;
 

@@ -20,7 +20,7 @@ namespace EvdeFen.ODBCm.QB
             }
             catch (Exception e)
             {
-                throw new iG(e);
+                throw new OperationFailedException(e);
             }
 		}
 
@@ -36,7 +36,7 @@ namespace EvdeFen.ODBCm.QB
 			// when it is missing.
 			if (TextHelper.IsEmpty(w.GetInput("name")))
 			{
-				throw CodedErrors.F("500", "Vendor name is missing.", new object[0]);
+				throw CodedErrors.Create("500", "Vendor name is missing.", new object[0]);
 			}
 
 			BuildVendorLead(w, qbxmlMsgHandler);
@@ -47,7 +47,7 @@ namespace EvdeFen.ODBCm.QB
 				qbxmlMsgHandler.Sd(1);
 			}
 
-			r(w, "VendorAdd", null);
+			LogRequest(w, "VendorAdd", null);
 
 			if (TextHelper.IsEmpty(w.GetInput("writetofile")))
 			{
@@ -57,15 +57,15 @@ namespace EvdeFen.ODBCm.QB
 				}
 				catch (Exception e)
 				{
-					throw new iG(e);
+					throw new OperationFailedException(e);
 				}
 				finally
 				{
 					// The finally block records the request text even when building it throws.
-					r(w, null, qbxmlMsgHandler.Hq());
+					LogRequest(w, null, qbxmlMsgHandler.Hq());
 				}
 
-				b(w, "VendorAdd", null);
+				LogResponse(w, "VendorAdd", null);
 				BuildCustomFields(w, qbxmlMsgHandler);
 
 				if (TextHelper.EqualsIgnoreCase(w.GetInput("isBatchRequest"), "true"))
@@ -73,7 +73,7 @@ namespace EvdeFen.ODBCm.QB
 					string sRq = qbxmlMsgHandler.Hq();
 					// In batch mode the result row holds the text from <VendorAddRq> up to, but
 					// not including, </QBXMLMsgsRq>, so that requests can be combined later.
-					sRq = lVc.i(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
+					sRq = StringParts.Between(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
 					w.SetValue("QBBatchRequestAggregate", sRq);
 					w.EndRow();
 				}
@@ -87,11 +87,11 @@ namespace EvdeFen.ODBCm.QB
 				// When writetofile is set, nothing is executed; the full request is handed to
 				// cc instead.
 				qbxmlMsgHandler.Sk("FullRequest=True");
-				cc(w, qbxmlMsgHandler.Hq());
+				WriteRequestToFile(w, qbxmlMsgHandler.Hq());
 			}
 		}
 
-		protected internal override int Hg()
+		protected internal override int EditMode()
 		{
 			int error = 0;
 

@@ -73,8 +73,8 @@ namespace EvdeFen.ODBCm.QB
 			"<output name=email                    desc='The Email address of the vendor.'/>" +
 			"<output name=Cc                       desc='An additional email adress for a vendor.'/>" +
 			"<output name=notes                    desc='Notes on this vendor.'/>" +
-			w("address", "Vendor") +
-			w("Shipping", "Vendor") +
+			AddressOutputs("address", "Vendor") +
+			AddressOutputs("Shipping", "Vendor") +
 			"<output name=balance                  desc='Open balance for this vendor.'/>" +
 			"<output name=eligiblefor1099          desc='Whether this vendor is eligible for 1099.'/>" +
 			"<output name=currencyname             desc='Name of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
@@ -132,7 +132,7 @@ namespace EvdeFen.ODBCm.QB
 				if (w.GetInput("creditlimit") != null)
 				{
 					// The credit limit is formatted to two decimal places before it is stored.
-					qbxmlMsgHandler.SetCreditLimit(cT(w.GetInput("creditlimit"), 2));
+					qbxmlMsgHandler.SetCreditLimit(TrimDecimals(w.GetInput("creditlimit"), 2));
 				}
 				if (w.GetInput("alternatecontact") != null)
 				{
@@ -170,7 +170,7 @@ namespace EvdeFen.ODBCm.QB
 				// string cannot be parsed as a boolean.
 				if (!TextHelper.IsEmpty(w.GetInput("isactive")))
 				{
-					qbxmlMsgHandler.SetIsActive(GuD.b(w.GetInput("isactive")));
+					qbxmlMsgHandler.SetIsActive(InputParser.ToBoolean(w.GetInput("isactive")));
 				}
 				if (w.GetInput("email") != null)
 				{
@@ -186,7 +186,7 @@ namespace EvdeFen.ODBCm.QB
 				}
 				if (!TextHelper.IsEmpty(w.GetInput("eligiblefor1099")))
 				{
-					qbxmlMsgHandler.SetEligibleFor1099(GuD.b(w.GetInput("eligiblefor1099")));
+					qbxmlMsgHandler.SetEligibleFor1099(InputParser.ToBoolean(w.GetInput("eligiblefor1099")));
 				}
 				if (w.GetInput("type") != null)
 				{
@@ -229,14 +229,14 @@ namespace EvdeFen.ODBCm.QB
 
 				// Both addresses are merged into the address value the handler already holds, so
 				// columns that are not given keep their current parts.
-				qbxmlMsgHandler.SetVendorAddress(F(w, "address", qbxmlMsgHandler.GetVendorAddress()));
-				qbxmlMsgHandler.Sk("ShipAddress=" + F(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress")));
+				qbxmlMsgHandler.SetVendorAddress(BuildAddress(w, "address", qbxmlMsgHandler.GetVendorAddress()));
+				qbxmlMsgHandler.Sk("ShipAddress=" + BuildAddress(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress")));
             }
 			catch (Exception e)
             {
 				// Any failure while building is wrapped, so callers only have to catch
 				// iG.
-				throw new iG(e);
+				throw new OperationFailedException(e);
 			}
 		}
 
@@ -316,17 +316,17 @@ namespace EvdeFen.ODBCm.QB
 
 		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
         {
-			BuildVendorLeadOutput(w, qbxmlMsgHandler, new lTq<string>());
+			BuildVendorLeadOutput(w, qbxmlMsgHandler, new SimpleList<string>());
         }
 
 		/// <summary>
 		/// An empty selectFields list means every column is returned; otherwise only the listed
 		/// qbXML elements are mapped.
 		/// </summary>
-		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, lTq<string> selectFields)
+		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, SimpleList<string> selectFields)
         {
 			base.BuildVendorLeadOutput(w, null, qbxmlMsgHandler.HX());
-			int selectFieldsCount = selectFields.i();
+			int selectFieldsCount = selectFields.Size();
 			if (selectFieldsCount == 0 || selectFields.Contains("ListID"))
 				w.SetValue("id", qbxmlMsgHandler.GetId());
 			if (selectFieldsCount == 0 || selectFields.Contains("AccountNumber"))
@@ -372,9 +372,9 @@ namespace EvdeFen.ODBCm.QB
             if (selectFieldsCount == 0 || selectFields.Contains("SalesTaxCountry"))
 				w.SetValue("salestaxcountry", qbxmlMsgHandler.Sk("SalesTaxCountry"));
 			if (selectFieldsCount == 0 || selectFields.Contains("VendorAddress"))
-				Q(w, "address", qbxmlMsgHandler.GetVendorAddress());
+				WriteAddress(w, "address", qbxmlMsgHandler.GetVendorAddress());
 			if (selectFieldsCount == 0 || selectFields.Contains("ShipAddress"))
-				Q(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress"));
+				WriteAddress(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress"));
 			if (selectFieldsCount == 0 || selectFields.Contains("Name"))
 				w.SetValue("name", qbxmlMsgHandler.GetElementName());
             if (selectFieldsCount == 0 || selectFields.Contains("EditSequence"))
@@ -423,29 +423,29 @@ namespace EvdeFen.ODBCm.QB
 				w.SetValue("timemodified", qbxmlMsgHandler.Sk("TimeModified"));
 
 			// Custom fields are added last, just before the row is sent to results.
-			F(w, qbxmlMsgHandler.HX());
+			WriteCustomFields(w, qbxmlMsgHandler.HX());
 			w.EndRow();
         }
 
 		/// <summary>
-		/// Builds the add request on the handler, then has lay.Ij record it.
+		/// Builds the add request on the handler, then has ExchangeSteps.AfterExchange record it.
 		/// </summary>
 		protected internal void BuildVendorAddRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorAddRq();
-			lay.Ij(qbxmlMsgHandler, w, null);
+			ExchangeSteps.AfterExchange(qbxmlMsgHandler, w, null);
 		}
 
 		protected internal void BuildVendorModRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorModRq();
-			lay.Ij(qbxmlMsgHandler, w, null);
+			ExchangeSteps.AfterExchange(qbxmlMsgHandler, w, null);
 		}
 
 		protected internal void BuildVendorQueryRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorQueryRq();
-			lay.Ij(qbxmlMsgHandler, w, null);
+			ExchangeSteps.AfterExchange(qbxmlMsgHandler, w, null);
 		}
 		#endregion
 	}

@@ -1,0 +1,17 @@
+namespace rqo240H {
+	/// <summary>
+	/// The listener a deposit wrapper (DepositWrapperBase) hands its component's events to: error (OnLog), SSL server
+	/// certificate (OnServerCertificate), status (OnStatus), log (OnRequestText) and warning (OnWarning).
+	/// </summary>
+	internal interface DepositWrapperListener {
+		void OnLog(int code, string text);
+
+		void OnServerCertificate(byte[] data, string name, string value, string extra, bool[] result);
+
+		void OnStatus(string text);
+
+		void OnRequestText(string text);
+
+		void OnWarning(int code, string text);
+	}
+}

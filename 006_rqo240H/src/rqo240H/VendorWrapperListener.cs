@@ -1,0 +1,19 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// The listener a vendor wrapper (VendorWrapperBase) hands its component's events to: log (OnLog), SSL server certificate (OnServerCertificate),
+	/// status (OnStatus), request text (OnRequestText) and warning (OnWarning).
+	/// </summary>
+	internal interface VendorWrapperListener
+	{
+		void OnLog(int level, string message);
+
+		void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+
+		void OnStatus(string text);
+
+		void OnRequestText(string text);
+
+		void OnWarning(int code, string message);
+	}
+}

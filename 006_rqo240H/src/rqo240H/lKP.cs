@@ -1,7 +1,0 @@
-namespace rqo240H
-{
-	/// <summary>The events the employee wrapper (lKZ) takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface lKP : QbxmlSessionEvents
-	{
-	}
-}

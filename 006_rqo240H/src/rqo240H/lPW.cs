@@ -1,7 +1,0 @@
-namespace rqo240H
-{
-	/// <summary>The events the estimate wrapper (lPj) takes from its entity Estimate (see QbxmlSessionEvents).</summary>
-	internal interface lPW : QbxmlSessionEvents
-	{
-	}
-}

@@ -1,7 +1,0 @@
-namespace rqo240H
-{
-	/// <summary>The events a component wrapper takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface lZa : QbxmlSessionEvents
-	{
-	}
-}

@@ -1,7 +1,0 @@
-namespace rqo240H
-{
-	/// <summary>The events a journal entry wrapper (lZM) takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface lZq : QbxmlSessionEvents
-	{
-	}
-}

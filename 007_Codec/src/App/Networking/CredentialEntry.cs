@@ -58,10 +58,10 @@ namespace App.Networking
             }
         }
 
-        // static method used to collate credential name
+        // static method used to collate credential name; NUL, which no SSPI name holds, parts the three names
         public static string BuildKey(string username, string domain, string target)
         {
-            return String.Format("{0}-{1}-{2}", username, domain, target);
+            return String.Format("{0}\0{1}\0{2}", username, domain, target);
         }
 
         public void FreeCredentials()

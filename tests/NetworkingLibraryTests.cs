@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using App.Networking;
@@ -117,6 +118,15 @@ namespace Tests
             Assert.Equal(new byte[16], gcm.CreateDecryptor(new byte[16], new byte[12]).TransformFinalBlock(Bytes("0388dace60b6a392f328c2b971b2fe78"), 0, 16));
             gcm.SetTag(new byte[16]);
             Assert.Throws<CryptoException>(() => gcm.CreateDecryptor(new byte[16], new byte[12]).TransformFinalBlock(Bytes("0388dace60b6a392f328c2b971b2fe78"), 0, 16));
+        }
+
+        [Fact]
+        public void PlatformProviderListsTheHashesItCreates()
+        {
+            CryptoProviderBase platform = CryptoProviderBase.CreateProviderById(3);
+            Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", Hex(platform.CreateHashAlgorithm("sha1").ComputeHash(Encoding.ASCII.GetBytes("abc"))));
+            Assert.Contains("sha1", platform.GetHashNames().Cast<string>());
+            Assert.Contains("sha256", platform.GetAllHashNames().Cast<string>());
         }
 
         [Fact]

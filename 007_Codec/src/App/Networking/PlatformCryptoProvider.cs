@@ -14,10 +14,9 @@ namespace App.Networking
         public PlatformCryptoProvider()
         {
             this.nameTable = new OptionSet.AlgorithmNameTable();
-            // Apart from "aes", every list is left empty, so the Is…Name checks return false even
-            // for hashes this provider can create.
+            // Apart from "aes" and the hashes CreateHashAlgorithm makes, every list is left empty.
             this.asymmetricNames = new System.Collections.ArrayList();
-            this.platformHashNames = new System.Collections.ArrayList();
+            this.platformHashNames = new System.Collections.ArrayList(new string[] { "sha1", "sha256", "sha-256", "sha384", "sha-384", "sha512", "sha-512", "md5" });
             this.nameTable.U = new System.Collections.ArrayList();
             this.nameTable.Q = new System.Collections.ArrayList();
             this.platformRandomNames = new System.Collections.ArrayList();
@@ -38,12 +37,9 @@ namespace App.Networking
             return platformHashNames;
         }
 
-        /// <summary>
-        /// This returns the table's U list, which is always empty here, not platformHashNames.
-        /// </summary>
         public override IList GetAllHashNames()
         {
-            return nameTable.U;
+            return platformHashNames;
         }
 
         public override IList GetKeyedHashNames()

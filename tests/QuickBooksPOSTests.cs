@@ -116,6 +116,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void QuerySendsTheGivenQbposxmlVersion()
+		{
+			string log = Path.GetTempFileName();
+			Run(new QBPOSReceiveData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Conn", stub.Conn, "ConnectionGUID", "v1", "QBPOSXMLVersion", "3.0", "logfile", log);
+			Run(new QBPOSCloseConnections(), "connectionid", "v1");
+			Assert.Contains("<?qbposxml version=\"3.0\"?>", File.ReadAllText(log));
+			File.Delete(log);
+		}
+
+		[Fact]
 		public void SslCheckAcceptsOnlyTheConfiguredCertificate()
 		{
 			const string body = "MIIB9jCCAV+gAwIBAgIUZNsnodjzny8mnOo+pZksp7BLR74wDQYJKoZIhvcNAQELBQAwDDEKMAgGA1UEAwwBdDAgFw0yNjEyMTMxMTMwNTBaGA8yMTI2MTExOTExMzA1MFowDDEKMAgGA1UEAwwBdDCBnzANBgkqhkiG9w0BAQEFAAOBjQAwgYkCgYEAwUspBqzY0XD/ZUjxdbb5Wyqe9/vTXAOhBucDuNlKriCgbD9POq/bDgxfqPGxBFsAi32aui9GQLEdEkiA6ayrYwQYN65OwmhN9HfPmnfpRV7n9BKjbuQTjAJmk1q7ed34oG+v/SoC5kPQPVekudNtarNK/M7ImxfVpyYVWrAEO2kCAwEAAaNTMFEwHQYDVR0OBBYEFEJoQAqizb87MF1e+Yt93AYFhH7UMB8GA1UdIwQYMBaAFEJoQAqizb87MF1e+Yt93AYFhH7UMA8GA1UdEwEB/wQFMAMBAf8wDQYJKoZIhvcNAQELBQADgYEABOB6a04Msw0B7EyQU4uK5NiMDkn4UrGXXYwFFKoS0B76CRsantzO1Pz+JDtB3LP3LUDKhlwRt5HJLqQQFTI18qq0oyWv0kaASbZVu4CR9XKUcohv446CvGe+I4sVh9mMtrPDZAYy0MZUZucyv2tUHfmZwUyprkhVHbwN5NPdDJk=";

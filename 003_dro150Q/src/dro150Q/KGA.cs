@@ -16,7 +16,7 @@ internal class KGA : KGD
 	{
 		session.S("QBPOS=True");
 		session.S("QBPOSVersion=" + Kty.rr(ex.Nm("QBPOSVersion"), "12"));
-		session.r(Kty.rr(ex.Nm(""), "1.0"));
+		session.r(Kty.rr(ex.Nm("QBPOSXMLVersion"), "1.0"));
 		session.f(Kty.rr(ex.Nm("conn"), ""));
 		session.S("EnforceMaxLength=False");
 		session.S("IgnoreQBOEWarnings=True");
@@ -40,7 +40,7 @@ internal class KGA : KGD
 		Forms.y("QBPOS=True");
 		Forms.y("QBPOSVersion=" + Kty.rr(ex.Nm("QBPOSVersion"), "11"));
 		Forms.y("QBPOSPractice=" + (Kty.k(ex.Nm("QBPOSPractice"), false) ? "True" : "False"));
-		Forms.a(Kty.rr(ex.Nm(""), "1.0"));
+		Forms.a(Kty.rr(ex.Nm("QBPOSXMLVersion"), "1.0"));
 		Forms.S(Kty.rr(ex.Nm("conn"), ""));
 		Forms.y("EnforceMaxLength=False");
 		Forms.y("IgnoreQBOEWarnings=True");

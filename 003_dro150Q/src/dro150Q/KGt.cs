@@ -28,7 +28,7 @@ internal class KGt : SG
 	{
 		Kmp ColumnsRowColumns = StoredProcCommand.NV();
 		KGL.b(StoredProcCommand, ColumnsRowColumns);
-		ColumnsRowColumns.xY("qbposxmlversion", Kty.rr(StoredProcCommand.Nm(""), "1.0"));
+		ColumnsRowColumns.xY("qbposxmlversion", Kty.rr(StoredProcCommand.Nm("qbposxmlversion"), "1.0"));
 		StoredProcCommand.wA(new KGU(), ColumnsRowColumns);
 	}
 }

@@ -396,7 +396,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    public void Run(OperationContext operation) {
    AttributeBag inputs = operation.NewInput();
    QBPOSConnectionStringParser.ApplyConnectionAttributes(operation, inputs);
-   inputs.Set("qbposxmlversion", TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   inputs.Set("qbposxmlversion", TextHelper.OrFallback(operation.GetInput("qbposxmlversion"), "1.0"));
    operation.RunNested(new QBPOSVerifyConnection(), inputs);
    }
    }
@@ -510,7 +510,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    protected internal void OpenConnection(OperationContext operation, GPB connection) {
    connection.Config("QBPOS=True");
    connection.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.GetInput("QBPOSVersion"), "12"));
-   connection.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   connection.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput("QBPOSXMLVersion"), "1.0"));
    connection.SetConnectionString(TextHelper.OrFallback(operation.GetInput("conn"), ""));
    connection.Config("EnforceMaxLength=False");
    connection.Config("IgnoreQBOEWarnings=True");
@@ -527,7 +527,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    query.Config("QBPOS=True");
    query.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.GetInput("QBPOSVersion"), "11"));
    query.Config("QBPOSPractice=" + (TextHelper.ToBoolean(operation.GetInput("QBPOSPractice"), false) ? "True" : "False"));
-   query.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   query.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput("QBPOSXMLVersion"), "1.0"));
    query.SetConnectionString(TextHelper.OrFallback(operation.GetInput("conn"), ""));
    query.Config("EnforceMaxLength=False");
    query.Config("IgnoreQBOEWarnings=True");

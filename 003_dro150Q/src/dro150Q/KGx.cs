@@ -35,7 +35,7 @@ namespace dro150Q
 			return info.ToString();
 		}
 		/// <summary>
-		/// When ResponseXML is supplied, no request is sent and nothing is fetched or parsed here.
+		/// When ResponseXML is supplied, no request is sent and it is parsed as a GET response.
 		/// Otherwise an ID selects a single-object GET, and without one a paged search runs.
 		/// </summary>
 		public void dR(KQB dataTransfer)
@@ -244,6 +244,10 @@ namespace dro150Q
 						}
 					}
 				}
+			}
+			else
+			{
+				this.ParseResponse(responseXml, false);
 			}
 		}
 		/// <summary>

@@ -141,7 +141,7 @@ namespace Tests
 		static string QueryXml(string where)
 		{
 			var columns = new WalkableList<AttributeBag>();
-			foreach (var col in new[] { "ListID,string,single", "Desc1,string,range", "Price,decimal,range", "TimeCreated,datetime,range", "Notes,string,", "ItemLine_Qty,decimal,range,true" })
+			foreach (var col in new[] { "ListID,string,single", "Desc1,string,range", "Price,decimal,range", "TimeCreated,datetime,range", "Notes,string,", "ItemLine_Qty,decimal,range,true", "City,string,single,false,Address/City" })
 			{
 				var parts = col.Split(',');
 				var column = new AttributeBag();
@@ -149,6 +149,7 @@ namespace Tests
 				column.Set("DataType", parts[1]);
 				column.Set("other:FilterType", parts[2]);
 				if (parts.Length > 3) column.Set("IsList", parts[3]);
+				if (parts.Length > 4) column.Set("other:xPath", parts[4]);
 				columns.Add(column);
 			}
 			return new QBPOSQueryItemImpl().ValueOf("QueryXML", new QueryItemContext { Columns = columns, Statement = ParsedStatement.Parse("SELECT Desc1, Price FROM ItemInventory WHERE " + where) });
@@ -163,6 +164,7 @@ namespace Tests
 				QueryXml("Price >= 1 AND Price < 10 AND Desc1 LIKE '%dg%' AND ListID = '7-1'"));
 			Assert.Contains("<MatchStringCriterion>StartsWith</MatchStringCriterion>", QueryXml("Desc1 LIKE 'Wi%'"));
 			Assert.Contains("<TimeCreatedFilter><MatchNumericCriterion>GreaterThan</MatchNumericCriterion><TimeCreated>2024-01-02T00:00:00</TimeCreated></TimeCreatedFilter>", QueryXml("TimeCreated > '2024-01-02'"));
+			Assert.StartsWith("<City>Oslo</City>", QueryXml("City = 'Oslo'"));
 		}
 
 		[Theory]

@@ -189,7 +189,7 @@ internal class KGh : Gx
 							throw new KQp("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
 						}
 						OwnerID2 = Kty.rr(ColumnName3.YN("other:xPath"), "");
-						OwnerID2 = KNB.b(OwnerID2, OwnerID2.IndexOf('/') > 0 ? OwnerID2.LastIndexOf('/') : 0);
+						OwnerID2 = KNB.b(OwnerID2, OwnerID2.IndexOf('/') > 0 ? OwnerID2.LastIndexOf('/') + 1 : 0);
 						if (OwnerID2.Length <= 0)
 						{
 							ColumnName2 = ColumnName4;

@@ -128,7 +128,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
    xPath = TextHelper.OrFallback(info.Get("other:xPath"), "");
-   xPath = StringHelpers.SliceFrom(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
+   xPath = StringHelpers.SliceFrom(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') + 1 : 0);
    if (xPath.Length > 0) {
    column = xPath;
    } else {

@@ -318,7 +318,7 @@ namespace dro150Q {
           row.xY("xmlArrayResponsePath#", cep + "/DataExtRet/DataExtValue");
           row.xY("xmlArrayResponseAttrName#", "CustomFieldValue");
 
-          row.xY("xmlArrayResponsePath#", cep + "/DataExtRet/OrderID");
+          row.xY("xmlArrayResponsePath#", cep + "/DataExtRet/OwnerID");
           row.xY("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
         } else if (KNB.y(columnName, "AssignToObject")) {
           row.xY("xmlArrayResponsePath#", cep + "/AssignToObject");

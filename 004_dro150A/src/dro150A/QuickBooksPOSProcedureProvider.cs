@@ -289,7 +289,7 @@ namespace dro150A {
           input.Set("xmlArrayResponsePath#", r + "/DataExtRet/DataExtValue");
           input.Set("xmlArrayResponseAttrName#", "CustomFieldValue");
 
-          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
+          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/OwnerID");
           input.Set("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
         }
         else if (TextHelper.EqualsIgnoreCase(columnName, "AssignToObject")) {

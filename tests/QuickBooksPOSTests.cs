@@ -116,6 +116,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void QuerySendsTheGivenQbposxmlVersion()
+		{
+			string log = Path.GetTempFileName();
+			Run(new QBPOSReceiveData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Conn", stub.Conn, "ConnectionGUID", "v1", "QBPOSXMLVersion", "3.0", "logfile", log);
+			Run(new QBPOSCloseConnections(), "connectionid", "v1");
+			Assert.Contains("<?qbposxml version=\"3.0\"?>", File.ReadAllText(log));
+			File.Delete(log);
+		}
+
+		[Fact]
 		public void SslCheckAcceptsOnlyTheConfiguredCertificate()
 		{
 			const string body = "MIIB9jCCAV+gAwIBAgIUZNsnodjzny8mnOo+pZksp7BLR74wDQYJKoZIhvcNAQELBQAwDDEKMAgGA1UEAwwBdDAgFw0yNjEyMTMxMTMwNTBaGA8yMTI2MTExOTExMzA1MFowDDEKMAgGA1UEAwwBdDCBnzANBgkqhkiG9w0BAQEFAAOBjQAwgYkCgYEAwUspBqzY0XD/ZUjxdbb5Wyqe9/vTXAOhBucDuNlKriCgbD9POq/bDgxfqPGxBFsAi32aui9GQLEdEkiA6ayrYwQYN65OwmhN9HfPmnfpRV7n9BKjbuQTjAJmk1q7ed34oG+v/SoC5kPQPVekudNtarNK/M7ImxfVpyYVWrAEO2kCAwEAAaNTMFEwHQYDVR0OBBYEFEJoQAqizb87MF1e+Yt93AYFhH7UMB8GA1UdIwQYMBaAFEJoQAqizb87MF1e+Yt93AYFhH7UMA8GA1UdEwEB/wQFMAMBAf8wDQYJKoZIhvcNAQELBQADgYEABOB6a04Msw0B7EyQU4uK5NiMDkn4UrGXXYwFFKoS0B76CRsantzO1Pz+JDtB3LP3LUDKhlwRt5HJLqQQFTI18qq0oyWv0kaASbZVu4CR9XKUcohv446CvGe+I4sVh9mMtrPDZAYy0MZUZucyv2tUHfmZwUyprkhVHbwN5NPdDJk=";
@@ -131,7 +141,7 @@ namespace Tests
 		static string QueryXml(string where)
 		{
 			var columns = new WalkableList<AttributeBag>();
-			foreach (var col in new[] { "ListID,string,single", "Desc1,string,range", "Price,decimal,range", "TimeCreated,datetime,range", "Notes,string,", "ItemLine_Qty,decimal,range,true" })
+			foreach (var col in new[] { "ListID,string,single", "Desc1,string,range", "Price,decimal,range", "TimeCreated,datetime,range", "Notes,string,", "ItemLine_Qty,decimal,range,true", "City,string,single,false,Address/City" })
 			{
 				var parts = col.Split(',');
 				var column = new AttributeBag();
@@ -139,6 +149,7 @@ namespace Tests
 				column.Set("DataType", parts[1]);
 				column.Set("other:FilterType", parts[2]);
 				if (parts.Length > 3) column.Set("IsList", parts[3]);
+				if (parts.Length > 4) column.Set("other:xPath", parts[4]);
 				columns.Add(column);
 			}
 			return new QBPOSQueryItemImpl().ValueOf("QueryXML", new QueryItemContext { Columns = columns, Statement = ParsedStatement.Parse("SELECT Desc1, Price FROM ItemInventory WHERE " + where) });
@@ -153,6 +164,7 @@ namespace Tests
 				QueryXml("Price >= 1 AND Price < 10 AND Desc1 LIKE '%dg%' AND ListID = '7-1'"));
 			Assert.Contains("<MatchStringCriterion>StartsWith</MatchStringCriterion>", QueryXml("Desc1 LIKE 'Wi%'"));
 			Assert.Contains("<TimeCreatedFilter><MatchNumericCriterion>GreaterThan</MatchNumericCriterion><TimeCreated>2024-01-02T00:00:00</TimeCreated></TimeCreatedFilter>", QueryXml("TimeCreated > '2024-01-02'"));
+			Assert.StartsWith("<City>Oslo</City>", QueryXml("City = 'Oslo'"));
 		}
 
 		[Theory]

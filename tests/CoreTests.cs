@@ -48,6 +48,17 @@ namespace Tests
 			}
 		}
 
+		// A line rendered for its entity (M) is detached from it again afterwards, the line and each of its fields.
+		[Fact]
+		public void LineRenderedForAnEntityKeepsNoOwner()
+		{
+			var line = new ExpenseLine();
+			line.SetFieldText("Memo", "rent");
+			Assert.Contains("<Memo>rent</Memo>", line.M(new Check(null, new object())));
+			Assert.Null(((QbField)line).V());
+			Assert.All(((QbFieldGroup)line).o, field => Assert.Null(field.V()));
+		}
+
 		// Price levels: add stores one at stubs/QuickBooks, query by id gives it back as a row, delete removes it.
 		[Fact]
 		public void PriceLevelOperationsAddQueryAndDelete()

@@ -12,7 +12,7 @@ namespace rqo240H
 
 		protected internal void SetOwner(object owner)
 		{
-			if (owner is QbxmlComponent)
+			if (owner == null || owner is QbxmlComponent)
 			{
 				this.owner = (QbxmlComponent)owner;
 			}

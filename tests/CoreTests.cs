@@ -59,6 +59,15 @@ namespace Tests
 			Assert.All(((QbFieldGroup)line).o, field => Assert.Null(field.V()));
 		}
 
+		// A check's ApplyCheckToTxnId reads back the transaction id written to it.
+		[Fact]
+		public void CheckApplyToTxnIdReadsBack()
+		{
+			var check = new Check(null, new object());
+			check.Config("ApplyCheckToTxnId=12-345");
+			Assert.Equal("12-345", check.Config("ApplyCheckToTxnId"));
+		}
+
 		// Price levels: add stores one at stubs/QuickBooks, query by id gives it back as a row, delete removes it.
 		[Fact]
 		public void PriceLevelOperationsAddQueryAndDelete()

@@ -1128,7 +1128,7 @@ namespace rqo220j
         {
             if (z.y("ApplyCheckToTxnId")) {
                 if (z.t())
-                    return l.X("");
+                    return l.X("TxnID");
                 l.c("TxnID", z.V());
             } else if (z.y("ApplyCheckToTxnAmount")) {
                 if (z.t())

@@ -1316,7 +1316,7 @@ namespace rqo240H
       {
         if (request.IsRead())
         {
-          result = this.applyCheckToTxn.GetFieldText("");
+          result = this.applyCheckToTxn.GetFieldText("TxnID");
         }
         else
         {

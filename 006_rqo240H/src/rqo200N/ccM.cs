@@ -1054,8 +1054,8 @@ namespace rqo200N
         }
         
         /// <summary>
-        /// Returns the filter value for a name column compared with LIKE to a value ending in ":%"
-        /// (the value without that ending); otherwise an empty string.
+        /// Returns the filter value: the value for a name or ID column compared by equality, the value
+        /// without its ending ":%" for a name column compared with LIKE to it; otherwise an empty string.
         /// </summary>
         /// <param name="column">The column name.</param>
         /// <param name="value">The string value of the key.</param>
@@ -1066,7 +1066,11 @@ namespace rqo200N
         private string GetFilterValue(string column, string value, string nameColumn, string idColumn, SVf criteriaOperator)
         {
             string filterValue = "";
-            if ((Bar.F(column,nameColumn) && criteriaOperator == SVf.Like && value.EndsWith(":%")))
+            if ((Bar.F(column,nameColumn) || Bar.F(column,idColumn)) && criteriaOperator == SVf.Equal)
+            {
+                filterValue = value;
+            }
+            else if ((Bar.F(column,nameColumn) && criteriaOperator == SVf.Like && value.EndsWith(":%")))
             {
                 filterValue = Bar.Q(value, 0, value.Length - 2);
             }

@@ -91,6 +91,11 @@ namespace rqo200N
             {
                 if (lockTaken) Monitor.Exit(entry);
             }
+            lock (SyncRoot)
+            {
+                if (!entry.Available) throw new SqX("Replicate is busy.");
+                entry.Available = false;
+            }
         }
         /// <summary>
         /// Marks the entry free and wakes one waiter. The pulse is sent while SyncRoot is held,

@@ -40,7 +40,7 @@ namespace rqo240H
 			{
 				return false;
 			}
-			if (other is string && this.a.Equals(other))
+			if ((other is string && this.a.Equals(other)) || (other is uoG && this.a.Equals(((uoG)other).a)))
 			{
 				return true;
 			}
@@ -48,7 +48,7 @@ namespace rqo240H
 		}
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return this.a.GetHashCode();
 		}
 		public string c;
 		public string y;

@@ -128,7 +128,7 @@ namespace rqo240H {
                 responseData = CollectResponseLines();
             }
 
-            if (TextHelper.IsEmpty(expected) == false && TextHelper.IsEmpty(request) == false) {
+            if (TextHelper.IsEmpty(expected) == false) {
                 CompareXml(expected, request);
             }
         }
@@ -140,7 +140,7 @@ namespace rqo240H {
         */
 
         private void CompareXml(string expected, string actual) {
-            if (actual == null) {
+            if (TextHelper.IsEmpty(actual)) {
                 throw new OperationFailedException("Component failed to submit postdata when postdata was expected.");
             }
             var actualXml = new PathXmlReader();

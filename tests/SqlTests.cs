@@ -253,6 +253,10 @@ namespace Tests
 			Assert.Null(entity.NameValue());
 			Assert.Equal("CountOnly", Where("SELECT COUNT(*) FROM Invoices").CountModeName());
 			Assert.Equal("InlineCount", Where("SELECT Name, COUNT(*) FROM Invoices").CountModeName());
+			SqlRequestBuilder delete = new SqlRequestBuilder();
+			delete.SetTableName("Invoice");
+			delete.ReadDelete((DeleteStatement)ParsedStatement.Parse("DELETE FROM Invoices WHERE ID = 'A1' AND Memo = 'x'").Statement());
+			Assert.Equal("A1", delete.RecordId());
 		}
 	}
 }

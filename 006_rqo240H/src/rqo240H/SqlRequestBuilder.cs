@@ -712,7 +712,7 @@ namespace rqo240H {
 						types.Append((types.Length() > 0) ? ("," + value) : value);
 					} else if (StringParts.EqualsIgnoreCase(column, "DetailLevel") && op == ComparisonOperator.EQUAL_TO) {
 						detailLevel = value;
-					} else if (TextHelper.EqualsIgnoreCase(request.Get("objecttype"), "transaction") && StringParts.EqualsIgnoreCase(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
+					} else if (request != null && TextHelper.EqualsIgnoreCase(request.Get("objecttype"), "transaction") && StringParts.EqualsIgnoreCase(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
 						postingStatus = value;
 					}
 				}

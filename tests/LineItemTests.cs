@@ -83,6 +83,17 @@ namespace Tests
 				new[] { billLinked["LinkedTxnId"], billLinked["LinkedTxnType"], billLinked["LinkedTxnDate"], billLinked["LinkedTxnAmount"] });
 		}
 
+		// A bulk INSERT takes rows whose column is empty in the first row and again in the next (here the description).
+		[Fact]
+		public void BulkInsertTakesLinesWithAnEmptyColumn()
+		{
+			Run("INSERT INTO InvoiceLineItems (CustomerName, ReferenceNumber, ItemName) VALUES ('Bulkco', 'INV-BULK', 'Widget')");
+			string invoice = (string)Rows("SELECT InvoiceId, ReferenceNumber FROM InvoiceLineItems").Single(r => (string)r["ReferenceNumber"] == "INV-BULK")["InvoiceId"];
+			Run("INSERT INTO InvoiceLineItems (InvoiceId, ItemName) VALUES ('" + invoice + "', 'Widget')");
+			Run("INSERT INTO InvoiceLineItems (CustomerName, ItemName, ItemDescription) SELECT CustomerName, ItemName, ItemDescription FROM InvoiceLineItems WHERE InvoiceId = '" + invoice + "'");
+			Assert.Equal("Widget", Rows("SELECT * FROM InvoiceLineItems").Single(r => (string)r["CustomerName"] == "Bulkco" && (string)r["InvoiceId"] != invoice)["ItemName"]);
+		}
+
 		// DeletedTransactions lists the deleted transactions of the type asked for, or of every type.
 		[Fact]
 		public void DeletedTransactionsListADeletedInvoice()

@@ -131,7 +131,7 @@ namespace rqo220j
 									flag2 = seen.ContainsKey(text5);
 									if (flag2)
 									{
-										flag2 = !seen.y(text5).Equals(paramValue3);
+										flag2 = !object.Equals(seen.y(text5), paramValue3);
 										if (flag2)
 										{
 											string zj = "500";

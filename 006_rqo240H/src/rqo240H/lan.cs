@@ -131,7 +131,7 @@ namespace rqo240H
                             {
                                 if (singleValues.ContainsKey(columnName))
                                 {
-                                    if (!singleValues.Get(columnName).Equals(value))
+                                    if (!object.Equals(singleValues.Get(columnName), value))
                                     {
                                         string statusCode = "500";
                                         string arg2 = "Multiple values found for the {0} column. Please specify only a single value.";

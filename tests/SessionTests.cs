@@ -71,6 +71,32 @@ namespace Tests
 			}
 		}
 
+		// A request interrupted while the remote connector has not yet answered reports the interruption (880), not the late reply.
+		[Fact]
+		public void InterruptedRequestReportsTheInterruption()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			try
+			{
+				var session = new QbxmlSession(new object());
+				session.SetConnectionString("URL=\"http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "\" User=\"alice\" Password=\"secret\"");
+				var send = System.Threading.Tasks.Task.Run(() => session.SendToQuickBooks("<QBXML/>", 0));
+				using (TcpClient client = listener.AcceptTcpClient())
+				{
+					session.SetConnectionString("interrupt");
+					byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 4\r\nConnection: close\r\n\r\nlate");
+					client.GetStream().Write(reply, 0, reply.Length);
+					var error = Assert.IsType<QbxmlException>(Assert.Throws<AggregateException>(() => send.Wait(20000)).InnerException);
+					Assert.Equal(880, error.GetCode());
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+
 		// A double quote inside a single-quoted connection string value is kept whole.
 		[Fact]
 		public void SingleQuotedValueKeepsItsDoubleQuote()

@@ -266,9 +266,9 @@ namespace rqo240H
 			postUrl = url;
 			StartWorker();
 			pendingAction = 5;
-			WaitForResult();
+			string reply = WaitForResult();
 			running = false;
-			return result;
+			return reply;
 		}
 		public string SendToRemoteConnector(string request, int interaction, string url, string userName, string userPassword, int timeoutSeconds, string appId, string appName, string file, int mode, int delay, string version, byte[] certificate, bool acceptAny)
 		{
@@ -289,9 +289,9 @@ namespace rqo240H
 			acceptAnyCertificate = acceptAny;
 			StartWorker();
 			pendingAction = 2;
-			WaitForResult();
+			string reply = WaitForResult();
 			running = false;
-			return result;
+			return reply;
 		}
 		public string SendToRequestProcessor(string request, int interaction, string appId, string appName, string file, int mode, bool flag, int delay, string version)
 		{
@@ -326,12 +326,12 @@ namespace rqo240H
 			{
 				pendingAction = 1;
 			}
-			WaitForResult();
+			string reply = WaitForResult();
 			if (ticket.Equals(""))
 			{
 				running = false;
 			}
-			return result;
+			return reply;
 		}
 		public void Interrupt()
 		{

@@ -255,7 +255,7 @@ namespace Tests
 			Assert.Equal("InlineCount", Where("SELECT Name, COUNT(*) FROM Invoices").CountModeName());
 			SqlRequestBuilder delete = new SqlRequestBuilder();
 			delete.SetTableName("Invoice");
-			delete.ReadDelete((DeleteStatement)ParsedStatement.Parse("DELETE FROM Invoices WHERE ID = 'A1' AND Memo = 'x'").Statement());
+			delete.ReadDelete((DeleteStatement)ParsedStatement.Parse("DELETE FROM Invoices WHERE ID = 'A1' AND Memo = 'x' AND ClassName = 'y'").Statement());
 			Assert.Equal("A1", delete.RecordId());
 		}
 	}

@@ -606,7 +606,7 @@ namespace rqo240H {
 						}
 					}
 
-					if (passThrough || ((TextHelper.EqualsIgnoreCase(column, "classname") || TextHelper.EqualsIgnoreCase(column, "classid")) && op == ComparisonOperator.EQUAL_TO)) {
+					if (request != null && (passThrough || ((TextHelper.EqualsIgnoreCase(column, "classname") || TextHelper.EqualsIgnoreCase(column, "classid")) && op == ComparisonOperator.EQUAL_TO))) {
 						request.Set(column, value);
 					} else if ((StringParts.EqualsIgnoreCase(column, "id") || StringParts.EqualsIgnoreCase(column, tableName + "id")) && op == ComparisonOperator.EQUAL_TO) {
 						if (!TextHelper.EqualsIgnoreCase(tableName, "ReceivePaymentToDeposit")) {

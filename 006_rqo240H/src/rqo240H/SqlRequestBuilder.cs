@@ -606,7 +606,7 @@ namespace rqo240H {
 						}
 					}
 
-					if (passThrough || ((TextHelper.EqualsIgnoreCase(column, "classname") || TextHelper.EqualsIgnoreCase(column, "classid")) && op == ComparisonOperator.EQUAL_TO)) {
+					if (request != null && (passThrough || ((TextHelper.EqualsIgnoreCase(column, "classname") || TextHelper.EqualsIgnoreCase(column, "classid")) && op == ComparisonOperator.EQUAL_TO))) {
 						request.Set(column, value);
 					} else if ((StringParts.EqualsIgnoreCase(column, "id") || StringParts.EqualsIgnoreCase(column, tableName + "id")) && op == ComparisonOperator.EQUAL_TO) {
 						if (!TextHelper.EqualsIgnoreCase(tableName, "ReceivePaymentToDeposit")) {
@@ -712,7 +712,7 @@ namespace rqo240H {
 						types.Append((types.Length() > 0) ? ("," + value) : value);
 					} else if (StringParts.EqualsIgnoreCase(column, "DetailLevel") && op == ComparisonOperator.EQUAL_TO) {
 						detailLevel = value;
-					} else if (TextHelper.EqualsIgnoreCase(request.Get("objecttype"), "transaction") && StringParts.EqualsIgnoreCase(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
+					} else if (request != null && TextHelper.EqualsIgnoreCase(request.Get("objecttype"), "transaction") && StringParts.EqualsIgnoreCase(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
 						postingStatus = value;
 					}
 				}

@@ -211,6 +211,7 @@ namespace Tests
 			serverColumns.Add(server.ReadColumn(new System.Data.Common.Parser("[Key]] 1] int PRIMARY KEY")));
 			Assert.Equal("CREATE TABLE T ([Key]] 1] int, PRIMARY KEY([Key]] 1]))", server.CreateTable("T", new System.Data.Common.CreateTableStatement(serverColumns, false)));
 			Assert.Equal(" ALTER COLUMN [Key]] 1] int", server.FormatAlterAction(server.ReadAlterAction(new System.Data.Common.Parser("ALTER COLUMN [Key]] 1] int"))));
+			Assert.Equal(" ALTER COLUMN [Amount] decimal(10,2)", server.FormatAlterAction(server.ReadAlterAction(new System.Data.Common.Parser("ALTER COLUMN Amount decimal(10, 2)"))));
 			Assert.Throws<System.Data.Common.DialectException>(() => new rqo200N.SqliteDialect().ReadAlterAction(new System.Data.Common.Parser("DROP COLUMN x")));
 		}
 

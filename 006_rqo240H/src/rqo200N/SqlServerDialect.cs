@@ -120,6 +120,7 @@ namespace rqo200N
                 dataType = DialectUtilities.ReadTypeAndParams(tokenizer, null);
                 column.TypeName = dataType.GetTypeName();
                 if (!(dataType.GetParams().Length < 1)) column.Precision = dataType.GetParams()[0];
+                if (!(dataType.GetParams().Length < 2)) column.Scale = dataType.GetParams()[1];
                 columns.Add(column);
                 action = new AlterColumnAction(columns);
             }

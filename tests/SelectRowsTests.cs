@@ -112,5 +112,24 @@ namespace Tests
 			Assert.Empty(get("id", "NOPE-1"));
 			Assert.Empty(get("name", "Nobody"));
 		}
+
+		// The deleted items' search (GlG) asks for each item type in turn; maxresults holds for the whole search.
+		[Fact]
+		public void DeletedItemsKeepToMaxResults()
+		{
+			foreach (string type in new[] { "Inventory", "Service" })
+			{
+				Run("INSERT INTO Items (Name, Type) VALUES ('Gone " + type + "', '" + type + "')");
+				Run("DELETE FROM Items WHERE ID = '" + (string)Run("SELECT ID FROM Items WHERE Name = 'Gone " + type + "'").Rows.Single()[0] + "'");
+			}
+			AttributeBag input = RowFactory.NewRow();
+			input.Set("deltype", "Item");
+			input.Set("maxresults", "1");
+			OperationContext context = new OperationContext(input);
+			context.SetObject("connection", connection);
+			ConnectionAttributes.Add(context, input);
+			ExecutorBase.registry.Create("qbSearchDeletedEntities").Run(context);
+			Assert.Single(context.Rows());
+		}
 	}
 }

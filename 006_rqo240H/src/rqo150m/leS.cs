@@ -5,6 +5,8 @@ namespace rqo150m
     class leS : leu, Tyi
     {
         int maxResults;
+        // Rows written so far over all the deletion types searched, so maxresults holds for the whole search.
+        int count;
 
         public string eM()
         {
@@ -109,8 +111,6 @@ namespace rqo150m
         }
 
         private void SearchDeleted(Tfl page, zm query, string deletionType, int pageSize) {
-            int count = 0;
-
             query.om("DeletionType=" + deletionType);
             query.E();
             for (int row = 0; row < query.C(); row++)

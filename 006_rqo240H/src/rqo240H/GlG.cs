@@ -7,6 +7,8 @@ namespace rqo240H
 	{
         private string [] itemDeletionTypes = new string[]{"ItemDiscount", "ItemFixedAsset", "ItemGroup", "ItemInventory", "ItemInventoryAssembly", "ItemNonInventory", "ItemOtherCharge", "ItemPayment", "ItemSalesTax", "ItemSalesTaxGroup", "ItemService", "ItemSubtotal"};
 		internal int maxResultsLimit;
+		// Rows written so far over all the deletion types queried, so maxresults holds for the whole search.
+		internal int iEnteredRows;
 		public string mj()
 		{
 			string rs="";
@@ -101,7 +103,6 @@ namespace rqo240H
 		}
         private void processQuery(OperationContext rsMetaData, QbxmlQueryWrapper rrMD4, String delType, int iPageSize)
         {
-            int iEnteredRows = 0;
             rrMD4.Sk("DeletionType=" + delType);
             this.LogQueryRequest(rsMetaData, rrMD4);
             this.cB(rsMetaData, rrMD4);

@@ -17,7 +17,7 @@ namespace rqo150m
             {
                 int maxResults = 0;
                 int pageSize = 0;
-                string versionValue = page.KQ("");
+                string versionValue = page.KQ("qbxmlversion");
 
                 string maxResultsValue = page.KQ("maxresults");
                 string pageSizeValue = page.KQ("pagesize");
@@ -34,7 +34,7 @@ namespace rqo150m
                 }
 
                 double version = m(versionValue);
-                if (version >= 5) {
+                if (version < 5) {
                     pageSize = 0;
                 }
 

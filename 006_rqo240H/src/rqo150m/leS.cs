@@ -81,7 +81,7 @@ namespace rqo150m
                 }
 
                 double version = m(query.n());
-                if (version >= 5) {
+                if (version < 5) {
                     pageSize = 0;
                 }
 

@@ -256,7 +256,8 @@ namespace rqo150S {
 				operationName = "qbReportGeneralDetail";
 			}
             
-			string transactionTypes = "";
+			string transactionTypes = ((aEr.Mh(request.eA("TransactionTypes")) != true)
+						? request.eA("TransactionTypes") : "");
 			string summarizeColumnsBy = ((aEr.Mh(request.eA("SummarizeColumnsBy")) != true) 
 						? request.eA("SummarizeColumnsBy") : "");
 			string reportPeriod = ((aEr.Mh(request.eA("ReportPeriod")) != true)

@@ -128,7 +128,7 @@ namespace rqo150a
         operation = "qbReportGeneralDetail";
       }
 
-      string transactionTypes = "";
+      string transactionTypes = kry.Rl(context.px("TransactionTypes")) ? "" : context.px("TransactionTypes");
       string summarizeColumnsBy = kry.Rl(context.px("SummarizeColumnsBy")) ? "" : context.px("SummarizeColumnsBy");
       string reportPeriod = kry.Rl(context.px("ReportPeriod")) ? "" : context.px("ReportPeriod");
       string reportDateRangeMacro = kry.Rl(context.px("ReportDateRangeMacro")) ? "" : context.px("ReportDateRangeMacro");

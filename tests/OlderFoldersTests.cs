@@ -55,6 +55,17 @@ namespace Tests
 			});
 		}
 
+		// With writetofile set, qbAddVendor sends nothing and writes its full request to that file.
+		[Fact]
+		public void VendorAddWritesTheRequestToTheFile()
+		{
+			string file = System.IO.Path.GetTempFileName();
+			Run("qbAddVendor", "http://127.0.0.1:1", "name", "Acme Supply", "phone", "555-0100", "writetofile", file);
+			string request = System.IO.File.ReadAllText(file);
+			System.IO.File.Delete(file);
+			Assert.Contains("<VendorAddRq><VendorAdd><Name>Acme Supply</Name>", request);
+		}
+
 		// qbAddItem (ItemAdd): the type input picks the item request; the item is stored, comes back as a row and qbGetItem finds it.
 		[Fact]
 		public void ItemAddStoresTheItemOfItsType()

@@ -681,7 +681,7 @@ namespace rqo240H {
     protected internal void WriteRequestToFile(OperationContext item, string xml) {
       string file = item.GetInput("writetofile");
       if(!TextHelper.IsEmpty(file)) {
-        TextFiles.Write(item, file, xml, 2, true);
+        TextFiles.Write(item, xml, file, 2, true);
         ((OperationConnection) item.GetObject("connection")).GetLog().Write(3, LogCategory.File, xml, new object[0]);
         item.EndRowWithMessage("writetofile", "The request XML aggregate is saved to " + file);
       }

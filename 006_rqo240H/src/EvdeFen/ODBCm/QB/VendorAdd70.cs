@@ -84,9 +84,11 @@ namespace EvdeFen.ODBCm.QB
 			}
 			else
 			{
-				// When writetofile is set, nothing is executed; the full request is handed to
-				// cc instead.
+				// When writetofile is set, nothing is sent: the add is built in async mode (Sd(1)) and
+				// the full request is written to that file instead.
 				qbxmlMsgHandler.Sk("FullRequest=True");
+				qbxmlMsgHandler.Sd(1);
+				qbxmlMsgHandler.CreateVendorAddRq();
 				WriteRequestToFile(w, qbxmlMsgHandler.Hq());
 			}
 		}

@@ -66,6 +66,17 @@ namespace Tests
 			Assert.Contains("<VendorAddRq><VendorAdd><Name>Acme Supply</Name>", request);
 		}
 
+		// The same holds for the other adds with a writetofile branch, e.g. qbAddCustomer (QBAddCustomerCmd).
+		[Fact]
+		public void CustomerAddWritesTheRequestToTheFile()
+		{
+			string file = System.IO.Path.GetTempFileName();
+			Run("qbAddCustomer", "http://127.0.0.1:1", "name", "Zeta Corp", "phone", "555-0199", "writetofile", file);
+			string request = System.IO.File.ReadAllText(file);
+			System.IO.File.Delete(file);
+			Assert.Contains("<CustomerAddRq><CustomerAdd><Name>Zeta Corp</Name><Phone>555-0199</Phone>", request);
+		}
+
 		// qbAddItem (ItemAdd): the type input picks the item request; the item is stored, comes back as a row and qbGetItem finds it.
 		[Fact]
 		public void ItemAddStoresTheItemOfItsType()

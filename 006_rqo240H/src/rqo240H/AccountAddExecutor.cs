@@ -85,8 +85,11 @@ namespace rqo240H
 			}
 			else
 			{
-				// With writetofile set, nothing is sent and the full request text goes to cc.
+				// With writetofile set, nothing is sent: the add is built unsent (Sd(1)) and the full
+				// request text is written to that file.
 				account.Sk("FullRequest=True");
+				account.Sd(1);
+				SubmitAdd(com, account);
 				WriteRequestToFile(com, account.Hq());
 			}
 			//#endregion

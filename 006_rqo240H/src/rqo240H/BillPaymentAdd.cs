@@ -678,6 +678,8 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
+				icRequest.Sd(1);
+				T(domQuery, icRequest);
 				WriteRequestToFile(domQuery, icRequest.Hq());
 			}
 
@@ -764,6 +766,8 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
+				icRequest.Sd(1);
+				T(domQuery, icRequest);
 				WriteRequestToFile(domQuery, icRequest.Hq());
 			}
 

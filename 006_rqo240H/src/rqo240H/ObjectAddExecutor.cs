@@ -78,9 +78,11 @@ namespace rqo240H
 			}
 			else
 			{
-				// With writetofile set, nothing is submitted and the full request text is handed
-				// to cc instead.
+				// With writetofile set, nothing is submitted: the add is built unsent (Sd(1)) and the
+				// full request text is written to that file instead.
 				qbResult.Sk("FullRequest=True");
+				qbResult.Sd(1);
+				SubmitAdd(com, qbResult);
 				WriteRequestToFile(com, qbResult.Hq());
 			}
 			//#endregion

@@ -38,8 +38,8 @@ namespace rqo240H {
                 customer.Sd(1);
             }
             LogRequest(request, "CustomerAdd", null);
-            // If writetofile is empty the request is sent; otherwise it is only serialized with
-            // FullRequest=True and handed to cc.
+            // If writetofile is empty the request is sent; otherwise it is only built unsent (Sd(1))
+            // and its full text (FullRequest=True) written to that file.
             check = !TextHelper.IsEmpty(request.GetInput("writetofile"));
             if (!check) {
                 try {
@@ -67,6 +67,8 @@ namespace rqo240H {
                 }
             } else {
                 customer.Sk("FullRequest=True");
+                customer.Sd(1);
+                u(request, customer);
                 WriteRequestToFile(request, customer.Hq());
             }
         }

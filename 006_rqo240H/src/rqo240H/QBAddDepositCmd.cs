@@ -25,6 +25,8 @@ namespace rqo240H {
             // writes the request to a file, and an empty one sends it.
             if (!TextHelper.IsEmpty(request.GetInput("writetofile"))) {
                 deposit.Sk("FullRequest=True");
+                deposit.Sd(1);
+                this.ExecuteAdd(request, deposit);
                 WriteRequestToFile(request, deposit.Hq());
             } else {
                 try {

@@ -85,8 +85,8 @@ namespace rqo240H {
 				LogRequest(Arguments, "SalesReceiptAdd", null);
 
 				// When this check on writetofile holds, the request is sent and its response is
-				// read back. Otherwise the request is only marked FullRequest=True and its text is
-				// handed to cc, so nothing reaches the accounting program.
+				// read back. Otherwise the request is only built unsent (Sd(1)) and its full text
+				// (FullRequest=True) written to that file, so nothing reaches the accounting program.
 				if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 					try {
 						p(Arguments, rq);
@@ -123,6 +123,8 @@ namespace rqo240H {
 				}
 				else {
 					rq.Sk("FullRequest=True");
+					rq.Sd(1);
+					p(Arguments, rq);
 					WriteRequestToFile(Arguments, rq.Hq());
 				}
 			}

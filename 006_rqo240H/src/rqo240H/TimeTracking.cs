@@ -361,9 +361,11 @@ namespace rqo240H {
 				}				
 			}
 			else {
-				// When the writetofile check fails, the entry is not sent. Its full request text
-				// is passed to cc instead.
+				// When the writetofile check fails, the entry is not sent. It is built unsent
+				// (Sd(1)) and its full request text written to that file instead.
 				requestProcessor.Sk("FullRequest=True");
+				requestProcessor.Sd(1);
+				SendRequest(Arguments, requestProcessor);
 				WriteRequestToFile(Arguments, requestProcessor.Hq());
 			}
 		}

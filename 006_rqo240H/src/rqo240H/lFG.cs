@@ -78,6 +78,8 @@ namespace rqo240H {
                 }
             } else {
                 creditMemo.Sk("FullRequest=True");
+                creditMemo.Sd(1);
+                V(context, creditMemo);
                 WriteRequestToFile(context, creditMemo.Hq());
             }
         }

@@ -53,8 +53,8 @@ namespace rqo240H
       {
         priceLevel.Sd(1);
       }
-      // When writetofile is set, FullRequest is set and the whole request goes to cc without
-      // being sent.
+      // When writetofile is set, FullRequest is set, the request is built without being sent
+      // (Sd(1)) and the whole of it is written to that file.
       this.LogRequest(row, "PriceLevelAdd", null);
       if (TextHelper.IsEmpty(row.GetInput("writetofile")))
       {
@@ -89,6 +89,8 @@ namespace rqo240H
       else
       {
         priceLevel.Sk("FullRequest=True");
+        priceLevel.Sd(1);
+        this.F(row, priceLevel);
         this.WriteRequestToFile(row, priceLevel.Hq());
       }
     }

@@ -101,6 +101,8 @@ namespace rqo240H
             else
             {
                 requestinfo.Sk("FullRequest=True");
+                requestinfo.Sd(1);
+                b(request, requestinfo);
                 this.WriteRequestToFile(request, requestinfo.Hq());
             }
 

@@ -121,6 +121,8 @@ namespace rqo240H
 				}
 			} else {
 				invoice.Sk("FullRequest=True");
+				invoice.Sd(1);
+				this.T(request, invoice);
 				WriteRequestToFile(request, invoice.Hq());
 			}
 			

@@ -103,8 +103,8 @@ namespace rqo240H {
       }
       this.LogRequest(pi, "EstimateAdd", null);
 
-      // With writetofile empty the request is sent now; otherwise the full request text goes to cc
-      // instead.
+      // With writetofile empty the request is sent now; otherwise it is built unsent (Sd(1)) and
+      // the full request text is written to that file instead.
       if (TextHelper.IsEmpty(pi.GetInput("writetofile")))
       {
         try
@@ -140,6 +140,8 @@ namespace rqo240H {
       else
       {
         oRows.Sk("FullRequest=True");
+        oRows.Sd(1);
+        b(pi, oRows);
         WriteRequestToFile(pi, oRows.Hq());
       }
 

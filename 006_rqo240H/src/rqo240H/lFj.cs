@@ -51,8 +51,11 @@ namespace rqo240H {
 					this.V(context, request);
 				}
 			} else {
-				// In write-to-file mode nothing is sent; the full request text goes to cc instead.
+				// In write-to-file mode nothing is sent; the request is built unsent (Sd(1)) and its full
+				// text is written to that file instead.
 				request.Sk("FullRequest=True");
+				request.Sd(1);
+				base.l(context, request);
 				this.WriteRequestToFile(context, request.Hq());
 			}
 		}

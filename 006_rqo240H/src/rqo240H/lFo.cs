@@ -22,10 +22,12 @@ namespace rqo240H {
 				request.Sd(1);
 			}
 			LogRequest(context, "CreditCardChargeAdd", null);
-			// Unless writetofile is true, the full request text is handed back and nothing is
-			// sent.
+			// When writetofile is set, nothing is sent: the request is built unsent (Sd(1)) and its
+			// full text is written to that file.
 			if (!TextHelper.IsEmpty(context.GetInput("writetofile"))) {
 				request.Sk("FullRequest=True");
+				request.Sd(1);
+				C(context, request);
 				WriteRequestToFile(context, request.Hq());
 				return;
 			}

@@ -135,6 +135,8 @@ namespace rqo240H
           {
             // With writetofile set, the whole request is written out rather than sent.
             oRows.Sk("FullRequest=True");
+            oRows.Sd(1);
+            this.C(pi, oRows);
             WriteRequestToFile(pi, oRows.Hq());
           }
         }

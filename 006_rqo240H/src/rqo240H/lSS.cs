@@ -75,6 +75,8 @@ namespace rqo240H {
 			else {
 				//Write out the query to a file for functional tests
 				icRequest.Sk("FullRequest=True");
+				icRequest.Sd(1);
+				O(idTable, icRequest);
 				WriteRequestToFile(idTable, icRequest.Hq());
 			}
 

@@ -87,6 +87,8 @@ namespace rqo240H
 			{
 				// with request mode
 				paramObject.Sk("FullRequest=True");
+				paramObject.Sd(1);
+				K(paramExecuteInfo,paramObject);
 				WriteRequestToFile(paramExecuteInfo, paramObject.Hq());
 			}	
 		}

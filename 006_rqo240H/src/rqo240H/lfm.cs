@@ -89,6 +89,8 @@ namespace rqo240H
 			{
 				// with request mode
 				paramObject.Sk("FullRequest=True");
+				paramObject.Sd(1);
+				h(paramExecuteInfo,paramObject);
 				WriteRequestToFile(paramExecuteInfo, paramObject.Hq());
 			}	
 		}

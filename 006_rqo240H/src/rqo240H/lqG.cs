@@ -75,11 +75,13 @@ namespace rqo240H
 				salesOrder.Sd(1);
 			}
 			this.LogRequest(request, "SalesOrderAdd", null);
-			// When writetofile is set, the full request is handed to cc and the order is never
-			// sent.
+			// When writetofile is set, the order is built but never sent (Sd(1)) and
+			// the full request is written to that file.
 			if (!TextHelper.IsEmpty(request.GetInput("writetofile")))
 			{
 				salesOrder.Sk("FullRequest=True");
+				salesOrder.Sd(1);
+				this.V(request, salesOrder);
 				this.WriteRequestToFile(request, salesOrder.Hq());
 				return;
 			}

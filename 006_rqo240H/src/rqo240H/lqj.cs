@@ -55,8 +55,11 @@ namespace rqo240H {
                     this.F(c, jobj, "Add ReceivePayment Success.");
                 }
             } else {
-                // With writetofile set, the full request is handed to cc and nothing is sent.
+                // With writetofile set, nothing is sent: the request is built unsent (Sd(1)) and its
+                // full text is written to that file.
                 jobj.Sk("FullRequest=True");
+                jobj.Sd(1);
+                this.O(c, jobj);
                 this.WriteRequestToFile(c, jobj.Hq());
             }
         }

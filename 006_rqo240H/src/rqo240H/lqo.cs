@@ -94,9 +94,11 @@ namespace rqo240H {
                     this.e(c, t);
                 }
             } else {
-                // When writetofile is set, nothing is sent. The full request text is handed to cc
-                // instead.
+                // When writetofile is set, nothing is sent. The request is built unsent (Sd(1)) and
+                // its full text is written to that file instead.
                 t.Sk("FullRequest=True");
+                t.Sd(1);
+                this.D(c, t);
                 this.WriteRequestToFile(c, t.Hq());
             }
         }

@@ -43,8 +43,8 @@ namespace rqo240H
 				LogRequest(handlemap, "VendorCreditAdd", null);
 				
 				// The writetofile setting decides between two paths. The first builds the request
-				// here and either stores or sends it. The other path asks the work request for the
-				// full request text and passes that text on.
+				// here and either stores or sends it. The other path builds it unsent (Sd(1)) and
+				// writes its full request text to that file.
 				if (TextHelper.IsEmpty(handlemap.GetInput("writetofile"))) {
 					try {
 						J(handlemap, workrequest);
@@ -77,9 +77,11 @@ namespace rqo240H
 						C(handlemap, workrequest);
 					} 
 				} else {
-					// In this branch the work request is asked for the full request text instead
-					// of sending anything.
+					// In this branch the work request is built unsent and asked for the full
+					// request text instead of sending anything.
 					workrequest.Sk("FullRequest=True");
+					workrequest.Sd(1);
+					J(handlemap, workrequest);
 					WriteRequestToFile(handlemap, workrequest.Hq());
 				}
 			}

@@ -98,6 +98,8 @@ namespace EvdeFen.ODBCU {
       } else {
         // save the full request to the writetofile file
         qbWriter.Sk("FullRequest=True");
+        qbWriter.Sd(1);
+        StartupSavePassThroughHeader(Row, qbWriter);
         WriteRequestToFile(Row, qbWriter.Hq());
       }
     }

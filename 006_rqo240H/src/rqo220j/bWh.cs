@@ -110,8 +110,12 @@ namespace rqo220j
             {
 
                 // When the writetofile check fails, nothing is sent; the request is tagged as a
-                // full request and handed to sL.
+                // full request, built unsent (IM(1)) and handed to sL.
                 request.Ij("FullRequest=True");
+
+                request.IM(1);
+
+                u(context, request);
 
                 sL(context, request.xP());
 

@@ -115,6 +115,8 @@ namespace rqo220j
             else
             {
                 creditMemo.Ij("FullRequest=True");
+                creditMemo.IM(1);
+                t(context, creditMemo);
                 sL(context, creditMemo.xP());
             }
         }

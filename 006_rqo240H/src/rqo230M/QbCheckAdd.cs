@@ -77,6 +77,8 @@ namespace rqo230M
         {
           // Marks the request as full before Pm receives its text.
           oRqb.LG( "FullRequest=True" );
+          oRqb.Lp(1);
+          this.l(oSt, oRqb);
           this.Pm(oSt, oRqb.rz());
         }
       }

@@ -164,6 +164,8 @@ namespace rqo230M
 			} else {
 				//THIS SECTION SIMPLY WRITES THE INVOICE REQUEST TO THE FILE 
 				invoice.LG("FullRequest=True");
+				invoice.Lp(1);
+				q(context, invoice);
 				this.Pm(context, invoice.rz());
 			}
 		}

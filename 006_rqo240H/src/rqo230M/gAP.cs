@@ -129,6 +129,8 @@ namespace rqo230M
             else
             {
                 salesOrder.LG("FullRequest=True");
+                salesOrder.Lp(1);
+                this.i(request, salesOrder);
                 Pm(request, salesOrder.rz());
             }
         }

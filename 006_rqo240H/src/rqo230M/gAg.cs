@@ -132,6 +132,8 @@ namespace rqo230M{
 			}
 			else{
 				oXmlGenerator.LG("FullRequest=True");
+				oXmlGenerator.Lp(1);
+				l(oDataProcessingProperties, oXmlGenerator);
 				Pm(oDataProcessingProperties, oXmlGenerator.rz());
 			}
 		}

@@ -84,6 +84,8 @@ using NUG;
 			} else
 			{
 				vh.LG("FullRequest=True");
+				vh.Lp(1);
+				U(tb, vh);
 				this.Pm(tb, vh.rz());
 			}
 		}

@@ -80,6 +80,8 @@ namespace rqo230M {
 				}
 			} else {
 				builder.LG("FullRequest=True");
+				builder.Lp(1);
+				this.l(request, builder);
 				this.Pm(request, builder.rz());
 			}
 		}

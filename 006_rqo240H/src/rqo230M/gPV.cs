@@ -37,8 +37,8 @@ namespace rqo230M {
 
 			C(context, "CreditCardCreditAdd", (string)null);
 
-			// The file path writes or batches the request; otherwise it is sent at once as a full
-			// request.
+			// An empty writetofile sends or batches the request; otherwise it is built unsent (Lp(1))
+			// and written out as a full request.
 			if (eV.Kc(context.yO("writetofile"))) {
 				try {
 					try {
@@ -67,6 +67,8 @@ namespace rqo230M {
 				}
 			} else {
 				builder.LG("FullRequest=True");
+				builder.Lp(1);
+				q(context, builder);
 				this.Pm(context, builder.rz());
 			}
 		}

@@ -67,9 +67,11 @@ namespace rqo230M
 			}
 			else
 			{
-				// Without writetofile, the whole request is returned through Pm instead of being
-				// sent.
+				// With writetofile, the whole request is built unsent (Lp(1)) and written through Pm
+				// instead of being sent.
 				gfVMessage.LG("FullRequest=True");
+				gfVMessage.Lp(1);
+				this.F(request, gfVMessage);
 				this.Pm(request, gfVMessage.rz());
 			}
 		}

@@ -12,9 +12,11 @@ namespace Tests
 	{
 		readonly ProviderConnection connection;
 		readonly ScriptProvider provider;
+		readonly OdbcTests.StandIn quickBooks;
 
 		public SelectRowsTests(OdbcTests.StandIn quickBooks)
 		{
+			this.quickBooks = quickBooks;
 			connection = new ProviderConnection(quickBooks.Values());
 			provider = new ScriptProvider(connection, null);
 		}
@@ -88,6 +90,18 @@ namespace Tests
 			Assert.Equal(new[] { new[] { "E-1" }, new[] { "B-1" } }, Values(Run("SELECT ReferenceNumber FROM Transactions WHERE TxnDate <= '2024-02-01' ORDER BY ReferenceNumber DESC")));
 			Assert.Equal("2", Convert.ToString(Run("SELECT COUNT(*) FROM Transactions WHERE Date <= '2024-02-01'").Rows.Single()[0]));
 			Assert.Equal("1", Convert.ToString(Run("SELECT COUNT(*) FROM Transactions WHERE Date >= '2024-02-01' AND Date < '2024-03-01'").Rows.Single()[0]));
+		}
+
+		// With a page size the SELECT runs the search again from each page's mark until the last: all rows come back.
+		[Fact]
+		public void PagedSelectGivesAllRows()
+		{
+			Run("INSERT INTO Estimates (CustomerName, ReferenceNumber, ItemName, ItemQuantity) VALUES ('A', 'PG-1', 'Widget', 1)");
+			Run("INSERT INTO Estimates (CustomerName, ReferenceNumber, ItemName, ItemQuantity) VALUES ('A', 'PG-2', 'Widget', 2)");
+			var settings = new Dictionary<string, string>(quickBooks.Values()) { { "PageSize", "1" } };
+			StatementResult paged = new ScriptProvider(new ProviderConnection(settings), null).Execute(new StatementCommand("SELECT ReferenceNumber FROM Estimates"), new ParameterValues(), 0);
+			Assert.True(paged.Rows.Count >= 2);
+			Assert.Equal(Values(Run("SELECT ReferenceNumber FROM Estimates")), Values(paged));
 		}
 
 		// The Customer get (qbGetCustomer) writes no row when QuickBooks answers "no match": by ID, after a DELETE, by name.

@@ -109,7 +109,8 @@ namespace rqo240H {
 		/// Writes each returned record as a row of the table: a column takes the record value named by its property (a
 		/// generic table's ParentRef_FullName), else by it without the object part (CustomerRet_BillAddress_City reads
 		/// BillAddress_City; a property whose first part is not an object's XRet, such as ParentRef_FullName, has none),
-		/// else the value of its own name.
+		/// else the value of its own name. Each row keeps the record's next page mark (rows@next), from which the caller
+		/// (ScriptProviderBase.Call) runs the query again.
 		/// </summary>
 		protected internal void WriteRecords () {
 			TableColumns table = operationContext.GetObject ("table") as TableColumns;
@@ -124,6 +125,7 @@ namespace rqo240H {
 						string key = property.IndexOf ('_') > 0 && property.Substring (0, property.IndexOf ('_')).EndsWith ("Ret") ? property.Substring (property.IndexOf ('_') + 1) : property;
 						operationContext.SetValue (column.Name, record.Value (property) ?? record.Value (key) ?? record.Value (key + "#") ?? record.Value (column.Name));
 					}
+					operationContext.SetValue ("rows@next", record.Value ("rows@next"));
 				}
 				operationContext.EndRow ();
 			}

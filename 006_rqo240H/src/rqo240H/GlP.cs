@@ -22,7 +22,7 @@ namespace rqo240H {
       /// Get the max results set by the user
       maxResults=0 ;
       pageSize=0 ;
-      string version=rows.GetInput("") ;
+      string version=rows.GetInput("qbxmlversion") ;
       string maxResultsText=rows.GetInput("maxresults") ;
       string pageSizeText=rows.GetInput("pagesize") ;
       bool skip=TextHelper.IsEmpty(pageSizeText) ;

@@ -24,7 +24,7 @@ OperationBase.AddCommaSeparated(includeRetElements,retElements);
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.GetInput("");
+string versionText=context.GetInput("qbxmlversion");
 string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){

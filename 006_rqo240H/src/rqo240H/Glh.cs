@@ -16,7 +16,7 @@ QbxmlQueryWrapper request = new QbxmlQueryWrapper (context); request.Sk("Warning
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.GetInput("");
+string versionText=context.GetInput("qbxmlversion");
 string maxResultsText=context.GetInput("maxresults");
 string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){

@@ -21,7 +21,7 @@ namespace rqo240H
 			{
 				int iMaxResults=0;
 				int iPageSize=0;
-				string sFromModifiedDate=rsMetaData.GetInput("");				
+				string sFromModifiedDate=rsMetaData.GetInput("qbxmlversion");				
 				string maxResults=rsMetaData.GetInput("maxresults");
 				string pageSize=rsMetaData.GetInput("pagesize");
 				if (!TextHelper.IsEmpty(pageSize))

@@ -19,7 +19,7 @@ namespace rqo240H {
             try {
                 int maxResults = 0;
                 int pageSize = 0;
-                string versionText = c.GetInput("");
+                string versionText = c.GetInput("qbxmlversion");
                 string maxResultsText = c.GetInput("maxresults");
                 string pageSizeText = c.GetInput("pagesize");
                 bool flag = TextHelper.IsEmpty(pageSizeText);

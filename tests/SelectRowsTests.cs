@@ -12,9 +12,11 @@ namespace Tests
 	{
 		readonly ProviderConnection connection;
 		readonly ScriptProvider provider;
+		readonly OdbcTests.StandIn quickBooks;
 
 		public SelectRowsTests(OdbcTests.StandIn quickBooks)
 		{
+			this.quickBooks = quickBooks;
 			connection = new ProviderConnection(quickBooks.Values());
 			provider = new ScriptProvider(connection, null);
 		}
@@ -90,6 +92,18 @@ namespace Tests
 			Assert.Equal("1", Convert.ToString(Run("SELECT COUNT(*) FROM Transactions WHERE Date >= '2024-02-01' AND Date < '2024-03-01'").Rows.Single()[0]));
 		}
 
+		// With a page size the SELECT runs the search again from each page's mark until the last: all rows come back.
+		[Fact]
+		public void PagedSelectGivesAllRows()
+		{
+			Run("INSERT INTO Estimates (CustomerName, ReferenceNumber, ItemName, ItemQuantity) VALUES ('A', 'PG-1', 'Widget', 1)");
+			Run("INSERT INTO Estimates (CustomerName, ReferenceNumber, ItemName, ItemQuantity) VALUES ('A', 'PG-2', 'Widget', 2)");
+			var settings = new Dictionary<string, string>(quickBooks.Values()) { { "PageSize", "1" } };
+			StatementResult paged = new ScriptProvider(new ProviderConnection(settings), null).Execute(new StatementCommand("SELECT ReferenceNumber FROM Estimates"), new ParameterValues(), 0);
+			Assert.True(paged.Rows.Count >= 2);
+			Assert.Equal(Values(Run("SELECT ReferenceNumber FROM Estimates")), Values(paged));
+		}
+
 		// The Customer get (qbGetCustomer) writes no row when QuickBooks answers "no match": by ID, after a DELETE, by name.
 		[Fact]
 		public void GetWithNoMatchWritesNoRow()
@@ -111,6 +125,25 @@ namespace Tests
 			Assert.Empty(get("id", id));
 			Assert.Empty(get("id", "NOPE-1"));
 			Assert.Empty(get("name", "Nobody"));
+		}
+
+		// The deleted items' search (GlG) asks for each item type in turn; maxresults holds for the whole search.
+		[Fact]
+		public void DeletedItemsKeepToMaxResults()
+		{
+			foreach (string type in new[] { "Inventory", "Service" })
+			{
+				Run("INSERT INTO Items (Name, Type) VALUES ('Gone " + type + "', '" + type + "')");
+				Run("DELETE FROM Items WHERE ID = '" + (string)Run("SELECT ID FROM Items WHERE Name = 'Gone " + type + "'").Rows.Single()[0] + "'");
+			}
+			AttributeBag input = RowFactory.NewRow();
+			input.Set("deltype", "Item");
+			input.Set("maxresults", "1");
+			OperationContext context = new OperationContext(input);
+			context.SetObject("connection", connection);
+			ConnectionAttributes.Add(context, input);
+			ExecutorBase.registry.Create("qbSearchDeletedEntities").Run(context);
+			Assert.Single(context.Rows());
 		}
 	}
 }

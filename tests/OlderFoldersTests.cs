@@ -55,26 +55,18 @@ namespace Tests
 			});
 		}
 
-		// With writetofile set, qbAddVendor sends nothing and writes its full request to that file.
-		[Fact]
-		public void VendorAddWritesTheRequestToTheFile()
+		// With writetofile set, an add (qbAddVendor; qbAddCustomer stands for the other adds with a writetofile branch)
+		// sends nothing and writes its full request to that file.
+		[Theory]
+		[InlineData("qbAddVendor", "Acme Supply", "555-0100", "<VendorAddRq><VendorAdd><Name>Acme Supply</Name>")]
+		[InlineData("qbAddCustomer", "Zeta Corp", "555-0199", "<CustomerAddRq><CustomerAdd><Name>Zeta Corp</Name><Phone>555-0199</Phone>")]
+		public void AddWritesTheRequestToTheFile(string operation, string name, string phone, string expected)
 		{
 			string file = System.IO.Path.GetTempFileName();
-			Run("qbAddVendor", "http://127.0.0.1:1", "name", "Acme Supply", "phone", "555-0100", "writetofile", file);
+			Run(operation, "http://127.0.0.1:1", "name", name, "phone", phone, "writetofile", file);
 			string request = System.IO.File.ReadAllText(file);
 			System.IO.File.Delete(file);
-			Assert.Contains("<VendorAddRq><VendorAdd><Name>Acme Supply</Name>", request);
-		}
-
-		// The same holds for the other adds with a writetofile branch, e.g. qbAddCustomer (QBAddCustomerCmd).
-		[Fact]
-		public void CustomerAddWritesTheRequestToTheFile()
-		{
-			string file = System.IO.Path.GetTempFileName();
-			Run("qbAddCustomer", "http://127.0.0.1:1", "name", "Zeta Corp", "phone", "555-0199", "writetofile", file);
-			string request = System.IO.File.ReadAllText(file);
-			System.IO.File.Delete(file);
-			Assert.Contains("<CustomerAddRq><CustomerAdd><Name>Zeta Corp</Name><Phone>555-0199</Phone>", request);
+			Assert.Contains(expected, request);
 		}
 
 		// qbAddItem (ItemAdd): the type input picks the item request; the item is stored, comes back as a row and qbGetItem finds it.

@@ -40,7 +40,8 @@ text=lVc.i(text,text.IndexOf("<CheckAddRq>"),text.IndexOf("</QBXMLMsgsRq>"));
 request.aZ("QBBatchRequestAggregate",text);
 request.SY();}else {
 K(request, message);}}else {
-message.Sk("FullRequest=True");message.Sd(1);V(request, message);
+message.Sk("FullRequest=True");
+message.Sd(1);V(request, message);
 cc(request, message.Hq());}}
 protected internal override int Hg(){
 int result=0;

@@ -24,13 +24,13 @@ namespace Ciphers
 
 		public override ICryptoTransform CreateDecryptor(byte[] key, byte[] iv)
 		{
-			object transform = new EncryptTransform(key, iv, ModeValue, PaddingValue);
+			object transform = new DecryptTransform(key, iv, ModeValue, PaddingValue);
 			return transform as ICryptoTransform;
 		}
 
 		public override ICryptoTransform CreateEncryptor(byte[] key, byte[] iv)
 		{
-			object transform = new DecryptTransform(key, iv, ModeValue, PaddingValue);
+			object transform = new EncryptTransform(key, iv, ModeValue, PaddingValue);
 			return transform as ICryptoTransform;
 		}
 

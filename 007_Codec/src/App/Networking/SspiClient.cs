@@ -266,7 +266,7 @@ namespace App.Networking
 
             if (credentialHandle == null || this.ContextHandle == null)
             {
-                AcquireCredentials(hostname, authOnly);
+                AcquireCredentials(hostname, isServer);
             }
 
             return ProcessSecurityToken(contextInfo.ModeName, hostname, isServer, inBytes, authOnly, ref credentialHandle, ref this.ContextHandle, out outBytes);

@@ -239,7 +239,7 @@ namespace App.Networking
                         else
                             return stream.Length - stream.Position;
                     }
-                    catch (System.IO.IOException)
+                    catch (System.Exception ex) when (ex is System.IO.IOException || ex is NotSupportedException)
                     {
                         // When the stream cannot give a length, the count comes from the wrapper;
                         // any other failure gives 0.

@@ -84,7 +84,7 @@ namespace Ciphers
 		/// </summary>
 		public void LoadConfiguration(bool fromOnConnection)
 		{
-			fileNameMode = (int)nsoftware.ZenviRio.Configs.Instance.GetData("ZenviRioIdleTimeout");
+			fileNameMode = (int)nsoftware.ZenviRio.Configs.Instance.GetData("ZenviRioLogFormat");
 			isLoggable = (bool)nsoftware.ZenviRio.Configs.Instance.GetData("ZenviRioIsLoggable");
 			maxLogLevel = (int)nsoftware.ZenviRio.Configs.Instance.GetData("ZenviRioLogLevel");
 			settings.LogFolder = (string)nsoftware.ZenviRio.Configs.Instance.GetData("REConnectZenvirioLogFilePath");

@@ -73,7 +73,7 @@ namespace Codec
         }
         public void LoadSettings(bool restart)
         {
-            this.fileNameMode = (int)Configs.Instance.GetData("LogPort");
+            this.fileNameMode = (int)Configs.Instance.GetData("LogFormat");
             this.logToFile = (bool)Configs.Instance.GetData("SendSyslogEnable");
             this.maxSeverity = (int)Configs.Instance.GetData("SyslogLevel");
             this.state.Message = (string)Configs.Instance.GetData("SyslogIP");

@@ -76,7 +76,7 @@ namespace Codec
             this.fileNameMode = (int)Configs.Instance.GetData("LogFormat");
             this.logToFile = (bool)Configs.Instance.GetData("SendSyslogEnable");
             this.maxSeverity = (int)Configs.Instance.GetData("SyslogLevel");
-            this.state.Message = (string)Configs.Instance.GetData("SyslogIP");
+            this.state.Message = (string)Configs.Instance.GetData("LogDir");
             this.state.Code = Configs.Instance.LogPort;
             if (restart)
             {

@@ -98,7 +98,7 @@ namespace Codec
             _logInterval = (int)Configs.Instance.GetData(Configs.ConfigData.LogInterval);
             _enableLog = (bool)Configs.Instance.GetData(Configs.ConfigData.EnableLog);
             _logLevel = (int)Configs.Instance.GetData(Configs.ConfigData.LogLevel);
-            _logDirectory = (string)Configs.Instance.GetData(Configs.ConfigData.LogFileExpiredDay);
+            _logDirectory = (string)Configs.Instance.GetData(Configs.ConfigData.LogDir);
             _logPort = Configs.Instance.LogPort;
 
             // Only a port change forces a restart. Level, folder, interval and enable flag take

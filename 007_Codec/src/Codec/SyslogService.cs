@@ -228,9 +228,7 @@ namespace Codec
                 return;
             }
 
-            // No separator is inserted, so _logDirectory must end with a path separator or the
-            // file name is glued onto the folder name.
-            string path = string.Concat(_logDirectory, logFileName);
+            string path = Path.Combine(_logDirectory, logFileName);
             // The file is opened and closed for each entry. FileShare.Read lets viewers read it
             // while it is being appended.
             using (var fileStream = new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.Read))

@@ -79,7 +79,7 @@ namespace Hashing {
 
         public void LoadConfig(bool frameExportMode) {
             this.logFileMode = (int)Configs.Instance.GetData(NativeHandle.DecodeString(1883257711, null, 1));
-            this.ZenviRioDebug = (bool)Configs.Instance.GetData("DebugOff");
+            this.ZenviRioDebug = !(bool)Configs.Instance.GetData("DebugOff");
             this.ZenviRioDebugLevel = (int)Configs.Instance.GetData("PacketExportLevel");
             this.ZenviRioDebugFile = (string)Configs.Instance.GetData("ZenviRioDebugFile");
             this.ZenviRioDebugPort = Configs.Instance.LogPort;
@@ -153,7 +153,7 @@ namespace Hashing {
 
         /// <summary>
         /// Appends one line to the current log file only when a folder is configured and the
-        /// DebugOff setting read into ZenviRioDebug is true; returns silently when either check fails.
+        /// DebugOff setting is false (ZenviRioDebug true); returns silently when either check fails.
         /// </summary>
         private void FireLogEachOne(int DebugLevel, string log) {
             bool NeedListenLog = !string.IsNullOrEmpty(ZenviRioDebugFile) && ZenviRioDebug;

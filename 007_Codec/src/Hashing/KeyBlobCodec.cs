@@ -270,9 +270,9 @@ namespace Hashing {
             string comment = match.GetGroupValue(3);
             string publicText = match.GetGroupValue(6);
             string privateText = match.GetGroupValue(8);
-            // Group 3 is passed with the password to EncryptAes for the private part, and the
+            // Group 3 is passed with the password to DecryptAes for the private part, and the
             // public part is only stripped.
-            ByteBuffer3 privatePart = new ByteBuffer3(CryptoHelper.EncryptAes(CryptoHelper.StripPadding(Transcoder.GetBytesEncoded(privateText)), password, comment));
+            ByteBuffer3 privatePart = new ByteBuffer3(CryptoHelper.DecryptAes(CryptoHelper.StripPadding(Transcoder.GetBytesEncoded(privateText)), password, comment));
             ByteBuffer3 publicPart = new ByteBuffer3(CryptoHelper.StripPadding(Transcoder.GetBytesEncoded(publicText)));
             string keyType = CbcCipher.DecodeString(4, 'ï', 1103844200);
             try {

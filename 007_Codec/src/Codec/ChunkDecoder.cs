@@ -198,6 +198,7 @@ namespace Codec {
 
     public int ReadTag(byte[] data, int offset) {
       if (!IsEmpty) {
+        Dirty = (true);
         return offset;
       }
       if (!(offset + 1 < data.Length)) {

@@ -165,7 +165,11 @@ namespace Codec{
 	}
 
     public int DecodeSegment(byte[] data, int offset) {
-		if (!isTerminated || offset + 1 >= data.Length) {
+		if (!isTerminated) {
+			isPartial = true;
+			return offset;
+		}
+		if (offset + 1 >= data.Length) {
 			return offset;
 		}
 		// The value must be followed by the two-byte 00 00 end marker.

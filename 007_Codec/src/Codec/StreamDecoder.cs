@@ -170,8 +170,10 @@ namespace Codec {
 		}
 
 		public int ReadTrailer(byte[] data, int offset) {
-			if (!Escaped)
+			if (!Escaped) {
+				Pending = true;
 				return offset;
+			}
 			// Both terminator bytes must be present before they are checked.
 			if (offset + 1 >= data.Length)
 				return offset;

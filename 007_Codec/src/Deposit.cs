@@ -137,12 +137,12 @@ internal partial class Deposit : TransactionBase {
 
 	public void SetDepositToAccountListId(string value)
 	{
-		this.depositToAccount.b(value);
+		this.depositToAccount.a(value);
 	}
 
 	public void SetDepositToAccountFullName(string value)
 	{
-		this.depositToAccount.a(value);
+		this.depositToAccount.b(value);
 	}
 
 	public void SetCashBackMemo(string value)

@@ -89,12 +89,12 @@ internal partial class InventoryAdjustment : TransactionBase {
 
 	public string GetClassListId()
 	{
-		return classRef.b();
+		return classRef.a();
 	}
 
 	public string GetClassFullName()
 	{
-		return classRef.a();
+		return classRef.b();
 	}
 
 	public string GetCustomerListId()

@@ -153,17 +153,13 @@ internal class ReceivePayment : TransactionBase
 
   public void SetTxnDate(string A_0) => this.txnDate.a(A_0);
 
-  /// <summary>
-  /// The customer getters read full name with a() and list id with b(), while these setters use b()
-  /// for full name and a() for list id.
-  /// </summary>
-  public void SetCustomerFullName(string A_0) => this.customerRef.b(A_0);
+  public void SetCustomerFullName(string A_0) => this.customerRef.a(A_0);
 
-  public void SetCustomerListId(string A_0) => this.customerRef.a(A_0);
+  public void SetCustomerListId(string A_0) => this.customerRef.b(A_0);
 
-  public void SetArAccountFullName(string A_0) => this.arAccountRef.b(A_0);
+  public void SetArAccountFullName(string A_0) => this.arAccountRef.a(A_0);
 
-  public void SetArAccountListId(string A_0) => this.arAccountRef.a(A_0);
+  public void SetArAccountListId(string A_0) => this.arAccountRef.b(A_0);
 
   public void SetMemo(string A_0) => this.memo.d(A_0);
 

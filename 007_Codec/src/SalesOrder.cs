@@ -130,9 +130,9 @@ internal partial class SalesOrder : CreditMemoBase
 
   public void SetPoNumber(string A_0) => this.poNumber.d(A_0);
 
-  public void SetTermsListId(string A_0) => this.termsRef.a(A_0);
+  public void SetTermsListId(string A_0) => this.termsRef.b(A_0);
 
-  public void SetTermsFullName(string A_0) => this.termsRef.b(A_0);
+  public void SetTermsFullName(string A_0) => this.termsRef.a(A_0);
 
   public void SetIsManuallyClosed(int A_0) => this.isManuallyClosed.a(A_0);
 

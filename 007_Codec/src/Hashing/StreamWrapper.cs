@@ -120,13 +120,13 @@ namespace Hashing
     {
       if (BaseStream != null)
       {
-        FileEntry.CloseStream<Stream>(BaseStream, 'ŭ', 'Ŝ');
+        Decoder.FlushStream<Stream>(BaseStream, 674, '˻');
       }
     }
 
     public virtual void Close()
     {
-      Decoder.FlushStream<Stream>(BaseStream, 674, '˻');
+      FileEntry.CloseStream<Stream>(BaseStream, 'ŭ', 'Ŝ');
     }
 
     static StreamWrapper()

@@ -45,7 +45,7 @@ namespace rqo240H {
       return s1;
     }
     public int l() {
-      int i = T.Count;
+      int i = T == null ? 0 : T.Count;
       return i;
     }
     /// <summary>

@@ -449,9 +449,9 @@ namespace QuickBooks.Net
 
             DataStream input = null;
             TempStorage rawStorage = GetRawStorage();
-            // Decrypted raw bytes take precedence. Only when raw storage is empty is the source
-            // stream or processed storage decoded.
-            if ((rawStorage.IsEmpty() == false))
+            // Raw bytes are decoded only while processed storage is empty: after Decrypt, raw storage
+            // holds the encrypted bytes and processed storage the decrypted ones, which are decoded.
+            if ((rawStorage.IsEmpty() == false && GetProcessedStorage().IsEmpty()))
             {
                 rawStorage.Rewind();
                 input = rawStorage.GetInputStream();
@@ -628,8 +628,8 @@ namespace QuickBooks.Net
             {
                 mRawStorage.Release ();
             }
-            // The encrypted bytes move into raw storage so that Decode can later read them ahead
-            // of processed storage; any earlier raw storage is released first so its temporary
+            // The encrypted bytes move into raw storage and the decrypted ones become processed
+            // storage, which Decode reads; any earlier raw storage is released first so its temporary
             // file is not left behind.
             mRawStorage = mProcessedStorage;
             mRawStorage.Rewind ();

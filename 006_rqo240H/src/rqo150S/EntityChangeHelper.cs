@@ -746,7 +746,7 @@ namespace rqo150S
 			while (index <= row.Y(nameAttr))
 			{
 				string name = row.h(nameAttr, index);
-				string value = row.h("customfield_value", index);
+				string value = row.h(nameAttr.Replace("customfield_name", "customfield_value"), index);
 				check = !aFu.U(format, "JSON");
 				if (!check)
 				{

@@ -646,7 +646,7 @@ namespace rqo150S {
 			schema.OL("");
 			schema.OL(("  <rsb:info title=\""//set up the information about the report
 				+ (reportName + ("\" description=\""
-				+ (description + ".\">\r\n")))));
+				+ (aEr.AA(description) + ".\">\r\n")))));
 			string indent = "    ";
 			schema.OL((indent
 				+ ("<attr name=\"ID\" xs:type=\"integer\" readonly=\"true\" key=\"true\" desc=\"The row number.\" />"

@@ -508,7 +508,7 @@ namespace rqo150a
       StringBuilder schema = new StringBuilder();
       schema.Append("");
 
-      schema.Append("  <rsb:info title=\"" + reportName + "\" description=\"" + description + ".\">\r\n");
+      schema.Append("  <rsb:info title=\"" + reportName + "\" description=\"" + kry.Rm(description) + ".\">\r\n");
 
       string indent = "    ";
       schema.Append(indent + "<attr name=\"ID\" xs:type=\"integer\" readonly=\"true\" key=\"true\" desc=\"The row number.\" />\r\n");

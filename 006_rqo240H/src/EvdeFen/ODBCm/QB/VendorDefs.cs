@@ -79,7 +79,8 @@ namespace EvdeFen.ODBCm.QB
 			"<output name=eligiblefor1099          desc='Whether this vendor is eligible for 1099.'/>" +
 			"<output name=currencyname             desc='Name of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
 			"<output name=currencyid               desc='Id of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
-			"<output name=vendortype               desc='VendorType refers to a type of Vendor predefined within QuickBooks.'/>" +
+			"<output name=type                     desc='VendorType refers to a type of Vendor predefined within QuickBooks.'/>" +
+			"<output name=typeid                   desc='VendorType refers to a type of Vendor predefined within QuickBooks.'/>" +
 			"<output name=terms                    desc='A reference to terms of payment for this Customer or Vendor.'/>" +
 			"<output name=taxidentity              desc='The Federal Employer Identification Number (EIN); a string that identifies a 1099 recipient to the IRS. This property must be specified for Add operations if EligibleFor1099 is set to true.'/>" +
 			"<output name=salestaxcountry             desc='Identifies the country collecting applicable sales taxes. Only available in international editons of QuickBooks.'/>" +

@@ -71,7 +71,8 @@ namespace Tests
 			}
 		}
 
-		// A request interrupted while the remote connector has not yet answered reports the interruption (880), not the late reply.
+		// A request interrupted while the remote connector has not yet answered, or while its worker still waits for the
+		// session's lock, reports the interruption (880), not the late reply; an interrupt before any request is a no-op.
 		[Fact]
 		public void InterruptedRequestReportsTheInterruption()
 		{
@@ -79,6 +80,20 @@ namespace Tests
 			listener.Start();
 			try
 			{
+				var sync = new object();
+				var waiting = new QbxmlSession(sync);
+				waiting.SetConnectionString("interrupt");
+				waiting.SetConnectionString("URL=\"http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "\" User=\"alice\" Password=\"secret\"");
+				System.Threading.Tasks.Task<string> waited;
+				lock (sync)
+				{
+					waited = System.Threading.Tasks.Task.Run(() => waiting.SendToQuickBooks("<QBXML/>", 0));
+					System.Threading.Thread.Sleep(500);
+					waiting.SetConnectionString("interrupt");
+				}
+				var interrupted = Assert.IsType<QbxmlException>(Assert.Throws<AggregateException>(() => waited.Wait(20000)).InnerException);
+				Assert.Equal(880, interrupted.GetCode());
+
 				var session = new QbxmlSession(new object());
 				session.SetConnectionString("URL=\"http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "\" User=\"alice\" Password=\"secret\"");
 				var send = System.Threading.Tasks.Task.Run(() => session.SendToQuickBooks("<QBXML/>", 0));

@@ -336,39 +336,47 @@ namespace rqo240H
 		public void Interrupt()
 		{
 			cancelled = true;
-			worker.Interrupt();
+			if (worker != null)
+				worker.Interrupt();
 		}
 		public void RunWorker()
 		{
-			lock (syncRoot)
+			try
 			{
-				while (running)
+				lock (syncRoot)
 				{
-					if (pendingAction != 0)
+					while (running)
 					{
-						switch (pendingAction)
+						if (pendingAction != 0)
 						{
-							case 1:
-								result = ProcessRequest();
-								break;
-							case 2:
-								result = PostToRemoteConnector();
-								break;
-							case 3:
-								result = OpenSession();
-								break;
-							case 4:
-								this.CloseSession();
-								break;
-							case 5:
-								result = PostHttp();
-								break;
+							switch (pendingAction)
+							{
+								case 1:
+									result = ProcessRequest();
+									break;
+								case 2:
+									result = PostToRemoteConnector();
+									break;
+								case 3:
+									result = OpenSession();
+									break;
+								case 4:
+									this.CloseSession();
+									break;
+								case 5:
+									result = PostHttp();
+									break;
+							}
+							pendingAction = 0;
 						}
-						pendingAction = 0;
+						WorkerSignal.PulseAll(syncRoot);
+						WorkerSignal.Wait(syncRoot, 100);
 					}
-					WorkerSignal.PulseAll(syncRoot);
-					WorkerSignal.Wait(syncRoot, 100);
 				}
+			}
+			catch (System.Threading.ThreadInterruptedException)
+			{
+				pendingAction = 0;
 			}
 		}
 		private void EnsureProcessor()

@@ -165,6 +165,23 @@ namespace Tests
 			});
 		}
 
+		// Journal entries: an update that deletes one line and then changes a later one by its lineid changes that line.
+		[Fact]
+		public void JournalEntryUpdateDeletesALineThenChangesALaterOne()
+		{
+			WithStub(conn =>
+			{
+				AttributeBag[] lines = Run(new lFM(), conn, "linetype#", "Debit", "lineaccount#", "Cash", "lineamount#", "50",
+					"linetype#", "Credit", "lineaccount#", "Sales", "lineamount#", "30", "linetype#", "Credit", "lineaccount#", "Fees", "lineamount#", "20", "outputitem", "lineitem");
+				string id = lines[0].Get("id");
+				Run(new GGK(), conn, "id", id, "qbxmlversion", "7.0", "linebehavior#", "DELETE", "lineid#", lines[1].Get("lineid"), "lineamount#", "",
+					"linebehavior#", "UPDATE", "lineid#", lines[2].Get("lineid"), "lineamount#", "50");
+				AttributeBag[] now = Run(new lZW(), conn, "id", id, "outputitem", "lineitem");
+				Assert.Equal(new[] { "Cash", "Fees" }, now.Select(r => r.Get("lineaccount")));
+				Assert.Equal(new[] { "50.00", "50.00" }, now.Select(r => r.Get("lineamount")));
+			});
+		}
+
 		// Sends one raw qbXML request to stubs/QuickBooks (the records the tests read back).
 		private static void Send(string conn, string request)
 		{

@@ -369,9 +369,9 @@ namespace rqo240H
 						behave = TextHelper.IsEmpty(lineid);
 						if (!behave) 
 						{ 
-							for(int searchIndex = 0; searchIndex < oringinalLineIDs.Length; searchIndex++) 
+							for(int searchIndex = 0; searchIndex < paramObject.LineCount(); searchIndex++) 
 							{ 
-								if (oringinalLineIDs[searchIndex].Equals(lineid)) 
+								if (lineid.Equals(paramObject.GetLineId(searchIndex))) 
 								{ 
 									lineItemIdx = searchIndex;
 									break; 

@@ -271,15 +271,16 @@ namespace rqo240H {
 						}
 					}
 
-					// The procName filter is applied only in the per-schema branch. With
-					// ProceduresInRequestedSchema set and both catalog and schema given, every
-					// script procedure is added under that catalog and schema, whatever its name.
+					// The procName filter is applied in both branches. With
+					// ProceduresInRequestedSchema set and both catalog and schema given, each
+					// matching script procedure is added under that catalog and schema.
 					bool match = true;
 					if (procName != null && !rqo240H.TextHelper.EqualsIgnoreCase (procName, proName))
 						match = false;
 					string other = rqo240H.TextHelper.IsEmpty (csd.Description) ? null : csd.Description;
 					if (useRequested && !rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.IsEmpty (schema)) {
-						procsSet.Add (new ProcedureInfo (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
+						if (match)
+							procsSet.Add (new ProcedureInfo (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
 					} else {
 						// The schema list is built on first use and then shared by all later
 						// scripts in this call.

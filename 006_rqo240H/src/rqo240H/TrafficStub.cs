@@ -53,8 +53,8 @@ namespace rqo240H {
             TextAppender body = new TextAppender();
 
             int lineCount;
-            int lastLine = 1;
             int firstLine = GetNextLineNumber();
+            int lastLine = firstLine;
 
             bool wantRequest = false;
             bool wantResponse = false;

@@ -80,10 +80,11 @@ namespace Tests
 			listener.Start();
 			try
 			{
+				string url = "URL=\"http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "\" User=\"alice\" Password=\"secret\"";
 				var sync = new object();
 				var waiting = new QbxmlSession(sync);
 				waiting.SetConnectionString("interrupt");
-				waiting.SetConnectionString("URL=\"http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "\" User=\"alice\" Password=\"secret\"");
+				waiting.SetConnectionString(url);
 				System.Threading.Tasks.Task<string> waited;
 				lock (sync)
 				{
@@ -95,7 +96,7 @@ namespace Tests
 				Assert.Equal(880, interrupted.GetCode());
 
 				var session = new QbxmlSession(new object());
-				session.SetConnectionString("URL=\"http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "\" User=\"alice\" Password=\"secret\"");
+				session.SetConnectionString(url);
 				var send = System.Threading.Tasks.Task.Run(() => session.SendToQuickBooks("<QBXML/>", 0));
 				using (TcpClient client = listener.AcceptTcpClient())
 				{

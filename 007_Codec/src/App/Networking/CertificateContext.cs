@@ -136,7 +136,7 @@ namespace App.Networking
 
         public bool HasEcdsaKey()
         {
-            return GetAsymmetricKey() != null && GetAsymmetricKey().IsComplete();
+            return GetAsymmetricKey() != null && GetAsymmetricKey().IsEcdsa();
         }
 
         /// <summary>

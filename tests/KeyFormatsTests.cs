@@ -174,5 +174,13 @@ namespace Tests
             byte[] certificate = Convert.FromBase64String(File.ReadAllText(dir + "/host-cert.pub").Split(' ')[1]);
             Assert.Equal("True", new SshClient(new object(), new object()).ParseSignedHostKey(certificate)["Result"]);
         }
+
+        [Fact]
+        public void CertUsageNamesAreKeptWhileNoCertificateIsSet()
+        {
+            var manager = new CertificateManager(new object(), new object());
+            manager.GetProperty2("CertUsage=digitalSignature, keyCertSign");
+            Assert.Equal("digitalSignature, keyCertSign", manager.GetProperty2("CertUsage"));
+        }
     }
 }

@@ -442,10 +442,10 @@ namespace App.Networking {
 				else
 				{
 					object usageValue = null;
-					if (property.ValueAsInt() != 0)
+					if (KeyUtils.ParseKeyUsage(property.Value()) != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.IntToBytes(property.ValueAsInt(), 2);
+						bitString.content = ByteUtil.IntToBytes(KeyUtils.ParseKeyUsage(property.Value()), 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);

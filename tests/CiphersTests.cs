@@ -55,5 +55,14 @@ namespace Tests
 				Assert.Equal('*', password.PasswordChar);
 			}
 		}
+
+		[Fact]
+		public void GeneratedPrimeKeepsAnEvenResidueOfAnOddModulus()
+		{
+			var residue = App.Networking.BigNumber.FromLong(4);
+			var modulus = App.Networking.BigNumber.FromLong(3);
+			var prime = App.Networking.CryptoHelpers.GeneratePrime(App.Networking.BigNumber.FromLong(100), App.Networking.BigNumber.FromLong(1000), residue, modulus, new Random(1));
+			Assert.Equal(residue.Mod(modulus), prime.Mod(modulus));
+		}
 	}
 }

@@ -869,7 +869,7 @@ namespace App.Networking
             // modulus 3 becomes residue 7 with modulus 6.
             if (modulus.TestBit(0))
             {
-                return FindPrimeInRange(lower, upper, BigNumber.One.Subtract(residue).Multiply(modulus).Mod(two).Add(residue), modulus.Multiply(two));
+                return FindPrimeInRange(lower, upper, BigNumber.One.Subtract(residue).Mod(two).Multiply(modulus).Add(residue), modulus.Multiply(two));
             }
             // Moves lower up to the first value at or above it in the residue class.
             lower = residue.Subtract(lower).Mod(modulus).Add(lower);

@@ -64,5 +64,13 @@ namespace Tests
 			var prime = App.Networking.CryptoHelpers.GeneratePrime(App.Networking.BigNumber.FromLong(100), App.Networking.BigNumber.FromLong(1000), residue, modulus, new Random(1));
 			Assert.Equal(residue.Mod(modulus), prime.Mod(modulus));
 		}
+
+		[Fact]
+		public void CryptoRandomBytesIncludeZero()
+		{
+			byte[] bytes = new byte[4096];
+			new App.Networking.CryptoRandom().NextBytes(bytes);
+			Assert.Contains((byte)0, bytes);
+		}
 	}
 }

@@ -45,8 +45,7 @@ namespace App.Networking
 				throw new ArgumentOutOfRangeException("buffer");
 			}
 
-			// CopyNonZeroRandom fills the buffer, so every byte drawn is non-zero.
-			CryptoHelpers.CopyNonZeroRandom(this.state.c, buffer, 0, buffer.Length);
+			this.state.c.GetBytes(buffer);
 		}
 
 		public override double NextDouble()

@@ -72,5 +72,14 @@ namespace Tests
 			new App.Networking.CryptoRandom().NextBytes(bytes);
 			Assert.Contains((byte)0, bytes);
 		}
+
+		[Fact]
+		public void EqualQualifiedAttributesAreOneSetEntry()
+		{
+			var attributes = new System.Collections.Generic.HashSet<object>();
+			attributes.Add(new App.Networking.QualifiedAttribute("id", "urn:a", "a", "1"));
+			attributes.Add(new App.Networking.QualifiedAttribute("id", "urn:a", "b", "2"));
+			Assert.Single(attributes);
+		}
 	}
 }

@@ -76,9 +76,7 @@ namespace Codec
 
 		public override int GetHashCode()
 		{
-			// The hash stays reference-based, so two entries that compare equal can hash
-			// differently and land in separate hash buckets.
-			return base.GetHashCode();
+			return this.Name.GetHashCode();
 		}
 
 		public override string ToString()

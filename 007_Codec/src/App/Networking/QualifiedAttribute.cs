@@ -60,7 +60,7 @@ namespace App.Networking {
         }
 
         public override int GetHashCode () {
-            return base.GetHashCode ();
+            return this.Name.GetHashCode ();
         }
 
         public override string ToString () {

@@ -270,6 +270,24 @@ namespace Tests
         }
 
         [Fact]
+        public void SyslogLineGoesToTheBroadcastAddressWrittenAsOneNumber()
+        {
+            // 4294967295 is 255.255.255.255: the socket needs the broadcast option to send there.
+            var sender = new SyslogClient(null, new object());
+            try
+            {
+                sender.SetRemoteHost("4294967295");
+                sender.SetLocalPort(0);
+                sender.SetRemotePort(9);
+                sender.SendMessage(16, 6, "broadcast");
+            }
+            finally
+            {
+                sender.SetActive(false);
+            }
+        }
+
+        [Fact]
         public void TimeToLiveSetBeforeActivationReachesTheSocket()
         {
             var client = new SyslogClient(null, new object());

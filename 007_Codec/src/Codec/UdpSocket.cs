@@ -677,7 +677,7 @@ namespace Codec {
 		protected bool IsBroadcastAddress()
 		{
 			bool result;
-			result = remoteAddress == IPAddress.Broadcast;
+			result = IPAddress.Broadcast.Equals(remoteAddress);
 			return result;
 		}
 		

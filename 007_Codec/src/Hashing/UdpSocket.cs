@@ -595,10 +595,9 @@ namespace Hashing
 
 		protected bool IsBroadcastAddress()
 		{
-			// Reference comparison: true only when remoteAddress is the IPAddress.Broadcast
-			// instance itself, as Connect assigns it; an equal address parsed from text does not
-			// match.
-			return (object)remoteAddress == (object)IPAddress.Broadcast;
+			// Value comparison: true for IPAddress.Broadcast as Connect assigns it and for an equal
+			// address parsed from text or resolved.
+			return IPAddress.Broadcast.Equals(remoteAddress);
 		}
 
 		protected virtual void CreateRemoteEndPoint()

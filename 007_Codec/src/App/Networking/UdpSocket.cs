@@ -701,7 +701,7 @@ namespace App.Networking
 
 		protected bool IsBroadcastAddress()
 		{
-			return remoteAddress == IPAddress.Broadcast;
+			return IPAddress.Broadcast.Equals(remoteAddress);
 		}
 
 		protected virtual void IsWindowsPlatform()

@@ -11,8 +11,8 @@ namespace Ciphers;
 internal sealed class NativeMethods
 {
     /// <summary>
-    /// Passed to FormatMessage as its flags word together with a zero size and a by-ref string
-    /// buffer.
+    /// Passed to FormatMessage as its flags word together with a zero size and a by-ref buffer
+    /// pointer.
     /// </summary>
     private const int SystemMessageFlags = 0x1300;
 
@@ -52,10 +52,10 @@ internal sealed class NativeMethods
     private static extern int GetLastErrorMobile();
 
     [DllImport("kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-    private static extern int FormatMessageDesktop(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+    private static extern int FormatMessageDesktop(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
     [DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-    private static extern int FormatMessageMobile(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+    private static extern int FormatMessageMobile(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
     /// <summary>
     /// Either conversion failing returns a fixed message string instead of throwing, so callers
@@ -207,7 +207,7 @@ internal sealed class NativeMethods
         throw new SystemException(string.Format(BufferReader.DecodeTableString(1935163219, 5, null), Environment.OSVersion.ToString()));
     }
 
-    private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments)
+    private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
     {
         PlatformID platform = Environment.OSVersion.Platform;
         if (platform == PlatformID.Win32NT)
@@ -225,11 +225,16 @@ internal sealed class NativeMethods
 
     internal static string GetLastErrorMessage()
     {
-        // The message starts as a default text and is handed by reference to FormatMessage; the
-        // return value of that call is ignored, so the caller receives whatever the buffer holds
-        // afterwards.
+        // The message starts as a default text; the return value of FormatMessage is ignored, so
+        // the caller receives the text of the buffer it allocates, if any, and that buffer is freed.
         string message = MessageFormatter.GetText(7, '0', 400652108, 8);
-        FormatMessage(SystemMessageFlags, IntPtr.Zero, GetLastErrorCode(), 0, ref message, 0, IntPtr.Zero);
+        IntPtr buffer = IntPtr.Zero;
+        FormatMessage(SystemMessageFlags, IntPtr.Zero, GetLastErrorCode(), 0, ref buffer, 0, IntPtr.Zero);
+        if (buffer != IntPtr.Zero)
+        {
+            message = Marshal.PtrToStringAuto(buffer);
+            Marshal.FreeHGlobal(buffer);
+        }
         return message;
     }
 

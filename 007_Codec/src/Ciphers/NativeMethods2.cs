@@ -62,12 +62,12 @@ namespace Ciphers
         [DllImport("kernel32.dll", CharSet = CharSet.Auto,
             ExactSpelling = false, EntryPoint = "FormatMessage")]
         private static extern int FormatMessageNT(
-          int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+          int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
         [DllImport("coredll.dll", CharSet = CharSet.Auto,
             ExactSpelling = false, EntryPoint = "FormatMessage")]
         private static extern int FormatMessageCE(
-          int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+          int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
         private static string[] monthNames;
 
@@ -208,7 +208,7 @@ namespace Ciphers
             throw new SystemException(local_1);
         }
 
-        private static int FormatMessage(int e, IntPtr p, int @as, int by, ref string @do, int ex, IntPtr @if)
+        private static int FormatMessage(int e, IntPtr p, int @as, int by, ref IntPtr @do, int ex, IntPtr @if)
         {
             if (ChecksumReader.GetPlatform<System.OperatingSystem>(MessageDispatcher.GetOperatingSystem(378, 381), 573, 'Ɂ') == PlatformID.Win32NT)
                 return NativeMethods2.FormatMessageNT(e, p, @as, by, ref @do, ex, @if);
@@ -229,9 +229,15 @@ namespace Ciphers
             // Starts with the same fallback text that FormatLocalFileTime returns on failure. If
             // FormatMessage fails, the returned string stays at that text.
             string local2 = ErrorFormatter.DecodeText(1038540414, null, null, 0);
-            // The count returned by FormatMessage is ignored. Only the string written through
-            // local2 is used.
-            NativeMethods2.FormatMessage(local1, IntPtr.Zero, NativeMethods2.GetLastErrorCode(), 0, ref local2, 0, IntPtr.Zero);
+            // The count returned by FormatMessage is ignored. Only the text of the buffer it
+            // allocates is used, copied into local2 before the buffer is freed.
+            IntPtr buffer = IntPtr.Zero;
+            NativeMethods2.FormatMessage(local1, IntPtr.Zero, NativeMethods2.GetLastErrorCode(), 0, ref buffer, 0, IntPtr.Zero);
+            if (buffer != IntPtr.Zero)
+            {
+                local2 = Marshal.PtrToStringAuto(buffer);
+                Marshal.FreeHGlobal(buffer);
+            }
             return local2;
         }
     }

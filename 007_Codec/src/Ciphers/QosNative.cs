@@ -33,7 +33,7 @@ namespace Ciphers
             IntPtr in_MessageHandle,
             int in_MessageID,
             int in_LangInfo,
-            ref string operationalBuffer,
+            ref IntPtr operationalBuffer,
             int size,
             IntPtr in_Arguments);
 
@@ -43,7 +43,7 @@ namespace Ciphers
             IntPtr in_MessageHandle,
             int in_MessageID,
             int in_LangInfo,
-            ref string operationalBuffer,
+            ref IntPtr operationalBuffer,
             int size,
             IntPtr in_Arguments);
 
@@ -189,7 +189,7 @@ namespace Ciphers
             IntPtr in_MessageHandle,
             int in_MessageID,
             int in_LangInfo,
-            ref string operationalBuffer,
+            ref IntPtr operationalBuffer,
             int size,
             IntPtr in_Arguments)
         {
@@ -422,7 +422,13 @@ namespace Ciphers
             flags = 4864;
             message = ErrorFormatter.DecodeString(1038540411, null, null, 5);
 
-            length = FormatSystemMessage(flags, IntPtr.Zero, errorCode, 0, ref message, 0, IntPtr.Zero);
+            IntPtr buffer = IntPtr.Zero;
+            length = FormatSystemMessage(flags, IntPtr.Zero, errorCode, 0, ref buffer, 0, IntPtr.Zero);
+            if (buffer != IntPtr.Zero)
+            {
+                message = Marshal.PtrToStringAuto(buffer);
+                FreeLocalMemory(ref buffer);
+            }
 
             // A zero length means FormatMessage failed or knows no text for this code. In that
             // case a fallback text is used.

@@ -35,10 +35,10 @@ namespace Ciphers
         private static extern int GetLastErrorCe();
 
         [DllImport("Kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-        private static extern int FormatMessageNt(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+        private static extern int FormatMessageNt(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
         [DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-        private static extern int FormatMessageCe(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+        private static extern int FormatMessageCe(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
         [DllImport("qwave.dll", EntryPoint = "QOSCreateHandle", CharSet = CharSet.Auto)]
         private static extern bool QOSCreateHandle(ref QosVersion version, ref IntPtr qosHandle);
@@ -127,7 +127,7 @@ namespace Ciphers
             return errorCode;
         }
 
-        internal static int FormatErrorMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments)
+        internal static int FormatErrorMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
         {
             int retval = 0;
             switch (Environment.OSVersion.Platform)
@@ -278,7 +278,13 @@ namespace Ciphers
             // 4864 is 0x1300: FROM_SYSTEM | IGNORE_INSERTS | ALLOCATE_BUFFER, so the system
             // allocates the text and size 0 is allowed. The return is the character count, 0 on
             // failure.
-            int length = FormatErrorMessage(4864, IntPtr.Zero, errorCode, 0, ref message, 0, IntPtr.Zero);
+            IntPtr buffer = IntPtr.Zero;
+            int length = FormatErrorMessage(4864, IntPtr.Zero, errorCode, 0, ref buffer, 0, IntPtr.Zero);
+            if (buffer != IntPtr.Zero)
+            {
+                message = Marshal.PtrToStringAuto(buffer);
+                FreeLocalMemory(ref buffer);
+            }
             // System messages end in "\r\n"; trailing CR and LF are trimmed by count so the text
             // fits inside the brackets.
             while ((message != null) && (length > 0) && ((message[length - 1] == '\r') || (message[length - 1] == '\n')))

@@ -48,10 +48,10 @@ namespace Codec
 		private static extern int GetLastErrorCe();
 
 		[DllImport("kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessageNt(int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+		private static extern int FormatMessageNt(int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
 		[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessageCe(int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+		private static extern int FormatMessageCe(int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
 		private static string[] MonthNames;
 
@@ -217,7 +217,7 @@ namespace Codec
 			throw new SystemException(text);
 		}
 
-		private static int FormatMessage(int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6)
+		private static int FormatMessage(int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6)
 		{
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
 			{
@@ -240,7 +240,13 @@ namespace Codec
 			int p = 4864;
 			string text = Resources.Ⴓ(1631142476, null, 8);
 			// The return value is ignored, so a failure leaves text as the fallback string.
-			FormatMessage(p, IntPtr.Zero, GetLastErrorCode(), 0, ref text, 0, IntPtr.Zero);
+			IntPtr buffer = IntPtr.Zero;
+			FormatMessage(p, IntPtr.Zero, GetLastErrorCode(), 0, ref buffer, 0, IntPtr.Zero);
+			if (buffer != IntPtr.Zero)
+			{
+				text = Marshal.PtrToStringAuto(buffer);
+				Marshal.FreeHGlobal(buffer);
+			}
 			return text;
 		}
 	}

@@ -35,10 +35,10 @@ namespace Codec
 		private static extern int CeGetLastError();
 
 		[DllImport("Kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+		private static extern int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int CeFormatMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+		private static extern int CeFormatMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		[DllImport("qwave.dll", EntryPoint = "QOSCreateHandle", CharSet = CharSet.Auto)]
 		private static extern bool QOSCreateHandle(ref QosInterop.QosVersion version, ref IntPtr qosHandle);
@@ -139,7 +139,7 @@ namespace Codec
 			}
 		}
 
-		internal static int FormatErrorMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments)
+		internal static int FormatErrorMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
 		{
 			PlatformID platform = Environment.OSVersion.Platform;
 			switch (platform)
@@ -285,7 +285,13 @@ namespace Codec
 			// allocates the message and a size of 0 is allowed.
 			int flags = 4864;
 			string text = CertificateSaveDialog.DecodeString(21, 1902181550, 3);
-			int length = FormatErrorMessage(flags, IntPtr.Zero, errorCode, 0, ref text, 0, IntPtr.Zero);
+			IntPtr buffer = IntPtr.Zero;
+			int length = FormatErrorMessage(flags, IntPtr.Zero, errorCode, 0, ref buffer, 0, IntPtr.Zero);
+			if (buffer != IntPtr.Zero)
+			{
+				text = Marshal.PtrToStringAuto(buffer);
+				FreeLocalMemory(ref buffer);
+			}
 			// A null text or zero length means the system has no message for this code, so a fixed
 			// fallback text is used instead.
 			if (text == null || length <= 0)

@@ -56,10 +56,10 @@ namespace Codec
 		private static extern int GetLastErrorCE();
 
 		[DllImport("Kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessageNT(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+		private static extern int FormatMessageNT(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessageCE(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+		private static extern int FormatMessageCE(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		[DllImport("qwave.dll", EntryPoint = "QOSCreateHandle", CharSet = CharSet.Auto)]
 		private static extern bool QOSCreateHandle(ref QosVersion version, ref IntPtr qosHandle);
@@ -142,7 +142,7 @@ namespace Codec
 			}
 		}
 
-		internal static int FormatSystemMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments)
+		internal static int FormatSystemMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
 		{
 			switch (Environment.OSVersion.Platform)
 			{
@@ -284,7 +284,13 @@ namespace Codec
 			string message = ErrorMessages.GetString('\u0013', errorCode, 2043365927, 8);
 			// Language id 0 and a null source are passed unchanged. If the call fails or returns
 			// no text, a fixed fallback message is used in place of the system text.
-			int length = FormatSystemMessage(flags, IntPtr.Zero, errorCode, 0, ref message, 0, IntPtr.Zero);
+			IntPtr buffer = IntPtr.Zero;
+			int length = FormatSystemMessage(flags, IntPtr.Zero, errorCode, 0, ref buffer, 0, IntPtr.Zero);
+			if (buffer != IntPtr.Zero)
+			{
+				message = Marshal.PtrToStringAuto(buffer);
+				FreeLocalMemory(ref buffer);
+			}
 			if (message == null || length <= 0)
 			{
 				message = ChunkWriter.GetString(9L, 85629896, 7, 12);

@@ -21,9 +21,9 @@ namespace Codec {
     [DllImport("coredll.dll", EntryPoint="GetLastError")]
     private static extern int GetLastErrorCe();
     [DllImport("Kernel32.dll", EntryPoint="FormatMessage", CharSet=CharSet.Auto)]
-    private static extern int FormatMessageNt(int a1, IntPtr a2, int a3, int a4, ref string a5, int a6, IntPtr a7);
+    private static extern int FormatMessageNt(int a1, IntPtr a2, int a3, int a4, ref IntPtr a5, int a6, IntPtr a7);
     [DllImport("coredll.dll", EntryPoint="FormatMessage", CharSet=CharSet.Auto)]
-    private static extern int FormatMessageCe(int a1, IntPtr a2, int a3, int a4, ref string a5, int a6, IntPtr a7);
+    private static extern int FormatMessageCe(int a1, IntPtr a2, int a3, int a4, ref IntPtr a5, int a6, IntPtr a7);
     [DllImport("qwave.dll", EntryPoint="QOSCreateHandle", CharSet=CharSet.Auto)]
     private static extern bool QOSCreateHandle(ref QosVersion a1, ref IntPtr a2);
     [DllImport("qwave.dll", EntryPoint="QOSCloseHandle", CharSet=CharSet.Auto)]
@@ -97,7 +97,7 @@ namespace Codec {
       return result;
     }
 
-    internal static int FormatErrorMessage(int a1, IntPtr a2, int a3, int a4, ref string a5, int a6, IntPtr a7) {
+    internal static int FormatErrorMessage(int a1, IntPtr a2, int a3, int a4, ref IntPtr a5, int a6, IntPtr a7) {
       int result;
       switch (Environment.OSVersion.Platform) {
         case PlatformID.Win32NT:
@@ -215,7 +215,12 @@ namespace Codec {
       string lpMsgBuf = Resources.Ⴓ(1631142469, null, 1);
       // The buffer size of 0 together with the flags passed here lets FormatMessage size the
       // string itself.
-      int nBufferSize = FormatErrorMessage(num, IntPtr.Zero, e, 0, ref lpMsgBuf, 0, IntPtr.Zero);
+      IntPtr buffer = IntPtr.Zero;
+      int nBufferSize = FormatErrorMessage(num, IntPtr.Zero, e, 0, ref buffer, 0, IntPtr.Zero);
+      if (buffer != IntPtr.Zero) {
+        lpMsgBuf = Marshal.PtrToStringAuto(buffer);
+        FreeLocalMemory(ref buffer);
+      }
       // A zero return or no buffer means no message was found for this code, so a fixed fallback
       // text is used instead.
       if (lpMsgBuf == null || nBufferSize <= 0) {

@@ -68,10 +68,10 @@ namespace Codec
 		private static extern int GetLastErrorCe();
 
 		[DllImport("kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+		private static extern int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessageCe(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+		private static extern int FormatMessageCe(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		internal unsafe static string DescribeFileTime(FileTime fileTime, string format)
 		{
@@ -201,7 +201,7 @@ namespace Codec
 			throw new SystemException(string.Format(ErrorFormatter.DecodeString(null, 915542811, 4), Environment.OSVersion.ToString()));
 		}
 
-		private static int FormatMessageText(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments)
+		private static int FormatMessageText(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
 		{
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
 			{
@@ -226,7 +226,13 @@ namespace Codec
 			int flags = 4864;
 			string text = CertificateSaveDialog.DecodeString(16, 1902181546, 7);
 			// The return value is not checked; on failure text keeps the value assigned above.
-			FormatMessageText(flags, IntPtr.Zero, GetLastErrorCode(), 0, ref text, 0, IntPtr.Zero);
+			IntPtr buffer = IntPtr.Zero;
+			FormatMessageText(flags, IntPtr.Zero, GetLastErrorCode(), 0, ref buffer, 0, IntPtr.Zero);
+			if (buffer != IntPtr.Zero)
+			{
+				text = Marshal.PtrToStringAuto(buffer);
+				Marshal.FreeHGlobal(buffer);
+			}
 			return text;
 		}
 

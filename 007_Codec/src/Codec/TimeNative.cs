@@ -44,10 +44,10 @@ internal sealed class TimeNative
 	private static extern int GetLastErrorCe();
 
 	[DllImport("kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-	private static extern int FormatMessageNt(int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+	private static extern int FormatMessageNt(int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
 	[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-	private static extern int FormatMessageCe(int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+	private static extern int FormatMessageCe(int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
 	/// <summary>
 	/// Returns a fixed message string instead of throwing when either conversion fails, so callers
@@ -170,7 +170,7 @@ internal sealed class TimeNative
 	/// <summary>
 	/// Private. Its only caller is GetLastErrorMessage.
 	/// </summary>
-	private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments)
+	private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
 	{
         if (Environment.OSVersion.Platform == PlatformID.Win32NT)
         {
@@ -193,7 +193,13 @@ internal sealed class TimeNative
         // GetLastErrorCode is read as an argument of this call, so any earlier failing call in
         // this method would replace the code being described. The character count FormatMessage
         // returns is not checked.
-        FormatMessage(flags, IntPtr.Zero, GetLastErrorCode(), 0, ref message, 0, IntPtr.Zero);
+        IntPtr buffer = IntPtr.Zero;
+        FormatMessage(flags, IntPtr.Zero, GetLastErrorCode(), 0, ref buffer, 0, IntPtr.Zero);
+        if (buffer != IntPtr.Zero)
+        {
+            message = Marshal.PtrToStringAuto(buffer);
+            Marshal.FreeHGlobal(buffer);
+        }
         return message;
 	}
 

@@ -70,10 +70,10 @@ namespace Hashing
 		private static extern int GetLastErrorCe();
 
 		[DllImport("kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessageNt(int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+		private static extern int FormatMessageNt(int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
 		[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-		private static extern int FormatMessageCe(int p0, IntPtr p1, int p2, int p3, ref string p4, int p5, IntPtr p6);
+		private static extern int FormatMessageCe(int p0, IntPtr p1, int p2, int p3, ref IntPtr p4, int p5, IntPtr p6);
 
 		internal unsafe static string DescribeFileTime(FileTime fileTime, string format)
 		{
@@ -194,7 +194,7 @@ namespace Hashing
 			throw new SystemException(string.Format(ByteStringFactory.DecodeString(null, 8, null, 755723278), Environment.OSVersion.ToString()));
 		}
 
-		private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments)
+		private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
 		{
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
 			{
@@ -216,7 +216,13 @@ namespace Hashing
 			string text = CbcCipher.DecodeString(1, '!', 1103844205);
 			// The return value is ignored; if formatting fails, the initial text in the buffer is
 			// returned unchanged.
-			FormatMessage(flags, IntPtr.Zero, GetLastErrorCode(), 0, ref text, 0, IntPtr.Zero);
+			IntPtr buffer = IntPtr.Zero;
+			FormatMessage(flags, IntPtr.Zero, GetLastErrorCode(), 0, ref buffer, 0, IntPtr.Zero);
+			if (buffer != IntPtr.Zero)
+			{
+				text = Marshal.PtrToStringAuto(buffer);
+				Marshal.FreeHGlobal(buffer);
+			}
 			return text;
 		}
 

@@ -136,10 +136,10 @@ namespace App.Networking
         }
 
         [DllImport("kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-        private static extern int FormatMessageNt(int flags, IntPtr source, int messageId, int languageId, ref String buffer, int size, IntPtr arguments);
+        private static extern int FormatMessageNt(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
         [DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
-        private static extern int FormatMessageCe(int flags, IntPtr source, int messageId, int languageId, ref String buffer, int size, IntPtr arguments);
-        private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref String buffer, int size, IntPtr arguments)
+        private static extern int FormatMessageCe(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
+        private static int FormatMessage(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments)
         {
             if (System.Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
@@ -158,7 +158,13 @@ namespace App.Networking
         {
             const int Flags = FORMAT_MESSAGE_ALLOCATE_BUFFER | FORMAT_MESSAGE_FROM_SYSTEM | FORMAT_MESSAGE_IGNORE_INSERTS;
             var errorText = "";
-            var bufferSize = FormatMessage(Flags, IntPtr.Zero, GetLastErrorCode(), 0, ref errorText, 0, IntPtr.Zero);
+            var buffer = IntPtr.Zero;
+            var bufferSize = FormatMessage(Flags, IntPtr.Zero, GetLastErrorCode(), 0, ref buffer, 0, IntPtr.Zero);
+            if (buffer != IntPtr.Zero)
+            {
+                errorText = Marshal.PtrToStringAuto(buffer);
+                Marshal.FreeHGlobal(buffer);
+            }
             return errorText;
         }
 

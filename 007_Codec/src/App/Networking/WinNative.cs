@@ -64,7 +64,7 @@ namespace App.Networking
 
         /// <summary>
         /// With ALLOCATE_BUFFER the native call writes a pointer into lpBuffer, which the
-        /// marshaller turns into the string passed by ref.
+        /// caller reads as a string and frees with LocalFree.
         /// </summary>
         [DllImport("Kernel32.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto)]
         private static extern int Kernel32FormatMessage(
@@ -72,7 +72,7 @@ namespace App.Networking
             IntPtr lpSource,
             int dwMessageId,
             int dwLanguageId,
-            ref string lpBuffer,
+            ref IntPtr lpBuffer,
             int nSize,
             IntPtr nullPtr);
 
@@ -82,7 +82,7 @@ namespace App.Networking
             IntPtr lpSource,
             int dwMessageId,
             int dwLanguageId,
-            ref string lpBuffer,
+            ref IntPtr lpBuffer,
             int nSize,
             IntPtr nullPtr);
 
@@ -255,7 +255,7 @@ namespace App.Networking
             IntPtr lpSource,
             int dwMessageId,
             int dwLanguageId,
-            ref string lpBuffer,
+            ref IntPtr lpBuffer,
             int nSize,
             IntPtr nullPtr)
         {
@@ -457,6 +457,7 @@ namespace App.Networking
         internal static string FormatErrorMessage(int errCode)
         {
             string s = "";
+            IntPtr buffer = IntPtr.Zero;
             int i = FormatSystemMessage(
                 FORMAT_MESSAGE_ALLOCATE_BUFFER
                 | FORMAT_MESSAGE_FROM_SYSTEM
@@ -464,9 +465,14 @@ namespace App.Networking
                 IntPtr.Zero,
                 errCode,
                 0,
-                ref s,
+                ref buffer,
                 0,
                 IntPtr.Zero);
+            if (buffer != IntPtr.Zero)
+            {
+                s = Marshal.PtrToStringAuto(buffer);
+                FreeHLocal(ref buffer);
+            }
             // i is the character count FormatMessage returned; the trailing CR/LF that system
             // messages end with is trimmed from there.
             if (s != null && i > 0)

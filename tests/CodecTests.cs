@@ -96,6 +96,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Utf7RunLeftOpenAtTheEndIsStillDecoded()
+		{
+			// The closing '-' of the last run is left off.
+			App.Networking.Transcoder transcoder = new App.Networking.Transcoder(null, new object());
+			transcoder.SetFormat(12);
+			byte[] input = System.Text.Encoding.ASCII.GetBytes("Hi +AGEAYgBj");
+			transcoder.SetData(input, 0, input.Length);
+			transcoder.Decode();
+			Assert.Equal("Hi abc", System.Text.Encoding.ASCII.GetString(transcoder.GetResult()));
+		}
+
+		[Fact]
 		public void PasswordDialogOpensAndGivesBackWhatIsTyped()
 		{
 			using (Codec.PasswordDialog dialog = new Codec.PasswordDialog())

@@ -35,6 +35,12 @@ namespace Ciphers
 
 				int read = input.ReadByte();
 
+				// Input that ends inside a run closes it as '-' would, so the run is still decoded.
+				if (read < 0 && inBase64 && encoded.GetLength() != 0)
+				{
+					read = marker[1];
+				}
+
 				if (read < 0)
 				{
 					break;

@@ -37,8 +37,14 @@ namespace Codec
 				CopyChunks();
 			}
 
-			for (int value = input.ႷႰ(); value >= 0; value = input.ႷႰ())
+			for (int value = input.ႷႰ(); value >= 0 || (inShift && shifted.GetPosition() != 0); value = input.ႷႰ())
 			{
+				// Input that ends inside a run closes it as '-' would, so the run is still decoded.
+				if (value < 0)
+				{
+					value = markers[1];
+				}
+
 				// Only the low 7 bits of each input byte are kept, so any high bit set in the
 				// input is dropped.
 				byte current = (byte)(value & 127);

@@ -25,6 +25,8 @@ namespace Codec
             {
                 if (toStream) this.ႣႷ();
                 int value = input.ReadByte();
+                // Input that ends inside a run closes it as '-' would, so the run is still decoded.
+                if (value < 0 && shifted && pending.Length() != 0) value = p[1];
                 if (value < 0) break;
                 // Only the low seven bits are kept, so any high bit on input is dropped before
                 // comparing against markers.

@@ -29,8 +29,13 @@ namespace Codec
                 WriteWithProgress();
             }
             int read;
-            while ((read = source.ReadByte()) >= 0)
+            while ((read = source.ReadByte()) >= 0 || (inShift && pending.GetLength() != 0))
             {
+                // Input that ends inside a run closes it as '-' would, so the run is still decoded.
+                if (read < 0)
+                {
+                    read = marks[1];
+                }
                 // Only the low 7 bits of each input byte are kept, so bytes above 127 fold into
                 // ASCII before any marker test.
                 byte current = (byte)(read & 127);

@@ -30,6 +30,9 @@ namespace Codec
       {
         this.ProcessChunks();
         int value = source.ReadByte();
+        // Input that ends inside a run closes it as '-' would, so the run is still decoded.
+        if (value < 0 && inBase64 && buffer.GetCount() != 0)
+          value = shift[1];
         if (value < 0)
           break;
         // Only the low seven bits of each byte are kept, so any high bit on input is dropped.

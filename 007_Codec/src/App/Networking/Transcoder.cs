@@ -1970,6 +1970,8 @@ namespace App.Networking
 			{
 				if(toStream) UpdateProgress();
 				int value=source.ReadByte();
+				// input that ends inside a run closes it as '-' would, so the run is still decoded
+				if(value<0 && inShift && pending.GetLength()!=0) value=markers[1];
 				if(value<0)
 				{
 					return result.ToString();

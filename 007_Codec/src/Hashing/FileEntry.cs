@@ -110,7 +110,10 @@ namespace Hashing
                 {
                     StreamWrapper.EnsureDirectory<string>(ErrorMessages.ႠႤ<string>(DataReader.GetFullPath<System.IO.FileSystemInfo>(this.file, 'ŏ', 313), 'ɒ', 529), 'Ť', 367);
                 }
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetFullPath(DataReader.GetFullPath<System.IO.FileSystemInfo>(this.file, 'Ƥ', 466)));
+                else
+                {
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetFullPath(DataReader.GetFullPath<System.IO.FileSystemInfo>(this.file, 'Ƥ', 466)));
+                }
                 result = true;
             }
             catch (Exception)

@@ -38,7 +38,7 @@ namespace Ciphers
 			{
 				if (holder.Payload != null)
 				{
-					holder.Payload.Flush();
+					holder.Payload.Close();
 				}
 			}
 			catch (IOException)

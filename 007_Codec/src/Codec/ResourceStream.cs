@@ -32,10 +32,10 @@ namespace Codec
 
             try
             {
-                // The previous file's stream is flushed before the next one replaces it.
+                // The previous file's stream is closed before the next one replaces it.
                 if (chainedStream != null)
                 {
-                    chainedStream.Flush();
+                    chainedStream.Close();
                 }
             }
             catch (System.IO.IOException)

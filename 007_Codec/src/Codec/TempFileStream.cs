@@ -26,7 +26,7 @@ namespace Codec
 			{
 				if (this.innerStream != null)
 				{
-					this.innerStream.Flush();
+					this.innerStream.Close();
 				}
 			}
 			catch (IOException)

@@ -104,9 +104,9 @@ namespace Codec
 			// The do-while appends at least once, so callers check HasMatch first, as Replace
 			// does.
 			Reset();
-			builder.Append(ReadText());
 			do
 			{
+				builder.Append(ReadText());
 				AppendNamedGroup(builder, replacement);
 			}
 			while (MoveNext());

@@ -182,6 +182,19 @@ namespace Tests
 			});
 		}
 
+		// Journal entries: an update without line behaviours changes the first credit line from the firstcredit inputs.
+		[Fact]
+		public void JournalEntryUpdateChangesTheFirstCreditLine()
+		{
+			WithStub(conn =>
+			{
+				string id = Run(new lFM(), conn, "firstdebitaccount", "Cash", "firstdebitamount", "50", "firstcreditaccount", "Sales", "firstcreditamount", "50")[0].Get("id");
+				Run(new GGK(), conn, "id", id, "qbxmlversion", "7.0", "firstcreditaccount", "Fees", "firstcreditamount", "60", "firstcreditmemo", "fee", "firstdebitamount", "60");
+				AttributeBag read = Run(new lZW(), conn, "id", id)[0];
+				Assert.Equal(new[] { "Fees", "60.00", "fee", "60.00" }, new[] { read.Get("firstcreditaccount"), read.Get("firstcreditamount"), read.Get("firstcreditmemo"), read.Get("firstdebitamount") });
+			});
+		}
+
 		// Sends one raw qbXML request to stubs/QuickBooks (the records the tests read back).
 		private static void Send(string conn, string request)
 		{

@@ -136,20 +136,20 @@ namespace rqo240H
 			            }
 			        }
 			        // the first added
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineaccount")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditaccount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.SetLineAccountName(addedRowIdx,paramExecuteInfo.GetInput("lineaccount"));
+						paramObject.SetLineAccountName(addedRowIdx,paramExecuteInfo.GetInput("firstcreditaccount"));
 					}
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineamount")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditamount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.SetLineAmount(addedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("lineamount"),2));
+						paramObject.SetLineAmount(addedRowIdx,TrimDecimals(paramExecuteInfo.GetInput("firstcreditamount"),2));
 					}
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("linememo")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditmemo")) && (addedRowIdx > -1);
 					if (behave) 
 					{				
-						paramObject.SetLineMemo(addedRowIdx,paramExecuteInfo.GetInput("linememo"));
+						paramObject.SetLineMemo(addedRowIdx,paramExecuteInfo.GetInput("firstcreditmemo"));
 					}
 
 			        // the first deleted

@@ -127,6 +127,18 @@ namespace Tests
 			Assert.Equal(-1, driver.SQLGetDescField(desc, 0, 1001, shorts, 2, IntPtr.Zero));
 		}
 
+		// A record beyond the descriptor's count reads as SQL_NO_DATA and is not created; a header field ignores the record number.
+		[Fact]
+		public void DescriptorRecordBeyondTheCountIsNoData()
+		{
+			IntPtr desc = Alloc(4, Alloc(2, Alloc(1, IntPtr.Zero)));
+			IntPtr name = Marshal.AllocHGlobal(64), shorts = Marshal.AllocHGlobal(64);
+			Assert.Equal(100, driver.SQLGetDescRec(desc, 2, name, 64, shorts, shorts + 8, shorts + 16, shorts + 24, shorts + 32, shorts + 40, shorts + 48));
+			Assert.Equal(100, driver.SQLGetDescField(desc, 3, 1002, shorts, 2, IntPtr.Zero));
+			Assert.Equal(0, driver.SQLGetDescField(desc, 3, 1001, shorts, 2, IntPtr.Zero));
+			Assert.Equal(0, Marshal.ReadInt16(shorts));
+		}
+
 		// The Driver Manager's part, as examples/OdbcHost does it, against stubs/QuickBooks.
 		[Fact]
 		public void RunsStatementsAndCatalogCallsAgainstQuickBooks()

@@ -14,6 +14,7 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class DescriptorHandle : TTW
 	{
+		private const int SQL_NO_DATA = 100;
 		private TTj connection;
 		private DescriptorRecordList records;
 		private DescriptorRecordListener listener;
@@ -206,9 +207,13 @@ namespace rqo240H
 			base.BeginCall();
 			TTy diagnostic = null;
 			DescriptorFieldValue field = null;
-			// Passing create = true means reading a field of a record that does not exist yet
-			// creates that record.
-			DescriptorRecord record = GetRecord(recNumber, true);
+			// A record field of a record beyond the count reads as no data; a header field ignores
+			// recNumber, and reading creates no record.
+			if (recNumber > Count && fieldIdentifier != 1099 && fieldIdentifier != 20 && fieldIdentifier != 21 && fieldIdentifier != 24 && fieldIdentifier != 25 && fieldIdentifier != 1001 && fieldIdentifier != 34)
+			{
+				return SQL_NO_DATA;
+			}
+			DescriptorRecord record = GetRecord(recNumber, recNumber <= Count);
 			switch (fieldIdentifier)
 			{
 				// An unknown field identifier returns the diagnostic DescriptorErrors.InvalidFieldIdentifier and writes nothing to
@@ -368,6 +373,10 @@ namespace rqo240H
 			}
 			base.BeginCall();
 			TTy diagnostic = null;
+			if (recNumber > Count)
+			{
+				return SQL_NO_DATA;
+			}
 			DescriptorRecord record = GetRecord(recNumber, true);
 			int result;
 			// Fields are written in a fixed order (name, type, subtype, length, precision, scale,

@@ -113,6 +113,29 @@ namespace Tests
 			}
 		}
 
+		// A transport created without an owning session posts plain HTTP on its worker and gives back the reply.
+		[Fact]
+		public void TransportWithoutAnOwnerPostsPlainHttp()
+		{
+			var server = new HttpListener();
+			server.Prefixes.Add("http://127.0.0.1:" + OdbcTests.StandIn.FreePort() + "/");
+			server.Start();
+			try
+			{
+				var sync = new object();
+				var transport = new QbxmlTransport(sync, null);
+				var send = System.Threading.Tasks.Task.Run(() => transport.SendOnline("<QBXML/>", server.Prefixes.Single()));
+				HttpListenerContext request = server.GetContext();
+				request.Response.OutputStream.Write(new byte[] { 111, 107 }, 0, 2);
+				request.Response.Close();
+				Assert.Equal("ok", send.Result);
+			}
+			finally
+			{
+				server.Close();
+			}
+		}
+
 		// A double quote inside a single-quoted connection string value is kept whole.
 		[Fact]
 		public void SingleQuotedValueKeepsItsDoubleQuote()

@@ -220,7 +220,7 @@ namespace rqo240H
 				WorkerSignal.PulseAll(syncRoot);
 				while (pendingAction != 0)
 				{
-					component.Wait(100);
+					WorkerSignal.Wait(syncRoot, 100);
 				}
 			}
 			if (cancelled)
@@ -841,7 +841,7 @@ namespace rqo240H
 				http = new HttpComponent(this, new object());
 				http.SetPostData(StringHelpers.ToUtf8Bytes(requestXml));
 				http.SetStartByte(0L);
-				int httpTimeout = ((ConfigurableComponent)(QbxmlSession) component).timeout;
+				int httpTimeout = component != null ? component.timeout : 0;
 				http.SetTimeout(httpTimeout != 0 ? httpTimeout : 30);
 				http.SetContentType("");
 				if (recordToFile != null && !recordToFile.Equals(""))

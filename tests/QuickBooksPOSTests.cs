@@ -98,6 +98,43 @@ namespace Tests
 			Assert.Equal("Widget", c.Rows().Single().Get("Desc1"));
 		}
 
+		// The dispatcher reads a list column whose name has capitals as an array: each element its path finds is a value.
+		[Fact]
+		public void DispatcherReadsEveryValueOfAListColumn()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "pos-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				File.WriteAllText(Path.Combine(folder, "Things.rsd"), "<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Things\">" +
+					"<attr name=\"ListID\" xs:type=\"string\" key=\"true\" other:xPath=\"ListID\"/><attr name=\"Prices\" xs:type=\"string\" isList=\"true\" other:xPath=\"Price1|Price2\"/></api:info></api:script>");
+				var c = Run(new QBPOSSendData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
+					"RequestFieldName#", "Price1", "RequestFieldValue#", "5", "RequestFieldName#", "Price2", "RequestFieldValue#", "7");
+				string id = Regex.Match(c.Rows()[0].Get("responseXml"), "<ListID>(.*?)</ListID>").Groups[1].Value;
+				var service = new LanguageService();
+				service.Item("_connection").Set("url", "http://127.0.0.1:" + stub.Port);
+				service.Item("_connection").Set("user", "u");
+				service.Item("_connection").Set("password", "p");
+				service.Item("_query").Set("Table", "Things");
+				service.Item("_query").Set("_hashcode", "list1");
+				var input = new AttributeBag();
+				input.Set("Action", "Get");
+				input.Set("RepeatElement", "/ItemInventoryRet");
+				input.Set("ObjectName", "ItemInventory");
+				input.Set("ObjectType", "List");
+				input.Set("ListID", id);
+				input.Set("connectionobject", "Location=" + folder);
+				var read = new OperationContext(input);
+				read.SetObject("language.service", service);
+				new QBPOSAdoProcedure().Run(read);
+				Assert.Equal(new[] { "5", "7" }, new[] { read.Rows().Single().GetAt("Prices", 0), read.Rows().Single().GetAt("Prices", 1) });
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
 		[Fact]
 		public void PagedQueryWithAFilterPagesUntilCloseEndsTheConnection()
 		{

@@ -330,7 +330,7 @@ namespace dro150Q {
             columnXPath = cep + "/" + columnXPath;
           }
 
-          if (!S.Contains(columnName)) {
+          if (!S.Contains(columnName.ToLower())) {
             row.xY("xmlResponsePath#", columnXPath);
             row.xY("xmlResponseAttrName#", columnName);
           } else {

@@ -303,7 +303,7 @@ namespace dro150A {
             if (!xPath.StartsWith("/") && !r.EndsWith("/"))
               xPath = r + "/" + xPath;
 
-            if (!v.Contains(columnName)) {
+            if (!v.Contains(columnName.ToLower())) {
               input.Set("xmlResponsePath#", xPath);
               input.Set("xmlResponseAttrName#", columnName);
             }

@@ -54,7 +54,7 @@ namespace App.Networking
 
 		internal Inflater()
 		{
-			stream.inflateInit();
+			stream.inflateInit(true);
 		}
 
 		internal void v(byte[] input, int offset, int count)

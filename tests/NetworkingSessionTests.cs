@@ -35,6 +35,47 @@ namespace Tests
         }
 
         [Fact]
+        public void SshKeepsTheBytesAfterAuthSuccessUntilDelayedCompressionStarts()
+        {
+            var client = new App.Networking.SshClient(new Networking.SshSession(), new object());
+            client.SetupInboundCrypto("aes128-cbc", new byte[16], new byte[16], "none", null, "none");
+            client.ServerCompressionAlgorithm = "zlib@openssh.com";
+            client.ConnectionState = 4;
+            // One read: USERAUTH_SUCCESS, then a SERVICE_ACCEPT "test" compressed (zlib header, one stored block).
+            byte[] serviceAccept = { 6, 0, 0, 0, 4, (byte)'t', (byte)'e', (byte)'s', (byte)'t' };
+            byte[] zlib = new byte[7 + serviceAccept.Length];
+            new byte[] { 0x78, 0x01, 0x00, (byte)serviceAccept.Length, 0, (byte)~serviceAccept.Length, 0xFF }.CopyTo(zlib, 0);
+            serviceAccept.CopyTo(zlib, 7);
+            byte[] success = SshPacket(new byte[] { 52 }), next = SshPacket(zlib), read = new byte[success.Length + next.Length];
+            success.CopyTo(read, 0);
+            next.CopyTo(read, success.Length);
+            using (var aes = System.Security.Cryptography.Aes.Create())
+            {
+                aes.Padding = System.Security.Cryptography.PaddingMode.None;
+                read = aes.CreateEncryptor(new byte[16], new byte[16]).TransformFinalBlock(read, 0, read.Length);
+            }
+            lock (client.SyncRoot)
+            {
+                client.OnDataReceived(read, false);
+                client.EnableCompression();
+            }
+            Assert.Equal(52, App.Networking.SshTransport.GetPacketType(client.ReceivePacket()));
+            Assert.Equal("test", client.ReceivePacket().ReadString());
+        }
+
+        static byte[] SshPacket(byte[] payload)
+        {
+            int padding = 16 - (payload.Length + 5) % 16;
+            if (padding < 4) padding += 16;
+            byte[] packet = new byte[5 + payload.Length + padding];
+            int length = packet.Length - 4;
+            packet[0] = (byte)(length >> 24); packet[1] = (byte)(length >> 16); packet[2] = (byte)(length >> 8); packet[3] = (byte)length;
+            packet[4] = (byte)padding;
+            payload.CopyTo(packet, 5);
+            return packet;
+        }
+
+        [Fact]
         public void DigestFetchGetsThePageAfterTheChallenge()
         {
             Assert.Equal("<html><body>digest ok</body></html>", Networking.DigestFetch.Run("Mufasa", "Circle Of Life"));

@@ -2757,7 +2757,7 @@ namespace App.Networking
 						NetworkHelpers.PulseAllWaiters(SyncRoot);
 
 						if (PacketQueue.ItemCount() > 0 && ServerCompressionAlgorithm.Equals("zlib@openssh.com") && GetPacketType(packet) == 52) {
-							if (remaining > 0) Context.Descriptor.Append(data, offset, data.Length);
+							if (remaining > 0) Context.Descriptor.Append(data, offset, remaining);
 							SetAcceptData(false);
 							return;
 						}

@@ -76,6 +76,23 @@ namespace Tests
         }
 
         [Fact]
+        public void SshSignsWithSha256WhenTheAlgorithmNamedIsRsaSha2256()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "qb-rsa-" + Guid.NewGuid().ToString("N"));
+            Run("ssh-keygen", "-q -t rsa -b 2048 -N \"\" -f " + file);
+            var key = new App.Networking.Certificate(7, File.ReadAllBytes(file), "", "*");
+            var client = new App.Networking.SshClient(new Networking.SshSession(), new object());
+            client.SetPrivateKey(key);
+            var packet = new App.Networking.PacketBuffer();
+            byte[] data = System.Text.Encoding.ASCII.GetBytes("session id and request");
+            client.SignData(packet, data, "rsa-sha2-256");
+            var blob = new App.Networking.PacketBuffer(packet.ToArray());
+            blob.ReadInt32();
+            Assert.Equal("rsa-sha2-256", blob.ReadString());
+            Assert.True(App.Networking.CryptoHelpers.VerifyMessage(App.Networking.SshTransport.GetKeyParameters(key, true), blob.ReadLengthPrefixedBytes(), data, "SHA256"));
+        }
+
+        [Fact]
         public void DigestFetchGetsThePageAfterTheChallenge()
         {
             Assert.Equal("<html><body>digest ok</body></html>", Networking.DigestFetch.Run("Mufasa", "Circle Of Life"));

@@ -1172,10 +1172,10 @@ namespace App.Networking
 					}
 					if (algorithm.Equals("ssh-rsa-cert-v01@openssh.com")) {
 						algorithm = "ssh-rsa";
-					} else if (algorithm.Equals("rsa-sha2-256-cert-v01@openssh.com")) {
+					} else if (algorithm.Equals("rsa-sha2-256-cert-v01@openssh.com") || algorithm.Equals("rsa-sha2-256")) {
 						hashName = "SHA256";
 						algorithm = "rsa-sha2-256";
-					} else if (algorithm.Equals("rsa-sha2-512-cert-v01@openssh.com")) {
+					} else if (algorithm.Equals("rsa-sha2-512-cert-v01@openssh.com") || algorithm.Equals("rsa-sha2-512")) {
 						hashName = "SHA512";
 						algorithm = "rsa-sha2-512";
 					}

@@ -63,6 +63,32 @@ namespace Tests
             Assert.Equal("test", client.ReceivePacket().ReadString());
         }
 
+        [Fact]
+        public void SshKeepsAReplyQueuedDuringKeyRenegotiationForItsReceiver()
+        {
+            var client = new App.Networking.SshClient(new Networking.SshSession(), new object());
+            client.SetupInboundCrypto("aes128-cbc", new byte[16], new byte[16], "none", null, "none");
+            client.ConnectionState = 4;
+            client.RekeyInProgress = true;
+            byte[] read = SshPacket(new byte[] { 6, 0, 0, 0, 4, (byte)'t', (byte)'e', (byte)'s', (byte)'t' });
+            using (var aes = System.Security.Cryptography.Aes.Create())
+            {
+                aes.Padding = System.Security.Cryptography.PaddingMode.None;
+                read = aes.CreateEncryptor(new byte[16], new byte[16]).TransformFinalBlock(read, 0, read.Length);
+            }
+            client.ServerCipherAlgorithm = "aes128-cbc";
+            client.ServerIv = client.ServerEncryptionKey = new byte[16];
+            client.ServerMacAlgorithm = client.ServerCompressionAlgorithm = "none";
+            lock (client.SyncRoot)
+            {
+                client.OnDataReceived(read, false);
+                client.RekeyInProgress = false;
+                client.ConnectionState = 3;
+                client.HandlePacket(new App.Networking.PacketBuffer(new byte[] { 21 }));
+            }
+            Assert.Equal("test", client.ReceivePacket().ReadString());
+        }
+
         static byte[] SshPacket(byte[] payload)
         {
             int padding = 16 - (payload.Length + 5) % 16;

@@ -2499,14 +2499,17 @@ namespace App.Networking
 		private void ProcessQueuedPackets() {
 			lock (SyncRoot) {
 				while (PacketQueue.ItemCount() > 0) {
+					bool unhandled = false;
 					try {
 						PacketBuffer packet = (PacketBuffer)PacketQueue.ValueAt(0);
 						if (!HandlePacket(packet) &&
-							GetPacketType(packet) != 82)
+							GetPacketType(packet) != 82) {
+							unhandled = true;
 							return;
+						}
 					}
 					finally {
-						PacketQueue.DeleteAt(0);
+						if (!unhandled) PacketQueue.DeleteAt(0);
 					}
 				}
 			}

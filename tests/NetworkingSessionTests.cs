@@ -119,6 +119,30 @@ namespace Tests
         }
 
         [Fact]
+        public void Http2HeaderBlockSplitAcrossAContinuationFrameIsDecodedWhole()
+        {
+            var connection = new App.Networking.Connection();
+            var fields = new App.Networking.DataBuffer();
+            fields.Add(new App.Networking.HeaderField("x-long", new string('v', 40)));
+            byte[] block = App.Networking.HeadersFrame.EncodeHeaderBlock(false, fields, new App.Networking.Connection().GetState().GetEncodingTable(), "");
+            var headers = new App.Networking.HeadersFrame(connection);
+            headers.Deserialize(Http2Frame(1, 0, block, 0, 20));
+            var continuation = new App.Networking.ContinuationFrame(connection);
+            continuation.Deserialize(Http2Frame(9, 4, block, 20, block.Length - 20));
+            var field = (App.Networking.HeaderField)continuation.GetHeaderFields().GetAt(0);
+            Assert.Equal("x-long: " + new string('v', 40), field.Name() + ": " + field.Value());
+        }
+
+        static byte[] Http2Frame(int type, int flags, byte[] payload, int offset, int count)
+        {
+            byte[] frame = new byte[9 + count];
+            frame[0] = (byte)(count >> 16); frame[1] = (byte)(count >> 8); frame[2] = (byte)count;
+            frame[3] = (byte)type; frame[4] = (byte)flags; frame[8] = 1;
+            Array.Copy(payload, offset, frame, 9, count);
+            return frame;
+        }
+
+        [Fact]
         public void DigestFetchGetsThePageAfterTheChallenge()
         {
             Assert.Equal("<html><body>digest ok</body></html>", Networking.DigestFetch.Run("Mufasa", "Circle Of Life"));

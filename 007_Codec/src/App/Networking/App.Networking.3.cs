@@ -347,7 +347,11 @@ namespace App.Networking
 				frame.options.g = weight;
 			}
 			block = ((PacketBuffer)buffer).ReadRemaining();
-			Headers = DecodeHeaderBlock((byte[])block, 0, block.Length - padLength, connection);
+			connection.HeaderBlock.Assign((byte[])block, 0, block.Length - padLength);
+			if (IsEndHeaders())
+			{
+				Headers = DecodeHeaderBlock(connection.HeaderBlock.ToArray(), 0, connection.HeaderBlock.GetLength(), connection);
+			}
 		}
 
 		public static byte[] EncodeInteger(int value, int prefixBits)
@@ -893,9 +897,13 @@ namespace App.Networking
 			PushPromiseFrame target = this;
 			Array block = (buffer as PacketBuffer).ReadBytes(length - 4);
 			target.promise.Data = (byte[])block;
-			PushPromiseFrame result = this;
-			ArrayList headers = HeadersFrame.DecodeHeaderBlock(promise.Data, 0, promise.Data.Length, Owner);
-			result.promise.Payload = (DataBuffer)headers;
+			Owner.HeaderBlock.Assign(promise.Data, 0, promise.Data.Length);
+			if (GetFlags())
+			{
+				PushPromiseFrame result = this;
+				ArrayList headers = HeadersFrame.DecodeHeaderBlock(promise.Data, 0, promise.Data.Length, Owner);
+				result.promise.Payload = (DataBuffer)headers;
+			}
 		}
 	}
 
@@ -1094,7 +1102,11 @@ namespace App.Networking
 			ContinuationFrame frame = this;
 			object block = (buffer as PacketBuffer).ReadRemaining();
 			frame.fragment.m = (byte[])block;
-			HeaderFields = HeadersFrame.DecodeHeaderBlock(fragment.m, 0, GetPayloadLength(), connection);
+			connection.HeaderBlock.Append(fragment.m, 0, GetPayloadLength());
+			if (IsEndHeaders())
+			{
+				HeaderFields = HeadersFrame.DecodeHeaderBlock(connection.HeaderBlock.ToArray(), 0, connection.HeaderBlock.GetLength(), connection);
+			}
 		}
 	}
 }

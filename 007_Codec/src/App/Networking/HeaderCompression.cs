@@ -5,11 +5,12 @@ namespace App.Networking
 {
 	/// <summary>
 	/// An HTTP/2 connection as the frame classes use it: HeaderFields the header fields of the frame being built,
-	/// GetState the connection's header compression state.
+	/// HeaderBlock the header block fragments received until END_HEADERS, GetState the connection's header compression state.
 	/// </summary>
 	internal sealed class Connection
 	{
 		internal DataBuffer HeaderFields = new DataBuffer();
+		internal ByteBuffer2 HeaderBlock = new ByteBuffer2();
 		private readonly Http2State state = new Http2State();
 
 		internal Http2State GetState() { return state; }

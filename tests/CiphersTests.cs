@@ -55,5 +55,31 @@ namespace Tests
 				Assert.Equal('*', password.PasswordChar);
 			}
 		}
+
+		[Fact]
+		public void GeneratedPrimeKeepsAnEvenResidueOfAnOddModulus()
+		{
+			var residue = App.Networking.BigNumber.FromLong(4);
+			var modulus = App.Networking.BigNumber.FromLong(3);
+			var prime = App.Networking.CryptoHelpers.GeneratePrime(App.Networking.BigNumber.FromLong(100), App.Networking.BigNumber.FromLong(1000), residue, modulus, new Random(1));
+			Assert.Equal(residue.Mod(modulus), prime.Mod(modulus));
+		}
+
+		[Fact]
+		public void CryptoRandomBytesIncludeZero()
+		{
+			byte[] bytes = new byte[4096];
+			new App.Networking.CryptoRandom().NextBytes(bytes);
+			Assert.Contains((byte)0, bytes);
+		}
+
+		[Fact]
+		public void EqualQualifiedAttributesAreOneSetEntry()
+		{
+			var attributes = new System.Collections.Generic.HashSet<object>();
+			attributes.Add(new App.Networking.QualifiedAttribute("id", "urn:a", "a", "1"));
+			attributes.Add(new App.Networking.QualifiedAttribute("id", "urn:a", "b", "2"));
+			Assert.Single(attributes);
+		}
 	}
 }

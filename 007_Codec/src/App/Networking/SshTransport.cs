@@ -1172,10 +1172,10 @@ namespace App.Networking
 					}
 					if (algorithm.Equals("ssh-rsa-cert-v01@openssh.com")) {
 						algorithm = "ssh-rsa";
-					} else if (algorithm.Equals("rsa-sha2-256-cert-v01@openssh.com")) {
+					} else if (algorithm.Equals("rsa-sha2-256-cert-v01@openssh.com") || algorithm.Equals("rsa-sha2-256")) {
 						hashName = "SHA256";
 						algorithm = "rsa-sha2-256";
-					} else if (algorithm.Equals("rsa-sha2-512-cert-v01@openssh.com")) {
+					} else if (algorithm.Equals("rsa-sha2-512-cert-v01@openssh.com") || algorithm.Equals("rsa-sha2-512")) {
 						hashName = "SHA512";
 						algorithm = "rsa-sha2-512";
 					}
@@ -2499,14 +2499,17 @@ namespace App.Networking
 		private void ProcessQueuedPackets() {
 			lock (SyncRoot) {
 				while (PacketQueue.ItemCount() > 0) {
+					bool unhandled = false;
 					try {
 						PacketBuffer packet = (PacketBuffer)PacketQueue.ValueAt(0);
 						if (!HandlePacket(packet) &&
-							GetPacketType(packet) != 82)
+							GetPacketType(packet) != 82) {
+							unhandled = true;
 							return;
+						}
 					}
 					finally {
-						PacketQueue.DeleteAt(0);
+						if (!unhandled) PacketQueue.DeleteAt(0);
 					}
 				}
 			}
@@ -2757,7 +2760,7 @@ namespace App.Networking
 						NetworkHelpers.PulseAllWaiters(SyncRoot);
 
 						if (PacketQueue.ItemCount() > 0 && ServerCompressionAlgorithm.Equals("zlib@openssh.com") && GetPacketType(packet) == 52) {
-							if (remaining > 0) Context.Descriptor.Append(data, offset, data.Length);
+							if (remaining > 0) Context.Descriptor.Append(data, offset, remaining);
 							SetAcceptData(false);
 							return;
 						}

@@ -13,6 +13,7 @@ namespace Tests
 	// The connector application's service control (007 MornitorService) on the connector server that Tests.dll.config names
 	// as Codec.exe.config does: the stand-in stubs/QuickBooks. The service reads the settings saved under
 	// HKLM\SOFTWARE\RemoteConnector of Mono's registry; the test puts that key back as it found it.
+	[Collection("Connector server")]
 	public class ConnectorServiceTests
 	{
 		[Fact]

@@ -14,8 +14,13 @@ using Xunit;
 
 namespace Tests
 {
+	// The connector finds and stops its server by the executable's name, so its tests run apart from the other tests' stand-ins.
+	[CollectionDefinition("Connector server", DisableParallelization = true)]
+	public class ConnectorServer { }
+
 	// The connector application (007 nsoftware.ZenviRio). Runs in HKCU mode, so the settings go to
 	// HKCU\SOFTWARE\RemoteConnector of Mono's registry.
+	[Collection("Connector server")]
 	public class ConnectorTests : OdbcCalls
 	{
 		static ConnectorTests()

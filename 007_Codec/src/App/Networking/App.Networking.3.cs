@@ -350,7 +350,7 @@ namespace App.Networking
 			connection.HeaderBlock.Assign((byte[])block, 0, block.Length - padLength);
 			if (IsEndHeaders())
 			{
-				Headers = DecodeHeaderBlock(connection.HeaderBlock.ToArray(), 0, connection.HeaderBlock.GetLength(), connection);
+				Headers = DecodeHeaderBlock((byte[])block, 0, block.Length - padLength, connection);
 			}
 		}
 

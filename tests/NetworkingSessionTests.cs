@@ -49,11 +49,7 @@ namespace Tests
             byte[] success = SshPacket(new byte[] { 52 }), next = SshPacket(zlib), read = new byte[success.Length + next.Length];
             success.CopyTo(read, 0);
             next.CopyTo(read, success.Length);
-            using (var aes = System.Security.Cryptography.Aes.Create())
-            {
-                aes.Padding = System.Security.Cryptography.PaddingMode.None;
-                read = aes.CreateEncryptor(new byte[16], new byte[16]).TransformFinalBlock(read, 0, read.Length);
-            }
+            read = Encrypted(read);
             lock (client.SyncRoot)
             {
                 client.OnDataReceived(read, false);
@@ -70,12 +66,7 @@ namespace Tests
             client.SetupInboundCrypto("aes128-cbc", new byte[16], new byte[16], "none", null, "none");
             client.ConnectionState = 4;
             client.RekeyInProgress = true;
-            byte[] read = SshPacket(new byte[] { 6, 0, 0, 0, 4, (byte)'t', (byte)'e', (byte)'s', (byte)'t' });
-            using (var aes = System.Security.Cryptography.Aes.Create())
-            {
-                aes.Padding = System.Security.Cryptography.PaddingMode.None;
-                read = aes.CreateEncryptor(new byte[16], new byte[16]).TransformFinalBlock(read, 0, read.Length);
-            }
+            byte[] read = Encrypted(SshPacket(new byte[] { 6, 0, 0, 0, 4, (byte)'t', (byte)'e', (byte)'s', (byte)'t' }));
             client.ServerCipherAlgorithm = "aes128-cbc";
             client.ServerIv = client.ServerEncryptionKey = new byte[16];
             client.ServerMacAlgorithm = client.ServerCompressionAlgorithm = "none";
@@ -87,6 +78,16 @@ namespace Tests
                 client.HandlePacket(new App.Networking.PacketBuffer(new byte[] { 21 }));
             }
             Assert.Equal("test", client.ReceivePacket().ReadString());
+        }
+
+        // The packets as aes128-cbc with the zero key and IV that the tests set up sends them.
+        static byte[] Encrypted(byte[] packets)
+        {
+            using (var aes = System.Security.Cryptography.Aes.Create())
+            {
+                aes.Padding = System.Security.Cryptography.PaddingMode.None;
+                return aes.CreateEncryptor(new byte[16], new byte[16]).TransformFinalBlock(packets, 0, packets.Length);
+            }
         }
 
         static byte[] SshPacket(byte[] payload)

@@ -61,14 +61,20 @@ namespace Tests
 			Assert.Equal("5", b.UndocumentedProperties["maxprecision"]);
 		}
 
-		static OperationContext TestConnection(string url)
+		// The language service of a statement on a connection to url, as the driver hands it to the POS operations.
+		static LanguageService Service(string url)
 		{
 			var service = new LanguageService();
 			service.Item("_connection").Set("url", url);
 			service.Item("_connection").Set("user", "u");
 			service.Item("_connection").Set("password", "p");
+			return service;
+		}
+
+		static OperationContext TestConnection(string url)
+		{
 			var c = new OperationContext(new AttributeBag());
-			c.SetObject("language.service", service);
+			c.SetObject("language.service", Service(url));
 			new QBPOSTestConnection().Run(c);
 			return c;
 		}
@@ -111,10 +117,7 @@ namespace Tests
 				var c = Run(new QBPOSSendData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
 					"RequestFieldName#", "Price1", "RequestFieldValue#", "5", "RequestFieldName#", "Price2", "RequestFieldValue#", "7");
 				string id = Regex.Match(c.Rows()[0].Get("responseXml"), "<ListID>(.*?)</ListID>").Groups[1].Value;
-				var service = new LanguageService();
-				service.Item("_connection").Set("url", "http://127.0.0.1:" + stub.Port);
-				service.Item("_connection").Set("user", "u");
-				service.Item("_connection").Set("password", "p");
+				var service = Service("http://127.0.0.1:" + stub.Port);
 				service.Item("_query").Set("Table", "Things");
 				service.Item("_query").Set("_hashcode", "list1");
 				var input = new AttributeBag();

@@ -104,22 +104,25 @@ namespace Tests
 			Assert.Equal(Values(Run("SELECT ReferenceNumber FROM Estimates")), Values(paged));
 		}
 
+		// Runs the registry's operation with the inputs given (name, value…) on this connection and gives its rows.
+		List<AttributeBag> RunOperation(string operation, params string[] inputs)
+		{
+			AttributeBag input = RowFactory.NewRow();
+			for (int i = 0; i < inputs.Length; i += 2) input.Set(inputs[i], inputs[i + 1]);
+			OperationContext context = new OperationContext(input);
+			context.SetObject("connection", connection);
+			ConnectionAttributes.Add(context, input);
+			ExecutorBase.registry.Create(operation).Run(context);
+			return context.Rows();
+		}
+
 		// The Customer get (qbGetCustomer) writes no row when QuickBooks answers "no match": by ID, after a DELETE, by name.
 		[Fact]
 		public void GetWithNoMatchWritesNoRow()
 		{
 			Run("INSERT INTO Customers (Name) VALUES ('Gone')");
 			string id = (string)Run("SELECT ID FROM Customers WHERE Name = 'Gone'").Rows.Single()[0];
-			Func<string, string, List<AttributeBag>> get = (key, value) =>
-			{
-				AttributeBag input = RowFactory.NewRow();
-				input.Set(key, value);
-				OperationContext context = new OperationContext(input);
-				context.SetObject("connection", connection);
-				ConnectionAttributes.Add(context, input);
-				ExecutorBase.registry.Create("qbGetCustomer").Run(context);
-				return context.Rows();
-			};
+			Func<string, string, List<AttributeBag>> get = (key, value) => RunOperation("qbGetCustomer", key, value);
 			Assert.Equal("Gone", get("id", id).Single().Get("name"));
 			Run("DELETE FROM Customers WHERE ID = '" + id + "'");
 			Assert.Empty(get("id", id));
@@ -136,14 +139,7 @@ namespace Tests
 				Run("INSERT INTO Items (Name, Type) VALUES ('Gone " + type + "', '" + type + "')");
 				Run("DELETE FROM Items WHERE ID = '" + (string)Run("SELECT ID FROM Items WHERE Name = 'Gone " + type + "'").Rows.Single()[0] + "'");
 			}
-			AttributeBag input = RowFactory.NewRow();
-			input.Set("deltype", "Item");
-			input.Set("maxresults", "1");
-			OperationContext context = new OperationContext(input);
-			context.SetObject("connection", connection);
-			ConnectionAttributes.Add(context, input);
-			ExecutorBase.registry.Create("qbSearchDeletedEntities").Run(context);
-			Assert.Single(context.Rows());
+			Assert.Single(RunOperation("qbSearchDeletedEntities", "deltype", "Item", "maxresults", "1"));
 		}
 	}
 }

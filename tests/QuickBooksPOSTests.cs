@@ -104,18 +104,17 @@ namespace Tests
 			Assert.Equal("Widget", c.Rows().Single().Get("Desc1"));
 		}
 
-		// The dispatcher reads a list column whose name has capitals as an array: each element its path finds is a value.
-		[Fact]
-		public void DispatcherReadsEveryValueOfAListColumn()
+		// Inserts an item with the given request fields and reads it back through the dispatcher, with a table script "Things"
+		// of the given columns.
+		AttributeBag ReadThroughTheDispatcher(string attrs, params string[] fields)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "pos-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
 			{
 				File.WriteAllText(Path.Combine(folder, "Things.rsd"), "<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Things\">" +
-					"<attr name=\"ListID\" xs:type=\"string\" key=\"true\" other:xPath=\"ListID\"/><attr name=\"Prices\" xs:type=\"string\" isList=\"true\" other:xPath=\"Price1|Price2\"/></api:info></api:script>");
-				var c = Run(new QBPOSSendData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
-					"RequestFieldName#", "Price1", "RequestFieldValue#", "5", "RequestFieldName#", "Price2", "RequestFieldValue#", "7");
+					"<attr name=\"ListID\" xs:type=\"string\" key=\"true\" other:xPath=\"ListID\"/>" + attrs + "</api:info></api:script>");
+				var c = Run(new QBPOSSendData(), new[] { "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn }.Concat(fields).ToArray());
 				string id = Regex.Match(c.Rows()[0].Get("responseXml"), "<ListID>(.*?)</ListID>").Groups[1].Value;
 				var service = Service("http://127.0.0.1:" + stub.Port);
 				service.Item("_query").Set("Table", "Things");
@@ -130,12 +129,37 @@ namespace Tests
 				var read = new OperationContext(input);
 				read.SetObject("language.service", service);
 				new QBPOSAdoProcedure().Run(read);
-				Assert.Equal(new[] { "5", "7" }, new[] { read.Rows().Single().GetAt("Prices", 0), read.Rows().Single().GetAt("Prices", 1) });
+				return read.Rows().Single();
 			}
 			finally
 			{
 				Directory.Delete(folder, true);
 			}
+		}
+
+		// The dispatcher reads a list column whose name has capitals as an array: each element its path finds is a value.
+		[Fact]
+		public void DispatcherReadsEveryValueOfAListColumn()
+		{
+			var row = ReadThroughTheDispatcher("<attr name=\"Prices\" xs:type=\"string\" isList=\"true\" other:xPath=\"Price1|Price2\"/>",
+				"RequestFieldName#", "Price1", "RequestFieldValue#", "5", "RequestFieldName#", "Price2", "RequestFieldValue#", "7");
+			Assert.Equal(new[] { "5", "7" }, new[] { row.GetAt("Prices", 0), row.GetAt("Prices", 1) });
+		}
+
+		// Custom fields with markup: the dispatcher's CustomFields XML escapes their names and values, and the send
+		// escapes them again in each DataExt request it builds from that XML.
+		[Fact]
+		public void CustomFieldsWithMarkupAreEscapedWhenReadAndWhenSent()
+		{
+			var row = ReadThroughTheDispatcher("<attr name=\"CustomFieldName\" xs:type=\"string\" other:xPath=\"Desc2\"/><attr name=\"CustomFieldValue\" xs:type=\"string\" other:xPath=\"Notes\"/>",
+				"RequestFieldName#", "Desc2", "RequestFieldValue#", "Size&lt;1&gt;", "RequestFieldName#", "Notes", "RequestFieldValue#", "S &amp; M");
+			Assert.Equal("<CustomField><Name>Size&lt;1&gt;</Name><Value>S &amp; M</Value></CustomField>", row.Get("CustomFields"));
+			Run(new QBPOSSendData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
+				"RequestFieldName#", "Desc1", "RequestFieldValue#", "Tagged", "RequestFieldName#", "CustomFields", "RequestFieldValue#", row.Get("CustomFields"));
+			var ext = Run(new QBPOSReceiveData(), "ObjectName", "DataExt", "ObjectType", "List", "Conn", stub.Conn, "ConnectionGUID", "x1",
+				"XMLResponsePath#", "/DataExtRet/DataExtName", "XMLResponseAttrName#", "Name", "XMLResponsePath#", "/DataExtRet/DataExtValue", "XMLResponseAttrName#", "Value");
+			Run(new QBPOSCloseConnections(), "connectionid", "x1");
+			Assert.Contains(ext.Rows(), r => r.Get("Name") == "Size<1>" && r.Get("Value") == "S & M");
 		}
 
 		[Fact]

@@ -193,10 +193,10 @@ namespace dro150M{
           connection.s("DataExt");
           connection.d("List");
           connection.M("OwnerID", ownerId);
-          connection.M("DataExtName", customFieldData.rE("customfield_name", index));
+          connection.M("DataExtName", System.Security.SecurityElement.Escape(customFieldData.rE("customfield_name", index)));
           connection.M("ListDataExtType", D);
           connection.M("ListObjRef", "<ListID>" + listId + "</ListID>");
-          connection.M("DataExtValue", customFieldData.rE("customfield_value", index));
+          connection.M("DataExtValue", System.Security.SecurityElement.Escape(customFieldData.rE("customfield_value", index)));
           this.SendRequest(connection, operation);
         }
       }

@@ -193,10 +193,10 @@ namespace dro150Q
 					request.o("DataExt");
 					request.W("List");
 					request.p("OwnerID", ownerId);
-					request.p("DataExtName", customFields.xN("customfield_name", index));
+					request.p("DataExtName", Kty.fJ(customFields.xN("customfield_name", index)));
 					request.p("ListDataExtType", this.E);
 					request.p("ListObjRef", "<ListID>" + listId + "</ListID>");
-					request.p("DataExtValue", customFields.xN("customfield_value", index));
+					request.p("DataExtValue", Kty.fJ(customFields.xN("customfield_value", index)));
 					// Each custom field goes out as a separate DataExt request using the same
 					// Operation as the main record. A failure part way through leaves the earlier
 					// writes in place.

@@ -210,8 +210,8 @@ namespace dro150Q {
         // element.
         if (!Kty.fm(row.xN("CustomFieldValue", i))) {
           customFieldString.YK("<CustomField>");
-          customFieldString.YK("<Name>").YK(row.xN("CustomFieldName", i)).YK("</Name>");
-          customFieldString.YK("<Value>").YK(row.xN("CustomFieldValue", i)).YK("</Value>");
+          customFieldString.YK("<Name>").YK(Kty.fJ(row.xN("CustomFieldName", i))).YK("</Name>");
+          customFieldString.YK("<Value>").YK(Kty.fJ(row.xN("CustomFieldValue", i))).YK("</Value>");
           customFieldString.YK("</CustomField>");
         }
       }

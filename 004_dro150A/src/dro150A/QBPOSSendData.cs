@@ -257,10 +257,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 				xmlI.F("DataExt");
 				xmlI.e("List");
 				xmlI.M("OwnerID", ownerID);
-				xmlI.M("DataExtName", tableMapping.GetAt("customfield_name", i));
+				xmlI.M("DataExtName", TextHelper.XmlEscape(tableMapping.GetAt("customfield_name", i)));
 				xmlI.M("ListDataExtType", this.EntityName);
 				xmlI.M("ListObjRef", "<ListID>" + listIDStr + "</ListID>");
-				xmlI.M("DataExtValue", tableMapping.GetAt("customfield_value", i));
+				xmlI.M("DataExtValue", TextHelper.XmlEscape(tableMapping.GetAt("customfield_value", i)));
 
 				// Each DataExt request uses the caller's Operation, so an UPDATE also updates each
 				// custom field.

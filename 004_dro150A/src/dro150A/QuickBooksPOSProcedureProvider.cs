@@ -194,8 +194,8 @@ namespace dro150A {
         // Custom fields with empty values are left out of the built XML.
         if(!TextHelper.IsEmpty(row.GetAt("CustomFieldValue", i))){
           fields.Append("<CustomField>");
-          fields.Append("<Name>").Append(row.GetAt("CustomFieldName", i)).Append("</Name>");
-          fields.Append("<Value>").Append(row.GetAt("CustomFieldValue", i)).Append("</Value>");
+          fields.Append("<Name>").Append(TextHelper.XmlEscape(row.GetAt("CustomFieldName", i))).Append("</Name>");
+          fields.Append("<Value>").Append(TextHelper.XmlEscape(row.GetAt("CustomFieldValue", i))).Append("</Value>");
           fields.Append("</CustomField>");
         }
       }

@@ -229,10 +229,10 @@ namespace dro150P {
                     msg.b("List");
 
                     msg.o("OwnerID", customID);
-                    msg.o("DataExtName", resp.GetAttr("customfield_name", x));
+                    msg.o("DataExtName", System.Security.SecurityElement.Escape(resp.GetAttr("customfield_name", x)));
                     msg.o("ListDataExtType", D);
                     msg.o("ListObjRef", "<ListID>"+listId+"</ListID>");
-                    msg.o("DataExtValue", resp.GetAttr("customfield_value", x));
+                    msg.o("DataExtValue", System.Security.SecurityElement.Escape(resp.GetAttr("customfield_value", x)));
 
                     // Custom-field requests use the same operation as the main request, and their
                     // responses are not included in the output.

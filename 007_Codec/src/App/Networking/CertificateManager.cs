@@ -442,10 +442,11 @@ namespace App.Networking {
 				else
 				{
 					object usageValue = null;
-					if (KeyUtils.ParseKeyUsage(property.Value()) != 0)
+					int usageBits = KeyUtils.ParseKeyUsage(property.Value());
+					if (usageBits != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.IntToBytes(KeyUtils.ParseKeyUsage(property.Value()), 2);
+						bitString.content = ByteUtil.IntToBytes(usageBits, 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);
